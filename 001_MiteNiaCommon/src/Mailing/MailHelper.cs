@@ -1,0 +1,58 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Net.Mail;
+using System.Net;
+
+namespace MiteNia.Common.Mailing
+{
+  public static class  MailHelper
+    {
+    /// <summary>
+    /// Returns false when no SMTP settings are given or when sending fails; errors are swallowed.
+    /// From and To must be set or this throws.
+    /// </summary>
+    public static async Task< bool> Send(MiteNiaMail mail)
+    {
+      var from = new MailAddress(mail.From.Adresse, mail.From.Name);
+      var to = new MailAddress(mail.To.Adresse, mail.To.Name);
+
+      string body = mail.Body;
+
+      if (mail.SmtpInfos != null)
+        {
+        // Port and SSL are fixed here; the Port and EnableSsl values of SmtpInfos are not read.
+        var smtp = new SmtpClient
+        {
+          Host = mail.SmtpInfos.Host,
+          Port = 587,
+          EnableSsl = true,
+          DeliveryMethod = SmtpDeliveryMethod.Network,
+          UseDefaultCredentials = false,
+          Credentials = new NetworkCredential(mail.SmtpInfos.Credentials.Email, mail.SmtpInfos.Credentials.Password)
+        };
+
+        // Only the single To address is used; the CC list is not added.
+        var message = new MailMessage(from, to)
+        {
+          Subject = mail.Subject,
+          Body = mail.Body,
+          IsBodyHtml= mail.IsBodyHtml
+        };
+
+        try
+        {
+          await smtp.SendMailAsync(message);
+
+          return true;
+        }
+        catch (Exception)
+        {
+          return false;
+        }
+      }
+
+      return false;
+    }
+  }
+}

@@ -1,0 +1,253 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using MiteNia.Common.Communication;
+using MiteNia.Common.Log;
+using Data = MiteNia.Gestion.Service.Data;
+using Dao = MiteNia.Gestion.Dal.Dao;
+using System.ServiceModel;
+using MiteNia.Common.Pattern;
+using MiteNia.Gestion.Service.Interface;
+using MiteNia.Gestion.Dal;
+using System.Transactions;
+using MiteNia.Gestion.Dal.Dao;
+using MiteNia.Gestion.Service.Data.Enum;
+using System.Collections.Generic;
+using MiteNia.Common.Extensions;
+using MiteNia.Common.Assembler;
+
+namespace MiteNia.Gestion.Service
+{
+    public partial class MiteNiaGestionService
+    {
+
+        /// <summary>
+        /// Purpose : Get GoodReceipt from database
+        /// </summary>
+        /// <param name="page">Page</param>
+        /// <param name="size">Size</param>
+        /// <returns>Service Message returned with GoodReceipt data</returns>
+        public async Task<ServiceMessage<Data.GoodReceipt>> GetGoodReceiptsAsync(
+                int? id = null, string keyword = null, DateTime? startDate = null, DateTime? endDate = null,
+                int? supplierId = null, int? statusId = null, 
+                int? exerciceId = null, int? orderId = null,
+            int page = 1, int size = 200)
+        {
+            // Same contract as the delivery list: paged result, failures returned in the message.
+            var message = new ServiceMessage<Data.GoodReceipt>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                var goodReceiptsDao =
+                    await
+                        _miteNiaGestionDalService.Instance.GetGoodReceiptsAsync(id, keyword, startDate, endDate, supplierId, statusId, exerciceId, orderId, page, size);
+                message.List = Assembler.Assembler.ToGoodReceiptsList(goodReceiptsDao.List);
+                message.Pagination = Assembler.Assembler.ToPagination(goodReceiptsDao.Pagination);
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.MiteNiaGestionService, ex);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = ex.Message;
+            }
+            return message;
+        }
+        
+        /// <summary>
+        /// Purpose : Create or Update GoodReceipt to database
+        /// </summary>
+        /// <param name="goodReceipt">GoodReceipt which must be save</param>
+        /// <returns>Service Message returned with created or updated item</returns>
+        public async Task<ServiceMessage<Data.GoodReceipt>> SaveGoodReceiptAsync(Data.GoodReceipt goodReceipt)
+        {
+            var message = new ServiceMessage<Data.GoodReceipt>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                // Async flow keeps numbering, insert, audit and stock booking in one ambient
+                // transaction.
+                using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
+                {
+                    var receipt = Assembler.Assembler.ToGoodReceiptDao(goodReceipt);
+                    // An Id of zero creates a receipt with a new number and today's date; any
+                    // other Id updates it.
+                    if (receipt.Id == 0)
+                    {
+                        receipt.Number = await GetReference(ItemsEnum.GoodReceipt, receipt.ExerciceId);
+                        receipt.Date = DateTime.Today;
+                        receipt.IsValidated = false;
+                        await _miteNiaGestionDalService.Instance.CreateGoodReceiptAsync(receipt);
+                        // Id and Number go back to the input object because the audit and stock
+                        // booking read them from it.
+                        goodReceipt.Id = receipt.Id;
+                        goodReceipt.Number = receipt.Number;
+                       
+                        await AddAudit("Add", null, goodReceipt);
+                        // Stock is booked only after the insert has produced the receipt Id.
+                        await Update_stock(goodReceipt);
+                    }
+                    else
+                    {
+                        // The stored receipt is read before the update to give the audit its
+                        // before image.
+                        var oldReceiptDao = await _miteNiaGestionDalService.Instance.GetGoodReceiptsAsync(receipt.Id);
+                        var oldReceipt = Assembler.Assembler.ToGoodReceiptView(oldReceiptDao.List.FirstOrDefault());
+                        oldReceipt.Number = oldReceiptDao.List.FirstOrDefault().Number;
+                        oldReceipt.UserId = goodReceipt.UserId;
+
+                        // Updates need the Etag for the concurrency check; without it nothing is
+                        // saved.
+                        if (receipt.Etag == null)
+                            throw new InvalidOperationException("Les modifications ne sont pas enregistrées, l'opération de mise à jour d'un bon de Réception nécessite le champ Etag");
+
+                        var returnVal = await _miteNiaGestionDalService.Instance.UpdateGoodReceiptAsync(receipt);
+                        
+                        // A false result means a concurrent change, so the transaction is
+                        // abandoned.
+                        if (!returnVal)
+                        { 
+                           throw new InvalidOperationException("Impossible de modifier ce bon de Réception car une autre modification a été déjà effectuée, Veuillez Actualiser SVP !");
+                        }
+
+                        await AddAudit("Update", oldReceipt, goodReceipt);
+                        await Update_stock(goodReceipt);
+                    }
+                    // Completing the scope is the last step, so any earlier failure rolls
+                    // everything back.
+                    scope.Complete();
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.MiteNiaGestionService, ex);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = ex.Message;
+            }
+            return message;
+        }
+
+        /// <summary>
+        /// Logically deletes all stock movements linked to the receipt; an empty list does nothing.
+        /// </summary>
+        private async Task Rollback_Stock(Data.GoodReceipt goodReceipt)
+        {
+            var stockmovements =
+                    (await
+                        _miteNiaGestionDalService.Instance.GetStockMovementsAsync(goodReceiptId: goodReceipt.Id))
+                        ?.List;
+            if (stockmovements != null && stockmovements.Any())
+            {
+                foreach (var item in stockmovements)
+                {
+                    await this.DeleteStockMovementLogicalAsync(item.Id);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Purpose : Delete GoodReceipt
+        /// </summary>
+        /// <param name="Id">Id is used for delete</param>
+        /// <returns>Service Message returned with deleted item</returns>
+        public async Task<ServiceMessage<Data.GoodReceipt>> DeleteGoodReceiptAsync(int Id)
+        {
+            var message = new ServiceMessage<Data.GoodReceipt>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
+                {
+                    // Movements are reversed before the receipt is deleted, inside one
+                    // transaction.
+                    var stockMvts =
+                        (await _miteNiaGestionDalService.Instance.GetStockMovementsAsync(goodReceiptId: Id))?.List;
+                    if (stockMvts != null)
+                    {
+                        foreach (var item in stockMvts) await DeleteStockMovementLogicalAsync(item.Id);
+                    }
+
+                    await _miteNiaGestionDalService.Instance.DeleteGoodReceiptAsync(Id);
+                    scope.Complete();
+                }
+                
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.MiteNiaGestionService, ex);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = ex.Message;
+            }
+            return message;
+        }
+
+        /// <summary>
+        /// Purpose : Transfer a GoodReceipt
+        /// </summary>
+        /// <param name="id">Id is used for transfer</param>
+        /// <returns>Confirmation message and id of the created invoice</returns>
+        private async Task<List<string>> TransferGoodReceipt(int id, ItemsEnum target, int userId)
+        {
+            // A receipt already linked to a supplier invoice is never transferred twice.
+            var supplierInvoices = await this._miteNiaGestionDalService.Instance.GetSupplierInvoicesAsync(goodReceiptId:id);
+            if (supplierInvoices != null && supplierInvoices.List.Any())
+            {
+                throw new InvalidOperationException("L'opération est échouée car ce Bon de Réception est déjà transferé en facture N° " + supplierInvoices.List.First().Number);
+            }
+
+            // Only a supplier invoice target is handled; other targets return null.
+            if (target == ItemsEnum.SupplierInvoice)
+            {
+                var receipt =
+                        (await
+                            this._miteNiaGestionDalService.Instance.GetGoodReceiptsAsync(id)).List
+                            .FirstOrDefault();
+                var oldItems =
+                        await _miteNiaGestionDalService.Instance.GetGoodReceiptItemsAsync(goodReceiptId: id);
+                
+                // An empty number in the before image marks the receipt as not yet invoiced in the
+                // audit.
+                var Old = GenericAssembler.AssemblerToView<Data.GoodReceipt>(receipt);
+                Old.Number = string.Empty;
+                Old.UserId = userId;
+                var invoice = GenericAssembler.AssemblerToView<Dao.SupplierInvoiceDao>(receipt);
+                invoice.GoodReceiptId = id;
+                invoice.Date = DateTime.Today;
+                invoice.IsValidated = false;
+                invoice.Number = await GetReference(ItemsEnum.SupplierInvoice, invoice.ExerciceId);
+                // The invoice is created before its lines so they can take its generated Id.
+                await this._miteNiaGestionDalService.Instance.CreateSupplierInvoiceAsync(invoice);
+                var sInvoice = GenericAssembler.AssemblerToView<Data.SupplierInvoice>(invoice);
+                sInvoice.UserId = userId;
+                await AddAudit("Add", null, sInvoice);
+
+                if (oldItems != null && oldItems.Any())
+                {
+                    foreach (var item in oldItems)
+                    {
+                        var invoiceItem = GenericAssembler.AssemblerToView<Dao.SupplierInvoiceItemDao>(item);
+                        invoiceItem.InvoiceId = invoice.Id;
+                        await this._miteNiaGestionDalService.Instance.CreateSupplierInvoiceItemAsync(invoiceItem);
+                    }
+                }
+
+                // A new Etag is set on the loaded receipt before it is marked as transferred and
+                // updated.
+                receipt.IsTransferred = true;
+                receipt.Etag = Guid.NewGuid();
+
+                await _miteNiaGestionDalService.Instance.UpdateGoodReceiptAsync(receipt);
+
+                var New = GenericAssembler.AssemblerToView<Data.GoodReceipt>(receipt);
+                New.Number = invoice.Number;
+                New.UserId = userId;
+                await AddAudit("Transfer", Old, New);
+                // Returns the user message followed by the new invoice Id as text.
+                return new List<string>() { "Le Bon de Réception N° " + receipt.Number + " est bien transferé en facture N° " + invoice.Number, $"{invoice.Id}" };
+            }
+            return null;
+        }      
+    }
+}

@@ -1,0 +1,652 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using MiteNia.Common.Communication;
+using MiteNia.Common.Log;
+using MiteNia.Common.Pattern;
+using MiteNia.Common.Util;
+using MiteNia.Gestion.Dal;
+using MiteNia.Gestion.Dal.Dao;
+using MiteNia.Gestion.Dal.Dao.Enum;
+using MiteNia.Gestion.Dal.Exception;
+using MiteNia.Gestion.Service.Assembler;
+using MiteNia.Gestion.Dal.Interface;
+using MiteNia.Gestion.Service.Data;
+using MiteNia.Gestion.Service.Data.Enum;
+using MiteNia.Gestion.Service.Interface;
+using System.Transactions;
+using System.ServiceModel;
+
+namespace MiteNia.Gestion.Service
+{
+    public partial class MiteNiaGestionService : IMiteNiaGestionService
+    {
+        #region CustomerOrder
+
+        public async Task<ServiceMessage<CustomerOrder>> GetCustomerOrdersAsync(
+            int? id = null,
+            string keyword = null,
+            DateTime? startDate = null,
+            DateTime? endDate = null,
+            int? customerId = null,
+            int? commercialId = null,
+            int? statusId = null,
+            int? exerciceId = null,
+            int? quotationId = null,
+            int page = 1,
+            int size = 200)
+        {
+            var message = new ServiceMessage<CustomerOrder>();
+            try
+            {
+                Initialize();
+                // Success is set before the work starts, and the catch block resets it. Callers
+                // therefore see true only when every step completed without throwing.
+                message.IsOperationSuccess = true;
+                var result = await _miteNiaGestionDalService.Instance.GetCustomerOrdersAsync(id, keyword, startDate, endDate,
+                                                                                               customerId, commercialId, statusId, exerciceId, quotationId, page, size);
+                message.List = Assembler.Assembler.ToCustomerOrdersList(result.List);
+                // Paging is applied by the DAL. The page starts at 1 and holds 200 rows unless the
+                // caller passes other values.
+                message.Pagination = Assembler.Assembler.ToPagination(result.Pagination);
+            }
+            catch (Exception ex)
+            {
+                // Exceptions are logged and returned in the message instead of propagating, so a
+                // WCF client never receives a fault from this method and must check
+                // IsOperationSuccess.
+                Logger.TraceLog(LProjectEnum.Service, ex);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = ex.Message;
+            }
+            return message;
+        }
+
+        public async Task<ServiceMessage<CustomerOrder>> SaveCustomerOrderAsync(CustomerOrder customerOrder)
+        {
+            var message = new ServiceMessage<CustomerOrder>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                List<CustomerOrderItem> items = null;
+                // Id 0 marks a new record. Any other value is treated as an existing row and
+                // updated.
+                if (customerOrder.Id == 0)
+                {
+                    // The number is taken from the exercice counter before the insert, so the
+                    // stored header already carries its reference.
+                    customerOrder.Number = await GetReference(ItemsEnum.CustomerOrder, customerOrder.ExerciceId);
+                    customerOrder.Id = (await _miteNiaGestionDalService.Instance.CreateCustomerOrderAsync(Assembler.Assembler.ToCustomerOrderDao(customerOrder))).Id;
+                    if (customerOrder.Items != null)
+                    {
+                        var i = 1;
+                        foreach (var item in customerOrder.Items)
+                        {
+                            // Lines can be created only after the header insert has returned the
+                            // new order Id.
+                            item.OrderId = customerOrder.Id;
+                            // Line numbers restart at 1 and follow the order of the incoming list.
+                            // Any Line value sent by the caller is overwritten.
+                            item.Line = i++;
+                            await _miteNiaGestionDalService.Instance.CreateCustomerOrderItemAsync(Assembler.Assembler.ToCustomerOrderItemDao(item));
+                        }
+                        items = customerOrder.Items;
+                    }
+                }
+                else
+                {
+                    await _miteNiaGestionDalService.Instance.UpdateCustomerOrderAsync(Assembler.Assembler.ToCustomerOrderDao(customerOrder));
+                    var dbItems = await _miteNiaGestionDalService.Instance.GetCustomerOrderItemsAsync(null, customerOrder.Id);
+                    // Lines are synchronised only when both the stored list and the incoming list
+                    // are non-null. A null Items leaves the stored lines untouched.
+                    if (dbItems != null && customerOrder.Items != null)
+                    {
+                        // In the update branch, items collects only the lines created by this
+                        // save. The validated transfer below therefore runs only when this call
+                        // inserted at least one line.
+                        items = new List<CustomerOrderItem>();
+                        // Items are matched by Id only. A stored line whose Id is absent from the
+                        // incoming list is deleted. The query is lazy and runs when the foreach
+                        // enumerates it.
+                        var itemsToDelete = dbItems.Where(x => !customerOrder.Items.Exists(y => y.Id == x.Id));
+                        foreach (var i in itemsToDelete)
+                        {
+                            await _miteNiaGestionDalService.Instance.DeleteCustomerOrderItemAsync(i.Id);
+                        }
+                        // Incoming lines whose Id is not in the database are inserted, which
+                        // includes every line with Id 0. Lines present on both sides are neither
+                        // updated nor added to items.
+                        var itemsToCreate = customerOrder.Items.Where(x => !dbItems.Exists(y => y.Id == x.Id));
+                        foreach (var i in itemsToCreate)
+                        {
+                            await _miteNiaGestionDalService.Instance.CreateCustomerOrderItemAsync(Assembler.Assembler.ToCustomerOrderItemDao(i));
+                            items.Add(i);
+                        }
+                    }
+                }
+                // The returned order carries the Id and Number assigned above. The caller reads
+                // them from this single-element list.
+                message.List = new List<CustomerOrder>() { customerOrder };
+                // A transfer happens only for a Validated order that gained lines in this call.
+                // Saving an already validated order without new lines does not transfer it again.
+                if (items != null && items.Any() && customerOrder.StatusId == (int)OrderStatusEnum.Validated)
+                {
+                    // The production order is generated before the invoice. Both read the lines
+                    // back from the database, not from the request. A missing UserId defaults to
+                    // 1.
+                    await TransferCustomerOrder(customerOrder.Id, ItemsEnum.ProductionOrder, customerOrder.UserId.GetValueOrDefault(1));
+                    await TransferCustomerOrder(customerOrder.Id, ItemsEnum.Invoice, customerOrder.UserId.GetValueOrDefault(1));
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.Service, ex);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = ex.Message;
+            }
+            return message;
+        }
+
+        public async Task<ServiceMessage<CustomerOrder>> DeleteCustomerOrderAsync(int Id)
+        {
+            var message = new ServiceMessage<CustomerOrder>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                await _miteNiaGestionDalService.Instance.DeleteCustomerOrderAsync(Id);
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.Service, ex);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = ex.Message;
+            }
+            return message;
+        }
+
+        /// <summary>
+        /// Returns at most one generated number. The list is empty when the order has no stored
+        /// lines or when the transfer returns no number.
+        /// </summary>
+        private async Task<List<string>> TransferCustomerOrder(int id, ItemsEnum target, int userId)
+        {
+            var generatedNumbers = new List<string>();
+            var items = await _miteNiaGestionDalService.Instance.GetCustomerOrderItemsAsync(null, id);
+            if (items != null && items.Any())
+            {
+                var generatedNumber = await TransferOrderItems(id, items, target, userId);
+                if (!string.IsNullOrEmpty(generatedNumber))
+                    generatedNumbers.Add(generatedNumber);
+            }
+            return generatedNumbers;
+        }
+
+        private async Task AddAudit(string action, CustomerOrder oldValue, CustomerOrder newValue)
+        {
+            // Audit entries fall back to user 1 when the record has no UserId.
+            await AddAudit<CustomerOrder>(action, ItemsEnum.CustomerOrder.ToString(), newValue.Id, newValue.UserId.GetValueOrDefault(1), oldValue, newValue);
+        }
+
+        #endregion
+
+        #region CustomerOrderItem
+
+        public async Task<ServiceMessage<CustomerOrderItem>> GetCustomerOrderItemsAsync(
+            int? id = null,
+            int? orderId = null)
+        {
+            var message = new ServiceMessage<CustomerOrderItem>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                var result = await _miteNiaGestionDalService.Instance.GetCustomerOrderItemsAsync(id, orderId);
+                message.List = Assembler.Assembler.ToCustomerOrderItemsList(result);
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.Service, ex);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = ex.Message;
+            }
+            return message;
+        }
+
+        public async Task<ServiceMessage<CustomerOrderItem>> SaveCustomerOrderItemAsync(CustomerOrderItem customerOrderItem)
+        {
+            var message = new ServiceMessage<CustomerOrderItem>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                if (customerOrderItem.Id == 0)
+                {
+                    // The DAL returns the stored row, and its Id is copied back so the caller
+                    // receives the new key.
+                    customerOrderItem.Id = (await _miteNiaGestionDalService.Instance.CreateCustomerOrderItemAsync(Assembler.Assembler.ToCustomerOrderItemDao(customerOrderItem))).Id;
+                }
+                else
+                {
+                    await _miteNiaGestionDalService.Instance.UpdateCustomerOrderItemAsync(Assembler.Assembler.ToCustomerOrderItemDao(customerOrderItem));
+                }
+                message.List = new List<CustomerOrderItem>() { customerOrderItem };
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.Service, ex);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = ex.Message;
+            }
+            return message;
+        }
+
+        /// <summary>
+        /// userId is accepted but not used by the deletion.
+        /// </summary>
+        public async Task<ServiceMessage<CustomerOrderItem>> DeleteCustomerOrderItemAsync(int id, int? userId = null)
+        {
+            var message = new ServiceMessage<CustomerOrderItem>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                await _miteNiaGestionDalService.Instance.DeleteCustomerOrderItemAsync(id);
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.Service, ex);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = ex.Message;
+            }
+            return message;
+        }
+
+        private async Task AddAudit(string action, CustomerOrderItem oldValue, CustomerOrderItem newValue)
+        {
+            // Line changes are audited under the parent order's Id and the CustomerOrder type, not
+            // under the line's own Id.
+            await AddAudit<CustomerOrderItem>(action, ItemsEnum.CustomerOrder.ToString(), newValue.OrderId, newValue.UserId.GetValueOrDefault(1), oldValue, newValue);
+        }
+
+        #endregion
+
+        #region CustomerPayment
+
+        public async Task<ServiceMessage<CustomerPayment>> GetCustomerPaymentsAsync(
+            int? id = null,
+            string keyword = null,
+            DateTime? startDate = null,
+            DateTime? endDate = null,
+            DateTime? deadLineStartDate = null,
+            DateTime? deadLineEndDate = null,
+            int? paymentModeId = null,
+            int? exerciceId = null,
+            int? invoiceId = null,
+            int? customerId = null,
+            int page = 1,
+            int size = 200)
+        {
+            var message = new ServiceMessage<CustomerPayment>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                var result = await _miteNiaGestionDalService.Instance.GetCustomerPaymentsAsync(id, keyword, startDate, endDate,
+                                                                                               deadLineStartDate, deadLineEndDate, paymentModeId, exerciceId, invoiceId, customerId, page, size);
+                message.List = Assembler.Assembler.ToCustomerPaymentsList(result.List);
+                message.Pagination = Assembler.Assembler.ToPagination(result.Pagination);
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.Service, ex);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = ex.Message;
+            }
+            return message;
+        }
+
+        public async Task<ServiceMessage<CustomerPayment>> SaveCustomerPaymentAsync(CustomerPayment customerPayment)
+        {
+            var message = new ServiceMessage<CustomerPayment>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                if (customerPayment.Id == 0)
+                {
+                    // TransactionScopeAsyncFlowOption.Enabled lets the ambient transaction follow
+                    // the awaits below. Without it the scope stays on the starting thread, and
+                    // disposing it after an await that resumed on another thread throws. The
+                    // numbering, the payment header, its links and the status flags all commit
+                    // together only when Complete is reached. Any exception skips Complete, so
+                    // Dispose rolls the scope back.
+                    using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
+                    {
+                        customerPayment.Number = await GetReference(ItemsEnum.CustomerPayment, customerPayment.ExerciceId);
+                        customerPayment.Id = (await _miteNiaGestionDalService.Instance.CreateCustomerPaymentAsync(Assembler.Assembler.ToCustomerPaymentDao(customerPayment))).Id;
+                        if (customerPayment.Items != null && customerPayment.Items.Any())
+                        {
+                            foreach (var item in customerPayment.Items)
+                            {
+                                item.PaymentId = customerPayment.Id;
+                                await _miteNiaGestionDalService.Instance.CreatePaymentItemAsync(Assembler.Assembler.ToPaymentItemDao(item));
+                                // Passing true sets HasLitigation on the linked invoice or
+                                // supplier order. DeleteCustomerPaymentAsync passes false for the
+                                // same items. The exercice falls back to 0 when the payment has
+                                // none.
+                                await UpdateItemStatusAsync(item, customerPayment.ExerciceId.GetValueOrDefault(), true);
+                            }
+                        }
+                        // Complete is the last statement in the scope, so it runs only if every
+                        // create and status update above succeeded.
+                        scope.Complete();
+                    }
+                }
+                else
+                {
+                    // Updating an existing payment rewrites only the header. Its linked items and
+                    // their status flags are left as they are.
+                    await _miteNiaGestionDalService.Instance.UpdateCustomerPaymentAsync(Assembler.Assembler.ToCustomerPaymentDao(customerPayment));
+                }
+                message.List = new List<CustomerPayment>() { customerPayment };
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.Service, ex);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = ex.Message;
+            }
+            return message;
+        }
+
+        public async Task<ServiceMessage<CustomerPayment>> DeleteCustomerPaymentAsync(int id)
+        {
+            var message = new ServiceMessage<CustomerPayment>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                // The link deletions, the status resets and the payment deletion share one scope.
+                // A failure on any item undoes the whole delete instead of leaving the payment
+                // half unlinked.
+                using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
+                {
+                    // Invoice links and supplier order links are read separately and merged into
+                    // one list, so both kinds are unlinked before the payment row is deleted.
+                    var list = await _miteNiaGestionDalService.Instance.GetPaymentItemsAsync(id, ItemsEnumDao.Invoice);
+                    list.AddRange(await _miteNiaGestionDalService.Instance.GetPaymentItemsAsync(id, ItemsEnumDao.SupplierOrder));
+                    var items = list?.ToPaymentItemsList();
+                    if (items != null && items.Any())
+                    {
+                        foreach (var item in items)
+                        {
+                            // The DAL delete takes its own enum type, so the service enum is
+                            // mapped across by value.
+                            var itemTypeId = item.ItemTypeId.EnumToEnum<ItemsEnum, ItemsEnumDao>();
+                            // The link is removed before the payment itself, so the payment row is
+                            // never deleted while links still reference it.
+                            await _miteNiaGestionDalService.Instance.DeletePaymentItemAsync(item.PaymentId, itemTypeId, item.ItemId);
+                            // Exercice 0 is passed because the item is looked up by its ItemId
+                            // alone here. The flag is reset to false, reversing what
+                            // SaveCustomerPaymentAsync set.
+                            await UpdateItemStatusAsync(item, 0, false);
+                        }
+                    }
+                    await _miteNiaGestionDalService.Instance.DeleteCustomerPaymentAsync(id);
+                    scope.Complete();
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.Service, ex);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = ex.Message;
+            }
+            return message;
+        }
+
+        /// <summary>
+        /// Writes the status flag onto the document a payment item points to. Only Invoice and
+        /// SupplierOrder items are handled; any other item type falls through the switch and
+        /// changes nothing.
+        /// </summary>
+        private async Task UpdateItemStatusAsync(PaymentItem item, int exerciceId, bool status)
+        {
+            switch (item.ItemTypeId)
+            {
+                case ItemsEnum.Invoice:
+                    var invoice = await _miteNiaGestionDalService.Instance.GetSalesInvoicesAsync(item.ItemId, exerciceId: exerciceId);
+                    // List[0] requires the lookup to return at least one row. An empty list throws
+                    // here, and the caller's catch turns that into an error message, rolling back
+                    // the surrounding scope.
+                    invoice.List[0].HasLitigation = status;
+                    await _miteNiaGestionDalService.Instance.UpdateSalesInvoiceAsync(invoice.List[0]);
+                    break;
+                case ItemsEnum.SupplierOrder:
+                    var supplierOrder = await _miteNiaGestionDalService.Instance.GetSupplierOrdersAsync(item.ItemId, exerciceId: exerciceId);
+                    supplierOrder.List[0].HasLitigation = status;
+                    await _miteNiaGestionDalService.Instance.UpdateSupplierOrderAsync(supplierOrder.List[0]);
+                    break;
+            }
+        }
+
+        #endregion
+
+        #region Customer
+
+        public async Task<ServiceMessage<Customer>> GetCustomersAsync(
+            int? id = null,
+            string keyword = null,
+            int? companyId = null,
+            bool? enabled = null,
+            ThirdTypeEnum? type = null,
+            int? parentId = null,
+            int page = 1,
+            int size = 200)
+        {
+            var message = new ServiceMessage<Customer>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                // The filter stays null when no type is given, so the DAL receives no type
+                // restriction. Otherwise the value is mapped onto the DAL enum.
+                ThirdTypeEnumDao? stype = null;
+                if (type.HasValue)
+                {
+                    stype = type.Value.EnumToEnum<ThirdTypeEnum, ThirdTypeEnumDao>();
+                }
+                
+                var result = await _miteNiaGestionDalService.Instance.GetCustomersAsync(id, keyword, companyId, enabled, stype, parentId, page, size);
+                message.List = Assembler.Assembler.ToCustomersList(result.List);
+                message.Pagination = Assembler.Assembler.ToPagination(result.Pagination);
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.Service, ex);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = ex.Message;
+            }
+            return message;
+        }
+
+        public async Task<ServiceMessage<Customer>> SaveCustomerAsync(Customer customer)
+        {
+            var message = new ServiceMessage<Customer>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                if (customer.Id == 0)
+                {
+                    customer.Id = (await _miteNiaGestionDalService.Instance.CreateCustomerAsync(Assembler.Assembler.ToCustomerDao(customer))).Id;
+                    // The audit is written after the insert so it carries the new customer Id. The
+                    // password is generated only for newly created customers.
+                    await AddAudit(ActionEnumDao.Created.ToString(), null, customer);
+                    await GeneratePasswordAsync(customer);
+                }
+                else
+                {
+                    // The previous state is read before the update so the audit entry can record
+                    // both old and new values. A lookup with no result throws on [0] and is
+                    // reported as an error.
+                    var oldValue = (await _miteNiaGestionDalService.Instance.GetCustomersAsync(customer.Id))?.List?[0].ToCustomer();
+                    await _miteNiaGestionDalService.Instance.UpdateCustomerAsync(Assembler.Assembler.ToCustomerDao(customer));
+                    await AddAudit(ActionEnumDao.Updated.ToString(), oldValue, customer);
+                }
+                message.List = new List<Customer>() { customer };
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.Service, ex);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = ex.Message;
+            }
+            return message;
+        }
+
+        public async Task<ServiceMessage<Customer>> DeleteCustomerAsync(int id)
+        {
+            var message = new ServiceMessage<Customer>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                await _miteNiaGestionDalService.Instance.DeleteCustomerAsync(id);
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.Service, ex);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = ex.Message;
+            }
+            return message;
+        }
+
+        private async Task AddAudit(string action, Customer oldValue, Customer newValue)
+        {
+            await AddAudit<Customer>(action, ItemsEnum.Customer.ToString(), newValue.Id, newValue.UserId.GetValueOrDefault(1), oldValue, newValue);
+        }
+
+        #endregion
+
+        #region Feature
+
+        public async Task<ServiceMessage<Feature>> GetFeaturesAsync()
+        {
+            var message = new ServiceMessage<Feature>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                var result = await _miteNiaGestionDalService.Instance.GetFeaturesAsync();
+                message.List = Assembler.Assembler.ToFeaturesList(result);
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.Service, ex);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = ex.Message;
+            }
+            return message;
+        }
+
+        public async Task<ServiceMessage<Feature>> SaveFeatureAsync(Feature feature)
+        {
+            var message = new ServiceMessage<Feature>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                if (feature.Id == 0)
+                {
+                    feature.Id = (await _miteNiaGestionDalService.Instance.CreateFeatureAsync(Assembler.Assembler.ToFeatureDao(feature))).Id;
+                }
+                else
+                {
+                    await _miteNiaGestionDalService.Instance.UpdateFeatureAsync(Assembler.Assembler.ToFeatureDao(feature));
+                }
+                message.List = new List<Feature>() { feature };
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.Service, ex);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = ex.Message;
+            }
+            return message;
+        }
+
+        public async Task<ServiceMessage<Feature>> DeleteFeatureAsync(int Id)
+        {
+            var message = new ServiceMessage<Feature>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                await _miteNiaGestionDalService.Instance.DeleteFeatureAsync(Id);
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.Service, ex);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = ex.Message;
+            }
+            return message;
+        }
+
+        #endregion
+
+        #region FeatureRight
+
+        public async Task<ServiceMessage<FeatureRight>> GetFeatureRightsAsync(int userId)
+        {
+            var message = new ServiceMessage<FeatureRight>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                var result = await _miteNiaGestionDalService.Instance.GetFeatureRightsAsync(userId);
+                message.List = Assembler.Assembler.ToFeatureRightsList(result);
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.Service, ex);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = ex.Message;
+            }
+            return message;
+        }
+
+        public async Task<ServiceMessage<FeatureRight>> SaveFeatureRightAsync(FeatureRight featureRight)
+        {
+            var message = new ServiceMessage<FeatureRight>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                if (featureRight.Id == 0)
+                {
+                    featureRight.Id = (await _miteNiaGestionDalService.Instance.CreateFeatureRightAsync(Assembler.Assembler.ToFeatureRightDao(featureRight))).Id;
+                }
+                else
+                {
+                    await _miteNiaGestionDalService.Instance.UpdateFeatureRightAsync(Assembler.Assembler.ToFeatureRightDao(featureRight));
+                }
+                message.List = new List<FeatureRight>() { featureRight };
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.Service, ex);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = ex.Message;
+            }
+            return message;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,117 @@
+using System;
+using System.Threading.Tasks;
+using MiteNia.Common.Assembler;
+using MiteNia.Common.Communication;
+using MiteNia.Common.Log;
+using MiteNia.Gestion.Dal.Dao;
+using MiteNia.Gestion.Service.Assembler;
+using MiteNia.Gestion.Service.Data;
+using MiteNia.Gestion.Service.Data.Enum;
+
+namespace MiteNia.Gestion.Service
+{
+    public partial class MiteNiaGestionService
+    {
+        /// <summary>
+        /// Wraps the DAL lookup in a ServiceMessage. Failures are logged and returned as
+        /// IsOperationSuccess = false with the exception text, never thrown.
+        /// </summary>
+        public async Task<ServiceMessage<SupplierInvoiceItem>> GetSupplierInvoiceItemsAsync(int? id = null, int? invoiceId = null)
+        {
+            var message = new ServiceMessage<SupplierInvoiceItem>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                message.List = (await _miteNiaGestionDalService.Instance.GetSupplierInvoiceItemsAsync(id, invoiceId)).ToSupplierInvoiceItemsList();
+            }
+            catch (Exception exception)
+            {
+                Logger.TraceLog(LProjectEnum.SmartBilling, exception);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = exception.Message;
+            }
+            return message;
+        }
+        /// <summary>
+        /// Creates a line when Id is 0, otherwise updates it, and audits the change under the
+        /// parent invoice.
+        /// </summary>
+        public async Task<ServiceMessage<SupplierInvoiceItem>> SaveSupplierInvoiceItemAsync(SupplierInvoiceItem supplierInvoiceItem)
+        {
+            var message = new ServiceMessage<SupplierInvoiceItem>();
+            // Old is shared instance state. It is reset so an "Add" never carries a stale snapshot
+            // from an earlier call.
+            Old = null;
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                var item = GenericAssembler.AssemblerToDao<SupplierInvoiceItemDao>(supplierInvoiceItem);
+
+                if (item != null)
+                {
+                    // Any change to a line also renews the parent invoice's Etag, so holders of
+                    // the invoice see it as modified.
+                    await _miteNiaGestionDalService.Instance.UpdateSupplierInvoiceAsync(null, supplierInvoiceItem.InvoiceId, Etag: Guid.NewGuid());
+                }
+
+                if (supplierInvoiceItem.Id == 0)
+                    await _miteNiaGestionDalService.Instance.CreateSupplierInvoiceItemAsync(item);
+                else
+                {
+                    // The stored line is read before the update so the audit holds the prior
+                    // values.
+                    Old = GenericAssembler.AssemblerToView<SupplierInvoiceItem>((await _miteNiaGestionDalService.Instance.GetSupplierInvoiceItemsAsync(supplierInvoiceItem.Id)).ToFirstSupplierInvoiceItem());
+                    await _miteNiaGestionDalService.Instance.UpdateSupplierInvoiceItemAsync(item);
+                }
+
+                // The request object, not a fresh read, is audited as the new value.
+                await AddAudit(supplierInvoiceItem.Id == 0 ? "Add" : "Update", Old, supplierInvoiceItem);
+            }
+            catch (Exception exception)
+            {
+                Logger.TraceLog(LProjectEnum.SmartBilling, exception);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = exception.Message;
+            }
+            return message;
+        }
+        /// <summary>
+        /// Old must be read before the delete. Its InvoiceId is needed afterwards to renew the
+        /// invoice Etag and to key the audit.
+        /// </summary>
+        public async Task<ServiceMessage<SupplierInvoiceItem>> DeleteSupplierInvoiceItemAsync(int id, int? userId = null)
+        {
+            var message = new ServiceMessage<SupplierInvoiceItem>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                Old = GenericAssembler.AssemblerToView<SupplierInvoiceItem>((await _miteNiaGestionDalService.Instance.GetSupplierInvoiceItemsAsync(id)).ToFirstSupplierInvoiceItem());
+                await _miteNiaGestionDalService.Instance.DeleteSupplierInvoiceItemAsync(id);
+                await _miteNiaGestionDalService.Instance.UpdateSupplierInvoiceAsync(null, Old.InvoiceId, Etag: Guid.NewGuid());
+                // A stub holding only the parent id and user stands in for the deleted line, so
+                // the audit records it against the right invoice.
+                New = new SupplierInvoiceItem { InvoiceId = Old.InvoiceId, UserId = userId };
+                await AddAudit("Delete", Old, New);
+            }
+            catch (Exception exception)
+            {
+                Logger.TraceLog(LProjectEnum.SmartBilling, exception);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = exception.Message;
+            }
+            return message;
+        }
+        /// <summary>
+        /// Line changes are filed under the SupplierInvoice item type and the invoice id, not the
+        /// line's own id.
+        /// </summary>
+        private async Task AddAudit(string action, SupplierInvoiceItem oldValue, SupplierInvoiceItem newValue)
+        {
+            await this.AddAudit(action, ItemsEnum.SupplierInvoice.ToString(), newValue.InvoiceId,
+                  newValue.UserId.GetValueOrDefault(1), oldValue, newValue);
+        }
+    }
+}

@@ -1,0 +1,428 @@
+using MiteNia.Common.Communication;
+using MiteNia.Common.Log;
+using MiteNia.Common.Pattern;
+using MiteNia.Common.Serialization;
+using MiteNia.Common.Util;
+using MiteNia.Gestion.Dal;
+using MiteNia.Gestion.Dal.Dao;
+using MiteNia.Gestion.Service.Assembler;
+using MiteNia.Gestion.Service.Data;
+using MiteNia.Gestion.Service.Data.Enum;
+using MiteNia.Gestion.Service.Interface;
+using MiteNia.Gestion.Service.ServiceReference;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.ServiceModel;
+using System.Threading.Tasks;
+
+namespace MiteNia.Gestion.Service
+{
+	/// <summary>
+	/// Implémentation du service WCF
+	/// </summary>
+	[ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, ConcurrencyMode = ConcurrencyMode.Multiple)]
+	public partial class MiteNiaGestionService : IMiteNiaGestionService
+	{
+		private bool _initialized;
+
+		private SMServiceInstanceManager<MiteNiaGestionDalService> _miteNiaGestionDalService;
+
+		private static Dictionary<ItemsEnum, string> prefixs;
+
+		public async Task<ServiceMessage<Project>> GetProjetsAsync(int? id = null)
+		{
+			ServiceMessage<Project> message = new ServiceMessage<Project>();
+
+			try
+			{
+				Initialize();
+				message.IsOperationSuccess = true;
+				message.List = Assembler.Assembler.ToProjetsList(await this._miteNiaGestionDalService.Instance.GetProjetsAsync(id));
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+		public async Task<ServiceMessage<Project>> SaveProjetAsync(Project projet)
+		{
+			ServiceMessage<Project> message = new ServiceMessage<Project>();
+
+			try
+			{
+				Initialize();
+				message.IsOperationSuccess = true;
+				if (projet.Id == 0)
+				{
+					if (string.IsNullOrWhiteSpace(projet.Number))
+					{
+						projet.Number = await GetReference(ItemsEnum.Project, companyId: projet.CompanyId);
+					}
+
+					projet.Id = (await _miteNiaGestionDalService.Instance.CreateProjetAsync(Assembler.Assembler.ToProjetDao(projet))).Id;
+				}
+				else
+				{
+					await _miteNiaGestionDalService.Instance.UpdateProjetAsync(Assembler.Assembler.ToProjetDao(projet));
+				}
+
+				message.List = new List<Project>() { projet };
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+		public async Task<ServiceMessage<Project>> DeleteProjetAsync(int id)
+		{
+			ServiceMessage<Project> message = new ServiceMessage<Project>();
+
+			try
+			{
+				Initialize();
+				message.IsOperationSuccess = true;
+				await _miteNiaGestionDalService.Instance.DeleteProjetAsync(id);
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+		public async Task<ServiceMessage<Address>> GetAddressesAsync(int? id = null, int? customerId = null, int? supplierId = null)
+		{
+			Initialize();
+			ServiceMessage<Address> message = new ServiceMessage<Address>();
+			try
+			{
+				message.IsOperationSuccess = true;
+				message.List = Assembler.Assembler.ToAddressesList(await this._miteNiaGestionDalService.Instance.GetAddressesAsync(id, customerId, supplierId));
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+		public async Task<ServiceMessage<Address>> SaveAddressAsync(Address address)
+		{
+			ServiceMessage<Address> message = new ServiceMessage<Address>();
+			try
+			{
+				Initialize();
+				message.IsOperationSuccess = true;
+				address.Operation = address.Id == 0 ? OperationType.INSERT : OperationType.UPDATE;
+				if (address.Operation == OperationType.INSERT)
+				{
+					address.DateCreated = address.DateModified = DateTime.Now;
+					address.Id = (await _miteNiaGestionDalService.Instance.CreateAddressAsync(Assembler.Assembler.ToAddressDao(address))).Id;
+				}
+				else
+				{
+					var oldValue = ToAddress((await _miteNiaGestionDalService.Instance.GetAddressesAsync(id: address.Id)).First());
+					address.DateModified = DateTime.Now;
+					await _miteNiaGestionDalService.Instance.UpdateAddressAsync(Assembler.Assembler.ToAddressDao(address));
+					AddAudit("ADR_EDIT", oldValue, address);
+
+				}
+				message.List = new List<Address>() { address };
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+		public async Task<ServiceMessage<Address>> DeleteAddressesAsync(List<int> ids, int? userId)
+		{
+			ServiceMessage<Address> message = new ServiceMessage<Address>();
+			try
+			{
+				message.IsOperationSuccess = true;
+				await _miteNiaGestionDalService.Instance.DeleteAddressAsync(ids);
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+		private async Task AddAudit(string action, Address oldValue, Address newValue)
+		{
+			string type = newValue.CustomerId != null ? ItemsEnum.Customer.ToString() : ItemsEnum.Supplier.ToString();
+			int? id = newValue.CustomerId != null ? newValue.CustomerId : newValue.SupplierId;
+			await AddAudit(action, type, id ?? default(int), newValue.UserId ?? 1, oldValue, newValue);
+		}
+
+		public async Task<ServiceMessage<Audit>> GetAuditsAsync(string type, int typeId)
+		{
+			ServiceMessage<Audit> message = new ServiceMessage<Audit>();
+			try
+			{
+				Initialize();
+				message.IsOperationSuccess = true;
+				message.List = Assembler.Assembler.ToAuditsList(await _miteNiaGestionDalService.Instance.GetAuditsAsync(type, typeId));
+				message.List.ForEach(a => a.Items = a.Content == null ? null : Utility.Deserialize<List<AuditItem>>(a.Content));
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+		public async Task<ServiceMessage<Audit>> SaveAuditAsync(Audit audit)
+		{
+			ServiceMessage<Audit> message = new ServiceMessage<Audit>();
+			try
+			{
+				Initialize();
+				message.IsOperationSuccess = true;
+				if (audit.Id == 0)
+				{
+					audit.Id = (await _miteNiaGestionDalService.Instance.CreateAuditAsync(Assembler.Assembler.ToAuditDao(audit))).Id;
+				}
+				else
+				{
+					await _miteNiaGestionDalService.Instance.UpdateAuditAsync(Assembler.Assembler.ToAuditDao(audit));
+				}
+				message.List = new List<Audit>() { audit };
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+		public async Task<ServiceMessage<Audit>> DeleteAuditAsync(int Id)
+		{
+			ServiceMessage<Audit> message = new ServiceMessage<Audit>();
+			try
+			{
+				Initialize();
+				message.IsOperationSuccess = true;
+				await _miteNiaGestionDalService.Instance.DeleteAuditAsync(Id);
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+		public async Task<ServiceMessage<Bank>> GetBanksAsync()
+		{
+			ServiceMessage<Bank> message = new ServiceMessage<Bank>();
+			try
+			{
+				Initialize();
+				message.IsOperationSuccess = true;
+				message.List = Assembler.Assembler.ToBanksList(await _miteNiaGestionDalService.Instance.GetBanksAsync());
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+		public async Task<ServiceMessage<Bank>> SaveBankAsync(Bank bank)
+		{
+			ServiceMessage<Bank> message = new ServiceMessage<Bank>();
+			try
+			{
+				Initialize();
+				message.IsOperationSuccess = true;
+				if (bank.Id == 0)
+				{
+					bank.Id = (await _miteNiaGestionDalService.Instance.CreateBankAsync(Assembler.Assembler.ToBankDao(bank))).Id;
+				}
+				else
+				{
+					await _miteNiaGestionDalService.Instance.UpdateBankAsync(Assembler.Assembler.ToBankDao(bank));
+				}
+				message.List = new List<Bank>() { bank };
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+		public async Task<ServiceMessage<Bank>> DeleteBankAsync(int Id)
+		{
+			ServiceMessage<Bank> message = new ServiceMessage<Bank>();
+			try
+			{
+				Initialize();
+				message.IsOperationSuccess = true;
+				await _miteNiaGestionDalService.Instance.DeleteBankAsync(Id);
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+		public async Task<ServiceMessage<Commercial>> GetCommercialsAsync(int? id = null, int? companyId = null)
+		{
+			ServiceMessage<Commercial> message = new ServiceMessage<Commercial>();
+			try
+			{
+				Initialize();
+				message.IsOperationSuccess = true;
+				message.List = Assembler.Assembler.ToCommercialsList(await _miteNiaGestionDalService.Instance.GetCommercialsAsync(id, companyId));
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+		public async Task<ServiceMessage<Commercial>> SaveCommercialAsync(Commercial commercial)
+		{
+			ServiceMessage<Commercial> message = new ServiceMessage<Commercial>();
+			try
+			{
+				Initialize();
+				message.IsOperationSuccess = true;
+				if (commercial.Id == 0)
+				{
+					commercial.Id = (await _miteNiaGestionDalService.Instance.CreateCommercialAsync(Assembler.Assembler.ToCommercialDao(commercial))).Id;
+				}
+				else
+				{
+					await _miteNiaGestionDalService.Instance.UpdateCommercialAsync(Assembler.Assembler.ToCommercialDao(commercial));
+				}
+				message.List = new List<Commercial>() { commercial };
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+		public async Task<ServiceMessage<Commercial>> DeleteCommercialAsync(int Id)
+		{
+			ServiceMessage<Commercial> message = new ServiceMessage<Commercial>();
+			try
+			{
+				Initialize();
+				message.IsOperationSuccess = true;
+				await _miteNiaGestionDalService.Instance.DeleteCommercialAsync(Id);
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+		public async Task<ServiceMessage<Company>> GetCompanysAsync()
+		{
+			ServiceMessage<Company> message = new ServiceMessage<Company>();
+			try
+			{
+				Initialize();
+				message.IsOperationSuccess = true;
+				List<CompanyDao> companysDao = await _miteNiaGestionDalService.Instance.GetCompanysAsync(null);
+				message.List = Assembler.Assembler.ToCompanysList(companysDao);
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+		public async Task<ServiceMessage<Company>> SaveCompanyAsync(Company company)
+		{
+			ServiceMessage<Company> message = new ServiceMessage<Company>();
+			try
+			{
+				Initialize();
+				message.IsOperationSuccess = true;
+				if (company.Id == 0)
+				{
+					company.Id = (await _miteNiaGestionDalService.Instance.CreateCompanyAsync(Assembler.Assembler.ToCompanyDao(company))).Id;
+				}
+				else
+				{
+					await _miteNiaGestionDalService.Instance.UpdateCompanyAsync(Assembler.Assembler.ToCompanyDao(company));
+				}
+				message.List = new List<Company>() { company };
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+		public async Task<ServiceMessage<Company>> DeleteCompanyAsync(int Id)
+		{
+			ServiceMessage<Company> message = new ServiceMessage<Company>();
+			try
+			{
+				Initialize();
+				message.IsOperationSuccess = true;
+				await _miteNiaGestionDalService.Instance.DeleteCompanyAsync(Id);
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+		public async Task<ServiceMessage<CompanyExercice>> GetCompanyExercicesAsync(int? companyId, bool? current)
+		{
+			ServiceMessage<CompanyExercice> message = new ServiceMessage<CompanyExercice>();
+			try
+			{
+				Initialize();
+				message.IsOperationSuccess = true;
+				message.List = Assembler.Assembler.ToCompanyExercicesList(await _miteNiaGestionDalService.Instance.GetCompanyExercicesAsync(companyId, current));
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+	}
+}

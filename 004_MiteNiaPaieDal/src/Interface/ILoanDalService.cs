@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using MiteNia.Paie.Dal.Dao;
+
+namespace MiteNia.Paie.Dal.Interface
+{
+    /// <summary>
+    /// Data-access contract for employee loans.
+    /// </summary>
+    public interface ILoanDalService
+    {
+        /// <summary>
+        /// All four filters are nullable and none has a default. The notRefunded flag is bool?, so
+        /// null is distinct from false.
+        /// </summary>
+        Task<List<LoanDao>> GetLoansAsync(Guid? id, Guid? employeeId, bool? notRefunded, Guid? bulletinId);
+
+        Task<LoanDao> CreateLoanAsync(LoanDao loanDao);
+
+        Task<LoanDao> UpdateLoanAsync(LoanDao loanDao);
+
+        Task<bool> DeleteLoanAsync(Guid id);
+
+        Task BulkInsert(IEnumerable<LoanDao> list);
+    }
+}

@@ -1,0 +1,15 @@
+using System.ServiceModel;
+using MiteNia.Common.Pattern;
+using MiteNia.Common.Serialization;
+using MiteNia.Paie.Dal;
+using MiteNia.Paie.Service.Interface;
+
+namespace MiteNia.Paie.Service
+{
+    /// <summary>
+    /// MiteNia service
+    /// </summary>
+    public partial class MiteNiaPaieService : IMiteNiaPaieService
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using MiteNia.Common.Pattern;
+using MiteNia.Paie.Dal;
+using MiteNia.Paie.Service.Interface;
+using System.ServiceModel;
+
+namespace MiteNia.Paie.Service
+{
+    /// <summary>
+    /// Service MiteNiaPaieService
+    /// </summary>
+    public partial class MiteNiaPaieService : IMiteNiaPaieService
+    {
+    }
+}

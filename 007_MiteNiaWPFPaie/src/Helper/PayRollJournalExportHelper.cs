@@ -1,0 +1,9 @@
+namespace MiteNia.WPF.Paie.Helper
+{
+    internal class PayRollJournalExportHelper
+    {
+        public PayRollJournalExportHelper()
+        {
+        }
+    }
+}

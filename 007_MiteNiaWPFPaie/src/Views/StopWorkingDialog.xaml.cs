@@ -1,0 +1,20 @@
+using MiteNia.WPF.Paie.ViewModel;
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace MiteNia.WPF.Paie.Views
+{
+    /// <summary>
+    /// Logique d'interaction pour StopWorkingDialog.xaml
+    /// </summary>
+    public partial class StopWorkingDialog : Window
+    {
+        public StopWorkingDialog()
+        {
+            InitializeComponent();
+            // CloseAction lets the view model close this dialog without holding a reference to it.
+            this.DataContext = new EmployeeWorkStopingViewModel { CloseAction =()=> this.Close() }.Initialize(AppContext.Items);
+        }
+    }
+}
