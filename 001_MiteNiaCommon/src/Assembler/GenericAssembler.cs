@@ -6,6 +6,8 @@ using System.Reflection;
 
 namespace MiteNia.Common.Assembler
 { 
+    using Exception = System.Exception;
+
     /// <summary>
     /// Reflection-based copying between data and view models by property name, with an optional map
     /// from view types to data types for nested objects and lists.

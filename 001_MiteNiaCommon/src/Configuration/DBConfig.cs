@@ -8,6 +8,8 @@ using System.Configuration;
 
 namespace MiteNia.Common.Configuration
 {
+    using Exception = System.Exception;
+
     /// <summary>
     /// Database checks, backup, restore and schema updates, all resolved through named connection
     /// strings in the config file.

@@ -6,6 +6,8 @@ using System.IO;
 
 namespace MiteNia.Common.Log
 {
+  using Exception = System.Exception;
+
   /// <summary>
   /// Writes one file per day into a per-project folder under the user profile; logging failures are
   /// swallowed so they never reach the caller.
@@ -58,6 +60,14 @@ namespace MiteNia.Common.Log
       catch (Exception)
       {
       }
+    }
+
+    /// <summary>
+    /// Logs an exception caught in a layer that does not name itself; the payroll service by default.
+    /// </summary>
+    public static void TraceLog(this Exception ex, LProjectEnum project = LProjectEnum.PAIE_SERVICE)
+    {
+      TraceLog(project, ex);
     }
 
     public static void TraceLog(LProjectEnum project, Exception ex, object data = null)

@@ -6,6 +6,8 @@ using System.Net;
 
 namespace MiteNia.Common.Mailing
 {
+    using Exception = System.Exception;
+
   public static class  MailHelper
     {
     /// <summary>

@@ -2,6 +2,8 @@ using System;
 
 namespace MiteNia.Common.Pattern
 {
+  using Exception = System.Exception;
+
     /// <summary>
     /// Shares one instance per closed generic type across the whole process, because the fields are
     /// static; once disposed, every manager for that T refuses access.

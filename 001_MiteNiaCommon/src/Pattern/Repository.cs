@@ -6,14 +6,16 @@ using System.Threading.Tasks;
 using Dapper;
 using System.Linq;
 using System.Transactions;
+using MiteNia.Common.Utilities;
 
 namespace MiteNia.Common.Pattern
 {
     /// <summary>
     /// Each operation calls one stored procedure whose name the subclass assigns.
     /// </summary>
-    public abstract class Repository<TModel> : IDisposable
+    public abstract class Repository<TModel, TKey> : IDisposable where TKey : struct
     {
+        protected string TableName;
         protected string CreateSoredProcedure;
         protected string UpdateSoredProcedure;
         protected string SelectSoredProcedure;
@@ -59,7 +61,7 @@ namespace MiteNia.Common.Pattern
         /// <summary>
         /// The select procedure receives a null Id to return every row.
         /// </summary>
-        public virtual async Task<List<TModel>> GetAllAsync(int? Id = null)
+        public virtual async Task<List<TModel>> GetAllAsync(TKey? Id = null)
         {
             using (IDbConnection db = Connection)
             {                
@@ -69,7 +71,7 @@ namespace MiteNia.Common.Pattern
             }
         }
 
-        public async Task<TModel> GetAsync(int Id)
+        public async Task<TModel> GetAsync(TKey Id)
         {
             using (IDbConnection db = Connection)
             {
@@ -83,11 +85,11 @@ namespace MiteNia.Common.Pattern
         /// The create procedure must select the new id as its first result; otherwise 0 is
         /// returned.
         /// </summary>
-        public async Task<int> CreateAsync(TModel model)
+        public async Task<TKey> CreateAsync(TModel model)
         {
             using (IDbConnection db = Connection)
             {
-                var result = (await db.QueryAsync<int>(this.CreateSoredProcedure, Map(model), commandType: CommandType.StoredProcedure)).FirstOrDefault();
+                var result = (await db.QueryAsync<TKey>(this.CreateSoredProcedure, Map(model), commandType: CommandType.StoredProcedure)).FirstOrDefault();
                 db.Close();
                 return result;
             }
@@ -104,7 +106,7 @@ namespace MiteNia.Common.Pattern
             }
         }
 
-        public async Task<bool> DeleteAsync(int Id)
+        public async Task<bool> DeleteAsync(TKey Id)
         {
             // Async flow is enabled so the transaction follows the awaited call across threads;
             // without it the scope would be lost after the await.
@@ -137,9 +139,35 @@ namespace MiteNia.Common.Pattern
             return true;
         }
 
+        /// <summary>
+        /// Writes the whole list into TableName in one bulk copy.
+        /// </summary>
+        public async Task DTBulkInsert(IEnumerable<TModel> list)
+        {
+            using (var db = (SqlConnection)Connection)
+            {
+                await db.BulkInsert(list, TableName);
+            }
+        }
+
         public void Dispose()
         {
 
+        }
+    }
+
+    /// <summary>
+    /// Repository of a table with int ids.
+    /// </summary>
+    public abstract class Repository<TModel> : Repository<TModel, int>
+    {
+        [Obsolete("Please pass connection string to constructor")]
+        protected Repository()
+        {
+        }
+
+        protected Repository(string connectionString) : base(connectionString)
+        {
         }
     }
 }

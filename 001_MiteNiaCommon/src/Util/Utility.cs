@@ -12,6 +12,8 @@ using System.Windows;
 
 namespace MiteNia.Common.Util
 {
+  using Exception = System.Exception;
+
   public static class Utility
   {
     public static string EnumToString<T>(T value) {
@@ -22,8 +24,16 @@ namespace MiteNia.Common.Util
     /// Returns default(M) when the input is null; otherwise the enum name of From must exist in M
     /// or Enum.Parse throws.
     /// </summary>
-    public static M EnumToEnum<T, M>(T From) {
+    public static M EnumToEnum<T, M>(this T From) {
         return From == null ? default(M) : (M)Enum.Parse(typeof(M), From.ToString());
+    }
+
+    /// <summary>
+    /// True for a null list or one without any element.
+    /// </summary>
+    public static bool IsNullOrEmpty<T>(this IEnumerable<T> list)
+    {
+        return list == null || !list.Any();
     }
 
     /// <summary>

@@ -1,0 +1,9 @@
+namespace MiteNia.Common.Pattern
+{
+    /// <summary>
+    /// Marks a data-layer service that SMServiceInstanceManager may create and hold.
+    /// </summary>
+    public interface IMiteNiaService
+    {
+    }
+}
