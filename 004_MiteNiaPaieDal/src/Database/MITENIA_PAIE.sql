@@ -118,6 +118,17 @@ BEGIN
 END$$
 DELIMITER ;
 
+-- ---------------------------------------------------------------------------------------------------
+-- First user
+-- ---------------------------------------------------------------------------------------------------
+
+-- The first administrator: login "admin", password "123456" (to be changed after the first log in);
+-- Salt = SHA-256 of the login, as the user form makes it.
+INSERT INTO smp_user (Id, Name, `Function`, Phone, Email, Login, IsAdmin, IsBlocked, Password, Salt)
+VALUES ('00000000-0000-0000-0000-000000000001', 'Administrateur', NULL, NULL, NULL, 'admin', 1, 0,
+        'BCA874636E0C53305B10BF1CE23A28BB51ADD791082AEF65F104DDC4CCC71BA4',
+        '8C6976E5B5410415BDE908BD4DEE15DFB167A9C873FC4BB8A81F6F2AB448A918');
+
 -- ----------------------------------------------------------------------------------------------------
 -- smp_company_right
 -- ----------------------------------------------------------------------------------------------------
@@ -1471,7 +1482,7 @@ DELIMITER ;
 -- ====================================================================================================
 -- #15 Payroll settings profiles
 -- A company has settings profiles; each part below belongs to one profile (ProfileId). A new profile
--- copies the parts of the default profile, whose Id is the empty Guid (seeded at the end of this section).
+-- copies the parts of the default profile, whose Id is the empty Guid (the service's DefaultProfileId).
 -- ====================================================================================================
 
 -- ----------------------------------------------------------------------------------------------------
@@ -2465,21 +2476,6 @@ BEGIN
     ORDER BY t.Designation;
 END$$
 DELIMITER ;
-
--- ---------------------------------------------------------------------------------------------------
--- First user and default settings profile
--- ---------------------------------------------------------------------------------------------------
-
--- The first administrator: login "admin", password "123456" (to be changed after the first log in);
--- Salt = SHA-256 of the login, as the user form makes it.
-INSERT INTO smp_user (Id, Name, `Function`, Phone, Email, Login, IsAdmin, IsBlocked, Password, Salt)
-VALUES ('00000000-0000-0000-0000-000000000001', 'Administrateur', NULL, NULL, NULL, 'admin', 1, 0,
-        'BCA874636E0C53305B10BF1CE23A28BB51ADD791082AEF65F104DDC4CCC71BA4',
-        '8C6976E5B5410415BDE908BD4DEE15DFB167A9C873FC4BB8A81F6F2AB448A918');
-
--- The default profile (empty Guid) that every new profile copies.
-INSERT INTO smp_setting_profile (Id, CompanyId, Designation, Description, Date, IsDefault)
-VALUES ('00000000-0000-0000-0000-000000000000', '00000000-0000-0000-0000-000000000000', 'Default', 'Default', '2024-01-01', 1);
 
 
 -- ====================================================================================================
