@@ -1,0 +1,1206 @@
+-- =============================================================================
+-- MITENIA_GESTION: commercial-management database (MariaDB 10.11)
+--
+-- Restored by CreateDatabaseIfNotExiste (copied to the output as
+-- BackUp/MITENIA_GESTION.bak) into a freshly created database: plain statements,
+-- no CREATE DATABASE / USE, procedures inside DELIMITER blocks.
+--
+-- Conventions
+--   * Tables are named smg_ + the Dao name in snake_case, without "Dao"; columns
+--     carry the Dao property names. Keys are INT AUTO_INCREMENT (item
+--     attachments: CHAR(36) Guid chosen by the caller). No foreign keys.
+--   * Procedures are named as the repositories name them. A parameter carries
+--     the name Dapper sends (the Dao property, the repository's Map member or
+--     the anonymous object's member); in the bodies columns are always
+--     qualified with a table alias, since a bare name is the parameter.
+--   * A create procedure selects the new id as its first result. A select
+--     procedure called with a NULL id returns every row.
+-- =============================================================================
+
+-- =============================================================================
+-- #9 Company folders, fiscal years, users and rights, numbering, audit,
+-- attachments, projects and the schema version
+-- =============================================================================
+
+-- -----------------------------------------------------------------------------
+-- Company folders (smg_company)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_company;
+CREATE TABLE smg_company (
+    Id            INT AUTO_INCREMENT PRIMARY KEY,
+    Name          VARCHAR(255) NULL,
+    LegalStatusId INT NULL,
+    Capital       DECIMAL(18,3) NOT NULL DEFAULT 0,
+    AdresseLine1  VARCHAR(255) NULL,
+    AdresseLine2  VARCHAR(255) NULL,
+    Zip           VARCHAR(255) NULL,
+    Phone         VARCHAR(255) NULL,
+    Fax           VARCHAR(255) NULL,
+    Email         VARCHAR(255) NULL,
+    WebSite       VARCHAR(255) NULL,
+    Logo          VARCHAR(255) NULL,
+    ICE           VARCHAR(255) NULL,
+    TradeRegister VARCHAR(255) NULL,
+    TaxIdentifier VARCHAR(255) NULL,
+    CNSS          VARCHAR(255) NULL,
+    BankId        INT NULL,
+    Account       VARCHAR(255) NULL,
+    Agency        VARCHAR(255) NULL,
+    Domicile      VARCHAR(255) NULL,
+    Currency      VARCHAR(255) NULL,
+    Symbole       VARCHAR(255) NULL,
+    Mobile        VARCHAR(255) NULL,
+    PatentNumber  VARCHAR(255) NULL,
+    City          VARCHAR(255) NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_company_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_company_i(
+    IN Name          VARCHAR(255),
+    IN LegalStatusId INT,
+    IN Capital       DECIMAL(18,3),
+    IN AdresseLine1  VARCHAR(255),
+    IN AdresseLine2  VARCHAR(255),
+    IN Zip           VARCHAR(255),
+    IN Phone         VARCHAR(255),
+    IN Fax           VARCHAR(255),
+    IN Email         VARCHAR(255),
+    IN WebSite       VARCHAR(255),
+    IN Logo          VARCHAR(255),
+    IN ICE           VARCHAR(255),
+    IN TradeRegister VARCHAR(255),
+    IN TaxIdentifier VARCHAR(255),
+    IN CNSS          VARCHAR(255),
+    IN BankId        INT,
+    IN Account       VARCHAR(255),
+    IN Agency        VARCHAR(255),
+    IN Domicile      VARCHAR(255),
+    IN Currency      VARCHAR(255),
+    IN Symbole       VARCHAR(255),
+    IN Mobile        VARCHAR(255),
+    IN PatentNumber  VARCHAR(255),
+    IN City          VARCHAR(255)
+)
+BEGIN
+    INSERT INTO smg_company (Name, LegalStatusId, Capital, AdresseLine1, AdresseLine2, Zip, Phone, Fax, Email,
+            WebSite, Logo, ICE, TradeRegister, TaxIdentifier, CNSS, BankId, Account, Agency,
+            Domicile, Currency, Symbole, Mobile, PatentNumber, City)
+    VALUES (Name, LegalStatusId, Capital, AdresseLine1, AdresseLine2, Zip, Phone, Fax, Email,
+            WebSite, Logo, ICE, TradeRegister, TaxIdentifier, CNSS, BankId, Account, Agency,
+            Domicile, Currency, Symbole, Mobile, PatentNumber, City);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_company_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_company_u(
+    IN Id            INT,
+    IN Name          VARCHAR(255),
+    IN LegalStatusId INT,
+    IN Capital       DECIMAL(18,3),
+    IN AdresseLine1  VARCHAR(255),
+    IN AdresseLine2  VARCHAR(255),
+    IN Zip           VARCHAR(255),
+    IN Phone         VARCHAR(255),
+    IN Fax           VARCHAR(255),
+    IN Email         VARCHAR(255),
+    IN WebSite       VARCHAR(255),
+    IN Logo          VARCHAR(255),
+    IN ICE           VARCHAR(255),
+    IN TradeRegister VARCHAR(255),
+    IN TaxIdentifier VARCHAR(255),
+    IN CNSS          VARCHAR(255),
+    IN BankId        INT,
+    IN Account       VARCHAR(255),
+    IN Agency        VARCHAR(255),
+    IN Domicile      VARCHAR(255),
+    IN Currency      VARCHAR(255),
+    IN Symbole       VARCHAR(255),
+    IN Mobile        VARCHAR(255),
+    IN PatentNumber  VARCHAR(255),
+    IN City          VARCHAR(255)
+)
+BEGIN
+    UPDATE smg_company c
+    SET c.Name = Name,
+        c.LegalStatusId = LegalStatusId,
+        c.Capital = Capital,
+        c.AdresseLine1 = AdresseLine1,
+        c.AdresseLine2 = AdresseLine2,
+        c.Zip = Zip,
+        c.Phone = Phone,
+        c.Fax = Fax,
+        c.Email = Email,
+        c.WebSite = WebSite,
+        c.Logo = Logo,
+        c.ICE = ICE,
+        c.TradeRegister = TradeRegister,
+        c.TaxIdentifier = TaxIdentifier,
+        c.CNSS = CNSS,
+        c.BankId = BankId,
+        c.Account = Account,
+        c.Agency = Agency,
+        c.Domicile = Domicile,
+        c.Currency = Currency,
+        c.Symbole = Symbole,
+        c.Mobile = Mobile,
+        c.PatentNumber = PatentNumber,
+        c.City = City
+    WHERE c.Id = Id;
+END$$
+DELIMITER ;
+
+-- CompanyRepository.GetAllAsync splits each row on "Id": the company, its current
+-- fiscal year (NULL columns when it has none) and its legal status.
+DROP PROCEDURE IF EXISTS ps_smg_company_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_company_s(
+    IN Id INT
+)
+BEGIN
+    SELECT c.Id,
+           c.Name,
+           c.LegalStatusId,
+           c.Capital,
+           c.AdresseLine1,
+           c.AdresseLine2,
+           c.Zip,
+           c.Phone,
+           c.Fax,
+           c.Email,
+           c.WebSite,
+           c.Logo,
+           c.ICE,
+           c.TradeRegister,
+           c.TaxIdentifier,
+           c.CNSS,
+           c.BankId,
+           c.Account,
+           c.Agency,
+           c.Domicile,
+           c.Currency,
+           c.Symbole,
+           c.Mobile,
+           c.PatentNumber,
+           c.City,
+           e.Id,
+           e.CompanyId,
+           e.StartDate,
+           e.EndDate,
+           e.Fenced,
+           e.IsCurrent,
+           l.Id,
+           l.Name
+    FROM smg_company c
+    LEFT JOIN smg_company_exercice e
+           ON e.Id = (SELECT x.Id
+                      FROM smg_company_exercice x
+                      WHERE x.CompanyId = c.Id AND x.IsCurrent = 1
+                      ORDER BY x.StartDate DESC, x.Id DESC
+                      LIMIT 1)
+    LEFT JOIN smg_legal_status l ON l.Id = c.LegalStatusId
+    WHERE Id IS NULL OR c.Id = Id
+    ORDER BY c.Name, c.Id;
+END$$
+DELIMITER ;
+
+-- A folder that still holds customers, suppliers or products is not deleted (the
+-- program then tells the user the folder still contains data); otherwise the
+-- folder goes with its fiscal years, preferences, counters and warehouses.
+DROP PROCEDURE IF EXISTS ps_smg_company_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_company_d(
+    IN Id INT
+)
+BEGIN
+    IF EXISTS (SELECT 1 FROM smg_customer t WHERE t.CompanyId = Id)
+       OR EXISTS (SELECT 1 FROM smg_supplier t WHERE t.CompanyId = Id)
+       OR EXISTS (SELECT 1 FROM smg_product t WHERE t.CompanyId = Id) THEN
+        SIGNAL SQLSTATE '45000'
+            SET MESSAGE_TEXT = 'The company folder still holds customers, suppliers or products';
+    END IF;
+
+    DELETE p FROM smg_company_preferences p WHERE p.CompanyId = Id;
+    DELETE e FROM smg_company_exercice e WHERE e.CompanyId = Id;
+    DELETE n FROM smg_counter n WHERE n.CompanyId = Id;
+    DELETE w FROM smg_warehouse w WHERE w.CompanyId = Id;
+    DELETE c FROM smg_company c WHERE c.Id = Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Fiscal years (smg_company_exercice)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_company_exercice;
+CREATE TABLE smg_company_exercice (
+    Id        INT AUTO_INCREMENT PRIMARY KEY,
+    CompanyId INT NOT NULL DEFAULT 0,
+    StartDate DATETIME NULL,
+    EndDate   DATETIME NULL,
+    Fenced    TINYINT(1) NOT NULL DEFAULT 0,
+    IsCurrent TINYINT(1) NOT NULL DEFAULT 0
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_company_exercice_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_company_exercice_i(
+    IN CompanyId INT,
+    IN StartDate DATETIME,
+    IN EndDate   DATETIME,
+    IN Fenced    TINYINT(1),
+    IN IsCurrent TINYINT(1)
+)
+BEGIN
+    INSERT INTO smg_company_exercice (CompanyId, StartDate, EndDate, Fenced, IsCurrent)
+    VALUES (CompanyId, StartDate, EndDate, Fenced, IsCurrent);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_company_exercice_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_company_exercice_u(
+    IN Id        INT,
+    IN CompanyId INT,
+    IN StartDate DATETIME,
+    IN EndDate   DATETIME,
+    IN Fenced    TINYINT(1),
+    IN IsCurrent TINYINT(1)
+)
+BEGIN
+    UPDATE smg_company_exercice e
+    SET e.CompanyId = CompanyId,
+        e.StartDate = StartDate,
+        e.EndDate = EndDate,
+        e.Fenced = Fenced,
+        e.IsCurrent = IsCurrent
+    WHERE e.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_company_exercice_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_company_exercice_d(
+    IN Id INT
+)
+BEGIN
+    DELETE e FROM smg_company_exercice e WHERE e.Id = Id;
+END$$
+DELIMITER ;
+
+-- Two callers: GetAsync sends Id = the fiscal year's id (Current is NULL);
+-- GetAllByCompanyAsync sends Id = the company's id together with Current, and gets
+-- that company's current (or past) fiscal years, the latest first.
+DROP PROCEDURE IF EXISTS ps_smg_company_exercice_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_company_exercice_s(
+    IN Id        INT,
+    IN `Current` TINYINT(1)
+)
+BEGIN
+    SELECT e.Id,
+           e.CompanyId,
+           e.StartDate,
+           e.EndDate,
+           e.Fenced,
+           e.IsCurrent
+    FROM smg_company_exercice e
+    WHERE (`Current` IS NULL AND (Id IS NULL OR e.Id = Id))
+       OR (`Current` IS NOT NULL AND (Id IS NULL OR e.CompanyId = Id) AND e.IsCurrent = `Current`)
+    ORDER BY e.StartDate DESC, e.Id DESC;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Company preferences (smg_company_preferences)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_company_preferences;
+CREATE TABLE smg_company_preferences (
+    Id              INT AUTO_INCREMENT PRIMARY KEY,
+    Header          TINYINT(1) NOT NULL DEFAULT 0,
+    Footer          TINYINT(1) NOT NULL DEFAULT 0,
+    PriceItemTypeId INT NOT NULL DEFAULT 0,
+    CompanyId       INT NOT NULL DEFAULT 0,
+    FooterContent   TEXT NULL,
+    `Precision`     INT NOT NULL DEFAULT 0,
+    ShowItemDetails TINYINT(1) NOT NULL DEFAULT 0,
+    ShowHeader      TINYINT(1) NOT NULL DEFAULT 0,
+    OrderModel      INT NOT NULL DEFAULT 0,
+    CustomModelName VARCHAR(255) NULL,
+    CustomModelPath VARCHAR(1024) NULL,
+    CurrencyId      INT NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_company_preferences_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_company_preferences_i(
+    IN Header          TINYINT(1),
+    IN Footer          TINYINT(1),
+    IN PriceItemTypeId INT,
+    IN CompanyId       INT,
+    IN FooterContent   TEXT,
+    IN `Precision`     INT,
+    IN ShowItemDetails TINYINT(1),
+    IN ShowHeader      TINYINT(1),
+    IN OrderModel      INT,
+    IN CustomModelName VARCHAR(255),
+    IN CustomModelPath VARCHAR(1024),
+    IN CurrencyId      INT
+)
+BEGIN
+    INSERT INTO smg_company_preferences (Header, Footer, PriceItemTypeId, CompanyId, FooterContent, `Precision`,
+            ShowItemDetails, ShowHeader, OrderModel, CustomModelName, CustomModelPath,
+            CurrencyId)
+    VALUES (Header, Footer, PriceItemTypeId, CompanyId, FooterContent, `Precision`,
+            ShowItemDetails, ShowHeader, OrderModel, CustomModelName, CustomModelPath,
+            CurrencyId);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_company_preferences_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_company_preferences_u(
+    IN Id              INT,
+    IN Header          TINYINT(1),
+    IN Footer          TINYINT(1),
+    IN PriceItemTypeId INT,
+    IN CompanyId       INT,
+    IN FooterContent   TEXT,
+    IN `Precision`     INT,
+    IN ShowItemDetails TINYINT(1),
+    IN ShowHeader      TINYINT(1),
+    IN OrderModel      INT,
+    IN CustomModelName VARCHAR(255),
+    IN CustomModelPath VARCHAR(1024),
+    IN CurrencyId      INT
+)
+BEGIN
+    UPDATE smg_company_preferences p
+    SET p.Header = Header,
+        p.Footer = Footer,
+        p.PriceItemTypeId = PriceItemTypeId,
+        p.CompanyId = CompanyId,
+        p.FooterContent = FooterContent,
+        p.`Precision` = `Precision`,
+        p.ShowItemDetails = ShowItemDetails,
+        p.ShowHeader = ShowHeader,
+        p.OrderModel = OrderModel,
+        p.CustomModelName = CustomModelName,
+        p.CustomModelPath = CustomModelPath,
+        p.CurrencyId = CurrencyId
+    WHERE p.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_company_preferences_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_company_preferences_d(
+    IN Id INT
+)
+BEGIN
+    DELETE p FROM smg_company_preferences p WHERE p.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_company_preferences_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_company_preferences_s(
+    IN CompanyId INT
+)
+BEGIN
+    SELECT p.Id,
+           p.Header,
+           p.Footer,
+           p.PriceItemTypeId,
+           p.CompanyId,
+           p.FooterContent,
+           p.`Precision`,
+           p.ShowItemDetails,
+           p.ShowHeader,
+           p.OrderModel,
+           p.CustomModelName,
+           p.CustomModelPath,
+           p.CurrencyId
+    FROM smg_company_preferences p
+    WHERE CompanyId IS NULL OR p.CompanyId = CompanyId
+    ORDER BY p.Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Users (smg_user) and the folders each user may open (smg_user_company)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_user;
+CREATE TABLE smg_user (
+    Id         INT AUTO_INCREMENT PRIMARY KEY,
+    Login      VARCHAR(255) NOT NULL,
+    Name       VARCHAR(255) NULL,
+    `Function` VARCHAR(255) NULL,
+    Email      VARCHAR(255) NULL,
+    Phone      VARCHAR(255) NULL,
+    IsAdmin    TINYINT(1) NOT NULL DEFAULT 0,
+    IsBlocked  TINYINT(1) NOT NULL DEFAULT 0,
+    `Password` VARCHAR(255) NULL,
+    Salt       VARCHAR(255) NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_user_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_user_i(
+    IN Login      VARCHAR(255),
+    IN Name       VARCHAR(255),
+    IN `Function` VARCHAR(255),
+    IN Email      VARCHAR(255),
+    IN Phone      VARCHAR(255),
+    IN IsAdmin    TINYINT(1),
+    IN IsBlocked  TINYINT(1),
+    IN `Password` VARCHAR(255),
+    IN Salt       VARCHAR(255)
+)
+BEGIN
+    INSERT INTO smg_user (Login, Name, `Function`, Email, Phone, IsAdmin, IsBlocked, `Password`, Salt)
+    VALUES (Login, Name, `Function`, Email, Phone, IsAdmin, IsBlocked, `Password`, Salt);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_user_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_user_u(
+    IN Id         INT,
+    IN Login      VARCHAR(255),
+    IN Name       VARCHAR(255),
+    IN `Function` VARCHAR(255),
+    IN Email      VARCHAR(255),
+    IN Phone      VARCHAR(255),
+    IN IsAdmin    TINYINT(1),
+    IN IsBlocked  TINYINT(1),
+    IN `Password` VARCHAR(255),
+    IN Salt       VARCHAR(255)
+)
+BEGIN
+    UPDATE smg_user u
+    SET u.Login = Login,
+        u.Name = Name,
+        u.`Function` = `Function`,
+        u.Email = Email,
+        u.Phone = Phone,
+        u.IsAdmin = IsAdmin,
+        u.IsBlocked = IsBlocked,
+        u.`Password` = `Password`,
+        u.Salt = Salt
+    WHERE u.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_user_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_user_d(
+    IN Id INT
+)
+BEGIN
+    DELETE u FROM smg_user u WHERE u.Id = Id;
+END$$
+DELIMITER ;
+
+-- With a login: that user, whose Password (SHA-256 of password + Salt, upper-case
+-- hex) CheckLogin compares; without: every user.
+DROP PROCEDURE IF EXISTS ps_smg_user_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_user_s(
+    IN Login VARCHAR(255)
+)
+BEGIN
+    SELECT u.Id,
+           u.Login,
+           u.Name,
+           u.`Function`,
+           u.Email,
+           u.Phone,
+           u.IsAdmin,
+           u.IsBlocked,
+           u.`Password`,
+           u.Salt
+    FROM smg_user u
+    WHERE Login IS NULL OR u.Login = Login
+    ORDER BY u.Login, u.Id;
+END$$
+DELIMITER ;
+
+-- The first administrator, so that a new database can be opened: login "admin"
+-- with the program's default password "123456", hashed as UserListViewModel does
+-- for a new user (Salt = SHA-256 of Login + Email, Password = SHA-256 of the
+-- password + Salt, upper-case hex).
+INSERT INTO smg_user (Login, Name, IsAdmin, IsBlocked, Password, Salt)
+VALUES ('admin', 'Administrateur', 1, 0,
+        'BCA874636E0C53305B10BF1CE23A28BB51ADD791082AEF65F104DDC4CCC71BA4',
+        '8C6976E5B5410415BDE908BD4DEE15DFB167A9C873FC4BB8A81F6F2AB448A918');
+
+DROP TABLE IF EXISTS smg_user_company;
+CREATE TABLE smg_user_company (
+    Id        INT AUTO_INCREMENT PRIMARY KEY,
+    UserId    INT NOT NULL DEFAULT 0,
+    CompanyId INT NOT NULL DEFAULT 0
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- Links of a user to company folders (IUserComanyDalService: GetUserCompaniesIdsAsync,
+-- SaveUserCompaniesAsync one call per company, DeleteUserCompaniesAsync).
+DROP PROCEDURE IF EXISTS ps_smg_user_company_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_user_company_s(
+    IN UserId INT
+)
+BEGIN
+    SELECT uc.CompanyId
+    FROM smg_user_company uc
+    WHERE uc.UserId = UserId
+    ORDER BY uc.CompanyId;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_user_company_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_user_company_i(
+    IN UserId    INT,
+    IN CompanyId INT
+)
+BEGIN
+    INSERT INTO smg_user_company (UserId, CompanyId)
+    VALUES (UserId, CompanyId);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_user_company_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_user_company_d(
+    IN UserId INT
+)
+BEGIN
+    DELETE uc FROM smg_user_company uc WHERE uc.UserId = UserId;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Features and user rights (smg_feature, smg_feature_right)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_feature;
+CREATE TABLE smg_feature (
+    Id          INT AUTO_INCREMENT PRIMARY KEY,
+    Name        VARCHAR(255) NULL,
+    Designation VARCHAR(255) NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_feature_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_feature_i(
+    IN Name        VARCHAR(255),
+    IN Designation VARCHAR(255)
+)
+BEGIN
+    INSERT INTO smg_feature (Name, Designation)
+    VALUES (Name, Designation);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_feature_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_feature_u(
+    IN Id          INT,
+    IN Name        VARCHAR(255),
+    IN Designation VARCHAR(255)
+)
+BEGIN
+    UPDATE smg_feature f
+    SET f.Name = Name,
+        f.Designation = Designation
+    WHERE f.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_feature_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_feature_s(
+    IN Id INT
+)
+BEGIN
+    SELECT f.Id,
+           f.Name,
+           f.Designation
+    FROM smg_feature f
+    WHERE Id IS NULL OR f.Id = Id
+    ORDER BY f.Name, f.Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_feature_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_feature_d(
+    IN Id INT
+)
+BEGIN
+    DELETE f FROM smg_feature f WHERE f.Id = Id;
+END$$
+DELIMITER ;
+
+DROP TABLE IF EXISTS smg_feature_right;
+CREATE TABLE smg_feature_right (
+    Id        INT AUTO_INCREMENT PRIMARY KEY,
+    FeatureId INT NOT NULL DEFAULT 0,
+    UserId    INT NOT NULL DEFAULT 0,
+    `Read`    TINYINT(1) NOT NULL DEFAULT 0,
+    Edit      TINYINT(1) NOT NULL DEFAULT 0,
+    `Delete`  TINYINT(1) NOT NULL DEFAULT 0,
+    Validate  TINYINT(1) NOT NULL DEFAULT 0,
+    `Print`   TINYINT(1) NOT NULL DEFAULT 0,
+    Details   TINYINT(1) NOT NULL DEFAULT 0
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_feature_right_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_feature_right_i(
+    IN FeatureId INT,
+    IN UserId    INT,
+    IN `Read`    TINYINT(1),
+    IN Edit      TINYINT(1),
+    IN `Delete`  TINYINT(1),
+    IN Validate  TINYINT(1),
+    IN `Print`   TINYINT(1),
+    IN Details   TINYINT(1)
+)
+BEGIN
+    INSERT INTO smg_feature_right (FeatureId, UserId, `Read`, Edit, `Delete`, Validate, `Print`, Details)
+    VALUES (FeatureId, UserId, `Read`, Edit, `Delete`, Validate, `Print`, Details);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_feature_right_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_feature_right_u(
+    IN Id        INT,
+    IN FeatureId INT,
+    IN UserId    INT,
+    IN `Read`    TINYINT(1),
+    IN Edit      TINYINT(1),
+    IN `Delete`  TINYINT(1),
+    IN Validate  TINYINT(1),
+    IN `Print`   TINYINT(1),
+    IN Details   TINYINT(1)
+)
+BEGIN
+    UPDATE smg_feature_right r
+    SET r.FeatureId = FeatureId,
+        r.UserId = UserId,
+        r.`Read` = `Read`,
+        r.Edit = Edit,
+        r.`Delete` = `Delete`,
+        r.Validate = Validate,
+        r.`Print` = `Print`,
+        r.Details = Details
+    WHERE r.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_feature_right_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_feature_right_d(
+    IN Id INT
+)
+BEGIN
+    DELETE r FROM smg_feature_right r WHERE r.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_feature_right_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_feature_right_s(
+    IN user_id INT
+)
+BEGIN
+    SELECT r.Id,
+           r.FeatureId,
+           r.UserId,
+           r.`Read`,
+           r.Edit,
+           r.`Delete`,
+           r.Validate,
+           r.`Print`,
+           r.Details
+    FROM smg_feature_right r
+    WHERE user_id IS NULL OR r.UserId = user_id
+    ORDER BY r.FeatureId, r.Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Document numbering (smg_counter)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_counter;
+CREATE TABLE smg_counter (
+    Id         INT AUTO_INCREMENT PRIMARY KEY,
+    TypeId     INT NOT NULL DEFAULT 0,
+    `Current`  INT NOT NULL DEFAULT 0,
+    ExerciceId INT NULL,
+    CompanyId  INT NULL,
+    Prefix     VARCHAR(255) NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_counter_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_counter_i(
+    IN TypeId     INT,
+    IN `Current`  INT,
+    IN ExerciceId INT,
+    IN CompanyId  INT,
+    IN Prefix     VARCHAR(255)
+)
+BEGIN
+    INSERT INTO smg_counter (TypeId, `Current`, ExerciceId, CompanyId, Prefix)
+    VALUES (TypeId, `Current`, ExerciceId, CompanyId, Prefix);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_counter_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_counter_u(
+    IN Id         INT,
+    IN TypeId     INT,
+    IN `Current`  INT,
+    IN ExerciceId INT,
+    IN CompanyId  INT,
+    IN Prefix     VARCHAR(255)
+)
+BEGIN
+    UPDATE smg_counter n
+    SET n.TypeId = TypeId,
+        n.`Current` = `Current`,
+        n.ExerciceId = ExerciceId,
+        n.CompanyId = CompanyId,
+        n.Prefix = Prefix
+    WHERE n.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_counter_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_counter_d(
+    IN Id INT
+)
+BEGIN
+    DELETE n FROM smg_counter n WHERE n.Id = Id;
+END$$
+DELIMITER ;
+
+-- One counter per document kind (TypeId) and fiscal year, or per kind and company
+-- for the numbers that do not depend on the year (customers, suppliers, ...).
+DROP PROCEDURE IF EXISTS ps_smg_counter_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_counter_s(
+    IN TypeId     INT,
+    IN ExerciceId INT,
+    IN CompanyId  INT
+)
+BEGIN
+    SELECT n.Id,
+           n.TypeId,
+           n.`Current`,
+           n.ExerciceId,
+           n.CompanyId,
+           n.Prefix
+    FROM smg_counter n
+    WHERE (TypeId IS NULL OR n.TypeId = TypeId)
+      AND (ExerciceId IS NULL OR n.ExerciceId = ExerciceId)
+      AND (CompanyId IS NULL OR n.CompanyId = CompanyId)
+    ORDER BY n.Id;
+END$$
+DELIMITER ;
+
+-- Returns a row when the number is already taken: by a document of the fiscal
+-- year (ExerciceId), or by a customer, supplier, project or product reference of
+-- the company (CompanyId). GetReference tries numbers until none comes back.
+DROP PROCEDURE IF EXISTS ps_smg_check_number;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_check_number(
+    IN ExerciceId INT,
+    IN CompanyId  INT,
+    IN Number     VARCHAR(255)
+)
+BEGIN
+    SELECT d.Number FROM smg_quotation d WHERE d.ExerciceId = ExerciceId AND d.Number = Number
+    UNION ALL
+    SELECT d.Number FROM smg_customer_order d WHERE d.ExerciceId = ExerciceId AND d.Number = Number
+    UNION ALL
+    SELECT d.Number FROM smg_good_delivery d WHERE d.ExerciceId = ExerciceId AND d.Number = Number
+    UNION ALL
+    SELECT d.Number FROM smg_customer_invoice d WHERE d.ExerciceId = ExerciceId AND d.Number = Number
+    UNION ALL
+    SELECT d.Number FROM smg_customer_have d WHERE d.ExerciceId = ExerciceId AND d.Number = Number
+    UNION ALL
+    SELECT d.Number FROM smg_customer_payment d WHERE d.ExerciceId = ExerciceId AND d.Number = Number
+    UNION ALL
+    SELECT d.Number FROM smg_customer_advance d WHERE d.ExerciceId = ExerciceId AND d.Number = Number
+    UNION ALL
+    SELECT d.Number FROM smg_supplier_order d WHERE d.ExerciceId = ExerciceId AND d.Number = Number
+    UNION ALL
+    SELECT d.Number FROM smg_good_receipt d WHERE d.ExerciceId = ExerciceId AND d.Number = Number
+    UNION ALL
+    SELECT d.Number FROM smg_supplier_invoice d WHERE d.ExerciceId = ExerciceId AND d.Number = Number
+    UNION ALL
+    SELECT d.Number FROM smg_supplier_have d WHERE d.ExerciceId = ExerciceId AND d.Number = Number
+    UNION ALL
+    SELECT d.Number FROM smg_supplier_payment d WHERE d.ExerciceId = ExerciceId AND d.Number = Number
+    UNION ALL
+    SELECT d.Number FROM smg_supplier_advance d WHERE d.ExerciceId = ExerciceId AND d.Number = Number
+    UNION ALL
+    SELECT d.Number FROM smg_stock_movement d WHERE d.ExerciceId = ExerciceId AND d.Number = Number
+    UNION ALL
+    SELECT t.Number FROM smg_customer t WHERE t.CompanyId = CompanyId AND t.Number = Number
+    UNION ALL
+    SELECT t.Number FROM smg_supplier t WHERE t.CompanyId = CompanyId AND t.Number = Number
+    UNION ALL
+    SELECT t.Number FROM smg_project t WHERE t.CompanyId = CompanyId AND t.Number = Number
+    UNION ALL
+    SELECT t.InternalReference FROM smg_product t WHERE t.CompanyId = CompanyId AND t.InternalReference = Number;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Audit trail (smg_audit)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_audit;
+CREATE TABLE smg_audit (
+    Id       INT AUTO_INCREMENT PRIMARY KEY,
+    `Type`   VARCHAR(255) NULL,
+    TypeId   INT NOT NULL DEFAULT 0,
+    `Action` VARCHAR(255) NULL,
+    Content  LONGTEXT NULL,
+    `Date`   DATETIME NULL,
+    UserId   INT NOT NULL DEFAULT 0
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_audit_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_audit_i(
+    IN `Type`   VARCHAR(255),
+    IN TypeId   INT,
+    IN `Action` VARCHAR(255),
+    IN Content  LONGTEXT,
+    IN `Date`   DATETIME,
+    IN UserId   INT
+)
+BEGIN
+    INSERT INTO smg_audit (`Type`, TypeId, `Action`, Content, `Date`, UserId)
+    VALUES (`Type`, TypeId, `Action`, Content, `Date`, UserId);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_audit_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_audit_u(
+    IN Id       INT,
+    IN `Type`   VARCHAR(255),
+    IN TypeId   INT,
+    IN `Action` VARCHAR(255),
+    IN Content  LONGTEXT,
+    IN `Date`   DATETIME,
+    IN UserId   INT
+)
+BEGIN
+    UPDATE smg_audit a
+    SET a.`Type` = `Type`,
+        a.TypeId = TypeId,
+        a.`Action` = `Action`,
+        a.Content = Content,
+        a.`Date` = `Date`,
+        a.UserId = UserId
+    WHERE a.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_audit_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_audit_d(
+    IN Id INT
+)
+BEGIN
+    DELETE a FROM smg_audit a WHERE a.Id = Id;
+END$$
+DELIMITER ;
+
+-- The audit rows of one record (Type, TypeId), the latest first, with the name of
+-- the user who made each change.
+DROP PROCEDURE IF EXISTS ps_smg_audit_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_audit_s(
+    IN `Type` VARCHAR(255),
+    IN TypeId INT
+)
+BEGIN
+    SELECT a.Id,
+           a.`Type`,
+           a.TypeId,
+           a.`Action`,
+           a.`Date`,
+           a.UserId,
+           COALESCE(u.Name, u.Login) AS UserName,
+           a.Content
+    FROM smg_audit a
+    LEFT JOIN smg_user u ON u.Id = a.UserId
+    WHERE (`Type` IS NULL OR a.`Type` = `Type`)
+      AND (TypeId IS NULL OR a.TypeId = TypeId)
+    ORDER BY a.`Date` DESC, a.Id DESC;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Attachments of documents (smg_item_attach)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_item_attach;
+CREATE TABLE smg_item_attach (
+    Id         CHAR(36) NOT NULL PRIMARY KEY,
+    Name       VARCHAR(255) NULL,
+    Extension  VARCHAR(255) NULL,
+    `Date`     DATETIME NULL,
+    ItemTypeId INT NOT NULL DEFAULT 0,
+    ItemId     INT NOT NULL DEFAULT 0
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- The repository sends the Guid it made; the row's Id is selected back.
+DROP PROCEDURE IF EXISTS ps_smg_item_attach_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_item_attach_i(
+    IN Id         CHAR(36),
+    IN Name       VARCHAR(255),
+    IN Extension  VARCHAR(255),
+    IN `Date`     DATETIME,
+    IN ItemTypeId INT,
+    IN ItemId     INT
+)
+BEGIN
+    DECLARE v_id CHAR(36) DEFAULT COALESCE(NULLIF(Id, '00000000-0000-0000-0000-000000000000'), UUID());
+
+    INSERT INTO smg_item_attach (Id, Name, Extension, `Date`, ItemTypeId, ItemId)
+    VALUES (v_id, Name, Extension, `Date`, ItemTypeId, ItemId);
+    SELECT ia.Id FROM smg_item_attach ia WHERE ia.Id = v_id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_item_attach_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_item_attach_u(
+    IN Id         CHAR(36),
+    IN Name       VARCHAR(255),
+    IN Extension  VARCHAR(255),
+    IN `Date`     DATETIME,
+    IN ItemTypeId INT,
+    IN ItemId     INT
+)
+BEGIN
+    UPDATE smg_item_attach ia
+    SET ia.Name = Name,
+        ia.Extension = Extension,
+        ia.`Date` = `Date`,
+        ia.ItemTypeId = ItemTypeId,
+        ia.ItemId = ItemId
+    WHERE ia.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_item_attach_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_item_attach_s(
+    IN itemId INT,
+    IN type   INT
+)
+BEGIN
+    SELECT ia.Id,
+           ia.Name,
+           ia.Extension,
+           ia.`Date`,
+           ia.ItemTypeId,
+           ia.ItemId
+    FROM smg_item_attach ia
+    WHERE (itemId IS NULL OR ia.ItemId = itemId)
+      AND (`type` IS NULL OR ia.ItemTypeId = `type`)
+    ORDER BY ia.`Date`, ia.Name;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_item_attach_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_item_attach_d(
+    IN Id CHAR(36)
+)
+BEGIN
+    DELETE ia FROM smg_item_attach ia WHERE ia.Id = Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Projects (smg_project)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_project;
+CREATE TABLE smg_project (
+    Id          INT AUTO_INCREMENT PRIMARY KEY,
+    Number      VARCHAR(255) NULL,
+    Designation VARCHAR(255) NULL,
+    Description TEXT NULL,
+    `From`      DATETIME NULL,
+    `To`        DATETIME NULL,
+    CompanyId   INT NOT NULL DEFAULT 0
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_project_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_project_i(
+    IN Number      VARCHAR(255),
+    IN Designation VARCHAR(255),
+    IN Description TEXT,
+    IN `From`      DATETIME,
+    IN `To`        DATETIME,
+    IN CompanyId   INT
+)
+BEGIN
+    INSERT INTO smg_project (Number, Designation, Description, `From`, `To`, CompanyId)
+    VALUES (Number, Designation, Description, `From`, `To`, CompanyId);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_project_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_project_u(
+    IN Id          INT,
+    IN Number      VARCHAR(255),
+    IN Designation VARCHAR(255),
+    IN Description TEXT,
+    IN `From`      DATETIME,
+    IN `To`        DATETIME,
+    IN CompanyId   INT
+)
+BEGIN
+    UPDATE smg_project p
+    SET p.Number = Number,
+        p.Designation = Designation,
+        p.Description = Description,
+        p.`From` = `From`,
+        p.`To` = `To`,
+        p.CompanyId = CompanyId
+    WHERE p.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_project_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_project_s(
+    IN Id INT
+)
+BEGIN
+    SELECT p.Id,
+           p.Number,
+           p.Designation,
+           p.Description,
+           p.`From`,
+           p.`To`,
+           p.CompanyId
+    FROM smg_project p
+    WHERE Id IS NULL OR p.Id = Id
+    ORDER BY p.Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_project_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_project_d(
+    IN Id INT
+)
+BEGIN
+    DELETE p FROM smg_project p WHERE p.Id = Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Schema version (smg_database_version)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_database_version;
+CREATE TABLE smg_database_version (
+    Id         INT AUTO_INCREMENT PRIMARY KEY,
+    Number     VARCHAR(50) NULL,
+    BackupPath VARCHAR(1024) NULL,
+    IsCurrent  TINYINT(1) NOT NULL DEFAULT 0
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- A new current version replaces the previous current one.
+DROP PROCEDURE IF EXISTS ps_smg_database_version_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_database_version_i(
+    IN Number     VARCHAR(50),
+    IN BackupPath VARCHAR(1024),
+    IN IsCurrent  TINYINT(1)
+)
+BEGIN
+    IF IsCurrent = 1 THEN
+        UPDATE smg_database_version v SET v.IsCurrent = 0 WHERE v.IsCurrent = 1;
+    END IF;
+    INSERT INTO smg_database_version (Number, BackupPath, IsCurrent)
+    VALUES (Number, BackupPath, IsCurrent);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_database_version_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_database_version_u(
+    IN Id         INT,
+    IN Number     VARCHAR(50),
+    IN BackupPath VARCHAR(1024),
+    IN IsCurrent  TINYINT(1)
+)
+BEGIN
+    UPDATE smg_database_version v
+    SET v.Number = Number,
+        v.BackupPath = BackupPath,
+        v.IsCurrent = IsCurrent
+    WHERE v.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_database_version_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_database_version_d(
+    IN Id INT
+)
+BEGIN
+    DELETE v FROM smg_database_version v WHERE v.Id = Id;
+END$$
+DELIMITER ;
+
+-- current_version = 1: the current version (the latest one marked current).
+DROP PROCEDURE IF EXISTS ps_smg_database_version_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_database_version_s(
+    IN current_version TINYINT(1)
+)
+BEGIN
+    SELECT v.Id,
+           v.Number,
+           v.BackupPath,
+           v.IsCurrent
+    FROM smg_database_version v
+    WHERE current_version IS NULL OR current_version = 0 OR v.IsCurrent = 1
+    ORDER BY v.IsCurrent DESC, v.Id DESC;
+END$$
+DELIMITER ;
+
+-- =============================================================================
+-- Database version
+-- The schema version the program's "Version" setting expects.
+-- =============================================================================
+INSERT INTO smg_database_version (Number, BackupPath, IsCurrent) VALUES ('1.0.0', NULL, 1);
