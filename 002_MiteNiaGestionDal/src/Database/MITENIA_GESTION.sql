@@ -1200,6 +1200,1238 @@ END$$
 DELIMITER ;
 
 -- =============================================================================
+-- #10 Reference lists, warehouses, addresses and contacts
+-- =============================================================================
+
+-- -----------------------------------------------------------------------------
+-- Legal statuses (smg_legal_status)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_legal_status;
+CREATE TABLE smg_legal_status (
+    Id   INT AUTO_INCREMENT PRIMARY KEY,
+    Name VARCHAR(255) NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_legal_status_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_legal_status_i(
+    IN Name VARCHAR(255)
+)
+BEGIN
+    INSERT INTO smg_legal_status (Name)
+    VALUES (Name);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_legal_status_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_legal_status_u(
+    IN Id   INT,
+    IN Name VARCHAR(255)
+)
+BEGIN
+    UPDATE smg_legal_status l
+    SET l.Name = Name
+    WHERE l.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_legal_status_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_legal_status_s(
+    IN Id INT
+)
+BEGIN
+    SELECT l.Id,
+           l.Name
+    FROM smg_legal_status l
+    WHERE Id IS NULL OR l.Id = Id
+    ORDER BY l.Name, l.Id;
+END$$
+DELIMITER ;
+
+-- LegalStatusRepository names no delete procedure; the DAL deletes through this one.
+DROP PROCEDURE IF EXISTS ps_smg_legal_status_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_legal_status_d(
+    IN Id INT
+)
+BEGIN
+    DELETE l FROM smg_legal_status l WHERE l.Id = Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Contact titles (smg_contact_title)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_contact_title;
+CREATE TABLE smg_contact_title (
+    Id   INT AUTO_INCREMENT PRIMARY KEY,
+    Name VARCHAR(255) NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_contact_title_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_contact_title_i(
+    IN Name VARCHAR(255)
+)
+BEGIN
+    INSERT INTO smg_contact_title (Name)
+    VALUES (Name);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_contact_title_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_contact_title_u(
+    IN Id   INT,
+    IN Name VARCHAR(255)
+)
+BEGIN
+    UPDATE smg_contact_title ct
+    SET ct.Name = Name
+    WHERE ct.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_contact_title_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_contact_title_s(
+    IN Id INT
+)
+BEGIN
+    SELECT ct.Id,
+           ct.Name
+    FROM smg_contact_title ct
+    WHERE Id IS NULL OR ct.Id = Id
+    ORDER BY ct.Name, ct.Id;
+END$$
+DELIMITER ;
+
+-- ContactTitleRepository names no delete procedure; the DAL deletes through this one.
+DROP PROCEDURE IF EXISTS ps_smg_contact_title_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_contact_title_d(
+    IN Id INT
+)
+BEGIN
+    DELETE ct FROM smg_contact_title ct WHERE ct.Id = Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Units (smg_unit)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_unit;
+CREATE TABLE smg_unit (
+    Id    INT AUTO_INCREMENT PRIMARY KEY,
+    Name  VARCHAR(255) NULL,
+    Alias VARCHAR(255) NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_unit_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_unit_i(
+    IN Name  VARCHAR(255),
+    IN Alias VARCHAR(255)
+)
+BEGIN
+    INSERT INTO smg_unit (Name, Alias)
+    VALUES (Name, Alias);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_unit_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_unit_u(
+    IN Id    INT,
+    IN Name  VARCHAR(255),
+    IN Alias VARCHAR(255)
+)
+BEGIN
+    UPDATE smg_unit u
+    SET u.Name = Name,
+        u.Alias = Alias
+    WHERE u.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_unit_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_unit_s(
+    IN Id INT
+)
+BEGIN
+    SELECT u.Id,
+           u.Name,
+           u.Alias
+    FROM smg_unit u
+    WHERE Id IS NULL OR u.Id = Id
+    ORDER BY u.Name, u.Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_unit_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_unit_d(
+    IN Id INT
+)
+BEGIN
+    DELETE u FROM smg_unit u WHERE u.Id = Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Currencies (smg_currency)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_currency;
+CREATE TABLE smg_currency (
+    Id     INT AUTO_INCREMENT PRIMARY KEY,
+    Name   VARCHAR(255) NULL,
+    Code   VARCHAR(255) NULL,
+    Symbol VARCHAR(255) NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_currency_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_currency_i(
+    IN Name   VARCHAR(255),
+    IN Code   VARCHAR(255),
+    IN Symbol VARCHAR(255)
+)
+BEGIN
+    INSERT INTO smg_currency (Name, Code, Symbol)
+    VALUES (Name, Code, Symbol);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_currency_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_currency_u(
+    IN Id     INT,
+    IN Name   VARCHAR(255),
+    IN Code   VARCHAR(255),
+    IN Symbol VARCHAR(255)
+)
+BEGIN
+    UPDATE smg_currency c
+    SET c.Name = Name,
+        c.Code = Code,
+        c.Symbol = Symbol
+    WHERE c.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_currency_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_currency_s(
+    IN Id INT
+)
+BEGIN
+    SELECT c.Id,
+           c.Name,
+           c.Code,
+           c.Symbol
+    FROM smg_currency c
+    WHERE Id IS NULL OR c.Id = Id
+    ORDER BY c.Name, c.Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_currency_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_currency_d(
+    IN Id INT
+)
+BEGIN
+    DELETE c FROM smg_currency c WHERE c.Id = Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Banks (smg_bank)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_bank;
+CREATE TABLE smg_bank (
+    Id    INT AUTO_INCREMENT PRIMARY KEY,
+    Name  VARCHAR(255) NULL,
+    Alias VARCHAR(255) NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_bank_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_bank_i(
+    IN Name  VARCHAR(255),
+    IN Alias VARCHAR(255)
+)
+BEGIN
+    INSERT INTO smg_bank (Name, Alias)
+    VALUES (Name, Alias);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_bank_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_bank_u(
+    IN Id    INT,
+    IN Name  VARCHAR(255),
+    IN Alias VARCHAR(255)
+)
+BEGIN
+    UPDATE smg_bank b
+    SET b.Name = Name,
+        b.Alias = Alias
+    WHERE b.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_bank_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_bank_s(
+    IN Id INT
+)
+BEGIN
+    SELECT b.Id,
+           b.Name,
+           b.Alias
+    FROM smg_bank b
+    WHERE Id IS NULL OR b.Id = Id
+    ORDER BY b.Name, b.Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_bank_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_bank_d(
+    IN Id INT
+)
+BEGIN
+    DELETE b FROM smg_bank b WHERE b.Id = Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Payment modes (smg_payment_mode)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_payment_mode;
+CREATE TABLE smg_payment_mode (
+    Id   INT AUTO_INCREMENT PRIMARY KEY,
+    Name VARCHAR(255) NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_payment_mode_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_payment_mode_i(
+    IN Name VARCHAR(255)
+)
+BEGIN
+    INSERT INTO smg_payment_mode (Name)
+    VALUES (Name);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_payment_mode_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_payment_mode_u(
+    IN Id   INT,
+    IN Name VARCHAR(255)
+)
+BEGIN
+    UPDATE smg_payment_mode pm
+    SET pm.Name = Name
+    WHERE pm.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_payment_mode_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_payment_mode_s(
+    IN Id INT
+)
+BEGIN
+    SELECT pm.Id,
+           pm.Name
+    FROM smg_payment_mode pm
+    WHERE Id IS NULL OR pm.Id = Id
+    ORDER BY pm.Name, pm.Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_payment_mode_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_payment_mode_d(
+    IN Id INT
+)
+BEGIN
+    DELETE pm FROM smg_payment_mode pm WHERE pm.Id = Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Payment conditions and their deadlines (smg_payment_condition, smg_payment_condition_item)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_payment_condition;
+CREATE TABLE smg_payment_condition (
+    Id   INT AUTO_INCREMENT PRIMARY KEY,
+    Name VARCHAR(255) NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_payment_condition_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_payment_condition_i(
+    IN Name VARCHAR(255)
+)
+BEGIN
+    INSERT INTO smg_payment_condition (Name)
+    VALUES (Name);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_payment_condition_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_payment_condition_u(
+    IN Id   INT,
+    IN Name VARCHAR(255)
+)
+BEGIN
+    UPDATE smg_payment_condition pc
+    SET pc.Name = Name
+    WHERE pc.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_payment_condition_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_payment_condition_s(
+    IN Id INT
+)
+BEGIN
+    SELECT pc.Id,
+           pc.Name
+    FROM smg_payment_condition pc
+    WHERE Id IS NULL OR pc.Id = Id
+    ORDER BY pc.Name, pc.Id;
+END$$
+DELIMITER ;
+
+-- A payment condition goes with its deadlines.
+DROP PROCEDURE IF EXISTS ps_smg_payment_condition_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_payment_condition_d(
+    IN Id INT
+)
+BEGIN
+    DELETE pci FROM smg_payment_condition_item pci WHERE pci.ConditionId = Id;
+    DELETE pc FROM smg_payment_condition pc WHERE pc.Id = Id;
+END$$
+DELIMITER ;
+
+DROP TABLE IF EXISTS smg_payment_condition_item;
+CREATE TABLE smg_payment_condition_item (
+    Id            INT AUTO_INCREMENT PRIMARY KEY,
+    `Value`       DECIMAL(18,3) NOT NULL DEFAULT 0,
+    NumberOfDays  INT NOT NULL DEFAULT 0,
+    PaymentModeId INT NOT NULL DEFAULT 0,
+    ConditionId   INT NOT NULL DEFAULT 0
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_payment_condition_item_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_payment_condition_item_i(
+    IN `Value`       DECIMAL(18,3),
+    IN NumberOfDays  INT,
+    IN PaymentModeId INT,
+    IN ConditionId   INT
+)
+BEGIN
+    INSERT INTO smg_payment_condition_item (`Value`, NumberOfDays, PaymentModeId, ConditionId)
+    VALUES (`Value`, NumberOfDays, PaymentModeId, ConditionId);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_payment_condition_item_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_payment_condition_item_u(
+    IN Id            INT,
+    IN `Value`       DECIMAL(18,3),
+    IN NumberOfDays  INT,
+    IN PaymentModeId INT,
+    IN ConditionId   INT
+)
+BEGIN
+    UPDATE smg_payment_condition_item pci
+    SET pci.`Value` = `Value`,
+        pci.NumberOfDays = NumberOfDays,
+        pci.PaymentModeId = PaymentModeId,
+        pci.ConditionId = ConditionId
+    WHERE pci.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_payment_condition_item_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_payment_condition_item_d(
+    IN Id INT
+)
+BEGIN
+    DELETE pci FROM smg_payment_condition_item pci WHERE pci.Id = Id;
+END$$
+DELIMITER ;
+
+-- The deadlines of a payment condition: each takes Value (a share of the amount)
+-- after NumberOfDays days, paid by PaymentModeId; in the order they fall due.
+DROP PROCEDURE IF EXISTS ps_smg_payment_condition_item_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_payment_condition_item_s(
+    IN conditionId INT
+)
+BEGIN
+    SELECT pci.Id,
+           pci.`Value`,
+           pci.NumberOfDays,
+           pci.PaymentModeId,
+           pci.ConditionId
+    FROM smg_payment_condition_item pci
+    WHERE conditionId IS NULL OR pci.ConditionId = conditionId
+    ORDER BY pci.NumberOfDays, pci.Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Shipping modes (smg_shipping_mode)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_shipping_mode;
+CREATE TABLE smg_shipping_mode (
+    Id   INT AUTO_INCREMENT PRIMARY KEY,
+    Name VARCHAR(255) NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_shipping_mode_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_shipping_mode_i(
+    IN Name VARCHAR(255)
+)
+BEGIN
+    INSERT INTO smg_shipping_mode (Name)
+    VALUES (Name);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_shipping_mode_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_shipping_mode_u(
+    IN Id   INT,
+    IN Name VARCHAR(255)
+)
+BEGIN
+    UPDATE smg_shipping_mode sm
+    SET sm.Name = Name
+    WHERE sm.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_shipping_mode_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_shipping_mode_s(
+    IN Id INT
+)
+BEGIN
+    SELECT sm.Id,
+           sm.Name
+    FROM smg_shipping_mode sm
+    WHERE Id IS NULL OR sm.Id = Id
+    ORDER BY sm.Name, sm.Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_shipping_mode_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_shipping_mode_d(
+    IN Id INT
+)
+BEGIN
+    DELETE sm FROM smg_shipping_mode sm WHERE sm.Id = Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Packagings (smg_packaging)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_packaging;
+CREATE TABLE smg_packaging (
+    Id    INT AUTO_INCREMENT PRIMARY KEY,
+    Name  VARCHAR(255) NULL,
+    Alias VARCHAR(255) NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_packaging_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_packaging_i(
+    IN Name  VARCHAR(255),
+    IN Alias VARCHAR(255)
+)
+BEGIN
+    INSERT INTO smg_packaging (Name, Alias)
+    VALUES (Name, Alias);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_packaging_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_packaging_u(
+    IN Id    INT,
+    IN Name  VARCHAR(255),
+    IN Alias VARCHAR(255)
+)
+BEGIN
+    UPDATE smg_packaging pk
+    SET pk.Name = Name,
+        pk.Alias = Alias
+    WHERE pk.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_packaging_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_packaging_s(
+    IN Id INT
+)
+BEGIN
+    SELECT pk.Id,
+           pk.Name,
+           pk.Alias
+    FROM smg_packaging pk
+    WHERE Id IS NULL OR pk.Id = Id
+    ORDER BY pk.Name, pk.Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_packaging_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_packaging_d(
+    IN Id INT
+)
+BEGIN
+    DELETE pk FROM smg_packaging pk WHERE pk.Id = Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Other expenses (smg_other_expense)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_other_expense;
+CREATE TABLE smg_other_expense (
+    Id       INT AUTO_INCREMENT PRIMARY KEY,
+    Name     VARCHAR(255) NULL,
+    TypeId   INT NOT NULL DEFAULT 0,
+    ActionId INT NOT NULL DEFAULT 0,
+    TavId    INT NULL,
+    `Value`  DECIMAL(18,3) NOT NULL DEFAULT 0
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_other_expense_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_other_expense_i(
+    IN Name     VARCHAR(255),
+    IN TypeId   INT,
+    IN ActionId INT,
+    IN TavId    INT,
+    IN `Value`  DECIMAL(18,3)
+)
+BEGIN
+    INSERT INTO smg_other_expense (Name, TypeId, ActionId, TavId, `Value`)
+    VALUES (Name, TypeId, ActionId, TavId, `Value`);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_other_expense_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_other_expense_u(
+    IN Id       INT,
+    IN Name     VARCHAR(255),
+    IN TypeId   INT,
+    IN ActionId INT,
+    IN TavId    INT,
+    IN `Value`  DECIMAL(18,3)
+)
+BEGIN
+    UPDATE smg_other_expense oe
+    SET oe.Name = Name,
+        oe.TypeId = TypeId,
+        oe.ActionId = ActionId,
+        oe.TavId = TavId,
+        oe.`Value` = `Value`
+    WHERE oe.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_other_expense_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_other_expense_s(
+    IN Id INT
+)
+BEGIN
+    SELECT oe.Id,
+           oe.Name,
+           oe.TypeId,
+           oe.ActionId,
+           oe.TavId,
+           oe.`Value`
+    FROM smg_other_expense oe
+    WHERE Id IS NULL OR oe.Id = Id
+    ORDER BY oe.Name, oe.Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_other_expense_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_other_expense_d(
+    IN Id INT
+)
+BEGIN
+    DELETE oe FROM smg_other_expense oe WHERE oe.Id = Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Other taxes (smg_other_taxe)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_other_taxe;
+CREATE TABLE smg_other_taxe (
+    Id      INT AUTO_INCREMENT PRIMARY KEY,
+    Name    VARCHAR(255) NULL,
+    TypeId  INT NOT NULL DEFAULT 0,
+    `Value` DECIMAL(18,3) NOT NULL DEFAULT 0
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_other_taxe_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_other_taxe_i(
+    IN Name    VARCHAR(255),
+    IN TypeId  INT,
+    IN `Value` DECIMAL(18,3)
+)
+BEGIN
+    INSERT INTO smg_other_taxe (Name, TypeId, `Value`)
+    VALUES (Name, TypeId, `Value`);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_other_taxe_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_other_taxe_u(
+    IN Id      INT,
+    IN Name    VARCHAR(255),
+    IN TypeId  INT,
+    IN `Value` DECIMAL(18,3)
+)
+BEGIN
+    UPDATE smg_other_taxe ot
+    SET ot.Name = Name,
+        ot.TypeId = TypeId,
+        ot.`Value` = `Value`
+    WHERE ot.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_other_taxe_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_other_taxe_s(
+    IN Id INT
+)
+BEGIN
+    SELECT ot.Id,
+           ot.Name,
+           ot.TypeId,
+           ot.`Value`
+    FROM smg_other_taxe ot
+    WHERE Id IS NULL OR ot.Id = Id
+    ORDER BY ot.Name, ot.Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_other_taxe_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_other_taxe_d(
+    IN Id INT
+)
+BEGIN
+    DELETE ot FROM smg_other_taxe ot WHERE ot.Id = Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- VAT rates (smg_tav_tax)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_tav_tax;
+CREATE TABLE smg_tav_tax (
+    Id      INT AUTO_INCREMENT PRIMARY KEY,
+    Name    VARCHAR(255) NULL,
+    `Value` DECIMAL(18,3) NOT NULL DEFAULT 0
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_tav_tax_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_tav_tax_i(
+    IN Name    VARCHAR(255),
+    IN `Value` DECIMAL(18,3)
+)
+BEGIN
+    INSERT INTO smg_tav_tax (Name, `Value`)
+    VALUES (Name, `Value`);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_tav_tax_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_tav_tax_u(
+    IN Id      INT,
+    IN Name    VARCHAR(255),
+    IN `Value` DECIMAL(18,3)
+)
+BEGIN
+    UPDATE smg_tav_tax tt
+    SET tt.Name = Name,
+        tt.`Value` = `Value`
+    WHERE tt.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_tav_tax_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_tav_tax_s(
+    IN Id INT
+)
+BEGIN
+    SELECT tt.Id,
+           tt.Name,
+           tt.`Value`
+    FROM smg_tav_tax tt
+    WHERE Id IS NULL OR tt.Id = Id
+    ORDER BY tt.Value, tt.Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_tav_tax_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_tav_tax_d(
+    IN Id INT
+)
+BEGIN
+    DELETE tt FROM smg_tav_tax tt WHERE tt.Id = Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Customer and supplier families (smg_third_party_family)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_third_party_family;
+CREATE TABLE smg_third_party_family (
+    Id     INT AUTO_INCREMENT PRIMARY KEY,
+    Name   VARCHAR(255) NULL,
+    TypeId INT NOT NULL DEFAULT 0
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_third_party_family_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_third_party_family_i(
+    IN Name   VARCHAR(255),
+    IN TypeId INT
+)
+BEGIN
+    INSERT INTO smg_third_party_family (Name, TypeId)
+    VALUES (Name, TypeId);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_third_party_family_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_third_party_family_u(
+    IN Id     INT,
+    IN Name   VARCHAR(255),
+    IN TypeId INT
+)
+BEGIN
+    UPDATE smg_third_party_family f
+    SET f.Name = Name,
+        f.TypeId = TypeId
+    WHERE f.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_third_party_family_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_third_party_family_d(
+    IN Id INT
+)
+BEGIN
+    DELETE f FROM smg_third_party_family f WHERE f.Id = Id;
+END$$
+DELIMITER ;
+
+-- TypeId: 1 customer families, 2 supplier families, NULL all.
+DROP PROCEDURE IF EXISTS ps_smg_third_party_family_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_third_party_family_s(
+    IN TypeId INT
+)
+BEGIN
+    SELECT f.Id,
+           f.Name,
+           f.TypeId
+    FROM smg_third_party_family f
+    WHERE TypeId IS NULL OR f.TypeId = TypeId
+    ORDER BY f.Name, f.Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Warehouses (smg_warehouse)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_warehouse;
+CREATE TABLE smg_warehouse (
+    Id           INT AUTO_INCREMENT PRIMARY KEY,
+    Name         VARCHAR(255) NULL,
+    Responsable  VARCHAR(255) NULL,
+    AddressLine1 VARCHAR(255) NULL,
+    AddressLine2 VARCHAR(255) NULL,
+    City         VARCHAR(255) NULL,
+    Zip          VARCHAR(255) NULL,
+    Country      VARCHAR(255) NULL,
+    Phone        VARCHAR(255) NULL,
+    Mobile       VARCHAR(255) NULL,
+    Fax          VARCHAR(255) NULL,
+    Email        VARCHAR(255) NULL,
+    IsDefault    TINYINT(1) NOT NULL DEFAULT 0,
+    CompanyId    INT NOT NULL DEFAULT 0
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_warehouse_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_warehouse_i(
+    IN Name         VARCHAR(255),
+    IN Responsable  VARCHAR(255),
+    IN AddressLine1 VARCHAR(255),
+    IN AddressLine2 VARCHAR(255),
+    IN City         VARCHAR(255),
+    IN Zip          VARCHAR(255),
+    IN Country      VARCHAR(255),
+    IN Phone        VARCHAR(255),
+    IN Mobile       VARCHAR(255),
+    IN Fax          VARCHAR(255),
+    IN Email        VARCHAR(255),
+    IN IsDefault    TINYINT(1),
+    IN CompanyId    INT
+)
+BEGIN
+    INSERT INTO smg_warehouse (Name, Responsable, AddressLine1, AddressLine2, City, Zip, Country, Phone, Mobile,
+            Fax, Email, IsDefault, CompanyId)
+    VALUES (Name, Responsable, AddressLine1, AddressLine2, City, Zip, Country, Phone, Mobile,
+            Fax, Email, IsDefault, CompanyId);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_warehouse_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_warehouse_u(
+    IN Id           INT,
+    IN Name         VARCHAR(255),
+    IN Responsable  VARCHAR(255),
+    IN AddressLine1 VARCHAR(255),
+    IN AddressLine2 VARCHAR(255),
+    IN City         VARCHAR(255),
+    IN Zip          VARCHAR(255),
+    IN Country      VARCHAR(255),
+    IN Phone        VARCHAR(255),
+    IN Mobile       VARCHAR(255),
+    IN Fax          VARCHAR(255),
+    IN Email        VARCHAR(255),
+    IN IsDefault    TINYINT(1),
+    IN CompanyId    INT
+)
+BEGIN
+    UPDATE smg_warehouse w
+    SET w.Name = Name,
+        w.Responsable = Responsable,
+        w.AddressLine1 = AddressLine1,
+        w.AddressLine2 = AddressLine2,
+        w.City = City,
+        w.Zip = Zip,
+        w.Country = Country,
+        w.Phone = Phone,
+        w.Mobile = Mobile,
+        w.Fax = Fax,
+        w.Email = Email,
+        w.IsDefault = IsDefault,
+        w.CompanyId = CompanyId
+    WHERE w.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_warehouse_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_warehouse_d(
+    IN Id INT
+)
+BEGIN
+    DELETE w FROM smg_warehouse w WHERE w.Id = Id;
+END$$
+DELIMITER ;
+
+-- The warehouses of a company, the default one (IsDefault) first.
+DROP PROCEDURE IF EXISTS ps_smg_warehouse_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_warehouse_s(
+    IN CompanyId INT
+)
+BEGIN
+    SELECT w.Id,
+           w.Name,
+           w.Responsable,
+           w.AddressLine1,
+           w.AddressLine2,
+           w.City,
+           w.Zip,
+           w.Country,
+           w.Phone,
+           w.Mobile,
+           w.Fax,
+           w.Email,
+           w.IsDefault,
+           w.CompanyId
+    FROM smg_warehouse w
+    WHERE CompanyId IS NULL OR w.CompanyId = CompanyId
+    ORDER BY w.IsDefault DESC, w.Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Addresses of customers and suppliers (smg_address)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_address;
+CREATE TABLE smg_address (
+    Id           INT AUTO_INCREMENT PRIMARY KEY,
+    AdresseLine1 VARCHAR(255) NULL,
+    AdresseLine2 VARCHAR(255) NULL,
+    Zip          VARCHAR(255) NULL,
+    City         VARCHAR(255) NULL,
+    Country      VARCHAR(255) NULL,
+    TypeId       INT NOT NULL DEFAULT 0,
+    Phone        VARCHAR(255) NULL,
+    Email        VARCHAR(255) NULL,
+    CustomerId   INT NULL,
+    SupplierId   INT NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_address_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_address_i(
+    IN AdresseLine1 VARCHAR(255),
+    IN AdresseLine2 VARCHAR(255),
+    IN Zip          VARCHAR(255),
+    IN City         VARCHAR(255),
+    IN Country      VARCHAR(255),
+    IN TypeId       INT,
+    IN Phone        VARCHAR(255),
+    IN Email        VARCHAR(255),
+    IN CustomerId   INT,
+    IN SupplierId   INT
+)
+BEGIN
+    INSERT INTO smg_address (AdresseLine1, AdresseLine2, Zip, City, Country, TypeId, Phone, Email, CustomerId,
+            SupplierId)
+    VALUES (AdresseLine1, AdresseLine2, Zip, City, Country, TypeId, Phone, Email, CustomerId,
+            SupplierId);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_address_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_address_u(
+    IN Id           INT,
+    IN AdresseLine1 VARCHAR(255),
+    IN AdresseLine2 VARCHAR(255),
+    IN Zip          VARCHAR(255),
+    IN City         VARCHAR(255),
+    IN Country      VARCHAR(255),
+    IN TypeId       INT,
+    IN Phone        VARCHAR(255),
+    IN Email        VARCHAR(255),
+    IN CustomerId   INT,
+    IN SupplierId   INT
+)
+BEGIN
+    UPDATE smg_address a
+    SET a.AdresseLine1 = AdresseLine1,
+        a.AdresseLine2 = AdresseLine2,
+        a.Zip = Zip,
+        a.City = City,
+        a.Country = Country,
+        a.TypeId = TypeId,
+        a.Phone = Phone,
+        a.Email = Email,
+        a.CustomerId = CustomerId,
+        a.SupplierId = SupplierId
+    WHERE a.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_address_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_address_d(
+    IN Id INT
+)
+BEGIN
+    DELETE a FROM smg_address a WHERE a.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_address_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_address_s(
+    IN Id         INT,
+    IN CustomerId INT,
+    IN SupplierId INT
+)
+BEGIN
+    SELECT a.Id,
+           a.AdresseLine1,
+           a.AdresseLine2,
+           a.Zip,
+           a.City,
+           a.Country,
+           a.TypeId,
+           a.Phone,
+           a.Email,
+           a.CustomerId,
+           a.SupplierId
+    FROM smg_address a
+    WHERE (Id IS NULL OR a.Id = Id)
+      AND (CustomerId IS NULL OR a.CustomerId = CustomerId)
+      AND (SupplierId IS NULL OR a.SupplierId = SupplierId)
+    ORDER BY a.TypeId, a.Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Contacts of customers and suppliers (smg_contact)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_contact;
+CREATE TABLE smg_contact (
+    Id         INT AUTO_INCREMENT PRIMARY KEY,
+    TitleId    INT NULL,
+    Name       VARCHAR(255) NULL,
+    `Function` VARCHAR(255) NULL,
+    Mobile     VARCHAR(255) NULL,
+    Email      VARCHAR(255) NULL,
+    CustomerId INT NULL,
+    SupplierId INT NULL,
+    Fax        VARCHAR(255) NULL,
+    Phone      VARCHAR(255) NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_contact_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_contact_i(
+    IN TitleId    INT,
+    IN Name       VARCHAR(255),
+    IN `Function` VARCHAR(255),
+    IN Mobile     VARCHAR(255),
+    IN Email      VARCHAR(255),
+    IN CustomerId INT,
+    IN SupplierId INT,
+    IN Fax        VARCHAR(255),
+    IN Phone      VARCHAR(255)
+)
+BEGIN
+    INSERT INTO smg_contact (TitleId, Name, `Function`, Mobile, Email, CustomerId, SupplierId, Fax, Phone)
+    VALUES (TitleId, Name, `Function`, Mobile, Email, CustomerId, SupplierId, Fax, Phone);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_contact_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_contact_u(
+    IN Id         INT,
+    IN TitleId    INT,
+    IN Name       VARCHAR(255),
+    IN `Function` VARCHAR(255),
+    IN Mobile     VARCHAR(255),
+    IN Email      VARCHAR(255),
+    IN CustomerId INT,
+    IN SupplierId INT,
+    IN Fax        VARCHAR(255),
+    IN Phone      VARCHAR(255)
+)
+BEGIN
+    UPDATE smg_contact ct
+    SET ct.TitleId = TitleId,
+        ct.Name = Name,
+        ct.`Function` = `Function`,
+        ct.Mobile = Mobile,
+        ct.Email = Email,
+        ct.CustomerId = CustomerId,
+        ct.SupplierId = SupplierId,
+        ct.Fax = Fax,
+        ct.Phone = Phone
+    WHERE ct.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_contact_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_contact_d(
+    IN Id INT
+)
+BEGIN
+    DELETE ct FROM smg_contact ct WHERE ct.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_contact_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_contact_s(
+    IN Id         INT,
+    IN CustomerId INT,
+    IN SupplierId INT
+)
+BEGIN
+    SELECT ct.Id,
+           ct.TitleId,
+           ct.Name,
+           ct.`Function`,
+           ct.Mobile,
+           ct.Email,
+           ct.CustomerId,
+           ct.SupplierId,
+           ct.Fax,
+           ct.Phone
+    FROM smg_contact ct
+    WHERE (Id IS NULL OR ct.Id = Id)
+      AND (CustomerId IS NULL OR ct.CustomerId = CustomerId)
+      AND (SupplierId IS NULL OR ct.SupplierId = SupplierId)
+    ORDER BY ct.Name, ct.Id;
+END$$
+DELIMITER ;
+
+-- =============================================================================
 -- Database version
 -- The schema version the program's "Version" setting expects.
 -- =============================================================================
