@@ -2432,6 +2432,919 @@ END$$
 DELIMITER ;
 
 -- =============================================================================
+-- #11 Customers, suppliers, sales representatives and commission rules
+-- =============================================================================
+
+-- -----------------------------------------------------------------------------
+-- Customers (smg_customer)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_customer;
+CREATE TABLE smg_customer (
+    Id                INT AUTO_INCREMENT PRIMARY KEY,
+    Name              VARCHAR(255) NULL,
+    Number            VARCHAR(255) NULL,
+    LegalStatusId     INT NULL,
+    TradeRegister     VARCHAR(255) NULL,
+    TaxIdentifier     VARCHAR(255) NULL,
+    CNSS              VARCHAR(255) NULL,
+    Capital           DECIMAL(18,3) NOT NULL DEFAULT 0,
+    BankId            INT NULL,
+    Agency            VARCHAR(255) NULL,
+    Account           VARCHAR(255) NULL,
+    Domicile          VARCHAR(255) NULL,
+    AccountingAccount VARCHAR(255) NULL,
+    IsEnabled         TINYINT(1) NOT NULL DEFAULT 0,
+    `Date`            DATETIME NULL,
+    Phone             VARCHAR(255) NULL,
+    Mobile            VARCHAR(255) NULL,
+    Fax               VARCHAR(255) NULL,
+    Email             VARCHAR(255) NULL,
+    Observation       TEXT NULL,
+    CompanyId         INT NOT NULL DEFAULT 0,
+    WebSite           VARCHAR(255) NULL,
+    Patent            VARCHAR(255) NULL,
+    FamilyId          INT NULL,
+    IsExempt          TINYINT(1) NOT NULL DEFAULT 0,
+    GrantCredit       TINYINT(1) NOT NULL DEFAULT 0,
+    CreditGranted     DECIMAL(18,3) NOT NULL DEFAULT 0,
+    TotalDue          DECIMAL(18,3) NOT NULL DEFAULT 0,
+    CreditAvailable   DECIMAL(18,3) NOT NULL DEFAULT 0,
+    ICE               VARCHAR(255) NULL,
+    CommercialId      INT NULL,
+    `Type`            INT NULL,
+    ParentId          INT NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- CustomerRepository.Map sends the customer under snake_case names.
+DROP PROCEDURE IF EXISTS ps_smg_customer_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_customer_i(
+    IN name               VARCHAR(255),
+    IN number             VARCHAR(255),
+    IN legal_status_id    INT,
+    IN trade_register     VARCHAR(255),
+    IN taxe_identifier    VARCHAR(255),
+    IN cnss               VARCHAR(255),
+    IN capital            DECIMAL(18,3),
+    IN bank_id            INT,
+    IN agency             VARCHAR(255),
+    IN account            VARCHAR(255),
+    IN domicile           VARCHAR(255),
+    IN accounting_account VARCHAR(255),
+    IN is_enabled         TINYINT(1),
+    IN `date`             DATETIME,
+    IN phone              VARCHAR(255),
+    IN mobile             VARCHAR(255),
+    IN fax                VARCHAR(255),
+    IN email              VARCHAR(255),
+    IN observation        TEXT,
+    IN company_id         INT,
+    IN web_site           VARCHAR(255),
+    IN patent             VARCHAR(255),
+    IN family_id          INT,
+    IN is_exempt          TINYINT(1),
+    IN grant_credit       TINYINT(1),
+    IN credit_granted     DECIMAL(18,3),
+    IN total_due          DECIMAL(18,3),
+    IN credit_available   DECIMAL(18,3),
+    IN ice                VARCHAR(255),
+    IN commercial_id      INT,
+    IN `type`             INT,
+    IN parent_id          INT
+)
+BEGIN
+    INSERT INTO smg_customer (Name, Number, LegalStatusId, TradeRegister, TaxIdentifier, CNSS, Capital, BankId,
+            Agency, Account, Domicile, AccountingAccount, IsEnabled, `Date`, Phone, Mobile,
+            Fax, Email, Observation, CompanyId, WebSite, Patent, FamilyId, IsExempt,
+            GrantCredit, CreditGranted, TotalDue, CreditAvailable, ICE, CommercialId, `Type`,
+            ParentId)
+    VALUES (name, number, legal_status_id, trade_register, taxe_identifier, cnss, capital,
+            bank_id, agency, account, domicile, accounting_account, is_enabled, `date`,
+            phone, mobile, fax, email, observation, company_id, web_site, patent, family_id,
+            is_exempt, grant_credit, credit_granted, total_due, credit_available, ice,
+            commercial_id, `type`, parent_id);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_customer_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_customer_u(
+    IN id                 INT,
+    IN name               VARCHAR(255),
+    IN number             VARCHAR(255),
+    IN legal_status_id    INT,
+    IN trade_register     VARCHAR(255),
+    IN taxe_identifier    VARCHAR(255),
+    IN cnss               VARCHAR(255),
+    IN capital            DECIMAL(18,3),
+    IN bank_id            INT,
+    IN agency             VARCHAR(255),
+    IN account            VARCHAR(255),
+    IN domicile           VARCHAR(255),
+    IN accounting_account VARCHAR(255),
+    IN is_enabled         TINYINT(1),
+    IN `date`             DATETIME,
+    IN phone              VARCHAR(255),
+    IN mobile             VARCHAR(255),
+    IN fax                VARCHAR(255),
+    IN email              VARCHAR(255),
+    IN observation        TEXT,
+    IN company_id         INT,
+    IN web_site           VARCHAR(255),
+    IN patent             VARCHAR(255),
+    IN family_id          INT,
+    IN is_exempt          TINYINT(1),
+    IN grant_credit       TINYINT(1),
+    IN credit_granted     DECIMAL(18,3),
+    IN total_due          DECIMAL(18,3),
+    IN credit_available   DECIMAL(18,3),
+    IN ice                VARCHAR(255),
+    IN commercial_id      INT,
+    IN `type`             INT,
+    IN parent_id          INT
+)
+BEGIN
+    UPDATE smg_customer c
+    SET c.Name = name,
+        c.Number = number,
+        c.LegalStatusId = legal_status_id,
+        c.TradeRegister = trade_register,
+        c.TaxIdentifier = taxe_identifier,
+        c.CNSS = cnss,
+        c.Capital = capital,
+        c.BankId = bank_id,
+        c.Agency = agency,
+        c.Account = account,
+        c.Domicile = domicile,
+        c.AccountingAccount = accounting_account,
+        c.IsEnabled = is_enabled,
+        c.`Date` = `date`,
+        c.Phone = phone,
+        c.Mobile = mobile,
+        c.Fax = fax,
+        c.Email = email,
+        c.Observation = observation,
+        c.CompanyId = company_id,
+        c.WebSite = web_site,
+        c.Patent = patent,
+        c.FamilyId = family_id,
+        c.IsExempt = is_exempt,
+        c.GrantCredit = grant_credit,
+        c.CreditGranted = credit_granted,
+        c.TotalDue = total_due,
+        c.CreditAvailable = credit_available,
+        c.ICE = ice,
+        c.CommercialId = commercial_id,
+        c.`Type` = `type`,
+        c.ParentId = parent_id
+    WHERE c.Id = id;
+END$$
+DELIMITER ;
+
+-- A page of customers, each row split on "id" into the customer, its legal status
+-- and its parent customer; then one pagination row (Total).
+-- keyword searches name, number, ICE, phones and e-mail.
+DROP PROCEDURE IF EXISTS ps_smg_customer_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_customer_s(
+    IN id         INT,
+    IN company_id INT,
+    IN keyword    VARCHAR(255),
+    IN enabled    TINYINT(1),
+    IN `type`     INT,
+    IN parent_id  INT,
+    IN `offset`   INT,
+    IN size       INT
+)
+BEGIN
+    DECLARE v_offset INT DEFAULT GREATEST(COALESCE(`offset`, 0), 0);
+    DECLARE v_size INT DEFAULT COALESCE(size, 200);
+
+    SELECT c.Id,
+           c.Name,
+           c.Number,
+           c.LegalStatusId,
+           c.TradeRegister,
+           c.TaxIdentifier,
+           c.CNSS,
+           c.Capital,
+           c.BankId,
+           c.Agency,
+           c.Account,
+           c.Domicile,
+           c.AccountingAccount,
+           c.IsEnabled,
+           c.`Date`,
+           c.Phone,
+           c.Mobile,
+           c.Fax,
+           c.Email,
+           c.Observation,
+           c.CompanyId,
+           c.WebSite,
+           c.Patent,
+           c.FamilyId,
+           c.IsExempt,
+           c.GrantCredit,
+           c.CreditGranted,
+           c.TotalDue,
+           c.CreditAvailable,
+           c.ICE,
+           c.CommercialId,
+           c.`Type`,
+           c.ParentId,
+           l.Id,
+           l.Name,
+           pc.Id,
+           pc.Name,
+           pc.Number,
+           pc.LegalStatusId,
+           pc.TradeRegister,
+           pc.TaxIdentifier,
+           pc.CNSS,
+           pc.Capital,
+           pc.BankId,
+           pc.Agency,
+           pc.Account,
+           pc.Domicile,
+           pc.AccountingAccount,
+           pc.IsEnabled,
+           pc.`Date`,
+           pc.Phone,
+           pc.Mobile,
+           pc.Fax,
+           pc.Email,
+           pc.Observation,
+           pc.CompanyId,
+           pc.WebSite,
+           pc.Patent,
+           pc.FamilyId,
+           pc.IsExempt,
+           pc.GrantCredit,
+           pc.CreditGranted,
+           pc.TotalDue,
+           pc.CreditAvailable,
+           pc.ICE,
+           pc.CommercialId,
+           pc.`Type`,
+           pc.ParentId
+    FROM smg_customer c
+    LEFT JOIN smg_legal_status l ON l.Id = c.LegalStatusId
+    LEFT JOIN smg_customer pc ON pc.Id = c.ParentId
+    WHERE (id IS NULL OR c.Id = id)
+      AND (company_id IS NULL OR c.CompanyId = company_id)
+      AND (enabled IS NULL OR c.IsEnabled = enabled)
+      AND (`type` IS NULL OR c.`Type` = `type`)
+      AND (parent_id IS NULL OR c.ParentId = parent_id)
+      AND (keyword IS NULL OR keyword = ''
+           OR c.Name LIKE CONCAT('%', keyword, '%')
+           OR c.Number LIKE CONCAT('%', keyword, '%')
+           OR c.ICE LIKE CONCAT('%', keyword, '%')
+           OR c.Phone LIKE CONCAT('%', keyword, '%')
+           OR c.Mobile LIKE CONCAT('%', keyword, '%')
+           OR c.Email LIKE CONCAT('%', keyword, '%'))
+    ORDER BY c.Name, c.Id
+    LIMIT v_size OFFSET v_offset;
+
+    SELECT COUNT(*) AS Total
+    FROM smg_customer c
+    WHERE (id IS NULL OR c.Id = id)
+      AND (company_id IS NULL OR c.CompanyId = company_id)
+      AND (enabled IS NULL OR c.IsEnabled = enabled)
+      AND (`type` IS NULL OR c.`Type` = `type`)
+      AND (parent_id IS NULL OR c.ParentId = parent_id)
+      AND (keyword IS NULL OR keyword = ''
+           OR c.Name LIKE CONCAT('%', keyword, '%')
+           OR c.Number LIKE CONCAT('%', keyword, '%')
+           OR c.ICE LIKE CONCAT('%', keyword, '%')
+           OR c.Phone LIKE CONCAT('%', keyword, '%')
+           OR c.Mobile LIKE CONCAT('%', keyword, '%')
+           OR c.Email LIKE CONCAT('%', keyword, '%'));
+END$$
+DELIMITER ;
+
+-- A customer goes with its addresses and contacts.
+DROP PROCEDURE IF EXISTS ps_smg_customer_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_customer_d(
+    IN Id INT
+)
+BEGIN
+    DELETE a FROM smg_address a WHERE a.CustomerId = Id;
+    DELETE ct FROM smg_contact ct WHERE ct.CustomerId = Id;
+    DELETE c FROM smg_customer c WHERE c.Id = Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Suppliers (smg_supplier)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_supplier;
+CREATE TABLE smg_supplier (
+    Id                INT AUTO_INCREMENT PRIMARY KEY,
+    Number            VARCHAR(255) NULL,
+    Name              VARCHAR(255) NULL,
+    LegalStatusId     INT NULL,
+    TradeRegister     VARCHAR(255) NULL,
+    TaxIdentifier     VARCHAR(255) NULL,
+    CNSS              VARCHAR(255) NULL,
+    Capital           DECIMAL(18,3) NOT NULL DEFAULT 0,
+    BankId            INT NULL,
+    Agency            VARCHAR(255) NULL,
+    Account           VARCHAR(255) NULL,
+    Domicile          VARCHAR(255) NULL,
+    AccountingAccount VARCHAR(255) NULL,
+    IsEnabled         TINYINT(1) NOT NULL DEFAULT 0,
+    `Date`            DATETIME NULL,
+    Phone             VARCHAR(255) NULL,
+    Mobile            VARCHAR(255) NULL,
+    Fax               VARCHAR(255) NULL,
+    Email             VARCHAR(255) NULL,
+    Observation       TEXT NULL,
+    CompanyId         INT NOT NULL DEFAULT 0,
+    WebSite           VARCHAR(255) NULL,
+    Patent            VARCHAR(255) NULL,
+    FamilyId          INT NULL,
+    ICE               VARCHAR(255) NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_supplier_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_supplier_i(
+    IN Number            VARCHAR(255),
+    IN Name              VARCHAR(255),
+    IN LegalStatusId     INT,
+    IN TradeRegister     VARCHAR(255),
+    IN TaxIdentifier     VARCHAR(255),
+    IN CNSS              VARCHAR(255),
+    IN Capital           DECIMAL(18,3),
+    IN BankId            INT,
+    IN Agency            VARCHAR(255),
+    IN Account           VARCHAR(255),
+    IN Domicile          VARCHAR(255),
+    IN AccountingAccount VARCHAR(255),
+    IN IsEnabled         TINYINT(1),
+    IN `Date`            DATETIME,
+    IN Phone             VARCHAR(255),
+    IN Mobile            VARCHAR(255),
+    IN Fax               VARCHAR(255),
+    IN Email             VARCHAR(255),
+    IN Observation       TEXT,
+    IN CompanyId         INT,
+    IN WebSite           VARCHAR(255),
+    IN Patent            VARCHAR(255),
+    IN FamilyId          INT,
+    IN ICE               VARCHAR(255)
+)
+BEGIN
+    INSERT INTO smg_supplier (Number, Name, LegalStatusId, TradeRegister, TaxIdentifier, CNSS, Capital, BankId,
+            Agency, Account, Domicile, AccountingAccount, IsEnabled, `Date`, Phone, Mobile,
+            Fax, Email, Observation, CompanyId, WebSite, Patent, FamilyId, ICE)
+    VALUES (Number, Name, LegalStatusId, TradeRegister, TaxIdentifier, CNSS, Capital, BankId,
+            Agency, Account, Domicile, AccountingAccount, IsEnabled, `Date`, Phone, Mobile,
+            Fax, Email, Observation, CompanyId, WebSite, Patent, FamilyId, ICE);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_supplier_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_supplier_u(
+    IN Id                INT,
+    IN Number            VARCHAR(255),
+    IN Name              VARCHAR(255),
+    IN LegalStatusId     INT,
+    IN TradeRegister     VARCHAR(255),
+    IN TaxIdentifier     VARCHAR(255),
+    IN CNSS              VARCHAR(255),
+    IN Capital           DECIMAL(18,3),
+    IN BankId            INT,
+    IN Agency            VARCHAR(255),
+    IN Account           VARCHAR(255),
+    IN Domicile          VARCHAR(255),
+    IN AccountingAccount VARCHAR(255),
+    IN IsEnabled         TINYINT(1),
+    IN `Date`            DATETIME,
+    IN Phone             VARCHAR(255),
+    IN Mobile            VARCHAR(255),
+    IN Fax               VARCHAR(255),
+    IN Email             VARCHAR(255),
+    IN Observation       TEXT,
+    IN CompanyId         INT,
+    IN WebSite           VARCHAR(255),
+    IN Patent            VARCHAR(255),
+    IN FamilyId          INT,
+    IN ICE               VARCHAR(255)
+)
+BEGIN
+    UPDATE smg_supplier s
+    SET s.Number = Number,
+        s.Name = Name,
+        s.LegalStatusId = LegalStatusId,
+        s.TradeRegister = TradeRegister,
+        s.TaxIdentifier = TaxIdentifier,
+        s.CNSS = CNSS,
+        s.Capital = Capital,
+        s.BankId = BankId,
+        s.Agency = Agency,
+        s.Account = Account,
+        s.Domicile = Domicile,
+        s.AccountingAccount = AccountingAccount,
+        s.IsEnabled = IsEnabled,
+        s.`Date` = `Date`,
+        s.Phone = Phone,
+        s.Mobile = Mobile,
+        s.Fax = Fax,
+        s.Email = Email,
+        s.Observation = Observation,
+        s.CompanyId = CompanyId,
+        s.WebSite = WebSite,
+        s.Patent = Patent,
+        s.FamilyId = FamilyId,
+        s.ICE = ICE
+    WHERE s.Id = Id;
+END$$
+DELIMITER ;
+
+-- A page of suppliers, each row split on "id" into the supplier and its legal
+-- status; then the total number of matching suppliers.
+DROP PROCEDURE IF EXISTS ps_smg_supplier_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_supplier_s(
+    IN Id        INT,
+    IN CompanyId INT,
+    IN Keyword   VARCHAR(255),
+    IN Skip      INT,
+    IN Take      INT
+)
+BEGIN
+    DECLARE v_skip INT DEFAULT GREATEST(COALESCE(Skip, 0), 0);
+    DECLARE v_take INT DEFAULT COALESCE(Take, 200);
+
+    SELECT s.Id,
+           s.Number,
+           s.Name,
+           s.LegalStatusId,
+           s.TradeRegister,
+           s.TaxIdentifier,
+           s.CNSS,
+           s.Capital,
+           s.BankId,
+           s.Agency,
+           s.Account,
+           s.Domicile,
+           s.AccountingAccount,
+           s.IsEnabled,
+           s.`Date`,
+           s.Phone,
+           s.Mobile,
+           s.Fax,
+           s.Email,
+           s.Observation,
+           s.CompanyId,
+           s.WebSite,
+           s.Patent,
+           s.FamilyId,
+           s.ICE,
+           l.Id,
+           l.Name
+    FROM smg_supplier s
+    LEFT JOIN smg_legal_status l ON l.Id = s.LegalStatusId
+    WHERE (Id IS NULL OR s.Id = Id)
+      AND (CompanyId IS NULL OR s.CompanyId = CompanyId)
+      AND (Keyword IS NULL OR Keyword = ''
+           OR s.Name LIKE CONCAT('%', Keyword, '%')
+           OR s.Number LIKE CONCAT('%', Keyword, '%')
+           OR s.ICE LIKE CONCAT('%', Keyword, '%')
+           OR s.Phone LIKE CONCAT('%', Keyword, '%')
+           OR s.Mobile LIKE CONCAT('%', Keyword, '%')
+           OR s.Email LIKE CONCAT('%', Keyword, '%'))
+    ORDER BY s.Name, s.Id
+    LIMIT v_take OFFSET v_skip;
+
+    SELECT COUNT(*)
+    FROM smg_supplier s
+    WHERE (Id IS NULL OR s.Id = Id)
+      AND (CompanyId IS NULL OR s.CompanyId = CompanyId)
+      AND (Keyword IS NULL OR Keyword = ''
+           OR s.Name LIKE CONCAT('%', Keyword, '%')
+           OR s.Number LIKE CONCAT('%', Keyword, '%')
+           OR s.ICE LIKE CONCAT('%', Keyword, '%')
+           OR s.Phone LIKE CONCAT('%', Keyword, '%')
+           OR s.Mobile LIKE CONCAT('%', Keyword, '%')
+           OR s.Email LIKE CONCAT('%', Keyword, '%'));
+END$$
+DELIMITER ;
+
+-- A supplier goes with its addresses and contacts.
+DROP PROCEDURE IF EXISTS ps_smg_supplier_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_supplier_d(
+    IN Id INT
+)
+BEGIN
+    DELETE a FROM smg_address a WHERE a.SupplierId = Id;
+    DELETE ct FROM smg_contact ct WHERE ct.SupplierId = Id;
+    DELETE s FROM smg_supplier s WHERE s.Id = Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Sales representatives (smg_commercial)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_commercial;
+CREATE TABLE smg_commercial (
+    Id           INT AUTO_INCREMENT PRIMARY KEY,
+    Name         VARCHAR(255) NULL,
+    Phone        VARCHAR(255) NULL,
+    Mobile       VARCHAR(255) NULL,
+    Fax          VARCHAR(255) NULL,
+    Email        VARCHAR(255) NULL,
+    Observation  TEXT NULL,
+    CompanyId    INT NOT NULL DEFAULT 0,
+    AdresseLine1 VARCHAR(255) NULL,
+    AdresseLine2 VARCHAR(255) NULL,
+    Zip          VARCHAR(255) NULL,
+    City         VARCHAR(255) NULL,
+    Country      VARCHAR(255) NULL,
+    CommissionId INT NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_commercial_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_commercial_i(
+    IN Name         VARCHAR(255),
+    IN Phone        VARCHAR(255),
+    IN Mobile       VARCHAR(255),
+    IN Fax          VARCHAR(255),
+    IN Email        VARCHAR(255),
+    IN Observation  TEXT,
+    IN CompanyId    INT,
+    IN AdresseLine1 VARCHAR(255),
+    IN AdresseLine2 VARCHAR(255),
+    IN Zip          VARCHAR(255),
+    IN City         VARCHAR(255),
+    IN Country      VARCHAR(255),
+    IN CommissionId INT
+)
+BEGIN
+    INSERT INTO smg_commercial (Name, Phone, Mobile, Fax, Email, Observation, CompanyId, AdresseLine1,
+            AdresseLine2, Zip, City, Country, CommissionId)
+    VALUES (Name, Phone, Mobile, Fax, Email, Observation, CompanyId, AdresseLine1,
+            AdresseLine2, Zip, City, Country, CommissionId);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_commercial_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_commercial_u(
+    IN Id           INT,
+    IN Name         VARCHAR(255),
+    IN Phone        VARCHAR(255),
+    IN Mobile       VARCHAR(255),
+    IN Fax          VARCHAR(255),
+    IN Email        VARCHAR(255),
+    IN Observation  TEXT,
+    IN CompanyId    INT,
+    IN AdresseLine1 VARCHAR(255),
+    IN AdresseLine2 VARCHAR(255),
+    IN Zip          VARCHAR(255),
+    IN City         VARCHAR(255),
+    IN Country      VARCHAR(255),
+    IN CommissionId INT
+)
+BEGIN
+    UPDATE smg_commercial cm
+    SET cm.Name = Name,
+        cm.Phone = Phone,
+        cm.Mobile = Mobile,
+        cm.Fax = Fax,
+        cm.Email = Email,
+        cm.Observation = Observation,
+        cm.CompanyId = CompanyId,
+        cm.AdresseLine1 = AdresseLine1,
+        cm.AdresseLine2 = AdresseLine2,
+        cm.Zip = Zip,
+        cm.City = City,
+        cm.Country = Country,
+        cm.CommissionId = CommissionId
+    WHERE cm.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_commercial_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_commercial_d(
+    IN Id INT
+)
+BEGIN
+    DELETE cm FROM smg_commercial cm WHERE cm.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_commercial_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_commercial_s(
+    IN Id        INT,
+    IN CompanyId INT
+)
+BEGIN
+    SELECT cm.Id,
+           cm.Name,
+           cm.Phone,
+           cm.Mobile,
+           cm.Fax,
+           cm.Email,
+           cm.Observation,
+           cm.CompanyId,
+           cm.AdresseLine1,
+           cm.AdresseLine2,
+           cm.Zip,
+           cm.City,
+           cm.Country,
+           cm.CommissionId
+    FROM smg_commercial cm
+    WHERE (Id IS NULL OR cm.Id = Id)
+      AND (CompanyId IS NULL OR cm.CompanyId = CompanyId)
+    ORDER BY cm.Name, cm.Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Commission schemes and their tiers (smg_trade_commission, smg_trade_commission_item)
+-- -----------------------------------------------------------------------------
+DROP TABLE IF EXISTS smg_trade_commission;
+CREATE TABLE smg_trade_commission (
+    Id          INT AUTO_INCREMENT PRIMARY KEY,
+    Name        VARCHAR(255) NULL,
+    TypeId      INT NOT NULL DEFAULT 0,
+    ItemId      INT NOT NULL DEFAULT 0,
+    BaseId      INT NOT NULL DEFAULT 0,
+    StartDate   DATETIME NULL,
+    EndDate     DATETIME NULL,
+    IsActivated TINYINT(1) NOT NULL DEFAULT 0,
+    CompanyId   INT NOT NULL DEFAULT 0
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_trade_commission_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_trade_commission_i(
+    IN Name        VARCHAR(255),
+    IN TypeId      INT,
+    IN ItemId      INT,
+    IN BaseId      INT,
+    IN StartDate   DATETIME,
+    IN EndDate     DATETIME,
+    IN IsActivated TINYINT(1),
+    IN CompanyId   INT
+)
+BEGIN
+    INSERT INTO smg_trade_commission (Name, TypeId, ItemId, BaseId, StartDate, EndDate, IsActivated, CompanyId)
+    VALUES (Name, TypeId, ItemId, BaseId, StartDate, EndDate, IsActivated, CompanyId);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_trade_commission_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_trade_commission_u(
+    IN Id          INT,
+    IN Name        VARCHAR(255),
+    IN TypeId      INT,
+    IN ItemId      INT,
+    IN BaseId      INT,
+    IN StartDate   DATETIME,
+    IN EndDate     DATETIME,
+    IN IsActivated TINYINT(1),
+    IN CompanyId   INT
+)
+BEGIN
+    UPDATE smg_trade_commission tc
+    SET tc.Name = Name,
+        tc.TypeId = TypeId,
+        tc.ItemId = ItemId,
+        tc.BaseId = BaseId,
+        tc.StartDate = StartDate,
+        tc.EndDate = EndDate,
+        tc.IsActivated = IsActivated,
+        tc.CompanyId = CompanyId
+    WHERE tc.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_trade_commission_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_trade_commission_s(
+    IN CompanyId INT,
+    IN Id        INT
+)
+BEGIN
+    SELECT tc.Id,
+           tc.Name,
+           tc.TypeId,
+           tc.ItemId,
+           tc.BaseId,
+           tc.StartDate,
+           tc.EndDate,
+           tc.IsActivated,
+           tc.CompanyId
+    FROM smg_trade_commission tc
+    WHERE (Id IS NULL OR tc.Id = Id)
+      AND (CompanyId IS NULL OR tc.CompanyId = CompanyId)
+    ORDER BY tc.Name, tc.Id;
+END$$
+DELIMITER ;
+
+-- A commission scheme goes with its tiers.
+DROP PROCEDURE IF EXISTS ps_smg_trade_commission_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_trade_commission_d(
+    IN Id INT
+)
+BEGIN
+    DELETE tci FROM smg_trade_commission_item tci WHERE tci.CommissionId = Id;
+    DELETE tc FROM smg_trade_commission tc WHERE tc.Id = Id;
+END$$
+DELIMITER ;
+
+DROP TABLE IF EXISTS smg_trade_commission_item;
+CREATE TABLE smg_trade_commission_item (
+    Id           INT AUTO_INCREMENT PRIMARY KEY,
+    `Until`      DECIMAL(18,3) NOT NULL DEFAULT 0,
+    `Value`      DECIMAL(18,3) NOT NULL DEFAULT 0,
+    CommissionId INT NOT NULL DEFAULT 0
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DROP PROCEDURE IF EXISTS ps_smg_trade_commission_item_i;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_trade_commission_item_i(
+    IN `Until`      DECIMAL(18,3),
+    IN `Value`      DECIMAL(18,3),
+    IN CommissionId INT
+)
+BEGIN
+    INSERT INTO smg_trade_commission_item (`Until`, `Value`, CommissionId)
+    VALUES (`Until`, `Value`, CommissionId);
+    SELECT LAST_INSERT_ID();
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_trade_commission_item_u;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_trade_commission_item_u(
+    IN Id           INT,
+    IN `Until`      DECIMAL(18,3),
+    IN `Value`      DECIMAL(18,3),
+    IN CommissionId INT
+)
+BEGIN
+    UPDATE smg_trade_commission_item tci
+    SET tci.`Until` = `Until`,
+        tci.`Value` = `Value`,
+        tci.CommissionId = CommissionId
+    WHERE tci.Id = Id;
+END$$
+DELIMITER ;
+
+DROP PROCEDURE IF EXISTS ps_smg_trade_commission_item_d;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_trade_commission_item_d(
+    IN Id INT
+)
+BEGIN
+    DELETE tci FROM smg_trade_commission_item tci WHERE tci.Id = Id;
+END$$
+DELIMITER ;
+
+-- The tiers of a scheme: Value percent on the part of the amount up to Until.
+DROP PROCEDURE IF EXISTS ps_smg_trade_commission_item_s;
+DELIMITER $$
+CREATE PROCEDURE ps_smg_trade_commission_item_s(
+    IN CommissionId INT
+)
+BEGIN
+    SELECT tci.Id,
+           tci.`Until`,
+           tci.`Value`,
+           tci.CommissionId
+    FROM smg_trade_commission_item tci
+    WHERE CommissionId IS NULL OR tci.CommissionId = CommissionId
+    ORDER BY tci.`Until`, tci.Id;
+END$$
+DELIMITER ;
+
+-- -----------------------------------------------------------------------------
+-- Commission of a sales representative (ps_calculated_commercial_commission[_details])
+-- -----------------------------------------------------------------------------
+-- The amounts a sales representative's commission is computed on, one row.
+-- On sales (IsPayment = 0): his validated customer invoices dated in the period
+-- (without tax, with tax, advances paid on them, validated credit notes on them).
+-- On payments (IsPayment = 1): his validated invoices that received payments in
+-- the period; a settled invoice (Status) counts in full, an invoice still open
+-- counts by the amount received in the period (AdvancePayment).
+DROP PROCEDURE IF EXISTS ps_calculated_commercial_commission;
+DELIMITER $$
+CREATE PROCEDURE ps_calculated_commercial_commission(
+    IN CommercialId INT,
+    IN StartDate    DATETIME,
+    IN EndDate      DATETIME,
+    IN IsPayment    TINYINT(1)
+)
+BEGIN
+    SELECT COALESCE(SUM(CASE WHEN IsPayment = 1 AND x.Status = 0 THEN x.AdvancePayment
+                             WHEN IsPayment = 1 THEN 0
+                             ELSE x.AdvancePayment END), 0) AS AdvancePayment,
+           COALESCE(SUM(CASE WHEN IsPayment = 1 AND x.Status = 0 THEN 0 ELSE x.WithoutTaxAmount END), 0) AS WithoutTaxAmount,
+           COALESCE(SUM(CASE WHEN IsPayment = 1 AND x.Status = 0 THEN 0 ELSE x.TTC END), 0) AS TTC,
+           COALESCE(SUM(CASE WHEN IsPayment = 1 AND x.Status = 0 THEN 0 ELSE x.HaveWithoutTaxAmount END), 0) AS HaveWithoutTaxAmount
+    FROM (SELECT i.Id,
+                   i.Number,
+                   i.`Date`,
+                   cu.Name AS Customer,
+                   i.Status,
+                   i.WithoutTaxAmount,
+                   i.TTC,
+                   CASE WHEN IsPayment = 1 THEN pay.Amount ELSE i.AdvancePayment END AS AdvancePayment,
+                   COALESCE(hv.WithoutTaxAmount, 0) AS HaveWithoutTaxAmount
+            FROM smg_customer_invoice i
+            LEFT JOIN smg_customer cu ON cu.Id = i.CustomerId
+            LEFT JOIN (SELECT h.InvoiceId, SUM(h.WithoutTaxAmount) AS WithoutTaxAmount
+                       FROM smg_customer_have h
+                       WHERE h.IsValidated = 1
+                       GROUP BY h.InvoiceId) hv ON hv.InvoiceId = i.Id
+            LEFT JOIN (SELECT pi.ItemId, SUM(pi.Amount) AS Amount
+                       FROM smg_payment_item pi
+                       JOIN smg_customer_payment p ON p.Id = pi.PaymentId
+                       WHERE pi.ItemTypeId = 8
+                         AND p.Unpaid = 0
+                         AND (StartDate IS NULL OR p.`Date` >= DATE(StartDate))
+                         AND (EndDate IS NULL OR p.`Date` < DATE(EndDate) + INTERVAL 1 DAY)
+                       GROUP BY pi.ItemId) pay ON pay.ItemId = i.Id
+            WHERE i.CommercialId = CommercialId
+              AND i.IsValidated = 1
+              AND ((IsPayment = 1 AND pay.ItemId IS NOT NULL)
+                   OR (COALESCE(IsPayment, 0) = 0
+                       AND (StartDate IS NULL OR i.`Date` >= DATE(StartDate))
+                       AND (EndDate IS NULL OR i.`Date` < DATE(EndDate) + INTERVAL 1 DAY)))) x;
+END$$
+DELIMITER ;
+
+-- The invoices behind ps_calculated_commercial_commission, one row each (Status:
+-- the invoice is settled; AdvancePayment: advances, or on payments the amount
+-- received in the period).
+DROP PROCEDURE IF EXISTS ps_calculated_commercial_commission_details;
+DELIMITER $$
+CREATE PROCEDURE ps_calculated_commercial_commission_details(
+    IN CommercialId INT,
+    IN StartDate    DATETIME,
+    IN EndDate      DATETIME,
+    IN IsPayment    TINYINT(1)
+)
+BEGIN
+    SELECT x.Number,
+           x.`Date`,
+           x.Customer,
+           x.AdvancePayment,
+           x.WithoutTaxAmount,
+           x.TTC,
+           x.HaveWithoutTaxAmount,
+           x.Status
+    FROM (SELECT i.Id,
+                   i.Number,
+                   i.`Date`,
+                   cu.Name AS Customer,
+                   i.Status,
+                   i.WithoutTaxAmount,
+                   i.TTC,
+                   CASE WHEN IsPayment = 1 THEN pay.Amount ELSE i.AdvancePayment END AS AdvancePayment,
+                   COALESCE(hv.WithoutTaxAmount, 0) AS HaveWithoutTaxAmount
+            FROM smg_customer_invoice i
+            LEFT JOIN smg_customer cu ON cu.Id = i.CustomerId
+            LEFT JOIN (SELECT h.InvoiceId, SUM(h.WithoutTaxAmount) AS WithoutTaxAmount
+                       FROM smg_customer_have h
+                       WHERE h.IsValidated = 1
+                       GROUP BY h.InvoiceId) hv ON hv.InvoiceId = i.Id
+            LEFT JOIN (SELECT pi.ItemId, SUM(pi.Amount) AS Amount
+                       FROM smg_payment_item pi
+                       JOIN smg_customer_payment p ON p.Id = pi.PaymentId
+                       WHERE pi.ItemTypeId = 8
+                         AND p.Unpaid = 0
+                         AND (StartDate IS NULL OR p.`Date` >= DATE(StartDate))
+                         AND (EndDate IS NULL OR p.`Date` < DATE(EndDate) + INTERVAL 1 DAY)
+                       GROUP BY pi.ItemId) pay ON pay.ItemId = i.Id
+            WHERE i.CommercialId = CommercialId
+              AND i.IsValidated = 1
+              AND ((IsPayment = 1 AND pay.ItemId IS NOT NULL)
+                   OR (COALESCE(IsPayment, 0) = 0
+                       AND (StartDate IS NULL OR i.`Date` >= DATE(StartDate))
+                       AND (EndDate IS NULL OR i.`Date` < DATE(EndDate) + INTERVAL 1 DAY)))) x
+    ORDER BY x.`Date`, x.Number;
+END$$
+DELIMITER ;
+
+-- =============================================================================
 -- Database version
 -- The schema version the program's "Version" setting expects.
 -- =============================================================================
