@@ -57,7 +57,7 @@ namespace MiteNia.Common.Configuration
         {
             get {
                 // Folder for automatic safety backups taken before a restore or schema update.
-                return Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + "\\Mitenia\\Backup\\";
+                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Mitenia", "Backup") + Path.DirectorySeparatorChar;
             }
         }
 

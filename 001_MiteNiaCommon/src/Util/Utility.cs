@@ -170,7 +170,7 @@ namespace MiteNia.Common.Util
 
       // Scripts are read from the DbScript folder beside this assembly, not from the working
       // directory.
-      script = System.IO.File.ReadAllText(string.Format("{0}\\DbScript\\{1}", GetAssemblyDirectory(), version.Path));
+      script = System.IO.File.ReadAllText(Path.Combine(GetAssemblyDirectory(), "DbScript", version.Path));
 
       script += "\n";
 
