@@ -2,6 +2,8 @@
 // MySqlConnector on MariaDB. Stored procedures are called by name as they are; a DataTable parameter
 // value (a table-valued parameter) goes as JSON text; the SQL Server statements DBConfig sends are
 // carried out as their MariaDB equivalents (SqlServerStatements); errors surface as SqlException.
+using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Data.Common;
 using System.Linq;
 using System.Text.Json;
@@ -13,6 +15,7 @@ namespace System.Data.SqlClient
 {
     public sealed class SqlCommand : DbCommand
     {
+        private static readonly ConcurrentDictionary<string, List<string>> s_declaredParameters = new ConcurrentDictionary<string, List<string>>();
         private readonly MySqlCommand m_command = new MySqlCommand();
         private SqlConnection m_connection;
 
@@ -110,7 +113,41 @@ namespace System.Data.SqlClient
                 if (parameter.Value is DataTable table)
                     parameter.Value = ToJson(table);
             }
+            if (CommandType == CommandType.StoredProcedure)
+            {
+                // SQL Server procedures default their parameters with "= NULL"; MariaDB's can't, so a
+                // declared parameter the caller doesn't send goes as NULL.
+                foreach (string name in SqlException.Run(DeclaredParameters))
+                {
+                    if (!m_command.Parameters.Contains(name))
+                        m_command.Parameters.AddWithValue(name, DBNull.Value);
+                }
+            }
             return CommandType == CommandType.Text && SqlException.Run(() => SqlServerStatements.CarryOut(this, carryOut));
+        }
+
+        /// <summary>
+        /// The IN parameters the procedure declares, read once per database and procedure.
+        /// </summary>
+        private List<string> DeclaredParameters()
+        {
+            string key = m_command.Connection.Database + "." + CommandText;
+            if (s_declaredParameters.TryGetValue(key, out List<string> names))
+                return names;
+
+            names = new List<string>();
+            using (var command = new MySqlCommand("SELECT PARAMETER_NAME FROM information_schema.PARAMETERS WHERE SPECIFIC_SCHEMA = DATABASE() AND SPECIFIC_NAME = @name AND PARAMETER_MODE = 'IN'", m_command.Connection, m_command.Transaction))
+            {
+                command.Parameters.AddWithValue("@name", CommandText);
+                using (var reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                        names.Add(reader.GetString(0));
+                }
+            }
+            if (names.Count > 0)
+                s_declaredParameters[key] = names;
+            return names;
         }
 
         /// <summary>
