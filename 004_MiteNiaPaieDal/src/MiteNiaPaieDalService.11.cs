@@ -13,20 +13,7 @@ namespace MiteNia.Paie.Dal
     , IExerciceReceiptDalService, IExerciceSavingDalService, IExerciceStockOptionDalService, IFunctionDalService, ILoanDalService, ILoanRefundDalService, IMunicipalityDalService, IPaymentMethodDalService, ISettingBasisDalService, ISettingBasisHolidaysDalService, ISettingCnssDalService, ISettingIncomeTaxParamsDalService, ISettingIncomeTaxRateBandDalService, ISettingIndemnityBonusDalService, ISettingIndemnityBonusEmployeeDalService, ISettingProfileDalService, ISettingOptionsDalService, ISettingProRateBandDalService, ISettingSocialOrganizationDalService
     , ISettingSocialOrganizationEmployeeDalService, IStaticsDalService, IUserDalService, IMiteNiaService
     {
-        FunctionRepository _functionRepository;
-        LoanRepository _loanRepository;
-        LoanRefundRepository _loanRefundRepository;
 
-        ExerciceReceiptRepository _exerciceReceiptRepository;
-        ExerciceStockOptionRepository _exerciceStockOptionRepository;
-        ExerciceSavingRepository _exerciceSavingRepository;
-        EmployeeWorkStopingRepository _employeeWorkStopingRepository;
-        /// <summary>
-        /// These two repositories are private auto-properties, while the others are fields. Every
-        /// method here accesses them the same way, after Initialize.
-        /// </summary>
-        private EmployeeTagRepository _employeeTagRepository { get; set; }
-        private EmployeeRegimeRepository _employeeRegimeRepository { get; set; }
 
         //Employee Regime
 
@@ -43,10 +30,10 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                // This method and GetEmployeeTagsAsync log under LProjectEnum.Service, while every
-                // other method in this file logs under LProjectEnum.Paie. Keep this in mind when
+                // This method and GetEmployeeTagsAsync log under LProjectEnum.PAIE_DAL, while every
+                // other method in this file logs under LProjectEnum.PAIE_DAL. Keep this in mind when
                 // filtering the logs by project.
-                Logger.TraceLog(LProjectEnum.Service, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 // Rethrowing as a plain Exception keeps only the message. The SqlException type,
                 // error number and inner stack are lost to callers, who can only catch Exception.
                 // Only SqlException is caught; any other exception passes through unlogged and
@@ -66,7 +53,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Service, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -85,7 +72,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -101,7 +88,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -117,7 +104,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -140,7 +127,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -163,7 +150,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -182,7 +169,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -197,7 +184,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -213,7 +200,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -233,7 +220,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -252,7 +239,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -271,7 +258,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -286,7 +273,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -302,7 +289,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -324,7 +311,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -343,7 +330,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -362,7 +349,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -377,7 +364,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -393,7 +380,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -415,7 +402,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -434,7 +421,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -453,7 +440,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -468,7 +455,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -484,7 +471,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -504,7 +491,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -523,7 +510,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -542,7 +529,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -557,7 +544,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -573,7 +560,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -595,7 +582,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -614,7 +601,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -633,7 +620,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -648,7 +635,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -664,7 +651,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -685,7 +672,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }

@@ -29,7 +29,7 @@ namespace MiteNia.Paie.Dal
             {
                 // Logging happens before rethrowing because the new exception keeps only the
                 // message, losing the SqlException type, error number and stack trace.
-                Logger.TraceLog(LProjectEnum.ProjectA, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 // Callers catching SqlException will not see it; they receive a plain Exception
                 // carrying the same message text.
                 throw new Exception(ex.Message);
@@ -54,7 +54,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.ProjectA, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -74,7 +74,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.ProjectA, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -94,7 +94,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.ProjectA, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }

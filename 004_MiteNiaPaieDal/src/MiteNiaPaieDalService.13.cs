@@ -42,7 +42,7 @@ namespace MiteNia.Paie.Dal
             catch (SqlException ex)
             {
                 // Logs under the zero value of LProjectEnum. The pro-rata band get, create, update
-                // and delete methods name LProjectEnum.MiteNiaPaie instead, so their entries may
+                // and delete methods name LProjectEnum.PAIE_DAL instead, so their entries may
                 // be filed differently.
                 Logger.TraceLog(default(LProjectEnum), ex);
                 // Rethrows as a plain Exception that carries only the message. The SQL error
@@ -345,7 +345,7 @@ namespace MiteNia.Paie.Dal
             {
                 // Uses the named project member rather than default(LProjectEnum), unlike most
                 // methods in this class.
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -377,7 +377,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -391,7 +391,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -405,7 +405,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }

@@ -1,7 +1,6 @@
 using MiteNia.Common.Log;
 using MiteNia.Common.Pattern;
 using MiteNia.Paie.Dal.Dao;
-using MiteNia.Paie.Dal.Extension;
 using MiteNia.Paie.Dal.Repository;
 using System;
 using System.Collections.Generic;
@@ -30,7 +29,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.LService, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 // Callers must catch Exception, not SqlException, to handle database errors raised
                 // by this service.
                 throw new Exception(e.Message);
@@ -55,7 +54,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.LService, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -78,7 +77,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.LService, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -100,7 +99,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.LService, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -123,7 +122,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.LService, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 throw new Exception(e.Message);
             }
         }

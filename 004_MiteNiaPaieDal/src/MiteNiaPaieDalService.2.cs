@@ -51,7 +51,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Dal, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 // Callers receive a plain Exception that holds only the SQL error's message. The
                 // SqlException is not attached as an inner exception, so its error number and
                 // stack trace are gone once it leaves this class. Callers must therefore catch
@@ -78,7 +78,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Dal, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 
@@ -100,7 +100,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Dal, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -124,7 +124,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Dal, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 
@@ -145,7 +145,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Dal, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 
@@ -165,7 +165,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Dal, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 
@@ -182,7 +182,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Dal, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 
@@ -204,7 +204,7 @@ namespace MiteNia.Paie.Dal
             {
                 // Company bank errors are logged under the Ui category, while company, city,
                 // fiscal year and counter errors are logged under Dal.
-                Logger.TraceLog(LProjectEnum.Ui, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -227,7 +227,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Ui, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 
@@ -248,7 +248,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Ui, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 
@@ -269,7 +269,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Ui, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 
@@ -292,7 +292,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Dal, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
             
@@ -319,7 +319,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.Dal, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -341,7 +341,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Dal, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 
@@ -362,7 +362,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Dal, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 
@@ -382,7 +382,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Dal, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 
@@ -403,7 +403,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Dal, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 
@@ -427,7 +427,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.Dal, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -450,7 +450,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Dal, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 
@@ -471,7 +471,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Dal, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 
@@ -491,7 +491,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Dal, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 
@@ -502,7 +502,6 @@ namespace MiteNia.Paie.Dal
 
         private AccountBalanceRepository _accountBalanceRepository { get; set; }
 
-        private SettingBasisHolidaysRepository _settingBasisHolidaysRepository { get; set; }
         private EmployeeTagRepository _employeeTagRepository { get; set; }
         private UserRepository _userRepository { get; set; }
         private CompanyRightRepository _companyRightRepository { get; set; }
@@ -536,7 +535,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Ui, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -561,7 +560,7 @@ namespace MiteNia.Paie.Dal
             {
                 // Company right errors, like company bank errors, are logged under the Ui
                 // category.
-                Logger.TraceLog(LProjectEnum.Ui, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 
@@ -582,7 +581,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Ui, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 
@@ -602,7 +601,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Ui, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 
@@ -626,7 +625,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Dal, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -648,7 +647,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Dal, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 
@@ -669,7 +668,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Dal, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 
@@ -689,7 +688,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Dal, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 
@@ -731,7 +730,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.Dal, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 return false;
             }
 
@@ -759,7 +758,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.Dal, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 // A bare throw rethrows the original exception with its stack trace, unlike the
                 // SqlException wrappers above. Because the work is synchronous, the exception is
                 // raised directly from this call instead of being delivered through the returned
@@ -789,7 +788,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.Dal, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 // Every failure is logged under Dal before it is rethrown unchanged, so the
                 // original exception type reaches the caller.
                 throw;

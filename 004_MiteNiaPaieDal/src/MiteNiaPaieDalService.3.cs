@@ -53,7 +53,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.LService, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -74,7 +74,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.LService, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -104,7 +104,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.LService, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -128,7 +128,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.LService, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -154,7 +154,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.LService, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -177,7 +177,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.LService, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -197,7 +197,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.LService, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 throw new Exception(e.Message);
             }
         }

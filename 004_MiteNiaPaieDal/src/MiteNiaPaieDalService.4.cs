@@ -49,7 +49,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.LService, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -83,7 +83,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.LService, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -116,7 +116,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.LService, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -138,7 +138,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.LService, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -160,7 +160,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.LService, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -183,7 +183,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.LService, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -205,7 +205,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.LService, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 throw new Exception(e.Message);
             }
         }

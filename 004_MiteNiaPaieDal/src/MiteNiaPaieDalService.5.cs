@@ -4,7 +4,6 @@ using MiteNia.Common.Pattern;
 using MiteNia.Common.Util;
 using MiteNia.Paie.Dal.Dao;
 using MiteNia.Paie.Dal.Dao.Enum;
-using MiteNia.Paie.Dal.Extension;
 using MiteNia.Paie.Dal.Interface;
 using MiteNia.Paie.Dal.Repository;
 using System;
@@ -77,7 +76,7 @@ namespace MiteNia.Paie.Dal
                 files.ForEach(file => versions.Add(Utility.GetDbVersion(file)));
 
                 // Versions left to be updated
-                var versionsLeft = versions.Where(a => Utility.CompareVersions(dversion, a.Version) == VersionEnum.LVersionGuater)
+                var versionsLeft = versions.Where(a => Utility.CompareVersions(dversion, a.Version) == VersionEnum.Earlier)
                     .OrderBy(a => a.Date).
                     ToList();
                 
@@ -97,7 +96,7 @@ namespace MiteNia.Paie.Dal
             {
                 // The exception is logged here but not rethrown; callers see only the false
                 // result.
-                Logger.TraceLog(LProjectEnum.LService, e);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, e);
                 return false;
             }
         }
@@ -116,7 +115,7 @@ namespace MiteNia.Paie.Dal
                 var dversion = await this._databaseVersionRepository.GetCurrentVersion();
 
                 // Get old database version
-                return dversion != null && Utility.CompareVersions(dversion.Number, current) == VersionEnum.LVersionEqule;
+                return dversion != null && Utility.CompareVersions(dversion.Number, current) == VersionEnum.Same;
             }
             catch (Exception e)
             {

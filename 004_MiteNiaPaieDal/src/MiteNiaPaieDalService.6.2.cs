@@ -28,7 +28,7 @@ namespace MiteNia.Paie.Dal
             {
                 // Logged before rethrowing because the wrapping Exception keeps only the message
                 // text.
-                Logger.TraceLog(LProjectEnum.ProjectA, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 		}
@@ -50,7 +50,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.ProjectA, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 		}
@@ -68,7 +68,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.ProjectA, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 		}
@@ -86,7 +86,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.ProjectA, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 		}

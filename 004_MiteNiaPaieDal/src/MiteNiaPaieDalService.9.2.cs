@@ -26,7 +26,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.ProjectA, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
 		}
@@ -46,7 +46,7 @@ namespace MiteNia.Paie.Dal
 			{
 				// Only synchronous SqlExceptions reach this log; the rethrown Exception keeps just
 				// their message.
-				Logger.TraceLog(LProjectEnum.ProjectA, ex);
+				Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
 				throw new Exception(ex.Message);
 			}
 		}

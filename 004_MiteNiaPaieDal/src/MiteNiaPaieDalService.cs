@@ -8,7 +8,6 @@ using Dapper;
 using MiteNia.Common.Log;
 using MiteNia.Common.Pattern;
 using MiteNia.Paie.Dal.Dao;
-using MiteNia.Paie.Dal.Error;
 using MiteNia.Paie.Dal.Interface;
 using MiteNia.Paie.Dal.Repository;
 
@@ -40,33 +39,25 @@ namespace MiteNia.Paie.Dal
         private bool _initialized;
         private BankRepository _bankRepository;
         private CompanyRepository _companyRepository;
-        private MunicipalityRepository _municipalityRepository;
         private CityRepository _cityRepository;
         private FunctionRepository _functionRepository;
         private EmployeeRepository _employeeRepository;
         private DepartementRepository _departementRepository;
         private SettingProfileRepository _settingProfileRepository;
-        private SettingIndemnityBonusRepository _settingIndemnityBonusRepository;
         private SettingSocialOrganizationRepository _settingSocialOrganizationRepository;
-        private SettingCnssRepository _settingCnssRepository;
         private SettingIndemnityBonusEmployeeRepository _settingIndemnityBonusEmployeeRepository;
         private SettingSocialOrganizationEmployeeRepository _settingSocialOrganizationEmployeeRepository;
-        private SettingIncomeTaxRateBandRepository _settingIncomeTaxRateBandRepository;
-        private SettingIncomeTaxParamsRepository _settingIncomeTaxParamsRepository;
         private CompanyExerciceRepository _companyExerciceRepository;
         private CompanyExercicePeriodRepository _companyExercicePeriodRepository;
         private EmployeeBulletinRepository _employeeBulletinRepository;
         private AdditionalHoursTypeRepository _additionalHoursTypeRepository;
         private AdditionalHoursRepository _additionalHoursRepository;
         private LoanRepository _loanRepository;
-        private LoanRefundRepository _loanRefundRepository;
         private EmployeeBulletinHolidayRepository _employeeBulletinHolidayRepository;
         private EmployeeExerciceHolidayRepository _employeeExerciceHolidayRepository;
         private EmployeeHomeLoanRepository _employeeHomeLoanRepository;
         private EmployeeHomeLoanItemRepository _employeeHomeLoanItemRepository;
         private SettingOptionsRepository _settingOptionsRepository;
-        private SettingBasisRepository _settingBasisRepository;
-        private PaymentMethodRepository _paymentMethodRepository;
         private ExerciceReceiptRepository _exerciceReceiptRepository;
         private BulletinCnssRepository _bulletinCnssRepository;
         private DatabaseVersionRepository _databaseVersionRepository;
@@ -96,7 +87,7 @@ namespace MiteNia.Paie.Dal
                 // Logged before rethrowing because the new exception keeps only the message text,
                 // so the SQL error number, inner details and original stack trace survive only in
                 // this log entry.
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 // Callers see a plain Exception, not a SqlException, so they cannot filter on SQL
                 // error codes and must go by the message.
                 throw new Exception(ex.Message);
@@ -117,7 +108,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -133,7 +124,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -149,7 +140,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -165,7 +156,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -185,7 +176,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -204,7 +195,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -222,7 +213,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -238,7 +229,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -253,7 +244,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -273,7 +264,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -289,7 +280,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -304,7 +295,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -319,7 +310,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -335,7 +326,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -351,7 +342,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -366,7 +357,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -381,7 +372,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -401,7 +392,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -417,7 +408,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -433,7 +424,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -448,7 +439,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -463,7 +454,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -483,7 +474,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -499,7 +490,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -515,7 +506,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -530,7 +521,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -545,7 +536,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -565,7 +556,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }
@@ -582,7 +573,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
         }

@@ -7,16 +7,13 @@ namespace MiteNia.Paie.Dal.Repository
 {
     public class BankRepository : Repository<BankDao>, IBankRepository
     {
-        /// <summary>
-        /// No delete procedure is assigned here, so DeleteSoredProcedure keeps the base class
-        /// value.
-        /// </summary>
         public BankRepository(string connectionString) : base(connectionString)
         {
             TableName = "smp_ban";
             CreateSoredProcedure = "ps_smp_bank_i";
             UpdateSoredProcedure = "ps_smp_bank_u";
             SelectSoredProcedure = "ps_smp_bank_s";
+            DeleteSoredProcedure = "ps_smp_bank_d";
         }
     }
 }

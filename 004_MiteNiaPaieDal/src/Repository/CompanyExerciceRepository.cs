@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Dapper;
 using MiteNia.Common.Pattern;
-using MiteNia.Common.Tools;
 using MiteNia.Paie.Dal.Dao;
 using MiteNia.Paie.Dal.Dao.Enum;
 using MiteNia.Paie.Dal.Repository.Interfaces;

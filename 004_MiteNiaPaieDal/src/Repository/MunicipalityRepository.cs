@@ -8,7 +8,7 @@ using MiteNia.Paie.Dal.Repository.Interfaces;
 
 namespace MiteNia.Paie.Dal.Repository
 {
-    public class MunicipalityRepository : Common.Pattern.Repository<MunicipalityDao>, IMunicipalityRepository
+    public class MunicipalityRepository : Repository<MunicipalityDao>, IMunicipalityRepository
     {
         public MunicipalityRepository(string connectionString) : base(connectionString)
         {

@@ -8,7 +8,7 @@ using MiteNia.Paie.Dal.Repository.Interfaces;
 
 namespace MiteNia.Paie.Dal.Repository
 {
-    public class SettingBasisRepository : Common.Pattern.Repository<SettingBasisDao>, ISettingBasisRepository
+    public class SettingBasisRepository : Repository<SettingBasisDao>, ISettingBasisRepository
     {
         public SettingBasisRepository(string connectionString) : base(connectionString)
         {

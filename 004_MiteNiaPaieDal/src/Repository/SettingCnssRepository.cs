@@ -8,7 +8,7 @@ using MiteNia.Paie.Dal.Repository.Interfaces;
 
 namespace MiteNia.Paie.Dal.Repository
 {
-    public class SettingCnssRepository : Common.Pattern.Repository<SettingCnssDao>, ISettingCnssRepository
+    public class SettingCnssRepository : Repository<SettingCnssDao>, ISettingCnssRepository
     {
         public SettingCnssRepository(string connectionString) : base(connectionString)
         {

@@ -8,7 +8,7 @@ using MiteNia.Paie.Dal.Repository.Interfaces;
 
 namespace MiteNia.Paie.Dal.Repository
 {
-    public class SettingIncomeTaxParamsRepository : Common.Pattern.Repository<SettingIncomeTaxParamsDao>,
+    public class SettingIncomeTaxParamsRepository : Repository<SettingIncomeTaxParamsDao>,
         ISettingIncomeTaxParamsRepository
     {
         public SettingIncomeTaxParamsRepository(string connectionString) : base(connectionString)

@@ -8,7 +8,7 @@ using MiteNia.Paie.Dal.Repository.Interfaces;
 
 namespace MiteNia.Paie.Dal.Repository
 {
-    public class SettingIncomeTaxRateBandRepository : Common.Pattern.Repository<SettingIncomeTaxRateBandDao>,
+    public class SettingIncomeTaxRateBandRepository : Repository<SettingIncomeTaxRateBandDao>,
         ISettingIncomeTaxRateBandRepository
     {
         /// <summary>

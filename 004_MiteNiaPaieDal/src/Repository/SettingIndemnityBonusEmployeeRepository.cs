@@ -8,7 +8,7 @@ using MiteNia.Paie.Dal.Repository.Interfaces;
 
 namespace MiteNia.Paie.Dal.Repository
 {
-    public class SettingIndemnityBonusEmployeeRepository : Common.Pattern.Repository<SettingIndemnityBonusEmployeeDao>,
+    public class SettingIndemnityBonusEmployeeRepository : Repository<SettingIndemnityBonusEmployeeDao>,
         ISettingIndemnityBonusEmployeeRepository
     {
         /// <summary>

@@ -8,7 +8,7 @@ using MiteNia.Paie.Dal.Repository.Interfaces;
 
 namespace MiteNia.Paie.Dal.Repository
 {
-    public class SettingIndemnityBonusRepository : Common.Pattern.Repository<SettingIndemnityBonusDao>,
+    public class SettingIndemnityBonusRepository : Repository<SettingIndemnityBonusDao>,
         ISettingIndemnityBonusRepository
     {
         public SettingIndemnityBonusRepository(string connectionString) : base(connectionString)

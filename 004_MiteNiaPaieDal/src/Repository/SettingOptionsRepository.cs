@@ -8,7 +8,7 @@ using MiteNia.Paie.Dal.Repository.Interfaces;
 
 namespace MiteNia.Paie.Dal.Repository
 {
-    public class SettingOptionsRepository : Common.Pattern.Repository<SettingOptionsDao>, ISettingOptionsRepository
+    public class SettingOptionsRepository : Repository<SettingOptionsDao>, ISettingOptionsRepository
     {
         public SettingOptionsRepository(string connectionString) : base(connectionString)
         {

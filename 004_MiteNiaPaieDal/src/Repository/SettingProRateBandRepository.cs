@@ -8,7 +8,7 @@ using MiteNia.Paie.Dal.Repository.Interfaces;
 
 namespace MiteNia.Paie.Dal.Repository
 {
-    public class SettingProRateBandRepository : Common.Pattern.Repository<SettingProRateBandDao>, ISettingProRateBandRepository
+    public class SettingProRateBandRepository : Repository<SettingProRateBandDao>, ISettingProRateBandRepository
     {
         public SettingProRateBandRepository(string connectionString) : base(connectionString)
         {

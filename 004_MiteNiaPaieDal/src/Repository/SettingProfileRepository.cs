@@ -8,7 +8,7 @@ using MiteNia.Paie.Dal.Repository.Interfaces;
 
 namespace MiteNia.Paie.Dal.Repository
 {
-    public class SettingProfileRepository : Common.Pattern.Repository<SettingProfileDao>, ISettingProfileRepository
+    public class SettingProfileRepository : Repository<SettingProfileDao>, ISettingProfileRepository
     {
         public SettingProfileRepository(string connectionString) : base(connectionString)
         {
