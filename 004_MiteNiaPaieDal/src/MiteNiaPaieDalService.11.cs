@@ -573,7 +573,7 @@ namespace MiteNia.Paie.Dal
         /// All four filters are nullable and must be passed explicitly. They are forwarded in this
         /// order, so keep the argument order in step with the repository's GetAllAsync signature.
         /// </summary>
-        public async Task<List<LoanDao>> GetLoansAsync(Guid? id, Guid? employeeId, bool? notRefunded, Guid? bulletinId)
+        public async Task<List<LoanDao>> GetLoansAsync(Guid? id = null, Guid? employeeId = null, bool? notRefunded = null, Guid? bulletinId = null)
         {
             try
             {

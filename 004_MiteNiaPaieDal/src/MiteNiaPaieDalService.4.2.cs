@@ -16,7 +16,7 @@ namespace MiteNia.Paie.Dal
         /// Both filters are nullable and have no defaults, so callers must pass them explicitly,
         /// even as null; note the order is exercice, then employee.
         /// </summary>
-        public async Task<List<EmployeeExerciceHolidayDao>> GetEmployeeExerciceHolidaysAsync(Guid? exerciceId, Guid? employeeId)
+        public async Task<List<EmployeeExerciceHolidayDao>> GetEmployeeExerciceHolidaysAsync(Guid? exerciceId, Guid? employeeId = null)
         {
             try
             {

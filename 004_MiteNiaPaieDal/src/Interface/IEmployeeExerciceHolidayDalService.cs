@@ -13,7 +13,7 @@ namespace MiteNia.Paie.Dal.Interface
         /// <summary>
         /// Both filters are nullable with no default, so callers pass each one explicitly.
         /// </summary>
-        Task<List<EmployeeExerciceHolidayDao>> GetEmployeeExerciceHolidaysAsync(Guid? exerciceId, Guid? employeeId);
+        Task<List<EmployeeExerciceHolidayDao>> GetEmployeeExerciceHolidaysAsync(Guid? exerciceId, Guid? employeeId = null);
 
         /// <summary>
         /// Bulk load of leave balances with no return value.

@@ -14,7 +14,7 @@ namespace MiteNia.Paie.Dal.Interface
         /// All four filters are nullable and none has a default. The notRefunded flag is bool?, so
         /// null is distinct from false.
         /// </summary>
-        Task<List<LoanDao>> GetLoansAsync(Guid? id, Guid? employeeId, bool? notRefunded, Guid? bulletinId);
+        Task<List<LoanDao>> GetLoansAsync(Guid? id = null, Guid? employeeId = null, bool? notRefunded = null, Guid? bulletinId = null);
 
         Task<LoanDao> CreateLoanAsync(LoanDao loanDao);
 
