@@ -85,33 +85,6 @@ namespace MiteNia.Paie.Service
             return encode ? Base64Encoder.Encode(JsonConvert.SerializeObject(backup, Options)) : JsonConvert.SerializeObject(backup, Options);
         }
 
-        /// <summary>
-        /// Returns the default holidays of the company's first listed fiscal year. Errors are
-        /// logged and reported in the message instead of thrown.
-        /// </summary>
-        public async Task<ServiceMessage<SettingBasisHolidays>> GetDefaultHolidaysListAsync(Guid companyId)
-        {
-            ServiceMessage<SettingBasisHolidays> result = new ServiceMessage<SettingBasisHolidays>();
-            try
-            {
-                this.Initialize();
-                var companyExercice = (await GetCompanyExercicesAsync(companyId, true))?.List?.FirstOrDefault();
-                // A company with no fiscal year still succeeds, with List left unset.
-                result.IsOperationSuccess = true;
-                if (companyExercice != null)
-                {
-                    result.List = GetDefaultHolidaysList(companyExercice).ToList();
-                }
-            }
-            catch (Exception ex)
-            {
-                Logger.TraceLog(LProjectEnum.ServiceMill, ex);
-                result.IsOperationSuccess = false;
-                result.ErrorMessage = ex.Message;
-            }
-            return result;
-        }
-
         #endregion
     }
 }

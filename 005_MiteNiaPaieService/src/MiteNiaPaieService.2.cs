@@ -45,7 +45,7 @@ namespace MiteNia.Paie.Service
             {
                 // Every operation reports errors through the message rather than throwing, so
                 // callers must check IsOperationSuccess; List is left null on failure.
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, exception);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -70,7 +70,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, exception);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -92,7 +92,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, exception);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -155,7 +155,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, exception);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -175,7 +175,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, exception);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -197,7 +197,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, exception);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -221,7 +221,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, exception);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -241,7 +241,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, exception);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -262,7 +262,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, exception);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -315,7 +315,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, exception);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -335,7 +335,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, exception);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -349,17 +349,18 @@ namespace MiteNia.Paie.Service
             // This call runs outside the try block, but GetCompanyExercicesAsync catches its own
             // errors and returns a message whose List may be null, hence the null-conditional
             // below.
-            var exercice = (await GetCompanyExercicesAsync(companyId, true)).List;
+            var exercice = (await GetCompanyExercicesAsync(companyId, true))?.List;
             try
             {
+                this.Initialize();
                 message.IsOperationSuccess = true;
                 // With no current exercice for the company, the list is built for today's year;
                 // ExerciceId then stays empty because the placeholder exercice is never saved.
-                message.List = GetDefaultHolidaysList(exercice?.FirstOrDefault() ?? new CompanyExercice() { StartDate = DateTime.Today });
+                message.List = GetDefaultHolidaysList(exercice?.FirstOrDefault() ?? new CompanyExercice() { StartDate = DateTime.Today }).ToList();
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, exception);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -432,7 +433,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, exception);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -454,7 +455,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, exception);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }

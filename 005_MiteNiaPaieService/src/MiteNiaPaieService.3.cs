@@ -29,7 +29,7 @@ namespace MiteNia.Paie.Service
                 }
                 catch (Exception ex)
                 {
-                    Logger.TraceLog(LProjectEnum.Common, ex, null);
+                    Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
                     message.IsOperationSuccess = false;
                     message.ErrorMessage = ex.Message;
                 }
@@ -91,7 +91,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Security, ex, null);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
 
                 return Task.FromResult(new ServiceMessage<string>
                 {
@@ -115,7 +115,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Security, ex, null);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
                 return Task.FromResult<FileTransferRequest>(null);
             }
         }

@@ -1,6 +1,5 @@
 using System.ServiceModel;
 using MiteNia.Common.Pattern;
-using MiteNia.Common.Serialization;
 using MiteNia.Paie.Dal;
 using MiteNia.Paie.Service.Interface;
 

@@ -42,7 +42,7 @@ namespace MiteNia.Paie.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.Service, ex, null);
+				Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -71,7 +71,7 @@ namespace MiteNia.Paie.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.Service, ex, null);
+				Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -103,7 +103,7 @@ namespace MiteNia.Paie.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.Service, ex, null);
+				Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -137,7 +137,7 @@ namespace MiteNia.Paie.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.Service, ex, null);
+				Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -162,7 +162,7 @@ namespace MiteNia.Paie.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.Service, ex, null);
+				Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -190,7 +190,7 @@ namespace MiteNia.Paie.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.Service, ex, null);
+				Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -216,7 +216,7 @@ namespace MiteNia.Paie.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.Service, ex, null);
+				Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -242,7 +242,7 @@ namespace MiteNia.Paie.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.Service, ex, null);
+				Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -270,7 +270,7 @@ namespace MiteNia.Paie.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.Service, ex, null);
+				Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -294,7 +294,7 @@ namespace MiteNia.Paie.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.Service, ex, null);
+				Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -320,7 +320,7 @@ namespace MiteNia.Paie.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.Service, ex, null);
+				Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -344,6 +344,9 @@ namespace MiteNia.Paie.Service
 				// the profile only and copies nothing.
 				if (settingProfile.Id == default)
 				{
+					// The settings are copied from the company's profile flagged IsDefault; a
+					// company's first profile (made by SaveCompanyAsync) finds none and starts bare.
+					var DefaultProfileId = await GetDefaultProfileIdAsync(settingProfile.CompanyId);
 					// The profile is created before any copy so every copied row can point at its
 					// new Id.
 					settingProfile.Id = (await _miteNiaPaieDalService.Instance.CreateSettingProfileAsync(settingProfile.ToSettingProfileDao())).Id;
@@ -444,7 +447,7 @@ namespace MiteNia.Paie.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.Service, ex, null);
+				Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -469,7 +472,7 @@ namespace MiteNia.Paie.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.Service, ex, null);
+				Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}

@@ -31,7 +31,7 @@ namespace MiteNia.Paie.Service
             {
                 // Errors from this call are logged under the RH project rather than Paie, unlike
                 // the other operations of this service.
-                Logger.TraceLog(LProjectEnum.RH, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }

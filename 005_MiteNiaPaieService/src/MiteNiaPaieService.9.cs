@@ -4,32 +4,16 @@ using System.Linq;
 using System.ServiceModel;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using MiteNia.Common.AopPattern;
-using MiteNia.Common.Collections.Generic;
 using MiteNia.Common.Communication;
-using MiteNia.Common.Constants;
-using MiteNia.Common.Mapper;
 using MiteNia.Common.Pattern;
 using MiteNia.Paie.Dal;
 using MiteNia.Paie.Dal.Dao;
 using MiteNia.Paie.Dal.Dao.Enum;
 using MiteNia.Paie.Service.Assembler;
 using MiteNia.Paie.Service.Backuping.Entities;
-using MiteNia.Paie.Service.Backuping.Function;
-using MiteNia.Paie.Service.BulletinCalculation.Bulletin;
-using MiteNia.Paie.Service.Common;
-using MiteNia.Paie.Service.Constants;
-using MiteNia.Paie.Service.Constants.LocalResources;
-using MiteNia.Paie.Service.Context;
 using MiteNia.Paie.Service.Data;
 using MiteNia.Paie.Service.Data.Enum;
-using MiteNia.Paie.Service.Data.RecoveryParameter;
 using MiteNia.Paie.Service.Interface;
-using MiteNia.Paie.Service.PayrollJournal;
-using MiteNia.Paie.Service.PayrollSaori;
-using MiteNia.Paie.Service.PayrollSummaryConsolidated;
-using MiteNia.Paie.Service.Resources;
-using MiteNia.Paie.Service.ServiceBehavior;
 
 namespace MiteNia.Paie.Service
 {
@@ -120,7 +104,7 @@ namespace MiteNia.Paie.Service
                 if (employeeBulletin != null && employeeBulletin.Id != Guid.Empty && employeeBulletin.IndemnityBonusList != null)
                 {
                     // IdEmployBull
-                    employeeBulletin?.IndemnityBonusList?.ForEach(a => a.EmployeeBulletinId = employeeBulletin.Id);
+                    employeeBulletin?.IndemnityBonusList?.ForEach(a => a.BulletinId = employeeBulletin.Id);
 
                     // On sauvgarde
                     await this.SaveSettingIndemnityBonusEmployeeListAsync(employeeBulletin.IndemnityBonusList);

@@ -45,7 +45,7 @@ namespace MiteNia.Paie.Service
             {
                     // The exception is logged in full, but only its message text goes back to the
                     // caller.
-                    Logger.TraceLog(LProjectEnum.Service, ex);
+                    Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                     message.IsOperationSuccess = false;
                     message.ErrorMessage = ex.Message;
             }
@@ -93,7 +93,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                    Logger.TraceLog(LProjectEnum.Service, ex);
+                    Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                     message.IsOperationSuccess = false;
                     message.ErrorMessage = ex.Message;
             }
@@ -140,7 +140,7 @@ namespace MiteNia.Paie.Service
             catch (Exception ex)
             {
                     // The message List is never set for a batch save, on success or on failure.
-                    Logger.TraceLog(LProjectEnum.Service, ex);
+                    Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                     message.IsOperationSuccess = false;
                     message.ErrorMessage = ex.Message;
             }
@@ -173,7 +173,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                    Logger.TraceLog(LProjectEnum.Service, ex);
+                    Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                     message.IsOperationSuccess = false;
                     message.ErrorMessage = ex.Message;
             }
@@ -207,7 +207,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                    Logger.TraceLog(LProjectEnum.Service, ex);
+                    Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                     message.IsOperationSuccess = false;
                     message.ErrorMessage = ex.Message;
             }

@@ -36,7 +36,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                    Logger.TraceLog(LProjectEnum.Service, ex);
+                    Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                     message.IsOperationSuccess = false;
                     message.ErrorMessage = ex.Message;
             }
@@ -81,7 +81,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                    Logger.TraceLog(LProjectEnum.Service, ex);
+                    Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                     message.IsOperationSuccess = false;
                     message.ErrorMessage = ex.Message;
             }
@@ -114,7 +114,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                    Logger.TraceLog(LProjectEnum.Service, ex);
+                    Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                     message.IsOperationSuccess = false;
                     message.ErrorMessage = ex.Message;
             }

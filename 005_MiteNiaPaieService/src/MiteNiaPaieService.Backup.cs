@@ -23,8 +23,6 @@ namespace MiteNia.Paie.Service
     public partial class MiteNiaPaieService : IMiteNiaPaieService
     {
         private static readonly JsonSerializerSettings Options;
-        private SMServiceInstanceManager<MiteNiaPaieDalService> _miteNiaPaieDalService;
-        private static readonly Guid DefaultProfileId;
 
         /// <summary>
         /// Restaure le backup à partir d'une chaine de charactere
@@ -70,6 +68,18 @@ namespace MiteNia.Paie.Service
                     // employees before loans and refunds. Each later step can then refer to rows
                     // that already exist.
                     await LoadSettingsAsync(company.SettingProfile);
+                    // Allowances of the default profile that the restored profile does not already
+                    // hold; those of a profile left out of the backup are not restored.
+                    var additionalPays = company.AdditionalPays?.Where(a => a.ProfileId == company.SettingProfile?.Id && company.SettingProfile.SettingIndemnitiesBonuss?.Exists(b => b.Id == a.Id) != true).ToList();
+                    if (!additionalPays.IsNullOrEmpty())
+                        await _miteNiaPaieDalService.Instance.BulkInsert(additionalPays);
+                    if (!company.CompanyBanks.IsNullOrEmpty())
+                    {
+                        foreach (var companyBank in company.CompanyBanks)
+                        {
+                            await _miteNiaPaieDalService.Instance.CreateCompanyBankAsync(companyBank);
+                        }
+                    }
                     //-------------------------------------------Department--------------------------------
                     dispatchProgress?.Invoke(22, "Import des données du paramètrage - départements");
                     await LoadDepartementsAsync(company);
@@ -125,7 +135,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.API, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                 throw;
             }
         }
@@ -183,39 +193,43 @@ namespace MiteNia.Paie.Service
             try
             {
                 Initialize();
-                var company = await _miteNiaPaieDalService.Instance.GetCompanyInfoAsync(companyId);
+                var company = (await _miteNiaPaieDalService.Instance.GetCompanysAsync(companyId))?.FirstOrDefault();
                 if (company == null)
                 {
-                    Logger.TraceLog(LProjectEnum.API, "Backup:: Company :" + companyId + " not  found");
+                    Logger.TraceLog(LProjectEnum.PAIE_SERVICE, "Backup:: Company :" + companyId + " not  found");
                     throw new InvalidOperationException("Company with id '" + companyId + "' not found");
                 }
-                Logger.TraceLog(LProjectEnum.API, "Backup:: export datas for company :" + companyId);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, "Backup:: export datas for company :" + companyId);
+                // Employee tags and banks are shared by every company, so every backup carries the
+                // complete lists.
+                var employeeTags = SmartAssembler.ToEmployeeTagsList(await _miteNiaPaieDalService.Instance.GetEmployeeTagsAsync());
+                var banks = SmartAssembler.ToBanksList(await _miteNiaPaieDalService.Instance.GetBanksAsync());
                 //----------Functions-
-                var departments = await _miteNiaPaieDalService.Instance.GetDepartmentsAsync();
-                Logger.TraceLog(LProjectEnum.API, "EmployeeFactory:: departements av, adding :" + departments.Count());
+                var departments = await _miteNiaPaieDalService.Instance.GetDepartementsAsync(companyId);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, "EmployeeFactory:: departements av, adding :" + departments.Count());
                 //---------Functions--
-                var functions = await _miteNiaPaieDalService.Instance.GetFunctionsAsync();
-                Logger.TraceLog(LProjectEnum.API, "Backup:: functions av, adding :" + functions.Count());
+                var functions = await _miteNiaPaieDalService.Instance.GetFunctionsAsync(companyId);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, "Backup:: functions av, adding :" + functions.Count());
                 //---------Employees--
-                var employees = await _miteNiaPaieDalService.Instance.GetEmployeesAsync(companyId);
-                Logger.TraceLog(LProjectEnum.API, "Backup:: employes av, adding :" + employees.Count());
+                var employees = SmartAssembler.ToEmployeesBackupList(await _miteNiaPaieDalService.Instance.GetEmployeesAsync(companyId: companyId));
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, "Backup:: employes av, adding :" + employees.Count());
                 await LoadEmployeeLoanAsyn(employees);
                 //---------BONUS-------
-                var additionalPay = await _miteNiaPaieDalService.Instance.GetAdditionalPayAsync(companyId: companyId, profileId: DefaultProfileId);
-                Logger.TraceLog(LProjectEnum.API, "Backup:: additional pay :" + additionalPay.Count());
+                // The allowances and bonuses of the company's default settings profile.
+                var DefaultProfileId = await GetDefaultProfileIdAsync(companyId);
+                var additionalPay = await _miteNiaPaieDalService.Instance.GetSettingIndemnityBonussAsync(DefaultProfileId);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, "Backup:: additional pay :" + additionalPay.Count());
                 //----------Exercices-
-                var exercices = await _miteNiaPaieDalService.Instance.GetCompanyExercicesAsync(companyId);
-                Logger.TraceLog(LProjectEnum.API, "Backup:: exercice av, adding :" + exercices.Count());
+                var exercices = SmartAssembler.ToCompanyExercicesBackupList(await _miteNiaPaieDalService.Instance.GetCompanyExercicesAsync(companyId)) ?? new List<ExerciceBackup>();
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, "Backup:: exercice av, adding :" + exercices.Count());
                 //---------Counters--
-                var counters = await _miteNiaPaieDalService.Instance.GetCountersAsync(companyId);
-                Logger.TraceLog(LProjectEnum.API, "Backup:: counter av, adding :" + counters.Count());
+                var counters = await _miteNiaPaieDalService.Instance.GetCountersAsync(companyId: companyId);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, "Backup:: counter av, adding :" + counters.Count());
                 //--------------------
-                var profile = await _miteNiaPaieDalService.Instance.GetSettingProfileAsync(profileId: DefaultProfileId, companyId: companyId);
-                // This log line reports the counters count, not the profile.
-                Logger.TraceLog(LProjectEnum.API, "Backup:: profile av, adding :" + counters.Count());
+                var companyBanks = await _miteNiaPaieDalService.Instance.GetCompanyBanksAsync(companyId);
                 //------------------
-                var stopWorkings = await _miteNiaPaieDalService.Instance.GetEmployeesWorkStopingsAsync();
-                Logger.TraceLog(LProjectEnum.API, "Backup:: stop working av, adding :" + stopWorkings.Count());
+                var stopWorkings = await _miteNiaPaieDalService.Instance.GetEmployeeWorkStopingsAsync(companyId);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, "Backup:: stop working av, adding :" + stopWorkings.Count());
                 //--------Create backup
                 var backup = new Backup
                 {
@@ -227,21 +241,40 @@ namespace MiteNia.Paie.Service
                         Functions = functions,
                         Departements = departments,
                         Employees = employees,
-                        SettingProfile = profile,
-                        AdditionalPays = additionalPay
-                    }
+                        AdditionalPays = additionalPay,
+                        CompanyBanks = companyBanks
+                    },
+                    Date = DateTime.Now,
+                    EmployeeTags = employeeTags,
+                    Banks = banks
                 };
-                var content = JsonConvert.SerializeObject(backup);
-                Logger.TraceLog(LProjectEnum.API, "Backup:: serializtion fin ");
+                // The settings profile, then the fiscal years with their periods and payslips, are
+                // filled on the assembled company.
+                await PopulateSettingsAsync(backup.Company);
+                // This log line reports the counters count, not the profile.
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, "Backup:: profile av, adding :" + counters.Count());
+                await PopulateExercices(backup.Company);
+                var content = JsonConvert.SerializeObject(backup, Options);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, "Backup:: serializtion fin ");
                 // When encode is true the output is Base64 of the UTF-8 JSON; otherwise it is the
                 // raw JSON.
                 return encode ? Convert.ToBase64String(Encoding.UTF8.GetBytes(content)) : content;
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.API, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                 throw;
             }
+        }
+
+        /// <summary>
+        /// The id of the company's settings profile flagged IsDefault (SaveCompanyAsync creates it
+        /// with the company), or Guid.Empty when the company has none.
+        /// </summary>
+        private async Task<Guid> GetDefaultProfileIdAsync(Guid companyId)
+        {
+            var profiles = await _miteNiaPaieDalService.Instance.GetSettingProfilesAsync(companyId);
+            return profiles?.FirstOrDefault(a => a.IsDefault)?.Id ?? Guid.Empty;
         }
 
         /// <summary>

@@ -37,7 +37,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                    Logger.TraceLog(LProjectEnum.Service, ex);
+                    Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                     message.IsOperationSuccess = false;
                     message.ErrorMessage = ex.Message;
             }
@@ -84,7 +84,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                    Logger.TraceLog(LProjectEnum.Service, ex);
+                    Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                     message.IsOperationSuccess = false;
                     message.ErrorMessage = ex.Message;
             }
@@ -116,7 +116,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                    Logger.TraceLog(LProjectEnum.Service, ex);
+                    Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                     message.IsOperationSuccess = false;
                     message.ErrorMessage = ex.Message;
             }

@@ -39,7 +39,7 @@ namespace MiteNia.Paie.Service
             {
                     // The full exception goes to the log, and the caller gets only its message
                     // text.
-                    Logger.TraceLog(LProjectEnum.Service, ex);
+                    Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                     message.IsOperationSuccess = false;
                     message.ErrorMessage = ex.Message;
             }

@@ -22,7 +22,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Common, ex, null);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }

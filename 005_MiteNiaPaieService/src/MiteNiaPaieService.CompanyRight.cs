@@ -23,7 +23,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Security, ex, null);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -49,7 +49,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Security, ex, null);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -68,7 +68,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Security, ex, null);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }

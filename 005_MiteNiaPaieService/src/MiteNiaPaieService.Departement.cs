@@ -24,7 +24,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Common, ex, null);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -48,7 +48,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Common, ex, null);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -73,7 +73,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Common, ex, null);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -92,7 +92,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Common, ex, null);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }

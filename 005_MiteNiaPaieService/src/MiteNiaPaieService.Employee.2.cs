@@ -22,13 +22,13 @@ namespace MiteNia.Paie.Service
         {
             string reference = "EMP-";
 
-            var counters = await _miteNiaPaieDalService.Instance.GetCountersAsync(ItemsEnumDao.EmployeeReference, null, companyId);
+            var counters = await _miteNiaPaieDalService.Instance.GetCountersAsync(ItemsEnumDao.Employee, null, companyId);
             // When the company has no counter yet, a fresh one starting at 0 is used, and its
             // empty Id later decides between create and update.
             var counter = counters.FirstOrDefault() ?? new CounterDao()
             {
                 CompanyId = companyId,
-                TypeId = ItemsEnumDao.EmployeeReference,
+                TypeId = ItemsEnumDao.Employee,
                 Current = 0
             };
 
@@ -119,7 +119,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.MiteNiaPaie, ex);
+                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -138,7 +138,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.MiteNiaPaie, ex);
+                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -156,7 +156,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.MiteNiaPaie, ex);
+                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }

@@ -29,7 +29,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Common, ex, null);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -53,7 +53,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Common, ex, null);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -88,7 +88,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Common, ex, null);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message.Contains("CK_smp_employee_number_unique")?"CK_smp_employee_number_unique" : ex.Message;
             }

@@ -50,7 +50,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.MiteNiaPaie, ex);
+                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -90,7 +90,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.MiteNiaPaie, ex);
+                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -122,7 +122,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.MiteNiaPaie, ex);
+                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -142,7 +142,7 @@ namespace MiteNia.Paie.Service
                 message.IsOperationSuccess = true;
                 if (bulletinCreation.BulletinModeCreation == BulletinModeCreationEnum.Manual)
                 {
-                    await CreateManualyAsync(bulletinCreation);
+                    await CreateBulletinListAsync(bulletinCreation);
                 }
                 else
                 {
@@ -151,7 +151,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.MiteNiaPaie, ex);
+                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -171,7 +171,7 @@ namespace MiteNia.Paie.Service
 
             foreach (var c_employee in bulletinCreation.CreationEmployees)
             {
-                var employee = (await _miteNiaPaieDalService.Instance.GetEmployeesAsync(number: c_employee.EmployeeNumber, companyId: bulletinCreation.CompanyId)).FirstOrDefault();
+                var employee = (await _miteNiaPaieDalService.Instance.GetEmployeesAsync(keyWords: c_employee.EmployeeNumber, companyId: bulletinCreation.CompanyId)).FirstOrDefault();
                 if (employee == null)
                 {
                     continue;

@@ -37,7 +37,7 @@ namespace MiteNia.Paie.Service
             {
                 // The exception is logged here and only its Message text goes back to the client,
                 // so the stack trace stays in the log.
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -79,7 +79,7 @@ namespace MiteNia.Paie.Service
             {
                 // On failure the Id may already have been set if the create call succeeded and a
                 // later step threw.
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -105,7 +105,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 // Whether deleting an unknown id succeeds or fails depends on the data layer; this
                 // method only reports what it throws.

@@ -34,7 +34,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -71,7 +71,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 // Errors come back as text in the message, after being written to the log.
                 message.ErrorMessage = ex.Message;
@@ -98,7 +98,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 // A failed delete is never rethrown; the caller must read the flag.
                 message.ErrorMessage = ex.Message;

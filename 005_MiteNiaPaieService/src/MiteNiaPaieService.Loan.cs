@@ -26,7 +26,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }

@@ -41,7 +41,7 @@ namespace MiteNia.Paie.Service
             catch (Exception ex)
             {
                 // The exception is logged and only its message text reaches the caller.
-                Logger.TraceLog(LProjectEnum.MiteNiaService, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }

@@ -7,11 +7,7 @@ using System.ServiceModel;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using MiteNia.Common.Cryptography;
-using MiteNia.Common.EntityMapping;
 using MiteNia.Common.Communication;
-using MiteNia.Common.Communication.JSon;
-using MiteNia.Common.License;
-using MiteNia.Common.Marshaling;
 using MiteNia.Common.Log;
 using MiteNia.Common.Pattern;
 using MiteNia.Paie.Service.Interface;
@@ -45,7 +41,7 @@ namespace MiteNia.Paie.Service
             {
                 // Any failure, including one from Initialize, is logged and returned as the error
                 // message instead of being thrown to the WCF caller.
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, e);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, e);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = e.Message;
             }
@@ -63,7 +59,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, e);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, e);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = e.Message;
             }
@@ -103,7 +99,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaPaie, e);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, e);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = e.Message;
             }

@@ -10,6 +10,7 @@ using MiteNia.Paie.Service.Assembler;
 using MiteNia.Common.Communication;
 using MiteNia.Common.Util;
 using MiteNia.Common.Log;
+using MiteNia.Paie.Backuping.Entities.Data;
 
 namespace MiteNia.Paie.Service
 {
@@ -162,6 +163,28 @@ namespace MiteNia.Paie.Service
         }
 
         /// <summary>
+        /// Payslips of one period for the backup, each with its employee, CNSS line, leave lines,
+        /// overtime lines, allowances, social contributions and payment.
+        /// </summary>
+        /// <param name="periodId">The period.</param>
+        private async Task<List<BulletinBackup>> Backup(Guid periodId)
+        {
+            var bulletins = (await _miteNiaPaieDalService.Instance.GetEmployeeBulletinsAsync(periodId: periodId)).Select(a => a.ToModel()).ToList();
+            var payments = await _miteNiaPaieDalService.Instance.GetBulletinPaymentsAsync(periodId, null, null, null);
+
+            foreach (var bulletin in bulletins)
+            {
+                bulletin.HolidaysList = (await _miteNiaPaieDalService.Instance.GetEmployeeBulletinHolidaysAsync(bulletinId: bulletin.Id)).ToEmployeeBulletinHolidaysList();
+                bulletin.AdditionalHoursList = (await _miteNiaPaieDalService.Instance.GetAdditionalHourssAsync(bulletin.Id, null, null)).ToAdditionalHourssList();
+                bulletin.IndemnityBonusList = (await _miteNiaPaieDalService.Instance.GetSettingIndemnityBonusEmployeesAsync(bulletin.Id)).ToSettingIndemnityBonusEmployeesList();
+                bulletin.SocialOrganizationsList = (await _miteNiaPaieDalService.Instance.GetSettingSocialOrganizationEmployeesAsync(bulletin.Id)).ToSettingSocialOrganizationEmployeesList();
+                bulletin.BulletinPayment = payments?.Where(a => a.BulletinId == bulletin.Id).ToList().ToBulletinPaymentsList()?.FirstOrDefault();
+            }
+
+            return bulletins;
+        }
+
+        /// <summary>
         /// Populates the settings asynchronous.
         /// </summary>
         /// <param name="company">The company.</param>
@@ -207,7 +230,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.PaieService, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -246,7 +269,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.PaieService, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -275,7 +298,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.PaieService, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -312,7 +335,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.PaieService, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }

@@ -1127,7 +1127,7 @@ namespace MiteNia.Paie.Service.Assembler
                 Id = dao.Id,
                 CompanyId = dao.CompanyId,
                 UserId = dao.UserId,
-                Access = dao.Access,
+                Access = dao.Access.EnumToEnum<AccessTypeEnumDao, AccessTypeEnum>(),
                 Company = dao.Company.ToModel(),
                 User = dao.User.ToModel()
             };

@@ -1,11 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using MiteNia.Paie.Dal.Dao;
-using MiteNia.Paie.Dal.QueryObject;
-using MiteNia.Paie.Service.Errors;
-using MiteNia.Paie.Dal.NH;
 using MiteNia.Paie.Dal;
-using MiteNia.Paie.Service.Security;
 
 namespace MiteNia.Paie.Service.Data
 {

@@ -22,27 +22,28 @@ namespace MiteNia.Paie.Service.Interface
         Task<ServiceMessage<string>> Bing();
 
         /// <summary>
-        /// This has no OperationContract attribute, so WCF clients cannot call it. It is
-        /// synchronous, unlike the rest of the contract, so callers block until it returns.
+        /// It is synchronous, unlike the rest of the contract, so callers block until it returns.
         /// </summary>
+        [OperationContract]
         bool CreateDatabaseIfNotExiste();
 
         /// <summary>
-        /// This is not exposed over WCF because it lacks OperationContract. It returns a plain bool
-        /// rather than a ServiceMessage, so a caller gets no message text on failure.
+        /// It returns a plain bool rather than a ServiceMessage, so a caller gets no message text
+        /// on failure.
         /// </summary>
+        [OperationContract]
         Task<bool> UpdateDatabaseSchema();
 
         /// <summary>
-        /// This is not exposed over WCF. The filename is passed through as given. Remote clients
-        /// request a backup with GenerateBackupAsync instead, which is exposed.
+        /// The filename is passed through as given.
         /// </summary>
+        [OperationContract]
         Task<bool> BackupDatabase(string filename);
 
         /// <summary>
-        /// This is not exposed over WCF. It is the in-process counterpart to BackupDatabase and
-        /// uses the same string-filename convention.
+        /// It is the counterpart to BackupDatabase and uses the same string-filename convention.
         /// </summary>
+        [OperationContract]
         Task<bool> RestoreDatabase(string filename);
 
         /// <summary>
@@ -907,11 +908,11 @@ namespace MiteNia.Paie.Service.Interface
         Task<string> GenerateBackupAsync(Guid companyId, bool encode = true);
 
         /// <summary>
-        /// This is not exposed over WCF, and an Action delegate could not be serialized into a
-        /// message anyway. The dispatchProgress callback receives a double and a string. It is
-        /// invoked only by the implementation and may be null. encoded must match the encode flag
-        /// used when the content was generated.
+        /// The dispatchProgress callback receives a double and a string; a delegate cannot travel
+        /// in a message, so over WCF it is null. It is invoked only by the implementation and may
+        /// be null. encoded must match the encode flag used when the content was generated.
         /// </summary>
+        [OperationContract]
         Task RestoreFromBackupAsync(string content, Action<double, string> dispatchProgress = null, bool encoded = true);
 
         #endregion BackupAndRestore

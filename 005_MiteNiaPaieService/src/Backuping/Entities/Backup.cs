@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using MiteNia.Common.Json;
 using MiteNia.Paie.Dal.Dao;
 using MiteNia.Paie.Service.Data;
 using System;

@@ -1,5 +1,6 @@
 using MiteNia.Paie.Dal.Dao;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace MiteNia.Paie.Service.Backuping.Entities
 {
@@ -9,6 +10,21 @@ namespace MiteNia.Paie.Service.Backuping.Entities
     /// </summary>
     public class CompanyBackup : CompanyDao
     {
+        public CompanyBackup()
+        {
+        }
+
+        /// <summary>
+        /// Starts from the company's own columns.
+        /// </summary>
+        public CompanyBackup(CompanyDao company)
+        {
+            foreach (var property in typeof(CompanyDao).GetProperties().Where(a => a.CanRead && a.CanWrite))
+            {
+                property.SetValue(this, property.GetValue(company));
+            }
+        }
+
         public List<EmployeeBackup> Employees { get; set; }
         public List<ExerciceBackup> Exercices { get; set; }
         public List<FunctionDao> Functions { get; set; }
@@ -20,5 +36,9 @@ namespace MiteNia.Paie.Service.Backuping.Entities
         /// </summary>
         public SettingProfileBackup SettingProfile { get; set; }
         public List<CompanyBankDao> CompanyBanks { get; set; }
+        /// <summary>
+        /// Allowances and bonuses of the company's default settings profile.
+        /// </summary>
+        public List<SettingIndemnityBonusDao> AdditionalPays { get; set; }
     }
 }

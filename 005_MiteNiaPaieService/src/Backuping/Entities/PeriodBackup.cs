@@ -25,5 +25,11 @@ namespace MiteNia.Paie.Service.Backuping.Entities
         [DataMember]
         public List<BulletinBackup> Bulletins { get; set; }
 
+        /// <summary>
+        /// The employees of the period's payslips, one per payslip.
+        /// </summary>
+        [DataMember]
+        public IEnumerable<Employee> Employees { get; set; }
+
     }
 }
