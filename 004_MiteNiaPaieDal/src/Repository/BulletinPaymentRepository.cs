@@ -21,6 +21,25 @@ namespace MiteNia.Paie.Dal.Repository
             DeleteSoredProcedure = "ps_smp_bulletin_payment_d";
         }
 
+        /// <summary>
+        /// Only the payment's own columns are sent on create and update; Bank, PaymentMethod and
+        /// Employee are filled by the reads only.
+        /// </summary>
+        public override object Map(BulletinPaymentDao item)
+        {
+            return new
+            {
+                item.Id,
+                item.BulletinId,
+                item.BankId,
+                item.PaymentMethodId,
+                item.Agency,
+                item.Account,
+                item.Amount,
+                item.Date
+            };
+        }
+
 
 
         /// <summary>
