@@ -30,9 +30,6 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                // This method and GetEmployeeTagsAsync log under LProjectEnum.PAIE_DAL, while every
-                // other method in this file logs under LProjectEnum.PAIE_DAL. Keep this in mind when
-                // filtering the logs by project.
                 Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 // Rethrowing as a plain Exception keeps only the message. The SqlException type,
                 // error number and inner stack are lost to callers, who can only catch Exception.

@@ -41,9 +41,6 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                // Logs under the zero value of LProjectEnum. The pro-rata band get, create, update
-                // and delete methods name LProjectEnum.PAIE_DAL instead, so their entries may
-                // be filed differently.
                 Logger.TraceLog(default(LProjectEnum), ex);
                 // Rethrows as a plain Exception that carries only the message. The SQL error
                 // number, the original type and the inner stack are not kept, so callers cannot
@@ -343,8 +340,6 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                // Uses the named project member rather than default(LProjectEnum), unlike most
-                // methods in this class.
                 Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }

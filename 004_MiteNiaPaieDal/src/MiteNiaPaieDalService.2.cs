@@ -202,8 +202,6 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                // Company bank errors are logged under the Ui category, while company, city,
-                // fiscal year and counter errors are logged under Dal.
                 Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }
@@ -558,8 +556,6 @@ namespace MiteNia.Paie.Dal
             }
             catch (SqlException ex)
             {
-                // Company right errors, like company bank errors, are logged under the Ui
-                // category.
                 Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new Exception(ex.Message);
             }

@@ -29,8 +29,6 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                // Errors from this call are logged under the RH project rather than Paie, unlike
-                // the other operations of this service.
                 Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;

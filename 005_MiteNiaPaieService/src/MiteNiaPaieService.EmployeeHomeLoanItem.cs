@@ -36,7 +36,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                // The exception is logged under the Paie project before its text is copied into
+                // The exception is logged before its text is copied into
                 // the reply.
                 Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;

@@ -10,8 +10,7 @@ namespace MiteNia.Paie.Service.Interface
 {
     /// <summary>
     /// This is the one contract shared by desktop and remote clients. Under WCF only members marked
-    /// OperationContract can be called through a channel. The unmarked members can only be called
-    /// on the implementing object in the same process.
+    /// OperationContract can be called through a channel.
     /// </summary>
     [ServiceContract]
     public interface IMiteNiaPaieService
