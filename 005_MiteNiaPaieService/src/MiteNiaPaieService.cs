@@ -47,8 +47,8 @@ namespace MiteNia.Paie.Service
                 // concurrently and are awaited together.
                 var tasks = new List<Task>();
 
-                // One Cnss per bulletin; a bulletin without one gives a null item here.
-                var cnsses = bulletins?.Select(a => a.Cnss);
+                // One Cnss per bulletin; a bulletin without one is skipped.
+                var cnsses = bulletins?.Select(a => a.Cnss).Where(a => a != null);
 
                 if (!cnsses.IsNullOrEmpty())
                     tasks.Add(_miteNiaPaieDalService.Instance.BulkInsert(cnsses.Select(a => a.ToBulletinCnssDao())));
@@ -75,7 +75,8 @@ namespace MiteNia.Paie.Service
                 if (!socialOrgas.IsNullOrEmpty())
                     tasks.Add(_miteNiaPaieDalService.Instance.BulkInsert(socialOrgas.Select(a => a.ToSettingSocialOrganizationEmployeeDao())));
 
-                var payments = bulletins?.Select(a => a.BulletinPayment);
+                // An unpaid bulletin has no payment and is skipped.
+                var payments = bulletins?.Select(a => a.BulletinPayment).Where(a => a != null);
 
                 if (!payments.IsNullOrEmpty())
                     tasks.Add(_miteNiaPaieDalService.Instance.BulkInsert(payments.Select(a => a.ToBulletinPaymentDao())));
