@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using MiteNia.Common.Pattern;
 
 namespace MiteNia.Paie.Dal.Repository
@@ -10,6 +11,13 @@ namespace MiteNia.Paie.Dal.Repository
     {
         protected Repository(string connectionString) : base(connectionString)
         {
+        }
+
+        // With Guid keys the base holds DeleteAsync(TKey) and DeleteAsync(Guid) alike; the
+        // interface takes the Guid one.
+        Task<bool> IRepository<TModel>.DeleteAsync(Guid Id)
+        {
+            return DeleteAsync(Id);
         }
     }
 }
