@@ -13,20 +13,7 @@ namespace MiteNia.Paie.Dal
     , IExerciceReceiptDalService, IExerciceSavingDalService, IExerciceStockOptionDalService, IFunctionDalService, ILoanDalService, ILoanRefundDalService, IMunicipalityDalService, IPaymentMethodDalService, ISettingBasisDalService, ISettingBasisHolidaysDalService, ISettingCnssDalService, ISettingIncomeTaxParamsDalService, ISettingIncomeTaxRateBandDalService, ISettingIndemnityBonusDalService, ISettingIndemnityBonusEmployeeDalService, ISettingProfileDalService, ISettingOptionsDalService, ISettingProRateBandDalService, ISettingSocialOrganizationDalService
     , ISettingSocialOrganizationEmployeeDalService, IStaticsDalService, IUserDalService, IMiteNiaService
     {
-        FunctionRepository _functionRepository;
-        LoanRepository _loanRepository;
-        LoanRefundRepository _loanRefundRepository;
 
-        ExerciceReceiptRepository _exerciceReceiptRepository;
-        ExerciceStockOptionRepository _exerciceStockOptionRepository;
-        ExerciceSavingRepository _exerciceSavingRepository;
-        EmployeeWorkStopingRepository _employeeWorkStopingRepository;
-        /// <summary>
-        /// These two repositories are private auto-properties, while the others are fields. Every
-        /// method here accesses them the same way, after Initialize.
-        /// </summary>
-        private EmployeeTagRepository _employeeTagRepository { get; set; }
-        private EmployeeRegimeRepository _employeeRegimeRepository { get; set; }
 
         //Employee Regime
 
@@ -43,10 +30,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                // This method and GetEmployeeTagsAsync log under LProjectEnum.Service, while every
-                // other method in this file logs under LProjectEnum.Paie. Keep this in mind when
-                // filtering the logs by project.
-                Logger.TraceLog(LProjectEnum.Service, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 // Rethrowing as a plain Exception keeps only the message. The SqlException type,
                 // error number and inner stack are lost to callers, who can only catch Exception.
                 // Only SqlException is caught; any other exception passes through unlogged and
@@ -66,7 +50,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Service, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -85,7 +69,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -101,7 +85,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -117,7 +101,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -140,7 +124,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -163,7 +147,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -182,7 +166,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -197,7 +181,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -213,7 +197,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -233,7 +217,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -252,7 +236,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -271,7 +255,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -286,7 +270,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -302,7 +286,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -324,7 +308,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -343,7 +327,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -362,7 +346,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -377,7 +361,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -393,7 +377,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -415,7 +399,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -434,7 +418,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -453,7 +437,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -468,7 +452,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -484,7 +468,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -504,7 +488,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -523,7 +507,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -542,7 +526,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -557,7 +541,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -573,7 +557,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -586,7 +570,7 @@ namespace MiteNia.Paie.Dal
         /// All four filters are nullable and must be passed explicitly. They are forwarded in this
         /// order, so keep the argument order in step with the repository's GetAllAsync signature.
         /// </summary>
-        public async Task<List<LoanDao>> GetLoansAsync(Guid? id, Guid? employeeId, bool? notRefunded, Guid? bulletinId)
+        public async Task<List<LoanDao>> GetLoansAsync(Guid? id = null, Guid? employeeId = null, bool? notRefunded = null, Guid? bulletinId = null)
         {
             try
             {
@@ -595,7 +579,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -614,7 +598,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -633,7 +617,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -648,7 +632,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -664,7 +648,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }
@@ -685,7 +669,7 @@ namespace MiteNia.Paie.Dal
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_DAL, ex);
                 throw new System.Exception(ex.Message);
             }
         }

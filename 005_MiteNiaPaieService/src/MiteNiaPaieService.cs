@@ -10,6 +10,7 @@ using MiteNia.Paie.Service.Assembler;
 using MiteNia.Common.Communication;
 using MiteNia.Common.Util;
 using MiteNia.Common.Log;
+using MiteNia.Paie.Backuping.Entities.Data;
 
 namespace MiteNia.Paie.Service
 {
@@ -46,8 +47,8 @@ namespace MiteNia.Paie.Service
                 // concurrently and are awaited together.
                 var tasks = new List<Task>();
 
-                // One Cnss per bulletin; a bulletin without one gives a null item here.
-                var cnsses = bulletins?.Select(a => a.Cnss);
+                // One Cnss per bulletin; a bulletin without one is skipped.
+                var cnsses = bulletins?.Select(a => a.Cnss).Where(a => a != null);
 
                 if (!cnsses.IsNullOrEmpty())
                     tasks.Add(_miteNiaPaieDalService.Instance.BulkInsert(cnsses.Select(a => a.ToBulletinCnssDao())));
@@ -74,7 +75,8 @@ namespace MiteNia.Paie.Service
                 if (!socialOrgas.IsNullOrEmpty())
                     tasks.Add(_miteNiaPaieDalService.Instance.BulkInsert(socialOrgas.Select(a => a.ToSettingSocialOrganizationEmployeeDao())));
 
-                var payments = bulletins?.Select(a => a.BulletinPayment);
+                // An unpaid bulletin has no payment and is skipped.
+                var payments = bulletins?.Select(a => a.BulletinPayment).Where(a => a != null);
 
                 if (!payments.IsNullOrEmpty())
                     tasks.Add(_miteNiaPaieDalService.Instance.BulkInsert(payments.Select(a => a.ToBulletinPaymentDao())));
@@ -162,6 +164,28 @@ namespace MiteNia.Paie.Service
         }
 
         /// <summary>
+        /// Payslips of one period for the backup, each with its employee, CNSS line, leave lines,
+        /// overtime lines, allowances, social contributions and payment.
+        /// </summary>
+        /// <param name="periodId">The period.</param>
+        private async Task<List<BulletinBackup>> Backup(Guid periodId)
+        {
+            var bulletins = (await _miteNiaPaieDalService.Instance.GetEmployeeBulletinsAsync(periodId: periodId)).Select(a => a.ToModel()).ToList();
+            var payments = await _miteNiaPaieDalService.Instance.GetBulletinPaymentsAsync(periodId, null, null, null);
+
+            foreach (var bulletin in bulletins)
+            {
+                bulletin.HolidaysList = (await _miteNiaPaieDalService.Instance.GetEmployeeBulletinHolidaysAsync(bulletinId: bulletin.Id)).ToEmployeeBulletinHolidaysList();
+                bulletin.AdditionalHoursList = (await _miteNiaPaieDalService.Instance.GetAdditionalHourssAsync(bulletin.Id, null, null)).ToAdditionalHourssList();
+                bulletin.IndemnityBonusList = (await _miteNiaPaieDalService.Instance.GetSettingIndemnityBonusEmployeesAsync(bulletin.Id)).ToSettingIndemnityBonusEmployeesList();
+                bulletin.SocialOrganizationsList = (await _miteNiaPaieDalService.Instance.GetSettingSocialOrganizationEmployeesAsync(bulletin.Id)).ToSettingSocialOrganizationEmployeesList();
+                bulletin.BulletinPayment = payments?.Where(a => a.BulletinId == bulletin.Id).ToList().ToBulletinPaymentsList()?.FirstOrDefault();
+            }
+
+            return bulletins;
+        }
+
+        /// <summary>
         /// Populates the settings asynchronous.
         /// </summary>
         /// <param name="company">The company.</param>
@@ -207,7 +231,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.PaieService, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -246,7 +270,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.PaieService, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -275,7 +299,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.PaieService, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -312,7 +336,7 @@ namespace MiteNia.Paie.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.PaieService, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
