@@ -214,11 +214,11 @@ DELIMITER ;
 -- ====================================================================================================
 
 -- ----------------------------------------------------------------------------------------------------
--- smp_bank
+-- smp_ban
 -- ----------------------------------------------------------------------------------------------------
 
-DROP TABLE IF EXISTS smp_bank;
-CREATE TABLE smp_bank (
+DROP TABLE IF EXISTS smp_ban;
+CREATE TABLE smp_ban (
     Id    CHAR(36) NOT NULL,
     Alias VARCHAR(255) NULL,
     Name  VARCHAR(255) NULL,
@@ -234,9 +234,9 @@ CREATE PROCEDURE ps_smp_bank_i (
 )
 BEGIN
     DECLARE vId CHAR(36) DEFAULT IF(Id IS NULL OR Id = '00000000-0000-0000-0000-000000000000', UUID(), Id);
-    INSERT INTO smp_bank (Id, Alias, Name)
+    INSERT INTO smp_ban (Id, Alias, Name)
     VALUES (vId, Alias, Name);
-    SELECT t.Id FROM smp_bank t WHERE t.Id = vId;
+    SELECT t.Id FROM smp_ban t WHERE t.Id = vId;
 END$$
 DELIMITER ;
 
@@ -248,7 +248,7 @@ CREATE PROCEDURE ps_smp_bank_u (
     IN Name  VARCHAR(255)
 )
 BEGIN
-    UPDATE smp_bank t SET
+    UPDATE smp_ban t SET
         t.Alias = Alias,
         t.Name = Name
     WHERE t.Id = Id;
@@ -261,7 +261,7 @@ CREATE PROCEDURE ps_smp_bank_d (
     IN Id CHAR(36)
 )
 BEGIN
-    DELETE t FROM smp_bank t WHERE t.Id = Id;
+    DELETE t FROM smp_ban t WHERE t.Id = Id;
 END$$
 DELIMITER ;
 
@@ -272,7 +272,7 @@ CREATE PROCEDURE ps_smp_bank_s (
 )
 BEGIN
     SELECT t.Id, t.Alias, t.Name
-    FROM smp_bank t
+    FROM smp_ban t
     WHERE Id IS NULL OR t.Id = Id
     ORDER BY t.Name;
 END$$
@@ -498,7 +498,7 @@ BEGIN
     FROM smp_company c
     LEFT JOIN smp_municipality m ON m.Id = c.MunicipalityId
     LEFT JOIN smp_city ci ON ci.Id = m.CityId
-    LEFT JOIN smp_bank b ON b.Id = c.BankId
+    LEFT JOIN smp_ban b ON b.Id = c.BankId
     LEFT JOIN smp_company_exercice e ON e.Id = (
         SELECT x.Id FROM smp_company_exercice x
         WHERE x.CompanyId = c.Id AND x.IsCurrent = 1
@@ -4152,6 +4152,1392 @@ BEGIN
 END$$
 DELIMITER ;
 
+
+-- =============================================================================================
+-- MITENIA_PAIE, part 3: payslips and statements
+--   payslips (smp_employee_bulletin) and their lines: leave days, overtime, CNSS contributions,
+--   end-of-contract balance, payment; validation and edit flags; navigation;
+--   statements over a period or a year: CNSS, income tax, social organisations, payroll and
+--   accounting journals, payment state, dashboard statistics.
+-- Reads the tables of the other parts: smp_employee, smp_employee_sel_tag, smp_function,
+-- smp_municipality, smp_city, smp_ban (BankRepository's TableName), smp_payment_method,
+-- smp_company_exercice(_period), smp_setting_indemnity_bonus(_employee),
+-- smp_setting_social_organization(_employee); a payslip's delete also clears its lines in the
+-- last two *_employee tables.
+-- Guid columns of a result are plain CHAR(36) columns or variables (MySqlConnector reads only
+-- those as Guid; an expression such as COALESCE comes back as text).
+-- =============================================================================================
+
+-- ---------------------------------------------------------------------------------------------
+-- Payslips: smp_employee_bulletin (EmployeeBulletinRepository, bulk copy target)
+-- ---------------------------------------------------------------------------------------------
+DROP TABLE IF EXISTS smp_employee_bulletin;
+CREATE TABLE smp_employee_bulletin (
+    Id                          CHAR(36) NOT NULL,
+    PeriodId                    CHAR(36) NOT NULL,
+    EmployeeId                  CHAR(36) NOT NULL,
+    StartDate                   DATETIME NOT NULL,
+    EndDate                     DATETIME NOT NULL,
+    IsValidated                 TINYINT(1) NOT NULL DEFAULT 0,
+    IsEdited                    TINYINT(1) NOT NULL DEFAULT 0,
+    GrossSalary                 DECIMAL(18,3) NOT NULL DEFAULT 0,
+    TaxableGrossSalary          DECIMAL(18,3) NOT NULL DEFAULT 0,
+    FixSalary                   DECIMAL(18,3) NOT NULL DEFAULT 0,
+    BaseSalary                  DECIMAL(18,3) NOT NULL DEFAULT 0,
+    NetSalary                   DECIMAL(18,3) NOT NULL DEFAULT 0,
+    IncomeTax                   DECIMAL(18,3) NOT NULL DEFAULT 0,
+    TaxableNetSalary            DECIMAL(18,3) NOT NULL DEFAULT 0,
+    TotalDeductions             DECIMAL(18,3) NOT NULL DEFAULT 0,
+    SeniorityAmount             DECIMAL(18,3) NOT NULL DEFAULT 0,
+    TotalWageShare              DECIMAL(18,3) NOT NULL DEFAULT 0,
+    TotalEmployerContribution   DECIMAL(18,3) NOT NULL DEFAULT 0,
+    NumberOfDays                DECIMAL(18,3) NOT NULL DEFAULT 0,
+    ProfessionalAbatementFee    DECIMAL(18,3) NOT NULL DEFAULT 0,
+    Bonus                       DECIMAL(18,3) NOT NULL DEFAULT 0,
+    Indemnity                   DECIMAL(18,3) NOT NULL DEFAULT 0,
+    SocialOrganization          DECIMAL(18,3) NOT NULL DEFAULT 0,
+    HomeLoan                    DECIMAL(18,3) NOT NULL DEFAULT 0,
+    Advance                     DECIMAL(18,3) NOT NULL DEFAULT 0,
+    NumberOfHoursPerDay         DECIMAL(18,3) NOT NULL DEFAULT 0,
+    AdditionalHoursAmount       DECIMAL(18,3) NOT NULL DEFAULT 0,
+    AdditionalHoursNumber       DECIMAL(18,3) NOT NULL DEFAULT 0,
+    PaymentType                 INT NOT NULL,
+    `Order`                     INT NULL,
+    Round                       DECIMAL(18,3) NOT NULL DEFAULT 0,
+    NumberOfHolidayPeerMounths  DECIMAL(18,3) NOT NULL DEFAULT 0,
+    Css                         DECIMAL(18,3) NOT NULL DEFAULT 0,
+    Etag                        CHAR(36) NOT NULL,
+    UnkownHolidays              DECIMAL(18,3) NOT NULL DEFAULT 0,
+    ContratTypeId               INT NULL,
+    CeilingFreshDeduction       DECIMAL(18,3) NOT NULL DEFAULT 0,
+    HolidaysNumber              DECIMAL(18,3) NOT NULL DEFAULT 0,
+    UnknownAbsence              DECIMAL(18,3) NOT NULL DEFAULT 0,
+    WorkedHolidays              DECIMAL(18,3) NOT NULL DEFAULT 0,
+    FamilyAllowanceDeduction    DECIMAL(18,3) NOT NULL DEFAULT 0,
+    PRIMARY KEY (Id),
+    KEY ix_employee_bulletin_periodid (PeriodId),
+    KEY ix_employee_bulletin_employeeid (EmployeeId)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DELIMITER $$
+
+DROP PROCEDURE IF EXISTS ps_smp_employee_bulletin_i$$
+CREATE PROCEDURE ps_smp_employee_bulletin_i(
+    IN Id                          CHAR(36),
+    IN PeriodId                    CHAR(36),
+    IN EmployeeId                  CHAR(36),
+    IN StartDate                   DATETIME,
+    IN EndDate                     DATETIME,
+    IN IsValidated                 TINYINT(1),
+    IN IsEdited                    TINYINT(1),
+    IN GrossSalary                 DECIMAL(18,3),
+    IN TaxableGrossSalary          DECIMAL(18,3),
+    IN FixSalary                   DECIMAL(18,3),
+    IN BaseSalary                  DECIMAL(18,3),
+    IN NetSalary                   DECIMAL(18,3),
+    IN IncomeTax                   DECIMAL(18,3),
+    IN TaxableNetSalary            DECIMAL(18,3),
+    IN TotalDeductions             DECIMAL(18,3),
+    IN SeniorityAmount             DECIMAL(18,3),
+    IN TotalWageShare              DECIMAL(18,3),
+    IN TotalEmployerContribution   DECIMAL(18,3),
+    IN NumberOfDays                DECIMAL(18,3),
+    IN ProfessionalAbatementFee    DECIMAL(18,3),
+    IN Bonus                       DECIMAL(18,3),
+    IN Indemnity                   DECIMAL(18,3),
+    IN SocialOrganization          DECIMAL(18,3),
+    IN HomeLoan                    DECIMAL(18,3),
+    IN Advance                     DECIMAL(18,3),
+    IN NumberOfHoursPerDay         DECIMAL(18,3),
+    IN AdditionalHoursAmount       DECIMAL(18,3),
+    IN AdditionalHoursNumber       DECIMAL(18,3),
+    IN PaymentType                 INT,
+    IN `Order`                     INT,
+    IN Round                       DECIMAL(18,3),
+    IN NumberOfHolidayPeerMounths  DECIMAL(18,3),
+    IN Css                         DECIMAL(18,3),
+    IN Etag                        CHAR(36),
+    IN UnkownHolidays              DECIMAL(18,3),
+    IN ContratTypeId               INT,
+    IN CeilingFreshDeduction       DECIMAL(18,3),
+    IN HolidaysNumber              DECIMAL(18,3),
+    IN UnknownAbsence              DECIMAL(18,3),
+    IN WorkedHolidays              DECIMAL(18,3),
+    IN FamilyAllowanceDeduction    DECIMAL(18,3)
+)
+BEGIN
+    DECLARE v_Id CHAR(36) DEFAULT IF(Id IS NULL OR Id = '00000000-0000-0000-0000-000000000000', UUID(), Id);
+    INSERT INTO smp_employee_bulletin (Id, PeriodId, EmployeeId, StartDate, EndDate, IsValidated, IsEdited, GrossSalary, TaxableGrossSalary, FixSalary, BaseSalary, NetSalary, IncomeTax, TaxableNetSalary, TotalDeductions, SeniorityAmount, TotalWageShare, TotalEmployerContribution, NumberOfDays, ProfessionalAbatementFee, Bonus, Indemnity, SocialOrganization, HomeLoan, Advance, NumberOfHoursPerDay, AdditionalHoursAmount, AdditionalHoursNumber, PaymentType, `Order`, Round, NumberOfHolidayPeerMounths, Css, Etag, UnkownHolidays, ContratTypeId, CeilingFreshDeduction, HolidaysNumber, UnknownAbsence, WorkedHolidays, FamilyAllowanceDeduction)
+    VALUES (v_Id, PeriodId, EmployeeId, StartDate, EndDate, IsValidated, IsEdited, GrossSalary, TaxableGrossSalary, FixSalary, BaseSalary, NetSalary, IncomeTax, TaxableNetSalary, TotalDeductions, SeniorityAmount, TotalWageShare, TotalEmployerContribution, NumberOfDays, ProfessionalAbatementFee, Bonus, Indemnity, SocialOrganization, HomeLoan, Advance, NumberOfHoursPerDay, AdditionalHoursAmount, AdditionalHoursNumber, PaymentType, `Order`, Round, NumberOfHolidayPeerMounths, Css, Etag, UnkownHolidays, ContratTypeId, CeilingFreshDeduction, HolidaysNumber, UnknownAbsence, WorkedHolidays, FamilyAllowanceDeduction);
+    SELECT v_Id AS Id;
+END$$
+
+DROP PROCEDURE IF EXISTS ps_smp_employee_bulletin_u$$
+CREATE PROCEDURE ps_smp_employee_bulletin_u(
+    IN Id                          CHAR(36),
+    IN PeriodId                    CHAR(36),
+    IN EmployeeId                  CHAR(36),
+    IN StartDate                   DATETIME,
+    IN EndDate                     DATETIME,
+    IN IsValidated                 TINYINT(1),
+    IN IsEdited                    TINYINT(1),
+    IN GrossSalary                 DECIMAL(18,3),
+    IN TaxableGrossSalary          DECIMAL(18,3),
+    IN FixSalary                   DECIMAL(18,3),
+    IN BaseSalary                  DECIMAL(18,3),
+    IN NetSalary                   DECIMAL(18,3),
+    IN IncomeTax                   DECIMAL(18,3),
+    IN TaxableNetSalary            DECIMAL(18,3),
+    IN TotalDeductions             DECIMAL(18,3),
+    IN SeniorityAmount             DECIMAL(18,3),
+    IN TotalWageShare              DECIMAL(18,3),
+    IN TotalEmployerContribution   DECIMAL(18,3),
+    IN NumberOfDays                DECIMAL(18,3),
+    IN ProfessionalAbatementFee    DECIMAL(18,3),
+    IN Bonus                       DECIMAL(18,3),
+    IN Indemnity                   DECIMAL(18,3),
+    IN SocialOrganization          DECIMAL(18,3),
+    IN HomeLoan                    DECIMAL(18,3),
+    IN Advance                     DECIMAL(18,3),
+    IN NumberOfHoursPerDay         DECIMAL(18,3),
+    IN AdditionalHoursAmount       DECIMAL(18,3),
+    IN AdditionalHoursNumber       DECIMAL(18,3),
+    IN PaymentType                 INT,
+    IN `Order`                     INT,
+    IN Round                       DECIMAL(18,3),
+    IN NumberOfHolidayPeerMounths  DECIMAL(18,3),
+    IN Css                         DECIMAL(18,3),
+    IN Etag                        CHAR(36),
+    IN UnkownHolidays              DECIMAL(18,3),
+    IN ContratTypeId               INT,
+    IN CeilingFreshDeduction       DECIMAL(18,3),
+    IN HolidaysNumber              DECIMAL(18,3),
+    IN UnknownAbsence              DECIMAL(18,3),
+    IN WorkedHolidays              DECIMAL(18,3),
+    IN FamilyAllowanceDeduction    DECIMAL(18,3)
+)
+BEGIN
+    UPDATE smp_employee_bulletin t SET
+        t.PeriodId = PeriodId,
+        t.EmployeeId = EmployeeId,
+        t.StartDate = StartDate,
+        t.EndDate = EndDate,
+        t.IsValidated = IsValidated,
+        t.IsEdited = IsEdited,
+        t.GrossSalary = GrossSalary,
+        t.TaxableGrossSalary = TaxableGrossSalary,
+        t.FixSalary = FixSalary,
+        t.BaseSalary = BaseSalary,
+        t.NetSalary = NetSalary,
+        t.IncomeTax = IncomeTax,
+        t.TaxableNetSalary = TaxableNetSalary,
+        t.TotalDeductions = TotalDeductions,
+        t.SeniorityAmount = SeniorityAmount,
+        t.TotalWageShare = TotalWageShare,
+        t.TotalEmployerContribution = TotalEmployerContribution,
+        t.NumberOfDays = NumberOfDays,
+        t.ProfessionalAbatementFee = ProfessionalAbatementFee,
+        t.Bonus = Bonus,
+        t.Indemnity = Indemnity,
+        t.SocialOrganization = SocialOrganization,
+        t.HomeLoan = HomeLoan,
+        t.Advance = Advance,
+        t.NumberOfHoursPerDay = NumberOfHoursPerDay,
+        t.AdditionalHoursAmount = AdditionalHoursAmount,
+        t.AdditionalHoursNumber = AdditionalHoursNumber,
+        t.PaymentType = PaymentType,
+        t.`Order` = `Order`,
+        t.Round = Round,
+        t.NumberOfHolidayPeerMounths = NumberOfHolidayPeerMounths,
+        t.Css = Css,
+        t.Etag = Etag,
+        t.UnkownHolidays = UnkownHolidays,
+        t.ContratTypeId = ContratTypeId,
+        t.CeilingFreshDeduction = CeilingFreshDeduction,
+        t.HolidaysNumber = HolidaysNumber,
+        t.UnknownAbsence = UnknownAbsence,
+        t.WorkedHolidays = WorkedHolidays,
+        t.FamilyAllowanceDeduction = FamilyAllowanceDeduction
+    WHERE t.Id = Id;
+END$$
+
+-- Deletes a payslip with its own lines (leave days, overtime, CNSS, balance, payment, allowances,
+-- social organisations): no foreign key cascades here. Loan refunds stay with their loans.
+DROP PROCEDURE IF EXISTS ps_smp_employee_bulletin_d$$
+CREATE PROCEDURE ps_smp_employee_bulletin_d(
+    IN Id CHAR(36)
+)
+BEGIN
+    DELETE h FROM smp_employee_bulletin_holiday h WHERE h.BulletinId = Id;
+    DELETE a FROM smp_additional_hours a WHERE a.BulletinId = Id;
+    DELETE c FROM smp_bulletin_cnss c WHERE c.BulletinId = Id;
+    DELETE ab FROM smp_account_balance ab WHERE ab.BulletinId = Id;
+    DELETE bp FROM smp_bulletin_payment bp WHERE bp.BulletinId = Id;
+    DELETE ie FROM smp_setting_indemnity_bonus_employee ie WHERE ie.BulletinId = Id;
+    DELETE se FROM smp_setting_social_organization_employee se WHERE se.BulletinId = Id;
+    DELETE b FROM smp_employee_bulletin b WHERE b.Id = Id;
+END$$
+
+-- Payslips with employee, CNSS line, period, function, municipality and city, in the order
+-- EmployeeBulletinRepository.GetAllAsync splits them (at each Id). `order` is the fortnight
+-- number of fortnightly payslips (1 or 2), `type` the payment type.
+DROP PROCEDURE IF EXISTS ps_smp_employee_bulletin_s$$
+CREATE PROCEDURE ps_smp_employee_bulletin_s(
+    IN bulletinId CHAR(36),
+    IN exerciceId CHAR(36),
+    IN periodId   CHAR(36),
+    IN employeeId CHAR(36),
+    IN `type`     INT,
+    IN `order`    INT,
+    IN validation TINYINT(1),
+    IN tagId      CHAR(36)
+)
+BEGIN
+    SELECT
+        b.Id, b.PeriodId, b.EmployeeId, b.StartDate, b.EndDate, b.IsValidated, b.IsEdited, b.GrossSalary,
+        b.TaxableGrossSalary, b.FixSalary, b.BaseSalary, b.NetSalary, b.IncomeTax, b.TaxableNetSalary,
+        b.TotalDeductions, b.SeniorityAmount, b.TotalWageShare, b.TotalEmployerContribution, b.NumberOfDays,
+        b.ProfessionalAbatementFee, b.Bonus, b.Indemnity, b.SocialOrganization, b.HomeLoan, b.Advance,
+        b.NumberOfHoursPerDay, b.AdditionalHoursAmount, b.AdditionalHoursNumber, b.PaymentType, b.`Order`,
+        b.Round, b.NumberOfHolidayPeerMounths, b.Css, b.Etag, b.UnkownHolidays, b.ContratTypeId,
+        b.CeilingFreshDeduction, b.HolidaysNumber, b.UnknownAbsence, b.WorkedHolidays,
+        b.FamilyAllowanceDeduction,
+        e.Id, e.Number, e.FirstName, e.LastName, e.AdresseLine1, e.AdresseLine2, e.MunicipalityId, e.Zip,
+        e.Phone, e.FunctionId, e.BirthDate, e.EntryDate, e.IssuedDate, e.ContratTypeId, e.Nationality, e.CIN,
+        e.CNSS, e.PoliceNumber, e.CENumber, e.PPRNumber, e.SexeId, e.FamilySituationId, e.ChildrenNumber,
+        e.DeductionsNumber, e.PaymentTypeId, e.IsTimetable, e.Seniority, e.Allowances, e.Email, e.Mobile, e.Fax,
+        e.ProfessionalAbatementFee, e.DepartementId, e.CompanyId, e.TaxIdentifier, e.SettingProfileId,
+        e.NetSalary, e.GrossSalary, e.BaseSalary, e.BankId, e.Agency, e.Account, e.Domicile, e.PaymentMethodId,
+        e.PaymentDay, e.SituationId, e.PhotoUrl, e.ReleaseDate, e.Etag, e.NumberOfHolidayPeerMounths,
+        e.RegimeId,
+        c.Id, c.BulletinId, c.ShortTermSalaryBenefit, c.LongTermSalaryBenefit, c.ShortTermEmployeeBenefit,
+        c.LongTermEmployeeBenefit, c.FamilyAllowances, c.ProfessionalTraining, c.SalaryWithOutCeiling, c.Ceiling,
+        c.JobLostSalaryTax, c.JobLostEmployerTax, c.AmoSolidarity, c.AmoWage, c.AmoEmployer, c.NumberOfDays,
+        b.IsValidated,
+        p.Id, p.ExerciceId, p.Months, p.IsCurrent,
+        (SELECT COUNT(*) FROM smp_employee_bulletin pb WHERE pb.PeriodId = p.Id) AS BulletinNumber,
+        f.Id, f.Name, f.Description, f.CompanyId,
+        m.Id, m.Code, m.Name, m.CityId,
+        ci.Id, ci.Name
+    FROM smp_employee_bulletin b
+    INNER JOIN smp_employee e ON e.Id = b.EmployeeId
+    LEFT JOIN smp_bulletin_cnss c ON c.BulletinId = b.Id
+    LEFT JOIN smp_company_exercice_period p ON p.Id = b.PeriodId
+    LEFT JOIN smp_company_exercice x ON x.Id = p.ExerciceId
+    LEFT JOIN smp_function f ON f.Id = e.FunctionId
+    LEFT JOIN smp_municipality m ON m.Id = e.MunicipalityId
+    LEFT JOIN smp_city ci ON ci.Id = m.CityId
+    WHERE (bulletinId IS NULL OR b.Id = bulletinId)
+      AND (exerciceId IS NULL OR p.ExerciceId = exerciceId)
+      AND (periodId IS NULL OR b.PeriodId = periodId)
+      AND (employeeId IS NULL OR b.EmployeeId = employeeId)
+      AND (`type` IS NULL OR b.PaymentType = `type`)
+      AND (`order` IS NULL OR b.`Order` = `order`)
+      AND (validation IS NULL OR b.IsValidated = validation)
+      AND (tagId IS NULL OR EXISTS (SELECT 1 FROM smp_employee_sel_tag st
+                                    WHERE st.EmployeeId = b.EmployeeId AND st.TagId = tagId))
+    ORDER BY x.StartDate, p.Months, b.PaymentType, b.`Order`, e.LastName, e.FirstName, b.StartDate;
+END$$
+
+-- First, previous, next and last payslip of the same period, in the list's order (payment type,
+-- fortnight, employee name); always one row, NULL (the empty Guid) where there is none.
+DROP PROCEDURE IF EXISTS ps_smp_employee_bulletin_navigation$$
+CREATE PROCEDURE ps_smp_employee_bulletin_navigation(
+    IN bulletinId CHAR(36)
+)
+BEGIN
+    WITH slips AS (
+        SELECT b.Id,
+               ROW_NUMBER() OVER (ORDER BY b.PaymentType, b.`Order`, e.LastName, e.FirstName, b.StartDate, b.Id) AS Pos
+        FROM smp_employee_bulletin b
+        INNER JOIN smp_employee e ON e.Id = b.EmployeeId
+        WHERE b.PeriodId = (SELECT cur.PeriodId FROM smp_employee_bulletin cur WHERE cur.Id = bulletinId)
+    ),
+    current_slip AS (
+        SELECT s.Pos FROM slips s WHERE s.Id = bulletinId
+    )
+    SELECT
+        (SELECT s.Id FROM slips s ORDER BY s.Pos LIMIT 1) AS First,
+        (SELECT s.Id FROM slips s, current_slip cs WHERE s.Pos = cs.Pos - 1) AS Previous,
+        (SELECT s.Id FROM slips s, current_slip cs WHERE s.Pos = cs.Pos + 1) AS Next,
+        (SELECT s.Id FROM slips s ORDER BY s.Pos DESC LIMIT 1) AS Last;
+END$$
+
+-- Validates (validate = 1) or reopens (validate = 0) one payslip.
+DROP PROCEDURE IF EXISTS ps_smp_employee_bulletin_validate$$
+CREATE PROCEDURE ps_smp_employee_bulletin_validate(
+    IN bulletinId CHAR(36),
+    IN validate   TINYINT(1)
+)
+BEGIN
+    UPDATE smp_employee_bulletin b
+    SET b.IsValidated = COALESCE(validate, 1)
+    WHERE b.Id = bulletinId;
+END$$
+
+-- Marks payslips to be edited again. BulletinIds is the table-valued parameter GuidArray as the
+-- SQL Server stand-in sends it: a JSON array of rows, [{"Id":"<guid>"}, ...].
+DROP PROCEDURE IF EXISTS ps_smp_employee_bulletin_edit$$
+CREATE PROCEDURE ps_smp_employee_bulletin_edit(
+    IN BulletinIds LONGTEXT,
+    IN Edit        TINYINT(1)
+)
+BEGIN
+    UPDATE smp_employee_bulletin b
+    SET b.IsEdited = COALESCE(Edit, 1)
+    WHERE b.Id IN (SELECT j.Id
+                   FROM JSON_TABLE(BulletinIds, '$[*]' COLUMNS (Id CHAR(36) PATH '$.Id')) AS j);
+END$$
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Leave days of a payslip: smp_employee_bulletin_holiday (EmployeeBulletinHolidayRepository)
+-- ---------------------------------------------------------------------------------------------
+DROP TABLE IF EXISTS smp_employee_bulletin_holiday;
+CREATE TABLE smp_employee_bulletin_holiday (
+    Id          CHAR(36) NOT NULL,
+    BulletinId  CHAR(36) NOT NULL,
+    `Start`     DATETIME NOT NULL,
+    `End`       DATETIME NOT NULL,
+    TypeId      INT NULL,
+    HolidayId   CHAR(36) NULL,
+    RaisonId    INT NULL,
+    PRIMARY KEY (Id),
+    KEY ix_employee_bulletin_holiday_bulletinid (BulletinId)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DELIMITER $$
+
+DROP PROCEDURE IF EXISTS ps_smp_employee_bulletin_holiday_i$$
+CREATE PROCEDURE ps_smp_employee_bulletin_holiday_i(
+    IN Id          CHAR(36),
+    IN BulletinId  CHAR(36),
+    IN `Start`     DATETIME,
+    IN `End`       DATETIME,
+    IN TypeId      INT,
+    IN HolidayId   CHAR(36),
+    IN RaisonId    INT
+)
+BEGIN
+    DECLARE v_Id CHAR(36) DEFAULT IF(Id IS NULL OR Id = '00000000-0000-0000-0000-000000000000', UUID(), Id);
+    INSERT INTO smp_employee_bulletin_holiday (Id, BulletinId, `Start`, `End`, TypeId, HolidayId, RaisonId)
+    VALUES (v_Id, BulletinId, `Start`, `End`, TypeId, HolidayId, RaisonId);
+    SELECT v_Id AS Id;
+END$$
+
+DROP PROCEDURE IF EXISTS ps_smp_employee_bulletin_holiday_u$$
+CREATE PROCEDURE ps_smp_employee_bulletin_holiday_u(
+    IN Id          CHAR(36),
+    IN BulletinId  CHAR(36),
+    IN `Start`     DATETIME,
+    IN `End`       DATETIME,
+    IN TypeId      INT,
+    IN HolidayId   CHAR(36),
+    IN RaisonId    INT
+)
+BEGIN
+    UPDATE smp_employee_bulletin_holiday t SET
+        t.BulletinId = BulletinId,
+        t.`Start` = `Start`,
+        t.`End` = `End`,
+        t.TypeId = TypeId,
+        t.HolidayId = HolidayId,
+        t.RaisonId = RaisonId
+    WHERE t.Id = Id;
+END$$
+
+DROP PROCEDURE IF EXISTS ps_smp_employee_bulletin_holiday_d$$
+CREATE PROCEDURE ps_smp_employee_bulletin_holiday_d(
+    IN Id CHAR(36)
+)
+BEGIN
+    DELETE FROM smp_employee_bulletin_holiday WHERE smp_employee_bulletin_holiday.Id = Id;
+END$$
+
+DROP PROCEDURE IF EXISTS ps_smp_employee_bulletin_holiday_s$$
+CREATE PROCEDURE ps_smp_employee_bulletin_holiday_s(
+    IN employeeId CHAR(36),
+    IN bulletinId CHAR(36),
+    IN exerciceId CHAR(36)
+)
+BEGIN
+    SELECT h.Id, h.BulletinId, h.`Start`, h.`End`, h.TypeId, h.HolidayId, h.RaisonId
+    FROM smp_employee_bulletin_holiday h
+    INNER JOIN smp_employee_bulletin b ON b.Id = h.BulletinId
+    LEFT JOIN smp_company_exercice_period p ON p.Id = b.PeriodId
+    WHERE (employeeId IS NULL OR b.EmployeeId = employeeId)
+      AND (bulletinId IS NULL OR h.BulletinId = bulletinId)
+      AND (exerciceId IS NULL OR p.ExerciceId = exerciceId)
+    ORDER BY h.`Start`;
+END$$
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Overtime of a payslip: smp_additional_hours (AdditionalHoursRepository)
+-- ---------------------------------------------------------------------------------------------
+DROP TABLE IF EXISTS smp_additional_hours;
+CREATE TABLE smp_additional_hours (
+    Id          CHAR(36) NOT NULL,
+    TypeId      CHAR(36) NOT NULL,
+    `Date`      DATETIME NOT NULL,
+    `Number`    DECIMAL(18,3) NOT NULL DEFAULT 0,
+    BulletinId  CHAR(36) NOT NULL,
+    PRIMARY KEY (Id),
+    KEY ix_additional_hours_bulletinid (BulletinId)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DELIMITER $$
+
+DROP PROCEDURE IF EXISTS ps_smp_additional_hours_i$$
+CREATE PROCEDURE ps_smp_additional_hours_i(
+    IN Id          CHAR(36),
+    IN TypeId      CHAR(36),
+    IN `Date`      DATETIME,
+    IN `Number`    DECIMAL(18,3),
+    IN BulletinId  CHAR(36)
+)
+BEGIN
+    DECLARE v_Id CHAR(36) DEFAULT IF(Id IS NULL OR Id = '00000000-0000-0000-0000-000000000000', UUID(), Id);
+    INSERT INTO smp_additional_hours (Id, TypeId, `Date`, `Number`, BulletinId)
+    VALUES (v_Id, TypeId, `Date`, `Number`, BulletinId);
+    SELECT v_Id AS Id;
+END$$
+
+DROP PROCEDURE IF EXISTS ps_smp_additional_hours_u$$
+CREATE PROCEDURE ps_smp_additional_hours_u(
+    IN Id          CHAR(36),
+    IN TypeId      CHAR(36),
+    IN `Date`      DATETIME,
+    IN `Number`    DECIMAL(18,3),
+    IN BulletinId  CHAR(36)
+)
+BEGIN
+    UPDATE smp_additional_hours t SET
+        t.TypeId = TypeId,
+        t.`Date` = `Date`,
+        t.`Number` = `Number`,
+        t.BulletinId = BulletinId
+    WHERE t.Id = Id;
+END$$
+
+DROP PROCEDURE IF EXISTS ps_smp_additional_hours_d$$
+CREATE PROCEDURE ps_smp_additional_hours_d(
+    IN Id CHAR(36)
+)
+BEGIN
+    DELETE FROM smp_additional_hours WHERE smp_additional_hours.Id = Id;
+END$$
+
+DROP PROCEDURE IF EXISTS ps_smp_additional_hours_s$$
+CREATE PROCEDURE ps_smp_additional_hours_s(
+    IN BulletinId CHAR(36),
+    IN ExerciceId CHAR(36),
+    IN EmployeeId CHAR(36)
+)
+BEGIN
+    SELECT a.Id, a.TypeId, a.`Date`, a.`Number`, a.BulletinId
+    FROM smp_additional_hours a
+    INNER JOIN smp_employee_bulletin b ON b.Id = a.BulletinId
+    LEFT JOIN smp_company_exercice_period p ON p.Id = b.PeriodId
+    WHERE (BulletinId IS NULL OR a.BulletinId = BulletinId)
+      AND (ExerciceId IS NULL OR p.ExerciceId = ExerciceId)
+      AND (EmployeeId IS NULL OR b.EmployeeId = EmployeeId)
+    ORDER BY a.`Date`;
+END$$
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- CNSS contributions of a payslip: smp_bulletin_cnss (BulletinCnssRepository)
+-- ---------------------------------------------------------------------------------------------
+DROP TABLE IF EXISTS smp_bulletin_cnss;
+CREATE TABLE smp_bulletin_cnss (
+    Id                        CHAR(36) NOT NULL,
+    BulletinId                CHAR(36) NOT NULL,
+    ShortTermSalaryBenefit    DECIMAL(18,3) NOT NULL DEFAULT 0,
+    LongTermSalaryBenefit     DECIMAL(18,3) NOT NULL DEFAULT 0,
+    ShortTermEmployeeBenefit  DECIMAL(18,3) NOT NULL DEFAULT 0,
+    LongTermEmployeeBenefit   DECIMAL(18,3) NOT NULL DEFAULT 0,
+    FamilyAllowances          DECIMAL(18,3) NOT NULL DEFAULT 0,
+    ProfessionalTraining      DECIMAL(18,3) NOT NULL DEFAULT 0,
+    SalaryWithOutCeiling      DECIMAL(18,3) NOT NULL DEFAULT 0,
+    Ceiling                   DECIMAL(18,3) NOT NULL DEFAULT 0,
+    JobLostSalaryTax          DECIMAL(18,3) NOT NULL DEFAULT 0,
+    JobLostEmployerTax        DECIMAL(18,3) NOT NULL DEFAULT 0,
+    AmoSolidarity             DECIMAL(18,3) NOT NULL DEFAULT 0,
+    AmoWage                   DECIMAL(18,3) NOT NULL DEFAULT 0,
+    AmoEmployer               DECIMAL(18,3) NOT NULL DEFAULT 0,
+    NumberOfDays              DECIMAL(18,3) NOT NULL DEFAULT 0,
+    PRIMARY KEY (Id),
+    KEY ix_bulletin_cnss_bulletinid (BulletinId)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DELIMITER $$
+
+DROP PROCEDURE IF EXISTS ps_smp_bulletin_cnss_i$$
+CREATE PROCEDURE ps_smp_bulletin_cnss_i(
+    IN Id                        CHAR(36),
+    IN BulletinId                CHAR(36),
+    IN ShortTermSalaryBenefit    DECIMAL(18,3),
+    IN LongTermSalaryBenefit     DECIMAL(18,3),
+    IN ShortTermEmployeeBenefit  DECIMAL(18,3),
+    IN LongTermEmployeeBenefit   DECIMAL(18,3),
+    IN FamilyAllowances          DECIMAL(18,3),
+    IN ProfessionalTraining      DECIMAL(18,3),
+    IN SalaryWithOutCeiling      DECIMAL(18,3),
+    IN Ceiling                   DECIMAL(18,3),
+    IN JobLostSalaryTax          DECIMAL(18,3),
+    IN JobLostEmployerTax        DECIMAL(18,3),
+    IN AmoSolidarity             DECIMAL(18,3),
+    IN AmoWage                   DECIMAL(18,3),
+    IN AmoEmployer               DECIMAL(18,3),
+    IN NumberOfDays              DECIMAL(18,3)
+)
+BEGIN
+    DECLARE v_Id CHAR(36) DEFAULT IF(Id IS NULL OR Id = '00000000-0000-0000-0000-000000000000', UUID(), Id);
+    INSERT INTO smp_bulletin_cnss (Id, BulletinId, ShortTermSalaryBenefit, LongTermSalaryBenefit, ShortTermEmployeeBenefit, LongTermEmployeeBenefit, FamilyAllowances, ProfessionalTraining, SalaryWithOutCeiling, Ceiling, JobLostSalaryTax, JobLostEmployerTax, AmoSolidarity, AmoWage, AmoEmployer, NumberOfDays)
+    VALUES (v_Id, BulletinId, ShortTermSalaryBenefit, LongTermSalaryBenefit, ShortTermEmployeeBenefit, LongTermEmployeeBenefit, FamilyAllowances, ProfessionalTraining, SalaryWithOutCeiling, Ceiling, JobLostSalaryTax, JobLostEmployerTax, AmoSolidarity, AmoWage, AmoEmployer, NumberOfDays);
+    SELECT v_Id AS Id;
+END$$
+
+DROP PROCEDURE IF EXISTS ps_smp_bulletin_cnss_u$$
+CREATE PROCEDURE ps_smp_bulletin_cnss_u(
+    IN Id                        CHAR(36),
+    IN BulletinId                CHAR(36),
+    IN ShortTermSalaryBenefit    DECIMAL(18,3),
+    IN LongTermSalaryBenefit     DECIMAL(18,3),
+    IN ShortTermEmployeeBenefit  DECIMAL(18,3),
+    IN LongTermEmployeeBenefit   DECIMAL(18,3),
+    IN FamilyAllowances          DECIMAL(18,3),
+    IN ProfessionalTraining      DECIMAL(18,3),
+    IN SalaryWithOutCeiling      DECIMAL(18,3),
+    IN Ceiling                   DECIMAL(18,3),
+    IN JobLostSalaryTax          DECIMAL(18,3),
+    IN JobLostEmployerTax        DECIMAL(18,3),
+    IN AmoSolidarity             DECIMAL(18,3),
+    IN AmoWage                   DECIMAL(18,3),
+    IN AmoEmployer               DECIMAL(18,3),
+    IN NumberOfDays              DECIMAL(18,3)
+)
+BEGIN
+    UPDATE smp_bulletin_cnss t SET
+        t.BulletinId = BulletinId,
+        t.ShortTermSalaryBenefit = ShortTermSalaryBenefit,
+        t.LongTermSalaryBenefit = LongTermSalaryBenefit,
+        t.ShortTermEmployeeBenefit = ShortTermEmployeeBenefit,
+        t.LongTermEmployeeBenefit = LongTermEmployeeBenefit,
+        t.FamilyAllowances = FamilyAllowances,
+        t.ProfessionalTraining = ProfessionalTraining,
+        t.SalaryWithOutCeiling = SalaryWithOutCeiling,
+        t.Ceiling = Ceiling,
+        t.JobLostSalaryTax = JobLostSalaryTax,
+        t.JobLostEmployerTax = JobLostEmployerTax,
+        t.AmoSolidarity = AmoSolidarity,
+        t.AmoWage = AmoWage,
+        t.AmoEmployer = AmoEmployer,
+        t.NumberOfDays = NumberOfDays
+    WHERE t.Id = Id;
+END$$
+
+DROP PROCEDURE IF EXISTS ps_smp_bulletin_cnss_d$$
+CREATE PROCEDURE ps_smp_bulletin_cnss_d(
+    IN Id CHAR(36)
+)
+BEGIN
+    DELETE FROM smp_bulletin_cnss WHERE smp_bulletin_cnss.Id = Id;
+END$$
+
+-- Monthly CNSS state: one line per payslip of the period, then its employee.
+DROP PROCEDURE IF EXISTS ps_smp_bulletin_cnss_s$$
+CREATE PROCEDURE ps_smp_bulletin_cnss_s(
+    IN PeriodId CHAR(36)
+)
+BEGIN
+    SELECT
+        c.Id, c.BulletinId, c.ShortTermSalaryBenefit, c.LongTermSalaryBenefit, c.ShortTermEmployeeBenefit,
+        c.LongTermEmployeeBenefit, c.FamilyAllowances, c.ProfessionalTraining, c.SalaryWithOutCeiling, c.Ceiling,
+        c.JobLostSalaryTax, c.JobLostEmployerTax, c.AmoSolidarity, c.AmoWage, c.AmoEmployer, c.NumberOfDays,
+        b.IsValidated,
+        e.Id, e.Number, e.FirstName, e.LastName, e.AdresseLine1, e.AdresseLine2, e.MunicipalityId, e.Zip,
+        e.Phone, e.FunctionId, e.BirthDate, e.EntryDate, e.IssuedDate, e.ContratTypeId, e.Nationality, e.CIN,
+        e.CNSS, e.PoliceNumber, e.CENumber, e.PPRNumber, e.SexeId, e.FamilySituationId, e.ChildrenNumber,
+        e.DeductionsNumber, e.PaymentTypeId, e.IsTimetable, e.Seniority, e.Allowances, e.Email, e.Mobile, e.Fax,
+        e.ProfessionalAbatementFee, e.DepartementId, e.CompanyId, e.TaxIdentifier, e.SettingProfileId,
+        e.NetSalary, e.GrossSalary, e.BaseSalary, e.BankId, e.Agency, e.Account, e.Domicile, e.PaymentMethodId,
+        e.PaymentDay, e.SituationId, e.PhotoUrl, e.ReleaseDate, e.Etag, e.NumberOfHolidayPeerMounths, e.RegimeId
+    FROM smp_bulletin_cnss c
+    INNER JOIN smp_employee_bulletin b ON b.Id = c.BulletinId
+    INNER JOIN smp_employee e ON e.Id = b.EmployeeId
+    WHERE PeriodId IS NULL OR b.PeriodId = PeriodId
+    ORDER BY e.LastName, e.FirstName, b.StartDate;
+END$$
+
+-- Annual CNSS state: the same lines for every period of the exercise.
+DROP PROCEDURE IF EXISTS ps_smp_annual_bulletin_cnss_s$$
+CREATE PROCEDURE ps_smp_annual_bulletin_cnss_s(
+    IN ExerciceId CHAR(36)
+)
+BEGIN
+    SELECT
+        c.Id, c.BulletinId, c.ShortTermSalaryBenefit, c.LongTermSalaryBenefit, c.ShortTermEmployeeBenefit,
+        c.LongTermEmployeeBenefit, c.FamilyAllowances, c.ProfessionalTraining, c.SalaryWithOutCeiling, c.Ceiling,
+        c.JobLostSalaryTax, c.JobLostEmployerTax, c.AmoSolidarity, c.AmoWage, c.AmoEmployer, c.NumberOfDays,
+        b.IsValidated,
+        e.Id, e.Number, e.FirstName, e.LastName, e.AdresseLine1, e.AdresseLine2, e.MunicipalityId, e.Zip,
+        e.Phone, e.FunctionId, e.BirthDate, e.EntryDate, e.IssuedDate, e.ContratTypeId, e.Nationality, e.CIN,
+        e.CNSS, e.PoliceNumber, e.CENumber, e.PPRNumber, e.SexeId, e.FamilySituationId, e.ChildrenNumber,
+        e.DeductionsNumber, e.PaymentTypeId, e.IsTimetable, e.Seniority, e.Allowances, e.Email, e.Mobile, e.Fax,
+        e.ProfessionalAbatementFee, e.DepartementId, e.CompanyId, e.TaxIdentifier, e.SettingProfileId,
+        e.NetSalary, e.GrossSalary, e.BaseSalary, e.BankId, e.Agency, e.Account, e.Domicile, e.PaymentMethodId,
+        e.PaymentDay, e.SituationId, e.PhotoUrl, e.ReleaseDate, e.Etag, e.NumberOfHolidayPeerMounths, e.RegimeId
+    FROM smp_bulletin_cnss c
+    INNER JOIN smp_employee_bulletin b ON b.Id = c.BulletinId
+    INNER JOIN smp_company_exercice_period p ON p.Id = b.PeriodId
+    INNER JOIN smp_employee e ON e.Id = b.EmployeeId
+    WHERE ExerciceId IS NULL OR p.ExerciceId = ExerciceId
+    ORDER BY p.Months, e.LastName, e.FirstName, b.StartDate;
+END$$
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- End-of-contract balance of a payslip: smp_account_balance (AccountBalanceRepository)
+-- ---------------------------------------------------------------------------------------------
+DROP TABLE IF EXISTS smp_account_balance;
+CREATE TABLE smp_account_balance (
+    Id               CHAR(36) NOT NULL,
+    BulletinId       CHAR(36) NOT NULL,
+    EndDate          DATETIME NOT NULL,
+    IsFired          TINYINT(1) NOT NULL DEFAULT 0,
+    IsHard           TINYINT(1) NOT NULL DEFAULT 0,
+    IsAmicably       TINYINT(1) NOT NULL DEFAULT 0,
+    NoticeMounths    DECIMAL(18,3) NOT NULL DEFAULT 0,
+    NoticeDays       DECIMAL(18,3) NOT NULL DEFAULT 0,
+    IndemnityAmount  DECIMAL(18,3) NOT NULL DEFAULT 0,
+    DamageAmount     DECIMAL(18,3) NOT NULL DEFAULT 0,
+    HolidaysAmount   DECIMAL(18,3) NOT NULL DEFAULT 0,
+    NoticeAmount     DECIMAL(18,3) NOT NULL DEFAULT 0,
+    Salary           DECIMAL(18,3) NOT NULL DEFAULT 0,
+    PRIMARY KEY (Id),
+    KEY ix_account_balance_bulletinid (BulletinId)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DELIMITER $$
+
+DROP PROCEDURE IF EXISTS ps_smp_account_balance_i$$
+CREATE PROCEDURE ps_smp_account_balance_i(
+    IN Id               CHAR(36),
+    IN BulletinId       CHAR(36),
+    IN EndDate          DATETIME,
+    IN IsFired          TINYINT(1),
+    IN IsHard           TINYINT(1),
+    IN IsAmicably       TINYINT(1),
+    IN NoticeMounths    DECIMAL(18,3),
+    IN NoticeDays       DECIMAL(18,3),
+    IN IndemnityAmount  DECIMAL(18,3),
+    IN DamageAmount     DECIMAL(18,3),
+    IN HolidaysAmount   DECIMAL(18,3),
+    IN NoticeAmount     DECIMAL(18,3),
+    IN Salary           DECIMAL(18,3)
+)
+BEGIN
+    DECLARE v_Id CHAR(36) DEFAULT IF(Id IS NULL OR Id = '00000000-0000-0000-0000-000000000000', UUID(), Id);
+    INSERT INTO smp_account_balance (Id, BulletinId, EndDate, IsFired, IsHard, IsAmicably, NoticeMounths, NoticeDays, IndemnityAmount, DamageAmount, HolidaysAmount, NoticeAmount, Salary)
+    VALUES (v_Id, BulletinId, EndDate, IsFired, IsHard, IsAmicably, NoticeMounths, NoticeDays, IndemnityAmount, DamageAmount, HolidaysAmount, NoticeAmount, Salary);
+    SELECT v_Id AS Id;
+END$$
+
+DROP PROCEDURE IF EXISTS ps_smp_account_balance_u$$
+CREATE PROCEDURE ps_smp_account_balance_u(
+    IN Id               CHAR(36),
+    IN BulletinId       CHAR(36),
+    IN EndDate          DATETIME,
+    IN IsFired          TINYINT(1),
+    IN IsHard           TINYINT(1),
+    IN IsAmicably       TINYINT(1),
+    IN NoticeMounths    DECIMAL(18,3),
+    IN NoticeDays       DECIMAL(18,3),
+    IN IndemnityAmount  DECIMAL(18,3),
+    IN DamageAmount     DECIMAL(18,3),
+    IN HolidaysAmount   DECIMAL(18,3),
+    IN NoticeAmount     DECIMAL(18,3),
+    IN Salary           DECIMAL(18,3)
+)
+BEGIN
+    UPDATE smp_account_balance t SET
+        t.BulletinId = BulletinId,
+        t.EndDate = EndDate,
+        t.IsFired = IsFired,
+        t.IsHard = IsHard,
+        t.IsAmicably = IsAmicably,
+        t.NoticeMounths = NoticeMounths,
+        t.NoticeDays = NoticeDays,
+        t.IndemnityAmount = IndemnityAmount,
+        t.DamageAmount = DamageAmount,
+        t.HolidaysAmount = HolidaysAmount,
+        t.NoticeAmount = NoticeAmount,
+        t.Salary = Salary
+    WHERE t.Id = Id;
+END$$
+
+DROP PROCEDURE IF EXISTS ps_smp_account_balance_d$$
+CREATE PROCEDURE ps_smp_account_balance_d(
+    IN Id CHAR(36)
+)
+BEGIN
+    DELETE FROM smp_account_balance WHERE smp_account_balance.Id = Id;
+END$$
+
+DROP PROCEDURE IF EXISTS ps_smp_account_balance_s$$
+CREATE PROCEDURE ps_smp_account_balance_s(
+    IN BulletinId CHAR(36)
+)
+BEGIN
+    SELECT ab.Id, ab.BulletinId, ab.EndDate, ab.IsFired, ab.IsHard, ab.IsAmicably, ab.NoticeMounths, ab.NoticeDays,
+           ab.IndemnityAmount, ab.DamageAmount, ab.HolidaysAmount, ab.NoticeAmount, ab.Salary
+    FROM smp_account_balance ab
+    WHERE BulletinId IS NULL OR ab.BulletinId = BulletinId;
+END$$
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Payment of a payslip: smp_bulletin_payment (BulletinPaymentRepository)
+-- ---------------------------------------------------------------------------------------------
+DROP TABLE IF EXISTS smp_bulletin_payment;
+CREATE TABLE smp_bulletin_payment (
+    Id               CHAR(36) NOT NULL,
+    BulletinId       CHAR(36) NOT NULL,
+    BankId           CHAR(36) NOT NULL,
+    PaymentMethodId  CHAR(36) NOT NULL,
+    Agency           VARCHAR(255) NULL,
+    Account          VARCHAR(255) NULL,
+    Amount           DECIMAL(18,3) NOT NULL DEFAULT 0,
+    `Date`           DATETIME NOT NULL,
+    PRIMARY KEY (Id),
+    KEY ix_bulletin_payment_bulletinid (BulletinId)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DELIMITER $$
+
+DROP PROCEDURE IF EXISTS ps_smp_bulletin_payment_i$$
+CREATE PROCEDURE ps_smp_bulletin_payment_i(
+    IN Id               CHAR(36),
+    IN BulletinId       CHAR(36),
+    IN BankId           CHAR(36),
+    IN PaymentMethodId  CHAR(36),
+    IN Agency           VARCHAR(255),
+    IN Account          VARCHAR(255),
+    IN Amount           DECIMAL(18,3),
+    IN `Date`           DATETIME
+)
+BEGIN
+    DECLARE v_Id CHAR(36) DEFAULT IF(Id IS NULL OR Id = '00000000-0000-0000-0000-000000000000', UUID(), Id);
+    INSERT INTO smp_bulletin_payment (Id, BulletinId, BankId, PaymentMethodId, Agency, Account, Amount, `Date`)
+    VALUES (v_Id, BulletinId, BankId, PaymentMethodId, Agency, Account, Amount, `Date`);
+    SELECT v_Id AS Id;
+END$$
+
+DROP PROCEDURE IF EXISTS ps_smp_bulletin_payment_u$$
+CREATE PROCEDURE ps_smp_bulletin_payment_u(
+    IN Id               CHAR(36),
+    IN BulletinId       CHAR(36),
+    IN BankId           CHAR(36),
+    IN PaymentMethodId  CHAR(36),
+    IN Agency           VARCHAR(255),
+    IN Account          VARCHAR(255),
+    IN Amount           DECIMAL(18,3),
+    IN `Date`           DATETIME
+)
+BEGIN
+    UPDATE smp_bulletin_payment t SET
+        t.BulletinId = BulletinId,
+        t.BankId = BankId,
+        t.PaymentMethodId = PaymentMethodId,
+        t.Agency = Agency,
+        t.Account = Account,
+        t.Amount = Amount,
+        t.`Date` = `Date`
+    WHERE t.Id = Id;
+END$$
+
+DROP PROCEDURE IF EXISTS ps_smp_bulletin_payment_d$$
+CREATE PROCEDURE ps_smp_bulletin_payment_d(
+    IN Id CHAR(36)
+)
+BEGIN
+    DELETE FROM smp_bulletin_payment WHERE smp_bulletin_payment.Id = Id;
+END$$
+
+-- Payment state: one line per payslip, then its employee, bank and payment method. A payslip
+-- with no saved payment is paid its net salary by the employee's own method and bank account;
+-- its line has the empty Guid as Id. MethodId filters on the payment method, PaymentTypeId on
+-- the payslip's payment type, Order on its fortnight. The lines go through a temporary table so
+-- that their ids stay CHAR(36) columns (read back as Guid) whichever way the rows are sorted.
+DROP PROCEDURE IF EXISTS ps_smp_bulletin_payment_s$$
+CREATE PROCEDURE ps_smp_bulletin_payment_s(
+    IN PeriodId      CHAR(36),
+    IN MethodId      CHAR(36),
+    IN PaymentTypeId INT,
+    IN `Order`       INT
+)
+BEGIN
+    DROP TEMPORARY TABLE IF EXISTS tmp_bulletin_payment;
+    CREATE TEMPORARY TABLE tmp_bulletin_payment (
+        Id              CHAR(36) NOT NULL,
+        BulletinId      CHAR(36) NOT NULL,
+        BankId          CHAR(36) NULL,
+        PaymentMethodId CHAR(36) NULL,
+        Agency          VARCHAR(255) NULL,
+        Account         VARCHAR(255) NULL,
+        Amount          DECIMAL(18,3) NOT NULL,
+        `Date`          DATETIME NULL,
+        EmployeeId      CHAR(36) NOT NULL,
+        StartDate       DATETIME NULL
+    ) DEFAULT CHARSET=utf8mb4;
+
+    INSERT INTO tmp_bulletin_payment
+        (Id, BulletinId, BankId, PaymentMethodId, Agency, Account, Amount, `Date`, EmployeeId, StartDate)
+    SELECT
+        COALESCE(bp.Id, '00000000-0000-0000-0000-000000000000'),
+        b.Id,
+        COALESCE(bp.BankId, e.BankId),
+        COALESCE(bp.PaymentMethodId, e.PaymentMethodId),
+        COALESCE(bp.Agency, e.Agency),
+        COALESCE(bp.Account, e.Account),
+        COALESCE(bp.Amount, b.NetSalary),
+        COALESCE(bp.`Date`, b.EndDate),
+        b.EmployeeId,
+        b.StartDate
+    FROM smp_employee_bulletin b
+    INNER JOIN smp_employee e ON e.Id = b.EmployeeId
+    LEFT JOIN smp_bulletin_payment bp ON bp.BulletinId = b.Id
+    WHERE (PeriodId IS NULL OR b.PeriodId = PeriodId)
+      AND (MethodId IS NULL OR COALESCE(bp.PaymentMethodId, e.PaymentMethodId) = MethodId)
+      AND (PaymentTypeId IS NULL OR b.PaymentType = PaymentTypeId)
+      AND (`Order` IS NULL OR b.`Order` = `Order`);
+
+    SELECT
+        t.Id, t.BulletinId, t.BankId, t.PaymentMethodId, t.Agency, t.Account, t.Amount, t.`Date`,
+        e.Id, e.Number, e.FirstName, e.LastName, e.AdresseLine1, e.AdresseLine2, e.MunicipalityId, e.Zip,
+        e.Phone, e.FunctionId, e.BirthDate, e.EntryDate, e.IssuedDate, e.ContratTypeId, e.Nationality, e.CIN,
+        e.CNSS, e.PoliceNumber, e.CENumber, e.PPRNumber, e.SexeId, e.FamilySituationId, e.ChildrenNumber,
+        e.DeductionsNumber, e.PaymentTypeId, e.IsTimetable, e.Seniority, e.Allowances, e.Email, e.Mobile, e.Fax,
+        e.ProfessionalAbatementFee, e.DepartementId, e.CompanyId, e.TaxIdentifier, e.SettingProfileId,
+        e.NetSalary, e.GrossSalary, e.BaseSalary, e.BankId, e.Agency, e.Account, e.Domicile, e.PaymentMethodId,
+        e.PaymentDay, e.SituationId, e.PhotoUrl, e.ReleaseDate, e.Etag, e.NumberOfHolidayPeerMounths,
+        e.RegimeId,
+        bk.Id, bk.Alias, bk.Name,
+        pm.Id, pm.Name
+    FROM tmp_bulletin_payment t
+    INNER JOIN smp_employee e ON e.Id = t.EmployeeId
+    LEFT JOIN smp_ban bk ON bk.Id = t.BankId
+    LEFT JOIN smp_payment_method pm ON pm.Id = t.PaymentMethodId
+    ORDER BY e.LastName, e.FirstName, t.StartDate;
+
+    DROP TEMPORARY TABLE IF EXISTS tmp_bulletin_payment;
+END$$
+
+DELIMITER ;
+
+
+-- ---------------------------------------------------------------------------------------------
+-- Annual statements (EmployeeBulletinRepository, SettingIndemnityBonusEmployeeRepository,
+-- SettingSocialOrganizationEmployeeRepository)
+-- Filters: exercise, period, employee; `months` keeps the months before that month (the
+-- payslip screen adds the current month itself); a null filter is no filter.
+-- ---------------------------------------------------------------------------------------------
+
+DELIMITER $$
+
+-- One cumulated payslip per employee, then its cumulated CNSS line, the employee and the
+-- municipality (GetAnnualByEmployeeAsync splits them in that order). Id, PeriodId and Etag
+-- are those of the employee's last payslip, the CNSS Id that of its last CNSS line.
+DROP PROCEDURE IF EXISTS ps_smp_annual_employee_bulletin_s$$
+CREATE PROCEDURE ps_smp_annual_employee_bulletin_s(
+    IN employeeId    CHAR(36),
+    IN months        INT,
+    IN exerciceId    CHAR(36),
+    IN contractId    INT,
+    IN periodId      CHAR(36),
+    IN departementId CHAR(36),
+    IN tagId         CHAR(36)
+)
+BEGIN
+    SELECT
+        lb.Id, lb.PeriodId, a.EmployeeId, a.StartDate, a.EndDate, a.IsValidated, a.IsEdited,
+        a.GrossSalary, a.TaxableGrossSalary, a.FixSalary, a.BaseSalary, a.NetSalary, a.IncomeTax, a.TaxableNetSalary,
+        a.TotalDeductions, a.SeniorityAmount, a.TotalWageShare, a.TotalEmployerContribution, a.NumberOfDays,
+        a.ProfessionalAbatementFee, a.Bonus, a.Indemnity, a.SocialOrganization, a.HomeLoan, a.Advance,
+        a.NumberOfHoursPerDay, a.AdditionalHoursAmount, a.AdditionalHoursNumber, a.PaymentType, a.`Order`, a.Round,
+        a.NumberOfHolidayPeerMounths, a.Css, lb.Etag, a.UnkownHolidays, a.ContratTypeId, a.CeilingFreshDeduction,
+        a.HolidaysNumber, a.UnknownAbsence, a.WorkedHolidays, a.FamilyAllowanceDeduction,
+        lc.Id, lc.BulletinId, a.ShortTermSalaryBenefit, a.LongTermSalaryBenefit,
+        a.ShortTermEmployeeBenefit, a.LongTermEmployeeBenefit, a.FamilyAllowances, a.ProfessionalTraining,
+        a.SalaryWithOutCeiling, a.Ceiling, a.JobLostSalaryTax, a.JobLostEmployerTax, a.AmoSolidarity, a.AmoWage,
+        a.AmoEmployer, a.CnssNumberOfDays AS NumberOfDays, a.IsValidated,
+        e.Id, e.Number, e.FirstName, e.LastName, e.AdresseLine1, e.AdresseLine2, e.MunicipalityId, e.Zip,
+        e.Phone, e.FunctionId, e.BirthDate, e.EntryDate, e.IssuedDate, e.ContratTypeId, e.Nationality, e.CIN,
+        e.CNSS, e.PoliceNumber, e.CENumber, e.PPRNumber, e.SexeId, e.FamilySituationId, e.ChildrenNumber,
+        e.DeductionsNumber, e.PaymentTypeId, e.IsTimetable, e.Seniority, e.Allowances, e.Email, e.Mobile, e.Fax,
+        e.ProfessionalAbatementFee, e.DepartementId, e.CompanyId, e.TaxIdentifier, e.SettingProfileId,
+        e.NetSalary, e.GrossSalary, e.BaseSalary, e.BankId, e.Agency, e.Account, e.Domicile, e.PaymentMethodId,
+        e.PaymentDay, e.SituationId, e.PhotoUrl, e.ReleaseDate, e.Etag, e.NumberOfHolidayPeerMounths,
+        e.RegimeId,
+        m.Id, m.Code, m.Name, m.CityId
+    FROM (
+        SELECT
+            b.EmployeeId,
+            SUBSTRING_INDEX(GROUP_CONCAT(b.Id ORDER BY p.Months DESC, b.StartDate DESC), ',', 1) AS LastBulletinId,
+            SUBSTRING_INDEX(GROUP_CONCAT(c.Id ORDER BY p.Months DESC, b.StartDate DESC), ',', 1) AS LastCnssId,
+            MIN(b.StartDate) AS StartDate, MAX(b.EndDate) AS EndDate,
+            MIN(b.IsValidated) AS IsValidated, MAX(b.IsEdited) AS IsEdited,
+            SUM(b.GrossSalary) AS GrossSalary, SUM(b.TaxableGrossSalary) AS TaxableGrossSalary,
+            MAX(b.FixSalary) AS FixSalary, SUM(b.BaseSalary) AS BaseSalary, SUM(b.NetSalary) AS NetSalary,
+            SUM(b.IncomeTax) AS IncomeTax, SUM(b.TaxableNetSalary) AS TaxableNetSalary,
+            SUM(b.TotalDeductions) AS TotalDeductions, SUM(b.SeniorityAmount) AS SeniorityAmount,
+            SUM(b.TotalWageShare) AS TotalWageShare, SUM(b.TotalEmployerContribution) AS TotalEmployerContribution,
+            SUM(b.NumberOfDays) AS NumberOfDays, SUM(b.ProfessionalAbatementFee) AS ProfessionalAbatementFee,
+            SUM(b.Bonus) AS Bonus, SUM(b.Indemnity) AS Indemnity, SUM(b.SocialOrganization) AS SocialOrganization,
+            SUM(b.HomeLoan) AS HomeLoan, SUM(b.Advance) AS Advance, MAX(b.NumberOfHoursPerDay) AS NumberOfHoursPerDay,
+            SUM(b.AdditionalHoursAmount) AS AdditionalHoursAmount, SUM(b.AdditionalHoursNumber) AS AdditionalHoursNumber,
+            MAX(b.PaymentType) AS PaymentType, MAX(b.`Order`) AS `Order`, SUM(b.Round) AS Round,
+            SUM(b.NumberOfHolidayPeerMounths) AS NumberOfHolidayPeerMounths, SUM(b.Css) AS Css,
+            SUM(b.UnkownHolidays) AS UnkownHolidays, MAX(b.ContratTypeId) AS ContratTypeId,
+            SUM(b.CeilingFreshDeduction) AS CeilingFreshDeduction, SUM(b.HolidaysNumber) AS HolidaysNumber,
+            SUM(b.UnknownAbsence) AS UnknownAbsence, SUM(b.WorkedHolidays) AS WorkedHolidays,
+            SUM(b.FamilyAllowanceDeduction) AS FamilyAllowanceDeduction,
+            COALESCE(SUM(c.ShortTermSalaryBenefit), 0) AS ShortTermSalaryBenefit,
+            COALESCE(SUM(c.LongTermSalaryBenefit), 0) AS LongTermSalaryBenefit,
+            COALESCE(SUM(c.ShortTermEmployeeBenefit), 0) AS ShortTermEmployeeBenefit,
+            COALESCE(SUM(c.LongTermEmployeeBenefit), 0) AS LongTermEmployeeBenefit,
+            COALESCE(SUM(c.FamilyAllowances), 0) AS FamilyAllowances,
+            COALESCE(SUM(c.ProfessionalTraining), 0) AS ProfessionalTraining,
+            COALESCE(SUM(c.SalaryWithOutCeiling), 0) AS SalaryWithOutCeiling,
+            COALESCE(SUM(c.Ceiling), 0) AS Ceiling,
+            COALESCE(SUM(c.JobLostSalaryTax), 0) AS JobLostSalaryTax,
+            COALESCE(SUM(c.JobLostEmployerTax), 0) AS JobLostEmployerTax,
+            COALESCE(SUM(c.AmoSolidarity), 0) AS AmoSolidarity,
+            COALESCE(SUM(c.AmoWage), 0) AS AmoWage,
+            COALESCE(SUM(c.AmoEmployer), 0) AS AmoEmployer,
+            COALESCE(SUM(c.NumberOfDays), 0) AS CnssNumberOfDays
+        FROM smp_employee_bulletin b
+        INNER JOIN smp_company_exercice_period p ON p.Id = b.PeriodId
+        LEFT JOIN smp_bulletin_cnss c ON c.BulletinId = b.Id
+        WHERE (employeeId IS NULL OR b.EmployeeId = employeeId)
+          AND (exerciceId IS NULL OR p.ExerciceId = exerciceId)
+          AND (periodId IS NULL OR b.PeriodId = periodId)
+          AND (months IS NULL OR p.Months < months)
+        GROUP BY b.EmployeeId
+    ) a
+    INNER JOIN smp_employee_bulletin lb ON lb.Id = a.LastBulletinId
+    LEFT JOIN smp_bulletin_cnss lc ON lc.Id = a.LastCnssId
+    INNER JOIN smp_employee e ON e.Id = a.EmployeeId
+    LEFT JOIN smp_municipality m ON m.Id = e.MunicipalityId
+    WHERE (contractId IS NULL OR e.ContratTypeId = contractId)
+      AND (departementId IS NULL OR e.DepartementId = departementId)
+      AND (tagId IS NULL OR EXISTS (SELECT 1 FROM smp_employee_sel_tag st
+                                    WHERE st.EmployeeId = e.Id AND st.TagId = tagId))
+    ORDER BY e.LastName, e.FirstName;
+END$$
+
+-- Income tax state: one line per employee with the identity the declaration needs and the
+-- year's (or the period's) payslip totals.
+DROP PROCEDURE IF EXISTS ps_income_tax_state_s$$
+CREATE PROCEDURE ps_income_tax_state_s(
+    IN employeeId CHAR(36),
+    IN exerciceId CHAR(36),
+    IN contractId INT,
+    IN periodId   CHAR(36)
+)
+BEGIN
+    SELECT
+        e.Number, e.FirstName, e.LastName, e.EntryDate, e.BirthDate, e.AdresseLine1, e.AdresseLine2,
+        e.MunicipalityId, e.ContratTypeId, e.CIN, e.CNSS, e.CENumber, e.PPRNumber, e.TaxIdentifier,
+        e.FamilySituationId, e.ProfessionalAbatementFee AS ProfessionalAbatementFeeRate,
+        a.ProfessionalAbatementFee, e.DeductionsNumber, e.Seniority, e.ReleaseDate, e.RegimeId,
+        m.Code AS MunicipalityCode, lb.Id AS BulletinId, a.EmployeeId,
+        a.NetSalary, a.GrossSalary, a.IncomeTax, a.TaxableNetSalary, a.TotalWageShare, a.Indemnity, a.Bonus,
+        a.NumberOfDays, a.HomeLoan, a.SocialOrganization, a.AdditionalHoursNumber, a.AdditionalHoursAmount,
+        a.BaseSalary, a.NumberOfHoursPerDay, a.TaxableGrossSalary, a.Round, a.Css, a.CnssNumberOfDays,
+        f.Name AS FunctionName
+    FROM (
+        SELECT
+            b.EmployeeId,
+            SUBSTRING_INDEX(GROUP_CONCAT(b.Id ORDER BY p.Months DESC, b.StartDate DESC), ',', 1) AS LastBulletinId,
+            SUM(b.ProfessionalAbatementFee) AS ProfessionalAbatementFee,
+            SUM(b.NetSalary) AS NetSalary, SUM(b.GrossSalary) AS GrossSalary, SUM(b.IncomeTax) AS IncomeTax,
+            SUM(b.TaxableNetSalary) AS TaxableNetSalary, SUM(b.TotalWageShare) AS TotalWageShare,
+            SUM(b.Indemnity) AS Indemnity, SUM(b.Bonus) AS Bonus, SUM(b.NumberOfDays) AS NumberOfDays,
+            SUM(b.HomeLoan) AS HomeLoan, SUM(b.SocialOrganization) AS SocialOrganization,
+            SUM(b.AdditionalHoursNumber) AS AdditionalHoursNumber, SUM(b.AdditionalHoursAmount) AS AdditionalHoursAmount,
+            SUM(b.BaseSalary) AS BaseSalary, MAX(b.NumberOfHoursPerDay) AS NumberOfHoursPerDay,
+            SUM(b.TaxableGrossSalary) AS TaxableGrossSalary, SUM(b.Round) AS Round, SUM(b.Css) AS Css,
+            COALESCE(SUM(c.NumberOfDays), 0) AS CnssNumberOfDays
+        FROM smp_employee_bulletin b
+        INNER JOIN smp_company_exercice_period p ON p.Id = b.PeriodId
+        LEFT JOIN smp_bulletin_cnss c ON c.BulletinId = b.Id
+        WHERE (employeeId IS NULL OR b.EmployeeId = employeeId)
+          AND (exerciceId IS NULL OR p.ExerciceId = exerciceId)
+          AND (periodId IS NULL OR b.PeriodId = periodId)
+        GROUP BY b.EmployeeId
+    ) a
+    INNER JOIN smp_employee_bulletin lb ON lb.Id = a.LastBulletinId
+    INNER JOIN smp_employee e ON e.Id = a.EmployeeId
+    LEFT JOIN smp_municipality m ON m.Id = e.MunicipalityId
+    LEFT JOIN smp_function f ON f.Id = e.FunctionId
+    WHERE contractId IS NULL OR e.ContratTypeId = contractId
+    ORDER BY e.LastName, e.FirstName;
+END$$
+
+-- Exempt allowances of the year: the allowances not subject to income tax, per employee and
+-- allowance, with the allowance's EDI code.
+DROP PROCEDURE IF EXISTS ps_smp_annual_employee_exempt_s$$
+CREATE PROCEDURE ps_smp_annual_employee_exempt_s(
+    IN employeeId CHAR(36),
+    IN exerciceId CHAR(36)
+)
+BEGIN
+    SELECT b.EmployeeId, ie.IndemnityBonusId, ib.CodeEdi, SUM(ie.`Value`) AS Amount
+    FROM smp_setting_indemnity_bonus_employee ie
+    INNER JOIN smp_setting_indemnity_bonus ib ON ib.Id = ie.IndemnityBonusId
+    INNER JOIN smp_employee_bulletin b ON b.Id = ie.BulletinId
+    INNER JOIN smp_company_exercice_period p ON p.Id = b.PeriodId
+    WHERE ib.IsIrTaxable = 0
+      AND (employeeId IS NULL OR b.EmployeeId = employeeId)
+      AND (exerciceId IS NULL OR p.ExerciceId = exerciceId)
+    GROUP BY b.EmployeeId, ie.IndemnityBonusId, ib.CodeEdi
+    ORDER BY b.EmployeeId, ib.CodeEdi;
+END$$
+
+-- Allowances of the year: one cumulated line per allowance (Id and BulletinId of its last line),
+-- then the allowance's settings.
+DROP PROCEDURE IF EXISTS ps_smp_annual_indemnity_bonus_employee_s$$
+CREATE PROCEDURE ps_smp_annual_indemnity_bonus_employee_s(
+    IN exerciceId CHAR(36),
+    IN employeeId CHAR(36),
+    IN periodId   CHAR(36)
+)
+BEGIN
+    SELECT
+        li.Id, a.IndemnityBonusId, li.BulletinId, a.`Value`, a.IsActivated,
+        ib.Id, ib.ProfileId, ib.`Type`, ib.Designation, ib.PercentageBaseSalary, ib.IsIrTaxable, ib.IsCnssTaxable,
+        ib.IsSeniorityBase, ib.IsProportion, ib.IsCnssExcluded, ib.IskindBenefit, ib.NotInProfessionalEexpenses,
+        ib.TaxableStartAmout, ib.TaxableStartPercentage, ib.AccountingAccount, ib.CodeEdi
+    FROM (
+        SELECT
+            SUBSTRING_INDEX(GROUP_CONCAT(ie.Id ORDER BY p.Months DESC, b.StartDate DESC), ',', 1) AS LastLineId,
+            ie.IndemnityBonusId,
+            SUM(ie.`Value`) AS `Value`,
+            MAX(ie.IsActivated) AS IsActivated
+        FROM smp_setting_indemnity_bonus_employee ie
+        INNER JOIN smp_employee_bulletin b ON b.Id = ie.BulletinId
+        INNER JOIN smp_company_exercice_period p ON p.Id = b.PeriodId
+        WHERE (exerciceId IS NULL OR p.ExerciceId = exerciceId)
+          AND (employeeId IS NULL OR b.EmployeeId = employeeId)
+          AND (periodId IS NULL OR b.PeriodId = periodId)
+        GROUP BY ie.IndemnityBonusId
+    ) a
+    INNER JOIN smp_setting_indemnity_bonus_employee li ON li.Id = a.LastLineId
+    INNER JOIN smp_setting_indemnity_bonus ib ON ib.Id = a.IndemnityBonusId
+    ORDER BY ib.Designation;
+END$$
+
+-- Social organisations of the year: one cumulated line per organisation (Id and BulletinId of
+-- its last line), then its settings.
+DROP PROCEDURE IF EXISTS ps_smp_annual_social_organization_employee_s$$
+CREATE PROCEDURE ps_smp_annual_social_organization_employee_s(
+    IN exerciceId CHAR(36),
+    IN employeeId CHAR(36),
+    IN periodId   CHAR(36)
+)
+BEGIN
+    SELECT
+        ls.Id, a.SocialOrganizationId, ls.BulletinId, a.SalaryShare, a.EmployerContribution, a.IsActivated,
+        so.Id, so.ProfileId, so.Designation, so.IsBasedSalary, so.CalculerFrom, so.WageShare, so.EmployerContribution,
+        so.IsDeductTaxable, so.IsDeductNetSalary, so.SalaryAccount, so.EmployerAccount, so.LoadAccount,
+        so.IsRetirement, so.`Limit`, so.WageShareAmount, so.EmployerContributionAmount
+    FROM (
+        SELECT
+            SUBSTRING_INDEX(GROUP_CONCAT(se.Id ORDER BY p.Months DESC, b.StartDate DESC), ',', 1) AS LastLineId,
+            se.SocialOrganizationId,
+            SUM(se.SalaryShare) AS SalaryShare,
+            SUM(se.EmployerContribution) AS EmployerContribution,
+            MAX(se.IsActivated) AS IsActivated
+        FROM smp_setting_social_organization_employee se
+        INNER JOIN smp_employee_bulletin b ON b.Id = se.BulletinId
+        INNER JOIN smp_company_exercice_period p ON p.Id = b.PeriodId
+        WHERE (exerciceId IS NULL OR p.ExerciceId = exerciceId)
+          AND (employeeId IS NULL OR b.EmployeeId = employeeId)
+          AND (periodId IS NULL OR b.PeriodId = periodId)
+        GROUP BY se.SocialOrganizationId
+    ) a
+    INNER JOIN smp_setting_social_organization_employee ls ON ls.Id = a.LastLineId
+    INNER JOIN smp_setting_social_organization so ON so.Id = a.SocialOrganizationId
+    ORDER BY so.Designation;
+END$$
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Journals (AccountBalanceRepository, SettingIndemnityBonusEmployeeRepository,
+-- SettingSocialOrganizationEmployeeRepository): totals of the payslips of an exercise, a period,
+-- an employee or a payslip, optionally of the employees holding a tag.
+-- ---------------------------------------------------------------------------------------------
+
+DELIMITER $$
+
+-- End-of-contract amounts: always one line of totals.
+DROP PROCEDURE IF EXISTS ps_smp_journal_account_balance$$
+CREATE PROCEDURE ps_smp_journal_account_balance(
+    IN ExerciceId CHAR(36),
+    IN PeriodId   CHAR(36),
+    IN EmployeeId CHAR(36),
+    IN TagId      CHAR(36)
+)
+BEGIN
+    SELECT
+        MAX(ab.Id) AS Id,
+        MAX(ab.BulletinId) AS BulletinId,
+        MAX(ab.EndDate) AS EndDate,
+        COALESCE(MAX(ab.IsFired), 0) AS IsFired,
+        COALESCE(MAX(ab.IsHard), 0) AS IsHard,
+        COALESCE(MAX(ab.IsAmicably), 0) AS IsAmicably,
+        COALESCE(SUM(ab.NoticeMounths), 0) AS NoticeMounths,
+        COALESCE(SUM(ab.NoticeDays), 0) AS NoticeDays,
+        COALESCE(SUM(ab.IndemnityAmount), 0) AS IndemnityAmount,
+        COALESCE(SUM(ab.DamageAmount), 0) AS DamageAmount,
+        COALESCE(SUM(ab.HolidaysAmount), 0) AS HolidaysAmount,
+        COALESCE(SUM(ab.NoticeAmount), 0) AS NoticeAmount,
+        COALESCE(SUM(ab.Salary), 0) AS Salary
+    FROM smp_account_balance ab
+    INNER JOIN smp_employee_bulletin b ON b.Id = ab.BulletinId
+    INNER JOIN smp_company_exercice_period p ON p.Id = b.PeriodId
+    WHERE (ExerciceId IS NULL OR p.ExerciceId = ExerciceId)
+      AND (PeriodId IS NULL OR b.PeriodId = PeriodId)
+      AND (EmployeeId IS NULL OR b.EmployeeId = EmployeeId)
+      AND (TagId IS NULL OR EXISTS (SELECT 1 FROM smp_employee_sel_tag st
+                                    WHERE st.EmployeeId = b.EmployeeId AND st.TagId = TagId));
+END$$
+
+-- Allowances journal: one line per allowance with its accounting account.
+DROP PROCEDURE IF EXISTS ps_smp_journal_indemnities$$
+CREATE PROCEDURE ps_smp_journal_indemnities(
+    IN exerciceId CHAR(36),
+    IN bulletinId CHAR(36),
+    IN periodId   CHAR(36),
+    IN tagId      CHAR(36)
+)
+BEGIN
+    SELECT ib.Id, ib.AccountingAccount, ib.Designation, a.`Value`, ib.IskindBenefit
+    FROM (
+        SELECT ie.IndemnityBonusId, SUM(ie.`Value`) AS `Value`
+        FROM smp_setting_indemnity_bonus_employee ie
+        INNER JOIN smp_employee_bulletin b ON b.Id = ie.BulletinId
+        INNER JOIN smp_company_exercice_period p ON p.Id = b.PeriodId
+        WHERE (exerciceId IS NULL OR p.ExerciceId = exerciceId)
+          AND (bulletinId IS NULL OR b.Id = bulletinId)
+          AND (periodId IS NULL OR b.PeriodId = periodId)
+          AND (tagId IS NULL OR EXISTS (SELECT 1 FROM smp_employee_sel_tag st
+                                        WHERE st.EmployeeId = b.EmployeeId AND st.TagId = tagId))
+        GROUP BY ie.IndemnityBonusId
+    ) a
+    INNER JOIN smp_setting_indemnity_bonus ib ON ib.Id = a.IndemnityBonusId
+    ORDER BY ib.AccountingAccount, ib.Designation;
+END$$
+
+-- Social contributions journal: one line per social organisation with its accounts.
+DROP PROCEDURE IF EXISTS ps_smp_journal_socials$$
+CREATE PROCEDURE ps_smp_journal_socials(
+    IN exerciceId CHAR(36),
+    IN bulletinId CHAR(36),
+    IN periodId   CHAR(36),
+    IN tagId      CHAR(36)
+)
+BEGIN
+    SELECT so.Id, so.SalaryAccount, so.EmployerAccount, so.Designation, a.SalaryShare, a.EmployerContribution,
+           so.LoadAccount
+    FROM (
+        SELECT se.SocialOrganizationId, SUM(se.SalaryShare) AS SalaryShare,
+               SUM(se.EmployerContribution) AS EmployerContribution
+        FROM smp_setting_social_organization_employee se
+        INNER JOIN smp_employee_bulletin b ON b.Id = se.BulletinId
+        INNER JOIN smp_company_exercice_period p ON p.Id = b.PeriodId
+        WHERE (exerciceId IS NULL OR p.ExerciceId = exerciceId)
+          AND (bulletinId IS NULL OR b.Id = bulletinId)
+          AND (periodId IS NULL OR b.PeriodId = periodId)
+          AND (tagId IS NULL OR EXISTS (SELECT 1 FROM smp_employee_sel_tag st
+                                        WHERE st.EmployeeId = b.EmployeeId AND st.TagId = tagId))
+        GROUP BY se.SocialOrganizationId
+    ) a
+    INNER JOIN smp_setting_social_organization so ON so.Id = a.SocialOrganizationId
+    ORDER BY so.Designation;
+END$$
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Social organisations state (SettingSocialOrganizationRepository.GetOrganisationsStatesAsync):
+-- per organisation and employee of the company, the shares of the payslips starting between
+-- `from` and `to`. organizmeId picks one organisation (by its designation, since every profile
+-- has its own copy of it).
+-- ---------------------------------------------------------------------------------------------
+
+DELIMITER $$
+
+DROP PROCEDURE IF EXISTS ps_smp_organization_states_s$$
+CREATE PROCEDURE ps_smp_organization_states_s(
+    IN companyId   CHAR(36),
+    IN `from`      DATETIME,
+    IN `to`        DATETIME,
+    IN organizmeId CHAR(36),
+    IN employeeId  CHAR(36)
+)
+BEGIN
+    SELECT so.Designation, e.Number, e.FirstName, e.LastName, e.CIN,
+           SUM(se.SalaryShare) AS SalaryShare, SUM(se.EmployerContribution) AS EmployerContribution
+    FROM smp_setting_social_organization_employee se
+    INNER JOIN smp_setting_social_organization so ON so.Id = se.SocialOrganizationId
+    INNER JOIN smp_employee_bulletin b ON b.Id = se.BulletinId
+    INNER JOIN smp_employee e ON e.Id = b.EmployeeId
+    WHERE e.CompanyId = companyId
+      AND (`from` IS NULL OR b.StartDate >= `from`)
+      AND (`to` IS NULL OR b.StartDate <= `to`)
+      AND (employeeId IS NULL OR b.EmployeeId = employeeId)
+      AND (organizmeId IS NULL OR so.Designation = (SELECT o.Designation FROM smp_setting_social_organization o
+                                                    WHERE o.Id = organizmeId))
+    GROUP BY so.Designation, e.Id, e.Number, e.FirstName, e.LastName, e.CIN
+    ORDER BY so.Designation, e.LastName, e.FirstName;
+END$$
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Dashboard (StaticsRepository). Social charges are the CNSS and AMO contributions of both
+-- sides plus the social organisations' shares of both sides.
+-- ---------------------------------------------------------------------------------------------
+
+DELIMITER $$
+
+-- Per month of the exercise: gross salaries, social charges, days and income tax of its
+-- payslips (the validated ones when isValidated = 1, the others when 0, all when null).
+DROP PROCEDURE IF EXISTS ps_smp_statics$$
+CREATE PROCEDURE ps_smp_statics(
+    IN exerciceId  CHAR(36),
+    IN isValidated TINYINT(1)
+)
+BEGIN
+    SELECT
+        p.Months AS `Month`,
+        COALESCE(SUM(b.GrossSalary), 0) AS GrossSalary,
+        COALESCE(SUM(COALESCE(cn.Amount, 0) + COALESCE(so.Amount, 0)), 0) AS SocialCharges,
+        COALESCE(SUM(b.NumberOfDays), 0) AS NumberOfDays,
+        COALESCE(SUM(b.IncomeTax), 0) AS IncomeTax
+    FROM smp_company_exercice_period p
+    LEFT JOIN smp_employee_bulletin b
+           ON b.PeriodId = p.Id AND (isValidated IS NULL OR b.IsValidated = isValidated)
+    LEFT JOIN (
+        SELECT c.BulletinId,
+               SUM(c.ShortTermSalaryBenefit + c.LongTermSalaryBenefit + c.JobLostSalaryTax
+                   + c.ShortTermEmployeeBenefit + c.LongTermEmployeeBenefit + c.JobLostEmployerTax
+                   + c.FamilyAllowances + c.ProfessionalTraining
+                   + c.AmoWage + c.AmoEmployer + c.AmoSolidarity) AS Amount
+        FROM smp_bulletin_cnss c
+        GROUP BY c.BulletinId
+    ) cn ON cn.BulletinId = b.Id
+    LEFT JOIN (
+        SELECT se.BulletinId, SUM(se.SalaryShare + se.EmployerContribution) AS Amount
+        FROM smp_setting_social_organization_employee se
+        GROUP BY se.BulletinId
+    ) so ON so.BulletinId = b.Id
+    WHERE p.ExerciceId = exerciceId
+    GROUP BY p.Months
+    ORDER BY p.Months;
+END$$
+
+-- Dashboard figures of an exercise, or of one of its periods, as (Type, Designation, Value):
+--   Social  - social charges by body: CNSS, AMO, then each social organisation;
+--   Sexe    - employees paid, by sex;
+--   Working - employees who came in, left, or took leave.
+DROP PROCEDURE IF EXISTS ps_smp_all_stats$$
+CREATE PROCEDURE ps_smp_all_stats(
+    IN exerciceId CHAR(36),
+    IN periodId   CHAR(36)
+)
+BEGIN
+    DECLARE v_ExerciceId CHAR(36) DEFAULT COALESCE(exerciceId,
+        (SELECT pp.ExerciceId FROM smp_company_exercice_period pp WHERE pp.Id = periodId));
+    DECLARE v_From DATETIME;
+    DECLARE v_To DATETIME;
+
+    -- The dates covered: the exercise's, or the calendar month of the period in the exercise's year.
+    SELECT
+        CASE WHEN p.Id IS NULL THEN x.StartDate
+             ELSE MAKEDATE(YEAR(x.StartDate), 1) + INTERVAL (p.Months - 1) MONTH END,
+        CASE WHEN p.Id IS NULL THEN x.EndDate
+             ELSE MAKEDATE(YEAR(x.StartDate), 1) + INTERVAL p.Months MONTH - INTERVAL 1 SECOND END
+    INTO v_From, v_To
+    FROM smp_company_exercice x
+    LEFT JOIN smp_company_exercice_period p ON p.Id = periodId AND p.ExerciceId = x.Id
+    WHERE x.Id = v_ExerciceId;
+
+    DROP TEMPORARY TABLE IF EXISTS tmp_stats_bulletin;
+    CREATE TEMPORARY TABLE tmp_stats_bulletin (Id CHAR(36) PRIMARY KEY, EmployeeId CHAR(36));
+    INSERT INTO tmp_stats_bulletin (Id, EmployeeId)
+    SELECT b.Id, b.EmployeeId
+    FROM smp_employee_bulletin b
+    INNER JOIN smp_company_exercice_period p ON p.Id = b.PeriodId
+    WHERE (v_ExerciceId IS NULL OR p.ExerciceId = v_ExerciceId)
+      AND (periodId IS NULL OR b.PeriodId = periodId);
+
+    SELECT s.`Type`, s.Designation, s.`Value`
+    FROM (
+        SELECT 'Social' AS `Type`, 'CNSS' AS Designation, 1 AS Rank1, '' AS Rank2,
+               COALESCE(SUM(c.ShortTermSalaryBenefit + c.LongTermSalaryBenefit + c.JobLostSalaryTax
+                            + c.ShortTermEmployeeBenefit + c.LongTermEmployeeBenefit + c.JobLostEmployerTax
+                            + c.FamilyAllowances + c.ProfessionalTraining), 0) AS `Value`
+        FROM smp_bulletin_cnss c
+        INNER JOIN tmp_stats_bulletin t ON t.Id = c.BulletinId
+        UNION ALL
+        SELECT 'Social', 'AMO', 2, '', COALESCE(SUM(c.AmoWage + c.AmoEmployer + c.AmoSolidarity), 0)
+        FROM smp_bulletin_cnss c
+        INNER JOIN tmp_stats_bulletin t ON t.Id = c.BulletinId
+        UNION ALL
+        SELECT 'Social', so.Designation, 3, so.Designation, SUM(se.SalaryShare + se.EmployerContribution)
+        FROM smp_setting_social_organization_employee se
+        INNER JOIN tmp_stats_bulletin t ON t.Id = se.BulletinId
+        INNER JOIN smp_setting_social_organization so ON so.Id = se.SocialOrganizationId
+        GROUP BY so.Designation
+        UNION ALL
+        SELECT 'Sexe',
+               CASE e.SexeId WHEN 1 THEN 'Hommes' WHEN 2 THEN 'Femmes' ELSE 'Non renseigné' END,
+               4, COALESCE(e.SexeId, 9), COUNT(*)
+        FROM smp_employee e
+        WHERE e.Id IN (SELECT t.EmployeeId FROM tmp_stats_bulletin t)
+        GROUP BY e.SexeId
+        UNION ALL
+        SELECT 'Working', 'Entrées', 5, '', COUNT(*)
+        FROM smp_employee e
+        INNER JOIN smp_company_exercice x ON x.Id = v_ExerciceId AND e.CompanyId = x.CompanyId
+        WHERE e.EntryDate BETWEEN v_From AND v_To
+        UNION ALL
+        SELECT 'Working', 'Sorties', 6, '', COUNT(*)
+        FROM smp_employee e
+        INNER JOIN smp_company_exercice x ON x.Id = v_ExerciceId AND e.CompanyId = x.CompanyId
+        WHERE e.ReleaseDate BETWEEN v_From AND v_To
+        UNION ALL
+        SELECT 'Working', 'Congés', 7, '', COUNT(DISTINCT t.EmployeeId)
+        FROM smp_employee_bulletin_holiday h
+        INNER JOIN tmp_stats_bulletin t ON t.Id = h.BulletinId
+    ) s
+    ORDER BY s.Rank1, s.Rank2;
+
+    DROP TEMPORARY TABLE IF EXISTS tmp_stats_bulletin;
+END$$
+
+DELIMITER ;
 
 -- ====================================================================================================
 -- Database version
