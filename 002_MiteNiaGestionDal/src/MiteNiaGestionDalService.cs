@@ -121,7 +121,7 @@ namespace MiteNia.Gestion.Dal
                 // This pattern is repeated in every data method. The SqlException is logged with
                 // its full detail, but the caller receives only its Message text in a new
                 // Exception.
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -141,7 +141,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -156,7 +156,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -171,7 +171,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -190,7 +190,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -207,7 +207,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -222,7 +222,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -237,7 +237,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -256,7 +256,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -273,7 +273,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -288,7 +288,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -303,7 +303,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -322,7 +322,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -339,7 +339,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -354,7 +354,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -369,7 +369,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -388,7 +388,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -405,7 +405,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -420,7 +420,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -435,7 +435,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -457,7 +457,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
 
@@ -473,7 +473,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -490,7 +490,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -505,7 +505,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -520,7 +520,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -539,7 +539,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -556,7 +556,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -571,7 +571,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -586,7 +586,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -605,7 +605,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -619,7 +619,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -636,7 +636,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -651,7 +651,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -666,7 +666,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -685,7 +685,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -702,7 +702,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -717,7 +717,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -732,7 +732,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -751,7 +751,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -769,7 +769,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -786,7 +786,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -801,7 +801,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -816,7 +816,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -856,7 +856,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 return false;
             }
         }
@@ -877,7 +877,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
 
                 return false;
             }
@@ -899,7 +899,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
 
                 return false;
             }
@@ -946,11 +946,11 @@ namespace MiteNia.Gestion.Dal
                         // runs.
                         files.ForEach(file => versions.Add(Utility.GetDbVersion(file)));
 
-                        // Keeps the scripts whose version compares as Minus against the database
+                        // Keeps the scripts whose version compares as Earlier against the database
                         // version. They run in Date order, not in version-number order. If two
                         // scripts are dated out of step with their versions, they still run by
                         // date.
-                        var versionsLeft = versions.Where(a => Utility.CompareVersions(dversion, a.Version) == VersionEnum.Minus).OrderBy(a => a.Date).ToList();
+                        var versionsLeft = versions.Where(a => Utility.CompareVersions(dversion, a.Version) == VersionEnum.Earlier).OrderBy(a => a.Date).ToList();
                         
                         // All selected scripts are combined into one call. If versionsLeft is
                         // empty, the call still happens and then a new version row is still
@@ -972,13 +972,13 @@ namespace MiteNia.Gestion.Dal
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
 
                 return false;
             }
         }
         /// <summary>
-        /// True only when a current version row exists and its number compares Equal to the
+        /// True only when a current version row exists and its number compares Same to the
         /// application setting. For example, a database at "1.2.0" with the setting "1.2.0" gives
         /// true, while a setting of "1.3.0" gives false. A missing row or any exception gives
         /// false.
@@ -992,7 +992,7 @@ namespace MiteNia.Gestion.Dal
                 var current = SMConfigurationManager.GetAppSettingsToString("Version", "1.0.0");
                 var dversion = await _databaseVersionRepository.GetCurrentVersion();
 
-                return dversion != null && Utility.CompareVersions(dversion.Number, current) == VersionEnum.Equal;
+                return dversion != null && Utility.CompareVersions(dversion.Number, current) == VersionEnum.Same;
             }
             catch (Exception)
             {
@@ -1112,7 +1112,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1129,7 +1129,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1144,7 +1144,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1159,7 +1159,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1184,7 +1184,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1201,7 +1201,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1216,7 +1216,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1231,7 +1231,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1250,7 +1250,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1267,7 +1267,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1282,7 +1282,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1297,7 +1297,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1316,7 +1316,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1333,7 +1333,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1348,7 +1348,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1363,7 +1363,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1382,7 +1382,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1399,7 +1399,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1414,7 +1414,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1429,7 +1429,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1448,7 +1448,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1465,7 +1465,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1480,7 +1480,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1495,7 +1495,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1514,7 +1514,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1531,7 +1531,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1546,7 +1546,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1561,7 +1561,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1580,7 +1580,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1597,7 +1597,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1612,7 +1612,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1627,7 +1627,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1646,7 +1646,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1663,7 +1663,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1678,7 +1678,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1693,7 +1693,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1712,7 +1712,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1727,7 +1727,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1744,7 +1744,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1759,7 +1759,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1774,7 +1774,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1793,7 +1793,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1810,7 +1810,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1825,7 +1825,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1840,7 +1840,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1859,7 +1859,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1876,7 +1876,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1891,7 +1891,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1906,7 +1906,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1925,7 +1925,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1942,7 +1942,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1957,7 +1957,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1972,7 +1972,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1994,7 +1994,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2011,7 +2011,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2026,7 +2026,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2041,7 +2041,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2060,7 +2060,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2077,7 +2077,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2092,7 +2092,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2107,7 +2107,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2126,7 +2126,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2143,7 +2143,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2158,7 +2158,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2173,7 +2173,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2192,7 +2192,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2209,7 +2209,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2224,7 +2224,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2239,7 +2239,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2258,7 +2258,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2275,7 +2275,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2290,7 +2290,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2305,7 +2305,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2324,7 +2324,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2341,7 +2341,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2356,7 +2356,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2374,7 +2374,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2393,7 +2393,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2410,7 +2410,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2425,7 +2425,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2440,7 +2440,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2459,7 +2459,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2476,7 +2476,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2491,7 +2491,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2506,7 +2506,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2525,7 +2525,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2542,7 +2542,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2557,7 +2557,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2572,7 +2572,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2591,7 +2591,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2608,7 +2608,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2623,7 +2623,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2638,7 +2638,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2657,7 +2657,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2674,7 +2674,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2689,7 +2689,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2704,7 +2704,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2723,7 +2723,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2740,7 +2740,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2755,7 +2755,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2770,7 +2770,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2789,7 +2789,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2806,7 +2806,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2821,7 +2821,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2836,7 +2836,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2857,7 +2857,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2878,7 +2878,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2893,7 +2893,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2912,7 +2912,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2931,7 +2931,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2948,7 +2948,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2963,7 +2963,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2978,7 +2978,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2997,7 +2997,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3014,7 +3014,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3029,7 +3029,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3044,7 +3044,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3059,7 +3059,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3074,7 +3074,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3089,7 +3089,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3107,7 +3107,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3125,7 +3125,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3140,7 +3140,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3160,7 +3160,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3177,7 +3177,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3192,7 +3192,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3210,7 +3210,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3229,7 +3229,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3246,7 +3246,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3261,7 +3261,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3276,7 +3276,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3295,7 +3295,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3312,7 +3312,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3327,7 +3327,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3342,7 +3342,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3361,7 +3361,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3378,7 +3378,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3393,7 +3393,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3408,7 +3408,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3427,7 +3427,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3444,7 +3444,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3459,7 +3459,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3474,7 +3474,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3493,7 +3493,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3510,7 +3510,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3525,7 +3525,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3540,7 +3540,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3555,7 +3555,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3574,7 +3574,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3591,7 +3591,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3606,7 +3606,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3621,7 +3621,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3640,7 +3640,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3657,7 +3657,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3672,7 +3672,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3687,7 +3687,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3706,7 +3706,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3725,7 +3725,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3740,7 +3740,7 @@ namespace MiteNia.Gestion.Dal
 			}
 			catch (SqlException e)
 			{
-				Logger.TraceLog(LProjectEnum.MDAL, e);
+				Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
 				throw new Exception(e.Message);
 			}
         }
@@ -3755,7 +3755,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3775,7 +3775,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3792,7 +3792,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3807,7 +3807,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3822,7 +3822,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3841,7 +3841,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3858,7 +3858,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3873,7 +3873,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3888,7 +3888,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3907,7 +3907,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3924,7 +3924,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3939,7 +3939,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3954,7 +3954,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3973,7 +3973,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3990,7 +3990,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4005,7 +4005,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4020,7 +4020,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4039,7 +4039,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4056,7 +4056,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4071,7 +4071,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4086,7 +4086,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4105,7 +4105,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4122,7 +4122,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4137,7 +4137,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4152,7 +4152,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4171,7 +4171,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4188,7 +4188,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4203,7 +4203,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4218,7 +4218,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4237,7 +4237,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4252,7 +4252,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4269,7 +4269,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4284,7 +4284,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4299,7 +4299,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4318,7 +4318,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4335,7 +4335,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4350,7 +4350,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4365,7 +4365,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4384,7 +4384,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4401,7 +4401,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4416,7 +4416,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4431,7 +4431,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4450,7 +4450,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4467,7 +4467,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4482,7 +4482,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4497,7 +4497,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4516,7 +4516,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4533,7 +4533,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4548,7 +4548,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4563,7 +4563,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4582,7 +4582,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4599,7 +4599,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4614,7 +4614,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4629,7 +4629,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4648,7 +4648,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4663,7 +4663,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4680,7 +4680,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4695,7 +4695,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4710,7 +4710,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4729,7 +4729,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4746,7 +4746,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4761,7 +4761,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4776,7 +4776,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4795,7 +4795,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4812,7 +4812,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4827,7 +4827,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4842,7 +4842,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4861,7 +4861,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4878,7 +4878,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4893,7 +4893,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4908,7 +4908,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4927,7 +4927,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4944,7 +4944,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4959,7 +4959,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4974,7 +4974,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }

@@ -1,5 +1,4 @@
 using MiteNia.Gestion.Dal.Dao.Enum;
-using MiteNia.Common.Domaine.Model.Base;
 
 namespace MiteNia.Gestion.Dal.Dao
 {

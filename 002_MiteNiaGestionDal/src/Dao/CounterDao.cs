@@ -1,4 +1,3 @@
-using MiteNia.Common.Domaine.Model.Base;
 using MiteNia.Gestion.Dal.Dao.Enum;
 
 namespace MiteNia.Gestion.Dal.Dao

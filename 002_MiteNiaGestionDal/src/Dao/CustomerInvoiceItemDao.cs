@@ -1,4 +1,3 @@
-using MiteNia.Common.Domaine.Model.Base;
 
 namespace MiteNia.Gestion.Dal.Dao
 {

@@ -1,5 +1,4 @@
 using MiteNia.Common;
-using MiteNia.Common.Domaine.Model.Base;
 
 namespace MiteNia.Gestion.Dal.Dao
 {

@@ -1,4 +1,3 @@
-using MiteNia.Common.Domaine.Model.Base;
 using System;
 
 namespace MiteNia.Gestion.Dal.Dao
