@@ -23,7 +23,7 @@ namespace MiteNia.Gestion.Dal
     /// The Database region works differently: it catches everything, logs it and returns false
     /// instead of throwing.
     /// </summary>
-    public class MiteNiaGestionDalService : IMiteNiaGestionDalService, IMiteNiaService, IDisposable
+    public class MiteNiaGestionDalService : IMiteNiaGestionDalService, IProjectDalService, IUserComanyDalService, IMiteNiaService, IDisposable
     {
         /// <summary>
         /// Set to true only after Initialize has built every repository. A throw partway through
@@ -105,6 +105,11 @@ namespace MiteNia.Gestion.Dal
         public CustomerInvoiceOtherExpenseRepository _customerInvoiceOtherExpenseRepository;
         public CurrencyRepository _currencyRepository;
         public PaymentDeadlineRepository _paymentDeadlineRepository;
+        ProjectRepository _projectRepository;
+        TavRasStateRepository _tavRasStateRepository;
+        UserCompanyRepository _userCompanyRepository;
+        ProductSerialNumberRepository _productSerialNumberRepository;
+        StockMovementItemRepository _stockMovementItemRepository;
 
         #region Address
 
@@ -161,13 +166,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteAddressAsync(int Id)
+        public async Task<bool> DeleteAddressAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _addressRepository.DeleteAsync(Id);
+                return await _addressRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -227,13 +232,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteAuditAsync(int Id)
+        public async Task<bool> DeleteAuditAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _auditRepository.DeleteAsync(Id);
+                return await _auditRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -293,13 +298,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteBankAsync(int Id)
+        public async Task<bool> DeleteBankAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _bankRepository.DeleteAsync(Id);
+                return await _bankRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -359,13 +364,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteCommercialAsync(int Id)
+        public async Task<bool> DeleteCommercialAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _commercialRepository.DeleteAsync(Id);
+                return await _commercialRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -425,13 +430,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteCompanyAsync(int Id)
+        public async Task<bool> DeleteCompanyAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _companyRepository.DeleteAsync(Id);
+                return await _companyRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -510,13 +515,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteCompanyExerciceAsync(int Id)
+        public async Task<bool> DeleteCompanyExerciceAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _companyExerciceRepository.DeleteAsync(Id);
+                return await _companyExerciceRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -576,13 +581,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteCompanyPreferencesAsync(int Id)
+        public async Task<bool> DeleteCompanyPreferencesAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _companyPreferencesRepository.DeleteAsync(Id);
+                return await _companyPreferencesRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -656,13 +661,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteContactAsync(int Id)
+        public async Task<bool> DeleteContactAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _contactRepository.DeleteAsync(Id);
+                return await _contactRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -722,13 +727,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteContactTitleAsync(int Id)
+        public async Task<bool> DeleteContactTitleAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _contactTitleRepository.DeleteAsync(Id);
+                return await _contactTitleRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -806,13 +811,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteCounterAsync(int Id)
+        public async Task<bool> DeleteCounterAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _counterRepository.DeleteAsync(Id);
+                return await _counterRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -1002,6 +1007,214 @@ namespace MiteNia.Gestion.Dal
         
         #endregion Database
 
+        #region Project
+
+        public async Task<List<ProjectDao>> GetProjetsAsync(int? id = null)
+        {
+            try
+            {
+                Initialize();
+
+                return await _projectRepository.GetAllAsync(id);
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        public async Task<ProjectDao> CreateProjetAsync(ProjectDao projetDao)
+        {
+            try
+            {
+                Initialize();
+
+                projetDao.Id = await _projectRepository.CreateAsync(projetDao);
+
+                return projetDao;
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        public async Task<ProjectDao> UpdateProjetAsync(ProjectDao projetDao)
+        {
+            try
+            {
+                Initialize();
+
+                return await _projectRepository.UpdateAsync(projetDao);
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        public async Task<bool> DeleteProjetAsync(int id)
+        {
+            try
+            {
+                Initialize();
+
+                return await _projectRepository.DeleteAsync(id);
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        #endregion Project
+
+        #region UserCompany
+
+        public async Task<IEnumerable<int>> GetUserCompaniesIdsAsync(int userId)
+        {
+            try
+            {
+                Initialize();
+
+                return (await _userCompanyRepository.GetAllByUserAsync(userId)).Select(a => a.CompanyId).ToList();
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        public async Task SaveUserCompaniesAsync(int userId, IEnumerable<int> companyIds)
+        {
+            try
+            {
+                Initialize();
+
+                if (companyIds == null || !companyIds.Any())
+                    throw new ArgumentNullException(nameof(companyIds));
+
+                foreach (var companyId in companyIds)
+                    await _userCompanyRepository.CreateAsync(userId, companyId);
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        public async Task DeleteUserCompaniesAsync(int userId)
+        {
+            try
+            {
+                Initialize();
+
+                await _userCompanyRepository.DeleteByUserAsync(userId);
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        #endregion UserCompany
+
+        #region TavRasState
+
+        public async Task<List<TavRasStateDao>> GetTvaRasStatesAsync(int exerciceId, ThirdPartyFamilyTypeEnumDao type, int? thirdId, DateTime? start, DateTime? end)
+        {
+            try
+            {
+                Initialize();
+
+                return await _tavRasStateRepository.GetAllAsync(exerciceId, type, thirdId, start, end);
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        #endregion TavRasState
+
+        #region ProductSerialNumber
+
+        public async Task<List<ProductSerialNumberDao>> GetProductSerialNumbersAsync(string number = null)
+        {
+            try
+            {
+                Initialize();
+
+                return await _productSerialNumberRepository.GetAllAsync(number);
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        public async Task<ProductSerialNumberDao> CreateProductSerialNumberAsync(ProductSerialNumberDao productSerialNumberDao)
+        {
+            try
+            {
+                Initialize();
+
+                productSerialNumberDao.Id = await _productSerialNumberRepository.CreateAsync(productSerialNumberDao);
+
+                return productSerialNumberDao;
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        #endregion ProductSerialNumber
+
+        #region StockMovementItem
+
+        public async Task<List<StockMovementItemDao>> GetStockMovementItemsAsync(int? id, int? movementId)
+        {
+            try
+            {
+                Initialize();
+
+                return await _stockMovementItemRepository.GetAllAsync(id, movementId);
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        public async Task<bool> DeleteStockMovementItemAsync(int id)
+        {
+            try
+            {
+                Initialize();
+
+                return await _stockMovementItemRepository.DeleteAsync(id);
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        #endregion StockMovementItem
+
         #region Others
 
         /// <summary>
@@ -1084,6 +1297,11 @@ namespace MiteNia.Gestion.Dal
                 _customerInvoiceOtherExpenseRepository = new CustomerInvoiceOtherExpenseRepository(ConnectionString);
                 _currencyRepository = new CurrencyRepository(ConnectionString);
                 _paymentDeadlineRepository = new PaymentDeadlineRepository(ConnectionString);
+                _projectRepository = new ProjectRepository(ConnectionString);
+                _tavRasStateRepository = new TavRasStateRepository(ConnectionString);
+                _userCompanyRepository = new UserCompanyRepository(ConnectionString);
+                _productSerialNumberRepository = new ProductSerialNumberRepository(ConnectionString);
+                _stockMovementItemRepository = new StockMovementItemRepository(ConnectionString);
 
                 // Set last on purpose, so a partial build never counts as initialized.
                 _initialized = true;
@@ -1221,13 +1439,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteCustomerAsync(int Id)
+        public async Task<bool> DeleteCustomerAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerRepository.DeleteAsync(Id);
+                return await _customerRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -1287,13 +1505,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteCustomerAdvanceAsync(int Id)
+        public async Task<bool> DeleteCustomerAdvanceAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerAdvanceRepository.DeleteAsync(Id);
+                return await _customerAdvanceRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -1353,13 +1571,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteCustomerHaveAsync(int Id)
+        public async Task<bool> DeleteCustomerHaveAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerHaveRepository.DeleteAsync(Id);
+                return await _customerHaveRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -1419,13 +1637,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteCustomerHaveItemAsync(int Id)
+        public async Task<bool> DeleteCustomerHaveItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerHaveItemRepository.DeleteAsync(Id);
+                return await _customerHaveItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -1485,13 +1703,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteCustomerInvoiceAsync(int Id)
+        public async Task<bool> DeleteCustomerInvoiceAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerInvoiceRepository.DeleteAsync(Id);
+                return await _customerInvoiceRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -1551,13 +1769,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteCustomerInvoiceItemAsync(int Id)
+        public async Task<bool> DeleteCustomerInvoiceItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerInvoiceItemRepository.DeleteAsync(Id);
+                return await _customerInvoiceItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -1617,13 +1835,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteCustomerInvoiceOtherExpenseAsync(int Id)
+        public async Task<bool> DeleteCustomerInvoiceOtherExpenseAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerInvoiceOtherExpenseRepository.DeleteAsync(Id);
+                return await _customerInvoiceOtherExpenseRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -1683,13 +1901,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteCustomerInvoiceOtherTaxeAsync(int Id)
+        public async Task<bool> DeleteCustomerInvoiceOtherTaxeAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerInvoiceOtherTaxeRepository.DeleteAsync(Id);
+                return await _customerInvoiceOtherTaxeRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -1764,13 +1982,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteCustomerOrderAsync(int Id)
+        public async Task<bool> DeleteCustomerOrderAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerOrderRepository.DeleteAsync(Id);
+                return await _customerOrderRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -1830,13 +2048,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteCustomerOrderItemAsync(int Id)
+        public async Task<bool> DeleteCustomerOrderItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerOrderItemRepository.DeleteAsync(Id);
+                return await _customerOrderItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -1896,13 +2114,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteCustomerPaymentAsync(int Id)
+        public async Task<bool> DeleteCustomerPaymentAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerPaymentRepository.DeleteAsync(Id);
+                return await _customerPaymentRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -1962,13 +2180,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteFeatureAsync(int Id)
+        public async Task<bool> DeleteFeatureAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _featureRepository.DeleteAsync(Id);
+                return await _featureRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -2031,13 +2249,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteFeatureRightAsync(int Id)
+        public async Task<bool> DeleteFeatureRightAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _featureRightRepository.DeleteAsync(Id);
+                return await _featureRightRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -2097,13 +2315,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteGoodDeliveryAsync(int Id)
+        public async Task<bool> DeleteGoodDeliveryAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _goodDeliveryRepository.DeleteAsync(Id);
+                return await _goodDeliveryRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -2163,13 +2381,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteGoodDeliveryItemAsync(int Id)
+        public async Task<bool> DeleteGoodDeliveryItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _goodDeliveryItemRepository.DeleteAsync(Id);
+                return await _goodDeliveryItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -2229,13 +2447,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteGoodReceiptAsync(int Id)
+        public async Task<bool> DeleteGoodReceiptAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _goodReceiptRepository.DeleteAsync(Id);
+                return await _goodReceiptRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -2295,13 +2513,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteGoodReceiptItemAsync(int Id)
+        public async Task<bool> DeleteGoodReceiptItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _goodReceiptItemRepository.DeleteAsync(Id);
+                return await _goodReceiptItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -2364,13 +2582,13 @@ namespace MiteNia.Gestion.Dal
         /// <summary>
         /// Attachments are keyed by Guid, not by int like most other entities.
         /// </summary>
-        public async Task<bool> DeleteItemAttachAsync(Guid Id)
+        public async Task<bool> DeleteItemAttachAsync(Guid id)
         {
             try
             {
                 Initialize();
 
-                return await _itemAttachRepository.DeleteAsync(Id);
+                return await _itemAttachRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -2430,13 +2648,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteLegalStatusAsync(int Id)
+        public async Task<bool> DeleteLegalStatusAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _legalStatusRepository.DeleteAsync(Id);
+                return await _legalStatusRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -2496,13 +2714,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteOtherExpenseAsync(int Id)
+        public async Task<bool> DeleteOtherExpenseAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _otherExpenseRepository.DeleteAsync(Id);
+                return await _otherExpenseRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -2562,13 +2780,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteOtherTaxeAsync(int Id)
+        public async Task<bool> DeleteOtherTaxeAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _otherTaxeRepository.DeleteAsync(Id);
+                return await _otherTaxeRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -2628,13 +2846,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeletePackagingAsync(int Id)
+        public async Task<bool> DeletePackagingAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _packagingRepository.DeleteAsync(Id);
+                return await _packagingRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -2694,13 +2912,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeletePaymentConditionAsync(int Id)
+        public async Task<bool> DeletePaymentConditionAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _paymentConditionRepository.DeleteAsync(Id);
+                return await _paymentConditionRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -2760,13 +2978,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeletePaymentConditionItemAsync(int Id)
+        public async Task<bool> DeletePaymentConditionItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _paymentConditionItemRepository.DeleteAsync(Id);
+                return await _paymentConditionItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -2968,13 +3186,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeletePaymentModeAsync(int Id)
+        public async Task<bool> DeletePaymentModeAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _paymentModeRepository.DeleteAsync(Id);
+                return await _paymentModeRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -3034,13 +3252,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteProductAsync(int Id)
+        public async Task<bool> DeleteProductAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _productRepository.DeleteAsync(Id);
+                return await _productRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -3200,13 +3418,13 @@ namespace MiteNia.Gestion.Dal
         /// <summary>
         /// Product attachments are also keyed by Guid.
         /// </summary>
-        public async Task<bool> DeleteProductAttachAsync(Guid Id)
+        public async Task<bool> DeleteProductAttachAsync(Guid id)
         {
             try
             {
                 Initialize();
 
-                return await _productAttachRepository.DeleteAsync(Id);
+                return await _productAttachRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -3219,13 +3437,13 @@ namespace MiteNia.Gestion.Dal
 
         #region ProductFamily
 
-        public async Task<List<ProductFamilyDao>> GetProductFamiliesAsync(int CompanyId)
+        public async Task<List<ProductFamilyDao>> GetProductFamiliesAsync(int companyId)
         {
             try
             {
                 Initialize();
 
-                return await _productFamilyRepository.GetAllAsync(CompanyId);
+                return await _productFamilyRepository.GetAllAsync(companyId);
             }
             catch (SqlException e)
             {
@@ -3266,13 +3484,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteProductFamilyAsync(int Id)
+        public async Task<bool> DeleteProductFamilyAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _productFamilyRepository.DeleteAsync(Id);
+                return await _productFamilyRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -3332,13 +3550,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteProductPriceAsync(int Id)
+        public async Task<bool> DeleteProductPriceAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _productPriceRepository.DeleteAsync(Id);
+                return await _productPriceRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -3398,13 +3616,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteProductSupplierAsync(int Id)
+        public async Task<bool> DeleteProductSupplierAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _productSupplierRepository.DeleteAsync(Id);
+                return await _productSupplierRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -3417,13 +3635,13 @@ namespace MiteNia.Gestion.Dal
 
         #region ProductWarehouse
 
-        public async Task<List<ProductWarehouseDao>> GetProductWarehousesAsync(int? id = null, int? productId = null)
+        public async Task<List<ProductWarehouseDao>> GetProductWarehousesAsync(int? id = null, int? productId = null, int? warehouseId = null)
         {
             try
             {
                 Initialize();
 
-                return await _productWarehouseRepository.GetAllAsync(id, productId);
+                return await _productWarehouseRepository.GetAllAsync(id, productId, warehouseId);
             }
             catch (SqlException e)
             {
@@ -3464,13 +3682,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteProductWarehouseAsync(int Id)
+        public async Task<bool> DeleteProductWarehouseAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _productWarehouseRepository.DeleteAsync(Id);
+                return await _productWarehouseRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -3530,13 +3748,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteQuotationAsync(int Id)
+        public async Task<bool> DeleteQuotationAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _quotationRepository.DeleteAsync(Id);
+                return await _quotationRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -3611,13 +3829,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteQuotationItemAsync(int Id)
+        public async Task<bool> DeleteQuotationItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _quotationItemRepository.DeleteAsync(Id);
+                return await _quotationItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -3677,13 +3895,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteShippingModeAsync(int Id)
+        public async Task<bool> DeleteShippingModeAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _shippingModeRepository.DeleteAsync(Id);
+                return await _shippingModeRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -3812,13 +4030,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteStockMovementAsync(int Id)
+        public async Task<bool> DeleteStockMovementAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _stockMovementRepository.DeleteAsync(Id);
+                return await _stockMovementRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -3878,13 +4096,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteSupplierAdvanceAsync(int Id)
+        public async Task<bool> DeleteSupplierAdvanceAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _supplierAdvanceRepository.DeleteAsync(Id);
+                return await _supplierAdvanceRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -3944,13 +4162,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteSupplierHaveAsync(int Id)
+        public async Task<bool> DeleteSupplierHaveAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _supplierHaveRepository.DeleteAsync(Id);
+                return await _supplierHaveRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -4010,13 +4228,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteSupplierHaveItemAsync(int Id)
+        public async Task<bool> DeleteSupplierHaveItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _supplierHaveItemRepository.DeleteAsync(Id);
+                return await _supplierHaveItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -4076,13 +4294,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteSupplierInvoiceAsync(int Id)
+        public async Task<bool> DeleteSupplierInvoiceAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _supplierInvoiceRepository.DeleteAsync(Id);
+                return await _supplierInvoiceRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -4142,13 +4360,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteSupplierInvoiceItemAsync(int Id)
+        public async Task<bool> DeleteSupplierInvoiceItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _supplierInvoiceItemRepository.DeleteAsync(Id);
+                return await _supplierInvoiceItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -4208,13 +4426,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteSupplierInvoiceOtherTaxeAsync(int Id)
+        public async Task<bool> DeleteSupplierInvoiceOtherTaxeAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _supplierInvoiceOtherTaxeRepository.DeleteAsync(Id);
+                return await _supplierInvoiceOtherTaxeRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -4289,13 +4507,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteSupplierOrderAsync(int Id)
+        public async Task<bool> DeleteSupplierOrderAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _supplierOrderRepository.DeleteAsync(Id);
+                return await _supplierOrderRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -4355,13 +4573,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteSupplierOrderItemAsync(int Id)
+        public async Task<bool> DeleteSupplierOrderItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _supplierOrderItemRepository.DeleteAsync(Id);
+                return await _supplierOrderItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -4421,13 +4639,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteSupplierPaymentAsync(int Id)
+        public async Task<bool> DeleteSupplierPaymentAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _supplierPaymentRepository.DeleteAsync(Id);
+                return await _supplierPaymentRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -4487,13 +4705,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteSupplierAsync(int Id)
+        public async Task<bool> DeleteSupplierAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _supplierRepository.DeleteAsync(Id);
+                return await _supplierRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -4553,13 +4771,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteTavTaxAsync(int Id)
+        public async Task<bool> DeleteTavTaxAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _tavTaxRepository.DeleteAsync(Id);
+                return await _tavTaxRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -4619,13 +4837,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteThirdPartyFamilyAsync(int Id)
+        public async Task<bool> DeleteThirdPartyFamilyAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _thirdPartyFamilyRepository.DeleteAsync(Id);
+                return await _thirdPartyFamilyRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -4700,13 +4918,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteTradeCommissionAsync(int Id)
+        public async Task<bool> DeleteTradeCommissionAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _tradeCommissionRepository.DeleteAsync(Id);
+                return await _tradeCommissionRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -4766,13 +4984,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteTradeCommissionItemAsync(int Id)
+        public async Task<bool> DeleteTradeCommissionItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _tradeCommissionItemRepository.DeleteAsync(Id);
+                return await _tradeCommissionItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -4832,13 +5050,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteUnitAsync(int Id)
+        public async Task<bool> DeleteUnitAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _unitRepository.DeleteAsync(Id);
+                return await _unitRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -4898,13 +5116,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteUserAsync(int Id)
+        public async Task<bool> DeleteUserAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _userRepository.DeleteAsync(Id);
+                return await _userRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
@@ -4964,13 +5182,13 @@ namespace MiteNia.Gestion.Dal
             }
         }
 
-        public async Task<bool> DeleteWarehouseAsync(int Id)
+        public async Task<bool> DeleteWarehouseAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _warehouseRepository.DeleteAsync(Id);
+                return await _warehouseRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {

@@ -235,7 +235,7 @@ namespace MiteNia.Gestion.Dal.Interface
         /*************************PRODUCT WAREHOUSE SECTION*************************************/
         /***********************************************************************/
 
-        Task<System.Collections.Generic.List<ProductWarehouseDao>> GetProductWarehousesAsync(int? id = null, int? productId = null);
+        Task<System.Collections.Generic.List<ProductWarehouseDao>> GetProductWarehousesAsync(int? id = null, int? productId = null, int? warehouseId = null);
 
         /// <summary>
         /// Stock per warehouse is stored per ProductWarehouseDao row, separate from the product
@@ -1038,5 +1038,11 @@ namespace MiteNia.Gestion.Dal.Interface
         Task<PaymentDeadlineDao> UpdatePaymentDeadlineAsync(PaymentDeadlineDao paymentDeadlineDao);
 
         Task<bool> DeletePaymentDeadlineAsync(int id); 
+
+        Task<System.Collections.Generic.List<TavRasStateDao>> GetTvaRasStatesAsync(int exerciceId, ThirdPartyFamilyTypeEnumDao type, int? thirdId, DateTime? start, DateTime? end);
+        Task<System.Collections.Generic.List<ProductSerialNumberDao>> GetProductSerialNumbersAsync(string number = null);
+        Task<ProductSerialNumberDao> CreateProductSerialNumberAsync(ProductSerialNumberDao productSerialNumberDao);
+        Task<System.Collections.Generic.List<StockMovementItemDao>> GetStockMovementItemsAsync(int? id, int? movementId);
+        Task<bool> DeleteStockMovementItemAsync(int id);
     }
 }

@@ -23,12 +23,13 @@ namespace MiteNia.Gestion.Dal.Repository
 
 
         /// <summary>
-        /// Filter by row id, product id, or neither. Rows map to ProductWarehouseDao with no nested
+        /// Filter by row id, product id, warehouse id, or none. Rows map to ProductWarehouseDao with no nested
         /// objects.
         /// </summary>
         public async Task<List<ProductWarehouseDao>> GetAllAsync(
             int? id = null,
-            int? productId = null)
+            int? productId = null,
+            int? warehouseId = null)
         {
             using (IDbConnection db = Connection)
             {
@@ -36,7 +37,8 @@ namespace MiteNia.Gestion.Dal.Repository
                         new
                         {
                             id,
-                            productId
+                            productId,
+                            warehouseId
                         },
                         commandType: CommandType.StoredProcedure)).ToList();
                 db.Close();
