@@ -13,7 +13,6 @@ using System.Transactions;
 using MiteNia.Gestion.Dal.Dao;
 using MiteNia.Gestion.Service.Data.Enum;
 using System.Collections.Generic;
-using MiteNia.Common.Extensions;
 using MiteNia.Common.Assembler;
 
 namespace MiteNia.Gestion.Service
@@ -40,7 +39,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaGestionService, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -70,93 +69,13 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaGestionService, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
             return message;
         }
         
-        /// <summary>
-        /// Purpose : Create or Update GoodDelivery to database
-        /// </summary>
-        /// <param name="goodDelivery">GoodDelivery which must be save</param>
-        /// <returns>Service Message returned with created or updated item</returns>
-        public async Task<ServiceMessage<Data.GoodDelivery>> SaveGoodDeliveryAsync(Data.GoodDelivery goodDelivery)
-        {
-            var message = new ServiceMessage<Data.GoodDelivery>();
-            try
-            {
-                Initialize();
-                message.IsOperationSuccess = true;
-                // Async flow is enabled so the ambient transaction follows the awaits; numbering,
-                // insert, audit and stock booking commit or roll back together.
-                using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
-                {
-                    var delivery = Assembler.Assembler.ToGoodDeliveryDao(goodDelivery);
-                    // An Id of zero marks a new note; any other value is treated as an update of
-                    // an existing row.
-                    if (delivery.Id == 0)
-                    {
-                        // The number is drawn from the sequence for the note's exercice inside the
-                        // transaction, so a failed save does not keep the insert.
-                        delivery.Number = await GetReference(ItemsEnum.GoodDelivery, delivery.ExerciceId);
-                        // Date and validation state are set here on create, whatever the caller
-                        // sent.
-                        delivery.Date = DateTime.Today;
-                        delivery.IsValidated = false;
-                        await _miteNiaGestionDalService.Instance.CreateGoodDeliveryAsync(delivery);
-                        // The generated Id and Number are copied back to the input object because
-                        // the audit and stock booking below read them from it.
-                        goodDelivery.Id = delivery.Id;
-                        goodDelivery.Number = delivery.Number;
-                        await AddAudit("Add", null, goodDelivery);
-                        // Stock is booked after the insert, because the movements are keyed by the
-                        // new note Id and carry its number.
-                        await Update_stock(goodDelivery);
-                    }
-                    else
-                    {
-                        // The stored note is read before the update so the audit can record the
-                        // values as they were.
-                        var oldDeliveryDao = await _miteNiaGestionDalService.Instance.GetGoodDeliverysAsync(delivery.Id);
-                        var oldDelivery = Assembler.Assembler.ToGoodDeliveryView(oldDeliveryDao.List.FirstOrDefault());
-                        // The number is taken straight from the stored row, not from the view
-                        // mapping.
-                        oldDelivery.Number = oldDeliveryDao.List.FirstOrDefault().Number;
-                        oldDelivery.UserId = goodDelivery.UserId;
-
-                        // An update without Etag is refused, because the Etag is what lets the
-                        // update detect a concurrent change.
-                        if (delivery.Etag == null)
-                            throw new InvalidOperationException("Les modifications ne sont pas enregistrées, l'opération de mise à jour d'un bon de livraison nécessite le champ Etag");
-
-                        var returnVal = await _miteNiaGestionDalService.Instance.UpdateGoodDeliveryAsync(delivery);
-                        
-                        // A false result means the row was not updated, which the message reports
-                        // as a change made by someone else.
-                        if (!returnVal)
-                        { 
-                           throw new InvalidOperationException("Impossible de modifier ce bon de livraison car une autre modification a été déjà effectuée, Veuillez Actualiser SVP !");
-                        }
-
-                        await AddAudit("Update", oldDelivery, goodDelivery);
-                        // On update the stock is booked again for all current lines of the note.
-                        await Update_stock(goodDelivery);
-                    }
-                    // Without Complete the scope rolls back on dispose, so any exception above
-                    // undoes every step.
-                    scope.Complete();
-                }
-            }
-            catch (Exception ex)
-            {
-                Logger.TraceLog(LProjectEnum.MiteNiaGestionService, ex);
-                message.IsOperationSuccess = false;
-                message.ErrorMessage = ex.Message;
-            }            
-            return message;
-        }
 
         /// <summary>
         /// Logically deletes every stock movement linked to the note; a null or empty list does
@@ -166,7 +85,7 @@ namespace MiteNia.Gestion.Service
         {
             var stockmovements =
                    (await
-                       _miteNiaGestionDalService.Instance.GetStockMovementsAsync(goodDeliveryId: goodDelivery.Id))
+                       _miteNiaGestionDalService.Instance.GetStockMovementsAsync(deliveryId: goodDelivery.Id))
                        ?.List;
             if (stockmovements != null && stockmovements.Any())
             {
@@ -195,7 +114,7 @@ namespace MiteNia.Gestion.Service
                     // transaction, so both commit or neither does.
                     var stockMvts =
                         (await
-                            _miteNiaGestionDalService.Instance.GetStockMovementsAsync(goodDeliveryId: Id))?.List;
+                            _miteNiaGestionDalService.Instance.GetStockMovementsAsync(deliveryId: Id))?.List;
                     // A null result skips the reversal and the note is still deleted.
                     if (stockMvts != null)
                     {
@@ -208,7 +127,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaGestionService, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -313,7 +232,7 @@ namespace MiteNia.Gestion.Service
             foreach (var item in items)
             {
                 // Lines are read from the store, so only lines already saved are booked.
-                await this.Update_stock_product(warehouseList, company, item.ProductId, item.Quantity, item.WithoutTaxUnitPrice, MovementTypeEnum.Output, delivery.ExerciceId, goodDeliveryId: delivery.Id, number: delivery.Number);
+                await this.SetProductStockAsync(warehouseList, company, item.ProductId, item.Quantity, item.WithoutTaxUnitPrice, MovementTypeEnum.Out, delivery.ExerciceId, deliveryId: delivery.Id, number: delivery.Number);
             }
         }
 
@@ -324,32 +243,6 @@ namespace MiteNia.Gestion.Service
         }
 
 
-        /// <summary>
-        /// Purpose : Get GoodDeliveryItem from database
-        /// </summary>
-        /// <param name="page">Page</param>
-        /// <param name="size">Size</param>
-        /// <returns>Service Message returned with GoodDeliveryItem data</returns>
-        public async Task<ServiceMessage<Data.GoodDeliveryItem>> GetGoodDeliveryItemsAsync(int? id = null, int? deliveryId = null)
-        {
-            var message = new ServiceMessage<Data.GoodDeliveryItem>();
-            try
-            {
-                Initialize();
-                message.IsOperationSuccess = true;
-                // Either filter can be null; an item Id and a note Id can be combined.
-                message.List =
-                    Assembler.Assembler.ToGoodDeliveryItemsList(await
-                        _miteNiaGestionDalService.Instance.GetGoodDeliveryItemsAsync(id, deliveryId));
-            }
-            catch (Exception ex)
-            {
-                Logger.TraceLog(LProjectEnum.MiteNiaGestionService, ex);
-                message.IsOperationSuccess = false;
-                message.ErrorMessage = ex.Message;
-            }
-            return message;
-        }
 
         /// <summary>
         /// Purpose : Create or Update GoodDeliveryItem to database
@@ -387,39 +280,13 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaGestionService, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }            
             return message;
         }
         
-        /// <summary>
-        /// Purpose : Delete GoodDeliveryItem
-        /// </summary>
-        /// <param name="id">Id is used for delete</param>
-        /// <returns>Service Message returned with deleted item</returns>
-        public async Task<ServiceMessage<Data.GoodDeliveryItem>> DeleteGoodDeliveryItemAsync(int id, int? userId = null)
-        {
-            var message = new ServiceMessage<Data.GoodDeliveryItem>();
-            try
-            {
-                Initialize();
-                message.IsOperationSuccess = true;
-                // The line is read again after the delete to build the audit record.
-                await _miteNiaGestionDalService.Instance.DeleteGoodDeliveryItemAsync(id);
-                var oldDeliveryItem = Assembler.Assembler.ToGoodDeliveryItemView((await _miteNiaGestionDalService.Instance.GetGoodDeliveryItemsAsync(id)).FirstOrDefault());
-                oldDeliveryItem.UserId = userId;
-                await AddAudit("Delete", oldDeliveryItem, null);
-            }
-            catch (Exception ex)
-            {
-                Logger.TraceLog(LProjectEnum.MiteNiaGestionService, ex);
-                message.IsOperationSuccess = false;
-                message.ErrorMessage = ex.Message;
-            }
-            return message;
-        }
 
         /// <summary>
         /// Line audits are filed under the parent note Id, so they appear in the note's trail.

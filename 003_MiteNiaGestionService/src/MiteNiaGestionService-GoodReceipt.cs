@@ -13,7 +13,6 @@ using System.Transactions;
 using MiteNia.Gestion.Dal.Dao;
 using MiteNia.Gestion.Service.Data.Enum;
 using System.Collections.Generic;
-using MiteNia.Common.Extensions;
 using MiteNia.Common.Assembler;
 
 namespace MiteNia.Gestion.Service
@@ -47,86 +46,13 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaGestionService, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
             return message;
         }
         
-        /// <summary>
-        /// Purpose : Create or Update GoodReceipt to database
-        /// </summary>
-        /// <param name="goodReceipt">GoodReceipt which must be save</param>
-        /// <returns>Service Message returned with created or updated item</returns>
-        public async Task<ServiceMessage<Data.GoodReceipt>> SaveGoodReceiptAsync(Data.GoodReceipt goodReceipt)
-        {
-            var message = new ServiceMessage<Data.GoodReceipt>();
-            try
-            {
-                Initialize();
-                message.IsOperationSuccess = true;
-                // Async flow keeps numbering, insert, audit and stock booking in one ambient
-                // transaction.
-                using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
-                {
-                    var receipt = Assembler.Assembler.ToGoodReceiptDao(goodReceipt);
-                    // An Id of zero creates a receipt with a new number and today's date; any
-                    // other Id updates it.
-                    if (receipt.Id == 0)
-                    {
-                        receipt.Number = await GetReference(ItemsEnum.GoodReceipt, receipt.ExerciceId);
-                        receipt.Date = DateTime.Today;
-                        receipt.IsValidated = false;
-                        await _miteNiaGestionDalService.Instance.CreateGoodReceiptAsync(receipt);
-                        // Id and Number go back to the input object because the audit and stock
-                        // booking read them from it.
-                        goodReceipt.Id = receipt.Id;
-                        goodReceipt.Number = receipt.Number;
-                       
-                        await AddAudit("Add", null, goodReceipt);
-                        // Stock is booked only after the insert has produced the receipt Id.
-                        await Update_stock(goodReceipt);
-                    }
-                    else
-                    {
-                        // The stored receipt is read before the update to give the audit its
-                        // before image.
-                        var oldReceiptDao = await _miteNiaGestionDalService.Instance.GetGoodReceiptsAsync(receipt.Id);
-                        var oldReceipt = Assembler.Assembler.ToGoodReceiptView(oldReceiptDao.List.FirstOrDefault());
-                        oldReceipt.Number = oldReceiptDao.List.FirstOrDefault().Number;
-                        oldReceipt.UserId = goodReceipt.UserId;
-
-                        // Updates need the Etag for the concurrency check; without it nothing is
-                        // saved.
-                        if (receipt.Etag == null)
-                            throw new InvalidOperationException("Les modifications ne sont pas enregistrées, l'opération de mise à jour d'un bon de Réception nécessite le champ Etag");
-
-                        var returnVal = await _miteNiaGestionDalService.Instance.UpdateGoodReceiptAsync(receipt);
-                        
-                        // A false result means a concurrent change, so the transaction is
-                        // abandoned.
-                        if (!returnVal)
-                        { 
-                           throw new InvalidOperationException("Impossible de modifier ce bon de Réception car une autre modification a été déjà effectuée, Veuillez Actualiser SVP !");
-                        }
-
-                        await AddAudit("Update", oldReceipt, goodReceipt);
-                        await Update_stock(goodReceipt);
-                    }
-                    // Completing the scope is the last step, so any earlier failure rolls
-                    // everything back.
-                    scope.Complete();
-                }
-            }
-            catch (Exception ex)
-            {
-                Logger.TraceLog(LProjectEnum.MiteNiaGestionService, ex);
-                message.IsOperationSuccess = false;
-                message.ErrorMessage = ex.Message;
-            }
-            return message;
-        }
 
         /// <summary>
         /// Logically deletes all stock movements linked to the receipt; an empty list does nothing.
@@ -135,7 +61,7 @@ namespace MiteNia.Gestion.Service
         {
             var stockmovements =
                     (await
-                        _miteNiaGestionDalService.Instance.GetStockMovementsAsync(goodReceiptId: goodReceipt.Id))
+                        _miteNiaGestionDalService.Instance.GetStockMovementsAsync(receiptId: goodReceipt.Id))
                         ?.List;
             if (stockmovements != null && stockmovements.Any())
             {
@@ -163,7 +89,7 @@ namespace MiteNia.Gestion.Service
                     // Movements are reversed before the receipt is deleted, inside one
                     // transaction.
                     var stockMvts =
-                        (await _miteNiaGestionDalService.Instance.GetStockMovementsAsync(goodReceiptId: Id))?.List;
+                        (await _miteNiaGestionDalService.Instance.GetStockMovementsAsync(receiptId: Id))?.List;
                     if (stockMvts != null)
                     {
                         foreach (var item in stockMvts) await DeleteStockMovementLogicalAsync(item.Id);
@@ -176,7 +102,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaGestionService, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -191,7 +117,7 @@ namespace MiteNia.Gestion.Service
         private async Task<List<string>> TransferGoodReceipt(int id, ItemsEnum target, int userId)
         {
             // A receipt already linked to a supplier invoice is never transferred twice.
-            var supplierInvoices = await this._miteNiaGestionDalService.Instance.GetSupplierInvoicesAsync(goodReceiptId:id);
+            var supplierInvoices = await this._miteNiaGestionDalService.Instance.GetSupplierInvoicesAsync(receiptId:id);
             if (supplierInvoices != null && supplierInvoices.List.Any())
             {
                 throw new InvalidOperationException("L'opération est échouée car ce Bon de Réception est déjà transferé en facture N° " + supplierInvoices.List.First().Number);
@@ -205,7 +131,7 @@ namespace MiteNia.Gestion.Service
                             this._miteNiaGestionDalService.Instance.GetGoodReceiptsAsync(id)).List
                             .FirstOrDefault();
                 var oldItems =
-                        await _miteNiaGestionDalService.Instance.GetGoodReceiptItemsAsync(goodReceiptId: id);
+                        await _miteNiaGestionDalService.Instance.GetGoodReceiptItemsAsync(receiptId: id);
                 
                 // An empty number in the before image marks the receipt as not yet invoiced in the
                 // audit.
@@ -213,7 +139,7 @@ namespace MiteNia.Gestion.Service
                 Old.Number = string.Empty;
                 Old.UserId = userId;
                 var invoice = GenericAssembler.AssemblerToView<Dao.SupplierInvoiceDao>(receipt);
-                invoice.GoodReceiptId = id;
+                invoice.ReceiptId = id;
                 invoice.Date = DateTime.Today;
                 invoice.IsValidated = false;
                 invoice.Number = await GetReference(ItemsEnum.SupplierInvoice, invoice.ExerciceId);

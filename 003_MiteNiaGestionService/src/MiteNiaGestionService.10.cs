@@ -33,11 +33,11 @@ namespace MiteNia.Gestion.Service
                 // it on another thread would throw.
                 using (var transaction = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
                 {
-                    var stockMovmentResult = await _miteNiaGestionDalService.Instance.GetStockMovementsAsync(SupplierInvoiceId: Id).ConfigureAwait(false);
+                    var stockMovmentResult = await _miteNiaGestionDalService.Instance.GetStockMovementsAsync(invoiceId: Id).ConfigureAwait(false);
 
                     // Only stock movements of type Increase are removed with the invoice;
                     // movements of other types linked to it are left in place.
-                    var stockMovements = stockMovmentResult?.List?.Where(a => a.TypeId == MovementTypeEnumDao.Increase);
+                    var stockMovements = stockMovmentResult?.List?.Where(a => a.TypeId == MovementTypeEnumDao.In);
 
                     if (stockMovements != null)
                         foreach (var timingModel in stockMovements)
@@ -53,7 +53,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(Common.Log.LProjectEnum.Gestion, ex);
+                Logger.TraceLog(Common.Log.LProjectEnum.GESTION_SERVICE, ex);
 
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
@@ -62,68 +62,7 @@ namespace MiteNia.Gestion.Service
             return message;
         }
 
-        //Invoice Items
-        public async Task<ServiceMessage<SupplierInvoiceItem>> DeleteSupplierInvoiceItemAsync(int id, int? userId)
-        {
-            var message = new ServiceMessage<SupplierInvoiceItem>();
 
-            try
-            {
-                Initialize();
-
-                message.IsOperationSuccess = true;
-
-                // The item is read before deletion so the audit entry can record its last state
-                // and the deleting user.
-                SupplierInvoiceItem oldItem = (await GetSupplierInvoiceItemsAsync(id: id).ConfigureAwait(false))?.List?.FirstOrDefault();
-                oldItem.UserId = userId;
-
-                await _miteNiaGestionDalService.Instance.DeleteSupplierInvoiceItemAsync(id).ConfigureAwait(false);
-                // The audit runs after the delete and outside any transaction, so an audit failure
-                // reports an error although the item is already gone.
-                await AddAudit("ItemDelete", newSupplierInvoiceItem: null, oldSupplierInvoiceItem: oldItem).ConfigureAwait(false);
-            }
-            catch (Exception ex)
-            {
-                Logger.TraceLog(Common.Log.LProjectEnum.Gestion, ex);
-
-                message.IsOperationSuccess = false;
-                message.ErrorMessage = ex.Message;
-            }
-
-            return message;
-        }
-
-        //Taxes
-        public async Task<ServiceMessage<SupplierInvoiceOtherTaxe>> DeleteSupplierInvoiceOtherTaxeAsync(int id, int? userId)
-        {
-            var message = new ServiceMessage<SupplierInvoiceOtherTaxe>();
-
-            try
-            {
-                Initialize();
-
-                message.IsOperationSuccess = true;
-
-                // The tax is read first so its state and the deleting user go into the audit after
-                // removal.
-                var oldItem = (await GetSupplierInvoiceOtherTaxesAsync(id: id).ConfigureAwait(false))?.List?.FirstOrDefault();
-
-                oldItem.UserId = userId;
-
-                await _miteNiaGestionDalService.Instance.DeleteSupplierInvoiceOtherTaxeAsync(id).ConfigureAwait(false);
-                await AddAudit("TaxDelete", newSupplierInvoiceOtherTaxe: null, oldSupplierInvoiceOtherTaxe: oldItem).ConfigureAwait(false);
-            }
-            catch (Exception ex)
-            {
-                Logger.TraceLog(Common.Log.LProjectEnum.Gestion, ex);
-
-                message.IsOperationSuccess = false;
-                message.ErrorMessage = ex.Message;
-            }
-
-            return message;
-        }
 
         public async Task<ServiceMessage<SupplierOrderItem>> DeleteSupplierOrderItemAsync(int id, int? userId)
         {
@@ -140,11 +79,11 @@ namespace MiteNia.Gestion.Service
 
                 await _miteNiaGestionDalService.Instance.DeleteSupplierOrderItemAsync(id).ConfigureAwait(false);
                 // The audit entry is recorded under the key "ItemUpdate".
-                await AddAudit("ItemUpdate", newSupplierOrderItem: null, oldSupplierOrderItem: oldItem).ConfigureAwait(false);
+                await AddAudit("ItemUpdate", newValue: null, oldValue: oldItem).ConfigureAwait(false);
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(Common.Log.LProjectEnum.Gestion, ex);
+                Logger.TraceLog(Common.Log.LProjectEnum.GESTION_SERVICE, ex);
 
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;

@@ -30,7 +30,7 @@ namespace MiteNia.Gestion.Service
         /// <returns>
         ///     The <see cref="Task" />.
         /// </returns>
-        public async Task<ServiceMessage<CustomerHaveItem>> GetCustomerHaveItemsAsync(int? id, int? haveId)
+        public async Task<ServiceMessage<CustomerHaveItem>> GetCustomerHaveItemsAsync(int? id = null, int? haveId = null)
         {
             // Failures never throw out of this method. The returned message always carries
             // IsOperationSuccess plus, on failure, the exception text in ErrorMessage, so callers
@@ -74,7 +74,7 @@ namespace MiteNia.Gestion.Service
             {
                 // Logged under the Services project before the message is filled, so the full
                 // exception stays in the log while the caller only sees ex.Message.
-                Logger.TraceLog(LProjectEnum.Services, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 serviceMessage.IsOperationSuccess = false;
                 serviceMessage.ErrorMessage = ex.Message;
             }
@@ -95,7 +95,7 @@ namespace MiteNia.Gestion.Service
         /// <returns>
         ///     The <see cref="Task" />.
         /// </returns>
-        public async Task<ServiceMessage<CustomerInvoiceItem>> GetCustomerInvoiceItemsAsync(int? id, int? invoiceId)
+        public async Task<ServiceMessage<CustomerInvoiceItem>> GetCustomerInvoiceItemsAsync(int? id = null, int? invoiceId = null)
         {
             // Same contract as GetCustomerHaveItemsAsync: errors are logged and reported in the
             // message, never thrown.
@@ -128,7 +128,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Services, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 serviceMessage.IsOperationSuccess = false;
                 serviceMessage.ErrorMessage = ex.Message;
             }
@@ -149,7 +149,7 @@ namespace MiteNia.Gestion.Service
         /// <returns>
         ///     The <see cref="Task" />.
         /// </returns>
-        public async Task<ServiceMessage<CustomerOrderItem>> GetCustomerOrderItemsAsync(int? id, int? orderId)
+        public async Task<ServiceMessage<CustomerOrderItem>> GetCustomerOrderItemsAsync(int? id = null, int? orderId = null)
         {
             // Same contract as the other item getters: the result flag and ErrorMessage replace
             // exceptions.
@@ -182,7 +182,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Services, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 serviceMessage.IsOperationSuccess = false;
                 serviceMessage.ErrorMessage = ex.Message;
             }
@@ -203,7 +203,7 @@ namespace MiteNia.Gestion.Service
         /// <returns>
         ///     The <see cref="Task" />.
         /// </returns>
-        public async Task<ServiceMessage<GoodDeliveryItem>> GetGoodDeliveryItemsAsync(int? id, int? deliveryId)
+        public async Task<ServiceMessage<GoodDeliveryItem>> GetGoodDeliveryItemsAsync(int? id = null, int? deliveryId = null)
         {
             // Same contract as the other item getters: errors come back in the message, not as
             // exceptions.
@@ -236,7 +236,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Services, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 serviceMessage.IsOperationSuccess = false;
                 serviceMessage.ErrorMessage = ex.Message;
             }

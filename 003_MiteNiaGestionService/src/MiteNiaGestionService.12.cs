@@ -7,10 +7,7 @@ using MiteNia.Common.Communication;
 using MiteNia.Common.Log;
 using MiteNia.Common.Pattern;
 using MiteNia.Gestion.Dal;
-using MiteNia.Gestion.Dal.Dao.Filter;
-using MiteNia.Gestion.Dal.Enums;
 using MiteNia.Gestion.Service.Assembler;
-using MiteNia.Gestion.Service.Core.Manager;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Interface;
 
@@ -23,50 +20,6 @@ namespace MiteNia.Gestion.Service
     {
 
         #region GoodReceipt
-        /// <summary>
-        /// Get bon de reception
-        /// </summary>
-        /// <param name="id"></param>
-        /// <param name="keyword"></param>
-        /// <param name="startDate"></param>
-        /// <param name="endDate"></param>
-        /// <param name="supplierId"></param>
-        /// <param name="statusId"></param>
-        /// <param name="exerciceId"></param>
-        /// <param name="orderId"></param>
-        /// <param name="page"></param>
-        /// <param name="size"></param>
-        /// <returns></returns>
-        public async Task<ServiceMessage<GoodReceipt>> GetGoodReceiptsAsync(int? id, string keyword, DateTime? startDate, DateTime? endDate, int? supplierId, int? statusId, int? exerciceId, int? orderId, int page, int size)
-        {
-            var response = new ServiceMessage<GoodReceipt>();
-            try
-            {
-                // Initialize runs inside the try, so a failure there is logged and reported in the
-                // response like any other error.
-                Initialize();
-                response.IsOperationSuccess = true;
-                // Every filter is passed through unchanged; the paging values page and size are
-                // applied by the data layer.
-                var result = await _miteNiaGestionDalService.Instance.GetGoodReceiptsAsync(id, keyword, startDate, endDate, supplierId, statusId, exerciceId, orderId, page, size);
-                // The null-conditional operators leave List null when the data layer returns no
-                // result or no list, rather than throwing.
-                response.List = result?.List?.ToGoodReceiptsList();
-                response.Pagination = result.Pagination.ToPagination();
-            }
-            catch (Exception exception)
-            {
-                // Errors are logged and then folded into the response instead of being rethrown,
-                // so the caller always gets a message back and must check IsOperationSuccess.
-                Logger.TraceLog(LProjectEnum.MiteNiaGestionService, exception);
-                response.IsOperationSuccess = false;
-                // Only the exception's message reaches the caller; the full exception goes to the
-                // log.
-                response.ErrorMessage = exception.Message;
-            }
-
-            return response;
-        }
 
         #endregion
         #region GoodReceiptItem
@@ -77,7 +30,7 @@ namespace MiteNia.Gestion.Service
         /// <param name="id"></param>
         /// <param name="receiptId"></param>
         /// <returns></returns>
-        public async Task<ServiceMessage<GoodReceiptItem>> GetGoodReceiptItemsAsync(int? id, int? receiptId)
+        public async Task<ServiceMessage<GoodReceiptItem>> GetGoodReceiptItemsAsync(int? id = null, int? receiptId = null)
         {
             var response = new ServiceMessage<GoodReceiptItem>();
             try
@@ -105,7 +58,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaGestionService, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 response.IsOperationSuccess = false;
                 response.ErrorMessage = exception.Message;
             }
@@ -123,7 +76,7 @@ namespace MiteNia.Gestion.Service
         /// <param name="id"></param>
         /// <param name="haveId"></param>
         /// <returns></returns>
-        public async Task<ServiceMessage<SupplierHaveItem>> GetSupplierHaveItemsAsync(int? id, int? haveId)
+        public async Task<ServiceMessage<SupplierHaveItem>> GetSupplierHaveItemsAsync(int? id = null, int? haveId = null)
         {
             var response = new ServiceMessage<SupplierHaveItem>();
             try
@@ -147,7 +100,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaGestionService, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 response.IsOperationSuccess = false;
                 response.ErrorMessage = exception.Message;
             }
@@ -165,7 +118,7 @@ namespace MiteNia.Gestion.Service
         /// <param name="id"></param>
         /// <param name="quotationId"></param>
         /// <returns></returns>
-        public async Task<ServiceMessage<QuotationItem>> GetQuotationItemsAsync(int? id, int? quotationId)
+        public async Task<ServiceMessage<QuotationItem>> GetQuotationItemsAsync(int? id = null, int? quotationId = null)
         {
             var response = new ServiceMessage<QuotationItem>();
             try
@@ -189,7 +142,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaGestionService, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 response.IsOperationSuccess = false;
                 response.ErrorMessage = exception.Message;
             }
@@ -207,7 +160,7 @@ namespace MiteNia.Gestion.Service
         /// <param name="id"></param>
         /// <param name="invoiceId"></param>
         /// <returns></returns>
-        public async Task<ServiceMessage<SupplierInvoiceItem>> GetSupplierInvoiceItemsAsync(int? id, int? invoiceId)
+        public async Task<ServiceMessage<SupplierInvoiceItem>> GetSupplierInvoiceItemsAsync(int? id = null, int? invoiceId = null)
         {
             var response = new ServiceMessage<SupplierInvoiceItem>();
             try
@@ -233,7 +186,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaGestionService, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 response.IsOperationSuccess = false;
                 response.ErrorMessage = exception.Message;
             }

@@ -44,13 +44,13 @@ namespace MiteNia.Gestion.Service
                     {
                         //Loading product
                         item.Product = (await this._miteNiaGestionDalService.Instance
-                            .GetProductsAsync(productId: item.ProductId, pageIndex: 1, pageSize: 200))?.List?.ToProductsList().FirstOrDefault();
+                            .GetProductsAsync(id: item.ProductId, page: 1, size: 200))?.List?.ToProductsList().FirstOrDefault();
                     }
                 }
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.ProjectMiteNiaGestionService, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 response.IsOperationSuccess = false;
                 response.ErrorMessage = ex.Message;
             }
@@ -79,13 +79,13 @@ namespace MiteNia.Gestion.Service
                     {
                         //Loading product
                         item.Product = (await this._miteNiaGestionDalService.Instance
-                            .GetProductsAsync(productId: item.ProductId, pageIndex: 1, pageSize: 200))?.List?.ToProductsList().FirstOrDefault();
+                            .GetProductsAsync(id: item.ProductId, page: 1, size: 200))?.List?.ToProductsList().FirstOrDefault();
                     }
                 }
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.ProjectMiteNiaGestionService, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 response.IsOperationSuccess = false;
                 response.ErrorMessage = ex.Message;
             }

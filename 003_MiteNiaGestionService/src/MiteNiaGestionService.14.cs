@@ -16,24 +16,13 @@ using System.ServiceModel.Channels;
 using System.ServiceModel.Dispatcher;
 using Matching = System.ServiceModel.Dispatcher.ClientRuntime;
 using System.Transactions;
-using MiteNia.Common.ServiceProxyModel.SecurityService;
 using MiteNia.Common.Log;
 using MiteNia.Common;
-using MiteNia.Common.Log.Module;
-using MiteNia.Gestion.Service.Caching;
-using MiteNia.Gestion.Service.Common;
-using MiteNia.Common.ServiceProxyModel.HrService;
-using MiteNia.Common.ServiceProxyModel.BackgroundService;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
-using MiteNia.Common.ServiceProxyModel.Common.Data.Enum;
-using MiteNia.Common.Notification;
-using MiteNia.Gestion.Service.Data.Vat;
-using MiteNia.Gestion.Dal.Dao.Order;
 
 namespace MiteNia.Gestion.Service
 {
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, ConcurrencyMode = ConcurrencyMode.Multiple)]
     public partial class MiteNiaGestionService : IMiteNiaGestionService
     {
         #region Address
@@ -74,7 +63,7 @@ namespace MiteNia.Gestion.Service
 
                     // An unchanged type is reset to Undefined on the previous copy, so the audit
                     // only carries a type when it actually changed.
-                    if (previousAddressData.TypeId == address.TypeId) previousAddressData.TypeId = AddressTypeEnum.Undefined;
+                    if (previousAddressData.TypeId == address.TypeId) previousAddressData.TypeId = AddressTypeEnum.ALL;
 
                     await AddAudit("AddressUpdate", previousAddressData, address);
                 }
@@ -83,7 +72,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.ServiceWcf, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
 
                 sm.IsOperationSuccess = false;
                 sm.ErrorMessage = ex.Message;
@@ -94,6 +83,41 @@ namespace MiteNia.Gestion.Service
         #endregion
 
         #region Contact
+
+        /// <summary>
+        /// Reads one contact by its id; the list is empty when none has it.
+        /// </summary>
+        public async Task<ServiceMessage<Contact>> GetContactsAsync(int id)
+        {
+            var sm = new ServiceMessage<Contact>();
+
+            try
+            {
+                Initialize();
+
+                sm.IsOperationSuccess = true;
+                sm.List = Assembler.Assembler.ToContactsList(await _miteNiaGestionDalService.Instance.GetContactsAsync(id, null, null));
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
+
+                sm.IsOperationSuccess = false;
+                sm.ErrorMessage = ex.Message;
+            }
+
+            return sm;
+        }
+
+        /// <summary>
+        /// Contacts are audited under the customer or supplier they belong to, as addresses are.
+        /// </summary>
+        private async Task AddAudit(string action, Contact oldValue, Contact newValue)
+        {
+            string type = newValue.CustomerId != null ? ItemsEnum.Customer.ToString() : ItemsEnum.Supplier.ToString();
+            int? id = newValue.CustomerId != null ? newValue.CustomerId : newValue.SupplierId;
+            await AddAudit(action, type, id ?? default(int), newValue.UserId ?? 1, oldValue, newValue);
+        }
 
         /// <summary>
         /// Same create-or-update flow as addresses, auditing contacts under ContactAdd and
@@ -136,7 +160,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.ServiceWcf, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
 
                 sm.IsOperationSuccess = false;
                 sm.ErrorMessage = ex.Message;

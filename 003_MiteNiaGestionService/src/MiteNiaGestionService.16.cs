@@ -17,7 +17,6 @@ using System.Transactions;
 
 namespace MiteNia.Gestion.Service
 {
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, ConcurrencyMode = ConcurrencyMode.Multiple)]
     public partial class MiteNiaGestionService : IMiteNiaGestionService
     {
         public async Task<ServiceMessage<CustomerHave>> SaveCustomerHaveAsync(CustomerHave customerHave)
@@ -108,7 +107,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.CustomerHave, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 serviceMessage.IsOperationSuccess = false;
                 // Any exception text containing "unique" is reported as a duplicate note number.
                 if (ex.Message.ToLower().Contains("unique"))
@@ -153,7 +152,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.CustomerHave, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 serviceMessage.IsOperationSuccess = false;
                 serviceMessage.ErrorMessage = ex.Message;
             }

@@ -16,7 +16,6 @@ using MiteNia.Gestion.Service.Interface;
 
 namespace MiteNia.Gestion.Service
 {
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, ConcurrencyMode = ConcurrencyMode.Multiple)]
     public partial class MiteNiaGestionService : IMiteNiaGestionService
     {
         #region [ CustomerInvoice ]
@@ -113,7 +112,7 @@ namespace MiteNia.Gestion.Service
                             // Id; if no line matches, ItemId becomes null. Lines are saved first
                             // so their Ids exist here.
                             if (taxe.Item != null)
-                                taxe.ItemId = customerInvoice.Items?.FirstOrDefault(x => x.Item.Id == taxe.Item.Id)?.Id;
+                                taxe.ItemId = customerInvoice.Items?.FirstOrDefault(x => x.Product.Id == taxe.Item.Id)?.Id;
                             var otherTaxeResult = await SaveCustomerInvoiceOtherTaxeAsync(taxe);
                             if (!otherTaxeResult.IsOperationSuccess)
                                 throw new OperationCanceledException(otherTaxeResult.ErrorMessage);
@@ -151,7 +150,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Service, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 result.IsOperationSuccess = false;
                 // A message containing "unique" is taken to be a unique-key violation on the
                 // invoice number and is reported in French with that number.
@@ -171,52 +170,6 @@ namespace MiteNia.Gestion.Service
 
         #region [ CustomerInvoiceItem ]
         #region [ Save ]
-        /// <summary>
-        /// Creates the line when Id is 0, otherwise updates it; failures are returned in the
-        /// message rather than thrown.
-        /// </summary>
-        public async Task<ServiceMessage<CustomerInvoiceItem>> SaveCustomerInvoiceItemAsync(CustomerInvoiceItem customerInvoiceItem)
-        {
-            var result = new ServiceMessage<CustomerInvoiceItem>();
-
-            try
-            {
-                //requirement
-                Initialize();
-                result.IsOperationSuccess = true;
-
-                #region [ Create ]
-                if (customerInvoiceItem.Id == 0)
-                {
-                    customerInvoiceItem.Id = (await _miteNiaGestionDalService.Instance.CreateCustomerInvoiceItemAsync(Assembler.Assembler.ToCustomerInvoiceItemDao(customerInvoiceItem))).Id;
-                    await AddAudit(LogType.ItemAdd.ToString(), null, customerInvoiceItem);
-                }
-                #endregion
-
-                #region [ Update ]
-                else
-                {
-                    // The stored line is read before the update so the audit records both the
-                    // previous and new values.
-                    var Old = (await GetCustomerInvoiceItemsAsync(customerInvoiceItem.Id))?.List?.FirstOrDefault();
-
-                    await _miteNiaGestionDalService.Instance.UpdateCustomerInvoiceItemAsync(Assembler.Assembler.ToCustomerInvoiceItemDao(customerInvoiceItem));
-                    await AddAudit(LogType.ItemUpdate.ToString(), Old, customerInvoiceItem);
-
-                }
-                #endregion
-
-                result.List = new List<CustomerInvoiceItem>() { customerInvoiceItem };
-            }
-            catch (Exception ex)
-            {
-                Logger.TraceLog(LProjectEnum.Service, ex);
-                result.IsOperationSuccess = false;
-                result.ErrorMessage = ex.Message;
-            }
-
-            return result;
-        }
         #endregion
         #endregion
     }

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using System.Transactions;
 using MiteNia.Common.Communication;
 using MiteNia.Common.Log;
-using MiteNia.Common.Wcf;
 using MiteNia.Gestion.Dal;
 using MiteNia.Gestion.Dal.Dao;
 using MiteNia.Gestion.Service.Assembler;
@@ -61,7 +60,7 @@ namespace MiteNia.Gestion.Service
             catch (Exception ex)
             {
 
-                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTIONSERVICE, ex);
+                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_SERVICE, ex);
                 serviceMessage.IsOperationSuccess = false;
                 serviceMessage.ErrorMessage = ex.Message;
             }
@@ -144,7 +143,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTIONSERVICE, ex);
+                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_SERVICE, ex);
                 serviceMessage.IsOperationSuccess = false;
                 // Any error whose text mentions "unique" is reported as a duplicate order number,
                 // whatever constraint actually failed.
@@ -163,42 +162,6 @@ namespace MiteNia.Gestion.Service
 
 		#region CustomerOrderItem
         
-        public async Task<ServiceMessage<CustomerOrderItem>> SaveCustomerOrderItemAsync(CustomerOrderItem customerOrderItem)
-        {
-            var serviceMessage = new ServiceMessage<CustomerOrderItem>();
-            try
-            {
-                Initialize();
-
-                serviceMessage.IsOperationSuccess = true;
-
-                if (customerOrderItem.Id == 0)
-                {
-                    var result = await _miteNiaGestionDalService.Instance.CreateCustomerOrderItemAsync(Assembler.Assembler.ToCustomerOrderItemDao(customerOrderItem));
-
-                    customerOrderItem.Id = result.Id;
-
-                }
-                else
-                {
-                    // Read before the update but not audited for single lines.
-                    var customerOrderItemBefore = (await GetCustomerOrderItemsAsync(customerOrderItem.Id)).List?.FirstOrDefault();
-
-                    await _miteNiaGestionDalService.Instance.UpdateCustomerOrderItemAsync(Assembler.Assembler.ToCustomerOrderItemDao(customerOrderItem));
-
-                }
-
-                serviceMessage.List = new List<CustomerOrderItem> { customerOrderItem };
-            }
-            catch (Exception ex)
-            {
-
-                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTIONSERVICE, ex);
-                serviceMessage.IsOperationSuccess = false;
-                serviceMessage.ErrorMessage = ex.Message;
-            }
-            return serviceMessage;
-        }
         
         
         #endregion

@@ -6,17 +6,13 @@ using System.Runtime.Remoting;
 using System.ServiceModel;
 using System.Security.Permissions;
 using System.Threading.Tasks;
-using MiteNia.Common.Security;
-using MiteNia.Common.Audit.Exceptions;
 using System.Transactions;
 using MiteNia.Common.Communication;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Dal;
 using MiteNia.Gestion.Service.Interface;
 using MiteNia.Gestion.Service.Assembler;
-using MiteNia.Common.Collections;
 using MiteNia.Common.Pattern;
-using MiteNia.Gestion.Service.Exceptions;
 using MiteNia.Gestion.Service.Data.Enum;
 using MiteNia.Common.Log;
 
@@ -59,7 +55,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, e);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, e);
                 ret.IsOperationSuccess = false;
                 ret.ErrorMessage = e.Message;
             }
@@ -162,7 +158,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, e);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, e);
                 ret.IsOperationSuccess = false;
                 // A unique-constraint failure is taken as a duplicate delivery number and reported
                 // with that number; any other error message is passed through unchanged.
@@ -178,39 +174,6 @@ namespace MiteNia.Gestion.Service
 
         #region GoodDeliveryItem
 
-        public async Task<ServiceMessage<GoodDeliveryItem>> SaveGoodDeliveryItemAsync(GoodDeliveryItem goodDeliveryItem)
-        {
-            var ret = new ServiceMessage<GoodDeliveryItem>();
-            try
-            {
-                Initialize();
-
-                ret.IsOperationSuccess = true;
-                if (goodDeliveryItem.Id == default(int))
-                {
-                    var item = goodDeliveryItem;
-                    var id = await _miteNiaGestionDalService.Instance.CreateGoodDeliveryItemAsync(goodDeliveryItem.ToGoodDeliveryItemDao());
-                    item.Id = id.Id;
-                    await AddAudit("ItemAdd", null, goodDeliveryItem);
-                }
-                else
-                {
-                    var lastStateGoodDeliveryItem = await GetGoodDeliveryItemsAsync(goodDeliveryItem.Id);
-                    var storedItem = lastStateGoodDeliveryItem?.List?.FirstOrDefault();
-                    await _miteNiaGestionDalService.Instance.UpdateGoodDeliveryItemAsync(goodDeliveryItem.ToGoodDeliveryItemDao());
-                    await AddAudit("ItemUpdate", storedItem, goodDeliveryItem);
-                }
-
-                ret.List = new List<GoodDeliveryItem>() { goodDeliveryItem };
-            }
-            catch (Exception e)
-            {
-                Logger.TraceLog(LProjectEnum.Gestion, e);
-                ret.IsOperationSuccess = false;
-                ret.ErrorMessage = e.Message;
-            }
-            return ret;
-        }
        
         #endregion
 

@@ -132,7 +132,7 @@ namespace MiteNia.Gestion.Service
             catch (Exception exc)
             {
                 Exception exception = exc;
-                Logger.TraceLog(LProjectEnum.MANAGEMENTDALSERVICE, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 srvMsg.IsOperationSuccess = false;
                 // Any error whose message contains "unique" is reported as a duplicate quotation
                 // number, whatever constraint actually failed.
@@ -198,7 +198,7 @@ namespace MiteNia.Gestion.Service
             catch (Exception exc)
             {
                 Exception exception = exc;
-                Logger.TraceLog(LProjectEnum.MANAGEMENTDALSERVICE, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 srvMsg.IsOperationSuccess = false;
                 srvMsg.ErrorMessage = exception.Message;
             }

@@ -15,7 +15,6 @@ using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
 using MiteNia.Gestion.Service.Inputs;
 using MiteNia.Gestion.Service.Interface;
-using MiteNia.Gestion.Service.Constants;
 using System.ServiceModel;
 using System.Transactions;
 using System.ServiceModel.Channels;
@@ -64,7 +63,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (System.Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia_Gestion_Service, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 msg.IsOperationSuccess = false;
                 msg.ErrorMessage = ex.Message;
             }
@@ -96,7 +95,7 @@ namespace MiteNia.Gestion.Service
                             var item = product;
                             // A reference is generated only when the caller left it blank,
                             // whitespace included. A supplied reference is kept as is.
-                            item.InternalReference = await GetReference(ItemsEnum.ArticleReference, companyId: product.CompanyId);
+                            item.InternalReference = await GetReference(ItemsEnum.Product, companyId: product.CompanyId);
                         }
 
                         // A new product gets an Etag at creation, so its first update has a value
@@ -193,27 +192,12 @@ namespace MiteNia.Gestion.Service
             }
             catch (System.Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia_Gestion_Service, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 msg.IsOperationSuccess = false;
                 msg.ErrorMessage = ex.Message;
             }
             return msg;
         }
 
-        public async Task<ServiceMessage<ProductPrice>> SaveProductPriceAsync(ProductPrice productPrice)
-        {
-            var msg = new ServiceMessage<ProductPrice>();
-            try
-            {
-                msg.List = new List<ProductPrice> { productPrice };
-            }
-            catch (System.Exception ex)
-            {
-                Logger.TraceLog(LProjectEnum.MiteNia_Gestion_Service, ex);
-                msg.IsOperationSuccess = false;
-                msg.ErrorMessage = ex.Message;
-            }
-            return msg;
-        }
     }
 }

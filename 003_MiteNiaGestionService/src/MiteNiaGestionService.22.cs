@@ -1,15 +1,12 @@
 using MiteNia.Common.Communication;
 using MiteNia.Common.Exception;
-using MiteNia.Common.Helper;
 using MiteNia.Common.Log;
 using MiteNia.Common.Pattern;
-using MiteNia.Common.Service;
 using MiteNia.Gestion.Dal;
 using MiteNia.Gestion.Dal.Dao;
 using MiteNia.Gestion.Service.Assembler;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
-using MiteNia.Gestion.Service.Helper;
 using MiteNia.Gestion.Service.Interface;
 using System;
 using System.Collections.Generic;
@@ -29,90 +26,6 @@ namespace MiteNia.Gestion.Service
 
         #region Supplier
 
-        /// <summary>
-        /// Create supplier.
-        /// </summary>
-        /// <param name="supplier">Supplier.</param>
-        public async Task<ServiceMessage<Supplier>> CreateSupplierAsync(Supplier supplier)
-        {
-            var serviceMessage = new ServiceMessage<Supplier>();
-            try
-            {
-                if (supplier == null)
-                {
-                    serviceMessage.Status = ServiceStatus.Fail;
-                    serviceMessage.Comment = "Paramètre invalide.";
-                    return serviceMessage;
-                }
-
-                // ReadUncommitted lets the numbering and inserts run without waiting on other
-                // writers; AsyncFlow is required so the scope follows the awaits.
-                using (var ts = new TransactionScope(TransactionScopeOption.Required,
-                    new TransactionOptions { IsolationLevel = IsolationLevel.ReadUncommitted }, TransactionScopeAsyncFlowOption.Enabled))
-                {
-                    // Forcing Id to 0 makes the call always create, even if the caller sent an
-                    // existing id.
-                    supplier.Id = 0;
-                    supplier.Number = await GetReference(ItemsEnum.Supplier, supplier.ExerciceId);
-
-                    // Create supplier
-                    SupplierDao supplierDao = Assembler.Assembler.ToSupplierDao(supplier);
-                    SupplierDao supplierDaoCreated = await _miteNiaGestionDalService.Instance.CreateSupplierAsync(supplierDao);
-                    supplier.Id = supplierDaoCreated.Id;
-
-                    // Create contacts
-                    if (supplier.Contacts != null)
-                    {
-                        foreach (Contact contact in supplier.Contacts)
-                        {
-                            // Each contact is linked to the newly created supplier's id,
-                            // overriding whatever the caller set.
-                            contact.ItemId = supplier.Id;
-                            var serviceMessageContact = await CreateContactAsync(contact);
-                            if (serviceMessageContact.Status == ServiceStatus.Fail)
-                            {
-                                // Throwing, instead of returning, leaves the scope without
-                                // Complete, so the supplier and any items already created are
-                                // rolled back.
-                                throw new MiteNiaGestionServiceException(serviceMessageContact.Comment);
-                            }
-                            contact.Id = serviceMessageContact.Result.Id;
-                        }
-                    }
-
-                    // Create addresses
-                    if (supplier.Addresses != null)
-                    {
-                        foreach (Address address in supplier.Addresses)
-                        {
-                            address.ItemId = supplier.Id;
-                            var serviceMessageAddress = await CreateAddressAsync(address);
-                            if (serviceMessageAddress.Status == ServiceStatus.Fail)
-                            {
-                                // Same as for contacts: a failed address discards the whole
-                                // supplier.
-                                throw new MiteNiaGestionServiceException(serviceMessageAddress.Comment);
-                            }
-                            address.Id = serviceMessageAddress.Result.Id;
-                        }
-                    }
-
-                    // Complete must stay after every child insert; calling it earlier would commit
-                    // a partial supplier.
-                    ts.Complete();
-                    serviceMessage.Result = supplier;
-                }
-            }
-            catch (System.Exception ex)
-            {
-                // Every failure, including a rollback, is reported as Fail with the exception
-                // attached and is not rethrown.
-                serviceMessage.Status = ServiceStatus.Fail;
-                serviceMessage.Exception = new MiteNiaGestionServiceException(ex.Message, ex);
-                this.Log().Error(ex.Message, ex);
-            }
-            return serviceMessage;
-        }
         #endregion Supplier
 
         #region Stock Movement
@@ -127,7 +40,7 @@ namespace MiteNia.Gestion.Service
             // editing its quantity leaves warehouse and product stock as they are.
             if (stockMovement.Id == 0)
             {
-                stockMovement.Number = await GetReference(ItemsEnum.StockMovement, stockMovement.ExerciceId);
+                stockMovement.Number = await GetReference(ItemsEnum.StockMouvment, stockMovement.ExerciceId);
                 StockMovementDao stockMovementDao = await _miteNiaGestionDalService.Instance.CreateStockMovementAsync(Assembler.Assembler.ToStockMovementDao(stockMovement));
                 stockMovement.Id = stockMovementDao.Id;
                 List<ProductWarehouseDao> productWarehouses = await _miteNiaGestionDalService.Instance.GetProductWarehousesAsync(productId: stockMovement.ProductId);
@@ -174,7 +87,7 @@ namespace MiteNia.Gestion.Service
 
                 // Uses the first product of the first page for this id; a missing product makes
                 // the next line throw a NullReferenceException.
-                ProductDao productDao = (await _miteNiaGestionDalService.Instance.GetProductsAsync(stockMovement.ProductId, pageNumber: 1, pageSize: 200))?.List?.FirstOrDefault();
+                ProductDao productDao = (await _miteNiaGestionDalService.Instance.GetProductsAsync(stockMovement.ProductId, page: 1, size: 200))?.List?.FirstOrDefault();
                 // The product's average unit cost is replaced by the value on the movement, not
                 // recomputed here.
                 productDao.Cmup = stockMovement.Cmup;

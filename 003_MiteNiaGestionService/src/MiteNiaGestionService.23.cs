@@ -19,46 +19,10 @@ namespace MiteNia.Gestion.Service
 
     #endregion " using "
 
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, ConcurrencyMode = ConcurrencyMode.Multiple)]
     public partial class MiteNiaGestionService : IMiteNiaGestionService
     {
         #region "SupplierHaveItem"
 
-        /// <summary>
-        /// Id 0 means insert, anything else update. Errors are caught and returned in the message
-        /// with IsOperationSuccess set to false.
-        /// </summary>
-        public async Task<ServiceMessage<Data.SupplierHaveItem>> SaveSupplierHaveItemAsync(Data.SupplierHaveItem supplierHaveItem)
-        {
-            var sm = new ServiceMessage<Data.SupplierHaveItem>();
-            try
-            {
-                Initialize();
-                sm.IsOperationSuccess = true;
-                if (supplierHaveItem.Id == 0)
-                {
-                    var supplierHaveItemDao = await _miteNiaGestionDalService.Instance.CreateSupplierHaveItemAsync(supplierHaveItem.ToSupplierHaveItemDao());
-                    supplierHaveItem.Id = supplierHaveItemDao.Id;
-                    await AddAudit("ItemAdd", null, supplierHaveItem);
-                }
-                else
-                {
-                    // The previous state is read before updating so the audit records the before
-                    // and after values.
-                    var oldSupplierHaveItem = (await GetSupplierHaveItemsAsync(supplierHaveItem.Id)).List?.FirstOrDefault();
-                    await _miteNiaGestionDalService.Instance.UpdateSupplierHaveItemAsync(supplierHaveItem.ToSupplierHaveItemDao());
-                    await AddAudit("ItemUpdate", oldSupplierHaveItem, supplierHaveItem);
-                }
-                sm.List = new List<Data.SupplierHaveItem> { supplierHaveItem };
-            }
-            catch (Exception ex)
-            {
-                Logger.TraceLog(LProjectEnum.GestionService, ex);
-                sm.IsOperationSuccess = false;
-                sm.ErrorMessage = ex.Message;
-            }
-            return sm;
-        }
 
         #endregion "SupplierHaveItem"
 
@@ -143,7 +107,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 sm.IsOperationSuccess = false;
                 // Any error whose text contains "unique" is reported as a duplicate invoice
                 // number, since the number is what a user can change.
@@ -153,38 +117,6 @@ namespace MiteNia.Gestion.Service
             return sm;
         }
 
-        /// <summary>
-        /// Id 0 means insert, anything else update. Errors are caught and returned in the message,
-        /// never thrown; sm.List is not filled.
-        /// </summary>
-        public async Task<ServiceMessage<Data.SupplierInvoiceItem>> SaveSupplierInvoiceItemAsync(Data.SupplierInvoiceItem supplierInvoiceItem)
-        {
-            var sm = new ServiceMessage<Data.SupplierInvoiceItem>();
-            try
-            {
-                Initialize();
-                sm.IsOperationSuccess = true;
-                if (supplierInvoiceItem.Id == 0)
-                {
-                    var supplierInvoiceItemDao = await _miteNiaGestionDalService.Instance.CreateSupplierInvoiceItemAsync(supplierInvoiceItem.ToSupplierInvoiceItemDao());
-                    supplierInvoiceItem.Id = supplierInvoiceItemDao.Id;
-                    await AddAudit("ItemAdd", null, supplierInvoiceItem);
-                }
-                else
-                {
-                    var oldSupplierInvoiceItem = (await GetSupplierInvoiceItemsAsync(supplierInvoiceItem.Id)).List?.FirstOrDefault();
-                    await _miteNiaGestionDalService.Instance.UpdateSupplierInvoiceItemAsync(supplierInvoiceItem.ToSupplierInvoiceItemDao());
-                    await AddAudit("ItemUpdate", oldSupplierInvoiceItem, supplierInvoiceItem);
-                }
-            }
-            catch (Exception ex)
-            {
-                Logger.TraceLog(LProjectEnum.GestionService, ex);
-                sm.IsOperationSuccess = false;
-                sm.ErrorMessage = ex.Message;
-            }
-            return sm;
-        }
 
         #endregion "Supplier Invoice"
 

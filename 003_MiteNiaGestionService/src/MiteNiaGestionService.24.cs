@@ -6,12 +6,10 @@ using MiteNia.Common.Communication;
 using MiteNia.Common.Log;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Dal.Dao;
-using MiteNia.Gestion.Dal.Dao.Search;
 using MiteNia.Gestion.Service.Assembler;
 using MiteNia.Gestion.Service.Interface;
 using System;
 using System.Linq;
-using MiteNia.Common.Helper;
 
 namespace MiteNia.Gestion.Service
 {
@@ -62,7 +60,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 itemMessage.IsOperationSuccess = false;
                 // Errors are logged and returned in the message rather than thrown, so callers
                 // must check IsOperationSuccess.
@@ -112,7 +110,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 itemMessage.IsOperationSuccess = false;
                 itemMessage.ErrorMessage = ex.Message;
             }
@@ -145,7 +143,7 @@ namespace MiteNia.Gestion.Service
                         supplierOrder.Id = supplierOrderDao.Id;
 
                         // Ajout une trace
-                        await AddAudit(AuditLog.OrderAdd, null, supplierOrder);
+                        await AddAudit("OrderAdd", null, supplierOrder);
                     }
                     else
                     {
@@ -159,7 +157,7 @@ namespace MiteNia.Gestion.Service
 
 
                         // Ajout une trace
-                        await AddAudit(AuditLog.OrderUpdate, lastValue, supplierOrder);
+                        await AddAudit("OrderUpdate", lastValue, supplierOrder);
                     }
 
                     itemMessage.List = new List<SupplierOrder> { supplierOrder };
@@ -170,7 +168,7 @@ namespace MiteNia.Gestion.Service
                 }
                 catch (Exception ex)
                 {
-                    Logger.TraceLog(LProjectEnum.GestionService, ex);
+                    Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                     itemMessage.IsOperationSuccess = false;
                     itemMessage.ErrorMessage = ex.Message;
                 }

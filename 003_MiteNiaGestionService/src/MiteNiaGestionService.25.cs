@@ -12,7 +12,6 @@ namespace MiteNia.Gestion.Service
   using MiteNia.Common.Communication;
   using MiteNia.Common.Configuration;
   using MiteNia.Common.Log;
-  using MiteNia.Common.Task;
   using MiteNia.Gestion.Dal;
   using MiteNia.Gestion.Dal.Dao;
   using MiteNia.Gestion.Service.Assembler;
@@ -22,7 +21,6 @@ namespace MiteNia.Gestion.Service
 
   #endregion
 
-  [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, ConcurrencyMode = ConcurrencyMode.Multiple)]
   public partial class MiteNiaGestionService : IMiteNiaGestionService
   {
     #region Public Methods and Operators
@@ -128,7 +126,7 @@ namespace MiteNia.Gestion.Service
       }
       catch (Exception ex)
       {
-        Logger.TraceLog(LProjectEnum.Service, ex);
+        Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
         serviceMessage.IsOperationSuccess = false;
 
         // Any exception whose message contains "unique" is reported as a duplicate order number,
@@ -191,7 +189,7 @@ namespace MiteNia.Gestion.Service
       }
       catch (Exception ex)
       {
-        Logger.TraceLog(LProjectEnum.Service, ex);
+        Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
         serviceMessage.IsOperationSuccess = false;
         // Errors are returned rather than rethrown. Callers must check IsOperationSuccess.
         serviceMessage.ErrorMessage = ex.Message;

@@ -1,21 +1,13 @@
 #region Usings
 
 using MiteNia.Common.Assembler;
-using MiteNia.Common.Authentication;
-using MiteNia.Common.Authentication.Data;
-using MiteNia.Common.Authentication.Pattern;
-using MiteNia.Common.Data.Result;
-using MiteNia.Common.Exceptions.Business;
 using MiteNia.Common.Log;
 using MiteNia.Common.Pattern;
-using MiteNia.Common.Resource;
 using MiteNia.Gestion.Dal;
 using MiteNia.Gestion.Dal.Dao;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
-using MiteNia.Gestion.Service.Data.Mapping;
 using MiteNia.Gestion.Service.Interface;
-using MiteNia.Gestion.Service.Resources;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -74,7 +66,7 @@ namespace MiteNia.Gestion.Service
                 invoice.IsValidated = false;
                 // The number is drawn from the sequence of the exercice copied from the order, so
                 // it must run after the assembler copy.
-                invoice.Number = await GetReference(ItemsEnum.CustomerInvoice, referenceId: invoice.ExerciceId);
+                invoice.Number = await GetReference(ItemsEnum.CustomerInvoice, exerciceId: invoice.ExerciceId);
 
                 // The invoice is created before its lines because each line takes invoice.Id, read
                 // after this call.
@@ -122,7 +114,7 @@ namespace MiteNia.Gestion.Service
                 delivery.Date = DateTime.Today;
                 delivery.IsValidated = false;
                 // Same exercice-based numbering as invoices, but from the GoodDelivery sequence.
-                delivery.Number = await GetReference(ItemsEnum.GoodDelivery, referenceId: delivery.ExerciceId);
+                delivery.Number = await GetReference(ItemsEnum.GoodDelivery, exerciceId: delivery.ExerciceId);
 
                 // Creation precedes the lines because each line takes delivery.Id.
                 await _miteNiaGestionDalService.Instance.CreateGoodDeliveryAsync(delivery);

@@ -7,11 +7,8 @@ using System.Linq.Expressions;
 using System.Threading.Tasks;
 
 using MiteNia.Common.Assembler;
-using MiteNia.Common.Service.Base;
-using MiteNia.Common.Service.Base.Config;
 using MiteNia.Gestion.Dal;
 using MiteNia.Gestion.Dal.Dao;
-using MiteNia.Gestion.Dal.Entity;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
 using MiteNia.Gestion.Service.Interface;
@@ -32,7 +29,7 @@ namespace MiteNia.Gestion.Service
             // Each of the three lookups filters on quotationId. Finding any match of any kind
             // blocks a new conversion, so a quote can be transferred only once, whatever the
             // target.
-            var customerInvoice = await _miteNiaGestionDalService.Instance.GetCustomerInvoicesAsync(quotationId: id, take: 200);
+            var customerInvoice = await _miteNiaGestionDalService.Instance.GetCustomerInvoicesAsync(quotationId: id, size: 200);
 
             // The message quotes only the first matching document's number.
             if (customerInvoice != null && customerInvoice.List.Any())
@@ -40,21 +37,21 @@ namespace MiteNia.Gestion.Service
 
             var customerOrder = await _miteNiaGestionDalService.Instance.GetCustomerOrdersAsync(
                 quotationId: id,
-                take: 200);
+                size: 200);
 
             if (customerOrder != null && customerOrder.List.Any())
                 throw new InvalidOperationException("L'operation n'est pas réussi, ce devis est déjà transferé en commande N° " + customerOrder.List.First().Number);
 
             var goodDelivery = await _miteNiaGestionDalService.Instance.GetGoodDeliverysAsync(
                 quotationId: id,
-                take: 200);
+                size: 200);
 
             if (goodDelivery != null && goodDelivery.List.Any())
                 throw new InvalidOperationException("L'operation n'est pas réussi, ce devis est déjà transferé en bn de livraison N° " + goodDelivery.List.First().Number);
 
             var quotation = (await _miteNiaGestionDalService.Instance.GetQuotationsAsync(
                 id: id,
-                take: 200))?.List.FirstOrDefault();
+                size: 200))?.List.FirstOrDefault();
 
             // This snapshot is taken before the quotation is changed below. It becomes the old
             // value of the Transfer audit, so it must stay ahead of the update.

@@ -29,7 +29,7 @@ namespace MiteNia.Gestion.Service
         {
             List<string> result = null;
 
-            var orderInvoice = await _miteNiaGestionDalService.Instance.GetSupplierInvoicesAsync(referenceId: id);
+            var orderInvoice = await _miteNiaGestionDalService.Instance.GetSupplierInvoicesAsync(orderId: id);
 
             // Either existing invoice or goods receipt referencing this order blocks the transfer.
             // The message names the first one found.
@@ -38,7 +38,7 @@ namespace MiteNia.Gestion.Service
                 throw new InvalidOperationException("L'operation n'est pas réussi, cette commande est déjà transferée en facture N° " + orderInvoice.List.First().Number);
             }
 
-            var goodRecipt = await _miteNiaGestionDalService.Instance.GetGoodReceiptsAsync(referenceId: id);
+            var goodRecipt = await _miteNiaGestionDalService.Instance.GetGoodReceiptsAsync(orderId: id);
 
             if (goodRecipt != null && goodRecipt.List != null && goodRecipt.List.Any())
             {

@@ -1,7 +1,5 @@
 using MiteNia.Common;
 using MiteNia.Common.Communication;
-using MiteNia.Common.Cryptograghy;
-using MiteNia.Common.Extension;
 using MiteNia.Common.Log;
 using MiteNia.Common.Pattern;
 using MiteNia.Common.Util;
@@ -10,8 +8,6 @@ using MiteNia.Gestion.Dal.Dao;
 using MiteNia.Gestion.Dal.Dao.Enum;
 using MiteNia.Gestion.Service.Assembler;
 using MiteNia.Gestion.Service.Data;
-using MiteNia.Gestion.Service.Data.Cellar;
-using MiteNia.Gestion.Service.Data.CommandsEnums;
 using MiteNia.Gestion.Service.Data.Enum;
 using MiteNia.Gestion.Service.Interface;
 using System;
@@ -51,7 +47,7 @@ namespace MiteNia.Gestion.Service
                         // The reference number is taken inside the transaction, so if a later step
                         // throws, the number allocation is rolled back with the payment instead of
                         // being used up.
-                        supplierPayment.Number = await GetReference(ItemsEnum.SupplierPayment, supplierPayment.ExerciceId, null);
+                        supplierPayment.Number = await GetReference(ItemsEnum.SupplierRegulation, supplierPayment.ExerciceId, null);
                         // The new payment id is needed before any item is written, because each
                         // item row carries it as PaymentId.
                         supplierPayment.Id = (await _miteNiaGestionDalService.Instance.CreateSupplierPaymentAsync(Assembler.Assembler.ToSupplierPaymentDao(supplierPayment))).Id;
@@ -84,7 +80,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -111,8 +107,8 @@ namespace MiteNia.Gestion.Service
                     // Invoice rows are read first and order rows are appended to the same list, so
                     // both kinds of item linked to the payment are detached and have their status
                     // reverted in one pass.
-                    var itemsDao = await _miteNiaGestionDalService.Instance.GetPaymentItemsAsync(id, ItemsEnumDao.Invoice);
-                    itemsDao.AddRange(await _miteNiaGestionDalService.Instance.GetPaymentItemsAsync(id, ItemsEnumDao.Order));
+                    var itemsDao = await _miteNiaGestionDalService.Instance.GetPaymentItemsAsync(id, ItemsEnumDao.SupplierInvoice);
+                    itemsDao.AddRange(await _miteNiaGestionDalService.Instance.GetPaymentItemsAsync(id, ItemsEnumDao.SupplierOrder));
 
                     var items = itemsDao?.ToPaymentItemsList();
                     // The right-hand side is still evaluated when items is null, because the
@@ -144,7 +140,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -180,7 +176,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -206,7 +202,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -249,7 +245,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -281,7 +277,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -309,7 +305,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -348,7 +344,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -379,7 +375,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -405,7 +401,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -447,7 +443,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -475,7 +471,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -537,7 +533,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -559,7 +555,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -585,7 +581,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }

@@ -1,5 +1,4 @@
 using MiteNia.Gestion.Dal;
-using MiteNia.Gestion.Service.Common;
 using MiteNia.Gestion.Service.Interface;
 using System;
 using System.Collections.Generic;
@@ -51,7 +50,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exp)
             {
-                Logger.TraceLog(LProjectEnum.ZalreniaServices, exp);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exp);
                 message.IsOperationSuccess = false;   // operation not successfull
                 message.ErrorMessage = exp.Message;   // error message to return to the client
             }
@@ -75,7 +74,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exp)
             {
-                Logger.TraceLog(LProjectEnum.ZalreniaServices, exp);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exp);
                 message.IsOperationSuccess = false;   // operation not successfull
                 message.ErrorMessage = exp.Message;   // error message to return to the client
             }
@@ -105,7 +104,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exp)
             {
-                Logger.TraceLog(LProjectEnum.ZalreniaServices, exp);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exp);
                 message.IsOperationSuccess = false;   // operation not successfull
                 message.ErrorMessage = exp.Message;   // error message to return to the client
             }
@@ -141,7 +140,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exp)
             {
-                Logger.TraceLog(LProjectEnum.ZalreniaServices, exp);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exp);
                 message.IsOperationSuccess = false;   // operation not successfull
                 message.ErrorMessage = exp.Message;   // error message to return to the client
             }
@@ -165,7 +164,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exp)
             {
-                Logger.TraceLog(LProjectEnum.ZalreniaServices, exp);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exp);
                 message.IsOperationSuccess = false;   // operation not successfull
                 message.ErrorMessage = exp.Message;   // error message to return to the client
             }
@@ -194,7 +193,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exp)
             {
-                Logger.TraceLog(LProjectEnum.ZalreniaServices, exp);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exp);
                 message.IsOperationSuccess = false;   // operation not successfull
                 message.ErrorMessage = exp.Message;   // error message to return to the client
             }
@@ -241,7 +240,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exp)
             {
-                Logger.TraceLog(LProjectEnum.ZalreniaServices, exp);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exp);
                 message.IsOperationSuccess = false;   // operation not successfull
                 message.ErrorMessage = exp.Message;   // error message to return to the client
             }
@@ -265,7 +264,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exp)
             {
-                Logger.TraceLog(LProjectEnum.ZalreniaServices, exp);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exp);
                 message.IsOperationSuccess = false;   // operation not successfull
                 message.ErrorMessage = exp.Message;   // error message to return to the client
             }
@@ -305,7 +304,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exp)
             {
-                Logger.TraceLog(LProjectEnum.ZalreniaServices, exp);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exp);
                 message.IsOperationSuccess = false;   // operation not successfull
                 message.ErrorMessage = exp.Message;   // error message to return to the client
             }
@@ -333,7 +332,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exp)
             {
-                Logger.TraceLog(LProjectEnum.ZalreniaServices, exp);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exp);
                 message.IsOperationSuccess = false;   // operation not successfull
                 message.ErrorMessage = exp.Message;   // error message to return to the client
             }
@@ -369,7 +368,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exp)
             {
-                Logger.TraceLog(LProjectEnum.ZalreniaServices, exp);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exp);
                 message.IsOperationSuccess = false;   // operation not successfull
                 message.ErrorMessage = exp.Message;   // error message to return to the client
             }
@@ -393,7 +392,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exp)
             {
-                Logger.TraceLog(LProjectEnum.ZalreniaServices, exp);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exp);
                 message.IsOperationSuccess = false;   // operation not successfull
                 message.ErrorMessage = exp.Message;   // error message to return to the client
             }

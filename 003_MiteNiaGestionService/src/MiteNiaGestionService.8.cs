@@ -1,12 +1,7 @@
 using MiteNia.Common.Assembler;
 using MiteNia.Common.Communication;
-using MiteNia.Common.Communication.Exceptions;
-using MiteNia.Common.EF;
 using MiteNia.Common.Log;
-using MiteNia.Common.OData;
 using MiteNia.Common.Pattern;
-using MiteNia.Common.Security;
-using MiteNia.Common.Service;
 using MiteNia.Common.Utilities;
 using MiteNia.Gestion.Dal;
 using MiteNia.Gestion.Dal.Dao;
@@ -45,7 +40,7 @@ namespace MiteNia.Gestion.Service
                             // The quantity on hand before this movement is stored on every
                             // movement, entries and exits alike.
                             obj.OldQuantity = currentTotalQuantity;
-                            if (obj.TypeId == MovementTypeEnumDao.Entry)
+                            if (obj.TypeId == MovementTypeEnumDao.In)
                             {
                                 // While no average has been established yet, the first entry seeds
                                 // it from its stored previous average, then from its own unit
@@ -79,7 +74,7 @@ namespace MiteNia.Gestion.Service
                                 obj.Cmup = obj.OldCmup = CurrentCmup;
                                 // Only exits reduce the running quantity; any other non-entry type
                                 // leaves it unchanged.
-                                if (obj.TypeId == MovementTypeEnumDao.Exit)
+                                if (obj.TypeId == MovementTypeEnumDao.Out)
                                 {
                                     currentTotalQuantity = currentTotalQuantity - obj.Quantity;
                                 }
@@ -133,7 +128,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.SERVICE, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 result.IsOperationSuccess = false;
                 result.ErrorMessage = ex.Message;
             }
@@ -162,7 +157,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.SERVICE, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 result.IsOperationSuccess = false;
                 result.ErrorMessage = ex.Message;
             }
@@ -188,7 +183,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.SERVICE, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 result.IsOperationSuccess = false;
                 result.ErrorMessage = ex.Message;
             }
@@ -196,57 +191,5 @@ namespace MiteNia.Gestion.Service
             return result;
         }
         
-        public async Task<ServiceMessage<CustomerInvoice>> DeleteCustomerInvoiceAsync(int id)
-        {
-            var result = new ServiceMessage<CustomerInvoice>();
-            try
-            {
-                Initialize();
-                result.IsOperationSuccess = true;
-                // RequiresNew runs the deletions in a transaction of their own, and async flow is
-                // required so the scope follows the awaits.
-                using (var scope = new TransactionScope(TransactionScopeOption.RequiresNew, TransactionScopeAsyncFlowOption.Enabled))
-
-                {
-                    try
-                    {
-                        // Stock movements and other expenses that reference the invoice are
-                        // deleted before the invoice itself.
-                        IEnumerable<StockMovementDao> movements = (await _miteNiaGestionDalService.Instance.GetStockMovementsAsync(documentId: id)).List;
-                        foreach (var movement in movements)
-                        {
-                            await _miteNiaGestionDalService.Instance.DeleteStockMovementAsync(movement.Id);
-                        }
-                        var otherExpenses = await _miteNiaGestionDalService.Instance.GetCustomerInvoiceOtherExpenseAsync(customerInvoiceId: id);
-                        foreach (var otherExpense in otherExpenses)
-                        {
-                            await _miteNiaGestionDalService.Instance.DeleteCustomerInvoiceOtherExpenseAsync(otherExpense.Id);
-                        }
-
-                        await _miteNiaGestionDalService.Instance.DeleteCustomerInvoiceAsync(id);
-                        // Without Complete, disposing the scope rolls back every deletion made in
-                        // it.
-                        scope.Complete();
-                    }
-                    catch
-                    {
-                        scope.Dispose();
-                        throw;
-                    }
-                    finally
-                    {
-                        scope.Dispose();
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                Logger.TraceLog(LProjectEnum.SERVICE, ex, null);
-                result.IsOperationSuccess = false;
-                result.ErrorMessage = ex.Message;
-            }
-
-            return result;
-        }
     }
 }

@@ -32,9 +32,9 @@ namespace MiteNia.Gestion.Service
                     // --- GESTION DES LOTS (Suppression Logique) ---
                     // On récupère les mouvements de stock liés à la facture
                     var stockMovements = (await _miteNiaGestionDalService.Instance.GetStockMovementsAsync(
-                        stockMovementCustomerInvoiceId: id,
-                        resultMode: 1,
-                        elementsPerPage: 200))?.List?.Where(a => a.TypeId == DaoEnum.MovementTypeEnumDao.CustomerInvoice);
+                        invoiceId: id,
+                        page: 1,
+                        size: 200))?.List?.Where(a => a.TypeId == DaoEnum.MovementTypeEnumDao.Out);
 
                     // The null-conditional chain yields null when the DAL result or its list is
                     // null, and then there are no movements to remove.
@@ -52,7 +52,7 @@ namespace MiteNia.Gestion.Service
                     // --- GESTION DES FRAIS ANNEXES ---
                     // 1. On récupère la liste des frais rattachés à cette facture
                     var expenses = await _miteNiaGestionDalService.Instance.GetCustomerInvoiceOtherExpensesAsync(
-                        customerInvoiceOtherExpenseCustomerInvoiceId: id);
+                        invoiceId: id);
 
                     // 2. On supprime chaque frais un par un.
                     foreach (var expense in expenses)
@@ -73,7 +73,7 @@ namespace MiteNia.Gestion.Service
             {
                 // The exception is logged and its message is returned to the caller, so errors are
                 // reported in the message rather than thrown.
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 serviceMessage.IsOperationSuccess = false;
                 serviceMessage.ErrorMessage = ex.Message;
             }
@@ -105,7 +105,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 serviceMessage.IsOperationSuccess = false;
                 serviceMessage.ErrorMessage = ex.Message;
             }
@@ -128,7 +128,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 serviceMessage.IsOperationSuccess = false;
                 serviceMessage.ErrorMessage = ex.Message;
             }
@@ -150,7 +150,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 serviceMessage.IsOperationSuccess = false;
                 serviceMessage.ErrorMessage = ex.Message;
             }
@@ -172,7 +172,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
                 serviceMessage.IsOperationSuccess = false;
                 serviceMessage.ErrorMessage = ex.Message;
             }

@@ -34,7 +34,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.Service, e);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, e);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = e.Message;
             }
@@ -59,7 +59,7 @@ namespace MiteNia.Gestion.Service
             List<Dal.Dao.CustomerHaveItemDao> items = await _miteNiaGestionDalService.Instance.GetCustomerHaveItemsAsync(haveId: have.Id);
             foreach (Dal.Dao.CustomerHaveItemDao item in items)
             {
-                await this.Update_stock_product(warehouseList: warehouseList, company: company, productId: item.ProductId, quantity: item.Quantity, wpuPrice: item.WithoutTaxUnitPrice, movementType: MovementTypeEnum.Output, exerciceId: have.ExerciceId, customerHaveId: have.Id, movementNumber: have.Number);
+                await this.SetProductStockAsync(warehouseList: warehouseList, company: company, productId: item.ProductId, quantity: item.Quantity, price: item.WithoutTaxUnitPrice, type: MovementTypeEnum.Out, exericeId: have.ExerciceId, haveId: have.Id, number: have.Number);
             }
 
         }
@@ -69,7 +69,7 @@ namespace MiteNia.Gestion.Service
         /// </summary>
         private async Task Rollback_Stock(Data.CustomerHave have)
         {
-            var stockmovements = (await this._miteNiaGestionDalService.Instance.GetStockMovementsAsync(customerHaveId: have.Id))?.List?.Where(a => a.TypeId == MovementTypeEnumDao.Output);
+            var stockmovements = (await this._miteNiaGestionDalService.Instance.GetStockMovementsAsync(haveId: have.Id))?.List?.Where(a => a.TypeId == MovementTypeEnumDao.Out);
             if (stockmovements != null && stockmovements.Any())
                 foreach (Dal.Dao.StockMovementDao stockmovement in stockmovements)
                 {
@@ -88,85 +88,8 @@ namespace MiteNia.Gestion.Service
 
         #region "Article du document satisfaction"
 
-        async public Task<ServiceMessage<Data.CustomerHaveItem>> GetCustomerHaveItemsAsync(Int32? id = null, Int32? haveId = null)
-        {
-            ServiceMessage<Data.CustomerHaveItem> message = new ServiceMessage<Data.CustomerHaveItem>();
 
-            try
-            {
-                Initialize();
-                message.IsOperationSuccess = true;
-                var result = await _miteNiaGestionDalService.Instance.GetCustomerHaveItemsAsync(id,
-                    haveId: haveId);
-                message.List = Assembler.Assembler.ToCustomerHavesItemsList(result);
-            }
-            catch (Exception e)
-            {
-                Logger.TraceLog(LProjectEnum.Service, e);
-                message.IsOperationSuccess = false;
-                message.ErrorMessage = e.Message;
-            }
 
-            return message;
-        }
-
-        async public Task<ServiceMessage<Data.CustomerHaveItem>> SaveCustomerHaveItemAsync(Data.CustomerHaveItem customerHaveItem)
-        {
-            ServiceMessage<Data.CustomerHaveItem> message = new ServiceMessage<Data.CustomerHaveItem>();
-
-            try
-            {
-                Initialize();
-                message.IsOperationSuccess = true;
-                // Read before the update so the audit can hold the previous state of the line.
-                var currentItem = await this.GetCustomerHaveItemsAsync(id: customerHaveItem.Id, haveId: customerHaveItem.HaveId);
-                if (customerHaveItem.Id == 0)
-                {
-                    customerHaveItem.Id = (await _miteNiaGestionDalService.Instance.CreateCustomerHaveItemAsync(Assembler.Assembler.ToCustomerHaveItemDao(customerHaveItem))).Id;
-                    // Rank is the line count after the insert, e.g. a third line gets rank 3. It
-                    // is only set on the returned object, not written back.
-                    customerHaveItem.Rank = (await _miteNiaGestionDalService.Instance.GetCustomerHaveItemsAsync(haveId: customerHaveItem.HaveId))?.Count ?? 1;
-                    await this.AddAudit("Create", null, customerHaveItem);
-                }
-                else
-                {
-                    await _miteNiaGestionDalService.Instance.UpdateCustomerHaveItemAsync(Assembler.Assembler.ToCustomerHaveItemDao(customerHaveItem));
-                    await this.AddAudit("Update", currentItem?.List?.FirstOrDefault(), customerHaveItem);
-                }
-                message.List = new List<Data.CustomerHaveItem>() { customerHaveItem };
-            }
-            catch (Exception e)
-            {
-                Logger.TraceLog(LProjectEnum.Service, e);
-                message.IsOperationSuccess = false;
-                message.ErrorMessage = e.Message;
-            }
-
-            return message;
-        }
-
-        async public Task<ServiceMessage<Data.CustomerHaveItem>> DeleteCustomerHaveItemAsync(Int32 id, Int32? userId = null)
-        {
-            ServiceMessage<Data.CustomerHaveItem> message = new ServiceMessage<Data.CustomerHaveItem>();
-
-            try
-            {
-                Initialize();
-                message.IsOperationSuccess = true;
-                var currentItem = await this.GetCustomerHaveItemsAsync(id: id);
-
-                await _miteNiaGestionDalService.Instance.DeleteCustomerHaveItemAsync(id);
-                await this.AddAudit("Delete", currentItem?.List?.FirstOrDefault(), null);
-            }
-            catch (Exception e)
-            {
-                Logger.TraceLog(LProjectEnum.Service, e);
-                message.IsOperationSuccess = false;
-                message.ErrorMessage = e.Message;
-            }
-
-            return message;
-        }
 
         private async Task AddAudit(String action, Data.CustomerHaveItem oldValue, Data.CustomerHaveItem newValue)
         {

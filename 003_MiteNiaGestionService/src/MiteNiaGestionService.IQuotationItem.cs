@@ -43,7 +43,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaCommon, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
 
                 serviceMessage.IsOperationSuccess = false;
                 serviceMessage.ErrorMessage = exception.Message;

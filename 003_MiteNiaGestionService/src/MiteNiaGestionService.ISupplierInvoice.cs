@@ -57,10 +57,10 @@ namespace MiteNia.Gestion.Service
             // with no row for this product is left untouched.
             if (stockMovement.TypeId != MovementTypeEnumDao.In)
             {
-                if (productWarehouses.Any(x => x.WarehouseId == stockMovement.WarehouseId))
+                if (productWarehouses.Any(x => x.WarehouseId == stockMovement.SourceId))
                 {
                     var productWarehouse =
-                        productWarehouses.FirstOrDefault(x => x.WarehouseId == stockMovement.WarehouseId);
+                        productWarehouses.FirstOrDefault(x => x.WarehouseId == stockMovement.SourceId);
 
                     productWarehouse.Stock += stockMovement.Quantity;
 
@@ -72,10 +72,10 @@ namespace MiteNia.Gestion.Service
             // gives -2 and the revert stops.
             if (stockMovement.TypeId != MovementTypeEnumDao.Out)
             {
-                if (productWarehouses.Any(x => x.WarehouseId == stockMovement.WarehouseId))
+                if (productWarehouses.Any(x => x.WarehouseId == stockMovement.TargetId))
                 {
                     var productWarehouse =
-                        productWarehouses.FirstOrDefault(x => x.WarehouseId == stockMovement.WarehouseId);
+                        productWarehouses.FirstOrDefault(x => x.WarehouseId == stockMovement.TargetId);
 
                     productWarehouse.Stock -= stockMovement.Quantity;
 

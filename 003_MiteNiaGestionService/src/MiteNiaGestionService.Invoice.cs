@@ -16,19 +16,9 @@ using System.ServiceModel.Channels;
 using System.ServiceModel.Dispatcher;
 using Matching = System.ServiceModel.Dispatcher.ClientRuntime;
 using System.Transactions;
-using MiteNia.Common.ServiceProxyModel.SecurityService;
 using MiteNia.Common.Log;
 using MiteNia.Common;
-using MiteNia.Common.Log.Module;
-using MiteNia.Gestion.Service.Caching;
-using MiteNia.Gestion.Service.Common;
-using MiteNia.Common.ServiceProxyModel.HrService;
-using MiteNia.Common.ServiceProxyModel.BackgroundService;
 using MiteNia.Gestion.Service.Data;
-using MiteNia.Common.ServiceProxyModel.Common.Data.Enum;
-using MiteNia.Common.Notification;
-using MiteNia.Gestion.Service.Data.Vat;
-using MiteNia.Gestion.Dal.Dao.Order;
 
 namespace MiteNia.Gestion.Service
 {
@@ -44,7 +34,7 @@ namespace MiteNia.Gestion.Service
             // Only the first page of up to 200 movements for this invoice is read, then filtered
             // to customer invoice movements; movements of other types linked to the same invoice
             // are left untouched.
-            var list = (await _miteNiaGestionDalService.Instance.GetStockMovementsAsync(invoiceId: invoice.Id, gindice: 1, gsize: 200))?.List?.Where(a => a.TypeId == MovementTypeEnumDao.CustomerInvoice);
+            var list = (await _miteNiaGestionDalService.Instance.GetStockMovementsAsync(invoiceId: invoice.Id, page: 1, size: 200))?.List?.Where(a => a.TypeId == MovementTypeEnumDao.Out);
 
             // A null result or an empty match means there is nothing to delete.
             if (list != null && list.Any())
@@ -68,7 +58,7 @@ namespace MiteNia.Gestion.Service
         {
             // Same lookup as for customer invoices, limited to the first 200 movements and
             // filtered to supplier invoice movements.
-            var list = (await _miteNiaGestionDalService.Instance.GetStockMovementsAsync(invoiceId: invoice.Id, gindice: 1, gsize: 200))?.List?.Where(a => a.TypeId == MovementTypeEnumDao.SupplierInvoice);
+            var list = (await _miteNiaGestionDalService.Instance.GetStockMovementsAsync(invoiceId: invoice.Id, page: 1, size: 200))?.List?.Where(a => a.TypeId == MovementTypeEnumDao.In);
 
             if (list != null && list.Any())
             {

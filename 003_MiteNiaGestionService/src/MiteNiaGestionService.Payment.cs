@@ -34,7 +34,7 @@ public partial class MiteNiaGestionService
                 if (type == ItemsEnum.CustomerInvoice)
                 {
                     var paymentDaoes = await _miteNiaGestionDalService.Instance!
-                        .GetCustomerPaymentsAsync(paymentItemId: id)
+                        .GetCustomerPaymentsAsync(id: id)
                         .ConfigureAwait(continueOnCapturedContext: false);
 
                     // The payment is looked up by its identifier and the first match is used; the
@@ -42,7 +42,7 @@ public partial class MiteNiaGestionService
                     // failed result.
                     var paymentDao = paymentDaoes?.List?.FirstOrDefault();
                     paymentDao!.Unpaid = true;
-                    var paymentItemDaoes = await _miteNiaGestionDalService.Instance!.GetPaymentItemsAsync(paymentId: id, type: ItemsEnumDao.CustomerInvoice)
+                    var paymentItemDaoes = await _miteNiaGestionDalService.Instance!.GetPaymentItemsAsync(paymentId: id, itemType: ItemsEnumDao.CustomerInvoice)
                         .ConfigureAwait(continueOnCapturedContext: false);
 
                     // A payment with no linked items skips straight to the advances.
@@ -50,7 +50,7 @@ public partial class MiteNiaGestionService
                     {
                         foreach (var paymentItemDao in paymentItemDaoes)
                         {
-                            var invoiceDaoes = await _miteNiaGestionDalService.Instance!.GetCustomerInvoicesAsync(number: paymentItemDao.ItemId)
+                            var invoiceDaoes = await _miteNiaGestionDalService.Instance!.GetCustomerInvoicesAsync(id: paymentItemDao.ItemId)
                                 .ConfigureAwait(continueOnCapturedContext: false);
 
                             // Item numbers with no matching invoice are passed over quietly.
@@ -59,7 +59,7 @@ public partial class MiteNiaGestionService
                             {
                                 // Setting Status to false puts the invoice back to unsettled.
                                 invoiceDao.Status = false;
-                                await _miteNiaGestionDalService.Instance!.UpdateCustomerInvoiceAsync(data: invoiceDao)
+                                await _miteNiaGestionDalService.Instance!.UpdateCustomerInvoiceAsync(invoiceDao)
                                     .ConfigureAwait(continueOnCapturedContext: false);
                             }
                         }
@@ -91,19 +91,19 @@ public partial class MiteNiaGestionService
                     paymentDao.Amount += customerAdvances!.Sum(a => a.Value);
                     paymentDao.WithoutTaxAmount += customerAdvances!.Sum(a => a.WithoutTaxValue);
 
-                    await _miteNiaGestionDalService.Instance!.UpdateCustomerPaymentAsync(data: paymentDao)
+                    await _miteNiaGestionDalService.Instance!.UpdateCustomerPaymentAsync(paymentDao)
                         .ConfigureAwait(continueOnCapturedContext: false);
                 }
                 else if (type == ItemsEnum.SupplierInvoice)
                 {
                     var paymentDaoes = await _miteNiaGestionDalService.Instance!
-                        .GetSupplierPaymentsAsync(paymentItemId: id)
+                        .GetSupplierPaymentsAsync(id: id)
                         .ConfigureAwait(continueOnCapturedContext: false);
 
                     var paymentDao = paymentDaoes?.List?.FirstOrDefault();
                     paymentDao!.Unpaid = true;
                     var paymentItemDaoes = await _miteNiaGestionDalService.Instance!
-                        .GetPaymentItemsAsync(paymentId: id, type: ItemsEnumDao.SupplierInvoice)
+                        .GetPaymentItemsAsync(paymentId: id, itemType: ItemsEnumDao.SupplierInvoice)
                         .ConfigureAwait(continueOnCapturedContext: false);
 
                     if (paymentItemDaoes is not null && paymentItemDaoes.Any())
@@ -111,7 +111,7 @@ public partial class MiteNiaGestionService
                         foreach (var paymentItemDao in paymentItemDaoes)
                         {
                             var invoiceDaoes = await _miteNiaGestionDalService.Instance!
-                                .GetSupplierInvoicesAsync(number: paymentItemDao.ItemId)
+                                .GetSupplierInvoicesAsync(id: paymentItemDao.ItemId)
                                 .ConfigureAwait(continueOnCapturedContext: false);
 
                             var invoiceDao = invoiceDaoes?.List?.FirstOrDefault();
@@ -122,7 +122,7 @@ public partial class MiteNiaGestionService
                                 invoiceDao.Etag = Guid.NewGuid();
 
                                 await _miteNiaGestionDalService.Instance!
-                                    .UpdateSupplierInvoiceAsync(data: invoiceDao)
+                                    .UpdateSupplierInvoiceAsync(invoiceDao)
                                     .ConfigureAwait(continueOnCapturedContext: false);
                             }
                         }
@@ -155,7 +155,7 @@ public partial class MiteNiaGestionService
                     paymentDao.Amount += supplierAdvanceDaos!.Sum(a => a.Value);
 
                     await _miteNiaGestionDalService.Instance!
-                        .UpdateSupplierPaymentAsync(data: paymentDao)
+                        .UpdateSupplierPaymentAsync(paymentDao)
                         .ConfigureAwait(continueOnCapturedContext: false);
                 }
 
@@ -168,7 +168,7 @@ public partial class MiteNiaGestionService
         {
             // Every failure is logged under the DAL project and returned as a message instead of
             // being thrown to the caller.
-            Logger.TraceLog(project: LProjectEnum.DAL, exception: e);
+            Logger.TraceLog(project: LProjectEnum.GESTION_SERVICE, ex: e);
             serviceMessage.IsOperationSuccess = false;
             serviceMessage.ErrorMessage = e.Message;
         }

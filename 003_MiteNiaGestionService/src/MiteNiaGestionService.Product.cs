@@ -2,7 +2,6 @@ using MiteNia.Common.Communication;
 using MiteNia.Common.Pattern;
 using MiteNia.Gestion.Service.Assembler;
 using MiteNia.Gestion.Service.Data.Enum;
-using MiteNia.Gestion.Service.Helper;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,7 +32,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -71,7 +70,7 @@ namespace MiteNia.Gestion.Service
                 Date = DateTime.Today,
                 OldCmup = 0,
                 OldQuantity = 0,
-                TypeId = MovementTypeEnumDao.StockEntree,
+                TypeId = MovementTypeEnumDao.In,
                 WithoutTaxUnitPrice = product.BuyingPrice,
                 Cmup = product.BuyingPrice,
                 ExerciceId = currentExercice.Id,
@@ -137,7 +136,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -155,7 +154,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -178,7 +177,7 @@ namespace MiteNia.Gestion.Service
                 foreach (var warehouseId in occurenceList)
                 {
                     //Vérifier la présence
-                    var movementList = await _miteNiaGestionDalService.Instance.GetStockMovementsAsync(productId: product.Id);
+                    var movementList = (await _miteNiaGestionDalService.Instance.GetStockMovementsAsync(productId: product.Id)).List;
                     // The first movement in the list, in whatever order the data layer returns it,
                     // becomes the source of the warehouse stock written at the end. If the product
                     // has no movements, this warehouse is skipped and its stock row is left
@@ -189,7 +188,7 @@ namespace MiteNia.Gestion.Service
                         continue;
                     }
                     //Salas, Reçu, Retour Client
-                    var saleReceivedReturnList = movementList.Where(a => a.TypeId == MovementTypeEnumDao.SaleReturn || a.TypeId == MovementTypeEnumDao.PurchaseReturn || a.TypeId == MovementTypeEnumDao.StockEntree).OrderBy(x => x.Date).ToList();
+                    var saleReceivedReturnList = movementList.Where(a => a.TypeId == MovementTypeEnumDao.Internal).OrderBy(x => x.Date).ToList();
                     // Sale returns, purchase returns and stock entries are processed in date
                     // order. Each one takes its cost from the movements before it rather than
                     // keeping its own.
@@ -217,7 +216,7 @@ namespace MiteNia.Gestion.Service
                         }
                     }
                     //Purchase, Delivey etc ...
-                    var otherList = movementList.Where(a => a.TypeId == MovementTypeEnumDao.Purchase || a.TypeId == MovementTypeEnumDao.DeliveryCustomer).OrderBy(x => x.Id).ToList();
+                    var otherList = movementList.Where(a => a.TypeId == MovementTypeEnumDao.In || a.TypeId == MovementTypeEnumDao.Out).OrderBy(x => x.Id).ToList();
                     // Both values stay null until the first purchase or delivery has been seen.
                     // That first movement in Id order is therefore never rewritten and serves as
                     // the starting point.
@@ -231,15 +230,15 @@ namespace MiteNia.Gestion.Service
                         // OldQuantity of 10.
                         if (oldCmup != null && oldQuantity != null && (mov.OldQuantity != mov.NewQuantity - mov.Quantity || mov.OldCmup != oldCmup || mov.OldQuantity != oldQuantity))
                         {
-                            mov.OldCmup = oldCmup;
-                            mov.OldQuantity = oldQuantity;
+                            mov.OldCmup = oldCmup.Value;
+                            mov.OldQuantity = oldQuantity.Value;
                             await _miteNiaGestionDalService.Instance.UpdateStockMovementAsync(mov);
                         }
                         // The carried cost changes only when this movement actually changed the
                         // cost. With OldCmup 10 and Cmup 12, the next movement gets 12. If Cmup
                         // equals OldCmup, or 0 when OldCmup is null, the previous carried value is
                         // kept.
-                        oldCmup = mov.Cmup == (mov.OldCmup ?? 0) ? oldCmup : mov.Cmup;
+                        oldCmup = mov.Cmup == mov.OldCmup ? oldCmup : mov.Cmup;
                         // The quantity is always carried forward from this movement, whether or
                         // not its cost changed.
                         oldQuantity = mov.NewQuantity;
@@ -280,7 +279,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -309,7 +308,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -327,7 +326,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -347,7 +346,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -374,7 +373,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -392,7 +391,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -410,7 +409,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -446,7 +445,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -478,7 +477,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -496,7 +495,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -528,7 +527,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -558,7 +557,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -576,7 +575,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -608,7 +607,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -638,7 +637,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex, null);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }

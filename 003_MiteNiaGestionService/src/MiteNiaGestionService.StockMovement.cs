@@ -3,7 +3,6 @@ using MiteNia.Gestion.Dal.Dao;
 using MiteNia.Gestion.Dal.Dao.Enum;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
-using MiteNia.Gestion.Service.Extensions;
 using System;
 using System.Threading.Tasks;
 using System.Transactions;
@@ -41,7 +40,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_Gestion_Service, ex);
+                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }

@@ -128,7 +128,7 @@ namespace MiteNia.Gestion.Service
             var items = await _miteNiaGestionDalService.Instance.GetSupplierInvoiceItemsAsync(invoiceId: invoice.Id);
             foreach (var item in items)
             {
-                await Update_stock_product(warehouseList, company, item.ProductId, item.Quantity, item.WithoutTaxUnitPrice, MovementTypeEnum.In, invoice.ExerciceId, invoice.Id, number: invoice.Number);
+                await SetProductStockAsync(warehouseList, company, item.ProductId, item.Quantity, item.WithoutTaxUnitPrice, MovementTypeEnum.In, invoice.ExerciceId, invoice.Id, number: invoice.Number);
             }
         }
 

@@ -3,7 +3,6 @@ using MiteNia.Gestion.Dal.Dao;
 using MiteNia.Gestion.Service.Assembler;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
-using MiteNia.Gestion.Service.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,7 +35,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_Gestion_Service, ex);
+                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -62,21 +61,21 @@ namespace MiteNia.Gestion.Service
                         // advance is created with whatever Number it already carries.
                         if (invoice != null)
                             supplierAdvance.Number =
-                                await GetReference(ItemsEnum.SupplierAdvance, invoice.ExerciceId);
+                                await GetReference(ItemsEnum.SupplierDeposite, invoice.ExerciceId);
                     }
                     else if (supplierAdvance.OrderId != null)
                     {
                         var order = (await GetSupplierOrdersAsync(supplierAdvance.OrderId)).List?.FirstOrDefault();
                         if (order != null)
                             supplierAdvance.Number =
-                                await GetReference(ItemsEnum.SupplierAdvance, order.ExerciceId);
+                                await GetReference(ItemsEnum.SupplierDeposite, order.ExerciceId);
                     }
                     else if (supplierAdvance.ReceiptId != null)
                     {
                         var receipt = (await GetGoodReceiptsAsync(supplierAdvance.ReceiptId)).List?.FirstOrDefault();
                         if (receipt != null)
                             supplierAdvance.Number =
-                                await GetReference(ItemsEnum.SupplierAdvance, receipt.ExerciceId);
+                                await GetReference(ItemsEnum.SupplierDeposite, receipt.ExerciceId);
                     }
 
                     var savedSupplierAdvance =
@@ -97,7 +96,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_Gestion_Service, ex);
+                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -115,7 +114,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_Gestion_Service, ex);
+                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }

@@ -4,7 +4,6 @@ using MiteNia.Gestion.Dal.Dao.Enum;
 using MiteNia.Gestion.Service.Assembler;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
-using MiteNia.Gestion.Service.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,81 +34,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_Gestion_Service, ex);
-                message.IsOperationSuccess = false;
-                message.ErrorMessage = ex.Message;
-            }
-            return message;
-        }
-        public async Task<ServiceMessage<SupplierHave>> SaveSupplierHaveAsync(SupplierHave supplierHave)
-        {
-            var message = new ServiceMessage<SupplierHave>();
-            try
-            {
-                Initialize();
-                message.IsOperationSuccess = true;
-                // Starts as an empty credit note so that, for a new one, the "Add" audit has a
-                // blank old value and the status checks below see no previous status.
-                var oldSupplierHave = new SupplierHave();
-
-                if (supplierHave.Id == 0)
-                {
-                    supplierHave.DateCreation = DateTime.Now;
-                    supplierHave.DateModification = DateTime.Now;
-                    // A new credit note is numbered within its own fiscal year, taken from
-                    // ExerciceId on the incoming object.
-                    supplierHave.Number =
-                        await GetReference(ItemsEnum.SupplierHave, supplierHave.ExerciceId);
-                    var savedSupplierHave =
-                        await _miteNiaGestionDalService.Instance.CreateSupplierHaveAsync(
-                            supplierHave.ToSupplierHaveDao());
-                    supplierHave.Id = savedSupplierHave.Id;
-
-                    await AddAudit("Add", oldSupplierHave, supplierHave);
-                }
-                else
-                {
-                    supplierHave.DateModification = DateTime.Now;
-                    var savedSupplierHave =
-                      await _miteNiaGestionDalService.Instance.GetSupplierHavesAsync(supplierHave.Id);
-                    // The stored version is read before updating, so the audit and stock rollback
-                    // see the previous state.
-                    oldSupplierHave = savedSupplierHave.List.FirstOrDefault().ToSupplierHave();
-
-                    await _miteNiaGestionDalService.Instance.UpdateSupplierHaveAsync(
-                        supplierHave.ToSupplierHaveDao());
-                    await AddAudit("Update", oldSupplierHave, supplierHave);
-                }
-
-                // Lines are saved only when the list has entries; a null or empty list leaves
-                // existing lines untouched.
-                if (supplierHave.HaveItems != null && supplierHave.HaveItems.Count > 0)
-                {
-                    await UpdateSupplierHaveItemsAsync(supplierHave.Id, supplierHave.HaveItems);
-
-                }
-
-                // This order matters: stock booked under the previous closed state is removed
-                // first, then rebooked from the new state. If the note stays closed, its entries
-                // are rebuilt; if it is reopened, they are only removed.
-                if (oldSupplierHave.StatusId == (int)StatusSupplierHaveEnum.Cloturer)
-                {
-                    await Rollback_Stock(oldSupplierHave);
-                }
-
-                // Stock is booked from the items stored in the database, so it must run after the
-                // lines are saved above.
-                if (supplierHave.StatusId == (int)StatusSupplierHaveEnum.Cloturer)
-                {
-                    // update movement and stock
-                    await Update_stock(supplierHave);
-                }
-
-                message.List = new List<SupplierHave>() { supplierHave };
-            }
-            catch (Exception ex)
-            {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_Gestion_Service, ex);
+                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -127,7 +52,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_Gestion_Service, ex);
+                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }
@@ -145,8 +70,8 @@ namespace MiteNia.Gestion.Service
             var company = (await this._miteNiaGestionDalService.Instance.GetCompanysAsync(CompanyId)).FirstOrDefault();
             var items = await this._miteNiaGestionDalService.Instance.GetSupplierHaveItemsAsync(null, have.Id);
             foreach (var item in items)
-                await Update_stock_product(warehouseList, company, item.ProductId, item.Quantity, item.WithoutTaxUnitPrice, MovementTypeEnum.Entree,
-                    have.ExerciceId, docId: have.Id, docNumber: have.Number);
+                await SetProductStockAsync(warehouseList, company, item.ProductId, item.Quantity, item.WithoutTaxUnitPrice, MovementTypeEnum.In,
+                    have.ExerciceId, haveId: have.Id, number: have.Number);
         }
         /// <summary>
         /// Removes the incoming movements linked to this credit note by its Id; other movement
@@ -155,7 +80,7 @@ namespace MiteNia.Gestion.Service
         private async Task Rollback_Stock(SupplierHave have)
         {
             var movements = (await this._miteNiaGestionDalService.Instance.GetStockMovementsAsync(null, null, null, null, null, null, have.Id))?.List;
-            var stockmovements = movements.Where(m => m.TypeId == MovementTypeEnumDao.Entree);
+            var stockmovements = movements.Where(m => m.TypeId == MovementTypeEnumDao.In);
 
             if (stockmovements != null && stockmovements.Any())
                 foreach (var stockmovement in stockmovements)

@@ -3,7 +3,6 @@ using MiteNia.Gestion.Dal.Dao;
 using MiteNia.Gestion.Service.Assembler;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
-using MiteNia.Gestion.Service.Extensions;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -12,28 +11,6 @@ namespace MiteNia.Gestion.Service
 {
     public partial class MiteNiaGestionService
     {
-        /// <summary>
-        /// Lists credit-note lines by line Id or by parent credit note Id; both null is passed on
-        /// as is.
-        /// </summary>
-        public async Task<ServiceMessage<SupplierHaveItem>> GetSupplierHaveItemsAsync(int? id = null, int? haveId = null)
-        {
-            var message = new ServiceMessage<SupplierHaveItem>();
-            try
-            {
-                Initialize();
-                message.IsOperationSuccess = true;
-                var result = await _miteNiaGestionDalService.Instance.GetSupplierHaveItemsAsync(id, haveId);
-                message.List = result.ToSupplierHaveItemsList();
-            }
-            catch (Exception ex)
-            {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_Gestion_Service, ex);
-                message.IsOperationSuccess = false;
-                message.ErrorMessage = ex.Message;
-            }
-            return message;
-        }
         public async Task<ServiceMessage<SupplierHaveItem>> SaveSupplierHaveItemAsync(SupplierHaveItem supplierHaveItem)
         {
             var message = new ServiceMessage<SupplierHaveItem>();
@@ -74,32 +51,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_Gestion_Service, ex);
-                message.IsOperationSuccess = false;
-                message.ErrorMessage = ex.Message;
-            }
-            return message;
-        }
-        public async Task<ServiceMessage<SupplierHaveItem>> DeleteSupplierHaveItemAsync(int id, int? userId = null)
-        {
-            var message = new ServiceMessage<SupplierHaveItem>();
-            try
-            {
-                Initialize();
-                message.IsOperationSuccess = true;
-                // The line is read before deletion because the audit and quantity sync below both
-                // need its data.
-                var supplierHaveItem = (await GetSupplierHaveItemsAsync(id)).List.FirstOrDefault();
-                await _miteNiaGestionDalService.Instance.DeleteSupplierHaveItemAsync(id);
-                await AddAudit("Delete", supplierHaveItem, null);
-
-                // sync quantity
-                supplierHaveItem.Quantity = 0;
-                await UpdateQuantityToReceiveSupplierHaveItemAsync(supplierHaveItem);
-            }
-            catch (Exception ex)
-            {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_Gestion_Service, ex);
+                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.GESTION_SERVICE, ex);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = ex.Message;
             }

@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Threading.Tasks;
 using MiteNia.Common.Assembler;
@@ -13,47 +14,25 @@ namespace MiteNia.Gestion.Service
     public partial class MiteNiaGestionService
     {
         /// <summary>
-        /// Wraps the DAL lookup in a ServiceMessage. Failures are logged and returned as
-        /// IsOperationSuccess = false with the exception text, never thrown.
-        /// </summary>
-        public async Task<ServiceMessage<SupplierInvoiceItem>> GetSupplierInvoiceItemsAsync(int? id = null, int? invoiceId = null)
-        {
-            var message = new ServiceMessage<SupplierInvoiceItem>();
-            try
-            {
-                Initialize();
-                message.IsOperationSuccess = true;
-                message.List = (await _miteNiaGestionDalService.Instance.GetSupplierInvoiceItemsAsync(id, invoiceId)).ToSupplierInvoiceItemsList();
-            }
-            catch (Exception exception)
-            {
-                Logger.TraceLog(LProjectEnum.SmartBilling, exception);
-                message.IsOperationSuccess = false;
-                message.ErrorMessage = exception.Message;
-            }
-            return message;
-        }
-        /// <summary>
         /// Creates a line when Id is 0, otherwise updates it, and audits the change under the
         /// parent invoice.
         /// </summary>
         public async Task<ServiceMessage<SupplierInvoiceItem>> SaveSupplierInvoiceItemAsync(SupplierInvoiceItem supplierInvoiceItem)
         {
             var message = new ServiceMessage<SupplierInvoiceItem>();
-            // Old is shared instance state. It is reset so an "Add" never carries a stale snapshot
-            // from an earlier call.
-            Old = null;
+            // Old stays null for an "Add", so it is audited without a previous snapshot.
+            SupplierInvoiceItem Old = null;
             try
             {
                 Initialize();
                 message.IsOperationSuccess = true;
-                var item = GenericAssembler.AssemblerToDao<SupplierInvoiceItemDao>(supplierInvoiceItem);
+                var item = GenericAssembler.AssemblerToDB<SupplierInvoiceItemDao>(supplierInvoiceItem);
 
                 if (item != null)
                 {
                     // Any change to a line also renews the parent invoice's Etag, so holders of
                     // the invoice see it as modified.
-                    await _miteNiaGestionDalService.Instance.UpdateSupplierInvoiceAsync(null, supplierInvoiceItem.InvoiceId, Etag: Guid.NewGuid());
+                    await RenewSupplierInvoiceEtagAsync(supplierInvoiceItem.InvoiceId);
                 }
 
                 if (supplierInvoiceItem.Id == 0)
@@ -62,7 +41,7 @@ namespace MiteNia.Gestion.Service
                 {
                     // The stored line is read before the update so the audit holds the prior
                     // values.
-                    Old = GenericAssembler.AssemblerToView<SupplierInvoiceItem>((await _miteNiaGestionDalService.Instance.GetSupplierInvoiceItemsAsync(supplierInvoiceItem.Id)).ToFirstSupplierInvoiceItem());
+                    Old = GenericAssembler.AssemblerToView<SupplierInvoiceItem>((await _miteNiaGestionDalService.Instance.GetSupplierInvoiceItemsAsync(supplierInvoiceItem.Id)).FirstOrDefault());
                     await _miteNiaGestionDalService.Instance.UpdateSupplierInvoiceItemAsync(item);
                 }
 
@@ -71,7 +50,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.SmartBilling, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -88,17 +67,17 @@ namespace MiteNia.Gestion.Service
             {
                 Initialize();
                 message.IsOperationSuccess = true;
-                Old = GenericAssembler.AssemblerToView<SupplierInvoiceItem>((await _miteNiaGestionDalService.Instance.GetSupplierInvoiceItemsAsync(id)).ToFirstSupplierInvoiceItem());
+                var Old = GenericAssembler.AssemblerToView<SupplierInvoiceItem>((await _miteNiaGestionDalService.Instance.GetSupplierInvoiceItemsAsync(id)).FirstOrDefault());
                 await _miteNiaGestionDalService.Instance.DeleteSupplierInvoiceItemAsync(id);
-                await _miteNiaGestionDalService.Instance.UpdateSupplierInvoiceAsync(null, Old.InvoiceId, Etag: Guid.NewGuid());
+                await RenewSupplierInvoiceEtagAsync(Old.InvoiceId);
                 // A stub holding only the parent id and user stands in for the deleted line, so
                 // the audit records it against the right invoice.
-                New = new SupplierInvoiceItem { InvoiceId = Old.InvoiceId, UserId = userId };
+                var New = new SupplierInvoiceItem { InvoiceId = Old.InvoiceId, UserId = userId };
                 await AddAudit("Delete", Old, New);
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.SmartBilling, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -112,6 +91,20 @@ namespace MiteNia.Gestion.Service
         {
             await this.AddAudit(action, ItemsEnum.SupplierInvoice.ToString(), newValue.InvoiceId,
                   newValue.UserId.GetValueOrDefault(1), oldValue, newValue);
+        }
+
+        /// <summary>
+        /// Gives the supplier invoice a new Etag, so holders of the invoice see it as modified
+        /// after one of its lines or taxes changed. An unknown invoice id changes nothing.
+        /// </summary>
+        private async Task RenewSupplierInvoiceEtagAsync(int invoiceId)
+        {
+            var invoice = (await _miteNiaGestionDalService.Instance.GetSupplierInvoicesAsync(invoiceId))?.List?.FirstOrDefault();
+            if (invoice != null)
+            {
+                invoice.Etag = Guid.NewGuid();
+                await _miteNiaGestionDalService.Instance.UpdateSupplierInvoiceAsync(invoice);
+            }
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Threading.Tasks;
 using MiteNia.Common.Assembler;
@@ -26,7 +27,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.SmartBilling, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -40,25 +41,25 @@ namespace MiteNia.Gestion.Service
         {
             var message = new ServiceMessage<SupplierInvoiceOtherTaxe>();
             // Cleared so a new tax is never audited against a previous call's snapshot.
-            Old = null;
+            SupplierInvoiceOtherTaxe Old = null;
             try
             {
                 Initialize();
                 message.IsOperationSuccess = true;
-                var item = GenericAssembler.AssemblerToDao<SupplierInvoiceOtherTaxeDao>(supplierInvoiceOtherTaxe);
+                var item = GenericAssembler.AssemblerToDB<SupplierInvoiceOtherTaxeDao>(supplierInvoiceOtherTaxe);
 
                 if (item != null)
                 {
                     // Touching a tax renews the parent invoice's Etag, because the invoice totals
                     // depend on it.
-                    await _miteNiaGestionDalService.Instance.UpdateSupplierInvoiceAsync(null, supplierInvoiceOtherTaxe.InvoiceId, Etag: Guid.NewGuid());
+                    await RenewSupplierInvoiceEtagAsync(supplierInvoiceOtherTaxe.InvoiceId);
                 }
 
                 if (supplierInvoiceOtherTaxe.Id == 0)
                     await _miteNiaGestionDalService.Instance.CreateSupplierInvoiceOtherTaxeAsync(item);
                 else
                 {
-                    Old = GenericAssembler.AssemblerToView<SupplierInvoiceOtherTaxe>((await _miteNiaGestionDalService.Instance.GetSupplierInvoiceOtherTaxesAsync(supplierInvoiceOtherTaxe.Id)).ToFirstSupplierInvoiceOtherTaxe());
+                    Old = GenericAssembler.AssemblerToView<SupplierInvoiceOtherTaxe>((await _miteNiaGestionDalService.Instance.GetSupplierInvoiceOtherTaxesAsync(supplierInvoiceOtherTaxe.Id)).FirstOrDefault());
                     await _miteNiaGestionDalService.Instance.UpdateSupplierInvoiceOtherTaxeAsync(item);
                 }
 
@@ -67,7 +68,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.SmartBilling, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -83,17 +84,17 @@ namespace MiteNia.Gestion.Service
             {
                 Initialize();
                 message.IsOperationSuccess = true;
-                Old = GenericAssembler.AssemblerToView<SupplierInvoiceOtherTaxe>((await _miteNiaGestionDalService.Instance.GetSupplierInvoiceOtherTaxesAsync(id)).ToFirstSupplierInvoiceOtherTaxe());
+                var Old = GenericAssembler.AssemblerToView<SupplierInvoiceOtherTaxe>((await _miteNiaGestionDalService.Instance.GetSupplierInvoiceOtherTaxesAsync(id)).FirstOrDefault());
                 await _miteNiaGestionDalService.Instance.DeleteSupplierInvoiceOtherTaxeAsync(id);
-                await _miteNiaGestionDalService.Instance.UpdateSupplierInvoiceAsync(null, Old.InvoiceId, Etag: Guid.NewGuid());
+                await RenewSupplierInvoiceEtagAsync(Old.InvoiceId);
                 // The stub carries only the invoice id and user, so the delete is traced on the
                 // invoice.
-                New = new SupplierInvoiceOtherTaxe { InvoiceId = Old.InvoiceId, UserId = userId };
+                var New = new SupplierInvoiceOtherTaxe { InvoiceId = Old.InvoiceId, UserId = userId };
                 await AddAudit("Delete", Old, New);
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.SmartBilling, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }

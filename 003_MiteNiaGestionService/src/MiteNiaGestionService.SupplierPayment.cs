@@ -30,7 +30,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.SmartBilling, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }

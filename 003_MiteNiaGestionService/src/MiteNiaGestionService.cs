@@ -1,7 +1,6 @@
 using MiteNia.Common.Communication;
 using MiteNia.Common.Log;
 using MiteNia.Common.Pattern;
-using MiteNia.Common.Serialization;
 using MiteNia.Common.Util;
 using MiteNia.Gestion.Dal;
 using MiteNia.Gestion.Dal.Dao;
@@ -9,7 +8,6 @@ using MiteNia.Gestion.Service.Assembler;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
 using MiteNia.Gestion.Service.Interface;
-using MiteNia.Gestion.Service.ServiceReference;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,9 +24,52 @@ namespace MiteNia.Gestion.Service
 	{
 		private bool _initialized;
 
+		/// <summary>
+		/// Data-layer access goes through this instance manager; every operation calls Initialize
+		/// before using Instance.
+		/// </summary>
 		private SMServiceInstanceManager<MiteNiaGestionDalService> _miteNiaGestionDalService;
 
 		private static Dictionary<ItemsEnum, string> prefixs;
+
+		/// <summary>
+		/// Called before every operation: creates the data-layer instance manager once per service
+		/// instance and fills the built-in document number prefixes (GetReference adds "YYMM-" to
+		/// them, except for master data).
+		/// </summary>
+		private void Initialize()
+		{
+			if (!_initialized)
+			{
+				_miteNiaGestionDalService = new SMServiceInstanceManager<MiteNiaGestionDalService>();
+				if (prefixs == null)
+				{
+					prefixs = new Dictionary<ItemsEnum, string>
+					{
+						{ ItemsEnum.SupplierOrder, "BCF" },
+						{ ItemsEnum.SupplierInvoice, "FAF" },
+						{ ItemsEnum.GoodReceipt, "BR" },
+						{ ItemsEnum.SupplierHave, "AVF" },
+						{ ItemsEnum.SupplierDeposite, "ACF" },
+						{ ItemsEnum.SupplierRegulation, "RGF" },
+						{ ItemsEnum.Quotation, "DVC" },
+						{ ItemsEnum.CustomerOrder, "BCC" },
+						{ ItemsEnum.CustomerInvoice, "FAC" },
+						{ ItemsEnum.GoodDelivery, "BL" },
+						{ ItemsEnum.CustomerHave, "AVC" },
+						{ ItemsEnum.CustomerDeposite, "ACC" },
+						{ ItemsEnum.CustomerRegulation, "RGC" },
+						{ ItemsEnum.Customer, "CL" },
+						{ ItemsEnum.Supplier, "FR" },
+						{ ItemsEnum.Commercial, "COM" },
+						{ ItemsEnum.StockMouvment, "MVT" },
+						{ ItemsEnum.Product, "ART" },
+						{ ItemsEnum.Project, "PRJ" }
+					};
+				}
+				_initialized = true;
+			}
+		}
 
 		public async Task<ServiceMessage<Project>> GetProjetsAsync(int? id = null)
 		{
@@ -42,7 +83,7 @@ namespace MiteNia.Gestion.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -74,7 +115,7 @@ namespace MiteNia.Gestion.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -92,7 +133,7 @@ namespace MiteNia.Gestion.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -109,54 +150,7 @@ namespace MiteNia.Gestion.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
-				message.IsOperationSuccess = false;
-				message.ErrorMessage = ex.Message;
-			}
-			return message;
-		}
-		public async Task<ServiceMessage<Address>> SaveAddressAsync(Address address)
-		{
-			ServiceMessage<Address> message = new ServiceMessage<Address>();
-			try
-			{
-				Initialize();
-				message.IsOperationSuccess = true;
-				address.Operation = address.Id == 0 ? OperationType.INSERT : OperationType.UPDATE;
-				if (address.Operation == OperationType.INSERT)
-				{
-					address.DateCreated = address.DateModified = DateTime.Now;
-					address.Id = (await _miteNiaGestionDalService.Instance.CreateAddressAsync(Assembler.Assembler.ToAddressDao(address))).Id;
-				}
-				else
-				{
-					var oldValue = ToAddress((await _miteNiaGestionDalService.Instance.GetAddressesAsync(id: address.Id)).First());
-					address.DateModified = DateTime.Now;
-					await _miteNiaGestionDalService.Instance.UpdateAddressAsync(Assembler.Assembler.ToAddressDao(address));
-					AddAudit("ADR_EDIT", oldValue, address);
-
-				}
-				message.List = new List<Address>() { address };
-			}
-			catch (Exception ex)
-			{
-				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
-				message.IsOperationSuccess = false;
-				message.ErrorMessage = ex.Message;
-			}
-			return message;
-		}
-		public async Task<ServiceMessage<Address>> DeleteAddressesAsync(List<int> ids, int? userId)
-		{
-			ServiceMessage<Address> message = new ServiceMessage<Address>();
-			try
-			{
-				message.IsOperationSuccess = true;
-				await _miteNiaGestionDalService.Instance.DeleteAddressAsync(ids);
-			}
-			catch (Exception ex)
-			{
-				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -181,7 +175,7 @@ namespace MiteNia.Gestion.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -206,7 +200,7 @@ namespace MiteNia.Gestion.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -223,7 +217,7 @@ namespace MiteNia.Gestion.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -240,7 +234,7 @@ namespace MiteNia.Gestion.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -265,7 +259,7 @@ namespace MiteNia.Gestion.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -282,7 +276,7 @@ namespace MiteNia.Gestion.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -299,7 +293,7 @@ namespace MiteNia.Gestion.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -324,7 +318,7 @@ namespace MiteNia.Gestion.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -341,7 +335,7 @@ namespace MiteNia.Gestion.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -359,7 +353,7 @@ namespace MiteNia.Gestion.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -384,7 +378,7 @@ namespace MiteNia.Gestion.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -401,7 +395,7 @@ namespace MiteNia.Gestion.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}
@@ -418,7 +412,7 @@ namespace MiteNia.Gestion.Service
 			}
 			catch (Exception ex)
 			{
-				Logger.TraceLog(LProjectEnum.SMP_SERVICE, ex);
+				Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
 				message.IsOperationSuccess = false;
 				message.ErrorMessage = ex.Message;
 			}

@@ -47,11 +47,58 @@ namespace MiteNia.Gestion.Service
             {
                 // Failures here are logged under the security project, unlike the other
                 // operations.
-                Logger.TraceLog(LProjectEnum.SecurityService, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
             return Task.FromResult(message);
+        }
+
+        /// <summary>
+        /// Reads the numbering counters of a document type, for an exercice and/or a company.
+        /// </summary>
+        public async Task<ServiceMessage<Counter>> GetCountersAsync(ItemsEnum typeId, int? exerciceId = null, int? companyId = null)
+        {
+            var message = new ServiceMessage<Counter>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                var list = await _miteNiaGestionDalService.Instance.GetCountersAsync(typeId.EnumToEnum<ItemsEnum, Dal.Dao.Enum.ItemsEnumDao>(), exerciceId, companyId);
+                message.List = Assembler.Assembler.ToCountersList(list);
+            }
+            catch (Exception exception)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = exception.Message;
+            }
+            return message;
+        }
+
+        /// <summary>
+        /// Creates the counter when its Id is 0, otherwise updates it.
+        /// </summary>
+        public async Task<ServiceMessage<Counter>> SaveCounterAsync(Counter counter)
+        {
+            var message = new ServiceMessage<Counter>();
+            try
+            {
+                Initialize();
+                message.IsOperationSuccess = true;
+                if (counter.Id == 0)
+                    counter.Id = (await _miteNiaGestionDalService.Instance.CreateCounterAsync(Assembler.Assembler.ToCounterDao(counter))).Id;
+                else
+                    await _miteNiaGestionDalService.Instance.UpdateCounterAsync(Assembler.Assembler.ToCounterDao(counter));
+                message.List = new List<Counter> { counter };
+            }
+            catch (Exception exception)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
+                message.IsOperationSuccess = false;
+                message.ErrorMessage = exception.Message;
+            }
+            return message;
         }
 
         /// <summary>
@@ -115,7 +162,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 throw;
             }
         }
@@ -225,7 +272,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 return new ServiceMessage<string>
                 {
                     ErrorMessage = exception.Message,
@@ -259,7 +306,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 return null;
             }
         }
@@ -356,7 +403,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -385,7 +432,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -403,7 +450,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -446,7 +493,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -477,17 +524,17 @@ namespace MiteNia.Gestion.Service
                         // The lookup methods return failure messages instead of throwing. A null
                         // List there throws on FirstOrDefault and lands in the catch below.
                         var invoice = (await this.GetCustomerInvoicesAsync(id: customerAdvance.InvoiceId)).List.FirstOrDefault();
-                        if (invoice != null) { customerAdvance.Number = await this.GetReference(ItemsEnum.CustomerAdvance, exerciceId: invoice.ExerciceId); }
+                        if (invoice != null) { customerAdvance.Number = await this.GetReference(ItemsEnum.CustomerDeposite, exerciceId: invoice.ExerciceId); }
                     }
                     else if (customerAdvance.OrderId != null)
                     {
                         var order = (await this.GetCustomerOrdersAsync(id: customerAdvance.OrderId)).List.FirstOrDefault();
-                        if (order != null) { customerAdvance.Number = await this.GetReference(ItemsEnum.CustomerAdvance, exerciceId: order.ExerciceId); }
+                        if (order != null) { customerAdvance.Number = await this.GetReference(ItemsEnum.CustomerDeposite, exerciceId: order.ExerciceId); }
                     }
                     else if (customerAdvance.DeliveryId != null)
                     {
                         var delivery = (await this.GetGoodDeliverysAsync(id: customerAdvance.DeliveryId)).List.FirstOrDefault();
-                        if (delivery != null) { customerAdvance.Number = await this.GetReference(ItemsEnum.CustomerAdvance, exerciceId: delivery.ExerciceId); }
+                        if (delivery != null) { customerAdvance.Number = await this.GetReference(ItemsEnum.CustomerDeposite, exerciceId: delivery.ExerciceId); }
                     }
 
                     customerAdvance.Id = (await this._miteNiaGestionDalService.Instance.CreateCustomerAdvanceAsync(customerAdvance.ToCustomerAdvanceDao())).Id;
@@ -502,7 +549,7 @@ namespace MiteNia.Gestion.Service
             {
                 // The advance itself is logged with the exception, so the failing input can be
                 // traced.
-                Logger.TraceLog(LProjectEnum.GestionService, exception, customerAdvance);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception, customerAdvance);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -526,7 +573,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }
@@ -567,7 +614,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.GestionService, exception);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;
             }

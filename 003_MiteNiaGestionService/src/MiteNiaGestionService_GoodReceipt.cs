@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Transactions;
 using MiteNia.Common.Communication;
-using MiteNia.Common.Database;
 using MiteNia.Common.Log;
 using MiteNia.Common.Pattern;
 using MiteNia.Gestion.Dal.Dao;
 using MiteNia.Gestion.Service.Assembler;
 using MiteNia.Gestion.Service.Data;
-using MiteNia.Gestion.Service.Data.Base;
 using MiteNia.Gestion.Service.Data.Enum;
 
 namespace MiteNia.Gestion.Service
@@ -97,7 +95,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.Datalayer, exception, null);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception, null);
                 serviceMessageGoodReceipt.IsOperationSuccess = false;
                 // A database error mentioning "unique" is taken as a duplicate receipt number and
                 // turned into a user message naming that number.

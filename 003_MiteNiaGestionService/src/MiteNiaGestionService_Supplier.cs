@@ -75,7 +75,7 @@ namespace MiteNia.Gestion.Service
                         foreach (Contact contact in supplier.Contacts)
                         {
                             contact.SupplierId = supplier.Id;
-                            var cSave = await this.SaveContactAsync(contact);
+                            var cSave = await this.AddContactAsync(contact);
 
                             contact.Id = cSave.List.FirstOrDefault().Id;
                         }
@@ -86,7 +86,7 @@ namespace MiteNia.Gestion.Service
                         foreach (Address address in supplier.Addresses)
                         {
                             address.SupplierId = supplier.Id;
-                            var aSave = await this.SaveAddressAsync(address);
+                            var aSave = await this.AddAddressAsync(address);
 
                             address.Id = aSave.List.FirstOrDefault().Id;
                         }
@@ -95,7 +95,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaGestionService, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
 
                 returnValue.IsOperationSuccess = false;
                 // A message containing "unique" is taken as a duplicate number and reported with

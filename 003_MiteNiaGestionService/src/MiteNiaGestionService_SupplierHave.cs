@@ -47,7 +47,7 @@ namespace MiteNia.Gestion.Service
                         {
                             // The generated number uses the CustomerHave sequence, scoped to the
                             // exercise rather than the company.
-                            supplierHave.Number = await this.GetReference(ItemsEnum.CustomerHave, exerciceid: supplierHave.ExerciceId);
+                            supplierHave.Number = await this.GetReference(ItemsEnum.SupplierHave, exerciceId: supplierHave.ExerciceId);
                         }
                         // Each save issues a fresh Etag, so a later update carrying this value can
                         // be checked against what is stored.
@@ -117,7 +117,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNiaGestionService, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
 
                 returnValue.IsOperationSuccess = false;
 

@@ -11,5 +11,7 @@ namespace MiteNia.Gestion.Dal.Dao
         public CustomerDao Customer { get; set; }
         public DateTime? DeliveryDate { get; set; }
         public int? QuotationId { get; set; }
+        public bool IsProgramed { get; set; }
+        public string CustomerIdentityCard { get; set; }
     }
 }

@@ -11,5 +11,6 @@ namespace MiteNia.Gestion.Dal.Dao
         public int CustomerId { get; set; }
         public double DeliveryTime { get; set; }
         public CustomerDao Customer { get; set; }
+        public string CustomerIdentityCard { get; set; }
     }
 }

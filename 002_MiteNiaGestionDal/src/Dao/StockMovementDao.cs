@@ -20,6 +20,8 @@ namespace MiteNia.Gestion.Dal.Dao
         public double OldQuantity { get; set; }
         public double Cmup { get; set; }
         public double OldCmup { get; set; }
+        public double NewQuantity { get; set; }
+        public double NewCmup { get; set; }
         public double WithoutTaxUnitPrice { get; set; }
         public string Reference { get; set; }
         /// <summary>

@@ -532,6 +532,11 @@ namespace MiteNia.Gestion.Service.Assembler
             return GenericAssembler.AssemblerToView<GoodDeliveryItemDao>(goodDeliveryItem);
         }
 
+        public static GoodDeliveryItem ToGoodDeliveryItemView(this GoodDeliveryItemDao goodDeliveryItemDao)
+        {
+            return GenericAssembler.AssemblerToView<GoodDeliveryItem>(goodDeliveryItemDao);
+        }
+
         public static List<GoodDeliveryItem> ToGoodDeliveryItemsList(this List<GoodDeliveryItemDao> goodDeliveryItemsDaoList)
         {
             return GenericAssembler.AssemblerToDBList<GoodDeliveryItem>(goodDeliveryItemsDaoList).ToList();
@@ -696,6 +701,11 @@ namespace MiteNia.Gestion.Service.Assembler
         }
         #endregion SupplierHave
         #region SupplierHaveItem
+        public static SupplierHaveItem ToSupplierHaveItem(this SupplierHaveItemDao supplierHaveItemDao)
+        {
+            return GenericAssembler.AssemblerToView<SupplierHaveItem>(supplierHaveItemDao);
+        }
+
         public static SupplierHaveItemDao ToSupplierHaveItemDao(this SupplierHaveItem supplierHaveItem)
         {
             return GenericAssembler.AssemblerToView<SupplierHaveItemDao>(supplierHaveItem);

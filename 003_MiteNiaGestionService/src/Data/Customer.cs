@@ -40,5 +40,20 @@ namespace MiteNia.Gestion.Service.Data
 		/// </summary>
 		[IgnoreDataMember]
 		public string PathName => Parent != null ? Parent?.Name + " ➢ " + Name : Name;
+
+		[DataMember]
+		public bool IsExempt { get; set; }
+
+		[DataMember]
+		public bool GrantCredit { get; set; }
+
+		[DataMember]
+		public double CreditGranted { get; set; }
+
+		[DataMember]
+		public double TotalDue { get; set; }
+
+		[DataMember]
+		public double CreditAvailable { get; set; }
 	}
 }

@@ -10,5 +10,11 @@ namespace MiteNia.Gestion.Service.Data
 	{
 		[DataMember]
 		public int HaveId { get; set; }
+
+		[DataMember]
+		public System.DateTime? DateCreation { get; set; }
+
+		[DataMember]
+		public System.DateTime? DateModification { get; set; }
 	}
 }

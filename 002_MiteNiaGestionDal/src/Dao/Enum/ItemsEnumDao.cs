@@ -28,6 +28,7 @@ namespace MiteNia.Gestion.Dal.Dao.Enum
         /// StockMouvment keeps its spelling because the member name is part of the contract.
         /// </summary>
         StockMouvment = 16,
-        Product = 17
+        Product = 17,
+        PaymentMode = 19
 	} 
 }
