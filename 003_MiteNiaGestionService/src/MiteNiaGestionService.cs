@@ -418,5 +418,153 @@ namespace MiteNia.Gestion.Service
 			}
 			return message;
 		}
+
+		/// <summary>
+		/// Creates the exercice when its Id is 0, otherwise updates it.
+		/// </summary>
+		public async Task<ServiceMessage<CompanyExercice>> SaveCompanyExerciceAsync(CompanyExercice companyExercice)
+		{
+			ServiceMessage<CompanyExercice> message = new ServiceMessage<CompanyExercice>();
+			try
+			{
+				Initialize();
+				message.IsOperationSuccess = true;
+				if (companyExercice.Id == 0)
+					companyExercice.Id = (await _miteNiaGestionDalService.Instance.CreateCompanyExerciceAsync(Assembler.Assembler.ToCompanyExerciceDao(companyExercice))).Id;
+				else
+					await _miteNiaGestionDalService.Instance.UpdateCompanyExerciceAsync(Assembler.Assembler.ToCompanyExerciceDao(companyExercice));
+				message.List = new List<CompanyExercice>() { companyExercice };
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+
+		/// <summary>
+		/// Preferences of one company.
+		/// </summary>
+		public async Task<ServiceMessage<CompanyPreferences>> GetCompanyPreferencessAsync(int companyId)
+		{
+			ServiceMessage<CompanyPreferences> message = new ServiceMessage<CompanyPreferences>();
+			try
+			{
+				Initialize();
+				message.IsOperationSuccess = true;
+				message.List = Assembler.Assembler.ToCompanyPreferencessList(await _miteNiaGestionDalService.Instance.GetCompanyPreferencessAsync(companyId));
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+
+		/// <summary>
+		/// Every contact title.
+		/// </summary>
+		public async Task<ServiceMessage<ContactTitle>> GetContactsTitlesAsync()
+		{
+			ServiceMessage<ContactTitle> message = new ServiceMessage<ContactTitle>();
+			try
+			{
+				Initialize();
+				message.IsOperationSuccess = true;
+				message.List = Assembler.Assembler.ToContactsTitlesList(await _miteNiaGestionDalService.Instance.GetContactTitlesAsync());
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+
+		/// <summary>
+		/// Creates the title when its Id is 0, otherwise updates it.
+		/// </summary>
+		public async Task<ServiceMessage<ContactTitle>> SaveContactTitleAsync(ContactTitle contactTitle)
+		{
+			ServiceMessage<ContactTitle> message = new ServiceMessage<ContactTitle>();
+			try
+			{
+				Initialize();
+				message.IsOperationSuccess = true;
+				if (contactTitle.Id == 0)
+					contactTitle.Id = (await _miteNiaGestionDalService.Instance.CreateContactTitleAsync(Assembler.Assembler.ToContactTitleDao(contactTitle))).Id;
+				else
+					await _miteNiaGestionDalService.Instance.UpdateContactTitleAsync(Assembler.Assembler.ToContactTitleDao(contactTitle));
+				message.List = new List<ContactTitle>() { contactTitle };
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(LProjectEnum.GESTION_SERVICE, ex);
+				message.IsOperationSuccess = false;
+				message.ErrorMessage = ex.Message;
+			}
+			return message;
+		}
+
+		#region Database
+
+		public bool CreateDatabaseIfNotExiste()
+		{
+			Initialize();
+			return _miteNiaGestionDalService.Instance.CreateDatabaseIfNotExiste();
+		}
+
+		public Task<bool> UpdateDatabaseSchema()
+		{
+			Initialize();
+			return _miteNiaGestionDalService.Instance.UpdateDatabaseSchema();
+		}
+
+		public Task<bool> BackupDatabase(string filename)
+		{
+			Initialize();
+			return _miteNiaGestionDalService.Instance.BackupDatabase(filename);
+		}
+
+		public Task<bool> RestoreDatabase(string filename)
+		{
+			Initialize();
+			return _miteNiaGestionDalService.Instance.RestoreDatabase(filename);
+		}
+
+		#endregion Database
+
+		/// <summary>
+		/// Turns document id of type source into a document of type target, through the transfer
+		/// written for that source. Returns the confirmation message first and the new document id
+		/// last; a source with no transfer returns null.
+		/// </summary>
+		public async Task<List<string>> Transfer(int id, ItemsEnum source, ItemsEnum target, int userId)
+		{
+			Initialize();
+			switch (source)
+			{
+				case ItemsEnum.Quotation:
+					return await TransferQuotation(id, target, userId);
+				case ItemsEnum.CustomerOrder:
+					return await BatchDocuments(id, target, userId);
+				case ItemsEnum.GoodDelivery:
+					return await TransferGoodDelivery(id, target, userId);
+				case ItemsEnum.CustomerInvoice:
+					return await TransferCustomerInvoice(id, target, userId);
+				case ItemsEnum.SupplierOrder:
+					return await TransfertOrderToSuppleirInvoice(id, userId, target);
+				case ItemsEnum.GoodReceipt:
+					return await TransferGoodReceipt(id, target, userId);
+				case ItemsEnum.SupplierInvoice:
+					return await TransferSupplierInvoice(id, target, userId);
+			}
+			return null;
+		}
 	}
 }
