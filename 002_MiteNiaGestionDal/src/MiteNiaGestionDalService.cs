@@ -23,7 +23,7 @@ namespace MiteNia.Gestion.Dal
     /// The Database region works differently: it catches everything, logs it and returns false
     /// instead of throwing.
     /// </summary>
-    public class MiteNiaGestionDalService : IMiteNiaGestionDalService, IMiteNiaService, IDisposable
+    public class MiteNiaGestionDalService : IMiteNiaGestionDalService, IProjectDalService, IUserComanyDalService, IMiteNiaService, IDisposable
     {
         /// <summary>
         /// Set to true only after Initialize has built every repository. A throw partway through
@@ -105,6 +105,11 @@ namespace MiteNia.Gestion.Dal
         public CustomerInvoiceOtherExpenseRepository _customerInvoiceOtherExpenseRepository;
         public CurrencyRepository _currencyRepository;
         public PaymentDeadlineRepository _paymentDeadlineRepository;
+        ProjectRepository _projectRepository;
+        TavRasStateRepository _tavRasStateRepository;
+        UserCompanyRepository _userCompanyRepository;
+        ProductSerialNumberRepository _productSerialNumberRepository;
+        StockMovementItemRepository _stockMovementItemRepository;
 
         #region Address
 
@@ -121,7 +126,7 @@ namespace MiteNia.Gestion.Dal
                 // This pattern is repeated in every data method. The SqlException is logged with
                 // its full detail, but the caller receives only its Message text in a new
                 // Exception.
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -141,7 +146,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -156,22 +161,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteAddressAsync(int Id)
+        public async Task<bool> DeleteAddressAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _addressRepository.DeleteAsync(Id);
+                return await _addressRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -190,7 +195,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -207,7 +212,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -222,22 +227,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteAuditAsync(int Id)
+        public async Task<bool> DeleteAuditAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _auditRepository.DeleteAsync(Id);
+                return await _auditRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -256,7 +261,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -273,7 +278,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -288,22 +293,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteBankAsync(int Id)
+        public async Task<bool> DeleteBankAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _bankRepository.DeleteAsync(Id);
+                return await _bankRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -322,7 +327,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -339,7 +344,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -354,22 +359,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteCommercialAsync(int Id)
+        public async Task<bool> DeleteCommercialAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _commercialRepository.DeleteAsync(Id);
+                return await _commercialRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -388,7 +393,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -405,7 +410,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -420,22 +425,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteCompanyAsync(int Id)
+        public async Task<bool> DeleteCompanyAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _companyRepository.DeleteAsync(Id);
+                return await _companyRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -457,7 +462,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
 
@@ -473,7 +478,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -490,7 +495,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -505,22 +510,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteCompanyExerciceAsync(int Id)
+        public async Task<bool> DeleteCompanyExerciceAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _companyExerciceRepository.DeleteAsync(Id);
+                return await _companyExerciceRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -539,7 +544,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -556,7 +561,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -571,22 +576,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteCompanyPreferencesAsync(int Id)
+        public async Task<bool> DeleteCompanyPreferencesAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _companyPreferencesRepository.DeleteAsync(Id);
+                return await _companyPreferencesRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -605,7 +610,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -619,7 +624,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -636,7 +641,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -651,22 +656,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteContactAsync(int Id)
+        public async Task<bool> DeleteContactAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _contactRepository.DeleteAsync(Id);
+                return await _contactRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -685,7 +690,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -702,7 +707,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -717,22 +722,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteContactTitleAsync(int Id)
+        public async Task<bool> DeleteContactTitleAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _contactTitleRepository.DeleteAsync(Id);
+                return await _contactTitleRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -751,7 +756,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -769,7 +774,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -786,7 +791,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -801,22 +806,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteCounterAsync(int Id)
+        public async Task<bool> DeleteCounterAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _counterRepository.DeleteAsync(Id);
+                return await _counterRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -856,7 +861,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 return false;
             }
         }
@@ -877,7 +882,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
 
                 return false;
             }
@@ -899,7 +904,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
 
                 return false;
             }
@@ -946,11 +951,11 @@ namespace MiteNia.Gestion.Dal
                         // runs.
                         files.ForEach(file => versions.Add(Utility.GetDbVersion(file)));
 
-                        // Keeps the scripts whose version compares as Minus against the database
+                        // Keeps the scripts whose version compares as Earlier against the database
                         // version. They run in Date order, not in version-number order. If two
                         // scripts are dated out of step with their versions, they still run by
                         // date.
-                        var versionsLeft = versions.Where(a => Utility.CompareVersions(dversion, a.Version) == VersionEnum.Minus).OrderBy(a => a.Date).ToList();
+                        var versionsLeft = versions.Where(a => Utility.CompareVersions(dversion, a.Version) == VersionEnum.Earlier).OrderBy(a => a.Date).ToList();
                         
                         // All selected scripts are combined into one call. If versionsLeft is
                         // empty, the call still happens and then a new version row is still
@@ -972,13 +977,13 @@ namespace MiteNia.Gestion.Dal
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
 
                 return false;
             }
         }
         /// <summary>
-        /// True only when a current version row exists and its number compares Equal to the
+        /// True only when a current version row exists and its number compares Same to the
         /// application setting. For example, a database at "1.2.0" with the setting "1.2.0" gives
         /// true, while a setting of "1.3.0" gives false. A missing row or any exception gives
         /// false.
@@ -992,7 +997,7 @@ namespace MiteNia.Gestion.Dal
                 var current = SMConfigurationManager.GetAppSettingsToString("Version", "1.0.0");
                 var dversion = await _databaseVersionRepository.GetCurrentVersion();
 
-                return dversion != null && Utility.CompareVersions(dversion.Number, current) == VersionEnum.Equal;
+                return dversion != null && Utility.CompareVersions(dversion.Number, current) == VersionEnum.Same;
             }
             catch (Exception)
             {
@@ -1001,6 +1006,214 @@ namespace MiteNia.Gestion.Dal
         }
         
         #endregion Database
+
+        #region Project
+
+        public async Task<List<ProjectDao>> GetProjetsAsync(int? id = null)
+        {
+            try
+            {
+                Initialize();
+
+                return await _projectRepository.GetAllAsync(id);
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        public async Task<ProjectDao> CreateProjetAsync(ProjectDao projetDao)
+        {
+            try
+            {
+                Initialize();
+
+                projetDao.Id = await _projectRepository.CreateAsync(projetDao);
+
+                return projetDao;
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        public async Task<ProjectDao> UpdateProjetAsync(ProjectDao projetDao)
+        {
+            try
+            {
+                Initialize();
+
+                return await _projectRepository.UpdateAsync(projetDao);
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        public async Task<bool> DeleteProjetAsync(int id)
+        {
+            try
+            {
+                Initialize();
+
+                return await _projectRepository.DeleteAsync(id);
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        #endregion Project
+
+        #region UserCompany
+
+        public async Task<IEnumerable<int>> GetUserCompaniesIdsAsync(int userId)
+        {
+            try
+            {
+                Initialize();
+
+                return (await _userCompanyRepository.GetAllByUserAsync(userId)).Select(a => a.CompanyId).ToList();
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        public async Task SaveUserCompaniesAsync(int userId, IEnumerable<int> companyIds)
+        {
+            try
+            {
+                Initialize();
+
+                if (companyIds == null || !companyIds.Any())
+                    throw new ArgumentNullException(nameof(companyIds));
+
+                foreach (var companyId in companyIds)
+                    await _userCompanyRepository.CreateAsync(userId, companyId);
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        public async Task DeleteUserCompaniesAsync(int userId)
+        {
+            try
+            {
+                Initialize();
+
+                await _userCompanyRepository.DeleteByUserAsync(userId);
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        #endregion UserCompany
+
+        #region TavRasState
+
+        public async Task<List<TavRasStateDao>> GetTvaRasStatesAsync(int exerciceId, ThirdPartyFamilyTypeEnumDao type, int? thirdId, DateTime? start, DateTime? end)
+        {
+            try
+            {
+                Initialize();
+
+                return await _tavRasStateRepository.GetAllAsync(exerciceId, type, thirdId, start, end);
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        #endregion TavRasState
+
+        #region ProductSerialNumber
+
+        public async Task<List<ProductSerialNumberDao>> GetProductSerialNumbersAsync(string number = null)
+        {
+            try
+            {
+                Initialize();
+
+                return await _productSerialNumberRepository.GetAllAsync(number);
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        public async Task<ProductSerialNumberDao> CreateProductSerialNumberAsync(ProductSerialNumberDao productSerialNumberDao)
+        {
+            try
+            {
+                Initialize();
+
+                productSerialNumberDao.Id = await _productSerialNumberRepository.CreateAsync(productSerialNumberDao);
+
+                return productSerialNumberDao;
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        #endregion ProductSerialNumber
+
+        #region StockMovementItem
+
+        public async Task<List<StockMovementItemDao>> GetStockMovementItemsAsync(int? id, int? movementId)
+        {
+            try
+            {
+                Initialize();
+
+                return await _stockMovementItemRepository.GetAllAsync(id, movementId);
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        public async Task<bool> DeleteStockMovementItemAsync(int id)
+        {
+            try
+            {
+                Initialize();
+
+                return await _stockMovementItemRepository.DeleteAsync(id);
+            }
+            catch (SqlException e)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
+                throw new Exception(e.Message);
+            }
+        }
+
+        #endregion StockMovementItem
 
         #region Others
 
@@ -1084,6 +1297,11 @@ namespace MiteNia.Gestion.Dal
                 _customerInvoiceOtherExpenseRepository = new CustomerInvoiceOtherExpenseRepository(ConnectionString);
                 _currencyRepository = new CurrencyRepository(ConnectionString);
                 _paymentDeadlineRepository = new PaymentDeadlineRepository(ConnectionString);
+                _projectRepository = new ProjectRepository(ConnectionString);
+                _tavRasStateRepository = new TavRasStateRepository(ConnectionString);
+                _userCompanyRepository = new UserCompanyRepository(ConnectionString);
+                _productSerialNumberRepository = new ProductSerialNumberRepository(ConnectionString);
+                _stockMovementItemRepository = new StockMovementItemRepository(ConnectionString);
 
                 // Set last on purpose, so a partial build never counts as initialized.
                 _initialized = true;
@@ -1112,7 +1330,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1129,7 +1347,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1144,7 +1362,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1159,7 +1377,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1184,7 +1402,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1201,7 +1419,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1216,22 +1434,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteCustomerAsync(int Id)
+        public async Task<bool> DeleteCustomerAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerRepository.DeleteAsync(Id);
+                return await _customerRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1250,7 +1468,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1267,7 +1485,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1282,22 +1500,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteCustomerAdvanceAsync(int Id)
+        public async Task<bool> DeleteCustomerAdvanceAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerAdvanceRepository.DeleteAsync(Id);
+                return await _customerAdvanceRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1316,7 +1534,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1333,7 +1551,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1348,22 +1566,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteCustomerHaveAsync(int Id)
+        public async Task<bool> DeleteCustomerHaveAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerHaveRepository.DeleteAsync(Id);
+                return await _customerHaveRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1382,7 +1600,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1399,7 +1617,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1414,22 +1632,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteCustomerHaveItemAsync(int Id)
+        public async Task<bool> DeleteCustomerHaveItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerHaveItemRepository.DeleteAsync(Id);
+                return await _customerHaveItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1448,7 +1666,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1465,7 +1683,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1480,22 +1698,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteCustomerInvoiceAsync(int Id)
+        public async Task<bool> DeleteCustomerInvoiceAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerInvoiceRepository.DeleteAsync(Id);
+                return await _customerInvoiceRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1514,7 +1732,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1531,7 +1749,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1546,22 +1764,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteCustomerInvoiceItemAsync(int Id)
+        public async Task<bool> DeleteCustomerInvoiceItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerInvoiceItemRepository.DeleteAsync(Id);
+                return await _customerInvoiceItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1580,7 +1798,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1597,7 +1815,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1612,22 +1830,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteCustomerInvoiceOtherExpenseAsync(int Id)
+        public async Task<bool> DeleteCustomerInvoiceOtherExpenseAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerInvoiceOtherExpenseRepository.DeleteAsync(Id);
+                return await _customerInvoiceOtherExpenseRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1646,7 +1864,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1663,7 +1881,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1678,22 +1896,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteCustomerInvoiceOtherTaxeAsync(int Id)
+        public async Task<bool> DeleteCustomerInvoiceOtherTaxeAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerInvoiceOtherTaxeRepository.DeleteAsync(Id);
+                return await _customerInvoiceOtherTaxeRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1712,7 +1930,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1727,7 +1945,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1744,7 +1962,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1759,22 +1977,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteCustomerOrderAsync(int Id)
+        public async Task<bool> DeleteCustomerOrderAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerOrderRepository.DeleteAsync(Id);
+                return await _customerOrderRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1793,7 +2011,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1810,7 +2028,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1825,22 +2043,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteCustomerOrderItemAsync(int Id)
+        public async Task<bool> DeleteCustomerOrderItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerOrderItemRepository.DeleteAsync(Id);
+                return await _customerOrderItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1859,7 +2077,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1876,7 +2094,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1891,22 +2109,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteCustomerPaymentAsync(int Id)
+        public async Task<bool> DeleteCustomerPaymentAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _customerPaymentRepository.DeleteAsync(Id);
+                return await _customerPaymentRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1925,7 +2143,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1942,7 +2160,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1957,22 +2175,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteFeatureAsync(int Id)
+        public async Task<bool> DeleteFeatureAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _featureRepository.DeleteAsync(Id);
+                return await _featureRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -1994,7 +2212,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2011,7 +2229,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2026,22 +2244,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteFeatureRightAsync(int Id)
+        public async Task<bool> DeleteFeatureRightAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _featureRightRepository.DeleteAsync(Id);
+                return await _featureRightRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2060,7 +2278,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2077,7 +2295,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2092,22 +2310,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteGoodDeliveryAsync(int Id)
+        public async Task<bool> DeleteGoodDeliveryAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _goodDeliveryRepository.DeleteAsync(Id);
+                return await _goodDeliveryRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2126,7 +2344,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2143,7 +2361,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2158,22 +2376,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteGoodDeliveryItemAsync(int Id)
+        public async Task<bool> DeleteGoodDeliveryItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _goodDeliveryItemRepository.DeleteAsync(Id);
+                return await _goodDeliveryItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2192,7 +2410,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2209,7 +2427,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2224,22 +2442,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteGoodReceiptAsync(int Id)
+        public async Task<bool> DeleteGoodReceiptAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _goodReceiptRepository.DeleteAsync(Id);
+                return await _goodReceiptRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2258,7 +2476,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2275,7 +2493,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2290,22 +2508,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteGoodReceiptItemAsync(int Id)
+        public async Task<bool> DeleteGoodReceiptItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _goodReceiptItemRepository.DeleteAsync(Id);
+                return await _goodReceiptItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2324,7 +2542,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2341,7 +2559,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2356,7 +2574,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2364,17 +2582,17 @@ namespace MiteNia.Gestion.Dal
         /// <summary>
         /// Attachments are keyed by Guid, not by int like most other entities.
         /// </summary>
-        public async Task<bool> DeleteItemAttachAsync(Guid Id)
+        public async Task<bool> DeleteItemAttachAsync(Guid id)
         {
             try
             {
                 Initialize();
 
-                return await _itemAttachRepository.DeleteAsync(Id);
+                return await _itemAttachRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2393,7 +2611,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2410,7 +2628,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2425,22 +2643,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteLegalStatusAsync(int Id)
+        public async Task<bool> DeleteLegalStatusAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _legalStatusRepository.DeleteAsync(Id);
+                return await _legalStatusRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2459,7 +2677,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2476,7 +2694,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2491,22 +2709,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteOtherExpenseAsync(int Id)
+        public async Task<bool> DeleteOtherExpenseAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _otherExpenseRepository.DeleteAsync(Id);
+                return await _otherExpenseRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2525,7 +2743,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2542,7 +2760,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2557,22 +2775,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteOtherTaxeAsync(int Id)
+        public async Task<bool> DeleteOtherTaxeAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _otherTaxeRepository.DeleteAsync(Id);
+                return await _otherTaxeRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2591,7 +2809,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2608,7 +2826,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2623,22 +2841,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeletePackagingAsync(int Id)
+        public async Task<bool> DeletePackagingAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _packagingRepository.DeleteAsync(Id);
+                return await _packagingRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2657,7 +2875,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2674,7 +2892,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2689,22 +2907,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeletePaymentConditionAsync(int Id)
+        public async Task<bool> DeletePaymentConditionAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _paymentConditionRepository.DeleteAsync(Id);
+                return await _paymentConditionRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2723,7 +2941,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2740,7 +2958,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2755,22 +2973,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeletePaymentConditionItemAsync(int Id)
+        public async Task<bool> DeletePaymentConditionItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _paymentConditionItemRepository.DeleteAsync(Id);
+                return await _paymentConditionItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2789,7 +3007,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2806,7 +3024,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2821,7 +3039,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2836,7 +3054,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2857,7 +3075,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2878,7 +3096,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2893,7 +3111,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2912,7 +3130,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2931,7 +3149,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2948,7 +3166,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2963,22 +3181,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeletePaymentModeAsync(int Id)
+        public async Task<bool> DeletePaymentModeAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _paymentModeRepository.DeleteAsync(Id);
+                return await _paymentModeRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -2997,7 +3215,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3014,7 +3232,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3029,22 +3247,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteProductAsync(int Id)
+        public async Task<bool> DeleteProductAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _productRepository.DeleteAsync(Id);
+                return await _productRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3059,7 +3277,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3074,7 +3292,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3089,7 +3307,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3107,7 +3325,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3125,7 +3343,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3140,7 +3358,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3160,7 +3378,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3177,7 +3395,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3192,7 +3410,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3200,17 +3418,17 @@ namespace MiteNia.Gestion.Dal
         /// <summary>
         /// Product attachments are also keyed by Guid.
         /// </summary>
-        public async Task<bool> DeleteProductAttachAsync(Guid Id)
+        public async Task<bool> DeleteProductAttachAsync(Guid id)
         {
             try
             {
                 Initialize();
 
-                return await _productAttachRepository.DeleteAsync(Id);
+                return await _productAttachRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3219,17 +3437,17 @@ namespace MiteNia.Gestion.Dal
 
         #region ProductFamily
 
-        public async Task<List<ProductFamilyDao>> GetProductFamiliesAsync(int CompanyId)
+        public async Task<List<ProductFamilyDao>> GetProductFamiliesAsync(int companyId)
         {
             try
             {
                 Initialize();
 
-                return await _productFamilyRepository.GetAllAsync(CompanyId);
+                return await _productFamilyRepository.GetAllAsync(companyId);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3246,7 +3464,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3261,22 +3479,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteProductFamilyAsync(int Id)
+        public async Task<bool> DeleteProductFamilyAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _productFamilyRepository.DeleteAsync(Id);
+                return await _productFamilyRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3295,7 +3513,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3312,7 +3530,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3327,22 +3545,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteProductPriceAsync(int Id)
+        public async Task<bool> DeleteProductPriceAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _productPriceRepository.DeleteAsync(Id);
+                return await _productPriceRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3361,7 +3579,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3378,7 +3596,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3393,22 +3611,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteProductSupplierAsync(int Id)
+        public async Task<bool> DeleteProductSupplierAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _productSupplierRepository.DeleteAsync(Id);
+                return await _productSupplierRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3417,17 +3635,17 @@ namespace MiteNia.Gestion.Dal
 
         #region ProductWarehouse
 
-        public async Task<List<ProductWarehouseDao>> GetProductWarehousesAsync(int? id = null, int? productId = null)
+        public async Task<List<ProductWarehouseDao>> GetProductWarehousesAsync(int? id = null, int? productId = null, int? warehouseId = null)
         {
             try
             {
                 Initialize();
 
-                return await _productWarehouseRepository.GetAllAsync(id, productId);
+                return await _productWarehouseRepository.GetAllAsync(id, productId, warehouseId);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3444,7 +3662,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3459,22 +3677,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteProductWarehouseAsync(int Id)
+        public async Task<bool> DeleteProductWarehouseAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _productWarehouseRepository.DeleteAsync(Id);
+                return await _productWarehouseRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3493,7 +3711,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3510,7 +3728,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3525,22 +3743,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteQuotationAsync(int Id)
+        public async Task<bool> DeleteQuotationAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _quotationRepository.DeleteAsync(Id);
+                return await _quotationRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3555,7 +3773,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3574,7 +3792,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3591,7 +3809,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3606,22 +3824,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteQuotationItemAsync(int Id)
+        public async Task<bool> DeleteQuotationItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _quotationItemRepository.DeleteAsync(Id);
+                return await _quotationItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3640,7 +3858,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3657,7 +3875,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3672,22 +3890,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteShippingModeAsync(int Id)
+        public async Task<bool> DeleteShippingModeAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _shippingModeRepository.DeleteAsync(Id);
+                return await _shippingModeRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3706,7 +3924,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3725,7 +3943,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3740,7 +3958,7 @@ namespace MiteNia.Gestion.Dal
 			}
 			catch (SqlException e)
 			{
-				Logger.TraceLog(LProjectEnum.MDAL, e);
+				Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
 				throw new Exception(e.Message);
 			}
         }
@@ -3755,7 +3973,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3775,7 +3993,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3792,7 +4010,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3807,22 +4025,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteStockMovementAsync(int Id)
+        public async Task<bool> DeleteStockMovementAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _stockMovementRepository.DeleteAsync(Id);
+                return await _stockMovementRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3841,7 +4059,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3858,7 +4076,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3873,22 +4091,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteSupplierAdvanceAsync(int Id)
+        public async Task<bool> DeleteSupplierAdvanceAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _supplierAdvanceRepository.DeleteAsync(Id);
+                return await _supplierAdvanceRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3907,7 +4125,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3924,7 +4142,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3939,22 +4157,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteSupplierHaveAsync(int Id)
+        public async Task<bool> DeleteSupplierHaveAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _supplierHaveRepository.DeleteAsync(Id);
+                return await _supplierHaveRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3973,7 +4191,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -3990,7 +4208,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4005,22 +4223,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteSupplierHaveItemAsync(int Id)
+        public async Task<bool> DeleteSupplierHaveItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _supplierHaveItemRepository.DeleteAsync(Id);
+                return await _supplierHaveItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4039,7 +4257,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4056,7 +4274,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4071,22 +4289,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteSupplierInvoiceAsync(int Id)
+        public async Task<bool> DeleteSupplierInvoiceAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _supplierInvoiceRepository.DeleteAsync(Id);
+                return await _supplierInvoiceRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4105,7 +4323,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4122,7 +4340,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4137,22 +4355,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteSupplierInvoiceItemAsync(int Id)
+        public async Task<bool> DeleteSupplierInvoiceItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _supplierInvoiceItemRepository.DeleteAsync(Id);
+                return await _supplierInvoiceItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4171,7 +4389,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4188,7 +4406,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4203,22 +4421,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteSupplierInvoiceOtherTaxeAsync(int Id)
+        public async Task<bool> DeleteSupplierInvoiceOtherTaxeAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _supplierInvoiceOtherTaxeRepository.DeleteAsync(Id);
+                return await _supplierInvoiceOtherTaxeRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4237,7 +4455,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4252,7 +4470,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4269,7 +4487,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4284,22 +4502,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteSupplierOrderAsync(int Id)
+        public async Task<bool> DeleteSupplierOrderAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _supplierOrderRepository.DeleteAsync(Id);
+                return await _supplierOrderRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4318,7 +4536,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4335,7 +4553,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4350,22 +4568,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteSupplierOrderItemAsync(int Id)
+        public async Task<bool> DeleteSupplierOrderItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _supplierOrderItemRepository.DeleteAsync(Id);
+                return await _supplierOrderItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4384,7 +4602,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4401,7 +4619,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4416,22 +4634,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteSupplierPaymentAsync(int Id)
+        public async Task<bool> DeleteSupplierPaymentAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _supplierPaymentRepository.DeleteAsync(Id);
+                return await _supplierPaymentRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4450,7 +4668,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4467,7 +4685,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4482,22 +4700,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteSupplierAsync(int Id)
+        public async Task<bool> DeleteSupplierAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _supplierRepository.DeleteAsync(Id);
+                return await _supplierRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4516,7 +4734,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4533,7 +4751,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4548,22 +4766,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteTavTaxAsync(int Id)
+        public async Task<bool> DeleteTavTaxAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _tavTaxRepository.DeleteAsync(Id);
+                return await _tavTaxRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4582,7 +4800,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4599,7 +4817,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4614,22 +4832,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteThirdPartyFamilyAsync(int Id)
+        public async Task<bool> DeleteThirdPartyFamilyAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _thirdPartyFamilyRepository.DeleteAsync(Id);
+                return await _thirdPartyFamilyRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4648,7 +4866,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4663,7 +4881,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4680,7 +4898,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4695,22 +4913,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteTradeCommissionAsync(int Id)
+        public async Task<bool> DeleteTradeCommissionAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _tradeCommissionRepository.DeleteAsync(Id);
+                return await _tradeCommissionRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4729,7 +4947,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4746,7 +4964,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4761,22 +4979,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteTradeCommissionItemAsync(int Id)
+        public async Task<bool> DeleteTradeCommissionItemAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _tradeCommissionItemRepository.DeleteAsync(Id);
+                return await _tradeCommissionItemRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4795,7 +5013,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4812,7 +5030,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4827,22 +5045,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteUnitAsync(int Id)
+        public async Task<bool> DeleteUnitAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _unitRepository.DeleteAsync(Id);
+                return await _unitRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4861,7 +5079,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4878,7 +5096,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4893,22 +5111,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteUserAsync(int Id)
+        public async Task<bool> DeleteUserAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _userRepository.DeleteAsync(Id);
+                return await _userRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4927,7 +5145,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4944,7 +5162,7 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
@@ -4959,22 +5177,22 @@ namespace MiteNia.Gestion.Dal
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
 
-        public async Task<bool> DeleteWarehouseAsync(int Id)
+        public async Task<bool> DeleteWarehouseAsync(int id)
         {
             try
             {
                 Initialize();
 
-                return await _warehouseRepository.DeleteAsync(Id);
+                return await _warehouseRepository.DeleteAsync(id);
             }
             catch (SqlException e)
             {
-                Logger.TraceLog(LProjectEnum.MDAL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_DAL, e);
                 throw new Exception(e.Message);
             }
         }
