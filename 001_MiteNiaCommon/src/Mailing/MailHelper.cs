@@ -41,6 +41,7 @@ namespace MiteNia.Common.Mailing
           Body = mail.Body,
           IsBodyHtml= mail.IsBodyHtml
         };
+        mail.Attachements?.ForEach(file => message.Attachments.Add(new Attachment(file)));
 
         try
         {
@@ -55,6 +56,17 @@ namespace MiteNia.Common.Mailing
       }
 
       return false;
+    }
+
+    /// <summary>
+    /// Sends from SmtpInfos.DefaultFrom when the mail names no sender; false without SMTP settings.
+    /// </summary>
+    public static Task<bool> SendMailTo(MiteNiaMail mail)
+    {
+      if (mail.SmtpInfos == null)
+        return Task.FromResult(false);
+      mail.From = mail.From ?? new SMEmail() { Adresse = mail.SmtpInfos.DefaultFrom };
+      return Send(mail);
     }
   }
 }

@@ -11,6 +11,10 @@ namespace MiteNia.Common.Mailing
     public string Subject { get; set; }
     public bool IsBodyHtml { get; set; }
     public SmtpInfos SmtpInfos { get; set; }
+    /// <summary>
+    /// Paths of the files sent with the mail.
+    /// </summary>
+    public List<string> Attachements { get; set; }
   }
 
   public class SmtpInfos
@@ -19,6 +23,10 @@ namespace MiteNia.Common.Mailing
     public int Port { get; set; }
     public bool EnableSsl { get; set; }
     public SMCredential Credentials { get; set; }
+    /// <summary>
+    /// Sender address used when a mail names none.
+    /// </summary>
+    public string DefaultFrom { get; set; }
   }
 
   public class SMEmail

@@ -60,5 +60,15 @@ namespace MiteNia.Common.WPF.Helper
             return newTab;
         }
 
+        /// <summary>
+        /// Add TabItem whose id is a Guid (the payroll program's pages and records); the tab keeps
+        /// the Guid's hash code as its type id.
+        /// </summary>
+        public static DTabItem AddItem(this ObservableCollection<DTabItem> Tabs, UserControl page, string title,
+                                       System.Guid type_id, bool canClose = true, string iconPath = null)
+        {
+            return AddItem(Tabs, page, title, type_id.GetHashCode(), canClose, iconPath);
+        }
+
     }
 }
