@@ -19,6 +19,9 @@ using MiteNia.WPF.Paie.ViewModel;
 
 namespace MiteNia.WPF.Paie
 {
+    // The CacheManager.Core library brings a global namespace CacheManager that would hide Common's class.
+    using CacheManager = MiteNia.Common.Cache.CacheManager;
+
     public class AppContext
     {
 
@@ -119,7 +122,7 @@ namespace MiteNia.WPF.Paie
             {
                 address = address ?? AppHelper.GetNetworkAddress();
                 string url = $"http://{address}:8939/MiteNia.Paie.Service/all/";
-                ChannelFactory<IMiteNiaPaieService> channelFactory = new ChannelFactory<IMiteNiaPaieService>("BasicHttpBinding_IMiteNiaPaieService");
+                ChannelFactory<IMiteNiaPaieService> channelFactory = new ChannelFactory<IMiteNiaPaieService>(new BasicHttpBinding());
 
                 channelFactory.Endpoint.Address = new EndpointAddress(url);
                 _miteNiaPaieService = channelFactory.CreateChannel();
@@ -209,7 +212,7 @@ namespace MiteNia.WPF.Paie
         public AccessTypeEnum GetUserRight()
         {
             var currentRight = UserRights?.FirstOrDefault(a => a.CompanyId == Company.Id);
-            return User.IsAdmin ? AccessTypeEnum.Manageable : currentRight?.Access ?? AccessTypeEnum.Disabled;
+            return User.IsAdmin ? AccessTypeEnum.Full : currentRight?.Access ?? AccessTypeEnum.None;
         }
 
         #endregion
@@ -3449,7 +3452,7 @@ namespace MiteNia.WPF.Paie
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.Paie, exception);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, exception);
                 throw new MiteNiaNonLoadException(exception.Message, exception.InnerException);
             }
         }
@@ -3469,7 +3472,7 @@ namespace MiteNia.WPF.Paie
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.Paie, exception);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, exception);
                 throw new MiteNiaNonLoadException(exception.Message, exception.InnerException);
             }
         }

@@ -15,7 +15,7 @@ namespace MiteNia.WPF.Paie
     /// </summary>
     internal static class Constant
     {
-        internal static LProjectEnum Project => LProjectEnum.GES_SMARTPAIE;
+        internal static LProjectEnum Project => LProjectEnum.PAIE_WPF;
         /// <summary>
         /// The second argument, false, is the fallback value for this setting.
         /// </summary>

@@ -27,14 +27,14 @@ namespace MiteNia.WPF.Paie.Converter
                     return Statuts.PERMANENTLabel;
                     break;
 
-                case EmployeeContratTypeEnum.STAGIAIRE:
+                case EmployeeContratTypeEnum.TRAINEE:
                     return Statuts.STAGIAIRELabel;
                     break;
 
-                case EmployeeContratTypeEnum.OCCASIONNEL:
+                case EmployeeContratTypeEnum.OCCASIONAL:
                     return Statuts.OCCASIONNELLabel;
                     break;
-                case EmployeeContratTypeEnum.EXONERE:
+                case EmployeeContratTypeEnum.EXEMPT:
                     return Statuts.EXONERELabel;
                     break;
                 case EmployeeContratTypeEnum.ANAPEC_I:

@@ -1,4 +1,4 @@
-using MiteNia.Common.Util.Utility;
+using static MiteNia.Common.Util.Utility;
 using MiteNia.Common.Util;
 using System;
 using System.Security.Cryptography.X509Certificates;

@@ -9,10 +9,7 @@ namespace MiteNia.WPF.Paie.Helper
     using System.Windows;
     using System.Windows.Controls;
     using Newtonsoft.Json;
-    using MiteNia.Common.BO;
     using MiteNia.Common.Configuration;
-    using MiteNia.Common.Data.Enum;
-    using MiteNia.Common.Entity.Base;
     using MiteNia.Common.Log;
     using MiteNia.Common.Util;
     using MiteNia.Common.WPF;
@@ -92,14 +89,14 @@ namespace MiteNia.WPF.Paie.Helper
                 return "";
             switch (familysituation)
             {
-                case FamilySituationEnum.Celibataire:
+                case FamilySituationEnum.SINGLE:
                     return "C";
 
-                case FamilySituationEnum.Marie:
+                case FamilySituationEnum.MARRIED:
                     return "M";
-                case FamilySituationEnum.Divorce:
+                case FamilySituationEnum.DIVORCED:
                     return "D";
-                case FamilySituationEnum.Veuf:
+                case FamilySituationEnum.WIDOWER:
                     return "V";
             }
 
@@ -160,8 +157,8 @@ namespace MiteNia.WPF.Paie.Helper
         {
             return new List<DSelectItem>()
             {
-                new DSelectItem(){Text="Prêt",Value=(int) LoanTypeEnum.Loan},
-                new DSelectItem(){Text="Avance",Value=(int) LoanTypeEnum.Advance},
+                new DSelectItem(){Text="Prêt",Value=(int) LoanEnum.Loan},
+                new DSelectItem(){Text="Avance",Value=(int) LoanEnum.Advance},
             };
         }
 
@@ -169,9 +166,9 @@ namespace MiteNia.WPF.Paie.Helper
         {
             return new List<DSelectItem>()
             {
-                new DSelectItem(){Text="Journée entière",Value=(int) HolidaysTypesEnum.Day},
-                new DSelectItem(){Text="Matin",Value=(int) HolidaysTypesEnum.Morning},
-                new DSelectItem(){Text="Aprés-midi",Value=(int) HolidaysTypesEnum.AfterNoon},
+                new DSelectItem(){Text="Journée entière",Value=(int) HolidayTypeEnum.WholeDay},
+                new DSelectItem(){Text="Matin",Value=(int) HolidayTypeEnum.Morning},
+                new DSelectItem(){Text="Aprés-midi",Value=(int) HolidayTypeEnum.Afternoon},
             };
         }
 
@@ -179,8 +176,8 @@ namespace MiteNia.WPF.Paie.Helper
         {
             return new List<DSelectItem>()
             {
-                new DSelectItem(){Text="Non Social ",Value=(int) HomeLoanTypeEnum.NonSocial},
-                new DSelectItem(){Text="Social",Value=(int) HomeLoanTypeEnum.Social},
+                new DSelectItem(){Text="Non Social ",Value=(int) HomeLoanEnum.Main},
+                new DSelectItem(){Text="Social",Value=(int) HomeLoanEnum.Economic},
             };
         }
 
@@ -224,8 +221,6 @@ namespace MiteNia.WPF.Paie.Helper
         /// </summary>
         internal static string GetMonthsName(MonthsEnum months)
         {
-            if (months == MonthsEnum.All)
-                return "Tout";
 
             return CultureInfo.CurrentCulture.TextInfo.ToTitleCase(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName((int) months));
         }
@@ -256,37 +251,37 @@ namespace MiteNia.WPF.Paie.Helper
 
         internal static bool IsPermanent(this Employee employee)
         {
-            return employee.ContratTypeId == EmployeeContratTypeEnum.Permanent;
+            return employee.ContratTypeId == EmployeeContratTypeEnum.PERMANENT;
         }
 
         internal static bool IsTrainee(this Employee employee)
         {
-            return employee.ContratTypeId == EmployeeContratTypeEnum.Stagiaire;
+            return employee.ContratTypeId == EmployeeContratTypeEnum.TRAINEE;
         }
 
         internal static List<DSelectItem> GetStopWorkingSituation() => new List<DSelectItem>()
         {
-            new DSelectItem() { Value = (int)EmployeeStatusEnum.Stopped, Text = "Sortant" }, 
-            new DSelectItem() { Value = (int)EmployeeStatusEnum.Sick, Text = "Maladie" }, 
-            new DSelectItem() { Value = (int)EmployeeStatusEnum.Maternity, Text = "Maternité" }, 
-            new DSelectItem() { Value = (int)EmployeeStatusEnum.Accident, Text = "Accident de travail" }, 
-            new DSelectItem() { Value = (int)EmployeeStatusEnum.Illness, Text = "Maladie professionnelle" }, 
-            new DSelectItem() { Value = (int)EmployeeStatusEnum.Dead, Text = "Décédé" }, 
-            new DSelectItem() { Value = (int)EmployeeStatusEnum.Other, Text = "Autre" }
+            new DSelectItem() { Value = (int)EmployeeSituationEnum.OUTGOING, Text = "Sortant" }, 
+            new DSelectItem() { Value = (int)EmployeeSituationEnum.DISEASE, Text = "Maladie" }, 
+            new DSelectItem() { Value = (int)EmployeeSituationEnum.MATERNITY, Text = "Maternité" }, 
+            new DSelectItem() { Value = (int)EmployeeSituationEnum.WORK_ACCIDENT, Text = "Accident de travail" }, 
+            new DSelectItem() { Value = (int)EmployeeSituationEnum.OCCUPATIONAL_DISEASE, Text = "Maladie professionnelle" }, 
+            new DSelectItem() { Value = (int)EmployeeSituationEnum.DECEASED, Text = "Décédé" }, 
+            new DSelectItem() { Value = (int)EmployeeSituationEnum.OTHER, Text = "Autre" }
         };
 
         internal static List<DSelectItem> GetEmployeeSituation() => new List<DSelectItem>()
         {
-            new DSelectItem() { Value = (int)EmployeeStatusEnum.Entered, Text = "Entrant" },
-            new DSelectItem() { Value = (int)EmployeeStatusEnum.Active, Text = "Actif" },
-            new DSelectItem() { Value = (int)EmployeeStatusEnum.Stopped, Text = "Sortant" },
-            new DSelectItem() { Value = (int)EmployeeStatusEnum.Sick, Text = "Congé de maladie" },
-            new DSelectItem() { Value = (int)EmployeeStatusEnum.Maternity, Text = "Congé de maternité" },
-            new DSelectItem() { Value = (int)EmployeeStatusEnum.Accident, Text = "Congé d'accident de travail" },
-            new DSelectItem() { Value = (int)EmployeeStatusEnum.Illness, Text = "Congé de maladie professionnelle" },
-            new DSelectItem() { Value = (int)EmployeeStatusEnum.SalaryMaintained, Text = "Maintenu sans salaire" },
-            new DSelectItem() { Value = (int)EmployeeStatusEnum.Dead, Text = "Décédé" },
-            new DSelectItem() { Value = (int)EmployeeStatusEnum.Other, Text = "Autre" }
+            new DSelectItem() { Value = (int)EmployeeSituationEnum.INCOMING, Text = "Entrant" },
+            new DSelectItem() { Value = (int)EmployeeSituationEnum.WORKING, Text = "Actif" },
+            new DSelectItem() { Value = (int)EmployeeSituationEnum.OUTGOING, Text = "Sortant" },
+            new DSelectItem() { Value = (int)EmployeeSituationEnum.DISEASE, Text = "Congé de maladie" },
+            new DSelectItem() { Value = (int)EmployeeSituationEnum.MATERNITY, Text = "Congé de maternité" },
+            new DSelectItem() { Value = (int)EmployeeSituationEnum.WORK_ACCIDENT, Text = "Congé d'accident de travail" },
+            new DSelectItem() { Value = (int)EmployeeSituationEnum.OCCUPATIONAL_DISEASE, Text = "Congé de maladie professionnelle" },
+            new DSelectItem() { Value = (int)EmployeeSituationEnum.MaintainedWithoutPay, Text = "Maintenu sans salaire" },
+            new DSelectItem() { Value = (int)EmployeeSituationEnum.DECEASED, Text = "Décédé" },
+            new DSelectItem() { Value = (int)EmployeeSituationEnum.OTHER, Text = "Autre" }
         };
 
         /// <summary>
@@ -314,7 +309,7 @@ namespace MiteNia.WPF.Paie.Helper
 
                 // The dialog is shown only when the remote version compares strictly greater than
                 // the installed one.
-                if (Utility.CompareVersions(infos.Version, current) == VersionEnum.Sup)
+                if (Utility.CompareVersions(infos.Version, current) == VersionEnum.Later)
                 {
                     if (result)
                     {
@@ -331,7 +326,7 @@ namespace MiteNia.WPF.Paie.Helper
             {
                 // Errors are logged and swallowed, so callers never see an exception from this
                 // check.
-                Logger.TraceLog(LProjectEnum.WPFPaie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
 
             return true;
@@ -383,12 +378,12 @@ namespace MiteNia.WPF.Paie.Helper
         private static readonly List<EmployeeContratTypeEnum?> InternTypes =
             new List<EmployeeContratTypeEnum?>
             {
-                    EmployeeContratTypeEnum.Permanent, EmployeeContratTypeEnum.Stagiaire, EmployeeContratTypeEnum.AnapecOne,
-                    EmployeeContratTypeEnum.AnapecTwo, EmployeeContratTypeEnum.Anapec3, EmployeeContratTypeEnum.Tahfiz, EmployeeContratTypeEnum.Exonere, EmployeeContratTypeEnum.IDMAJ, EmployeeContratTypeEnum.IncomeTaxeEemploye
+                    EmployeeContratTypeEnum.PERMANENT, EmployeeContratTypeEnum.TRAINEE, EmployeeContratTypeEnum.ANAPEC_I,
+                    EmployeeContratTypeEnum.ANAPEC_II, EmployeeContratTypeEnum.ANAPEC_III, EmployeeContratTypeEnum.TAHFIZ, EmployeeContratTypeEnum.EXEMPT, EmployeeContratTypeEnum.IDMAJ, EmployeeContratTypeEnum.IncomeTaxeExempt
             };
 
         private static readonly List<EmployeeContratTypeEnum?> ExternalTypes = new List<EmployeeContratTypeEnum?>
-            {EmployeeContratTypeEnum.Occasionnel, EmployeeContratTypeEnum.TemporaryTeacher, EmployeeContratTypeEnum.PhdStudent};
+            {EmployeeContratTypeEnum.OCCASIONAL, EmployeeContratTypeEnum.TemporaryTeacher, EmployeeContratTypeEnum.PhdStudent};
         /// <summary>
         /// Returns null when the value has no entry in the list.
         /// </summary>
@@ -477,14 +472,14 @@ namespace MiteNia.WPF.Paie.Helper
         /// </summary>
         internal static bool IsEmployerCnssPartExempt(this EmployeeContratTypeEnum? contract)
         {
-            var types = new List<EmployeeContratTypeEnum?>() { EmployeeContratTypeEnum.Tahfiz, EmployeeContratTypeEnum.IDMAJ };
+            var types = new List<EmployeeContratTypeEnum?>() { EmployeeContratTypeEnum.TAHFIZ, EmployeeContratTypeEnum.IDMAJ };
 
             return types.Contains(contract);
         }
 
         internal static bool IsEmployerAmoPartExempt(this EmployeeContratTypeEnum? contract)
         {
-            var types = new List<EmployeeContratTypeEnum?>() { EmployeeContratTypeEnum.Tahfiz, EmployeeContratTypeEnum.IDMAJ };
+            var types = new List<EmployeeContratTypeEnum?>() { EmployeeContratTypeEnum.TAHFIZ, EmployeeContratTypeEnum.IDMAJ };
 
             return types.Contains(contract);
         }
@@ -495,14 +490,14 @@ namespace MiteNia.WPF.Paie.Helper
         /// </summary>
         internal static bool IsCNSSExempt(this EmployeeContratTypeEnum? contract)
         {
-            var types = new List<EmployeeContratTypeEnum?>() { EmployeeContratTypeEnum.AnapecOne, EmployeeContratTypeEnum.AnapecTwo, EmployeeContratTypeEnum.Anapec3, EmployeeContratTypeEnum.Stagiaire, EmployeeContratTypeEnum.Exonere };
+            var types = new List<EmployeeContratTypeEnum?>() { EmployeeContratTypeEnum.ANAPEC_I, EmployeeContratTypeEnum.ANAPEC_II, EmployeeContratTypeEnum.ANAPEC_III, EmployeeContratTypeEnum.TRAINEE, EmployeeContratTypeEnum.EXEMPT };
 
             return types.Contains(contract);
         }
 
         internal static bool IsIncomeTaxeExempt(this EmployeeContratTypeEnum? contract)
         {
-            var types = new List<EmployeeContratTypeEnum?>() { EmployeeContratTypeEnum.AnapecOne, EmployeeContratTypeEnum.AnapecTwo, EmployeeContratTypeEnum.Stagiaire, EmployeeContratTypeEnum.Exonere, EmployeeContratTypeEnum.Tahfiz, EmployeeContratTypeEnum.IncomeTaxeEemploye };
+            var types = new List<EmployeeContratTypeEnum?>() { EmployeeContratTypeEnum.ANAPEC_I, EmployeeContratTypeEnum.ANAPEC_II, EmployeeContratTypeEnum.TRAINEE, EmployeeContratTypeEnum.EXEMPT, EmployeeContratTypeEnum.TAHFIZ, EmployeeContratTypeEnum.IncomeTaxeExempt };
 
             return types.Contains(contract);
         }

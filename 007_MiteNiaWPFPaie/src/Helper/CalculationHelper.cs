@@ -245,7 +245,7 @@ namespace MiteNia.WPF.Paie.Helper {
             }
             catch(Exception ex)
             {
-                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.ProjectEnum, ex, null);
+                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.PAIE_WPF, ex, null);
             }
         }
 
@@ -270,7 +270,7 @@ namespace MiteNia.WPF.Paie.Helper {
             }
             catch(Exception ex)
             {
-                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.ProjectEnum, ex, null);
+                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.PAIE_WPF, ex, null);
             }
         }
     }

@@ -125,11 +125,11 @@ namespace MiteNia.WPF.Paie.Helper
             if (cnssLineList != null)
             {
                 // Employees with a recorded situation other than EnActivité go to B02, and GetB04
-                // takes the complementary set. Together they cover each validated non-Bénévole
+                // takes the complementary set. Together they cover each validated
                 // slip exactly once.
                 var items = cnssLineList.Where(a => a.Employee.SituationId.HasValue 
-                    && a.Employee.SituationId != EmployeeSituationEnum.EnActivité 
-                    && a.Employee.ContratTypeId != EmployeeContratTypeEnum.Bénévole && a.IsValidated).OrderBy(a => a.CNSS);
+                    && a.Employee.SituationId != EmployeeSituationEnum.WORKING 
+                    && a.IsValidated).OrderBy(a => a.CNSS);
                 // Records are ordered by insured number, so the output is in the same order on
                 // every run.
                 foreach (var bulletin in items)
@@ -187,8 +187,8 @@ namespace MiteNia.WPF.Paie.Helper
                 // New-hire and active records are those with no situation or with EnActivité. This
                 // must stay the exact complement of the filter in GetB02.
                 var items = cnssLineList.Where( a => (!a.Employee.SituationId.HasValue 
-                    || a.Employee.SituationId == EmployeeSituationEnum.EnActivité) 
-                    && a.Employee.ContratTypeId != EmployeeContratTypeEnum.Bénévole && a.IsValidated).OrderBy(a => a.CNSS).ToList() ;
+                    || a.Employee.SituationId == EmployeeSituationEnum.WORKING) 
+                    && a.IsValidated).OrderBy(a => a.CNSS).ToList() ;
                 foreach (var bulletin in items)
                 {
                     var temp = new B_Type_5
@@ -490,20 +490,20 @@ namespace MiteNia.WPF.Paie.Helper
         }
 
         private static readonly Dictionary<EmployeeSituationEnum,string> SitDico = new Dictionary<EmployeeSituationEnum, string>(){
-            {EmployeeSituationEnum.Congé, "SO"},
-            {EmployeeSituationEnum.Démission, "DE"},
-            {EmployeeSituationEnum.Indemnisé, "IT"},
-            {EmployeeSituationEnum.Licencié, "IL"},
-            {EmployeeSituationEnum.Retraite, "AT"},
-            {EmployeeSituationEnum.Invalidité, "MS"},
-            {EmployeeSituationEnum.Décès, "MP"}};
+            {EmployeeSituationEnum.OUTGOING, "SO"},
+            {EmployeeSituationEnum.DECEASED, "DE"},
+            {EmployeeSituationEnum.MATERNITY, "IT"},
+            {EmployeeSituationEnum.DISEASE, "IL"},
+            {EmployeeSituationEnum.WORK_ACCIDENT, "AT"},
+            {EmployeeSituationEnum.MaintainedWithoutPay, "MS"},
+            {EmployeeSituationEnum.OCCUPATIONAL_DISEASE, "MP"}};
 
-        private static readonly Dictionary<EmployeeSituationEnum,int> SitNumDico = new Dictionary<EmployeeSituationEnum, int>(){{EmployeeSituationEnum.Congé, 1},
-            {EmployeeSituationEnum.Démission, 2},
-            {EmployeeSituationEnum.Indemnisé, 3},
-            {EmployeeSituationEnum.Licencié, 4},
-            {EmployeeSituationEnum.Retraite, 5},
-            {EmployeeSituationEnum.Invalidité, 7},
-            {EmployeeSituationEnum.Décès, 8}};
+        private static readonly Dictionary<EmployeeSituationEnum,int> SitNumDico = new Dictionary<EmployeeSituationEnum, int>(){{EmployeeSituationEnum.OUTGOING, 1},
+            {EmployeeSituationEnum.DECEASED, 2},
+            {EmployeeSituationEnum.MATERNITY, 3},
+            {EmployeeSituationEnum.DISEASE, 4},
+            {EmployeeSituationEnum.WORK_ACCIDENT, 5},
+            {EmployeeSituationEnum.MaintainedWithoutPay, 7},
+            {EmployeeSituationEnum.OCCUPATIONAL_DISEASE, 8}};
     }
 }

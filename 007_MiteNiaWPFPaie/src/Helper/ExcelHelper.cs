@@ -2,6 +2,7 @@ using ExcelDataReader;
 using MiteNia.Paie.Service.Data;
 using MiteNia.Paie.Service.Data.Enum;
 using MiteNia.WPF.Paie.Resources;
+using Employee = MiteNia.Paie.Service.Data.Employee;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -14,16 +15,16 @@ namespace MiteNia.WPF.Paie.Helper
     {
         private static readonly List<ContractDesc> Contracts = new List<ContractDesc>()
         {
-            new ContractDesc(){ Id = EmployeeContratTypeEnum.Permanent, Name = "Permanent"},
-            new ContractDesc(){ Id = EmployeeContratTypeEnum.Stagiare, Name = "Stagiaire"},
-            new ContractDesc(){ Id = EmployeeContratTypeEnum.Occasionnel, Name = "Occasionnel"},
-            new ContractDesc(){ Id = EmployeeContratTypeEnum.Exonere, Name = "Exonéré"},
-            new ContractDesc(){ Id = EmployeeContratTypeEnum.Anapec1, Name = "ANAPEC I"},
-            new ContractDesc(){ Id = EmployeeContratTypeEnum.Anapec2, Name = "ANAPEC II"},
-            new ContractDesc(){ Id = EmployeeContratTypeEnum.Anapec3, Name = "ANAPEC III"},
-            new ContractDesc(){ Id = EmployeeContratTypeEnum.Idmaj, Name = "IDMAJ"},
-            new ContractDesc(){ Id = EmployeeContratTypeEnum.ExoneréIR, Name = "Exonéré IR"},
-            new ContractDesc(){ Id = EmployeeContratTypeEnum.Vacataire, Name = "Vacataire"},
+            new ContractDesc(){ Id = EmployeeContratTypeEnum.PERMANENT, Name = "Permanent"},
+            new ContractDesc(){ Id = EmployeeContratTypeEnum.TRAINEE, Name = "Stagiaire"},
+            new ContractDesc(){ Id = EmployeeContratTypeEnum.OCCASIONAL, Name = "Occasionnel"},
+            new ContractDesc(){ Id = EmployeeContratTypeEnum.EXEMPT, Name = "Exonéré"},
+            new ContractDesc(){ Id = EmployeeContratTypeEnum.ANAPEC_I, Name = "ANAPEC I"},
+            new ContractDesc(){ Id = EmployeeContratTypeEnum.ANAPEC_II, Name = "ANAPEC II"},
+            new ContractDesc(){ Id = EmployeeContratTypeEnum.ANAPEC_III, Name = "ANAPEC III"},
+            new ContractDesc(){ Id = EmployeeContratTypeEnum.IDMAJ, Name = "IDMAJ"},
+            new ContractDesc(){ Id = EmployeeContratTypeEnum.IncomeTaxeExempt, Name = "Exonéré IR"},
+            new ContractDesc(){ Id = EmployeeContratTypeEnum.TemporaryTeacher, Name = "Vacataire"},
             new ContractDesc(){ Id = EmployeeContratTypeEnum.PhdStudent, Name = Statuts.PhdStudent},
         };
 
@@ -81,7 +82,7 @@ namespace MiteNia.WPF.Paie.Helper
                     CIN = row[18].ToString(),
                     CNSS = row[19].ToString(),
 
-                    SexeId = row[5].ToString() == "Femme" ? EmployeeSexeEnum.Femme : EmployeeSexeEnum.Homme,
+                    SexeId = row[5].ToString() == "Femme" ? EmployeeSexeEnum.FEMALE : EmployeeSexeEnum.MALE,
 
                     AdresseLine1 = row[20].ToString(),
                     AdresseLine2 = row[21].ToString(),
@@ -183,10 +184,10 @@ namespace MiteNia.WPF.Paie.Helper
         {
             var data = new List<SituationDesc>()
             {
-                new SituationDesc(){ Id = FamilySituationEnum.Celibataire, Name = "Célibataire"},
-                new SituationDesc(){ Id = FamilySituationEnum.Marie, Name = "Marié"},
-                new SituationDesc(){ Id = FamilySituationEnum.Divorce, Name = "Dévorcé"},
-                new SituationDesc(){ Id = FamilySituationEnum.Veuf, Name = "Veuf"},
+                new SituationDesc(){ Id = FamilySituationEnum.SINGLE, Name = "Célibataire"},
+                new SituationDesc(){ Id = FamilySituationEnum.MARRIED, Name = "Marié"},
+                new SituationDesc(){ Id = FamilySituationEnum.DIVORCED, Name = "Dévorcé"},
+                new SituationDesc(){ Id = FamilySituationEnum.WIDOWER, Name = "Veuf"},
             };
 
             // "Dévorcé" is the label the sheet must carry for this value to be recognised.
@@ -202,10 +203,10 @@ namespace MiteNia.WPF.Paie.Helper
         {
             var data = new List<PayeDesc>()
             {
-                new PayeDesc(){ Id = PaymentTypeEnum.Journalier, Name = "Journalier"},
-                new PayeDesc(){ Id = PaymentTypeEnum.Semaine, Name = "Semaine"},
-                new PayeDesc(){ Id = PaymentTypeEnum.Deux_Semaines, Name = "Qaunzaine"},
-                new PayeDesc(){ Id = PaymentTypeEnum.Mensuel, Name = "Mensuel"},
+                new PayeDesc(){ Id = PaymentTypeEnum.DAILY, Name = "Journalier"},
+                new PayeDesc(){ Id = PaymentTypeEnum.WEEK, Name = "Semaine"},
+                new PayeDesc(){ Id = PaymentTypeEnum.FORTNIGHT, Name = "Qaunzaine"},
+                new PayeDesc(){ Id = PaymentTypeEnum.MONTHLY, Name = "Mensuel"},
             };
 
             return data.FirstOrDefault(a => a.Name == match)?.Id;

@@ -25,7 +25,7 @@ namespace MiteNia.WPF.Paie.Helper
                     // A half-day leave returns 0.5 at the first working day found, whatever the
                     // length of the range.
                     if (t > 0)
-                        if (holiday.TypeId == HolidayTypeEnum.MidiMatin || holiday.TypeId == HolidayTypeEnum.MidiSoir)
+                        if (holiday.TypeId == HolidayTypeEnum.Morning || holiday.TypeId == HolidayTypeEnum.Afternoon)
                             return 0.5;
 
                     nbre += t;

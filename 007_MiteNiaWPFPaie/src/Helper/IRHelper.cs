@@ -125,13 +125,13 @@ namespace MiteNia.WPF.Paie.Helper
         {
             switch (situation)
             {
-                case FamilySituationEnum.Bachelor:
+                case FamilySituationEnum.SINGLE:
                     return "C";
-                case FamilySituationEnum.Married:
+                case FamilySituationEnum.MARRIED:
                     return "M";
-                case FamilySituationEnum.Widower:
+                case FamilySituationEnum.WIDOWER:
                     return "V";
-                case FamilySituationEnum.Divorced:
+                case FamilySituationEnum.DIVORCED:
                     return "D";
             }
             return "C";

@@ -14,15 +14,15 @@ namespace MiteNia.WPF.Paie.Helper
     {
         public static LicenseError CheckLicenseValidation()
         {
-            var result = LicenseError.TechIssue;
+            var result = LicenseError.Connection;
             var message = GetLicenseMessageUsingRegistry();
             if (message == null || message.License == null)
-                return LicenseError.InVaildKey;
+                return LicenseError.UnValid;
 
             var license = GetLicense(message.License);
 
             if (license == null)
-                return LicenseError.InVaildKey;
+                return LicenseError.UnValid;
             LicenseMessage webServiceMessage = null;
 
             webServiceMessage = GetLicenseMessageUsingWebService(license.Customer.Email, GetSerialFromRegistry());
@@ -41,10 +41,10 @@ namespace MiteNia.WPF.Paie.Helper
             var validationFailures = failures.ToArray();
             if (!validationFailures.Any())
             {
-                result = LicenseError.Success;
-                if (!license.GetUUID().Equals(Utility.GetUUIDV2())) result = LicenseError.UUIDNotMatch;
+                result = LicenseError.None;
+                if (!license.GetUUID().Equals(Utility.GetUUIDV2())) result = LicenseError.UUID;
                 if (!license.IsEnabled() || !license.HasPaye())
-                    result = LicenseError.Description;
+                    result = LicenseError.Disabled;
             }
             else
                 result = GetError(validationFailures.FirstOrDefault());
@@ -56,15 +56,15 @@ namespace MiteNia.WPF.Paie.Helper
         {
             switch (error)
             {
-                case LicenseError.TechIssue:
+                case LicenseError.Connection:
                     return "Veuillez vérifier votre connexion réseau et réessayer.";
-                case LicenseError.InVaildKey:
+                case LicenseError.UnValid:
                     return "La clé de d'activation n'est pas valide pour ce compte ! S'il vous plaît entrer une clé de produit valide!";
-                case LicenseError.UUIDNotMatch:
+                case LicenseError.UUID:
                     return "La clé d'activiation est déjà installé sur un autre ordinateur";
                 case LicenseError.Expired:
                     return "La clé d'activation est experée , contacter l'équipe mitenia pour en savoir plus";
-                case LicenseError.Description:
+                case LicenseError.Disabled:
                     return "La clé d'activation est désactivé, contacter l'équipe mitenia pour en savoir plus";
                 default:
                     return string.Empty;
@@ -73,18 +73,18 @@ namespace MiteNia.WPF.Paie.Helper
 
         public static LicenseError CheckLicense(string email, string serial)
         {
-            var result = LicenseError.TechIssue;
+            var result = LicenseError.Connection;
             var message = GetLicenseMessageUsingWebService(email, serial);
             if (message == null)
-                return LicenseError.TechIssue;
+                return LicenseError.Connection;
 
             if (string.IsNullOrEmpty(message.PUKey) || string.IsNullOrEmpty(message.License))
-                return LicenseError.InVaildKey;
+                return LicenseError.UnValid;
 
             var license = GetLicense(message.License);
 
             if (license == null)
-                return LicenseError.InVaildKey;
+                return LicenseError.UnValid;
 
             var failures = license.Validate()
                 .IsLicensedTo(email)
@@ -93,10 +93,10 @@ namespace MiteNia.WPF.Paie.Helper
             var validationFailures = failures.ToArray();
             if (!validationFailures.Any())
             {
-                result = LicenseError.Success;
-                if (!license.GetUUID().Equals(Utility.GetUUIDV2())) result = LicenseError.UUIDNotMatch;
+                result = LicenseError.None;
+                if (!license.GetUUID().Equals(Utility.GetUUIDV2())) result = LicenseError.UUID;
                 if (!license.IsEnabled())
-                    result = LicenseError.Description;
+                    result = LicenseError.Disabled;
                 SaveLicenseMessageToRegistry(message);
                 SaveSerialToRegistry(serial);
             }
@@ -110,8 +110,8 @@ namespace MiteNia.WPF.Paie.Helper
             if (failure.Message.Contains("expired"))
                 return LicenseError.Expired;
             if (failure.Message.Contains("wrong license file"))
-                return LicenseError.InVaildKey;
-            return LicenseError.InVaildKey;
+                return LicenseError.UnValid;
+            return LicenseError.UnValid;
         }
 
 
@@ -167,7 +167,7 @@ namespace MiteNia.WPF.Paie.Helper
             }
             catch (Exception ex)
             {
-                ex.TraceLog(LProjectEnum.PAIE);
+                ex.TraceLog(LProjectEnum.PAIE_WPF);
             }
 
             return message;

@@ -1,6 +1,5 @@
-using MiteNia.Common.Util.Utility;
+using static MiteNia.Common.Util.Utility;
 using MiteNia.Common.workflow;
-using MiteNia.Paie.Service.Contract;
 using MiteNia.Paie.Service.Data;
 using MiteNia.WPF.Paie.ViewModel;
 using MiteNia.WPF.Paie.ViewModel.Activities;

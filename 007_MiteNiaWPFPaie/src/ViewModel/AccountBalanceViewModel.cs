@@ -259,7 +259,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
                 Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!", false);
             }
         }
@@ -290,7 +290,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
         }
 		#endregion

@@ -166,7 +166,7 @@ namespace MiteNia.WPF.Paie.ViewModel {
 
                 AppContext.AppViewModel?.OpenCommand?.Execute("ShowReportViewer");
             } catch (Exception e) {
-                Logger.TraceLog(LProjectEnum.Paie, e);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, e);
             }
         }
 
@@ -189,7 +189,7 @@ namespace MiteNia.WPF.Paie.ViewModel {
                 SelectedExercicePeriod = CompanyExercicePeriodList.FirstOrDefault(a => a.Value == AppContext.Current.Period.Id);
             } catch (Exception ex) {
                 Utility.AlerteError(ex.Message);
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
         }
 
@@ -217,7 +217,7 @@ namespace MiteNia.WPF.Paie.ViewModel {
                 // When "Tout" is selected, its Guid.Empty matches no period, so notice is null and
                 // the entry date falls back to December, making every line dated the last day of
                 // the exercise year.
-                int month = notice != null ? notice.Months : 12;
+                int month = notice != null ? (int)notice.Months : 12;
                 // Last day of the chosen month: the first of the month, plus one month, minus one
                 // day. Example: month 2 in 2024 gives 2024-03-01 minus one day, which is
                 // 2024-02-29.
@@ -464,7 +464,7 @@ namespace MiteNia.WPF.Paie.ViewModel {
                 DebitTotal = Items.Sum(a => a.Debit);
             } catch (Exception ex) {
                 Utility.AlerteError(ex.Message);
-                Logger.TraceLog(LProjectEnum.Paie, ex, null);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex, null);
             }
         }
         #endregion

@@ -3,7 +3,6 @@ using MiteNia.Common.Util;
 using MiteNia.Common.WPF;
 using System.Collections.Generic;
 using System.Windows;
-using View = MiteNia.WPF.Paie.View;
 
 namespace MiteNia.WPF.Paie.ViewModel
 {
@@ -60,11 +59,11 @@ namespace MiteNia.WPF.Paie.ViewModel
             if (checkResult != LicenseError.None)
             {
                 var message = Helper.LicensingHelper.GetErrorMessage(checkResult);
-                _ = Utility.AlerteError(message, false);
+                Utility.AlerteError(message, false);
             }
             else
             {
-                _ = Utility.AlerteSuccess("Merci d'avoir activer Mitenia gestion de paie !!!", false);
+                Utility.AlerteSuccess("Merci d'avoir activer Mitenia gestion de paie !!!", false);
                 CloseAction();
             }
         }

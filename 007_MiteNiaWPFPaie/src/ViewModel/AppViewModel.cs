@@ -12,6 +12,7 @@ using MiteNia.Paie.Service.Data;
 using MiteNia.Paie.Service.Data.Enum;
 using MiteNia.WPF.Paie.Helper;
 using MiteNia.WPF.Paie.Resources;
+using Employee = MiteNia.Paie.Service.Data.Employee;
 using MiteNia.WPF.Paie.Views;
 using MiteNia.WPF.Paie.Views.Setting;
 using MiteNia.WPF.Paie.Views.Utils;
@@ -156,7 +157,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 case "Restore":
                 case "BulletinListWithNew":
                 case "Tags":
-                    return _userRight == AccessTypeEnum.Admin;
+                    return _userRight == AccessTypeEnum.Full;
                 default:
                     return true;
             }
@@ -433,7 +434,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.Web, e);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, e);
                 Utility.AlerteError(e.Message);
             }
         }
@@ -472,7 +473,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.Web, e);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, e);
                 Utility.AlerteError(e.Message);
             }
         }
@@ -684,7 +685,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         /// </summary>
         public void SetTabTypeId(Guid Id)
         {
-            SelectedTab.TabTypeId = Id;
+            SelectedTab.TabTypeId = Id.GetHashCode();
             RaisePropertyChanged(nameof(SelectedTab), true);
         }
 

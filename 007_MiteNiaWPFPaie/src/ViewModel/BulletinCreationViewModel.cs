@@ -83,7 +83,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 { 
                     // Text that is not a mode name falls back to AsSetting. Both visibilities
                     // depend on the mode and are raised with it.
-                    _bulletinCreation.BulletinModeCreation = System.Enum.TryParse(value.ToString(), out MiteNia.Paie.Service.Data.Enum.BulletinModeCreationEnum mode) ? mode : MiteNia.Paie.Service.Data.Enum.BulletinModeCreationEnum.AsSetting;
+                    _bulletinCreation.BulletinModeCreation = System.Enum.TryParse(value.ToString(), out MiteNia.Paie.Service.Data.Enum.BulletinModeCreationEnum mode) ? mode : MiteNia.Paie.Service.Data.Enum.BulletinModeCreationEnum.Manual;
                     RaisePropertyChanged(nameof(BulletinModeCreation), !HasChanged);
                     RaisePropertyChanged(nameof(ManualModeVisibility), !HasChanged);
                     RaisePropertyChanged(nameof(ExcelModeVisibility), !HasChanged);
@@ -162,7 +162,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 _bulletinCreation.PaymentType = (MiteNia.Paie.Service.Data.Enum.PaymentTypeEnum)value;
                 // Only half-month pay uses an order. It defaults to the first half, and monthly
                 // pay clears it to null. Setting Order also reloads the dates and employees.
-                EnableOrder = _bulletinCreation.PaymentType == MiteNia.Paie.Service.Data.Enum.PaymentTypeEnum.Quinzaine;
+                EnableOrder = _bulletinCreation.PaymentType == MiteNia.Paie.Service.Data.Enum.PaymentTypeEnum.FORTNIGHT;
                 Order = EnableOrder ? 1 : (int?)null;
                 LoadEmployeesAsync();
                 RaisePropertyChanged(nameof(PaymentType));
@@ -303,7 +303,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             int rowCount = worksheet.Dimension.End.Row;
             // Default day count when column 4 is blank or not a whole number: 26 for a full month,
             // 13 for a half-month.
-            double maxDaysInMonth = PaymentType == (int)MiteNia.Paie.Service.Data.Enum.PaymentTypeEnum.Quinzaine ? 13 : 26;
+            double maxDaysInMonth = PaymentType == (int)MiteNia.Paie.Service.Data.Enum.PaymentTypeEnum.FORTNIGHT ? 13 : 26;
             // Row 9 is the table header, so employee data starts at row 10. Rows with no employee
             // number in column 2 are skipped, which also drops the empty row left at the end of
             // the table.
@@ -501,8 +501,8 @@ namespace MiteNia.WPF.Paie.ViewModel
 
             PaymentTypeList = new List<DSelectItem>
             {
-                new DSelectItem{ Text = "Mensuel", Value =(int)MiteNia.Paie.Service.Data.Enum.PaymentTypeEnum.Mensuel },
-                new DSelectItem{ Text = "Quinzaine", Value= (int)MiteNia.Paie.Service.Data.Enum.PaymentTypeEnum.Quinzaine }
+                new DSelectItem{ Text = "Mensuel", Value =(int)MiteNia.Paie.Service.Data.Enum.PaymentTypeEnum.MONTHLY },
+                new DSelectItem{ Text = "Quinzaine", Value= (int)MiteNia.Paie.Service.Data.Enum.PaymentTypeEnum.FORTNIGHT }
             };
             OrderList = new List<DSelectItem>
             {
@@ -536,7 +536,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 var sd = AppContext.Current.Exercice.StartDate.Value;
                 StartDate = new DateTime(sd.Year, (int)_selectedExercicePeriod.Months, 1);
                 EndDate = StartDate.AddMonths(1).AddDays(-1);
-                if (_bulletinCreation.PaymentType == MiteNia.Paie.Service.Data.Enum.PaymentTypeEnum.Quinzaine)
+                if (_bulletinCreation.PaymentType == MiteNia.Paie.Service.Data.Enum.PaymentTypeEnum.FORTNIGHT)
                 {
                     if (Order.GetValueOrDefault() == 1)
                     {

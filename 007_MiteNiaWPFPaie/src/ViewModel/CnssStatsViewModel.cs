@@ -5,7 +5,7 @@ using MiteNia.Common.WPF;
 using MiteNia.Paie.Service.Data;
 using MiteNia.Paie.Service.Data.Enum;
 using MiteNia.WPF.Paie.Helper;
-using MiteNia.WPF.Paie.Reporting.Data.BulletinReport;
+using static MiteNia.WPF.Paie.Reporting.Data.BulletinReport;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
@@ -176,7 +176,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 case "cnss_payment_slip":
                     // The payment and declaration slips include only employees whose situation is
                     // Actif.
-                    var listStats = GetReportCnssModelList(situationId: EmployeeSituationEnum.Actif);
+                    var listStats = GetReportCnssModelList(situationId: EmployeeSituationEnum.WORKING);
                     CnssPaymentSlipDataTable data = listStats != null ? await ReportHelper.GetCnssPaymentSlipData(listStats, SelectedExercicePeriod.Months) : null;
                     AppContext.Items[nameof(ReportViewerViewModel)] = new ReportViewerViewModel()
                     {
@@ -188,7 +188,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                     AppContext.AppViewModel?.OpenCommand?.Execute("ShowReportViewer");
                     break;
                 case "amo_payment_slip":
-                    listStats = GetReportCnssModelList(situationId: EmployeeSituationEnum.Actif);
+                    listStats = GetReportCnssModelList(situationId: EmployeeSituationEnum.WORKING);
                     // The same helper builds the AMO slip; the extra true argument selects its AMO
                     // variant.
                     var amo = listStats != null ? await ReportHelper.GetCnssPaymentSlipData(listStats, SelectedExercicePeriod.Months, true) : null;
@@ -202,7 +202,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                     AppContext.AppViewModel?.OpenCommand?.Execute("ShowReportViewer");
                     break;
                 case "cnss_declaration_slip_commes":
-                    listStats = GetReportCnssModelList(situationId: EmployeeSituationEnum.Actif);
+                    listStats = GetReportCnssModelList(situationId: EmployeeSituationEnum.WORKING);
                     var dclData = listStats != null ? await ReportHelper.GetCnssDeclarationsSlipData(listStats, SelectedExercicePeriod.Months) : null;
                     AppContext.Items[nameof(ReportViewerViewModel)] = new ReportViewerViewModel()
                     {
@@ -233,7 +233,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             catch (System.Exception ex)
             {
                 Utility.AlerteError(ex.Message);
-                Logger.TraceLog(LProjectEnum.PAIE, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
         }
 
@@ -346,7 +346,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             catch (System.Exception ex)
             {
                 Utility.AlerteError(ex.Message);
-                Logger.TraceLog(LProjectEnum.PAIE, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
             // EndLoading sits outside the try so the loading state ends whether the refresh
             // succeeded or an error was shown.
@@ -362,7 +362,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         List<ReportCnssModel> GetReportCnssModelList(string period = null, EmployeeSituationEnum? situationId = null)
         {
             var list = new List<ReportCnssModel>();
-            foreach (var item in CnssLineList.Where(a => a.Employee.ContratTypeId != EmployeeContratTypeEnum.Ordre && (!situationId.HasValue || (a.Employee?.SituationId == situationId))))
+            foreach (var item in CnssLineList.Where(a => (!situationId.HasValue || (a.Employee?.SituationId == situationId))))
             {
                 list.Add(new ReportCnssModel()
                 {

@@ -113,7 +113,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 // existing year be saved again.
                 if (list.Any(a => a.StartDate == _companyexercice.StartDate && a.EndDate == _companyexercice.EndDate && a.Id != _companyexercice.Id))
                 {
-                    _ = Utility.AlerteError(existErrorMessage, false);
+                    Utility.AlerteError(existErrorMessage, false);
                     return;
                 }
                 // The saved year becomes the application's active year, so the header info is
@@ -122,24 +122,24 @@ namespace MiteNia.WPF.Paie.ViewModel
                 AppContext.Current.Exercice = _companyexercice;
                 (AppContext.AppViewModel as AppViewModel).UpdateInfos();
 
-                _ = Utility.AlerteSuccess("💾 Vos informations ont été enregistrées avec succès.", false);
+                Utility.AlerteSuccess("💾 Vos informations ont été enregistrées avec succès.", false);
                 CloseAction();
                 // Tabs holding unsaved changes are closed once the active year changes.
                 if ((AppContext.AppViewModel as AppViewModel).Tabs.Any(a => a.HasChangedMark == System.Windows.Visibility.Visible))
                 {
                     foreach (var tab in (AppContext.AppViewModel as AppViewModel).Tabs.Where(a => a.HasChangedMark == System.Windows.Visibility.Visible))
-                        _ = await tab.Close(true);
+                        await tab.Close(true);
                 }
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
                 // A database unique-constraint violation on the dates, for example from a
                 // concurrent save, shows the same duplicate message as the check above.
                 if (ex.Message.Contains("UQ_smp_company_exercice_dates"))
-                    _ = Utility.AlerteError(existErrorMessage, false);
+                    Utility.AlerteError(existErrorMessage, false);
                 else
-                    _ = Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!", false);
+                    Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!", false);
             }
         }
 

@@ -3,7 +3,6 @@ using MiteNia.Common.Util;
 using MiteNia.Common.WPF;
 using MiteNia.Paie.Service.Data;
 using MiteNia.Paie.Service.Data.Enum;
-using MiteNia.Paie.Service.Data.Report;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -50,7 +49,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         private bool IsLogoChanged;
         private AccessTypeEnum _userRight;
         public bool EnableEdit
-        { get { return (_userRight == AccessTypeEnum.AddUpdateDelete); } }
+        { get { return (_userRight == AccessTypeEnum.Full); } }
 
         public string LogoPath
         {
@@ -152,12 +151,12 @@ namespace MiteNia.WPF.Paie.ViewModel
         {
             // Only PublicAdministration counts as true; any other legal form, including null,
             // reads false.
-            get => _company.LegalForm == LegalFormEnum.PublicAdministration;
+            get => _company.LegalForm == LegalFormEnum.ADMINISTRATION;
             set
             {
                 // Unticking always sets Business, whatever non-administration form was stored
                 // before.
-                _company.LegalForm = value ? LegalFormEnum.PublicAdministration : LegalFormEnum.Business;
+                _company.LegalForm = value ? LegalFormEnum.ADMINISTRATION : LegalFormEnum.COMPANY;
                 RaisePropertyChanged(() => IsAdministration, false);
             }
         }
@@ -603,7 +602,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                     SelectedCity = Company.Municipality.City;
                 }
             }
-            catch (Exception ex) { Logger.TraceLog(Project, ex); }
+            catch (Exception ex) { Logger.TraceLog(Constant.Project, ex); }
         }
         public CompanyViewModel()
         {
@@ -611,8 +610,8 @@ namespace MiteNia.WPF.Paie.ViewModel
             // once.
             _company = new Company()
             {
-                LegalForm = LegalFormEnum.Business,
-                LegalStatusId = LegalStatusEnum.LimitedPartnership,
+                LegalForm = LegalFormEnum.COMPANY,
+                LegalStatusId = LegalStatusEnum.AUTRE,
                 Exercice = new CompanyExercice()
             };
         }
@@ -640,7 +639,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                     }
                 }
             }
-            catch (Exception ex) { Logger.TraceLog(Project, ex); Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!"); }
+            catch (Exception ex) { Logger.TraceLog(Constant.Project, ex); Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!"); }
         }
 
         public override async Task Save()
@@ -695,7 +694,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                     HasChanged = false;
                 }
             }
-            catch (Exception ex) { Logger.TraceLog(Project, ex); }
+            catch (Exception ex) { Logger.TraceLog(Constant.Project, ex); }
         }
 
         public async override void Save(object obj)

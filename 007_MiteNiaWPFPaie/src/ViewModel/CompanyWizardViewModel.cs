@@ -52,7 +52,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 LegalStatusList = AppHelper.GetListStatusJuridique();
             }
             catch (Exception ex)
-            { Logger.TraceLog(LProjectEnum.PAIE, ex); }
+            { Logger.TraceLog(LProjectEnum.PAIE_WPF, ex); }
         }
     }
 }

@@ -1,8 +1,6 @@
 using MiteNia.Paie.Service.Data;
 using MiteNia.Common.WPF;
-using View = MiteNia.WPF.Paie.View;
 using System.Windows;
-using MiteNia.Paie.Service.Report;
 using MiteNia.Paie.Service.Data.Enum;
 using MiteNia.WPF.Paie.Helper;
 

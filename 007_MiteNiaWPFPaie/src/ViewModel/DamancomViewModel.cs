@@ -1,4 +1,3 @@
-using MiteNia.Common.Map;
 using MiteNia.Common.Log;
 using MiteNia.Common.Util;
 using MiteNia.Common.WPF;
@@ -139,7 +138,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception er)
             {
-                Logger.TraceLog(LProjectEnum.Paie, er);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, er);
             }
         }
 
@@ -181,7 +180,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception er)
             {
-                Logger.TraceLog(LProjectEnum.Paie, er);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, er);
             }
             EndLoading();
         }
@@ -205,7 +204,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception er)
             {
-                Logger.TraceLog(LProjectEnum.Paie, er);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, er);
             }
             EndLoading();
         }
@@ -254,7 +253,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
                 Utility.AlerteError(ex.Message, false);
             }
             EndLoading();
@@ -274,9 +273,9 @@ namespace MiteNia.WPF.Paie.ViewModel
                     foreach (var empId in registred)
                     {
                         var emp = (await AppContext.Current.GetEmployeesAsync(null, null, empId)).FirstOrDefault();
-                        if (emp != null && (emp.SituationId == EmployeeSituationEnum.REVOQUE || emp.SituationId == null))
+                        if (emp != null && (emp.SituationId == EmployeeSituationEnum.OUTGOING || emp.SituationId == null))
                         {
-                            emp.SituationId = EmployeeSituationEnum.IMMATRICULE;
+                            emp.SituationId = EmployeeSituationEnum.INCOMING;
                             await AppContext.Current.SaveEmployeeAsync(emp);
                         }
                     }
@@ -290,7 +289,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                         var emp = (await AppContext.Current.GetEmployeesAsync(null, null, income.Employee.Id)).FirstOrDefault();
                         if (emp != null && emp.SituationId == null)
                         {
-                            emp.SituationId = EmployeeSituationEnum.REVOQUE;
+                            emp.SituationId = EmployeeSituationEnum.OUTGOING;
                             await AppContext.Current.SaveEmployeeAsync(emp);
                         }
                     }
@@ -298,7 +297,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception er)
             {
-                Logger.TraceLog(LProjectEnum.Paie, er);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, er);
             }
         }
 
@@ -336,7 +335,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                         CnssLineList.Add(new BulletinCnssViewModel() { Employee = emp, IsValidated = true});
                         viewmodel.Matricule = emp.Number;
                         viewmodel.State = "OutWorking";
-                        viewmodel.Situation = EmployeeSituationEnum.SORTANT;
+                        viewmodel.Situation = EmployeeSituationEnum.OUTGOING;
                         items.Add(viewmodel);
                         continue;
                     }
@@ -352,19 +351,19 @@ namespace MiteNia.WPF.Paie.ViewModel
                     viewmodel.Matricule = cnss.Employee.Number;
                     // The situation is changed in memory here, and the id is queued in registred.
                     // UpdateEmployeesSituations later persists it as registered.
-                    if (cnss.Employee.SituationId == null || cnss.Employee.SituationId == EmployeeSituationEnum.REVOQUE)
+                    if (cnss.Employee.SituationId == null || cnss.Employee.SituationId == EmployeeSituationEnum.OUTGOING)
                     {
-                        cnss.Employee.SituationId = EmployeeSituationEnum.IMMATRICULE;
+                        cnss.Employee.SituationId = EmployeeSituationEnum.INCOMING;
                         registred.Add(cnss.Employee.Id);
                     }
-                    viewmodel.Situation = EmployeeSituationEnum.IMMATRICULE;
+                    viewmodel.Situation = EmployeeSituationEnum.INCOMING;
 
                     if (!cnss.IsValidated)
                     {
                         viewmodel.State = "NoValide";
                         viewmodel.Observation = "Le bulletin pour cette periode n'est pas encore validé";
                     }
-                    else if (cnss.NumberOfDays > 0 && cnss.Ceiling <=0 && cnss.Employee.SituationId != EmployeeSituationEnum.HS)
+                    else if (cnss.NumberOfDays > 0 && cnss.Ceiling <=0)
                     {
                         generateBds = false;
                         viewmodel.State = "NoValide";
@@ -375,8 +374,8 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
 
             //getting remaining employees in dots
-            var remaining = CnssLineList.Where((a) => a.Employee.SituationId == EmployeeSituationEnum.REVOQUE || a.Employee.SituationId == null)
-                                        .Where(a => a.Employee.ContratTypeId != EmployeeContratTypeEnum.STAGIAIRE);
+            var remaining = CnssLineList.Where((a) => a.Employee.SituationId == EmployeeSituationEnum.OUTGOING || a.Employee.SituationId == null)
+                                        .Where(a => a.Employee.ContratTypeId != EmployeeContratTypeEnum.TRAINEE);
             if (remaining != null && remaining.Any())
             {
                 foreach (var curamat in remaining)
@@ -386,7 +385,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                         Matricule = curamat.Employee.Number,
                         FullName = curamat.Employee.FirstName + " " + curamat.Employee.LastName,
                         CNSS = curamat.CNSS,
-                        Situation = EmployeeSituationEnum.REVOQUE,
+                        Situation = EmployeeSituationEnum.OUTGOING,
                     };
                     
                     if (!curamat.IsValidated)
@@ -418,7 +417,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                         viewmodel.State = "NoValide";
                         viewmodel.Observation = "Le N° CIN de l'assuré n'est pas valide, nombre de caractères > 8";
                     }
-                    else if (curamat.NumberOfDays > 0 && curamat.Ceiling <= 0 && curamat.Employee.SituationId != EmployeeSituationEnum.HS)
+                    else if (curamat.NumberOfDays > 0 && curamat.Ceiling <= 0)
                     {
                         generateBds = false;
                         viewmodel.State = "NoValide";
@@ -435,8 +434,8 @@ namespace MiteNia.WPF.Paie.ViewModel
 
             //getting remaining employees out dots
             var remaining_ = CnssLineList.Where(a => a.Employee.SituationId != null 
-                                            && a.Employee.SituationId != EmployeeSituationEnum.REVOQUE
-                                            && a.Employee.ContratTypeId != EmployeeContratTypeEnum.STAGIAIRE
+                                            && a.Employee.SituationId != EmployeeSituationEnum.OUTGOING
+                                            && a.Employee.ContratTypeId != EmployeeContratTypeEnum.TRAINEE
                                             && !pree.A02.Any(b => b.N_Num_Assure.Equals(a.CNSS)));
             foreach (var curamat in remaining_)
             {

@@ -61,7 +61,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception em)
             {
-                Logger.TraceLog(LProjectEnum.Paie, em);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, em);
             }
 
             // Runs after the catch, so the loading state always ends even if the fetch fails.

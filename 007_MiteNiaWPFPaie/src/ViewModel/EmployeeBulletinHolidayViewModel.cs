@@ -140,10 +140,10 @@ namespace MiteNia.WPF.Paie.ViewModel
             set
             {
                 _typeEnabled = value;
-                // Turning type choice off forces Permission, so a multi-day entry never keeps a
+                // Turning type choice off forces a whole day, so a multi-day entry never keeps a
                 // half-day type.
                 if (!value)
-                    Type = HolidayTypeEnum.Permission;
+                    Type = HolidayTypeEnum.WholeDay;
 
                 RaisePropertyChanged(nameof(TypeEnabled));
             }

@@ -278,7 +278,7 @@ namespace MiteNia.WPF.Paie.ViewModel
 
                 // The fortnight filter only applies to fortnightly pay. Choosing it defaults Order
                 // to the first fortnight (1), and any other pay type clears Order.
-                EnableOrder = _paymentType == PaymentTypeEnum.QUINZAINE;
+                EnableOrder = _paymentType == PaymentTypeEnum.FORTNIGHT;
                 Order = EnableOrder ? 1 : (int?)null;
                 RaisePropertyChanged(nameof(PaymentType), true);
             }
@@ -412,7 +412,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                    !bulletin.IsValidated) ||
                 (EnableMultiple && BulletinsList != null &&
                 BulletinsList.Any(a => a.IsSelected && !a.IsValidated)))
-                && _userRight == AccessTypeEnum.WRITE;
+                && _userRight == AccessTypeEnum.Full;
         }
 
         /// <summary>
@@ -657,12 +657,12 @@ namespace MiteNia.WPF.Paie.ViewModel
                     new DSelectItem
                     {
                         Text = "Mensuel",
-                        Value = (int)PaymentTypeEnum.MENSUEL
+                        Value = (int)PaymentTypeEnum.MONTHLY
                     },
                     new DSelectItem
                     {
                         Text = "Quinzaine",
-                        Value = (int)PaymentTypeEnum.QUINZAINE
+                        Value = (int)PaymentTypeEnum.FORTNIGHT
                     }
                 };
 
@@ -912,7 +912,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             // Not awaited. The commands below are assigned synchronously while the data is still
             // loading, and _userRight starts at its default until it is loaded.
             LoadDataAsync();
-            AddCommand = new RelayCommand(AddBulletin, (op) => _userRight == AccessTypeEnum.WRITE);
+            AddCommand = new RelayCommand(AddBulletin, (op) => _userRight == AccessTypeEnum.Full);
             EditCommand = new RelayCommand(EditBulltin, (op) => SelectedBulletin != null);
             DeleteCommand = new RelayCommand(Delete, CanDelete);
             RefreshCommand = new RelayCommand(Refresh);
@@ -920,13 +920,13 @@ namespace MiteNia.WPF.Paie.ViewModel
             {
                 return ((BulletinsList != null && BulletinsList.Any(a => a.IsSelected))
                 || SelectedBulletin is EmployeeBulletinViewModel)
-                && _userRight == AccessTypeEnum.WRITE;
+                && _userRight == AccessTypeEnum.Full;
             });
             CalculateCommand = new RelayCommand(CaculateBulletin, (op) =>
             {
                 return ((BulletinsList != null && BulletinsList.Any(a => a.IsSelected))
                 || SelectedBulletin is EmployeeBulletinViewModel)
-                && _userRight == AccessTypeEnum.WRITE;
+                && _userRight == AccessTypeEnum.Full;
             });
             PrintCommand = new RelayCommand(Print, (op) =>
             {

@@ -8,14 +8,10 @@ using MiteNia.Paie.Service.Data;
 using MiteNia.Paie.Service.Data.Enum;
 using MiteNia.WPF.Paie.Helper;
 using MiteNia.WPF.Paie.ViewModel.Activities;
-using MiteNia.WPF.Paie.ViewModel.ReportIntrants;
 using MiteNia.Common.Util;
 using System.Windows;
 using MiteNia.WPF.Paie.Views;
-using MiteNia.WPF.Paie.Helper.Listes_report;
 using MiteNia.Common.Log;
-using MiteNia.WPF.Paie.Job;
-using MiteNia.WPF.Paie.Helper.Finance;
 
 namespace MiteNia.WPF.Paie.ViewModel
 {
@@ -30,7 +26,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 return _employeebulletin.IndemnityBonusList != null &&
                     _employeebulletin.IndemnityBonusList.Any()
                     ? _employeebulletin.IndemnityBonusList?.Where(a => a.SettingIndemnityBonus != null &&
-                       a.SettingIndemnityBonus.Type == IndemnityBonusTypeEnum.Indemnity
+                       a.SettingIndemnityBonus.Type == IndemnityBonusTypeEnum.INDEMNITY
                        && a.SettingIndemnityBonus.IsIrTaxable == false).Sum(a => a.Value) ?? 0
                     : 0;
             }
@@ -45,7 +41,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 return _employeebulletin.IndemnityBonusList != null &&
                   _employeebulletin.IndemnityBonusList.Any()
                   ? _employeebulletin.IndemnityBonusList?.Where(a => a.SettingIndemnityBonus != null &&
-                     a.SettingIndemnityBonus.Type == IndemnityBonusTypeEnum.Indemnity
+                     a.SettingIndemnityBonus.Type == IndemnityBonusTypeEnum.INDEMNITY
                      && a.SettingIndemnityBonus.IsIrTaxable).Sum(a => a.Value) ?? 0
                   : 0;
             }

@@ -159,13 +159,13 @@ namespace MiteNia.WPF.Paie.ViewModel
             // starting before 2023-01-01, and tourist contracts are taxed at 0 %.
             double rate = 30;
             //Contact apprentis ouvriers (Comptons 17 %) ETA contact apprentis 
-            if (Employee.ContratTypeId == EmployeeContratTypeEnum.SalarieOccasionnelApprentisOuvrierSimple && StartDate < new DateTime(2023, 1, 1))
+            if (Employee.ContratTypeId == EmployeeContratTypeEnum.OCCASIONAL && StartDate < new DateTime(2023, 1, 1))
             {
                 rate = 17;
             }
 
             //Contact touristique
-            else if (Employee.ContratTypeId == EmployeeContratTypeEnum.SalarieOccasionnelTouristique)
+            else if (Employee.ContratTypeId == EmployeeContratTypeEnum.OCCASIONAL)
             {
                 rate = 0;
             }
@@ -219,7 +219,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             var itemsNumber = 12;
             // Monthly-paid employees are counted over 24 items and everyone else over 12. This
             // count scales the family deduction.
-            itemsNumber = Employee.PaymentTypeId == PaymentTypeEnum.Monthly ? (itemsNumber * 2) : itemsNumber;
+            itemsNumber = Employee.PaymentTypeId == PaymentTypeEnum.MONTHLY ? (itemsNumber * 2) : itemsNumber;
 
             // When there is no annual bulletin, the yearly adjustment is skipped and the current
             // income tax stays unchanged.
@@ -259,8 +259,8 @@ namespace MiteNia.WPF.Paie.ViewModel
 
         private void IndemnityBonusSummary()
         {
-            EmployeeBulletin.Indemnity = VariableList.Where(a => a.SettingIndemnityBonusEmployee != null && a.SettingIndemnityBonusEmployee.SettingIndemnityBonus.Type == IndemnityBonusTypeEnum.Indemnity).Sum(a => a.SalaryShare);
-            EmployeeBulletin.Bonus = VariableList.Where(a => a.SettingIndemnityBonusEmployee != null && a.SettingIndemnityBonusEmployee.SettingIndemnityBonus.Type == IndemnityBonusTypeEnum.Bonus).Sum(a => a.SalaryShare) + SeniorityAmount;
+            EmployeeBulletin.Indemnity = VariableList.Where(a => a.SettingIndemnityBonusEmployee != null && a.SettingIndemnityBonusEmployee.SettingIndemnityBonus.Type == IndemnityBonusTypeEnum.INDEMNITY).Sum(a => a.SalaryShare);
+            EmployeeBulletin.Bonus = VariableList.Where(a => a.SettingIndemnityBonusEmployee != null && a.SettingIndemnityBonusEmployee.SettingIndemnityBonus.Type == IndemnityBonusTypeEnum.BONUS).Sum(a => a.SalaryShare) + SeniorityAmount;
         }
 
         private void CalculateCurrentTakenHolidays(bool withExercice = true)
@@ -276,12 +276,12 @@ namespace MiteNia.WPF.Paie.ViewModel
             else
             {
 
-                var paidCodes = new[] { HolidayRaisonEnum.Paid, HolidayRaisonEnum.PaidExceptionnaly };
+                var paidCodes = new[] { HolidayRaisonEnum.Leave, HolidayRaisonEnum.Exceptional };
                 foreach (var h in HolidayList)
                 {
-                    // Half days and entry days always count as 0.5. Other types are counted
+                    // Half days (morning or afternoon) always count as 0.5. Other types are counted
                     // through the basis and holiday settings.
-                    double joursTotaux = h.Type != HolidayTypeEnum.HalfDay && h.Type != HolidayTypeEnum.EntryDay ? HolidayHelper.CalculateReelHolidys(h.EmployeeBulletinHoliday, CalculationsBasis, SettingBasisHolidays) : 0.5;
+                    double joursTotaux = h.Type != HolidayTypeEnum.Morning && h.Type != HolidayTypeEnum.Afternoon ? HolidayHelper.CalculateReelHolidys(h.EmployeeBulletinHoliday, CalculationsBasis, SettingBasisHolidays) : 0.5;
                     // Only paid and exceptionally paid reasons count toward the paid days taken,
                     // but every holiday counts toward the total.
                     if (h.Raison.HasValue && paidCodes.Contains(h.Raison.Value))
@@ -302,7 +302,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         {
             // Other bulletins of the period are kept, and this bulletin is kept only once it is
             // validated.
-            var bulletins = (await AppContext.Current.GetEmployeeBulletinsAsync(Employee.Id, null, null, true, Period.Id)).Where(a => a.Id != Id || a.IsValidated);
+            var bulletins = (await AppContext.Current.GetEmployeeBulletinsAsync(employeeId: Employee.Id, validation: true)).Where(a => a.Id != Id || a.IsValidated);
 
             #region On recupéres les bulletins qui peuvent consommer des jours de congés
 
@@ -310,7 +310,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             // end date can use up leave days.
             bulletins = bulletins.Where(a => a.StartDate <= StartDate);
 
-            var holidays = await AppContext.Current.GetEmployeeBulletinHolidaysAsync(null, Employee.Id, true, Period.Id);
+            var holidays = await AppContext.Current.GetEmployeeBulletinHolidaysAsync(employeeId: Employee.Id);
             var filteredHolidays = holidays.Where(a => a.End <= EndDate);
             #endregion
             List<EmployeeBulletinHolidayViewModel> vm_holidays = new List<EmployeeBulletinHolidayViewModel>();

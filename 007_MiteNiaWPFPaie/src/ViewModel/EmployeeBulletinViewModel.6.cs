@@ -5,6 +5,7 @@ namespace MiteNia.WPF.Paie.ViewModel
 
     using Common.WPF;
     using MiteNia.Paie.Service.Data;
+    using AppContext = MiteNia.WPF.Paie.AppContext;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
@@ -88,7 +89,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 if (!IsValidated)
                 {
                     Advance = 0;
-                    List<Loan> loans = await AppContext.Current.GetLoansAsync(employeeId: EmployeeId, isActive: true);
+                    List<Loan> loans = await AppContext.Current.GetLoansAsync(employeeId: EmployeeId, notRefunded: true);
 
                     if (loans != null && loans.Count > 0)
                     {

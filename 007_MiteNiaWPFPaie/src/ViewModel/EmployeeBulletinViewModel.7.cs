@@ -1,4 +1,3 @@
-using MiteNia.Common.Collections;
 using MiteNia.Common.Log;
 using MiteNia.Common.WPF;
 using System;
@@ -33,11 +32,11 @@ namespace MiteNia.WPF.Paie.ViewModel
                     // Without Cnss data, both the CNSS line and the AMO line are left out.
                     if (EmployeeBulletin.Cnss != null)
                     {
-                        VariableList.Add(new VariableViewModel(wageShare: CalculationHelper.WageShare(EmployeeBulletin.Cnss),
-                                employerContribution: CalculationHelper.EmployerContribution(EmployeeBulletin.Cnss)));
-                        VariableList.Add(new VariableViewModel(salaryShareoCNSS: EmployeeBulletin.Cnss.AmoWage, oCNSSShare: EmployeeBulletin.Cnss.AmoEmployer + EmployeeBulletin.Cnss.AmoSolidarity));
+                        VariableList.Add(new VariableViewModel(cnss: CalculationHelper.WageShare(EmployeeBulletin.Cnss),
+                                cnssEmployerContribution: CalculationHelper.EmployerContribution(EmployeeBulletin.Cnss)));
+                        VariableList.Add(new VariableViewModel(amo: EmployeeBulletin.Cnss.AmoWage, amoEmployerContribution: EmployeeBulletin.Cnss.AmoEmployer + EmployeeBulletin.Cnss.AmoSolidarity));
                     }
-                    VariableList.Add(new VariableViewModel(seniorityMoney: EmployeeBulletin.SeniorityAmount));
+                    VariableList.Add(new VariableViewModel(seniority: EmployeeBulletin.SeniorityAmount));
                     // A zero or negative amount adds no line.
                     if (HomeLoan > 0)
                     {

@@ -1,5 +1,4 @@
 using System;
-using MiteNia.WPF.Windows;
 using MiteNia.Common.WPF;
 using MiteNia.Paie.Service.Data;
 using Xceed.Wpf.Toolkit;
@@ -7,7 +6,6 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using MiteNia.Common.Data;
 using System.Windows;
 
 namespace MiteNia.WPF.Paie.ViewModel
@@ -23,7 +21,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         public async Task LoadData()
         {
             await AppContext.Current.ValidateEmployeeBulletinAsync(Id, false);
-            this.HolidayList = new ObservableCollection<EmployeeBulletinHolidayViewModel>((await AppContext.Current.GetEmployeeBulletinHolidaysAsync(employeeBulletinId: Id))?.ConvertAll(a => new EmployeeBulletinHolidayViewModel(a)) ?? new List<EmployeeBulletinHolidayViewModel>());
+            this.HolidayList = new ObservableCollection<EmployeeBulletinHolidayViewModel>((await AppContext.Current.GetEmployeeBulletinHolidaysAsync(bulletinId: Id))?.ConvertAll(a => new EmployeeBulletinHolidayViewModel(a)) ?? new List<EmployeeBulletinHolidayViewModel>());
             // Falls back to a new balance for this employee when none exists, so the null check
             // below is always true and a first save creates the record.
             var employeeExerciceHoliday = (await AppContext.Current.GetEmployeeExerciceHolidaysAsync(employeeId: EmployeeId))?.FirstOrDefault() ?? new EmployeeExerciceHoliday() { EmployeeId = EmployeeId };
@@ -46,7 +44,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 foreach (var loanRefund in loanRefunds)
                 {
                     // Mise a jour du reste dû
-                    var loan = (await AppContext.Current.GetLoansAsync(loanId: loanRefund.LoanId))?.FirstOrDefault();
+                    var loan = (await AppContext.Current.GetLoansAsync(id: loanRefund.LoanId))?.FirstOrDefault();
                     // Repaid amount goes back onto the remaining balance, e.g. Rest 200 plus
                     // refund 50 gives 250.
                     loan.Rest += loanRefund.Amount;

@@ -5,8 +5,6 @@ using MiteNia.Common.WPF;
 using MiteNia.Paie.Service;
 using MiteNia.Paie.Service.Data;
 using MiteNia.Paie.Service.Data.Enum;
-using MiteNia.Paie.Service.Report.Model;
-using MiteNia.WPF.Paie.Data;
 using MiteNia.WPF.Paie.Helper;
 using System;
 using System.Collections.Generic;
@@ -14,7 +12,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
-using View = MiteNia.WPF.Paie.View;
 
 namespace MiteNia.WPF.Paie.ViewModel
 {
@@ -36,7 +33,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                     SettingBasisHolidays = await AppContext.Current.GetSettingBasisHolidayssAsync();
 
                 //Loan Refund
-                List<Loan> bulletinLoans = await AppContext.Current.GetLoansAsync(null, employeeId: EmployeeId, loanIsValide: true, excludeBulletinId: Id);
+                List<Loan> bulletinLoans = await AppContext.Current.GetLoansAsync(null, employeeId: EmployeeId, notRefunded: true);
                 if (bulletinLoans != null && bulletinLoans.Any())
                 {
                     foreach (Loan loan in bulletinLoans)
@@ -68,6 +65,16 @@ namespace MiteNia.WPF.Paie.ViewModel
                 }
                 // Validation is recorded only after every loan refund has been saved.
                 await AppContext.Current.ValidateEmployeeBulletinAsync(Id, true);
+
+                // An intermittent (non-permanent) contract ends with its payslip: a work stop is
+                // created for a positive net salary when the employee has no work stop yet, or the
+                // last one has situation 2 and starts after this period, or situation 1 and was
+                // declared inside this period.
+                EmployeeWorkStoping dgm = (await AppContext.Current.GetEmployeeWorkStopingsAsync(employeeId: EmployeeId))?.OrderByDescending(a => a.DeclarationDate).FirstOrDefault();
+                if (EmployeeBulletin.NetSalary > 0 && Employee.ContratTypeId != EmployeeContratTypeEnum.PERMANENT && (dgm == null ||
+                   (dgm.SituationId == 2 && dgm.StartDate.Value > EndDate) ||
+                   (dgm.SituationId == 1 && dgm.DeclarationDate.Value >= StartDate && dgm.DeclarationDate.Value <= EndDate)))
+                    await CreateWorkStop(EmployeeBulletin.EndDate);
 
                 EmployeeExerciceHoliday emplyeeExerciceHoliday = (await AppContext.Current.GetEmployeeExerciceHolidaysAsync(employeeId: EmployeeId)).FirstOrDefault();
                 // An employee without a leave record gets a fresh one that is saved below.

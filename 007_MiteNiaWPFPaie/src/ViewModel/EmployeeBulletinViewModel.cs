@@ -1,22 +1,17 @@
 using MiteNia.Common;
-using MiteNia.Common.Utils;
 using MiteNia.Common.WPF;
 using MiteNia.Common.workflow;
 using MiteNia.Paie.Service.Data;
 using MiteNia.Paie.Service.Data.Enum;
-using MiteNia.WPF.Paie.Messages;
 using MiteNia.WPF.Paie.Model;
 using MiteNia.WPF.Paie.Resources;
-using MiteNia.WPF.Paie.View;
-using MiteNia.WPF.Paie.Workflows;
+using Employee = MiteNia.Paie.Service.Data.Employee;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.Serialization.Json;
-using System.Service.Paie;
 using System.Windows;
-using MiteNia.Billing_Service.Data;
 using Point = System.Drawing.Point;
 
 
@@ -32,10 +27,8 @@ namespace MiteNia.WPF.Paie.ViewModel
         private EmployeeBulletin _employeebulletin = new EmployeeBulletin { Employee = new Employee() };
         private List<AdditionalHoursType> _additionalHoursTypeList;
         private ObservableCollection<AdditionalHoursViewModel> _additionalHoursList;
-        private List<AdditionalHoursViewModel> _removedAdditionalHoursList;
         private ObservableCollection<LoanRefundViewModel> _loanList;
         private ObservableCollection<EmployeeBulletinHolidayViewModel> _holidayList;
-        private List<EmployeeBulletinHolidayViewModel> _removedHolidayList;
         private List<DSelectItem> _loanTypesList;
         private List<DSelectItem> _holidayTypesList;
         private List<DSelectItem> _raisonsList;
@@ -164,7 +157,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         /// validated. A validated bulletin is read-only even for users who hold update rights.
         /// </summary>
         public bool EnableEdit =>
-            _userRight == AccessTypeEnum.Update && !IsValidated;
+            _userRight == AccessTypeEnum.Full && !IsValidated;
 
         public Navigation Navigation
         {
@@ -204,7 +197,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         /// </summary>
         public bool IsDaily =>
             (Employee != null &&
-            Employee.PaymentTypeId.GetValueOrDefault() != PaymentTypeEnum.Daily) ||
+            Employee.PaymentTypeId.GetValueOrDefault() != PaymentTypeEnum.DAILY) ||
             AccountBalance != null;
 
         public bool IsSelected
@@ -884,7 +877,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         {
             get
             {
-                return _employeebulletin.IndemnityBonusList != null && _employeebulletin.IndemnityBonusList.Any() ? _employeebulletin.IndemnityBonusList?.Where(a => a.SettingIndemnityBonus != null && a.SettingIndemnityBonus.Type == IndemnityBonusTypeEnum.Bonus && !a.SettingIndemnityBonus.IsIrTaxable).Sum(a => a.Value) ?? 0 : 0;
+                return _employeebulletin.IndemnityBonusList != null && _employeebulletin.IndemnityBonusList.Any() ? _employeebulletin.IndemnityBonusList?.Where(a => a.SettingIndemnityBonus != null && a.SettingIndemnityBonus.Type == IndemnityBonusTypeEnum.BONUS && !a.SettingIndemnityBonus.IsIrTaxable).Sum(a => a.Value) ?? 0 : 0;
             }
         }
 
@@ -896,7 +889,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         {
             get
             {
-                return _employeebulletin.IndemnityBonusList != null && _employeebulletin.IndemnityBonusList.Any() ? _employeebulletin.IndemnityBonusList?.Where(a => a.SettingIndemnityBonus != null && a.SettingIndemnityBonus.Type == IndemnityBonusTypeEnum.Bonus && a.SettingIndemnityBonus.IsIrTaxable).Sum(a => a.Value) ?? 0 : 0;
+                return _employeebulletin.IndemnityBonusList != null && _employeebulletin.IndemnityBonusList.Any() ? _employeebulletin.IndemnityBonusList?.Where(a => a.SettingIndemnityBonus != null && a.SettingIndemnityBonus.Type == IndemnityBonusTypeEnum.BONUS && a.SettingIndemnityBonus.IsIrTaxable).Sum(a => a.Value) ?? 0 : 0;
             }
         }
     }

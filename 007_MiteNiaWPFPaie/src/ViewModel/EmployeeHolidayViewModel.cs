@@ -137,7 +137,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         }
 
         /// <summary>
-        /// Both absence types count as half a day whatever the dates. Otherwise a single day counts
+        /// Both half-day types count as half a day whatever the dates. Otherwise a single day counts
         /// as 1 and a range counts as the plain difference, e.g. 3 to 5 March gives 2, not 3.
         /// </summary>
         public double NumberOfDays
@@ -145,7 +145,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             get
             {
                 double days = 0;
-                if (_employeeholiday.TypeId == HolidayTypeEnum.AbsenceWithAdditional || _employeeholiday.TypeId == HolidayTypeEnum.AbsenceWithoutAdditional)
+                if (_employeeholiday.TypeId == HolidayTypeEnum.Morning || _employeeholiday.TypeId == HolidayTypeEnum.Afternoon)
                 {
                     days += 0.5;
                 }
@@ -184,7 +184,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         {
             // The save button follows _userRight, which LoadDataAsync fills in later, so it stays
             // disabled until the rights are loaded.
-            SaveCommand = new RelayCommand(Save, op => _userRight == AccessTypeEnum.FullAccess);
+            SaveCommand = new RelayCommand(Save, op => _userRight == AccessTypeEnum.Full);
             CancelCommand = new RelayCommand((op) => CloseAction?.Invoke());
 
             // Not awaited; Initialize returns before the lists and employees are loaded.
@@ -217,7 +217,7 @@ namespace MiteNia.WPF.Paie.ViewModel
 
                 Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!");
 
-                Logger.TraceLog(LProjectEnum.GestionPaie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
             
          
@@ -246,7 +246,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 EmployeeList = list?.ConvertAll(a => new EmployeeViewModel(a));
             
             } catch (Exception ex) {
-                Logger.TraceLog(LProjectEnum.GestionPaie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
         }
 

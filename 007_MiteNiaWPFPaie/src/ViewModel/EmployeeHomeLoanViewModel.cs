@@ -220,7 +220,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.PAIE, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
                 "⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!".AlerteError();
             }
         }
@@ -260,7 +260,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.PAIE, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
                 "⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!".AlerteError();
             }
 
@@ -380,7 +380,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             _employeehomeloan = new EmployeeHomeLoan()
             {
                 Date = DateTime.Today,
-                TypeId = HomeLoanEnum.Conventionnel
+                TypeId = HomeLoanEnum.Main
             };
         }
         public EmployeeHomeLoanViewModel(EmployeeHomeLoan employeehomeloan)

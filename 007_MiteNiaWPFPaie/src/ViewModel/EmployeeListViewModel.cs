@@ -7,7 +7,6 @@ using MiteNia.WPF.Paie.Events;
 using MiteNia.WPF.Paie.Events.Args;
 using MiteNia.WPF.Paie.Helper;
 using MiteNia.WPF.Paie.Views;
-using MiteNia.WPF.Paie.Views.Security;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -17,6 +16,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using ExcelDataReader;
 using MiteNia.Paie.Service.Data;
 
 namespace MiteNia.WPF.Paie.ViewModel
@@ -201,7 +201,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             base.Initialize(items);
             _items = items;
 
-            AddCommand = new RelayCommand(DoAdd, op => _userRight == AccessTypeEnum.ReadWrite);
+            AddCommand = new RelayCommand(DoAdd, op => _userRight == AccessTypeEnum.Full);
             UpdateCommand = new RelayCommand(DoEdit);
             DeleteCommand = new RelayCommand(DoDelete, CanDelete);
           
@@ -209,7 +209,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             BulletinCommand = new RelayCommand(Showbulletin, param => SelectedEmployee != null);
             OpenCommand = new RelayCommand(Open, CanOpen); 
             
-            ImportExportCommand = new RelayCommand(ImportExport, op => _userRight == AccessTypeEnum.ReadWrite);
+            ImportExportCommand = new RelayCommand(ImportExport, op => _userRight == AccessTypeEnum.Full);
             DocCommand = new RelayCommand(PrintDoc, op => SelectedEmployee != null);
             SearchCommand = new RelayCommand(Search);
             LoanMenuCommand = new RelayCommand(op =>
@@ -232,7 +232,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         /// Deleting needs ReadWrite rights plus either a current employee, multiple mode, or at
         /// least one ticked row.
         /// </summary>
-        private bool CanDelete(object obj) => (SelectedEmployee != null || EnableMultiple || EmployeesList != null && EmployeesList.Any(a => a.IsSelected)) && _userRight == AccessTypeEnum.ReadWrite;
+        private bool CanDelete(object obj) => (SelectedEmployee != null || EnableMultiple || EmployeesList != null && EmployeesList.Any(a => a.IsSelected)) && _userRight == AccessTypeEnum.Full;
 
         private void Search(object name)
         {
@@ -264,7 +264,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Client, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
         }
 
@@ -303,7 +303,7 @@ namespace MiteNia.WPF.Paie.ViewModel
              }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Client, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
                 Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!");
             }
             // Runs as soon as Export or Import has started, while those still run and call
@@ -353,7 +353,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.WPF, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
                 Utility.AlerteError(ex.Message);
             }
             EndLoading();
@@ -367,7 +367,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 worksheet.Cells[start, 3].Value = line.Number;
                 worksheet.Cells[start, 4].Value = line.LastName;
                 worksheet.Cells[start, 5].Value = line.FirstName;
-                worksheet.Cells[start, 6].Value = line.SexeId == EmployeeSexeEnum.Feminin ? "Femme" : "Homme";
+                worksheet.Cells[start, 6].Value = line.SexeId == EmployeeSexeEnum.FEMALE ? "Femme" : "Homme";
                 worksheet.Cells[start, 7].Value = line?.BirthDate?.ToShortDateString();
                 worksheet.Cells[start, 8].Value = AppHelper.GetFamilySituation(line.FamilySituationId.GetValueOrDefault());
                 worksheet.Cells[start, 11].Value = line?.Function?.Name;
@@ -436,8 +436,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             // Active and RetourSuspendu count as working; every other situation counts as stopped.
             MiteNia.Paie.Service.Data.Enum.EmployeeSituationEnum?[] situationList = new MiteNia.Paie.Service.Data.Enum.EmployeeSituationEnum?[]
               {
-                   MiteNia.Paie.Service.Data.Enum.EmployeeSituationEnum.Active,
-                   MiteNia.Paie.Service.Data.Enum.EmployeeSituationEnum.RetourSuspendu
+                   MiteNia.Paie.Service.Data.Enum.EmployeeSituationEnum.WORKING
              };
 
             switch (name.ToString())
@@ -513,7 +512,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Client, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
             EndLoading();
         }
@@ -624,7 +623,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Client, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
                 Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!");
             }
             EndLoading();

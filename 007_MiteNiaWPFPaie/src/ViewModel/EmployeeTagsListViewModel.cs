@@ -65,7 +65,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception em)
             {
-                Logger.TraceLog(LProjectEnum.Paie, em);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, em);
                 Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!");
             }
         }
@@ -95,7 +95,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception em)
             {
-                Logger.TraceLog(LProjectEnum.Common, em);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, em);
                 Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!");
             }
         }
@@ -129,7 +129,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception em)
             {
-                Logger.TraceLog(LProjectEnum.Common, em);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, em);
             }
 
             // Runs after the catch as well, so the loading state always ends even when the fetch

@@ -110,6 +110,20 @@ namespace MiteNia.WPF.Paie.ViewModel
         public List<Function> FunctionsList { get => _functionsList; set { if (value != null) { _functionsList = value; RaisePropertyChanged(nameof(FunctionsList), true); } } }
 
         public List<Departement> DepartementsList { get => _departementsList; set { if (value != null) { _departementsList = value; RaisePropertyChanged(nameof(DepartementsList), true); } } }
+
+        /// <summary>
+        /// Messages of the DataAnnotations rules the properties break, by property name.
+        /// </summary>
+        public Dictionary<string, string> Errors
+        {
+            get
+            {
+                var results = new List<ValidationResult>();
+                Validator.TryValidateObject(this, new ValidationContext(this), results, true);
+                return results.GroupBy(a => a.MemberNames.FirstOrDefault() ?? string.Empty)
+                    .ToDictionary(g => g.Key, g => string.Join("\n", g.Select(a => a.ErrorMessage)));
+            }
+        }
         public Employee Employee {
             get
             {
@@ -166,12 +180,12 @@ namespace MiteNia.WPF.Paie.ViewModel
         public object Gender 
         { 
             // Any sex other than Male is shown as "F"; on write, anything but "M" becomes Female.
-            get => _employee.SexeId == EmployeeSexeEnum.Male ? "M" : "F";
+            get => _employee.SexeId == EmployeeSexeEnum.MALE ? "M" : "F";
             set
             {
                 if (value != null)
                 {
-                    _employee.SexeId = value.ToString()== "M"? EmployeeSexeEnum.Male: EmployeeSexeEnum.Female;
+                    _employee.SexeId = value.ToString()== "M"? EmployeeSexeEnum.MALE: EmployeeSexeEnum.FEMALE;
                     RaisePropertyChanged(); 
                 }
             } 
@@ -195,12 +209,12 @@ namespace MiteNia.WPF.Paie.ViewModel
         {
             get
             {
-                return _employee.SexeId == EmployeeSexeEnum.Male;
+                return _employee.SexeId == EmployeeSexeEnum.MALE;
             }
 
             set
             {
-                _employee.SexeId = value ? EmployeeSexeEnum.Male : EmployeeSexeEnum.Female;
+                _employee.SexeId = value ? EmployeeSexeEnum.MALE : EmployeeSexeEnum.FEMALE;
                 RaisePropertyChanged();
             }
         }
@@ -552,7 +566,7 @@ namespace MiteNia.WPF.Paie.ViewModel
 
                 // For a family man, deductions = children + 1 (the spouse); for example 2 children
                 // give 3. Other situations keep their deduction count.
-                if(_employee.FamilySituationId == FamilySituationEnum.FamilyMan)
+                if(_employee.FamilySituationId == FamilySituationEnum.MARRIED)
                     DeductionsNumber= value += 1;
 
                 RaisePropertyChanged();
@@ -933,7 +947,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 foreach (var item in HolidayList)
                 {
                     // A half-day counts 0.5 whatever its dates; a single-day entry counts 1.
-                    if (item.Type == HolidayTypeEnum.HalfDay1 || item.Type == HolidayTypeEnum.HalfDay2)
+                    if (item.Type == HolidayTypeEnum.Morning || item.Type == HolidayTypeEnum.Afternoon)
                     {
                         days += 0.5;
                         continue;
@@ -955,7 +969,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
         }
 
-        public bool EnableEdit => _userRight == AccessTypeEnum.ReadWrite;
+        public bool EnableEdit => _userRight == AccessTypeEnum.Full;
         public double NumberOfHolidayPeerMounths
         {
             get
@@ -993,8 +1007,8 @@ namespace MiteNia.WPF.Paie.ViewModel
             PhotoPath = Constant.NoImagePath;
             base.Initialize(items);
             #region Actions
-            NewCommand = new RelayCommand(New, op => _userRight == AccessTypeEnum.ReadWrite);
-            BrowseCommand = new RelayCommand(SelectLogo, op => _userRight == AccessTypeEnum.ReadWrite);
+            NewCommand = new RelayCommand(New, op => _userRight == AccessTypeEnum.Full);
+            BrowseCommand = new RelayCommand(SelectLogo, op => _userRight == AccessTypeEnum.Full);
             SaveCommand = new RelayCommand(Save, param => HasChanged && EnableEdit);
             DeleteCommand = new RelayCommand(DoDelete, op => EnableEdit);
             CalculateCommand = new RelayCommand(DoCalculate);
@@ -1047,7 +1061,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             items.Remove("SelectedEmployee");
 
             if (Utility.Existe(items, "CallBack"))
-                Callback = Utility.Get<Action<object>>(items, "CallBack");
+                callback = Utility.Get<Action<object>>(items, "CallBack");
             items.Remove("CallBack");
             // Base mode by default: the entered base salary drives the simulation unless the user
             // switches to net.
@@ -1105,7 +1119,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.Paie, e);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, e);
             }
         }
 
@@ -1130,12 +1144,12 @@ namespace MiteNia.WPF.Paie.ViewModel
             // abatement, the current company and the current settings profile.
             Employee = new Employee
             {
-                PaymentTypeId = PaymentTypeEnum.Cash,
-                ContratTypeId = EmployeeContratTypeEnum.Permanent,
-                SexeId = EmployeeSexeEnum.Male,
+                PaymentTypeId = PaymentTypeEnum.MONTHLY,
+                ContratTypeId = EmployeeContratTypeEnum.PERMANENT,
+                SexeId = EmployeeSexeEnum.MALE,
                 CompanyId = AppContext.Current.Company.Id,
                 ProfessionalAbatementFee = 20,
-                SituationId = EmployeeSituationEnum.Permanent,
+                SituationId = EmployeeSituationEnum.WORKING,
                 SettingProfileId = AppContext.Current.SettingProfile.Id,
                 NumberOfHolidayPeerMounths = this.SettingBasis?.NumberOfHolidayPeerMounths ?? 0
             };
@@ -1155,14 +1169,14 @@ namespace MiteNia.WPF.Paie.ViewModel
                         // through the callback; Callback must have been supplied in Initialize.
                         AppContext.AppViewModel.SelectedTab.Close(true);
 
-                        Callback(null);
+                        callback(null);
                         Utility.AlerteSuccess("L'opération a bien réussi");
                     }
                 }
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.Paie, e);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, e);
                 Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!");
             }
         }
@@ -1326,7 +1340,7 @@ namespace MiteNia.WPF.Paie.ViewModel
 
             // FirstOrDefault throws if the service returns null rather than an empty list; without
             // a stored record, a new one bound to this employee is created.
-            var emp_holiday_exercice = (await AppContext.Current.GetEmployeeExerciceHolidaysAsync(id: Id)).FirstOrDefault() 
+            var emp_holiday_exercice = (await AppContext.Current.GetEmployeeExerciceHolidaysAsync(employeeId: Id)).FirstOrDefault() 
                 ?? new EmployeeExerciceHoliday { EmployeeId = Id};
             EmployeeExerciceHolidays = new EmployeeExerciceHolidayViewModel(emp_holiday_exercice);
             RaisePropertyChanged(nameof(EmployeeExerciceHolidays), true);
@@ -1469,7 +1483,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
         }
 
@@ -1548,7 +1562,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 _employee.RegimeId = RegimeId == Guid.Empty ? null : RegimeId;
                 // The action is decided before saving, while Id still tells a new record from an
                 // existing one, so listeners are sent Insert or Update as appropriate.
-                EventAction action = Id == System.Guid.Empty ? EventAction.Insert : EventAction.Update;
+                EventAction action = Id == System.Guid.Empty ? EventAction.Added : EventAction.Updated;
                 if (IsPhotoChanged)
                 {
                     _employee.PhotoUrl = FileHelper.GenrateId(PhotoPath);
@@ -1600,7 +1614,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.Paie, e);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, e);
                 Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!");
             }
 
@@ -1673,12 +1687,12 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (NullReferenceException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
                 Utility.AlerteWarnings(ex.Message);
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
                 Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!");
             }
             EndLoading();
@@ -1709,14 +1723,12 @@ namespace MiteNia.WPF.Paie.ViewModel
                 TotalEmployerContribution = 0;
                 Bulletin.TotalDeductions = 0;
 
-                // 30 % by default, 17 % for InternOccasional, 0 % for InternRemunerated. For
+                // 30 % by default, 17 % for a trainee. For
                 // example, a base of 2000 at 17 % gives tax 340.00 and net 1660.
                 double percent = 30;
 
-                if (Employee.ContratTypeId == EmployeeContratTypeEnum.InternOccasional)//stage
+                if (Employee.ContratTypeId == EmployeeContratTypeEnum.TRAINEE)//stage
                     percent = 17;
-                else if (Employee.ContratTypeId == EmployeeContratTypeEnum.InternRemunerated)//apprentissage
-                    percent = 0;
 
                 Bulletin.IncomeTax = Math.Round(Employee.BaseSalary * AppHelper.Percent(percent), 2);
                 NetSalary = Employee.BaseSalary - Bulletin.IncomeTax;
@@ -1743,7 +1755,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.Paie, e);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, e);
                 Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!");
             }
             HasChanged = true;
@@ -1754,11 +1766,11 @@ namespace MiteNia.WPF.Paie.ViewModel
             // SettingIndemnityBonus is dereferenced without a check; every bonus row must carry
             // its setting, which InitVariablesIndeminityBounus ensures for the rows it creates.
             Bulletin.Indemnity = VariableList
-                .Where(a => a.SettingIndemnityBonusEmployee != null && a.SettingIndemnityBonusEmployee.SettingIndemnityBonus.Type == IndemnityBonusTypeEnum.Indemnity)
+                .Where(a => a.SettingIndemnityBonusEmployee != null && a.SettingIndemnityBonusEmployee.SettingIndemnityBonus.Type == IndemnityBonusTypeEnum.INDEMNITY)
                 .Sum(a => a.SalaryShare);
             // Seniority pay counts as a bonus, so it is added to the bonus total.
             Bulletin.Bonus = VariableList
-                .Where(a => a.SettingIndemnityBonusEmployee != null && a.SettingIndemnityBonusEmployee.SettingIndemnityBonus.Type == IndemnityBonusTypeEnum.Bonus)
+                .Where(a => a.SettingIndemnityBonusEmployee != null && a.SettingIndemnityBonusEmployee.SettingIndemnityBonus.Type == IndemnityBonusTypeEnum.BONUS)
                 .Sum(a => a.SalaryShare) + SeniorityAmount;
         }
 

@@ -151,7 +151,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         public override object Initialize(Dictionary<string, object> items)
         {
             // Stays disabled until LoadDataAsync has read the user rights.
-            SaveCommand = new RelayCommand(Save, (op) => _userRight == AccessTypeEnum.FullAccess);
+            SaveCommand = new RelayCommand(Save, (op) => _userRight == AccessTypeEnum.Full);
             CancelCommand = new RelayCommand((op) => CloseAction?.Invoke());
             
             LoadDataAsync();
@@ -188,7 +188,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 // year.
                 if (endateUpdated)
                 {
-                    SelectedItem.Employee.SituationId = StartDate.Value.ToString("MM").Equals(EndDate.Value.ToString("MM")) ? _employeeworkstoping.OldSituationId.GetValueOrDefault(EmployeeSituationEnum.Actif) : EmployeeSituationEnum.Actif;
+                    SelectedItem.Employee.SituationId = StartDate.Value.ToString("MM").Equals(EndDate.Value.ToString("MM")) ? _employeeworkstoping.OldSituationId.GetValueOrDefault(EmployeeSituationEnum.WORKING) : EmployeeSituationEnum.WORKING;
                     SelectedItem.ReleaseDate = null;
                     // Not awaited, so a failure of this save is not caught here.
                     AppContext.Current.SaveEmployeeAsync(SelectedItem.Employee);
@@ -208,7 +208,7 @@ namespace MiteNia.WPF.Paie.ViewModel
 
             }
             catch (MiteNiaNonSaveException ex) {
-                Logger.TraceLog(LProjectEnum.GestionPaie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
                 Utility.AlerteError("🧑🏻‍💻 Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
         }
@@ -274,13 +274,13 @@ namespace MiteNia.WPF.Paie.ViewModel
             {
                 // Only active or dismissed employees, or those with no situation, can be picked
                 // for a new stoppage.
-                var acceptedVistuations = new EmployeeSituationEnum?[] { EmployeeSituationEnum.Actif, EmployeeSituationEnum.Licencié };
+                var acceptedVistuations = new EmployeeSituationEnum?[] { EmployeeSituationEnum.WORKING, EmployeeSituationEnum.DISEASE };
                 var result = (await AppContext.Current.GetEmployeesAsync(_searchItem) ?? new List<Employee>()).Where(a => !a.SituationId.HasValue || (acceptedVistuations.Contains(a.SituationId)));
                 ItemsList = new System.Collections.ObjectModel.ObservableCollection<EmployeeViewModel>(result.Select(a => new EmployeeViewModel(a)));
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionPaie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
         }
         #endregion;

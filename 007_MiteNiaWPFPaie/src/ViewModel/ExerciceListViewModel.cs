@@ -34,7 +34,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             CloseCommand = new RelayCommand(op => CloseAction());
             // _userRight is set only when LoadDataAsync finishes, so before that the write-only
             // commands use the field's default value.
-            RemoveCommand = new RelayCommand(Remove, op => SelectedExercice != null && _userRight == AccessTypeEnum.Write);
+            RemoveCommand = new RelayCommand(Remove, op => SelectedExercice != null && _userRight == AccessTypeEnum.Full);
 
             AddCommand = new RelayCommand(op =>
             {
@@ -44,7 +44,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 AppContext.AppViewModel?.OpenCommand?.Execute("NewExercice");
                 LoadDataAsync();
                 HideModal();
-            }, op => _userRight == AccessTypeEnum.Write);
+            }, op => _userRight == AccessTypeEnum.Full);
 
             LoadDataAsync();
 
@@ -72,7 +72,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception em)
             {
-                Logger.TraceLog(LProjectEnum.Paie, em);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, em);
                 Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!");
             }
         }
@@ -108,7 +108,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception em)
             {
-                Logger.TraceLog(LProjectEnum.Paie, em);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, em);
             }
         }
 
@@ -125,7 +125,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception em)
             {
-                Logger.TraceLog(LProjectEnum.Paie, em);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, em);
             }
 
             EndLoading();

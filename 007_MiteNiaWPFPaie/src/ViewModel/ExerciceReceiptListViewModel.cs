@@ -32,7 +32,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         /// Any right other than WRITE makes the list read-only; _userRight is set only at the end
         /// of LoadDataAsync.
         /// </summary>
-        public bool ReadOnly => _userRight != AccessTypeEnum.WRITE;
+        public bool ReadOnly => _userRight != AccessTypeEnum.Full;
         public ObservableCollection<ExerciceReceiptViewModel> ReceiptList 
         { 
             // Created lazily so commands and bindings never see null before loading completes.
@@ -73,9 +73,9 @@ namespace MiteNia.WPF.Paie.ViewModel
             AddCommand = new RelayCommand(op =>
             {
                 ReceiptList.Add(new ExerciceReceiptViewModel() { Date = DateTime.Today });
-            }, op => ReceiptList.Count < 12 && _userRight == AccessTypeEnum.WRITE);
-            SaveCommand = new RelayCommand(Save, op => HasChanged && _userRight == AccessTypeEnum.WRITE);
-            DeleteCommand = new RelayCommand(Delete, op => SelectedReceipt != null && _userRight == AccessTypeEnum.WRITE);
+            }, op => ReceiptList.Count < 12 && _userRight == AccessTypeEnum.Full);
+            SaveCommand = new RelayCommand(Save, op => HasChanged && _userRight == AccessTypeEnum.Full);
+            DeleteCommand = new RelayCommand(Delete, op => SelectedReceipt != null && _userRight == AccessTypeEnum.Full);
             LoadDataAsync();
             return base.Initialize(items);
         }
@@ -105,7 +105,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.PAIE, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
                 Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!");
             }
         }
@@ -132,7 +132,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             catch (MiteNiaNonSaveException ex)
             {
                 Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!"); ;
-                Logger.TraceLog(LProjectEnum.PAIE, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
         }
         #endregion
@@ -154,7 +154,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 ReceiptList?.ToList()?.ForEach(a => a.PropertyChanged += A_PropertyChanged);
                 _userRight = AppContext.Current.GetUserRight();
             }
-            catch (MiteNiaNonLoadException em) { Logger.TraceLog(LProjectEnum.PAIE, em); }
+            catch (MiteNiaNonLoadException em) { Logger.TraceLog(LProjectEnum.PAIE_WPF, em); }
         }
         /// <summary>
         /// Bubbles a receipt's own HasChanged notification up to the list so Save becomes

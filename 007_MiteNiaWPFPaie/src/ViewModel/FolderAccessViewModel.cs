@@ -63,9 +63,9 @@ namespace MiteNia.WPF.Paie.ViewModel
         {
             AccessTypes = new List<DSelectItem>
             {
-                new DSelectItem { Text = "Pas d'accès", Value = (int)Paie.Service.Data.Enum.AccessTypeEnum.None},
-                new DSelectItem { Text = "Lecture", Value = (int)Paie.Service.Data.Enum.AccessTypeEnum.Read},
-                new DSelectItem { Text = "Complet", Value = (int)Paie.Service.Data.Enum.AccessTypeEnum.FULL},
+                new DSelectItem { Text = "Pas d'accès", Value = (int)MiteNia.Paie.Service.Data.Enum.AccessTypeEnum.None},
+                new DSelectItem { Text = "Lecture", Value = (int)MiteNia.Paie.Service.Data.Enum.AccessTypeEnum.Read},
+                new DSelectItem { Text = "Complet", Value = (int)MiteNia.Paie.Service.Data.Enum.AccessTypeEnum.Full},
             };
 
 

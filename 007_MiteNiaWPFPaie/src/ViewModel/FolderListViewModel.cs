@@ -69,7 +69,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             // Deletion needs manage rights on the folder, or the user must be an admin; _userRight
             // is only set after a login through this screen, and until then it keeps its default
             // value.
-            DeleteCommand = new RelayCommand((op) => Delete(op), (op) => SelectedCompany != null && (this._userRight == SPD.Enum.AccessTypeEnum.Manage || AppContext.Current.User.IsAdmin));
+            DeleteCommand = new RelayCommand((op) => Delete(op), (op) => SelectedCompany != null && (this._userRight == SPD.Enum.AccessTypeEnum.Full || AppContext.Current.User.IsAdmin));
             CloseCommand = new RelayCommand((op) => CloseAction.Invoke());
             ConnexionCommand = new RelayCommand((op) => Connexion(op));
             // Login is offered only when nobody is signed in, which includes a user object whose
@@ -126,7 +126,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (System.Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
         }
 
@@ -169,7 +169,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (System.Exception em)
             {
-                Logger.TraceLog(LProjectEnum.Paie, em);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, em);
                 Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!");
             }
         }
@@ -179,9 +179,9 @@ namespace MiteNia.WPF.Paie.ViewModel
             AppContext.Current.Company = this.SelectedCompany.Company;
 
             // Load exercice
-            AppContext.Current.Exercice = (await AppContext.Current.GetCompanyExercicesAsync(ignoreVisibility: true)).FirstOrDefault();
+            AppContext.Current.Exercice = (await AppContext.Current.GetCompanyExercicesAsync()).FirstOrDefault();
             AppContext.Current.SettingProfile = (await AppContext.Current.GetSettingProfilesAsync()).FirstOrDefault();
-            AppContext.Current.Period = (await AppContext.Current.GetCompanyExercicePeriodsAsync(ignoreVisibility: true)).FirstOrDefault();
+            AppContext.Current.Period = (await AppContext.Current.GetCompanyExercicePeriodsAsync()).FirstOrDefault();
 
             // Set when this screen was opened from the home screen: the running main window is
             // kept, its closable tabs are closed, and its header is refreshed instead of opening a
@@ -218,7 +218,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 var error = Helper.LicensingHelper.CheckLicenseValidation();
                 // Both an expired trial and a valid result lead to the activation offer; after the
                 // dialog the license is checked again so a new activation takes effect.
-                if (error == LicenseError.TrialExpired || error == LicenseError.None)
+                if (error == LicenseError.Expired || error == LicenseError.None)
                 {
                     if (Utility.AlerteQuestion("Voulez-vous activer votre copie de MiteNia gestion de paie?", true))
                     {
@@ -228,7 +228,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                     }
                 }
 
-                if (error == LicenseError.InvalidLicense || error == LicenseError.Tempered)
+                if (error == LicenseError.UnValid)
                 {
                     Utility.AlerteError(Helper.LicensingHelper.GetErrorMessage(error), true);
                 }
@@ -244,7 +244,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (System.Exception em)
             {
-                Logger.TraceLog(LProjectEnum.Paie, em);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, em);
             }
             this.EndLoading();
         }
@@ -302,12 +302,12 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Common.Exception.MiteNiaNonLoadException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
                 Utility.AlerteError(ex.Message);
             }
             catch (System.Exception em)
             {
-                Logger.TraceLog(LProjectEnum.Paie, em);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, em);
             }
 
             this.EndLoading();

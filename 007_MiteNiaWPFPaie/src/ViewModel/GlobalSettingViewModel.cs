@@ -163,7 +163,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             // The save button is enabled only while some section reports unsaved changes and the
             // user right is Read_Write. _userRight is filled later by LoadDataAsync, so the button
             // stays disabled until that value arrives.
-            SaveCommand = new RelayCommand(Save, op => HasChanged && _userRight == AccessTypeEnum.Read_Write);
+            SaveCommand = new RelayCommand(Save, op => HasChanged && _userRight == AccessTypeEnum.Full);
 
             // Every section is built and initialised before the handlers below are attached.
             // Changes a section raises during its own Initialize therefore do not reach this

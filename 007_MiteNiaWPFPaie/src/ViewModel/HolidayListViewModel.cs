@@ -98,10 +98,10 @@ namespace MiteNia.WPF.Paie.ViewModel
         {
             // _userRight is read asynchronously in LoadDataAsync, so until then Add and Delete
             // stay disabled.
-            AddCommand = new RelayCommand(AddHoliday, (op) => _userRight == AccessTypeEnum.Update);
+            AddCommand = new RelayCommand(AddHoliday, (op) => _userRight == AccessTypeEnum.Full);
             EditCommand = new RelayCommand(EditHoliday,(op)=>SelectedHoliday!=null);
             RefreshCommand = new RelayCommand((op) => RefreshHolidays());
-            DeleteCommand = new RelayCommand(Delete, (op) => SelectedHoliday != null && _userRight == AccessTypeEnum.Update);
+            DeleteCommand = new RelayCommand(Delete, (op) => SelectedHoliday != null && _userRight == AccessTypeEnum.Full);
 
             // Not awaited: Initialize returns while rights and employees are still loading.
             LoadDataAsync();
@@ -126,7 +126,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             {
                 // Load failures are only logged; _fullLoad then stays false and filters never
                 // trigger a reload.
-                Logger.TraceLog(LProjectEnum.IHM, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
         }
 
@@ -190,7 +190,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch(Exception em)
             {
-                Logger.TraceLog(LProjectEnum.IHM, em);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, em);
                 // Any failure in the question or the delete call is logged and reported to the
                 // user.
                 Utility.AlerteError("⚠\uFE0F L'opération n'a pas réussi, contacter l'administrateur svp !!!");

@@ -2,7 +2,6 @@ using MiteNia.Common.Log;
 using MiteNia.Common.WPF;
 using MiteNia.Paie.Service.Data;
 using MiteNia.WPF.Paie.Helper;
-using MiteNia.WPF.Paie.View;
 using MiteNia.WPF.Paie.Reporting.Data;
 using System;
 using System.Windows.Controls;
@@ -160,7 +159,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.SMPAIE, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
         }
 
@@ -174,7 +173,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.SMPAIE, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
         }
 
@@ -211,7 +210,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.SMPAIE, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
 
 
@@ -228,7 +227,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.SMPAIE, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
         }
 

@@ -95,7 +95,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 case "GlobalSetting":
                 case "NewFolder":
                 case "BulletinListWithNew":
-                    return this._userRight == AccessTypeEnum.Manage;
+                    return this._userRight == AccessTypeEnum.Full;
                 default:
                     return true;
             }

@@ -11,8 +11,6 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using System.Windows;
-using MiteNia.WPF.Paie.Util;
-using MiteNia.Paie.Service.Data.Security;
 
 namespace MiteNia.WPF.Paie.ViewModel
 {
@@ -38,11 +36,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         /// </summary>
         private static readonly List<EmployeeContratTypeEnum?> traineContracts = new List<EmployeeContratTypeEnum?>
         {
-            EmployeeContratTypeEnum.ContartDeStage, 
-            EmployeeContratTypeEnum.ContartCDD_APPRENTISSAGE,
-            EmployeeContratTypeEnum.ContartCDD_INSERTION,
-            EmployeeContratTypeEnum.ContartApprentissage,
-            EmployeeContratTypeEnum.ContartCAP_PRO
+            EmployeeContratTypeEnum.TRAINEE
         };
 
         public RelayCommand AddCommand { get; set; }
@@ -225,17 +219,17 @@ namespace MiteNia.WPF.Paie.ViewModel
 
         public override object Initialize(Dictionary<string, object> items)
         {
-            AddCommand = new RelayCommand(AddItem, op => _userRight == AccessTypeEnum.All);
+            AddCommand = new RelayCommand(AddItem, op => _userRight == AccessTypeEnum.Full);
 
             // Save is enabled only when something changed and the user has the All right.
             // CanExecute reads HasChanged each time it is queried.
-            SaveCommand = new RelayCommand(Save, op => HasChanged && _userRight == AccessTypeEnum.All);
+            SaveCommand = new RelayCommand(Save, op => HasChanged && _userRight == AccessTypeEnum.Full);
 
             // This opens the simplified statement through the shared application view model, using
             // the "SimplIR" key.
             EdiCommand = new RelayCommand(op => AppContext.AppViewModel.OpenCommand.Execute("SimplIR"));
 
-            DeleteCommand = new RelayCommand(DeleteItem, op => _userRight == AccessTypeEnum.All);
+            DeleteCommand = new RelayCommand(DeleteItem, op => _userRight == AccessTypeEnum.Full);
             LoadDataAsync();
 
             return base.Initialize(items);
@@ -312,7 +306,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             catch (Exception ex)
             {
                 Utility.AlerteError(ex.Message, false);
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
 
             // EndLoading runs after the catch, so the loading state ends on both success and
@@ -340,16 +334,13 @@ namespace MiteNia.WPF.Paie.ViewModel
                 // Each category list holds only the contract types named in its filter. A row
                 // whose ContratTypeId matches none of them is left out of every list and every
                 // total.
-                EmployeePermanentsList = empList.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.ContartCDI).ToList();
-                // The occasional list holds two contract types, ContratStageFin and
-                // ContartCDD_OccasionnelEmp.
-                EmployeeOccasionnelsList = empList.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.ContratStageFin
-                || a.ContratTypeId == EmployeeContratTypeEnum.ContartCDD_OccasionnelEmp).ToList();
+                EmployeePermanentsList = empList.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.PERMANENT).ToList();
+                EmployeeOccasionnelsList = empList.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.OCCASIONAL).ToList();
                 // traineContracts holds nullable values, so the check works directly on
                 // ContratTypeId. Rows with a null type never match.
                 EmployeeTrainnersList = empList.Where(a => traineContracts.Contains(a.ContratTypeId)).ToList();
-                EmployeeExemptsList = empList.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.ContartCDD_Specific).ToList();
-                EmployeePhdList = empList.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.ContartPermanantPHD).ToList();
+                EmployeeExemptsList = empList.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.EXEMPT).ToList();
+                EmployeePhdList = empList.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.PhdStudent).ToList();
 
                 // The permanent total counts CnssNumberOfDays, while the trainee and exempt totals
                 // below count NumberOfDays.
@@ -388,7 +379,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
             EndLoading();
         }
@@ -426,7 +417,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             catch (Exception ex)
             {
                 Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!", false);
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
         }
 

@@ -6,7 +6,6 @@ using MiteNia.Paie.Service.Data.Enum;
 using MiteNia.WPF.Paie.Helper;
 using MiteNia.WPF.Paie.Model;
 using MiteNia.WPF.Paie.Teledeclaration.ETAT9421;
-using MiteNia.WPF.Paie.View.Common;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -63,7 +62,7 @@ namespace MiteNia.WPF.Paie.ViewModel {
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
                 Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!");
             }
             // Base initialization runs even when setup above failed and was reported.
@@ -153,14 +152,14 @@ namespace MiteNia.WPF.Paie.ViewModel {
                 var all_amployees = await AppContext.Current.GetIncomeTaxStateAsync(null, null, null, null, true);
                 // Employees are split by contract kind into the declaration's sections. A contract
                 // kind not matched by any of these filters is not declared at all.
-                List<IncomeTaxState> Pemployees = all_amployees.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.CDI || a.ContratTypeId== EmployeeContratTypeEnum.Permanent).ToList();
-                List<IncomeTaxState> Oemployees = all_amployees.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.Occasionnel || a.ContratTypeId == EmployeeContratTypeEnum.OccasionnelOldPaie).ToList();
-                List<IncomeTaxState> Temployees = all_amployees.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.Trainee).ToList();
-                List<IncomeTaxState> Tahfizemployees = all_amployees.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.GsTahfiz).ToList();
-                List<IncomeTaxState> AnapecEmployees = all_amployees.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.Anapec4 || a.ContratTypeId == EmployeeContratTypeEnum.Anapec6
-                                                                        || a.ContratTypeId == EmployeeContratTypeEnum.Aneapc7 || a.ContratTypeId == EmployeeContratTypeEnum.Anapec9)
+                List<IncomeTaxState> Pemployees = all_amployees.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.PERMANENT || a.ContratTypeId== EmployeeContratTypeEnum.PERMANENT).ToList();
+                List<IncomeTaxState> Oemployees = all_amployees.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.OCCASIONAL || a.ContratTypeId == EmployeeContratTypeEnum.OCCASIONAL).ToList();
+                List<IncomeTaxState> Temployees = all_amployees.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.TRAINEE).ToList();
+                List<IncomeTaxState> Tahfizemployees = all_amployees.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.TAHFIZ).ToList();
+                List<IncomeTaxState> AnapecEmployees = all_amployees.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.ANAPEC_I || a.ContratTypeId == EmployeeContratTypeEnum.ANAPEC_II
+                                                                        || a.ContratTypeId == EmployeeContratTypeEnum.ANAPEC_III || a.ContratTypeId == EmployeeContratTypeEnum.IDMAJ)
                                                                         .ToList();
-                List<IncomeTaxState> phdStudents = all_amployees.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.Phd).ToList();
+                List<IncomeTaxState> phdStudents = all_amployees.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.PhdStudent).ToList();
 
                 // A year counts as 12 months of the configured days per month. With 26 days per
                 // month this is 312, which caps each permanent employee's declared period and is
@@ -435,7 +434,7 @@ namespace MiteNia.WPF.Paie.ViewModel {
 
             }
             catch (Exception ex) {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
                 Utility.AlerteError(ex.Message);
                 // Loading is ended here because the rethrow skips the EndLoading after the try
                 // block.

@@ -26,7 +26,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         public RelayCommand SaveCommand { get; set; }
         public RelayCommand DeleteCommand { get; set; }
         LoanViewModel _selectedLoan { get; set; }
-        public bool EnableEdit { get { return _userRight == AccessTypeEnum.FullControl; } }
+        public bool EnableEdit { get { return _userRight == AccessTypeEnum.Full; } }
         #region Binder
         public LoanViewModel SelectedLoan
         {
@@ -64,13 +64,13 @@ namespace MiteNia.WPF.Paie.ViewModel
                     // stays in the list.
                     await AppContext.Current.DeleteLoanAsync(SelectedLoan.Id);
                     this.LoansList.Remove(SelectedLoan);
-                    Utility.AlerteSuccess();
+                    Utility.AlerteSuccess("L'opération a bien réussi");
                 }
             }
             catch (Common.Exception.MiteNiaNonLoadException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
-                Utility.AlerteError();
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
+                Utility.AlerteError(ex.Message);
             }
         }
 
@@ -92,23 +92,23 @@ namespace MiteNia.WPF.Paie.ViewModel
                 });
                 await AppContext.Current.SaveLoanListAsync(changedList?.Select(a => a.Loan)?.ToList());
                 await AppContext.Current.DeleteLoanRefundListAsync(removedIds);
-                Utility.AlerteSuccess();
+                Utility.AlerteSuccess("L'opération a bien réussi");
                 // Reloading replaces every LoanViewModel, which also clears each loan's pending
                 // removed-refund list.
                 LoadDataAsync();
             }
             catch (Common.Exception.MiteNiaNonLoadException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
-                Utility.AlerteError();
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
+                Utility.AlerteError(ex.Message);
             }
         }
 
         private void DoAdd(object obj)
         {
-            // New loans start as TrustShare dated today. Initialize must run so the remove list
+            // New loans start as loans dated today. Initialize must run so the remove list
             // and commands exist before Save reads them.
-            LoansList.Add(new LoanViewModel() { Type = LoanEnum.TrustShare, Date = DateTime.Today, LoanRefundList = new ObservableCollection<LoanRefundViewModel>() }.Initialize(AppContext.Items) as LoanViewModel);
+            LoansList.Add(new LoanViewModel() { Type = LoanEnum.Loan, Date = DateTime.Today, LoanRefundList = new ObservableCollection<LoanRefundViewModel>() }.Initialize(AppContext.Items) as LoanViewModel);
         }
 
         private async void LoadDataAsync()

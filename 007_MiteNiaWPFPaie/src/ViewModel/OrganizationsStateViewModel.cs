@@ -95,7 +95,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNiaWpf, ex);
+                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.PAIE_WPF, ex);
             }
         }
 
@@ -113,7 +113,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNiaWpf, ex);
+                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.PAIE_WPF, ex);
             }
         }
 
@@ -133,7 +133,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNiaWpf, ex);
+                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.PAIE_WPF, ex);
             }
         }
 

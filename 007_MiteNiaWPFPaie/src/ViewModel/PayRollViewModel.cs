@@ -131,7 +131,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (MiteNiaNonLoadException ex)
             {
-                Logger.TraceLog(LProjectEnum.Paie, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
             if (endload) EndLoading();
         }
@@ -160,12 +160,12 @@ namespace MiteNia.WPF.Paie.ViewModel
                 // annual bulletins instead of those of one period.
                 if (id == Guid.Empty)
                 {
-                    var plist = await AppContext.Current.GetAnnualEmployeeBulletinAsync(isContract: true);
+                    var plist = await AppContext.Current.GetAnnualEmployeeBulletinAsync();
                     bulletinList = plist;
                 }
                 else
                 {
-                    var plist = await AppContext.Current.GetEmployeeBulletinsAsync(null, id, isContract: true);
+                    var plist = await AppContext.Current.GetEmployeeBulletinsAsync(null, id);
                     bulletinList = plist;
                 }
 
@@ -308,7 +308,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.Paie, e);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, e);
                 Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!");
             }
             EndLoading();

@@ -142,7 +142,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNiaWpf, ex);
+                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.PAIE_WPF, ex);
             }
         }
 
@@ -199,7 +199,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Common.Exception.MiteNiaNonLoadException ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNiaWpf, ex);
+                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.PAIE_WPF, ex);
             }
         }
 
@@ -228,7 +228,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Common.Exception.MiteNiaNonLoadException ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNiaWpf, ex);
+                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.PAIE_WPF, ex);
             }
         }
     }

@@ -4,7 +4,7 @@ using MiteNia.Common.Util;
 using MiteNia.Common.WPF;
 using MiteNia.Paie.Service.Data;
 using MiteNia.WPF.Paie.Helper;
-using MiteNia.WPF.Paie.Reporting.Data.BulletinReport;
+using static MiteNia.WPF.Paie.Reporting.Data.BulletinReport;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -78,7 +78,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.WPF_CLIENT, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
             EndLoading();
         }
@@ -122,7 +122,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             catch (Exception ex)
             {
                 Utility.AlerteError(ex.Message);
-                Logger.TraceLog(LProjectEnum.WPF_SERVER, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
             // Runs after both success and a caught error, so loading always ends on these paths.
             AppContext.AppViewModel.EndLoading();
@@ -263,7 +263,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 await ReportHelper.GetPayrollJournalData( items,periodText, SelectedPeriod?.Value)
             };
 
-            Utility.Set<object>(dictionary, "ReportViewerViewModel", viewer);
+            Utility.Set(dictionary, "ReportViewerViewModel", viewer);
             AppContext.AppViewModel?.OpenCommand?.Execute("ShowReportViewer");
         }
     }

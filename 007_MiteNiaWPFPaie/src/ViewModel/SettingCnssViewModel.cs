@@ -7,6 +7,7 @@ namespace MiteNia.WPF.Paie.ViewModel
 
 	using Common.WPF;
 	using MiteNia.Paie.Service.Data;
+	using AppContext = MiteNia.WPF.Paie.AppContext;
 
 	/// <summary>
 	/// Settings for social security and health insurance contributions under the current settings

@@ -10,6 +10,7 @@ namespace MiteNia.WPF.Paie.ViewModel
 
 	using Common.WPF;
 	using MiteNia.Paie.Service.Data;
+	using AppContext = MiteNia.WPF.Paie.AppContext;
 
 	public class SettingIncomeTaxParamsViewModel : ViewModelBase
 	{

@@ -73,11 +73,11 @@ namespace MiteNia.WPF.Paie.ViewModel
 
         public override object Initialize(Dictionary<string, object> items)
         {
-            AddCommand = new RelayCommand(Add, (op) => _userRight == AccessTypeEnum.Update);
+            AddCommand = new RelayCommand(Add, (op) => _userRight == AccessTypeEnum.Full);
             EditCommand = new RelayCommand(Edit, (op) => SelectedStopWroking != null);
             // _userRight stays at its default until LoadDataAsync sets it, so Add and Delete start
             // disabled.
-            DeleteCommand = new RelayCommand(Delete, (op) => SelectedStopWroking != null && _userRight == AccessTypeEnum.Update);
+            DeleteCommand = new RelayCommand(Delete, (op) => SelectedStopWroking != null && _userRight == AccessTypeEnum.Full);
             RefreshCommand = new RelayCommand((o) => RefreshStopWorkingsAsync());
             SearchCommand = new RelayCommand(Search);
             LoadDataAsync();
@@ -155,7 +155,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         private async Task RefreshStopWorkingsAsync()
         {
             // ItemId null means all employees, SituationId null means all situations.
-            var data = await AppContext.Current.GetEmployeeWorkStopingsAsync(ItemId, statusId: SituationId);
+            var data = await AppContext.Current.GetEmployeeWorkStopingsAsync(ItemId, situationId: SituationId);
             EmployeeWorkStopingList = new ObservableCollection<EmployeeWorkStopingViewModel>(data.ConvertAll(a => new EmployeeWorkStopingViewModel(a)));
 
         }
@@ -175,7 +175,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.IHM, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
             }
         }
     }

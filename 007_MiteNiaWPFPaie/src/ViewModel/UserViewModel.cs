@@ -3,6 +3,7 @@ using MiteNia.Common.Log;
 using MiteNia.Common.Util;
 using MiteNia.Common.WPF;
 using MiteNia.Paie.Service.Data;
+using MiteNia.Paie.Service.Data.Enum;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -259,9 +260,9 @@ namespace MiteNia.WPF.Paie.ViewModel
 			{
 				AccessTypes = new List<DSelectItem>()
 				{
-					new DSelectItem(){Text = "Pas d'accès", Value = (int)AccessType.NotAccess},
-					new DSelectItem(){Text = "Lecture", Value = (int)AccessType.Read},
-					new DSelectItem(){Text = "Complet", Value = (int)AccessType.Write}
+					new DSelectItem(){Text = "Pas d'accès", Value = (int)AccessTypeEnum.None},
+					new DSelectItem(){Text = "Lecture", Value = (int)AccessTypeEnum.Read},
+					new DSelectItem(){Text = "Complet", Value = (int)AccessTypeEnum.Full}
 				};
 				var rights = await AppContext.Current.GetCompanyRightsAsync(userId: Id);
 				var companys = await AppContext.Current.GetCompanysAsync();

@@ -47,7 +47,7 @@ namespace MiteNia.WPF.Paie.Views
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.PAIE, ex);
+                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.PAIE_WPF, ex);
             }
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using MiteNia.Common.Util;
-using MiteNia.Model;
 using MiteNia.WPF.Paie.Model;
 using MiteNia.WPF.Paie.ViewModel;
 

@@ -9,7 +9,6 @@ using Timer = System.Timers.Timer;
 using MiteNia.WPF.Paie.Model;
 using MiteNia.WPF.Paie.Helper;
 using MiteNia.WPF.Paie.ViewModel;
-using MiteNia.Model;
 
 namespace MiteNia.WPF.Paie.Views
 {

@@ -63,7 +63,7 @@ namespace MiteNia.WPF.Paie.Views
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.PAIE, ex);
+                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.PAIE_WPF, ex);
             }
         }
 
@@ -84,7 +84,7 @@ namespace MiteNia.WPF.Paie.Views
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.PAIE, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
                 Utility.AlerteWarnings("Impossible d'accèder à ce serveur essayer avec une autre adresse svp !!!");
             }
         }
@@ -117,7 +117,7 @@ namespace MiteNia.WPF.Paie.Views
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.PAIE, ex);
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
                 Utility.AlerteWarnings("Impossible de détécter le serveur");
             }
         }

@@ -5,12 +5,10 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using System.Threading;
 using System.Timers;
-using Xceed.Wpf.Toolkit.Primitives;
 using Timer = System.Timers.Timer;
 using MiteNia.WPF.Paie.Model;
 using MiteNia.WPF.Paie.Helper;
 using MiteNia.WPF.Paie.ViewModel;
-using MiteNia.Model;
 
 namespace MiteNia.WPF.Paie.Views
 {

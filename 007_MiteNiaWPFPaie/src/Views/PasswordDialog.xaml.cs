@@ -5,9 +5,7 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using MiteNia.WPF.Paie.ViewModel;
 using MiteNia.Common.Util;
-using MiteNia.Paie.Service.Model;
 using MiteNia.Common.Log;
-using MiteNia.Common.Printing;
 
 namespace MiteNia.WPF.Paie.Views
 {

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using MiteNia.Common.Log;
 using MiteNia.Common.Util;
-using MiteNia.Model;
 using MiteNia.WPF.Paie.Helper;
 using MiteNia.WPF.Paie.Model;
 using MiteNia.WPF.Paie.ViewModel;

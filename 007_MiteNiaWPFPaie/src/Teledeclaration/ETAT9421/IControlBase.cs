@@ -1,4 +1,3 @@
-using MiteNia.Common.Util.HtmlHelper;
 using MiteNia.WPF.Paie.Teledeclaration.ETAT9421;
 
 namespace MiteNia.WPF.Paie.Teledeclaration.ETAT9421

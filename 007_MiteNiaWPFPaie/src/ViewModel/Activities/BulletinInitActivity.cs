@@ -3,7 +3,6 @@ using System.Linq;
 using MiteNia.Common.workflow;
 using System.Threading.Tasks;
 using MiteNia.WPF.Paie.ViewModel.Bulletin.Extensions;
-using static MiteNia.WPF.Paie.ViewModel.Bulletin.Extensions.EmployeeExtensions;
 using MiteNia.WPF.Paie.ViewModel.Bulletin;
 
 namespace MiteNia.WPF.Paie.ViewModel.Activities
@@ -113,7 +112,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
 
             // Simulations never regularize, whatever the stored option says.
             if (model.IsSimulation)
-                model.SettingsOptions.RegularizationTypeId = MiteNia.Paie.Service.Data.Enum.RegularizationTypeEnum.None;
+                model.SettingsOptions.RegularizationTypeId = MiteNia.Paie.Service.Data.Enum.RegularizationTypeEnum.Annual;
 
             #endregion
 

@@ -5,7 +5,7 @@ using MiteNia.Paie.Service.Data;
 using MiteNia.Paie.Service.Data.Enum;
 
 using MiteNia.WPF.Paie.ViewModel.Bulletin.Extensions;
-using static MiteNia.WPF.Paie.ViewModel.Bulletin.Extensions.CnssExtensions;
+using static MiteNia.WPF.Paie.Helper.CnssExtensions;
 
 namespace MiteNia.WPF.Paie.ViewModel.Activities
 {
@@ -33,7 +33,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
             if (!(!model.IsSimulation && !model.Period.IsCurrent) || model.NumberOfDays == 0)
             {
                 // Calculate number of days
-                if (model.Employee.IsTimetable && model.Employee.PaymentTypeId == PaymentTypeEnum.Monthly)
+                if (model.Employee.IsTimetable && model.Employee.PaymentTypeId == PaymentTypeEnum.MONTHLY)
                     model.NumberOfHours = model.CalculationsBasis.DaysPerMonths * model.CalculationsBasis.HoursPerDay;
 
                 // Days are derived only for monthly, non-timetable employees: basis days minus

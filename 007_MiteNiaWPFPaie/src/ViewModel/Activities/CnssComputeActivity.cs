@@ -40,7 +40,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
             // Monthly ceiling is a twelfth of the annual one and is halved for daily-paid staff;
             // an annual ceiling of 72000 gives 6000, or 3000 for daily pay.
             double ceiling = model.SettingCnss.AnnualCeiling / 12;
-            ceiling = (model.Employee.PaymentTypeId == PaymentTypeEnum.Daily) ? ceiling / 2 : ceiling;
+            ceiling = (model.Employee.PaymentTypeId == PaymentTypeEnum.DAILY) ? ceiling / 2 : ceiling;
 
             double salaryWithoutCeiling = model.a_taxableGrossSalary + model.a_bounusIdemnityIncludedAmount;
 
@@ -102,7 +102,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
             }
             else
                 model.VariableList.Add(new VariableViewModel(cnss: CalculationHelper.WageShare(model.EmployeeBulletin.Cnss),
-                                                                        cnss2: CalculationHelper.EmployerContribution(model.EmployeeBulletin.Cnss)));
+                                                                        cnssEmployerContribution: CalculationHelper.EmployerContribution(model.EmployeeBulletin.Cnss)));
 
             // Health-insurance amounts are written even when HasAmo is false, in which case they
             // stay at the zero set at the top.
@@ -115,7 +115,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
                 variable2.EmployerContribution = model.EmployeeBulletin.Cnss.AmoEmployer + model.EmployeeBulletin.Cnss.AmoSolidarity;
             }
             else
-                model.VariableList.Add(new VariableViewModel(null, null, null, null, amo: model.EmployeeBulletin.Cnss.AmoWage, amo2: model.EmployeeBulletin.Cnss.AmoEmployer + model.EmployeeBulletin.Cnss.AmoSolidarity));
+                model.VariableList.Add(new VariableViewModel(null, null, null, null, amo: model.EmployeeBulletin.Cnss.AmoWage, amoEmployerContribution: model.EmployeeBulletin.Cnss.AmoEmployer + model.EmployeeBulletin.Cnss.AmoSolidarity));
 
             return Task.FromResult(true);
         }

@@ -17,7 +17,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
         {
             // The step returns false unless the regularisation type is OnEntryDate; a simulation
             // always runs it.
-            if (model.SettingsOptions.RegularizationTypeId != RegularizationTypeEnum.OnEntryDate && !model.IsSimulation)
+            if (model.SettingsOptions.RegularizationTypeId != RegularizationTypeEnum.Annual && !model.IsSimulation)
             {
                 return false;
             }
@@ -46,7 +46,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
             var monthsCeilingFreshDeduction = model.IncomeTaxParams.CeilingFreshDeduction / 12.0;
             // The monthly ceiling is halved for hourly employees because each of them has two
             // slips a month.
-            monthsCeilingFreshDeduction = model.Employee.PaymentTypeId == PaymentTypeEnum.Hourly ? monthsCeilingFreshDeduction / 2 : monthsCeilingFreshDeduction;
+            monthsCeilingFreshDeduction = model.Employee.PaymentTypeId == PaymentTypeEnum.FORTNIGHT ? monthsCeilingFreshDeduction / 2 : monthsCeilingFreshDeduction;
 
             model.ProfessionalAbatementFee = (model.TaxableGrossSalary * professionalAbat.Percent()) <= monthsCeilingFreshDeduction ? model.TaxableGrossSalary * professionalAbat.Percent() : monthsCeilingFreshDeduction;
             model.ProfessionalAbatementFee = Math.Round(model.ProfessionalAbatementFee, 2);
@@ -74,7 +74,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
             if (model.HomeLoanItem != null && model.EmpHomeLoan != null && !model.IsSimulation)
             {
                 VariableViewModel loanVariable = model.VariableList.FirstOrDefault(a => a.HomeLoan.HasValue);
-                var compareValue = model.EmpHomeLoan.TypeId == HomeLoanEnum.SumToNetPayable ? model.HomeLoanItem.Principal + model.HomeLoanItem.Benefit : model.HomeLoanItem.Benefit;
+                var compareValue = model.EmpHomeLoan.TypeId == HomeLoanEnum.Economic ? model.HomeLoanItem.Principal + model.HomeLoanItem.Benefit : model.HomeLoanItem.Benefit;
                 // Home-loan relief is the smaller of 10% of taxable net salary and the loan
                 // amount; SumToNetPayable compares against principal plus benefit, otherwise
                 // benefit alone.
@@ -88,7 +88,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
                 }
                 else
                 {
-                    model.VariableList.Add(new VariableViewModel(HomeLoan: model.HomeLoan));
+                    model.VariableList.Add(new VariableViewModel(homeLoan: model.HomeLoan));
                 }
             }
             #endregion
@@ -96,7 +96,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
             // The slip's taxable net is annualised to choose the bracket: x12, or x24 for hourly
             // employees.
             var netSalaryTranche = 12 * model.TaxableNetSalary;
-            netSalaryTranche = model.Employee.PaymentTypeId == PaymentTypeEnum.Hourly ? netSalaryTranche * 2 : netSalaryTranche;
+            netSalaryTranche = model.Employee.PaymentTypeId == PaymentTypeEnum.FORTNIGHT ? netSalaryTranche * 2 : netSalaryTranche;
 
             var tranche = IRHelper.GetIcomeTaxTranche(model.Tranches, netSalaryTranche);
             model.IncomeTax = 0;
@@ -106,7 +106,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
             if (tranche != null && !AppHelper.IsIncomeTaxeExempt(model.ContratTypeId))
             {
                 int numberOfItems = 12;
-                numberOfItems = model.Employee.PaymentTypeId == PaymentTypeEnum.Hourly ?  numberOfItems * 2 : numberOfItems;
+                numberOfItems = model.Employee.PaymentTypeId == PaymentTypeEnum.FORTNIGHT ?  numberOfItems * 2 : numberOfItems;
 
                 // The bracket's yearly fixed deduction is split over 12 or 24 slips; at most 6
                 // family allowances are subtracted.
@@ -141,7 +141,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
             }
             else
             {
-                model.VariableList.Add(new VariableViewModel(IncomeTax: model.EmployeeBulletin.IncomeTax));
+                model.VariableList.Add(new VariableViewModel(incomeTax: model.EmployeeBulletin.IncomeTax));
             }
 
             return true;

@@ -20,16 +20,16 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
 
             // The step returns false without touching the slip unless the regularisation type is
             // WithoutVacationCumul; a simulation always runs it.
-            if (model.SettingsOptions.RegularizationTypeId != RegularizationTypeEnum.WithoutVacationCumul && !model.IsSimulation)
+            if (model.SettingsOptions.RegularizationTypeId != RegularizationTypeEnum.Monthly && !model.IsSimulation)
             {
                 return false;
             }
 
             var itemsNumber = 12;
             // Hourly employees get two slips a month, so the year holds 24 items instead of 12.
-            itemsNumber = model.Employee.PaymentTypeId == PaymentTypeEnum.Hourly ? itemsNumber * 2 : itemsNumber;
+            itemsNumber = model.Employee.PaymentTypeId == PaymentTypeEnum.FORTNIGHT ? itemsNumber * 2 : itemsNumber;
 
-            var bList = await AppContext.Current.GetEmployeeBulletinsAsync(EmployeeId: model.EmployeeId);
+            var bList = await AppContext.Current.GetEmployeeBulletinsAsync(employeeId: model.EmployeeId);
             // Only earlier slips of the same contract type, or with no contract type, count toward
             // the yearly totals; the slip being computed is excluded by Id.
             bList = bList
@@ -51,7 +51,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
             var bNumber = (int)model.Period.Months - minus;
             // For hourly pay, bNumber counts half-month slips: June as the second slip after a
             // March start gives (4-1)*2+2 = 8.
-            bNumber = model.Employee.PaymentTypeId == PaymentTypeEnum.Hourly ? (bNumber - 1) * 2 + model.EmployeeBulletin.Order.GetValueOrDefault() : bNumber;
+            bNumber = model.Employee.PaymentTypeId == PaymentTypeEnum.FORTNIGHT ? (bNumber - 1) * 2 + model.EmployeeBulletin.Order.GetValueOrDefault() : bNumber;
 
             var annualTaxableSalary = bList.Sum(a => a.TaxableGrossSalary) + model.TaxableGrossSalary;
             // The yearly professional-expense ceiling is prorated to the slips so far. Example:
@@ -89,7 +89,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
             if (model.HomeLoanItem != null && model.EmpHomeLoan != null && !model.IsSimulation)
             {
                 VariableViewModel loanVariable = model.VariableList.FirstOrDefault(a => a.HomeLoan.HasValue);
-                var compareValue = model.EmpHomeLoan.TypeId == HomeLoanEnum.SumToNetPayable ? model.HomeLoanItem.Principal + model.HomeLoanItem.Benefit : model.HomeLoanItem.Benefit;
+                var compareValue = model.EmpHomeLoan.TypeId == HomeLoanEnum.Economic ? model.HomeLoanItem.Principal + model.HomeLoanItem.Benefit : model.HomeLoanItem.Benefit;
                 // Home-loan relief is the smaller of 10% of taxable net salary and the loan
                 // amount; SumToNetPayable compares against principal plus benefit, otherwise
                 // benefit alone.
@@ -103,7 +103,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
                 }
                 else
                 {
-                    model.VariableList.Add(new VariableViewModel(HomeLoan: model.HomeLoan));
+                    model.VariableList.Add(new VariableViewModel(homeLoan: model.HomeLoan));
                 }
             }
             #endregion
@@ -148,7 +148,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
             }
             else
             {
-                model.VariableList.Add(new VariableViewModel(IncomeTax: model.EmployeeBulletin.IncomeTax));
+                model.VariableList.Add(new VariableViewModel(incomeTax: model.EmployeeBulletin.IncomeTax));
             }
 
 

@@ -43,7 +43,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
 
             // For daily pay, a slip that is not the first in its period does not count as a new
             // period.
-            if (model.Employee.PaymentTypeId == PaymentTypeEnum.Daily && model.EmployeeBulletin.Order > 1)
+            if (model.Employee.PaymentTypeId == PaymentTypeEnum.DAILY && model.EmployeeBulletin.Order > 1)
                 bNumber -= 1;
 
             double workedDays = bList.Sum(a => a.Cnss?.NumberOfDays ?? a.NumberOfDays) + model.Cnss.NumberOfDays;
@@ -97,7 +97,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
             if (model.HomeLoanItem != null && model.EmpHomeLoan != null && !model.IsSimulation)
             {
                 var loanVariable = model.VariableList.FirstOrDefault(a => a.HomeLoan != null);
-                double compareValue = (model.EmpHomeLoan.TypeId == HomeLoanEnum.Loan) ? model.HomeLoanItem.Principal + model.HomeLoanItem.Benefit : model.HomeLoanItem.Benefit;
+                double compareValue = (model.EmpHomeLoan.TypeId == HomeLoanEnum.Economic) ? model.HomeLoanItem.Principal + model.HomeLoanItem.Benefit : model.HomeLoanItem.Benefit;
                 // Housing-loan relief is the lower of 10 percent of taxable net and the loan
                 // amount; principal counts only for the loan type.
                 model.HomeLoan = (0.1 * model.TaxableNetSalary) < compareValue ? (0.1 * model.TaxableNetSalary) : compareValue;

@@ -34,7 +34,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
                 }
                 else
                 {
-                    model.VariableList.Add(new VariableViewModel(Seniority: model.SeniorityAmount));
+                    model.VariableList.Add(new VariableViewModel(seniority: model.SeniorityAmount));
                 }
             }
             else

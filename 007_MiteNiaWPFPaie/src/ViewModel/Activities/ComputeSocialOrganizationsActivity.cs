@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Threading.Tasks;
-using Common;
 using MiteNia.Common.workflow;
 using MiteNia.WPF.Paie.Helper;
 using MiteNia.Paie.Service.Data.Enum;
@@ -8,18 +7,12 @@ using MiteNia.Paie.Service.Data.Enum;
 namespace MiteNia.WPF.Paie.ViewModel.Activities
 {
     /// <summary>
-    /// Employee and employer social contributions, added to the running totals. Interim and
-    /// subcontractor contracts are skipped entirely.
+    /// Employee and employer social contributions, added to the running totals.
     /// </summary>
     internal class ComputeSocialOrganizationsActivity : IActivity<EmployeeBulletinViewModel>
     {
         public Task<bool> ExecuteAsync(EmployeeBulletinViewModel model)
         {
-            if (model.Employee.ContratTypeId == EmployeeContratTypeEnum.Interim ||
-                model.Employee.ContratTypeId == EmployeeContratTypeEnum.Subcontractor)
-            {
-                return Task.FromResult(true);
-            }
 
             model.a_txableDeductableSocialOrganization = 0;
 

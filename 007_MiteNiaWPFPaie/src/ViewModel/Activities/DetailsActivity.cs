@@ -27,7 +27,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
 
             var monthsCeilingFreshDeduction = model.IncomeTaxParams.CeilingFreshDeduction;
             int itemsNumber = 12;
-            itemsNumber = model.Employee.PaymentTypeId == PaymentTypeEnum.Daily ? (itemsNumber * 2) : itemsNumber;
+            itemsNumber = model.Employee.PaymentTypeId == PaymentTypeEnum.DAILY ? (itemsNumber * 2) : itemsNumber;
 
             // Every earlier payslip of the employee is summed, whatever its contract type.
             var bList = (await AppContext.Current.GetEmployeeBulletinsAsync(employeeId: model.EmployeeId))?.Where(a => a.Id != model.Id && a.StartDate < model.StartDate)?.ToList();
@@ -35,7 +35,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
             // Month number of the period, used as the count of payslips so far in the year.
             int bNumber = (int)model.Period.Months;
 
-            if (model.Employee.PaymentTypeId == PaymentTypeEnum.Daily)
+            if (model.Employee.PaymentTypeId == PaymentTypeEnum.DAILY)
             {
                 // For daily pay, each earlier month counts two payslips plus this payslip's order,
                 // e.g. month 3, order 2 gives 6. A missing order counts as 0.

@@ -41,7 +41,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
 
             // A daily employee's second or later payslip in a period shares that period with an
             // earlier one already counted.
-            if ((model.Employee.PaymentTypeId == PaymentTypeEnum.Daily) && model.EmployeeBulletin.Order > 1)
+            if ((model.Employee.PaymentTypeId == PaymentTypeEnum.DAILY) && model.EmployeeBulletin.Order > 1)
             {
                 bNumber--;
             }

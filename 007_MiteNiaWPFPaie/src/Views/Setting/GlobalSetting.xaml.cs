@@ -1,7 +1,6 @@
 using System;
 using System.CodeDom.Compiler;
 using System.Windows.Controls;
-using MiteNia.WPF.Paie.Models;
 using MiteNia.WPF.Paie.ViewModel;
 using System.Windows;
 

@@ -19,7 +19,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Bulletin.Extensions
 		/// <summary>
 		/// The _earning holidays tyes
 		/// </summary>
-		private static HolidayRaisonEnum[] _earningHolidaysTyes = { HolidayRaisonEnum.Birth, HolidayRaisonEnum.Marriage, HolidayRaisonEnum.AssignedAbsence };
+		private static HolidayRaisonEnum[] _earningHolidaysTyes = { HolidayRaisonEnum.Birth, HolidayRaisonEnum.Mariage, HolidayRaisonEnum.AbsenceAllowed };
 
 
 		/// <summary>
@@ -142,9 +142,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Bulletin.Extensions
 						Base = baseSalary / settingBasis.DaysPerMonths
 					};
 
-					// Maternity lines carry no date range in their label; all others show dd/MM,
-					// with an end date only when it differs from the start.
-					if (h.Raison != HolidayRaisonEnum.Maternity)
+					// The label shows dd/MM, with an end date only when it differs from the start.
 					{
 						line.Designation += " " + h.Start.ToString("dd/MM");
 						if (h.Start != h.End)
@@ -373,9 +371,9 @@ namespace MiteNia.WPF.Paie.ViewModel.Bulletin.Extensions
 			if (cnss == null)
 				return;
 
-			// Apprentice, internship and Projapiter contracts get zero rates and amounts, yet both
+			// Trainee (apprentice, internship) contracts get zero rates and amounts, yet both
 			// lines are still added.
-			var trainee = (contrat == EmployeeContratTypeEnum.Apprentice || contrat == EmployeeContratTypeEnum.Internship || contrat == EmployeeContratTypeEnum.Projapiter);
+			var trainee = (contrat == EmployeeContratTypeEnum.TRAINEE);
 
 			// AMO applies to the uncapped salary, and the employer share adds solidarity to the
 			// employer rate.

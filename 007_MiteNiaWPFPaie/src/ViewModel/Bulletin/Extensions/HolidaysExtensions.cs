@@ -16,12 +16,12 @@ namespace MiteNia.WPF.Paie.ViewModel.Bulletin.Extensions
 		/// <summary>
 		/// The _ exceptional holidays tyes
 		/// </summary>
-		private static readonly HolidayRaisonEnum[] _ExceptionalHolidaysTyes = { HolidayRaisonEnum.Birth, HolidayRaisonEnum.Marriage, HolidayRaisonEnum.AssignedAbsence };
+		private static readonly HolidayRaisonEnum[] _ExceptionalHolidaysTyes = { HolidayRaisonEnum.Birth, HolidayRaisonEnum.Mariage, HolidayRaisonEnum.AbsenceAllowed };
 		
 		/// <summary>
 		/// The _ salary included holidays types
 		/// </summary>
-		private static readonly HolidayRaisonEnum?[] _SalaryIncludedHolidaysTypes = { HolidayRaisonEnum.Holiday, HolidayRaisonEnum.AssignedAbsence, HolidayRaisonEnum.Marriage, HolidayRaisonEnum.Birth, HolidayRaisonEnum.Annualleave, HolidayRaisonEnum.Medical, HolidayRaisonEnum.Maternity, HolidayRaisonEnum.Disease};
+		private static readonly HolidayRaisonEnum?[] _SalaryIncludedHolidaysTypes = { HolidayRaisonEnum.Leave, HolidayRaisonEnum.AbsenceAllowed, HolidayRaisonEnum.Mariage, HolidayRaisonEnum.Birth, HolidayRaisonEnum.Leave, HolidayRaisonEnum.Malady, HolidayRaisonEnum.Malady};
 
 
 		/// <summary>
@@ -42,8 +42,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Bulletin.Extensions
 		/// <returns>IEnumerable&lt;EmployeeBulletinHolidayViewModel&gt;.</returns>
 		public static IEnumerable<EmployeeBulletinHolidayViewModel> GetTakenHolidays(this IEnumerable<EmployeeBulletinHolidayViewModel> list)
 		{
-			// Maternity is left out of the taken holidays, while a null reason is kept.
-			return list.Where(a => a.Raison != HolidayRaisonEnum.Maternity);
+			return list;
 		}
 
 		/// <summary>
@@ -60,7 +59,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Bulletin.Extensions
 			foreach (var holiday in list)
 			{
 				// Half-day types count as 0.5 whatever their dates are.
-				if (holiday.Type == HolidayTypeEnum.MorningWork || holiday.Type == HolidayTypeEnum.AfternoonWork)
+				if (holiday.Type == HolidayTypeEnum.Morning || holiday.Type == HolidayTypeEnum.Afternoon)
 				{
 					reelHolidays += 0.5;
 				}
@@ -86,8 +85,8 @@ namespace MiteNia.WPF.Paie.ViewModel.Bulletin.Extensions
 
 			foreach (var holiday in list)
 			{
-				// Only Holiday and Maternity reasons count toward paid holidays.
-				if (holiday.Raison != HolidayRaisonEnum.Holiday && holiday.Raison != HolidayRaisonEnum.Maternity)
+				// Only Holiday reasons count toward paid holidays.
+				if (holiday.Raison != HolidayRaisonEnum.Leave)
 				{
 					continue;
 				}
