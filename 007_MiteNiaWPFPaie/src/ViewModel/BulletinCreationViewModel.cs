@@ -81,7 +81,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             {
                 if (value != null)
                 { 
-                    // Text that is not a mode name falls back to AsSetting. Both visibilities
+                    // Text that is not a mode name falls back to Manual. Both visibilities
                     // depend on the mode and are raised with it.
                     _bulletinCreation.BulletinModeCreation = System.Enum.TryParse(value.ToString(), out MiteNia.Paie.Service.Data.Enum.BulletinModeCreationEnum mode) ? mode : MiteNia.Paie.Service.Data.Enum.BulletinModeCreationEnum.Manual;
                     RaisePropertyChanged(nameof(BulletinModeCreation), !HasChanged);

@@ -433,7 +433,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         {
             if (SelectedEmployee == null) return false;
 
-            // Active and RetourSuspendu count as working; every other situation counts as stopped.
+            // Working counts as working; every other situation counts as stopped.
             MiteNia.Paie.Service.Data.Enum.EmployeeSituationEnum?[] situationList = new MiteNia.Paie.Service.Data.Enum.EmployeeSituationEnum?[]
               {
                    MiteNia.Paie.Service.Data.Enum.EmployeeSituationEnum.WORKING

@@ -272,7 +272,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         {
             try
             {
-                // Only active or dismissed employees, or those with no situation, can be picked
+                // Only working employees, those on sick leave (DAMANCOM IL), or those with no situation, can be picked
                 // for a new stoppage.
                 var acceptedVistuations = new EmployeeSituationEnum?[] { EmployeeSituationEnum.WORKING, EmployeeSituationEnum.DISEASE };
                 var result = (await AppContext.Current.GetEmployeesAsync(_searchItem) ?? new List<Employee>()).Where(a => !a.SituationId.HasValue || (acceptedVistuations.Contains(a.SituationId)));

@@ -15,7 +15,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
     {
         public async Task<bool> ExecuteAsync(EmployeeBulletinViewModel model)
         {
-            // The step returns false unless the regularisation type is OnEntryDate; a simulation
+            // The step returns false unless the regularisation type is Annual; a simulation
             // always runs it.
             if (model.SettingsOptions.RegularizationTypeId != RegularizationTypeEnum.Annual && !model.IsSimulation)
             {
@@ -44,7 +44,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
             }
 
             var monthsCeilingFreshDeduction = model.IncomeTaxParams.CeilingFreshDeduction / 12.0;
-            // The monthly ceiling is halved for hourly employees because each of them has two
+            // The monthly ceiling is halved for fortnightly employees because each of them has two
             // slips a month.
             monthsCeilingFreshDeduction = model.Employee.PaymentTypeId == PaymentTypeEnum.FORTNIGHT ? monthsCeilingFreshDeduction / 2 : monthsCeilingFreshDeduction;
 
@@ -76,7 +76,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
                 VariableViewModel loanVariable = model.VariableList.FirstOrDefault(a => a.HomeLoan.HasValue);
                 var compareValue = model.EmpHomeLoan.TypeId == HomeLoanEnum.Economic ? model.HomeLoanItem.Principal + model.HomeLoanItem.Benefit : model.HomeLoanItem.Benefit;
                 // Home-loan relief is the smaller of 10% of taxable net salary and the loan
-                // amount; SumToNetPayable compares against principal plus benefit, otherwise
+                // amount; an economic home loan compares against principal plus benefit, otherwise
                 // benefit alone.
                 model.HomeLoan = 0.1 * model.TaxableNetSalary < compareValue ? 0.1 * model.TaxableNetSalary : compareValue;
                 model.TaxableNetSalary -= model.HomeLoan;
@@ -93,7 +93,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
             }
             #endregion
 
-            // The slip's taxable net is annualised to choose the bracket: x12, or x24 for hourly
+            // The slip's taxable net is annualised to choose the bracket: x12, or x24 for fortnightly
             // employees.
             var netSalaryTranche = 12 * model.TaxableNetSalary;
             netSalaryTranche = model.Employee.PaymentTypeId == PaymentTypeEnum.FORTNIGHT ? netSalaryTranche * 2 : netSalaryTranche;

@@ -19,14 +19,14 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
             var monthsCeilingFreshDeduction = model.IncomeTaxParams.CeilingFreshDeduction;
 
             // The step returns false without touching the slip unless the regularisation type is
-            // WithoutVacationCumul; a simulation always runs it.
+            // Monthly; a simulation always runs it.
             if (model.SettingsOptions.RegularizationTypeId != RegularizationTypeEnum.Monthly && !model.IsSimulation)
             {
                 return false;
             }
 
             var itemsNumber = 12;
-            // Hourly employees get two slips a month, so the year holds 24 items instead of 12.
+            // Fortnightly employees get two slips a month, so the year holds 24 items instead of 12.
             itemsNumber = model.Employee.PaymentTypeId == PaymentTypeEnum.FORTNIGHT ? itemsNumber * 2 : itemsNumber;
 
             var bList = await AppContext.Current.GetEmployeeBulletinsAsync(employeeId: model.EmployeeId);
@@ -49,7 +49,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
             // Example: first slip in March, current month June gives minus 2 and bNumber 4.
             var minus = (int)(firstMonth ?? model.Period.Months) - 1;
             var bNumber = (int)model.Period.Months - minus;
-            // For hourly pay, bNumber counts half-month slips: June as the second slip after a
+            // For fortnightly pay, bNumber counts half-month slips: June as the second slip after a
             // March start gives (4-1)*2+2 = 8.
             bNumber = model.Employee.PaymentTypeId == PaymentTypeEnum.FORTNIGHT ? (bNumber - 1) * 2 + model.EmployeeBulletin.Order.GetValueOrDefault() : bNumber;
 
@@ -91,7 +91,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
                 VariableViewModel loanVariable = model.VariableList.FirstOrDefault(a => a.HomeLoan.HasValue);
                 var compareValue = model.EmpHomeLoan.TypeId == HomeLoanEnum.Economic ? model.HomeLoanItem.Principal + model.HomeLoanItem.Benefit : model.HomeLoanItem.Benefit;
                 // Home-loan relief is the smaller of 10% of taxable net salary and the loan
-                // amount; SumToNetPayable compares against principal plus benefit, otherwise
+                // amount; an economic home loan compares against principal plus benefit, otherwise
                 // benefit alone.
                 model.HomeLoan = 0.1 * model.TaxableNetSalary < compareValue ? 0.1 * model.TaxableNetSalary : compareValue;
                 model.TaxableNetSalary -= model.HomeLoan;

@@ -99,7 +99,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
                 var loanVariable = model.VariableList.FirstOrDefault(a => a.HomeLoan != null);
                 double compareValue = (model.EmpHomeLoan.TypeId == HomeLoanEnum.Economic) ? model.HomeLoanItem.Principal + model.HomeLoanItem.Benefit : model.HomeLoanItem.Benefit;
                 // Housing-loan relief is the lower of 10 percent of taxable net and the loan
-                // amount; principal counts only for the loan type.
+                // amount; principal counts only for an economic home loan.
                 model.HomeLoan = (0.1 * model.TaxableNetSalary) < compareValue ? (0.1 * model.TaxableNetSalary) : compareValue;
                 model.TaxableNetSalary -= model.HomeLoan;
                 model.SocialOrganization += model.HomeLoan;

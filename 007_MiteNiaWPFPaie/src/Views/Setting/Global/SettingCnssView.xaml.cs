@@ -1,4 +1,3 @@
-using MiteNia.WPF.Paie.Models;
 using System.Windows.Controls;
 using System.CodeDom.Compiler;
 
