@@ -466,15 +466,12 @@ namespace MiteNia.Gestion.Service
         }
 
         /// <summary>
-        /// The create-or-update choice rests only on Id being zero. The generated Id from the
-        /// create call is not written back to stockMovement, so the returned item still has Id 0.
+        /// The create-or-update choice rests only on Id being zero; a new movement is numbered and
+        /// moves the warehouse and product stock (CreateOrUpdateStockMovementAsync).
         /// </summary>
         private async Task SaveStockMovementLogicAsync(StockMovement stockMovement)
         {
-            if (stockMovement.Id == 0)
-                await _miteNiaGestionDalService.Instance.CreateStockMovementAsync(stockMovement.ToStockMovementDao());
-            else
-                await _miteNiaGestionDalService.Instance.UpdateStockMovementAsync(stockMovement.ToStockMovementDao());
+            await CreateOrUpdateStockMovementAsync(stockMovement);
         }
 
         #endregion

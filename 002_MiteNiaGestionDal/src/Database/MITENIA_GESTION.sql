@@ -3687,7 +3687,8 @@ BEGIN
 END$$
 
 -- Product search: product, family and VAT columns (each group starts with Id), then the total.
--- Stock states: 0 above the minimum, 1 at the minimum, 2 below the minimum, 3 stock not managed.
+-- Stock states: 0 above the minimum, 1 at the minimum, 2 below the minimum, 3 stock not managed,
+-- 4 every product whose stock is managed (the cost recalculation).
 DROP PROCEDURE IF EXISTS `ps_smg_product_s`$$
 CREATE PROCEDURE `ps_smg_product_s`(
     IN `id` INT,
@@ -3722,7 +3723,8 @@ BEGIN
            OR (`stockState` = 0 AND p.`HasStockManagement` = 1 AND p.`Stock` > p.`Min`)
            OR (`stockState` = 1 AND p.`HasStockManagement` = 1 AND p.`Stock` = p.`Min`)
            OR (`stockState` = 2 AND p.`HasStockManagement` = 1 AND p.`Stock` < p.`Min`)
-           OR (`stockState` = 3 AND COALESCE(p.`HasStockManagement`, 0) = 0))
+           OR (`stockState` = 3 AND COALESCE(p.`HasStockManagement`, 0) = 0)
+           OR (`stockState` = 4 AND p.`HasStockManagement` = 1))
     ORDER BY p.`Designation`, p.`Id`
     LIMIT `skip`, `take`;
 
@@ -3743,7 +3745,8 @@ BEGIN
            OR (`stockState` = 0 AND p.`HasStockManagement` = 1 AND p.`Stock` > p.`Min`)
            OR (`stockState` = 1 AND p.`HasStockManagement` = 1 AND p.`Stock` = p.`Min`)
            OR (`stockState` = 2 AND p.`HasStockManagement` = 1 AND p.`Stock` < p.`Min`)
-           OR (`stockState` = 3 AND COALESCE(p.`HasStockManagement`, 0) = 0));
+           OR (`stockState` = 3 AND COALESCE(p.`HasStockManagement`, 0) = 0)
+           OR (`stockState` = 4 AND p.`HasStockManagement` = 1));
 END$$
 
 -- First, previous, next and last product ids around a product (previous/next stay on it at either end).
@@ -4098,7 +4101,8 @@ BEGIN
     DELETE t FROM `smg_stock_movement` t WHERE t.`Id` = `Id`;
 END$$
 
--- Movements with their product (split on id), then the total count.
+-- Movements, newest first, with the stock and cost after each one, and their product (split on id),
+-- then the total count.
 DROP PROCEDURE IF EXISTS `ps_smg_stock_movement_s`$$
 CREATE PROCEDURE `ps_smg_stock_movement_s`(
     IN `id` INT,
@@ -4116,7 +4120,12 @@ CREATE PROCEDURE `ps_smg_stock_movement_s`(
     IN `size` INT
 )
 BEGIN
-    SELECT t.*, p.*
+    SELECT t.*,
+           CASE t.`TypeId` WHEN 1 THEN t.`OldQuantity` + t.`Quantity`
+                           WHEN 2 THEN t.`OldQuantity` - t.`Quantity`
+                           ELSE t.`OldQuantity` END AS `NewQuantity`,
+           t.`Cmup` AS `NewCmup`,
+           p.*
     FROM `smg_stock_movement` t
     LEFT JOIN `smg_product` p ON p.`Id` = t.`ProductId`
     WHERE (`id` IS NULL OR t.`Id` = `id`)
@@ -4130,7 +4139,7 @@ BEGIN
       AND (`warehouse_id` IS NULL OR (t.`SourceId` = `warehouse_id` OR t.`TargetId` = `warehouse_id`))
       AND (`start_date` IS NULL OR t.`Date` >= `start_date`)
       AND (`end_date` IS NULL OR t.`Date` < DATE_ADD(DATE(`end_date`), INTERVAL 1 DAY))
-    ORDER BY t.`Date`, t.`Id`
+    ORDER BY t.`Date` DESC, t.`Id` DESC
     LIMIT `offset`, `size`;
 
     SELECT COUNT(*) AS `Total`

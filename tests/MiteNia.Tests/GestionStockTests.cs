@@ -1,0 +1,136 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using MiteNia.Gestion.Service.Data;
+using MiteNia.Gestion.Service.Data.Enum;
+using MiteNia.Gestion.Service.Inputs;
+using Xunit;
+using static MiteNia.Tests.GestionTradeFolder;
+
+namespace MiteNia.Tests
+{
+    [Collection("Gestion")]
+    public class GestionStockTests
+    {
+        private readonly GestionDatabase _db;
+
+        public GestionStockTests(GestionDatabase db)
+        {
+            _db = db;
+        }
+
+        private static int _minute;
+
+        private static StockMovement Movement(GestionTradeFolder f, Product p, MovementTypeEnum type, double quantity, double price, double oldQuantity, double oldCmup)
+        {
+            var m = new StockMovement
+            {
+                Date = DateTime.Now.AddMinutes(_minute++),
+                TypeId = type,
+                ProductId = p.Id,
+                Quantity = quantity,
+                OldQuantity = oldQuantity,
+                OldCmup = oldCmup,
+                WithoutTaxUnitPrice = price,
+                ExerciceId = f.Exercice.Id,
+                Reference = "test"
+            };
+            // as StockMovementViewModel computes it
+            m.Cmup = type == MovementTypeEnum.In ? (oldCmup * oldQuantity + price * quantity) / (oldQuantity + quantity) : oldCmup;
+            if (type == MovementTypeEnum.In) m.TargetId = f.Warehouse.Id; else m.SourceId = f.Warehouse.Id;
+            return m;
+        }
+
+        [Fact]
+        public async Task Products_with_family_unit_prices_suppliers_warehouses_then_stock_movements()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "stock1");
+            var s = f.Service;
+            var root = Ok(await s.SaveProductFamilyAsync(new ProductFamily { Name = "Tools", CompanyId = f.Company.Id }));
+            var child = Ok(await s.SaveProductFamilyAsync(new ProductFamily { Name = "Hammers", ParentId = root.Id, CompanyId = f.Company.Id }));
+            var families = (await s.GetProductsFamiliesAsync(f.Company.Id)).List;
+            Assert.Equal(root.Id, families.Single(x => x.Id == child.Id).ParentId);
+
+            var unit = Ok(await s.SaveUnitAsync(new Unit { Name = "Piece", Alias = "pc" }));
+            var p = await f.NewProductAsync("Hammer", 80, child.Id);
+            p.UnitId = unit.Id;
+            p.Suppliers = new() { new ProductSupplier { SupplierId = f.Supplier.Id, SupplierReference = "H-1", BuyingPrice = 40 } };
+            p.ProductWarehouses = new() { new ProductWarehouse { WarehouseId = f.Warehouse.Id, ArticleLocation = "A1" } };
+            p.Prices = new() { new ProductPrice { Quantity = 10, Price = 75 } };
+            Ok(await s.SaveProductAsync(p));
+            Ok(await s.SetPriceAsync(new ProductPrice { ProductId = p.Id, Quantity = 50, Price = 70 }));
+
+            var saved = await f.ReloadAsync(p);
+            Assert.Equal(unit.Id, saved.UnitId);
+            Assert.Equal(child.Id, saved.FamilyId);
+            Assert.False(string.IsNullOrEmpty(saved.InternalReference));
+            Assert.Equal(new[] { 70.0, 75.0 }, (await s.GetProductPricesAsync(productId: p.Id)).List.Select(x => x.Price).OrderBy(x => x));
+            Assert.Equal("H-1", (await s.GetProductSuppliersAsync(productId: p.Id)).List.Single().SupplierReference);
+            Assert.Equal(f.Warehouse.Id, (await s.GetProductWarehousesAsync(productId: p.Id)).List.Single().WarehouseId);
+
+            // entry of 10 at 40, then exit of 4
+            Ok(await s.SaveStockMovementAsync(Movement(f, saved, MovementTypeEnum.In, 10, 40, 0, 40)));
+            Ok(await s.SaveStockMovementAsync(Movement(f, saved, MovementTypeEnum.Out, 4, 0, 10, 40)));
+            Assert.Equal(6, (await f.ReloadAsync(p)).Stock);
+            Assert.Equal(6, (await s.GetProductWarehousesAsync(productId: p.Id)).List.Single().Stock);
+            var movements = (await s.GetStockMovementsAsync(productId: p.Id)).List;
+            Assert.Equal(2, movements.Count);
+            Assert.All(movements, m => Assert.False(string.IsNullOrEmpty(m.Number)));
+        }
+    
+        [Fact]
+        public async Task Product_search_pages_navigates_and_deletes()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "stock2");
+            var s = f.Service;
+            var c = await f.NewProductAsync("C stock2", 10);
+            var page = await s.GetProductsAsync(new ProductSearchCriteria { CompanyId = f.Company.Id, Keyword = "stock2", Page = 2, Size = 2 });
+            Assert.Equal(3, page.Pagination.Total);
+            Assert.Equal("C stock2", Assert.Single(page.List).Designation);
+
+            var nav = Ok(await s.GetProductNavigation(f.ProductB.Id));
+            Assert.Equal(f.ProductA.Id, nav.Previous);
+            Assert.Equal(c.Id, nav.Next);
+
+            Ok(await s.DeleteProductAsync(c.Id));
+            Assert.Empty((await s.GetProductsAsync(new ProductSearchCriteria { Id = c.Id })).List);
+        }
+
+        [Fact]
+        public async Task Stock_rules_exit_beyond_stock_filters_weighted_cost_and_recalculation()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "stock3");
+            var s = f.Service;
+            var p = f.ProductA;
+            Ok(await s.SaveStockMovementAsync(Movement(f, p, MovementTypeEnum.In, 10, 40, 0, 40)));
+            Ok(await s.SaveStockMovementAsync(Movement(f, p, MovementTypeEnum.In, 10, 60, 10, 40)));
+            Ok(await s.SaveStockMovementAsync(Movement(f, p, MovementTypeEnum.Out, 5, 0, 20, 50)));
+
+            // an exit beyond the stock is refused and leaves no trace
+            var refused = await s.SaveStockMovementAsync(Movement(f, p, MovementTypeEnum.Out, 50, 0, 15, 50));
+            Assert.False(refused.IsOperationSuccess);
+            Assert.Equal("Invalid_Stock_State", refused.ErrorMessage);
+            Assert.Equal(15, (await f.ReloadAsync(p)).Stock);
+            Assert.Equal(3, (await s.GetStockMovementsAsync(productId: p.Id)).List.Count);
+
+            // filters
+            Assert.Equal(2, (await s.GetStockMovementsAsync(productId: p.Id, typeId: (int)MovementTypeEnum.In)).List.Count);
+            Assert.Equal(3, (await s.GetStockMovementsAsync(productId: p.Id, warehouseId: f.Warehouse.Id, exerciceId: f.Exercice.Id)).List.Count);
+            Assert.Empty((await s.GetStockMovementsAsync(productId: p.Id, from: DateTime.Today.AddDays(-10), to: DateTime.Today.AddDays(-5))).List);
+            var paged = await s.GetStockMovementsAsync(productId: p.Id, page: 2, size: 2);
+            Assert.Single(paged.List);
+            Assert.Equal(3, paged.Pagination.Total);
+
+            // weighted average cost: 10 at 40 and 10 at 60 give 50
+            await s.UpdateProductMovement(await f.ReloadAsync(p), f.Exercice.Id, 1);
+            Assert.Equal(50, (await f.ReloadAsync(p)).Cmup);
+
+            // the recalculation puts the warehouse stock back to what the movements leave
+            var pw = (await s.GetProductWarehousesAsync(productId: p.Id)).List.Single();
+            pw.Stock = 99;
+            Ok(await s.SaveProductWarehouseAsync(pw));
+            Ok(await s.RecalculateCmupAsync(new ProductSearchCriteria { CompanyId = f.Company.Id }));
+            Assert.Equal(15, (await s.GetProductWarehousesAsync(productId: p.Id)).List.Single().Stock);
+        }
+    }
+}
