@@ -53,7 +53,8 @@ namespace MiteNia.Gestion.Service
         private async Task DeleteStockMovementLogicalAsync(int Id)
         {
             var movement = await _miteNiaGestionDalService.Instance.GetStockMovementsAsync(Id);
-            await _miteNiaGestionDalService.Instance.DeleteStockMovementAsync(Id);
+            // Puts back the warehouse and product stock the movement changed, then deletes it.
+            await RevertStockMovementAsync(Id);
 
             if (movement != null)
             {
