@@ -79,5 +79,60 @@ namespace MiteNia.Tests
             Assert.True(Ok(await s.GetGoodDeliverysAsync(deliveryId)).IsTransferred);
             Assert.Equal(18, (await f.ReloadAsync(f.ProductA)).Stock);
         }
+    
+        [Fact]
+        public async Task Sales_rules_delivery_delete_transfer_once_advance_and_payment_over_two_invoices()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "sales2");
+            var s = f.Service;
+            Ok(await s.SaveProductWarehouseAsync(new ProductWarehouse { ProductId = f.ProductA.Id, WarehouseId = f.Warehouse.Id }));
+            Ok(await s.SaveStockMovementAsync(new StockMovement { Date = DateTime.Now, TypeId = MovementTypeEnum.In, ProductId = f.ProductA.Id, Quantity = 10, WithoutTaxUnitPrice = 50, Cmup = 50, ExerciceId = f.Exercice.Id, TargetId = f.Warehouse.Id }));
+
+            // a validated delivery takes 4 out; deleting it puts them back
+            var d = Ok(await s.SaveGoodDeliveryAsync(new GoodDelivery
+            {
+                CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today,
+                Items = new() { new GoodDeliveryItem { ProductId = f.ProductA.Id, Quantity = 4, WithoutTaxUnitPrice = 100, WithoutTaxAmount = 400, Amount = 400 } }
+            }));
+            d = Ok(await s.GetGoodDeliverysAsync(d.Id));
+            d.IsValidated = true;
+            Ok(await s.SaveGoodDeliveryAsync(d));
+            Assert.Equal(6, (await f.ReloadAsync(f.ProductA)).Stock);
+            Ok(await s.DeleteGoodDeliveryAsync(d.Id));
+            Assert.Equal(10, (await f.ReloadAsync(f.ProductA)).Stock);
+            Assert.Empty((await s.GetStockMovementsAsync(deliveryId: d.Id)).List);
+
+            // a quotation goes over once only
+            var q = Ok(await s.SaveQuotationAsync(new Quotation { CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, Items = new() { Line(f.ProductB, 1) } }));
+            await s.Transfer(q.Id, ItemsEnum.Quotation, ItemsEnum.CustomerOrder, 1);
+            await Assert.ThrowsAsync<InvalidOperationException>(() => s.Transfer(q.Id, ItemsEnum.Quotation, ItemsEnum.CustomerInvoice, 1));
+
+            // two invoices, an advance on the first, one payment over both
+            var i1 = Ok(await s.SaveCustomerInvoiceAsync(new CustomerInvoice { CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = 100, TTC = 120 }));
+            var i2 = Ok(await s.SaveCustomerInvoiceAsync(new CustomerInvoice { CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = 50, TTC = 60 }));
+            Assert.NotEqual(i1.Number, i2.Number);
+            var adv = Ok(await s.SaveCustomerAdvanceAsync(new CustomerAdvance { CustomerId = f.Customer.Id, InvoiceId = i1.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, Value = 20, PaymentModeId = 1 }));
+            Assert.False(string.IsNullOrEmpty(adv.Number));
+            Assert.Single((await s.GetCustomerAdvancesAsync(invoiceId: i1.Id)).List);
+
+            var pay = Ok(await s.SaveCustomerPaymentAsync(new CustomerPayment
+            {
+                CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, Amount = 160, PaymentModeId = 1,
+                Items = new()
+                {
+                    new PaymentItem { ItemTypeId = ItemsEnum.CustomerInvoice, ItemId = i1.Id, Amount = 100, Advance = 20 },
+                    new PaymentItem { ItemTypeId = ItemsEnum.CustomerInvoice, ItemId = i2.Id, Amount = 60 }
+                }
+            }));
+            Assert.False(string.IsNullOrEmpty(pay.Number));
+            Assert.True(Ok(await s.GetCustomerInvoicesAsync(i1.Id)).Status);
+            Assert.True(Ok(await s.GetCustomerInvoicesAsync(i2.Id)).Status);
+            Assert.Single((await s.GetCustomerPaymentsAsync(invoiceId: i2.Id)).List);
+
+            Ok(await s.DeleteCustomerPaymentAsync(pay.Id));
+            Assert.False(Ok(await s.GetCustomerInvoicesAsync(i1.Id)).Status);
+            Assert.False(Ok(await s.GetCustomerInvoicesAsync(i2.Id)).Status);
+            Assert.Empty((await s.GetCustomerPaymentsAsync(customerId: f.Customer.Id)).List);
+        }
     }
 }

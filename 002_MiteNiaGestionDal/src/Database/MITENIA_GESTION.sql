@@ -4160,6 +4160,38 @@ END$$
 
 DELIMITER ;
 
+-- Stock movement items: the lines a movement may hold; removed with their movement.
+DROP TABLE IF EXISTS `smg_stock_movement_item`;
+CREATE TABLE `smg_stock_movement_item` (
+    `Id` INT AUTO_INCREMENT PRIMARY KEY,
+    `MovementId` INT NULL,
+    KEY `IX_smg_stock_movement_item_MovementId` (`MovementId`)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DELIMITER $$
+
+DROP PROCEDURE IF EXISTS `ps_smg_stock_movement_item_s`$$
+CREATE PROCEDURE `ps_smg_stock_movement_item_s`(
+    IN `Id` INT,
+    IN `MovementId` INT
+)
+BEGIN
+    SELECT t.`Id`, t.`MovementId`
+    FROM `smg_stock_movement_item` t
+    WHERE (`Id` IS NULL OR t.`Id` = `Id`)
+      AND (`MovementId` IS NULL OR t.`MovementId` = `MovementId`);
+END$$
+
+DROP PROCEDURE IF EXISTS `ps_smg_stock_movement_item_d`$$
+CREATE PROCEDURE `ps_smg_stock_movement_item_d`(
+    IN `Id` INT
+)
+BEGIN
+    DELETE t FROM `smg_stock_movement_item` t WHERE t.`Id` = `Id`;
+END$$
+
+DELIMITER ;
+
 
 -- ====================================================================================================
 -- #12 Product statistics
@@ -5382,7 +5414,8 @@ BEGIN
     DELETE t FROM `smg_customer_invoice` t WHERE t.`Id` = `Id`;
 END$$
 
--- Invoices with their customer (split on id), then one pagination row with the totals.
+-- Invoices with their customer (split on id), then one pagination row with the totals; fiscal year 0
+-- is no filter (a payment's status update looks an invoice up by its id alone).
 DROP PROCEDURE IF EXISTS `ps_smg_customer_invoice_s`$$
 CREATE PROCEDURE `ps_smg_customer_invoice_s`(
     IN `id` INT,
@@ -5414,7 +5447,7 @@ BEGIN
       AND (`customer_id` IS NULL OR t.`CustomerId` = `customer_id`)
       AND (`commercial_id` IS NULL OR t.`CommercialId` = `commercial_id`)
       AND (`status_id` IS NULL OR t.`Status` = `status_id`)
-      AND (`exercice_id` IS NULL OR t.`ExerciceId` = `exercice_id`)
+      AND (COALESCE(`exercice_id`, 0) = 0 OR t.`ExerciceId` = `exercice_id`)
       AND (`quotation_id` IS NULL OR t.`QuotationId` = `quotation_id`)
       AND (`order_id` IS NULL OR t.`OrderId` = `order_id`)
       AND (`delivery_id` IS NULL OR t.`DeliveryId` = `delivery_id`)
@@ -5440,7 +5473,7 @@ BEGIN
       AND (`customer_id` IS NULL OR t.`CustomerId` = `customer_id`)
       AND (`commercial_id` IS NULL OR t.`CommercialId` = `commercial_id`)
       AND (`status_id` IS NULL OR t.`Status` = `status_id`)
-      AND (`exercice_id` IS NULL OR t.`ExerciceId` = `exercice_id`)
+      AND (COALESCE(`exercice_id`, 0) = 0 OR t.`ExerciceId` = `exercice_id`)
       AND (`quotation_id` IS NULL OR t.`QuotationId` = `quotation_id`)
       AND (`order_id` IS NULL OR t.`OrderId` = `order_id`)
       AND (`delivery_id` IS NULL OR t.`DeliveryId` = `delivery_id`)
@@ -6664,7 +6697,8 @@ BEGIN
     DELETE t FROM `smg_supplier_order` t WHERE t.`Id` = `Id`;
 END$$
 
--- Supplier orders with their supplier (split on id), then one pagination row with the totals.
+-- Supplier orders with their supplier (split on id), then one pagination row with the totals; fiscal
+-- year 0 is no filter (a payment's status update looks an order up by its id alone).
 DROP PROCEDURE IF EXISTS `ps_smg_supplier_order_s`$$
 CREATE PROCEDURE `ps_smg_supplier_order_s`(
     IN `id` INT,
@@ -6690,7 +6724,7 @@ BEGIN
       AND (`end_date` IS NULL OR t.`Date` < DATE_ADD(DATE(`end_date`), INTERVAL 1 DAY))
       AND (`supplier_id` IS NULL OR t.`SupplierId` = `supplier_id`)
       AND (`status_id` IS NULL OR t.`Status` = `status_id`)
-      AND (`exercice_id` IS NULL OR t.`ExerciceId` = `exercice_id`)
+      AND (COALESCE(`exercice_id`, 0) = 0 OR t.`ExerciceId` = `exercice_id`)
     ORDER BY t.`Date` DESC, t.`Id` DESC
     LIMIT `offset`, `size`;
 
@@ -6711,7 +6745,7 @@ BEGIN
       AND (`end_date` IS NULL OR t.`Date` < DATE_ADD(DATE(`end_date`), INTERVAL 1 DAY))
       AND (`supplier_id` IS NULL OR t.`SupplierId` = `supplier_id`)
       AND (`status_id` IS NULL OR t.`Status` = `status_id`)
-      AND (`exercice_id` IS NULL OR t.`ExerciceId` = `exercice_id`);
+      AND (COALESCE(`exercice_id`, 0) = 0 OR t.`ExerciceId` = `exercice_id`);
 END$$
 
 DROP PROCEDURE IF EXISTS `ps_smg_supplier_order_item_i`$$
