@@ -65,5 +65,64 @@ namespace MiteNia.Tests
             Assert.Equal(2, (await s.GetSupplierInvoiceItemsAsync(invoiceId: invoiceId)).List.Count);
             Assert.True(Ok(await s.GetGoodReceiptsAsync(receiptId)).IsTransferred);
         }
+    
+        [Fact]
+        public async Task Purchase_rules_weighted_cost_devalidation_taxes_credit_note_advance_payment_and_resume()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "buy2");
+            var s = f.Service;
+            async Task<GoodReceipt> Receive(double quantity, double price)
+            {
+                var r = Ok(await s.SaveGoodReceiptAsync(new GoodReceipt
+                {
+                    SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = quantity * price,
+                    Items = new() { new GoodReceiptItem { ProductId = f.ProductA.Id, Quantity = quantity, WithoutTaxUnitPrice = price, WithoutTaxAmount = quantity * price } }
+                }));
+                r = Ok(await s.GetGoodReceiptsAsync(r.Id));
+                r.IsValidated = true;
+                return Ok(await s.SaveGoodReceiptAsync(r));
+            }
+            await Receive(10, 40);
+            var second = await Receive(10, 60);
+            var a = await f.ReloadAsync(f.ProductA);
+            Assert.Equal(20, a.Stock);
+            Assert.Equal(50, a.Cmup);
+
+            // devalidating the second receipt takes its 10 out again
+            second = Ok(await s.GetGoodReceiptsAsync(second.Id));
+            second.IsValidated = false;
+            Ok(await s.SaveGoodReceiptAsync(second));
+            Assert.Equal(10, (await f.ReloadAsync(f.ProductA)).Stock);
+            Assert.Empty((await s.GetStockMovementsAsync(receiptId: second.Id)).List);
+
+            // supplier invoice with another tax, a credit note against it
+            var invoice = Ok(await s.SaveSupplierInvoiceAsync(new SupplierInvoice { SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = 200, TTC = 240, OtherTaxes = 5 }));
+            var tax = Ok(await s.SaveOtherTaxeAsync(new OtherTaxe { Name = "Stamp", Value = 5 }));
+            Ok(await s.SaveSupplierInvoiceOtherTaxeAsync(new SupplierInvoiceOtherTaxe { InvoiceId = invoice.Id, TaxeId = tax.Id, Value = 5 }));
+            Assert.Equal(5, (await s.GetSupplierInvoiceOtherTaxesAsync(invoiceId: invoice.Id)).List.Single().Value);
+            Assert.Equal(5, Ok(await s.GetSupplierInvoicesAsync(invoice.Id)).OtherTaxes);
+            var have = Ok(await s.SaveSupplierHaveAsync(new SupplierHave { SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, InvoiceId = invoice.Id, WithoutTaxAmount = 30, TTC = 36 }));
+            Assert.False(string.IsNullOrEmpty(have.Number));
+            Assert.Single((await s.GetSupplierHavesAsync(invoiceId: invoice.Id)).List);
+
+            // an advance and a payment on the invoice
+            var adv = Ok(await s.SaveSupplierAdvanceAsync(new SupplierAdvance { SupplierId = f.Supplier.Id, InvoiceId = invoice.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, Value = 40, PaymentModeId = 1 }));
+            Assert.Single((await s.GetSupplierAdvancesAsync(invoiceId: invoice.Id)).List);
+            var pay = Ok(await s.SaveSupplierPaymentAsync(new SupplierPayment
+            {
+                SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, Amount = 200, PaymentModeId = 1,
+                Items = new() { new PaymentItem { ItemTypeId = ItemsEnum.SupplierInvoice, ItemId = invoice.Id, Amount = 200, Advance = 40 } }
+            }));
+            Assert.False(string.IsNullOrEmpty(pay.Number));
+            Assert.Single((await s.GetSupplierPaymentsAsync(invoiceId: invoice.Id)).List);
+            Ok(await s.DeleteSupplierPaymentAsync(pay.Id));
+            Assert.Empty((await s.GetSupplierPaymentsAsync(supplierId: f.Supplier.Id)).List);
+
+            // purchases resume of the year: receipts 400 + 600, the invoice 200, the credit note 30
+            var resume = Ok(await s.GetPurchasesResumeAsync(f.Exercice.Id));
+            Assert.Equal(1000, resume.ReceiptWithoutTaxAmount);
+            Assert.Equal(200, resume.InvoiceWithoutTaxAmount);
+            Assert.Equal(30, resume.HaveWithoutTaxAmount);
+        }
     }
 }
