@@ -134,5 +134,44 @@ namespace MiteNia.Tests
             Assert.False(Ok(await s.GetCustomerInvoicesAsync(i2.Id)).Status);
             Assert.Empty((await s.GetCustomerPaymentsAsync(customerId: f.Customer.Id)).List);
         }
+    
+        [Fact]
+        public async Task Invoice_with_taxes_expenses_deadline_credit_note_and_sales_states()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "sales3");
+            var s = f.Service;
+            var tax = Ok(await s.SaveOtherTaxeAsync(new OtherTaxe { Name = "Stamp", Value = 1 }));
+            var expense = Ok(await s.SaveOtherExpenseAsync(new OtherExpense { Name = "Transport", Value = 10 }));
+            var invoice = Ok(await s.SaveCustomerInvoiceAsync(new CustomerInvoice
+            {
+                CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today,
+                WithoutTaxAmount = 300, TavAmount = 60, TTC = 371, OtherTaxes = 1, OtherExpense = 10,
+                Items = new() { new CustomerInvoiceItem { ProductId = f.ProductA.Id, Quantity = 3, WithoutTaxUnitPrice = 100, WithoutTaxAmount = 300, TavAmount = 60, Amount = 360 } },
+                Taxes = new() { new CustomerInvoiceOtherTaxe { TaxeId = tax.Id, Value = 1 } },
+                Expenses = new() { new CustomerInvoiceOtherExpense { OtherId = expense.Id, Value = 10, WithoutTaxAmount = 10, Amount = 10 } }
+            }));
+            Assert.Single((await s.GetCustomerInvoiceOtherTaxesAsync(invoiceId: invoice.Id)).List);
+            Assert.Equal(10, (await s.GetCustomerInvoiceOtherExpensesAsync(invoice.Id)).List.Single().Value);
+            Ok(await s.SavePaymentDeadlineAsync(new PaymentDeadline { InvoiceId = invoice.Id, NatureMarchandise = "tools", DelaiPaiementSecteurActivite = 60 }));
+            Assert.Equal(60, (await s.GetPaymentDeadlinesAsync(invoice.Id)).List.Single().DelaiPaiementSecteurActivite);
+
+            var have = Ok(await s.SaveCustomerHaveAsync(new CustomerHave { CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, InvoiceId = invoice.Id, WithoutTaxAmount = 100, TTC = 120 }));
+            Assert.False(string.IsNullOrEmpty(have.Number));
+            Assert.Single((await s.GetCustomerHavesAsync(invoiceId: invoice.Id)).List);
+
+            var state = (await s.GetSalesStatesAsync(f.Company.Id, DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1))).List.Single(x => x.CustomerId == f.Customer.Id);
+            Assert.Equal(300, state.WithoutaxAmount);
+            Assert.Equal(100, state.HaveWithoutaxAmount);
+            var resume = Ok(await s.GetSalesResumeAsync(f.Exercice.Id));
+            Assert.Equal(300, resume.InvoiceWithoutTaxAmount);
+            Assert.Equal(100, resume.HaveWithoutTaxAmount);
+            Assert.True((await s.GetDashboardStaticsAsync(f.Exercice.Id)).IsOperationSuccess);
+            var ras = Ok(await s.GetTvaRasStatesAsync(f.Exercice.Id, ThirdPartyFamilyTypeEnum.CUSTOMER, f.Customer.Id, null, null));
+            Assert.Equal(invoice.Number, ras.InvoiceNumber);
+            Assert.Equal(1, ras.TavRasRate);
+            var top = Ok(await s.GetTopProduct(f.Exercice.Id));
+            Assert.Equal(f.ProductA.Id, top.Id);
+            Assert.Equal(3, top.Quantity);
+        }
     }
 }
