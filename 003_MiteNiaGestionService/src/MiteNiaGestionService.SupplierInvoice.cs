@@ -53,18 +53,8 @@ namespace MiteNia.Gestion.Service
             if (stockmovements != null && stockmovements.Any())
                 foreach (var stockmovement in stockmovements)
                 {
+                    // The logical delete takes the quantity back off the warehouse it went into.
                     await DeleteStockMovementLogicalAsync(stockmovement.Id);
-
-                    // The stock row is located by product and the warehouse the movement went into;
-                    // when none matches, only the movement is removed.
-                    var _stockDao = await this._miteNiaGestionDalService.Instance.GetProductWarehousesAsync(null, stockmovement.ProductId, stockmovement.TargetId);
-                    var stockDao = _stockDao?.FirstOrDefault();
-
-                    if (stockDao != null)
-                    {
-                        stockDao.Stock -= stockmovement.Quantity;
-                        await _miteNiaGestionDalService.Instance.UpdateProductWarehouseAsync(stockDao);
-                    }
                 }
         }
     }

@@ -95,6 +95,21 @@ namespace MiteNia.Tests
             Assert.Equal(10, (await f.ReloadAsync(f.ProductA)).Stock);
             Assert.Empty((await s.GetStockMovementsAsync(receiptId: second.Id)).List);
 
+            // a supplier invoice without receipt puts its 5 in when validated and takes them out when devalidated
+            var direct = Ok(await s.SaveSupplierInvoiceAsync(new SupplierInvoice
+            {
+                SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = 250,
+                Items = new() { new SupplierInvoiceItem { ProductId = f.ProductA.Id, Quantity = 5, WithoutTaxUnitPrice = 50, WithoutTaxAmount = 250 } }
+            }));
+            direct = Ok(await s.GetSupplierInvoicesAsync(direct.Id));
+            direct.IsValidated = true;
+            direct = Ok(await s.SaveSupplierInvoiceAsync(direct));
+            Assert.Equal(15, (await f.ReloadAsync(f.ProductA)).Stock);
+            direct.IsValidated = false;
+            Ok(await s.SaveSupplierInvoiceAsync(direct));
+            Assert.Equal(10, (await f.ReloadAsync(f.ProductA)).Stock);
+            Assert.Equal(10, (await s.GetProductWarehousesAsync(productId: f.ProductA.Id)).List.Single().Stock);
+
             // supplier invoice with another tax, a credit note against it
             var invoice = Ok(await s.SaveSupplierInvoiceAsync(new SupplierInvoice { SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = 200, TTC = 240, OtherTaxes = 5 }));
             var tax = Ok(await s.SaveOtherTaxeAsync(new OtherTaxe { Name = "Stamp", Value = 5 }));
@@ -118,10 +133,10 @@ namespace MiteNia.Tests
             Ok(await s.DeleteSupplierPaymentAsync(pay.Id));
             Assert.Empty((await s.GetSupplierPaymentsAsync(supplierId: f.Supplier.Id)).List);
 
-            // purchases resume of the year: receipts 400 + 600, the invoice 200, the credit note 30
+            // purchases resume of the year: receipts 400 + 600, the invoices 250 + 200, the credit note 30
             var resume = Ok(await s.GetPurchasesResumeAsync(f.Exercice.Id));
             Assert.Equal(1000, resume.ReceiptWithoutTaxAmount);
-            Assert.Equal(200, resume.InvoiceWithoutTaxAmount);
+            Assert.Equal(450, resume.InvoiceWithoutTaxAmount);
             Assert.Equal(30, resume.HaveWithoutTaxAmount);
         }
     }
