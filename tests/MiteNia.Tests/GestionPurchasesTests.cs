@@ -1,0 +1,143 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using MiteNia.Gestion.Service.Data;
+using MiteNia.Gestion.Service.Data.Enum;
+using Xunit;
+using static MiteNia.Tests.GestionTradeFolder;
+
+namespace MiteNia.Tests
+{
+    [Collection("Gestion")]
+    public class GestionPurchasesTests
+    {
+        private readonly GestionDatabase _db;
+
+        public GestionPurchasesTests(GestionDatabase db)
+        {
+            _db = db;
+        }
+
+        private static SupplierOrderItem Line(Product p, double quantity, double price)
+        {
+            return new SupplierOrderItem
+            {
+                ProductId = p.Id, Quantity = quantity, WithoutTaxUnitPrice = price, UnitPrice = price,
+                WithoutTaxAmount = price * quantity, Amount = price * quantity
+            };
+        }
+
+        [Fact]
+        public async Task Supplier_order_to_goods_receipt_to_supplier_invoice()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "buy1");
+            var s = f.Service;
+            var order = Ok(await s.SaveSupplierOrderAsync(new SupplierOrder
+            {
+                SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today,
+                Items = new() { Line(f.ProductA, 10, 40), Line(f.ProductB, 4, 20) },
+                WithoutTaxAmount = 480, TTC = 480
+            }));
+            Assert.False(string.IsNullOrEmpty(order.Number));
+            Assert.Equal(2, (await s.GetSupplierOrderItemsAsync(orderId: order.Id)).List.Count);
+
+            var toReceipt = await s.Transfer(order.Id, ItemsEnum.SupplierOrder, ItemsEnum.GoodReceipt, 1);
+            int receiptId = int.Parse(toReceipt.Last());
+            Assert.True(Ok(await s.GetSupplierOrdersAsync(order.Id)).IsTransferred);
+            var receipt = Ok(await s.GetGoodReceiptsAsync(receiptId));
+            Assert.Equal(order.Id, receipt.OrderId);
+            Assert.Equal(480, receipt.WithoutTaxAmount);
+            Assert.Equal(2, (await s.GetGoodReceiptItemsAsync(receiptId: receiptId)).List.Count);
+
+            // validating the receipt puts 10 of A in stock at 40; the cost of A (buying price 50) becomes 40 over 10 units
+            receipt.IsValidated = true;
+            Ok(await s.SaveGoodReceiptAsync(receipt));
+            var a = await f.ReloadAsync(f.ProductA);
+            Assert.Equal(10, a.Stock);
+            Assert.Equal(40, a.Cmup);
+            Assert.Equal(10, (await s.GetProductWarehousesAsync(productId: a.Id)).List.Single(x => x.WarehouseId == f.Warehouse.Id).Stock);
+
+            var toInvoice = await s.Transfer(receiptId, ItemsEnum.GoodReceipt, ItemsEnum.SupplierInvoice, 1);
+            int invoiceId = int.Parse(toInvoice.Last());
+            var invoice = Ok(await s.GetSupplierInvoicesAsync(invoiceId));
+            Assert.Equal(receiptId, invoice.ReceiptId);
+            Assert.Equal(480, invoice.WithoutTaxAmount);
+            Assert.Equal(2, (await s.GetSupplierInvoiceItemsAsync(invoiceId: invoiceId)).List.Count);
+            Assert.True(Ok(await s.GetGoodReceiptsAsync(receiptId)).IsTransferred);
+        }
+    
+        [Fact]
+        public async Task Purchase_rules_weighted_cost_devalidation_taxes_credit_note_advance_payment_and_resume()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "buy2");
+            var s = f.Service;
+            async Task<GoodReceipt> Receive(double quantity, double price)
+            {
+                var r = Ok(await s.SaveGoodReceiptAsync(new GoodReceipt
+                {
+                    SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = quantity * price,
+                    Items = new() { new GoodReceiptItem { ProductId = f.ProductA.Id, Quantity = quantity, WithoutTaxUnitPrice = price, WithoutTaxAmount = quantity * price } }
+                }));
+                r = Ok(await s.GetGoodReceiptsAsync(r.Id));
+                r.IsValidated = true;
+                return Ok(await s.SaveGoodReceiptAsync(r));
+            }
+            await Receive(10, 40);
+            var second = await Receive(10, 60);
+            var a = await f.ReloadAsync(f.ProductA);
+            Assert.Equal(20, a.Stock);
+            Assert.Equal(50, a.Cmup);
+
+            // devalidating the second receipt takes its 10 out again
+            second = Ok(await s.GetGoodReceiptsAsync(second.Id));
+            second.IsValidated = false;
+            Ok(await s.SaveGoodReceiptAsync(second));
+            Assert.Equal(10, (await f.ReloadAsync(f.ProductA)).Stock);
+            Assert.Empty((await s.GetStockMovementsAsync(receiptId: second.Id)).List);
+
+            // a supplier invoice without receipt puts its 5 in when validated and takes them out when devalidated
+            var direct = Ok(await s.SaveSupplierInvoiceAsync(new SupplierInvoice
+            {
+                SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = 250,
+                Items = new() { new SupplierInvoiceItem { ProductId = f.ProductA.Id, Quantity = 5, WithoutTaxUnitPrice = 50, WithoutTaxAmount = 250 } }
+            }));
+            direct = Ok(await s.GetSupplierInvoicesAsync(direct.Id));
+            direct.IsValidated = true;
+            direct = Ok(await s.SaveSupplierInvoiceAsync(direct));
+            Assert.Equal(15, (await f.ReloadAsync(f.ProductA)).Stock);
+            direct.IsValidated = false;
+            Ok(await s.SaveSupplierInvoiceAsync(direct));
+            Assert.Equal(10, (await f.ReloadAsync(f.ProductA)).Stock);
+            Assert.Equal(10, (await s.GetProductWarehousesAsync(productId: f.ProductA.Id)).List.Single().Stock);
+
+            // supplier invoice with another tax, a credit note against it
+            var invoice = Ok(await s.SaveSupplierInvoiceAsync(new SupplierInvoice { SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = 200, TTC = 240, OtherTaxes = 5 }));
+            var tax = Ok(await s.SaveOtherTaxeAsync(new OtherTaxe { Name = "Stamp", Value = 5 }));
+            Ok(await s.SaveSupplierInvoiceOtherTaxeAsync(new SupplierInvoiceOtherTaxe { InvoiceId = invoice.Id, TaxeId = tax.Id, Value = 5 }));
+            Assert.Equal(5, (await s.GetSupplierInvoiceOtherTaxesAsync(invoiceId: invoice.Id)).List.Single().Value);
+            Assert.Equal(5, Ok(await s.GetSupplierInvoicesAsync(invoice.Id)).OtherTaxes);
+            var have = Ok(await s.SaveSupplierHaveAsync(new SupplierHave { SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, InvoiceId = invoice.Id, WithoutTaxAmount = 30, TTC = 36 }));
+            Assert.False(string.IsNullOrEmpty(have.Number));
+            Assert.Single((await s.GetSupplierHavesAsync(invoiceId: invoice.Id)).List);
+
+            // an advance and a payment on the invoice
+            var adv = Ok(await s.SaveSupplierAdvanceAsync(new SupplierAdvance { SupplierId = f.Supplier.Id, InvoiceId = invoice.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, Value = 40, PaymentModeId = 1 }));
+            Assert.Single((await s.GetSupplierAdvancesAsync(invoiceId: invoice.Id)).List);
+            var pay = Ok(await s.SaveSupplierPaymentAsync(new SupplierPayment
+            {
+                SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, Amount = 200, PaymentModeId = 1,
+                Items = new() { new PaymentItem { ItemTypeId = ItemsEnum.SupplierInvoice, ItemId = invoice.Id, Amount = 200, Advance = 40 } }
+            }));
+            Assert.False(string.IsNullOrEmpty(pay.Number));
+            Assert.Single((await s.GetSupplierPaymentsAsync(invoiceId: invoice.Id)).List);
+            Ok(await s.DeleteSupplierPaymentAsync(pay.Id));
+            Assert.Empty((await s.GetSupplierPaymentsAsync(supplierId: f.Supplier.Id)).List);
+
+            // purchases resume of the year: receipts 400 + 600, the invoices 250 + 200, the credit note 30
+            var resume = Ok(await s.GetPurchasesResumeAsync(f.Exercice.Id));
+            Assert.Equal(1000, resume.ReceiptWithoutTaxAmount);
+            Assert.Equal(450, resume.InvoiceWithoutTaxAmount);
+            Assert.Equal(30, resume.HaveWithoutTaxAmount);
+        }
+    }
+}

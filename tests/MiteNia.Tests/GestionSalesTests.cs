@@ -1,0 +1,177 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using MiteNia.Gestion.Service.Data;
+using MiteNia.Gestion.Service.Data.Enum;
+using Xunit;
+using static MiteNia.Tests.GestionTradeFolder;
+
+namespace MiteNia.Tests
+{
+    [Collection("Gestion")]
+    public class GestionSalesTests
+    {
+        private readonly GestionDatabase _db;
+
+        public GestionSalesTests(GestionDatabase db)
+        {
+            _db = db;
+        }
+
+        private static QuotationItem Line(Product p, double quantity)
+        {
+            // amounts as the item view model computes them (no tax rate, no discount)
+            return new QuotationItem
+            {
+                ProductId = p.Id,
+                Quantity = quantity,
+                WithoutTaxUnitPrice = p.WithoutTaxPrice,
+                UnitPrice = p.WithoutTaxPrice,
+                WithoutTaxAmount = p.WithoutTaxPrice * quantity,
+                Amount = p.WithoutTaxPrice * quantity
+            };
+        }
+
+        [Fact]
+        public async Task Quotation_to_order_to_delivery_to_invoice()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "sales1");
+            var s = f.Service;
+            // 20 of A in stock, so the delivery can take them out
+            var pw = new ProductWarehouse { ProductId = f.ProductA.Id, WarehouseId = f.Warehouse.Id };
+            Ok(await s.SaveProductWarehouseAsync(pw));
+            Ok(await s.SaveStockMovementAsync(new StockMovement { Date = DateTime.Now, TypeId = MovementTypeEnum.In, ProductId = f.ProductA.Id, Quantity = 20, WithoutTaxUnitPrice = 50, Cmup = 50, ExerciceId = f.Exercice.Id, TargetId = f.Warehouse.Id }));
+
+            var q = new Quotation
+            {
+                CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today,
+                Items = new() { Line(f.ProductA, 2), Line(f.ProductB, 3) },
+                WithoutTaxAmount = 350, TTC = 350
+            };
+            q = Ok(await s.SaveQuotationAsync(q));
+            Assert.False(string.IsNullOrEmpty(q.Number));
+            Assert.Equal(2, (await s.GetQuotationItemsAsync(quotationId: q.Id)).List.Count);
+
+            var toOrder = await s.Transfer(q.Id, ItemsEnum.Quotation, ItemsEnum.CustomerOrder, 1);
+            int orderId = int.Parse(toOrder[1]);
+            Assert.True(Ok(await s.GetQuotationsAsync(q.Id)).IsTransferred);
+            var order = Ok(await s.GetCustomerOrdersAsync(orderId));
+            Assert.Equal(q.Id, order.QuotationId);
+            Assert.Equal(350, order.WithoutTaxAmount);
+            Assert.Equal(2, (await s.GetCustomerOrderItemsAsync(orderId: orderId)).List.Count);
+
+            var toDelivery = await s.Transfer(orderId, ItemsEnum.CustomerOrder, ItemsEnum.GoodDelivery, 1);
+            int deliveryId = int.Parse(toDelivery.Last());
+            Assert.True(Ok(await s.GetCustomerOrdersAsync(orderId)).IsTransferred);
+            var delivery = Ok(await s.GetGoodDeliverysAsync(deliveryId));
+            Assert.Equal(orderId, delivery.OrderId);
+            Assert.Equal(2, (await s.GetGoodDeliveryItemsAsync(deliveryId: deliveryId)).List.Count);
+            delivery.IsValidated = true;
+            Ok(await s.SaveGoodDeliveryAsync(delivery));
+            Assert.Equal(18, (await f.ReloadAsync(f.ProductA)).Stock);
+
+            var toInvoice = await s.Transfer(deliveryId, ItemsEnum.GoodDelivery, ItemsEnum.CustomerInvoice, 1);
+            int invoiceId = int.Parse(toInvoice.Last());
+            var invoice = Ok(await s.GetCustomerInvoicesAsync(invoiceId));
+            Assert.Equal(deliveryId, invoice.DeliveryId);
+            Assert.Equal(350, invoice.WithoutTaxAmount);
+            Assert.Equal(2, (await s.GetCustomerInvoiceItemsAsync(invoiceId: invoiceId)).List.Count);
+            Assert.True(Ok(await s.GetGoodDeliverysAsync(deliveryId)).IsTransferred);
+            Assert.Equal(18, (await f.ReloadAsync(f.ProductA)).Stock);
+        }
+    
+        [Fact]
+        public async Task Sales_rules_delivery_delete_transfer_once_advance_and_payment_over_two_invoices()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "sales2");
+            var s = f.Service;
+            Ok(await s.SaveProductWarehouseAsync(new ProductWarehouse { ProductId = f.ProductA.Id, WarehouseId = f.Warehouse.Id }));
+            Ok(await s.SaveStockMovementAsync(new StockMovement { Date = DateTime.Now, TypeId = MovementTypeEnum.In, ProductId = f.ProductA.Id, Quantity = 10, WithoutTaxUnitPrice = 50, Cmup = 50, ExerciceId = f.Exercice.Id, TargetId = f.Warehouse.Id }));
+
+            // a validated delivery takes 4 out; deleting it puts them back
+            var d = Ok(await s.SaveGoodDeliveryAsync(new GoodDelivery
+            {
+                CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today,
+                Items = new() { new GoodDeliveryItem { ProductId = f.ProductA.Id, Quantity = 4, WithoutTaxUnitPrice = 100, WithoutTaxAmount = 400, Amount = 400 } }
+            }));
+            d = Ok(await s.GetGoodDeliverysAsync(d.Id));
+            d.IsValidated = true;
+            Ok(await s.SaveGoodDeliveryAsync(d));
+            Assert.Equal(6, (await f.ReloadAsync(f.ProductA)).Stock);
+            Ok(await s.DeleteGoodDeliveryAsync(d.Id));
+            Assert.Equal(10, (await f.ReloadAsync(f.ProductA)).Stock);
+            Assert.Empty((await s.GetStockMovementsAsync(deliveryId: d.Id)).List);
+
+            // a quotation goes over once only
+            var q = Ok(await s.SaveQuotationAsync(new Quotation { CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, Items = new() { Line(f.ProductB, 1) } }));
+            await s.Transfer(q.Id, ItemsEnum.Quotation, ItemsEnum.CustomerOrder, 1);
+            await Assert.ThrowsAsync<InvalidOperationException>(() => s.Transfer(q.Id, ItemsEnum.Quotation, ItemsEnum.CustomerInvoice, 1));
+
+            // two invoices, an advance on the first, one payment over both
+            var i1 = Ok(await s.SaveCustomerInvoiceAsync(new CustomerInvoice { CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = 100, TTC = 120 }));
+            var i2 = Ok(await s.SaveCustomerInvoiceAsync(new CustomerInvoice { CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = 50, TTC = 60 }));
+            Assert.NotEqual(i1.Number, i2.Number);
+            var adv = Ok(await s.SaveCustomerAdvanceAsync(new CustomerAdvance { CustomerId = f.Customer.Id, InvoiceId = i1.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, Value = 20, PaymentModeId = 1 }));
+            Assert.False(string.IsNullOrEmpty(adv.Number));
+            Assert.Single((await s.GetCustomerAdvancesAsync(invoiceId: i1.Id)).List);
+
+            var pay = Ok(await s.SaveCustomerPaymentAsync(new CustomerPayment
+            {
+                CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, Amount = 160, PaymentModeId = 1,
+                Items = new()
+                {
+                    new PaymentItem { ItemTypeId = ItemsEnum.CustomerInvoice, ItemId = i1.Id, Amount = 100, Advance = 20 },
+                    new PaymentItem { ItemTypeId = ItemsEnum.CustomerInvoice, ItemId = i2.Id, Amount = 60 }
+                }
+            }));
+            Assert.False(string.IsNullOrEmpty(pay.Number));
+            Assert.True(Ok(await s.GetCustomerInvoicesAsync(i1.Id)).Status);
+            Assert.True(Ok(await s.GetCustomerInvoicesAsync(i2.Id)).Status);
+            Assert.Single((await s.GetCustomerPaymentsAsync(invoiceId: i2.Id)).List);
+
+            Ok(await s.DeleteCustomerPaymentAsync(pay.Id));
+            Assert.False(Ok(await s.GetCustomerInvoicesAsync(i1.Id)).Status);
+            Assert.False(Ok(await s.GetCustomerInvoicesAsync(i2.Id)).Status);
+            Assert.Empty((await s.GetCustomerPaymentsAsync(customerId: f.Customer.Id)).List);
+        }
+    
+        [Fact]
+        public async Task Invoice_with_taxes_expenses_deadline_credit_note_and_sales_states()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "sales3");
+            var s = f.Service;
+            var tax = Ok(await s.SaveOtherTaxeAsync(new OtherTaxe { Name = "Stamp", Value = 1 }));
+            var expense = Ok(await s.SaveOtherExpenseAsync(new OtherExpense { Name = "Transport", Value = 10 }));
+            var invoice = Ok(await s.SaveCustomerInvoiceAsync(new CustomerInvoice
+            {
+                CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today,
+                WithoutTaxAmount = 300, TavAmount = 60, TTC = 371, OtherTaxes = 1, OtherExpense = 10,
+                Items = new() { new CustomerInvoiceItem { ProductId = f.ProductA.Id, Quantity = 3, WithoutTaxUnitPrice = 100, WithoutTaxAmount = 300, TavAmount = 60, Amount = 360 } },
+                Taxes = new() { new CustomerInvoiceOtherTaxe { TaxeId = tax.Id, Value = 1 } },
+                Expenses = new() { new CustomerInvoiceOtherExpense { OtherId = expense.Id, Value = 10, WithoutTaxAmount = 10, Amount = 10 } }
+            }));
+            Assert.Single((await s.GetCustomerInvoiceOtherTaxesAsync(invoiceId: invoice.Id)).List);
+            Assert.Equal(10, (await s.GetCustomerInvoiceOtherExpensesAsync(invoice.Id)).List.Single().Value);
+            Ok(await s.SavePaymentDeadlineAsync(new PaymentDeadline { InvoiceId = invoice.Id, NatureMarchandise = "tools", DelaiPaiementSecteurActivite = 60 }));
+            Assert.Equal(60, (await s.GetPaymentDeadlinesAsync(invoice.Id)).List.Single().DelaiPaiementSecteurActivite);
+
+            var have = Ok(await s.SaveCustomerHaveAsync(new CustomerHave { CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, InvoiceId = invoice.Id, WithoutTaxAmount = 100, TTC = 120 }));
+            Assert.False(string.IsNullOrEmpty(have.Number));
+            Assert.Single((await s.GetCustomerHavesAsync(invoiceId: invoice.Id)).List);
+
+            var state = (await s.GetSalesStatesAsync(f.Company.Id, DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1))).List.Single(x => x.CustomerId == f.Customer.Id);
+            Assert.Equal(300, state.WithoutaxAmount);
+            Assert.Equal(100, state.HaveWithoutaxAmount);
+            var resume = Ok(await s.GetSalesResumeAsync(f.Exercice.Id));
+            Assert.Equal(300, resume.InvoiceWithoutTaxAmount);
+            Assert.Equal(100, resume.HaveWithoutTaxAmount);
+            Assert.True((await s.GetDashboardStaticsAsync(f.Exercice.Id)).IsOperationSuccess);
+            var ras = Ok(await s.GetTvaRasStatesAsync(f.Exercice.Id, ThirdPartyFamilyTypeEnum.CUSTOMER, f.Customer.Id, null, null));
+            Assert.Equal(invoice.Number, ras.InvoiceNumber);
+            Assert.Equal(1, ras.TavRasRate);
+            var top = Ok(await s.GetTopProduct(f.Exercice.Id));
+            Assert.Equal(f.ProductA.Id, top.Id);
+            Assert.Equal(3, top.Quantity);
+        }
+    }
+}
