@@ -927,9 +927,7 @@ namespace MiteNia.Gestion.Dal
 
                 if (!isLast)
                 {
-                    // String.Empty only adds a trailing backslash, so the path ends in
-                    // "DbScript\".
-                    var dir = $"{Utility.GetAssemblyDirectory()}\\DbScript\\{String.Empty}";
+                    var dir = System.IO.Path.Combine(Utility.GetAssemblyDirectory(), "DbScript");
                     var files = Utility.GetDirectoryFiles(dir);
 
                     // When the folder is missing or empty, no scripts run and no version row is

@@ -234,10 +234,10 @@ namespace MiteNia.Gestion.Service
                 // any other status is reported as "Not exists", whatever the real cause.
                 if (fileTransferResponse.ResponseStatus == "FileIsValed")
                 {
-                    // Folder and file name come from the caller and are joined with a backslash,
+                    // Folder and file name come from the caller and are joined with a separator,
                     // so Folder is expected to carry no trailing separator. A null Folder turns
                     // into an empty string, which places the file directly in the uploads root.
-                    var filePath = Constants.UploadsFolder + fileToPush.Folder + "\\" + fileToPush.FileName;
+                    var filePath = Path.Combine(Constants.UploadsFolder + fileToPush.Folder, fileToPush.FileName);
                     // The combined path is checked before any directory is created or any byte is
                     // written, so a rejected request leaves the disk unchanged.
                     if (!IsInUploadsFolder(filePath))
@@ -293,7 +293,7 @@ namespace MiteNia.Gestion.Service
             {
                 // The same path rule as in SendFile applies. An invalid path and a read failure,
                 // such as a missing file, both give null, so callers cannot tell them apart.
-                var filePath = Constants.UploadsFolder + folder + "\\" + fileName;
+                var filePath = Path.Combine(Constants.UploadsFolder + folder, fileName);
                 if (!IsInUploadsFolder(filePath))
                 {
                     return null;
