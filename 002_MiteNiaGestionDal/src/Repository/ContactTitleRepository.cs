@@ -13,6 +13,7 @@ namespace MiteNia.Gestion.Dal.Repository
             CreateSoredProcedure = "ps_smg_contact_title_i";
             UpdateSoredProcedure = "ps_smg_contact_title_u";
             SelectSoredProcedure = "ps_smg_contact_title_s";
+            DeleteSoredProcedure = "ps_smg_contact_title_d";
         }
     }
 }

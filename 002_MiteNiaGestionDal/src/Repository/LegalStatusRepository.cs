@@ -15,6 +15,7 @@ namespace MiteNia.Gestion.Dal.Repository
             this.CreateSoredProcedure = "ps_smg_legal_status_i";
             this.UpdateSoredProcedure = "ps_smg_legal_status_u";
             this.SelectSoredProcedure = "ps_smg_legal_status_s";
+            this.DeleteSoredProcedure = "ps_smg_legal_status_d";
         }
 
     }
