@@ -2472,7 +2472,9 @@ CREATE TABLE smg_customer (
     ICE               VARCHAR(255) NULL,
     CommercialId      INT NULL,
     `Type`            INT NULL,
-    ParentId          INT NULL
+    ParentId          INT NULL,
+    -- The service reports a duplicate number by the word "unique" in the error, hence the key's name.
+    UNIQUE KEY `unique_smg_customer_number` (CompanyId, Number)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
 -- CustomerRepository.Map sends the customer under snake_case names.
@@ -2766,7 +2768,9 @@ CREATE TABLE smg_supplier (
     WebSite           VARCHAR(255) NULL,
     Patent            VARCHAR(255) NULL,
     FamilyId          INT NULL,
-    ICE               VARCHAR(255) NULL
+    ICE               VARCHAR(255) NULL,
+    -- As for customers: the key's name carries the word the service looks for.
+    UNIQUE KEY `unique_smg_supplier_number` (CompanyId, Number)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
 DROP PROCEDURE IF EXISTS ps_smg_supplier_i;
