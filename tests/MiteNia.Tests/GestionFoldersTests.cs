@@ -74,6 +74,12 @@ namespace MiteNia.Tests
             var right = Ok(await s.GetFeatureRightsAsync(user.Id));
             Assert.True(right.Read && right.Edit && !right.Delete);
 
+            // Edited as the user list edits it: the user as listed, saved back; the password still holds.
+            user = (await s.GetUsersAsync()).List.Single(u => u.Id == user.Id);
+            user.Function = "Comptable";
+            Ok(await s.SaveUserAsync(user));
+            Assert.True((await s.CheckLogin("amina", "s3cret")).IsOperationSuccess);
+
             user.IsBlocked = true;
             Ok(await s.SaveUserAsync(user));
             Assert.False((await s.CheckLogin("amina", "s3cret")).IsOperationSuccess);

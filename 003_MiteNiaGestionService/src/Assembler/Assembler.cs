@@ -885,8 +885,8 @@ namespace MiteNia.Gestion.Service.Assembler
         /// <summary>
         /// Maps a user field by field instead of going through GenericAssembler. Only the
         /// properties listed here reach the service object, so a property added to UserDao stays
-        /// unset until it is added below. Password is copied too, so anything that returns this
-        /// object carries the stored password value.
+        /// unset until it is added below. Password and Salt are copied too, so anything that returns
+        /// this object carries the stored password value, and saving it back keeps the login working.
         /// </summary>
         public static User ToUser(this UserDao user)
         {
@@ -902,7 +902,8 @@ namespace MiteNia.Gestion.Service.Assembler
                 IsAdmin = user.IsAdmin,
                 IsBlocked = user.IsBlocked,
                 CompanyIds = user.CompanyIds,
-                Password = user.Password
+                Password = user.Password,
+                Salt = user.Salt
             };
         }
 
