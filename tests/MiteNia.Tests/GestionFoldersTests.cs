@@ -103,8 +103,11 @@ namespace MiteNia.Tests
             // The customer number (no date part, per company) was taken by the folder's customer.
             Assert.Equal("CL0002", await s.GetReference(ItemsEnum.Customer, null, c));
 
-            var other = await _db.NewFolderAsync("Numbers folder 2");
-            Assert.Equal($"FAC{yymm}-0001", await s.GetReference(ItemsEnum.CustomerInvoice, other.Exercice.Id, other.Company.Id));
+            // Documents count again from 1 in the folder's next fiscal year.
+            var next = Ok(await s.SaveCompanyExerciceAsync(new CompanyExercice
+            { CompanyId = c, StartDate = folder.Exercice.StartDate.AddYears(1), EndDate = folder.Exercice.EndDate.AddYears(1) }));
+            Assert.Equal($"FAC{yymm}-0001", await s.GetReference(ItemsEnum.CustomerInvoice, next.Id, c));
+            Assert.Equal($"FAC{yymm}-0003", await s.GetReference(ItemsEnum.CustomerInvoice, e, c));
         }
 
         [Fact]
