@@ -1,5 +1,10 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using MiteNia.Common.Communication;
 using MiteNia.Common.Configuration;
 using MiteNia.Gestion.Service;
+using MiteNia.Gestion.Service.Data;
 using Xunit;
 
 namespace MiteNia.Tests
@@ -19,19 +24,44 @@ namespace MiteNia.Tests
             using (var master = DBConfig.GetSqlConnection("Master"))
             {
                 master.Open();
-                string name = DBConfig.GetDatabaseName("MITENIA_GESTION");
-                using (var drop = new System.Data.SqlClient.SqlCommand("DROP DATABASE IF EXISTS " + name, master))
+                using (var drop = new System.Data.SqlClient.SqlCommand("DROP DATABASE IF EXISTS MITENIA_GESTION", master))
                     drop.ExecuteNonQuery();
-                if (name != "MITENIA_GESTION")
-                {
-                    // CreateDatabaseIfNotExiste only knows the database MITENIA_GESTION; a test database under
-                    // another name is made empty and restored from the same file by DBConfig.RestoreDatabase.
-                    using (var create = new System.Data.SqlClient.SqlCommand("CREATE DATABASE " + name, master))
-                        create.ExecuteNonQuery();
-                    DBConfig.RestoreDatabase(System.IO.Path.Combine(System.AppContext.BaseDirectory, "BackUp", "MITENIA_GESTION.bak"), "MITENIA_GESTION");
-                }
             }
             Created = Service.CreateDatabaseIfNotExiste();
+        }
+
+        /// <summary>
+        /// A company folder with its current fiscal year (this calendar year) and one customer, as the
+        /// folder wizard and the customer form save them; each call makes a new folder under the given name.
+        /// </summary>
+        public async Task<(Company Company, CompanyExercice Exercice, Customer Customer)> NewFolderAsync(string name)
+        {
+            var company = Ok(await Service.SaveCompanyAsync(new Company { Name = name, Currency = "Dirham", Symbole = "DH" }));
+            var year = DateTime.Today.Year;
+            var exercice = Ok(await Service.SaveCompanyExerciceAsync(new CompanyExercice
+            {
+                CompanyId = company.Id,
+                StartDate = new DateTime(year, 1, 1),
+                EndDate = new DateTime(year, 12, 31),
+                IsCurrent = true
+            }));
+            company.CurrentExcerice = exercice;
+            var customer = Ok(await Service.SaveCustomerAsync(new Customer
+            {
+                Name = name + " customer",
+                CompanyId = company.Id,
+                ExerciceId = exercice.Id,
+                IsEnabled = true,
+                Date = DateTime.Today
+            }));
+            return (company, exercice, customer);
+        }
+
+        /// <summary>The single item of a successful service answer.</summary>
+        public static T Ok<T>(ServiceMessage<T> message)
+        {
+            Assert.True(message.IsOperationSuccess, message.ErrorMessage);
+            return message.List.Single();
         }
     }
 
