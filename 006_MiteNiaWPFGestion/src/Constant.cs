@@ -16,7 +16,7 @@ namespace MiteNia.WPF.Gestion
         /// <summary>
         /// Passed to Logger.TraceLog so log entries are tagged with this project.
         /// </summary>
-        internal const LProjectEnum CurrrentProjet = LProjectEnum.MiteNiaGestionCom;
+        internal const LProjectEnum CurrrentProjet = LProjectEnum.GESTION_WPF;
         internal const int itemsPerPage = 14;
         internal const int PageSize = 150;
         internal const int ExportSize = 500;

@@ -1,6 +1,5 @@
 using Microsoft.Win32;
 using MiteNia.Common.WPF;
-using MiteNia.Common.WPF.Dialog;
 using MiteNia.Service.Gestion.Proxy;
 using MiteNia.WPF.Gestion.Helper;
 using MiteNia.WPF.Gestion.Models.Admin;

@@ -7,9 +7,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using Newtonsoft.Json;
-using MiteNia.Common.Collections;
 using MiteNia.Common.Configuration;
-using MiteNia.Common.Extensions;
 using MiteNia.Common.Log;
 using MiteNia.Common.Util;
 using MiteNia.Common.WPF;
@@ -176,7 +174,7 @@ namespace MiteNia.WPF.Gestion.Helper
                     var d = Utility.CompareVersions(infos.Version, current);
                     // Only an upgrade opens the dialog or returns true; equal or older remote
                     // versions fall through to false.
-                    if (d == VersionEnum.Upgrade)
+                    if (d == VersionEnum.Later)
                     {
                         if (result) return true;
                         var diag = new AskForUpdate(infos);
@@ -187,7 +185,7 @@ namespace MiteNia.WPF.Gestion.Helper
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex, null);
             }
             return false;
         }
@@ -325,11 +323,11 @@ namespace MiteNia.WPF.Gestion.Helper
                 new DSelectItem(){Value=(int)ItemsEnum.GoodReceipt,Text="Bon de réception" },
                 new DSelectItem(){Value=(int)ItemsEnum.CustomerHave,Text="Avoir client" },
                 new DSelectItem(){Value=(int)ItemsEnum.SupplierHave,Text="Avoir fournisseur" },
-                new DSelectItem(){Value=(int)ItemsEnum.CustomerAvance,Text="Avance client" },
-                new DSelectItem(){Value=(int)ItemsEnum.SupplierAvance,Text="Avance fournisseur" },
-                new DSelectItem(){Value=(int)ItemsEnum.CustomerPayement,Text="Paiement client" },
-                new DSelectItem(){Value=(int)ItemsEnum.SupplierPayement,Text="Paiement fournisseur" },
-                new DSelectItem(){Value=(int)ItemsEnum.Stock,Text="Mouvement de stock" }
+                new DSelectItem(){Value=(int)ItemsEnum.CustomerDeposite,Text="Avance client" },
+                new DSelectItem(){Value=(int)ItemsEnum.SupplierDeposite,Text="Avance fournisseur" },
+                new DSelectItem(){Value=(int)ItemsEnum.CustomerRegulation,Text="Paiement client" },
+                new DSelectItem(){Value=(int)ItemsEnum.SupplierRegulation,Text="Paiement fournisseur" },
+                new DSelectItem(){Value=(int)ItemsEnum.StockMouvment,Text="Mouvement de stock" }
             };
         }
         internal static List<DSelectItem> GetPrecisionList()
@@ -388,12 +386,12 @@ namespace MiteNia.WPF.Gestion.Helper
             {
                 new DSelectItem {Text = "Brouillon", Value = (int) ItemStatusEnum.Draft},
                 new DSelectItem {Text = "Validé(e)", Value = (int) ItemStatusEnum.Validated},
-                new DSelectItem {Text = "Edité", Value = (int) ItemStatusEnum.Submited},
-                new DSelectItem {Text = "Rejeté", Value = (int) ItemStatusEnum.Rejected},
+                new DSelectItem {Text = "Edité", Value = (int) ItemStatusEnum.Edited},
+                new DSelectItem {Text = "Rejeté", Value = (int) ItemStatusEnum.Refused},
                 new DSelectItem {Text = "Accepté", Value = (int) ItemStatusEnum.Accepted},
                 new DSelectItem {Text = "Réglée", Value = (int) ItemStatusEnum.Paid},
-                new DSelectItem {Text = "Transferé(e)", Value = (int) ItemStatusEnum.Writeoff},
-                new DSelectItem {Text = "Remboursé", Value = (int) ItemStatusEnum.Refund}
+                new DSelectItem {Text = "Transferé(e)", Value = (int) ItemStatusEnum.Transferred},
+                new DSelectItem {Text = "Remboursé", Value = (int) ItemStatusEnum.Refunded}
             };
         }
 

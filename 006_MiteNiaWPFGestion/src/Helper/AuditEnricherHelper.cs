@@ -234,7 +234,7 @@ namespace MiteNia.WPF.Gestion.Helper
                         break;
                     case nameof(Product.ThirdPartyId):
                         // Product third-party ids are resolved only against customer families.
-                        List<ThirdPartyFamily> fams0 = await AppContext.Current.GetThirdPartyFamiliesAsync(ThirdPartyFamilyTypeEnum.Customer);
+                        List<ThirdPartyFamily> fams0 = await AppContext.Current.GetThirdPartyFamiliesAsync(ThirdPartyFamilyTypeEnum.CUSTOMER);
                         item.OldValue = string.IsNullOrEmpty(item.OldValue) ? string.Empty : fams0.FirstOrDefault(a => $"{a.Id}" == item.OldValue)?.Name;
                         item.NewValue = string.IsNullOrEmpty(item.NewValue) ? string.Empty : fams0.FirstOrDefault(a => $"{a.Id}" == item.NewValue)?.Name;
                         break;

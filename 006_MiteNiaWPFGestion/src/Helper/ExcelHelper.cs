@@ -494,7 +494,7 @@ namespace MiteNia.WPF.Gestion.Helper
             if (dataset != null)
             {
                 // Any T other than Customer is treated as a supplier.
-                ThirdPartyFamilyTypeEnum type = typeof(T) == typeof(Customer) ? ThirdPartyFamilyTypeEnum.Customer : ThirdPartyFamilyTypeEnum.Supplier;
+                ThirdPartyFamilyTypeEnum type = typeof(T) == typeof(Customer) ? ThirdPartyFamilyTypeEnum.CUSTOMER : ThirdPartyFamilyTypeEnum.SUPPLIER;
                 var result = new ImportResult<T>
                 {
                     List = new List<T>(),
@@ -507,7 +507,7 @@ namespace MiteNia.WPF.Gestion.Helper
 
                 var status = await AppContext.Current.GetLegalStatusAsync();
                 var famillies = await AppContext.Current.GetThirdPartyFamiliesAsync(type);
-                if (type == ThirdPartyFamilyTypeEnum.Customer)
+                if (type == ThirdPartyFamilyTypeEnum.CUSTOMER)
                 {
                     commercials = await AppContext.Current.GetCommercialsAsync();
                 }
@@ -521,7 +521,7 @@ namespace MiteNia.WPF.Gestion.Helper
 
                         // The instance type follows T, which keeps the cast when adding to the
                         // result valid.
-                        Third third = type != ThirdPartyFamilyTypeEnum.Customer ?
+                        Third third = type != ThirdPartyFamilyTypeEnum.CUSTOMER ?
                             new Supplier() :
                             new Customer();
 
@@ -587,7 +587,7 @@ namespace MiteNia.WPF.Gestion.Helper
                         }
 
                         // Customer
-                        if (type == ThirdPartyFamilyTypeEnum.Customer)
+                        if (type == ThirdPartyFamilyTypeEnum.CUSTOMER)
                         {
                             // A parent name makes the customer physical; without one it is moral.
                             // The parent is resolved later in CheckParentDataAsync.

@@ -18,13 +18,13 @@ namespace MiteNia.WPF.Gestion.Helper
             LicenseError error;
             var message = GetLicenseMessageUsingRegistry();
             if (message == null || message.License == null)
-                error = LicenseError.NotFoundInWebService;
+                error = LicenseError.UnValid;
 
             else
             {
                 var license = GetLicense(message.License);
                 if (license == null)
-                    error = LicenseError.NotFoundInWebService;
+                    error = LicenseError.UnValid;
 
                 else
                 {
@@ -48,9 +48,9 @@ namespace MiteNia.WPF.Gestion.Helper
                     var failures = validationResults as IValidationFailure[] ?? validationResults.ToArray();
                     if (!failures.Any())
                     {
-                        error = LicenseError.Success;
-                        if (!license.GetUUID().Equals(Utility.GetUUIDV2())) error = LicenseError.WrongUUID;
-                        if (!license.IsEnabled()) error = LicenseError.LicenseDisabled;
+                        error = LicenseError.None;
+                        if (!license.GetUUID().Equals(Utility.GetUUIDV2())) error = LicenseError.UUID;
+                        if (!license.IsEnabled()) error = LicenseError.Disabled;
                         Update_module_infos(license);
                     }
                     else
@@ -72,16 +72,16 @@ namespace MiteNia.WPF.Gestion.Helper
         {
             switch (error)
             {
-                case LicenseError.TransactionFailed:
+                case LicenseError.Connection:
                     return "Veuillez vérifier votre connexion réseau et réessayer.";
-                case LicenseError.NotFoundInWebService:
+                case LicenseError.UnValid:
                     return
                         "La clé d'activation n'est pas valide pour ce compte ! S'il vous plaît entrer une clé de produit valide!";
-                case LicenseError.WrongUUID:
+                case LicenseError.UUID:
                     return "La clé d'activiation est déjà installé sur un autre ordinateur";
-                case LicenseError.LicenseExpired:
+                case LicenseError.Expired:
                     return "La clé d'activation est experée, contacter l'équipe mitenia pour en savoir plus";
-                case LicenseError.LicenseDisabled:
+                case LicenseError.Disabled:
                     return "La clé d'activation est désactivée, contacter l'équipe mitenia pour en savoir plus";
                 default:
                     return string.Empty;
@@ -89,24 +89,24 @@ namespace MiteNia.WPF.Gestion.Helper
         }
         public static LicenseError CheckLicense(string email, string serial)
         {
-            Logger.TraceLog(LProjectEnum.SmartRH, "Start checkin licence");
+            Logger.TraceLog(LProjectEnum.GESTION_WPF, "Start checkin licence");
             LicenseError error;
             var message = GetLicenseMessageUsingWebService(email, serial);
-            if (message != null) Logger.TraceLog(LProjectEnum.SmartRH, "Getting message from server : " + message.License);
+            if (message != null) Logger.TraceLog(LProjectEnum.GESTION_WPF, "Getting message from server : " + message.License);
             if (message == null)
-                error = LicenseError.TransactionFailed;
+                error = LicenseError.Connection;
 
             else if (string.IsNullOrEmpty(message.PUKey) || string.IsNullOrEmpty(message.License))
-                error = LicenseError.NotFoundInWebService;
+                error = LicenseError.UnValid;
 
             else
             {
-                Logger.TraceLog(LProjectEnum.SmartRH, "Checking signature");
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, "Checking signature");
                 var license = GetLicense(message.License);
                 if (license == null)
                 {
-                    error = LicenseError.NotFoundInWebService;
-                    Logger.TraceLog(LProjectEnum.SmartRH, "Unvalide Licence");
+                    error = LicenseError.UnValid;
+                    Logger.TraceLog(LProjectEnum.GESTION_WPF, "Unvalide Licence");
                 }
                 else
                 {
@@ -118,15 +118,15 @@ namespace MiteNia.WPF.Gestion.Helper
                         .Signature(message.PUKey)
                         .AssertValidLicense();
                     var failures = validationResults as IValidationFailure[] ?? validationResults.ToArray();
-                    Logger.TraceLog(LProjectEnum.SmartRH, "Get Validation Erros");
+                    Logger.TraceLog(LProjectEnum.GESTION_WPF, "Get Validation Erros");
                     if (!failures.Any())
                     {
-                        error = LicenseError.Success;
-                        Logger.TraceLog(LProjectEnum.SmartRH, "Checking UUID");
-                        if (!license.GetUUID().Equals(Utility.GetUUIDV2())) error = LicenseError.WrongUUID;
-                        Logger.TraceLog(LProjectEnum.SmartRH, "Checking Is Enabled");
-                        if (!license.IsEnabled()) error = LicenseError.LicenseDisabled;
-                        Logger.TraceLog(LProjectEnum.SmartRH, "Save infos to Register");
+                        error = LicenseError.None;
+                        Logger.TraceLog(LProjectEnum.GESTION_WPF, "Checking UUID");
+                        if (!license.GetUUID().Equals(Utility.GetUUIDV2())) error = LicenseError.UUID;
+                        Logger.TraceLog(LProjectEnum.GESTION_WPF, "Checking Is Enabled");
+                        if (!license.IsEnabled()) error = LicenseError.Disabled;
+                        Logger.TraceLog(LProjectEnum.GESTION_WPF, "Save infos to Register");
                         SaveLicenseMessageToRegistry(message);
                         SaveSerialToRegistry(serial);
                         
@@ -135,15 +135,15 @@ namespace MiteNia.WPF.Gestion.Helper
                         error = GetError(failures.FirstOrDefault());
                 }
             }
-            Logger.TraceLog(LProjectEnum.SmartRH, "Checking done with error :" + error);
+            Logger.TraceLog(LProjectEnum.GESTION_WPF, "Checking done with error :" + error);
             return error;
         }
 
         public static LicenseError GetError(IValidationFailure failure)
         {
-            if (failure.Message.Contains("expired")) return LicenseError.LicenseExpired;
-            if (failure.Message.Contains("wrong license file")) return LicenseError.NotFoundInWebService;
-            return LicenseError.NotFoundInWebService;
+            if (failure.Message.Contains("expired")) return LicenseError.Expired;
+            if (failure.Message.Contains("wrong license file")) return LicenseError.UnValid;
+            return LicenseError.UnValid;
         }
         public static License GetLicense(string str)
         {
@@ -195,7 +195,7 @@ namespace MiteNia.WPF.Gestion.Helper
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.SmartRH, e);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
             }
 
             return licenseMessage;

@@ -376,12 +376,12 @@ namespace MiteNia.WPF.Gestion.Helper
                 row.ThirdNumber = order.ThirdNumber;
                 // The label ends with a colon so the report can place the third party's name right
                 // after it.
-                row.Type = type == Service.Data.Enum.ThirdPartyFamilyTypeEnum.Customer ? "Client :" : "Fournisseur :";
+                row.Type = type == Service.Data.Enum.ThirdPartyFamilyTypeEnum.CUSTOMER ? "Client :" : "Fournisseur :";
                 row.WithoutTaxAmount = order.WithoutTaxAmount;
                 row.ProductNumber = order.ProductNumber;
                 row.ProductDesignation = order.ProductDesignation;
                 // The salesperson is only shown on customer reports and only when one was chosen.
-                if (commercial != null && type == Service.Data.Enum.ThirdPartyFamilyTypeEnum.Customer)
+                if (commercial != null && type == Service.Data.Enum.ThirdPartyFamilyTypeEnum.CUSTOMER)
                 {
                     row.Commercial = commercial.Name;
                 }

@@ -1,4 +1,3 @@
-using MiteNia.Common.Extension;
 using MiteNia.WPF.Gestion.Reporting;
 using MiteNia.WPF.Gestion.Reporting.Data.DataReport;
 using System;

@@ -1,13 +1,10 @@
 using Newtonsoft.Json;
 using MiteNia.Common.Communication;
 using MiteNia.Gestion.Service.Data;
-using MiteNia.WPF.Gestion.Bases;
-using MiteNia.WPF.Gestion.Convertors;
 using MiteNia.WPF.Gestion.EDI;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.Remoting.Contexts;
 using System.Threading.Tasks;
 using System.Windows.Controls;
 using static System.Net.Mime.MediaTypeNames;
@@ -140,7 +137,7 @@ namespace MiteNia.WPF.Gestion.Services
             }
             catch (Exception e)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.WPFGestion, e);
+                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.GESTION_WPF, e);
             }
             return null;
         }

@@ -49,7 +49,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             try
             {
                 var check = LicensingHelper.CheckLicense(Email, Serial);
-                if (check != LicenseError.OK)
+                if (check != LicenseError.None)
                 {
                     string msg = LicensingHelper.GetErrorMessage(check);
                     Utility.AlerteError(msg);
@@ -65,7 +65,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             catch (Exception ex)
             {
                 // Exceptions are only logged here, with no message shown to the user.
-                Logger.TraceLog(LProjectEnum.WPF, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
             // Also reached after a logged exception, so the loading state is ended on that path
             // too.

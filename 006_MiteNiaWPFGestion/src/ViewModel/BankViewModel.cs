@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MiteNia.Common.EventsDispatcher;
 using MiteNia.Common.Log;
 using MiteNia.Common.Util;
 using MiteNia.Common.WPF;

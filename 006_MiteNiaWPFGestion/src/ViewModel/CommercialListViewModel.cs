@@ -7,7 +7,6 @@ using MiteNia.Common.Pattern;
 using MiteNia.Common.Util;
 using MiteNia.Common.WPF;
 using MiteNia.Gestion.Service.Data;
-using MiteNia.Common.Comparer;
 using MiteNia.WPF.Gestion.Views;
 
 namespace MiteNia.WPF.Gestion.ViewModel
@@ -90,7 +89,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Common, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
             EndLoading();
         }
@@ -112,7 +111,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.Common, e);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
             }
             HideModal();
         }

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using MiteNia.Common.Events;
-using MiteNia.Common.EventsDispatcher;
 using MiteNia.Common.Exception;
-using MiteNia.Common.Interfaces;
 using MiteNia.Common.Log;
 using MiteNia.Common.Pattern;
 using MiteNia.Common.Util;
@@ -151,12 +149,12 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (MiteNiaNonSaveException ex)
             {
-                Logger.TraceLog(LProjectEnum.Common, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Common, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
             EndLoading();

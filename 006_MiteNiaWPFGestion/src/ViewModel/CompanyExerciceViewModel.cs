@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.RightsManagement;
 using System.Windows;
-using MiteNia.Common.EventsDispatcher;
 using MiteNia.Common.Log;
 using MiteNia.Common.Util;
 using MiteNia.Common.WPF;
@@ -129,7 +128,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             {
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!",
                     false);
-                Logger.TraceLog(LProjectEnum.Common, e.Message, true);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e.Message, true);
             }
             EndLoading();
 

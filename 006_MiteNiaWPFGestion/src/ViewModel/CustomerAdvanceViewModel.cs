@@ -6,7 +6,6 @@ using MiteNia.Common.Log;
 using MiteNia.Common.Pattern;
 using MiteNia.Common.Util;
 using MiteNia.Common.WPF;
-using MiteNia.Gestion.Library;
 using MiteNia.Gestion.Service.Data;
 using System;
 using System.Collections.Generic;
@@ -147,7 +146,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.LExplorer, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex, null);
             }
         }
 
@@ -244,7 +243,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             // Taken before saving, while Id == 0 still marks a new advance. Listeners receive New
             // or Edit based on this.
-            var action = Id == 0 ? EventAction.New : EventAction.Edit;
+            var action = Id == 0 ? EventAction.Added : EventAction.Updated;
             // Splits the amount by the document's own ratio of tax-free total to TTC. Example:
             // tax-free total 1000, TTC 1200, Value 300 gives 300 × 1000 / 1200 = 250.
             WithoutTaxValue = (TotalWithoutTaxAmout * Value) / TotalAmout;
@@ -256,17 +255,17 @@ namespace MiteNia.WPF.Gestion.ViewModel
             {
                 await AppContext.Current.SaveCustomerOrderAsync(_customeradvance.Order);
                 // Tells open order screens that the AdvancePayment changed.
-                SPropertyInstanceManager<EventDispatcher<CustomerOrder>>.Instance.Dispatch(_customeradvance.Order, EventAction.Edit);
+                SPropertyInstanceManager<EventDispatcher<CustomerOrder>>.Instance.Dispatch(_customeradvance.Order, EventAction.Updated);
             }
             else if (_customeradvance.InvoiceId != null)
             {
                 await AppContext.Current.SaveCustomerInvoiceAsync(_customeradvance.Invoice);
-                SPropertyInstanceManager<EventDispatcher<CustomerInvoice>>.Instance.Dispatch(_customeradvance.Invoice, EventAction.Edit);
+                SPropertyInstanceManager<EventDispatcher<CustomerInvoice>>.Instance.Dispatch(_customeradvance.Invoice, EventAction.Updated);
             }
             else if (_customeradvance.DeliveryId != null)
             {
                 await AppContext.Current.SaveGoodDeliveryAsync(_customeradvance.Delivery);
-                SPropertyInstanceManager<EventDispatcher<GoodDelivery>>.Instance.Dispatch(_customeradvance.Delivery, EventAction.Edit);
+                SPropertyInstanceManager<EventDispatcher<GoodDelivery>>.Instance.Dispatch(_customeradvance.Delivery, EventAction.Updated);
             }
 
             // Sent after the document's own event, with New or Edit as decided before the save.
@@ -277,12 +276,12 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (MiteNiaNonSaveException ex)
             {
-                Logger.TraceLog(LProjectEnum.LExplorer, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex, null);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.LExplorer, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex, null);
                 Utility.AlerteError("Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
             // Reached after both success and a caught error, ending the loading state that

@@ -14,7 +14,6 @@ using MiteNia.Common.WPF;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
 using MiteNia.WPF.Gestion.Helper;
-using MiteNia.WPF.Gestion.Service;
 using MiteNia.WPF.Gestion.Views.Dialog;
 
 namespace MiteNia.WPF.Gestion.ViewModel
@@ -130,7 +129,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     _customerhave = await AppContext.Current.SaveCustomerHaveAsync(_customerhave);
                     LoadAuditAsync();
                     HasChanged = false;
-                    SPropertyInstanceManager<EventDispatcher<CustomerHave>>.Instance.Dispatch(_customerhave, EventAction.UPDATE);
+                    SPropertyInstanceManager<EventDispatcher<CustomerHave>>.Instance.Dispatch(_customerhave, EventAction.Updated);
                     // The same success message is shown for both validate and unvalidate.
                     Utility.AlerteSuccess("L'avoir N° " + Number + " est bien validé");
                 }
@@ -141,7 +140,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (MiteNiaNonSaveException ex)
             {
-                Logger.TraceLog(LProjectEnum.UI, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 if (ex.Message.Equals("Invalid_Stock_State"))
                     Utility.AlerteError("L'état du stock ne permet pas de dévalider cette pièce");
                 else
@@ -153,7 +152,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 // and non-save failures leave whatever value was set before the error.
                 IsValidated = name as string != "Validate";
                 HasChanged = false;
-                Logger.TraceLog(LProjectEnum.UI, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
         }
@@ -179,7 +178,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.UI, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
 
         }
@@ -221,7 +220,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.UI, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
             this.HideModal();
         }
@@ -235,7 +234,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 {
                     Utility.AlerteSuccess("votre operation a bien réussi");
                     HasChanged = false;
-                    SPropertyInstanceManager<EventDispatcher<CustomerHave>>.Instance.Dispatch(_customerhave, EventAction.DELETE);
+                    SPropertyInstanceManager<EventDispatcher<CustomerHave>>.Instance.Dispatch(_customerhave, EventAction.Deleted);
                     CloseCommand.Execute(null);
                 }
             }
@@ -268,7 +267,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 BeforeSave();
                 // The action is chosen before saving because the save assigns an Id, after which a
                 // new credit note would otherwise be dispatched as an update.
-                var action = Id == 0 ? EventAction.INSERT : EventAction.UPDATE;
+                var action = Id == 0 ? EventAction.Added : EventAction.Updated;
                 // Lines are rebuilt from the grid on every save, so the persisted list always
                 // mirrors ItemsList, including lines added from suggestions or barcodes.
                 _customerhave.Items = ItemsList?.Select(a => a.CustomerHaveItem).ToList();
@@ -299,7 +298,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (MiteNiaNonSaveException ex)
             {
-                Logger.TraceLog(LProjectEnum.UI, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 ShowNonSaveErrorMessage(ex.Message);
             }
             catch (InvalidOperationException ex)
@@ -308,7 +307,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.UI, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
             // EndLoading runs after every catch branch, so the busy indicator is released whether
@@ -357,7 +356,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.UI, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
             EndLoading();
         }

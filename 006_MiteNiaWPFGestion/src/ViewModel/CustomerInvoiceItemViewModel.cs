@@ -1,4 +1,3 @@
-using MiteNia.Common.ViewModel;
 using System;
 using System.Collections.Generic;
 using SDP = MiteNia.Gestion.Service.Data;

@@ -297,7 +297,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 // save an invoice that was just deleted.
                 HasChanged = false;
                 SPropertyInstanceManager<EventDispatcher<CustomerInvoice>>.Instance
-                    .Dispatch(_customerinvoice, EventAction.Removed);
+                    .Dispatch(_customerinvoice, EventAction.Deleted);
                 CloseCommand.Execute(null);
             }
             else
@@ -331,7 +331,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 if (info is string param)
                 {
                     var msg = new List<string>();
-                    if (Enum.TryParse(param, out ItemsEnum target))
+                    if (System.Enum.TryParse(param, out ItemsEnum target))
                     {
                         msg = await AppContext.Current.Transfer(Id, ItemsEnum.CustomerInvoice, target);
                     }

@@ -183,7 +183,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             // Import and Export are async void and return at their first await. This EndLoading
@@ -279,7 +279,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                         IEnumerable<Third> exportResult = Enumerable.Empty<Third>();
                         // Data rows start at row 9 of the template, below its header rows.
                         int start = 9;
-                        var famillies = await AppContext.Current.GetThirdPartyFamiliesAsync(ThirdPartyFamilyTypeEnum.Customer);
+                        var famillies = await AppContext.Current.GetThirdPartyFamiliesAsync(ThirdPartyFamilyTypeEnum.CUSTOMER);
                         do
                         {
                             // Uses the same keywords as the screen's search, 500 per request, so
@@ -306,7 +306,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError(ex.Message);
             }
             EndLoading();
@@ -362,7 +362,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
             EndLoading();
         }
@@ -443,11 +443,11 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     // or search terms, and gets no selection handler.
                     CustomerList.Add(new CustomerViewModel(e.Model));
                     break;
-                case EventAction.Changed:
+                case EventAction.Updated:
                     var changed = CustomerList?.FirstOrDefault(c => c.Id == e.Model.Id);
                     if (changed != null) changed.Customer = e.Model;
                     break;
-                case EventAction.Removed:
+                case EventAction.Deleted:
                     var item = CustomerList?.FirstOrDefault(c => c.Id == e.Model.Id);
                     if (item != null) CustomerList.Remove(item);
                     break;

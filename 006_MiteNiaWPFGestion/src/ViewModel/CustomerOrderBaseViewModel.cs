@@ -247,7 +247,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     }
                 }
             }
-            catch (Exception ex) { Logger.TraceLog(LProjectEnum.PresentationLayer, ex); }
+            catch (Exception ex) { Logger.TraceLog(LProjectEnum.GESTION_WPF, ex); }
             HideModal();
         }
         protected abstract void AddProdutFromSuggestion(SuggestionViewModel item, Product produt);
@@ -278,7 +278,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
             var items = new List<ItemWorkflow>()
             {
-                new ItemWorkflow(){ Id = quotation.Id, Number = quotation.Number, Date = quotation.Date, IsTransfered = quotation.IsTransferred, Order = 0, ItemId = ItemsEnum.quotation, Type = "Devis" }
+                new ItemWorkflow(){ Id = quotation.Id, Number = quotation.Number, Date = quotation.Date, IsTransfered = quotation.IsTransferred, Order = 0, ItemId = ItemsEnum.Quotation, Type = "Devis" }
             };
 
             if (!quotation.IsValidated)
@@ -325,7 +325,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             var items = new List<ItemWorkflow>()
             {
-                new ItemWorkflow(){ Id = order.Id, Number = order.Number, Date = order.Date, IsTransfered = order.IsTransferred, Order = 1 , ItemId = ItemsEnum.order, Type = "Commande"}
+                new ItemWorkflow(){ Id = order.Id, Number = order.Number, Date = order.Date, IsTransfered = order.IsTransferred, Order = 1 , ItemId = ItemsEnum.CustomerOrder, Type = "Commande"}
             };
 
             if (!order.IsValidated)
@@ -362,7 +362,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             var items = new List<ItemWorkflow>()
             {
-                new ItemWorkflow(){ Id = delivery.Id, Number = delivery.Number, Date = delivery.Date, IsTransfered = delivery.IsTransferred, Order = 2, ItemId = ItemsEnum.good_delivery, Type = "Bon de livraison" }
+                new ItemWorkflow(){ Id = delivery.Id, Number = delivery.Number, Date = delivery.Date, IsTransfered = delivery.IsTransferred, Order = 2, ItemId = ItemsEnum.GoodDelivery, Type = "Bon de livraison" }
             };
 
             if (!delivery.IsValidated)
@@ -394,7 +394,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             var items = new List<ItemWorkflow>()
             {
                 new ItemWorkflow(){ Id = invoice.Id, Number = invoice.Number, 
-                    Date = invoice.Date, IsTransfered = invoice.IsTransferred, Order = 3, ItemId = ItemsEnum.invoice, Type = "Facture" }
+                    Date = invoice.Date, IsTransfered = invoice.IsTransferred, Order = 3, ItemId = ItemsEnum.CustomerInvoice, Type = "Facture" }
             };
 
             if (!invoice.IsValidated)
@@ -423,7 +423,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             var items = new List<ItemWorkflow>()
             {
-                new ItemWorkflow(){ Id = have.Id, Number = have.Number, Date = have.Date, IsTransfered = false, Order = 4, ItemId = ItemsEnum.have, Type = "Avoir" }
+                new ItemWorkflow(){ Id = have.Id, Number = have.Number, Date = have.Date, IsTransfered = false, Order = 4, ItemId = ItemsEnum.CustomerHave, Type = "Avoir" }
             };
             return items;
         }

@@ -1,8 +1,6 @@
 using System.Windows;
 
-using MiteNia.Common.ViewModel;
 using MiteNia.Gestion.Service.Data;
-using MiteNia.WPF.Gestion.Common;
 
 namespace MiteNia.WPF.Gestion.ViewModel
 {

@@ -12,7 +12,6 @@ using System.Collections.ObjectModel;
 using MiteNia.Common.Pattern;
 using MiteNia.Common.Events;
 using MiteNia.Gestion.Service.Data.Enum;
-using MiteNia.Common.Service;
 
 namespace MiteNia.WPF.Gestion.ViewModel
 {
@@ -99,7 +98,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 {
                     // The event kind is chosen before saving, because after saving the payment
                     // gets its id.
-                    var action = this.Id == 0 ? EventAction.INITIALIZE : EventAction.UPDATE;
+                    var action = this.Id == 0 ? EventAction.INITIALIZE : EventAction.Updated;
 
                     this._customerpayment.Items = new List<PaymentItem>();
 
@@ -128,7 +127,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (MiteNiaNonSaveException e)
             {
-                Logger.TraceLog(LProjectEnum.VIEWMODEL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
 
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
@@ -140,7 +139,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.VIEWMODEL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
 
                 Utility.AlerteError("Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
@@ -248,13 +247,13 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (MiteNiaNonLoadException e)
             {
-                Logger.TraceLog(LProjectEnum.VIEWMODEL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
 
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.VIEWMODEL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
 
                 Utility.AlerteError("Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
@@ -304,7 +303,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.VIEWMODEL, e);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
 
                 Utility.AlerteError("Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }

@@ -92,7 +92,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNiaGestion, ex);
+                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.MiteNiaGestion, ex);
             }
             // Runs after the catch as well, so the modal overlay is removed even when the dialog
             // or loading throws.
@@ -110,7 +110,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNiaGestion, ex);
+                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.MiteNiaGestion, ex);
             }
             this.HideModal();
         }
@@ -148,14 +148,14 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     }
                 }
             }
-            catch (Common.Exception.MiteNiaNonSaveException)
+            catch (MiteNia.Common.Exception.MiteNiaNonSaveException)
             {
                 Utility.AlerteError("Impossible de supprimer ce dossier, parce qu'il contient encore des données");
             }
             catch (Exception ex)
             {
 
-                Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNiaGestion, ex);
+                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.MiteNiaGestion, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
         }
@@ -214,7 +214,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 var error = Helper.LicensingHelper.CheckLicenseValidation();
                 // Activation is offered only for a bad signature or missing file; the licence is
                 // checked again after the dialog.
-                if (error == LicenseError.SignatureInValid || error == LicenseError.LicenseFileNotFound)
+                if (error == LicenseError.UnValid)
                 {
                     var response = Utility.AlerteQuestion("Voulez-vous activer votre copie de MiteNia Gestion commerciale?", true);
                     if (response)
@@ -224,9 +224,9 @@ namespace MiteNia.WPF.Gestion.ViewModel
                         error = Helper.LicensingHelper.CheckLicenseValidation();
                     }
                 }
-                // Expiry and clock problems only show a message; any remaining error then shuts
+                // Expiry only shows a message; any remaining error then shuts
                 // the application down.
-                if (error == LicenseError.AppExpired || error == LicenseError.FromTime)
+                if (error == LicenseError.Expired)
                 {
                     Utility.AlerteError(Helper.LicensingHelper.GetErrorMessage(error), true);
                 }
@@ -239,7 +239,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNiaGestion, ex);
+                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.MiteNiaGestion, ex);
             }
             // Reached after both success and a logged exception, so the busy indicator never stays
             // on.
@@ -271,14 +271,14 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     }
                 }
             }
-            catch (Common.Exception.MiteNiaNonLoadException ex)
+            catch (MiteNia.Common.Exception.MiteNiaNonLoadException ex)
             {
-                Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNiaGestion, ex);
+                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.MiteNiaGestion, ex);
                 Utility.AlerteError(ex.Message);
             }
             catch (Exception ex)
             {
-                Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNiaGestion, ex);
+                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.MiteNiaGestion, ex);
             }
             EndLoading();
         }

@@ -91,7 +91,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     HasChanged = false;
                     // Other screens listening on the dispatcher are told of the deletion before
                     // this tab closes.
-                    SPropertyInstanceManager<EventDispatcher<MiteNia.Gestion.Service.Data.GoodDelivery>>.Instance.Dispatch(_gooddelivery, EventAction.Delete);
+                    SPropertyInstanceManager<EventDispatcher<MiteNia.Gestion.Service.Data.GoodDelivery>>.Instance.Dispatch(_gooddelivery, EventAction.Deleted);
                     CloseCommand.Execute(null);
                 }
                 else
@@ -134,7 +134,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     // no transfer call was made; msg is then empty, so the question shows only its
                     // fixed text.
                     _gooddelivery.IsTransferred = true;
-                    SPropertyInstanceManager<EventDispatcher<MiteNia.Gestion.Service.Data.GoodDelivery>>.Instance.Dispatch(_gooddelivery, EventAction.Update);
+                    SPropertyInstanceManager<EventDispatcher<MiteNia.Gestion.Service.Data.GoodDelivery>>.Instance.Dispatch(_gooddelivery, EventAction.Updated);
                     if (Utility.AlerteQuestion(msg.FirstOrDefault() + ", Voulez-vous ouvrir cette pièce ?"))
                     {
                         // The last message from the transfer is used as the reference of the
@@ -143,13 +143,13 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     }
                 }
             }
-            catch (Common.Exception.MiteNiaStockNotEnoughException ex)
+            catch (MiteNia.Common.Exception.MiteNiaStockNotEnoughException ex)
             {
                 Utility.AlerteError(ex.Message);
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.WPF, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError(ex.Message);
             }
         }
@@ -193,7 +193,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.WPF, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
         }
 
@@ -217,17 +217,17 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     _gooddelivery = await AppContext.Current.SaveGoodDeliveryAsync(_gooddelivery);
                     LoadAuditAsync();
                     HasChanged = false;
-                    SPropertyInstanceManager<EventDispatcher<MiteNia.Gestion.Service.Data.GoodDelivery>>.Instance.Dispatch(_gooddelivery, EventAction.Update);
+                    SPropertyInstanceManager<EventDispatcher<MiteNia.Gestion.Service.Data.GoodDelivery>>.Instance.Dispatch(_gooddelivery, EventAction.Updated);
                     Utility.AlerteSuccess($"Le bon de livraison N° {Number} est bien validé");
                 }
             }
-            catch (Common.Exception.MiteNiaStockNotEnoughException ex)
+            catch (MiteNia.Common.Exception.MiteNiaStockNotEnoughException ex)
             {
                 Utility.AlerteError(ex.Message);
             }
-            catch (Common.Exception.MiteNiaNonSaveException ex)
+            catch (MiteNia.Common.Exception.MiteNiaNonSaveException ex)
             {
-                Logger.TraceLog(LProjectEnum.WPF, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 if (ex.Message.Equals("Invalid_Stock_State"))
                 {
                     Utility.AlerteError("L'état du stock ne permet pas de dévalider cette pièce");
@@ -244,7 +244,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 // the half-applied toggle.
                 IsValidated = (name as string) != "Validate";
                 HasChanged = false;
-                Logger.TraceLog(LProjectEnum.WPF, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
         }
@@ -269,7 +269,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.WPF, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
 
             HideModal();
@@ -286,7 +286,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             {
                 StartLoading();
                 BeforeSave();
-                var action = Id == 0 ? EventAction.New : EventAction.Update;
+                var action = Id == 0 ? EventAction.Added : EventAction.Updated;
 
                 // The server assigns ids, so each returned line is matched back to its row by
                 // ProductId; two rows with the same product both take the first match's id, and a
@@ -316,9 +316,9 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 Utility.AlerteSuccess("vos informations sont bien enregistrés");
                 HasChanged = false;
             }
-            catch (Common.Exception.MiteNiaNonSaveException ex)
+            catch (MiteNia.Common.Exception.MiteNiaNonSaveException ex)
             {
-                Logger.TraceLog(LProjectEnum.WPF, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 ShowNonSaveErrorMessage(ex.Message);
             }
             catch (InvalidOperationException ex)
@@ -327,7 +327,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.WPF, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
             EndLoading();
@@ -378,7 +378,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.WPF, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
             EndLoading();
         }

@@ -126,7 +126,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.DesktopProject, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
         }
 
@@ -140,7 +140,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     // been transferred into an invoice.
                     if (await AppContext.Current.DeleteGoodReceiptAsync(Id))
                     {
-                        SPropertyInstanceManager<EventDispatcher<GoodReceipt>>.Instance.Dispatch(GoodReceipt, EventAction.Remove);
+                        SPropertyInstanceManager<EventDispatcher<GoodReceipt>>.Instance.Dispatch(GoodReceipt, EventAction.Deleted);
                         Utility.AlerteSuccess("votre operation a bien réussi");
                         CloseCommand.Execute(null);
                     }
@@ -152,7 +152,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.DesktopProject, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
         }
@@ -196,7 +196,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.DesktopProject, e);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
             }
             // HideModal sits outside the try block, so the modal is hidden even when the dialog
             // throws.
@@ -211,16 +211,16 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 if (info is string item)
                 {
                     List<string> msg = new List<string>();
-                    if (Enum.TryParse(item, out ItemsEnum target))
+                    if (System.Enum.TryParse(item, out ItemsEnum target))
                     {
-                        msg = await AppContext.Current.Transfer(Id, ItemsEnum.GoodReceipts, target);
+                        msg = await AppContext.Current.Transfer(Id, ItemsEnum.GoodReceipt, target);
                     }
 
                     // The receipt is marked transferred even when the target name does not parse.
                     // In that case no transfer call is made and msg stays empty.
                     _goodreceipt.IsTransferred = true;
 
-                    SPropertyInstanceManager<EventDispatcher<GoodReceipt>>.Instance.Dispatch(_goodreceipt, EventAction.Update);
+                    SPropertyInstanceManager<EventDispatcher<GoodReceipt>>.Instance.Dispatch(_goodreceipt, EventAction.Updated);
                     // The first message is used as the prompt text, and the last one as the
                     // identifier of the new document. With an empty list both are null.
                     if (Utility.AlerteQuestion(msg.FirstOrDefault() + ", Voulez-vous ouvrir cette pièce ?") == true)
@@ -265,13 +265,13 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     LoadAuditAsync();
                     HasChanged = false;
 
-                    SPropertyInstanceManager<EventDispatcher<GoodReceipt>>.Instance.Dispatch(GoodReceipt, EventAction.Update);
+                    SPropertyInstanceManager<EventDispatcher<GoodReceipt>>.Instance.Dispatch(GoodReceipt, EventAction.Updated);
                     Utility.AlerteSuccess("Le bon de réception N° " + Number + " est bien validé");
                 }
             }
             catch (MiteNiaNonSaveException ex)
             {
-                Logger.TraceLog(LProjectEnum.DesktopProject, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 if (ex.Message.Equals("Invalid_Stock_State"))
                     Utility.AlerteError("L'état du stock ne permet pas de dévalider cette pièce");
                 else
@@ -283,7 +283,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.DesktopProject, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             finally
@@ -311,7 +311,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 BeforeSave();
                 // The event action is chosen before saving, while Id is still 0 for a new receipt.
                 // Once saved, the receipt has an Id.
-                var action = Id == 0 ? EventAction.Insert : EventAction.Update;
+                var action = Id == 0 ? EventAction.Added : EventAction.Updated;
                 // The receipt's items are rebuilt from the view-model rows just before saving.
                 // Edits made straight to _goodreceipt.Items are overwritten here.
                 _goodreceipt.Items = ItemsList?.Select(a => (a.GoodReceiptItem))?.ToList();
@@ -339,7 +339,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (MiteNiaNonSaveException ex)
             {
-                Logger.TraceLog(LProjectEnum.DesktopProject, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 ShowNonSaveErrorMessage(ex.Message);
             }
             catch (InvalidOperationException ex)
@@ -348,7 +348,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.DesktopProject, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
             EndLoading();
@@ -410,7 +410,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.DesktopProject, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
             EndLoading();
         }
@@ -458,7 +458,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
         protected override async void LoadAuditAsync()
         {
-            var auditList = await AppContext.Current.GetAuditsAsync(ItemsEnum.GoodReceipts.ToString(), Id);
+            var auditList = await AppContext.Current.GetAuditsAsync(ItemsEnum.GoodReceipt.ToString(), Id);
             Audit = new AuditControlViewModel
             {
                 List = auditList?.ConvertAll(a => new AuditViewModel(a))

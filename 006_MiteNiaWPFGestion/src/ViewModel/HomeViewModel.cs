@@ -1,4 +1,3 @@
-using MiteNia.Common.Interface;
 using MiteNia.Common.Util;
 using MiteNia.Common.WPF;
 using MiteNia.WPF.Gestion.Views;

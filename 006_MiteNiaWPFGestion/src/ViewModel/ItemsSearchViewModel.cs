@@ -338,7 +338,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
         /// </summary>
         public object SelectedThird
         {
-            get =>_type == ThirdPartyFamilyTypeEnum.Customer ? _selectedThird as Customer : _selectedThird as Supplier ;
+            get =>_type == ThirdPartyFamilyTypeEnum.CUSTOMER ? _selectedThird as Customer : _selectedThird as Supplier ;
             set
             {
                 // The popup is closed after the field is set and the search text is raised without
@@ -346,7 +346,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 // search again.
                 _selectedThird = value;
 
-                if (_type == ThirdPartyFamilyTypeEnum.Customer)
+                if (_type == ThirdPartyFamilyTypeEnum.CUSTOMER)
                 {
                     SetCustomerNameInSearchField(value as Customer);
                 }
@@ -390,7 +390,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
         }
 
@@ -428,7 +428,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
         /// Builds a new collection on each read, so the view refreshes only when ThirdPartyList is
         /// raised, which SearchThirdsAsync does. A null list gives an empty collection.
         /// </summary>
-        public ObservableCollection<object> ThirdPartyList => _type == ThirdPartyFamilyTypeEnum.Customer 
+        public ObservableCollection<object> ThirdPartyList => _type == ThirdPartyFamilyTypeEnum.CUSTOMER 
             ? new ObservableCollection<object>(_customerList ?? new List<Customer>()) 
             : new ObservableCollection<object>(_supplierList ?? new List<Supplier>());
 
@@ -508,7 +508,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
         {
             try
             {
-                if (_type == ThirdPartyFamilyTypeEnum.Customer)
+                if (_type == ThirdPartyFamilyTypeEnum.CUSTOMER)
                 {
                     var result = await AppContext.Current.GetCustomersAsync(keywords: _searchThird, startAsc: true);
                     CustomerList = result.List ?? new List<Customer>();
@@ -523,7 +523,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
         }
 

@@ -4,7 +4,6 @@ using MiteNia.Common.WPF;
 using Gestion;
 using MiteNia.Gestion.Service.Data;
 using System.ComponentModel.DataAnnotations;
-using MiteNia.Common.Exceptions;
 
 namespace MiteNia.WPF.Gestion.ViewModel
 {

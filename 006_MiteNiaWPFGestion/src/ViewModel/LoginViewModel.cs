@@ -1,8 +1,6 @@
 using MiteNia.Common.Log;
 using MiteNia.Common.Util;
 using MiteNia.Common.WPF;
-using MiteNia.Gestion.Service.Service;
-using MiteNia.WPF.Gestion.Business;
 using System.Collections.Generic;
 using System.Windows;
 
@@ -84,7 +82,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             {
                 // The error is logged before the alert, so it is recorded even if the alert
                 // blocks.
-                Logger.TraceLog(LProjectEnum.WPF_Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError(ex.Message, false);
             }
             // Runs after success, failure and a null user alike, so the loading state always ends;

@@ -80,7 +80,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Client, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!", false);
             }
         }
@@ -106,7 +106,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Client, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!", false);
             }
 
@@ -160,7 +160,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             {
                 // A failed load is only logged, with no message; the previous list stays and
                 // EndLoading still runs below.
-                Logger.TraceLog(LProjectEnum.Client, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
 
             EndLoading();

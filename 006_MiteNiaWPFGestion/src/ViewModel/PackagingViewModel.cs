@@ -5,7 +5,6 @@ using MiteNia.Common.Log;
 using MiteNia.Common.Util;
 using MiteNia.Common.WPF;
 using MiteNia.Gestion.Service.Data;
-using MiteNia.Gestion.Service.Data.Report;
 using System.Windows;
 
 namespace MiteNia.WPF.Gestion.ViewModel

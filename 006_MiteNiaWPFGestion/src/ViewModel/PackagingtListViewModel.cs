@@ -14,7 +14,6 @@ using System.Windows.Threading;
 using MiteNia.Common.Events;
 using MiteNia.Common.Pattern;
 using MiteNia.Gestion.Service.Data.Enum;
-using MiteNia.Gestion.Service.Event;
 using MiteNia.WPF.Gestion.Helper;
 using Control = System.Windows.Controls.Control;
 
@@ -85,7 +84,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, e);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
         }
@@ -112,7 +111,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, e);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
         }
@@ -154,7 +153,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, e);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
             }
             EndLoading();
         }

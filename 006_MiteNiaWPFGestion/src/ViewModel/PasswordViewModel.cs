@@ -107,13 +107,13 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (MiteNiaNonLoadException ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionWPF, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
 
                 Utility.AlerteError("L'ancien mot de passe est incorrect essayez avec un autre");
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GestionWPF, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
 
                 Utility.AlerteError(ex.Message);
             }

@@ -1,11 +1,7 @@
 using MiteNia.Common.WPF;
-using MiteNia.Gestion.Utility;
-using MiteNia.WPF.Gestion.Utility;
-using MiteNia.WPF.Gestion.ViewModel.Interface;
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using MiteNia.Common.Utility;
 using MiteNia.Gestion.Service.Data.Enum;
 using MiteNia.Gestion.Service.Data;
 

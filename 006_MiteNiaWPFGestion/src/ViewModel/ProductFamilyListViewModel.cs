@@ -169,7 +169,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.Gestion, ex);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             // EndLoading runs on every path, including after a failure or a cancelled question.
@@ -185,7 +185,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.Gestion, ex);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             EndLoading();
@@ -212,7 +212,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.Gestion, ex);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
             }            
         }
 

@@ -13,7 +13,6 @@ using MiteNia.Gestion.Service.Inputs;
 using MiteNia.WPF.Gestion.Common.ControlWPF;
 using MiteNia.WPF.Gestion.Helper;
 using MiteNia.WPF.Gestion.Reporting.Data;
-using MiteNia.WPF.Gestion.Reporting.Enum;
 using MiteNia.WPF.Gestion.User.ChildWindow;
 using MiteNia.WPF.Gestion.User.UserControlPreview.ProductPreview;
 using MiteNia.WPF.Gestion.ViewModel.Import;
@@ -351,7 +350,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_WPF_Gestion, ex);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
             }
             // The catch swallows every exception, so the overlay is always removed.
             HideModal();
@@ -372,7 +371,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_WPF_Gestion, ex);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
             // This runs after a refusal, a success or a logged error alike.
@@ -412,7 +411,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_WPF_Gestion, ex);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
             }
             EndLoading();
 
@@ -452,7 +451,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_WPF_Gestion, ex);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
             }
             HideModal();
         }
@@ -513,7 +512,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_WPF_Gestion, ex);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             EndLoading();
@@ -567,7 +566,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_WPF_Gestion, ex);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError(ex.Message);
             }
             EndLoading();
@@ -627,7 +626,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_WPF_Gestion, ex);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError(ex.Message);
             }
             EndLoading();
@@ -728,7 +727,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_WPF_Gestion, ex);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             EndLoading();
@@ -809,18 +808,18 @@ namespace MiteNia.WPF.Gestion.ViewModel
             // An event without a model is ignored.
             if (e.Model == null) return;
 
-            if (e.Action == Common.Events.EventAction.Add)
+            if (e.Action == MiteNia.Common.Events.EventAction.Added)
             {
                 // An added product is appended to the page shown, whatever the filters.
                 ProductsList.Add(new ProductViewModel(e.Model));
             }
-            else if (e.Action == Common.Events.EventAction.Update)
+            else if (e.Action == MiteNia.Common.Events.EventAction.Updated)
             {
                 var lLine = ProductsList.FirstOrDefault(c => c.Id == e.Model.Id);
                 if (lLine != null)
                     lLine.Product = e.Model;
             }
-            else if (e.Action == Common.Events.EventAction.Delete)
+            else if (e.Action == MiteNia.Common.Events.EventAction.Deleted)
             {
                 var lLine = ProductsList.FirstOrDefault(c => c.Id == e.Model.Id);
                 if (lLine != null)
@@ -863,7 +862,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_WPF_Gestion, ex);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
             }
         }
 

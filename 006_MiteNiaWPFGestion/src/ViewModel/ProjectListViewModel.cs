@@ -66,7 +66,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Entity, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex, null);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             // Reached after both success and a caught exception, so the loading state always ends.
@@ -99,7 +99,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Entity, ex, "Somthing went Wrong when loading projects");
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex, "Somthing went Wrong when loading projects");
             }
         }
     }

@@ -121,7 +121,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Entity, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex, null);
             }
         }
 
@@ -139,7 +139,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             try
             {
                 StartLoading();
-                var action = Id == 0 ? EventAction.Create : EventAction.Update;
+                var action = Id == 0 ? EventAction.Added : EventAction.Updated;
                 var projet = await AppContext.Current.SaveProjetAsync(_project);
                 // Id and Number are taken from the saved result, so a number assigned by the
                 // service shows up in the view.
@@ -157,12 +157,12 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (MiteNiaNonSaveException ex)
             {
-                Logger.TraceLog(LProjectEnum.Entity, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex, null);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Entity, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex, null);
                 Utility.AlerteError("Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
             EndLoading();
@@ -182,7 +182,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     {
                         // The tab closes before the Delete event is dispatched.
                         CloseCommand.Execute(null);
-                        SPropertyInstanceManager<EventDispatcher<Project>>.Instance.Dispatch(_project, EventAction.Delete);
+                        SPropertyInstanceManager<EventDispatcher<Project>>.Instance.Dispatch(_project, EventAction.Deleted);
                         Utility.AlerteSuccess("vos informations sont bien enregistrés");
                     }
                     else
@@ -191,7 +191,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Entity, ex, null);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex, null);
             }
             EndLoading();
         }

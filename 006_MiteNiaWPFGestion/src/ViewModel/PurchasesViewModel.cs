@@ -1,12 +1,9 @@
-using MiteNia.Common.Bootstrapper;
 using MiteNia.Common.Communication;
-using MiteNia.Common.Enumeration;
 using MiteNia.Common.Events;
 using MiteNia.Common.Exception;
 using MiteNia.Common.Log;
 using MiteNia.Common.Pattern;
 using MiteNia.Common.Util;
-using MiteNia.Common.Validation;
 using MiteNia.Common.WPF;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
@@ -423,20 +420,20 @@ namespace MiteNia.WPF.Gestion.ViewModel
             // notifications and starts a first-load Refresh.
             SelectedTabItem = PurchasesTabEnum.ORDER;
             #region Init Filters 
-            _orderFilter = new ItemsSearchViewModel(ThirdPartyFamilyTypeEnum.SUPPLIERS, ItemsEnum.SupplierOrder);
-            _invoiceFilter = new ItemsSearchViewModel(ThirdPartyFamilyTypeEnum.SUPPLIERS, ItemsEnum.SupplierInvoice);
-            _goodFilter = new ItemsSearchViewModel(ThirdPartyFamilyTypeEnum.SUPPLIERS, ItemsEnum.GoodReceipt);
-            _haveFilter = new ItemsSearchViewModel(ThirdPartyFamilyTypeEnum.SUPPLIERS, ItemsEnum.SupplierHave);
-            _advanceFilter = new ItemsSearchViewModel(ThirdPartyFamilyTypeEnum.SUPPLIERS, ItemsEnum.SupplierAdvance);
-            _paymentFilter = new ItemsSearchViewModel(ThirdPartyFamilyTypeEnum.SUPPLIERS, ItemsEnum.SupplierPayment);
+            _orderFilter = new ItemsSearchViewModel(ThirdPartyFamilyTypeEnum.SUPPLIER, ItemsEnum.SupplierOrder);
+            _invoiceFilter = new ItemsSearchViewModel(ThirdPartyFamilyTypeEnum.SUPPLIER, ItemsEnum.SupplierInvoice);
+            _goodFilter = new ItemsSearchViewModel(ThirdPartyFamilyTypeEnum.SUPPLIER, ItemsEnum.GoodReceipt);
+            _haveFilter = new ItemsSearchViewModel(ThirdPartyFamilyTypeEnum.SUPPLIER, ItemsEnum.SupplierHave);
+            _advanceFilter = new ItemsSearchViewModel(ThirdPartyFamilyTypeEnum.SUPPLIER, ItemsEnum.SupplierDeposite);
+            _paymentFilter = new ItemsSearchViewModel(ThirdPartyFamilyTypeEnum.SUPPLIER, ItemsEnum.SupplierRegulation);
             #endregion
             #region Init Pagination
             _orderPagination = new PaginationViewModel(ItemsEnum.SupplierOrder).Initialize(null) as PaginationViewModel;
             _invoicePagination = new PaginationViewModel(ItemsEnum.SupplierInvoice).Initialize(null) as PaginationViewModel;
             _goodPagination = new PaginationViewModel(ItemsEnum.GoodReceipt).Initialize(null) as PaginationViewModel;
             _havePagination = new PaginationViewModel(ItemsEnum.SupplierHave).Initialize(null) as PaginationViewModel;
-            _advancePagination = new PaginationViewModel(ItemsEnum.SupplierAdvance).Initialize(null) as PaginationViewModel;
-            _paymentPagination = new PaginationViewModel(ItemsEnum.SupplierPayment).Initialize(null) as PaginationViewModel;
+            _advancePagination = new PaginationViewModel(ItemsEnum.SupplierDeposite).Initialize(null) as PaginationViewModel;
+            _paymentPagination = new PaginationViewModel(ItemsEnum.SupplierRegulation).Initialize(null) as PaginationViewModel;
             #endregion
             #region Init Rights
 
@@ -529,7 +526,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                         SupplierInvoiceViewModel invoice = SupplierInvoiceList?.FirstOrDefault(a => a.Id == item.ItemId);
                         if (invoice != null)
                         {
-                            invoice.Status = e.Action == EventAction.EventAdd;
+                            invoice.Status = e.Action == EventAction.Added;
                         }
                     }
                     else if (item.ItemTypeId == ItemsEnum.Have)
@@ -537,7 +534,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                         SupplierHaveViewModel have = SupplierHaveList?.FirstOrDefault(a => a.Id == item.ItemId);
                         if (have != null)
                         {
-                            have.Status = e.Action == EventAction.EventAdd;
+                            have.Status = e.Action == EventAction.Added;
                         }
                     }
                 }
@@ -553,7 +550,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             if (e.Model == null || SupplierAdvanceList == null || !SupplierAdvanceList.Any())
                 return;
 
-            if (e.Action == EventAction.EventUpdate)
+            if (e.Action == EventAction.Updated)
             {
                 SupplierAdvanceViewModel Advance = SupplierAdvanceList.FirstOrDefault(c => c.Id == e.Model.Id);
 
@@ -565,7 +562,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 }
 
             }
-            else if (e.Action == EventAction.EventDelete)
+            else if (e.Action == EventAction.Deleted)
             {
                 SupplierAdvanceViewModel Advance = SupplierAdvanceList.FirstOrDefault(c => c.Id == e.Model.Id);
 
@@ -585,7 +582,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             if (e.Model == null || GoodReceiptList == null || !GoodReceiptList.Any())
                 return;
 
-            if (e.Action == EventAction.EventUpdate)
+            if (e.Action == EventAction.Updated)
             {
                 GoodReceiptViewModel Receipt = GoodReceiptList.FirstOrDefault(c => c.Id == e.Model.Id);
 
@@ -595,7 +592,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 }
 
             }
-            else if (e.Action == EventAction.EventDelete)
+            else if (e.Action == EventAction.Deleted)
             {
                 GoodReceiptViewModel Receipt = GoodReceiptList.FirstOrDefault(c => c.Id == e.Model.Id);
 
@@ -615,7 +612,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             if (e.Model == null || SupplierOrderList == null || !SupplierOrderList.Any())
                 return;
 
-            if (e.Action == EventAction.EventUpdate)
+            if (e.Action == EventAction.Updated)
             {
                 SupplierOrderViewModel Order = SupplierOrderList.FirstOrDefault(c => c.Id == e.Model.Id);
 
@@ -625,7 +622,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 }
 
             }
-            else if (e.Action == EventAction.EventDelete)
+            else if (e.Action == EventAction.Deleted)
             {
                 SupplierOrderViewModel Order = SupplierOrderList.FirstOrDefault(c => c.Id == e.Model.Id);
 
@@ -646,7 +643,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             if (e.Model == null || SupplierHaveList == null || !SupplierHaveList.Any())
                 return;
 
-            if (e.Action == EventAction.EventUpdate)
+            if (e.Action == EventAction.Updated)
             {
                 SupplierHaveViewModel Have = SupplierHaveList.FirstOrDefault(c => c.Id == e.Model.Id);
 
@@ -656,7 +653,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 }
 
             }
-            else if (e.Action == EventAction.EventDelete)
+            else if (e.Action == EventAction.Deleted)
             {
                 SupplierHaveViewModel Have = SupplierHaveList.FirstOrDefault(c => c.Id == e.Model.Id);
 
@@ -709,7 +706,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (System.Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             // Reached after both success and failure, so the loading indicator always ends.
@@ -794,7 +791,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                         return _receiptRight.Edit;
                     case ItemsEnum.SupplierHave:
                         return _haveRight.Edit;
-                    case ItemsEnum.SupplierPayment:
+                    case ItemsEnum.SupplierRegulation:
                         return _paymentRight.Edit;
                     default:
                         break;
@@ -846,13 +843,13 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 // OnHaveChanged and any other open screen replace their copy with the saved model.
                 SelectedSupplierHave.Status = true;
                 await AppContext.Current.SaveSupplierHaveAsync(SelectedSupplierHave.SupplierHave);
-                SPropertyInstanceManager<EventDispatcher<SupplierHave>>.Instance.Dispatch(SelectedSupplierHave.SupplierHave, EventAction.EventUpdate);
+                SPropertyInstanceManager<EventDispatcher<SupplierHave>>.Instance.Dispatch(SelectedSupplierHave.SupplierHave, EventAction.Updated);
                 Utility.AlerteSuccess("votre operation a bien réussi");
 
             }
             catch (System.Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
 
 
@@ -1054,7 +1051,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (System.Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             EndLoading();
@@ -1116,7 +1113,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (System.Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
             HideModal();
         }
@@ -1145,7 +1142,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (System.Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
             HideModal();
         }
@@ -1359,7 +1356,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (MiteNiaNonSaveException ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 // The service signals a stock refusal through the exception message
                 // "Invalid_Stock_State". That exact text must be kept on both sides.
                 if (ex.Message.Equals("Invalid_Stock_State")) Utility.AlerteError("L'état du stock ne permet pas de dévalider cette pièce");
@@ -1367,7 +1364,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (System.Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
 
@@ -1435,7 +1432,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (System.Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
 
             }
             EndLoading();
@@ -1619,7 +1616,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (System.Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
 
             }
             EndLoading();
@@ -1642,7 +1639,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (System.Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
 
             }
             EndLoading();
@@ -1663,7 +1660,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (System.Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
 
             }
             EndLoading();
@@ -1684,7 +1681,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (System.Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
 
             }
             EndLoading();
@@ -1704,7 +1701,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (System.Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
 
             }
             EndLoading();
@@ -1725,7 +1722,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (System.Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
 
             }
             EndLoading();
@@ -1827,7 +1824,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
                         break;
 
-                    case ItemsEnum.SupplierPayment:
+                    case ItemsEnum.SupplierRegulation:
                         ShowModal();
                         PaymentViewDialog pmDialog = new PaymentViewDialog(new SupplierPaymentViewModel());
 
@@ -1994,7 +1991,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (System.Exception ext)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ext);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ext);
 
             }
 

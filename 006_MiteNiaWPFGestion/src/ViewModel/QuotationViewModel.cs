@@ -1,5 +1,4 @@
 using MiteNia.Common.Events;
-using MiteNia.Common.Extension;
 using MiteNia.Common.Log;
 using MiteNia.Common.Pattern;
 using MiteNia.Common.Util;
@@ -226,7 +225,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 return false;
             // If the parameter is not a known ItemsEnum name, target keeps its default. The switch
             // then adds no target-specific right, and only the common conditions apply.
-            Enum.TryParse<ItemsEnum>(info as string, out var target);
+            System.Enum.TryParse<ItemsEnum>(info as string, out var target);
             // Every target needs a validated quote that has already been saved (non-zero Id) and
             // edit rights on sales.
             var r = IsValidated && Id != 0 && _salesRight.Edit;
@@ -260,7 +259,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     // MiteNiaStockNotEnoughException, so the transfer is never attempted and only
                     // the message is shown.
                     await CheckStock();
-                    if (Enum.TryParse<ItemsEnum>(info.ToString(), out var target))
+                    if (System.Enum.TryParse<ItemsEnum>(info.ToString(), out var target))
                     {
                         msg = await AppContext.Current.Transfer(Id, ItemsEnum.Quotation, target);
                     }
@@ -277,13 +276,13 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     }
                 }
             }
-            catch (Common.Exception.MiteNiaStockNotEnoughException ex)
+            catch (MiteNia.Common.Exception.MiteNiaStockNotEnoughException ex)
             {
                 Utility.AlerteError(ex.Message);
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError(ex.Message);
             }
         }
@@ -327,7 +326,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
             // Placed after the try/catch, so the loading indicator is cleared whether or not the
             // report opened.
@@ -363,7 +362,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 // On failure the flag goes back to the state it had before the attempt.
                 IsValidated = (name as string) != "Validate";
                 HasChanged = false;
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError($"L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
         }
@@ -387,7 +386,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
                 // The action must be chosen before saving, because the save assigns an Id to a new
                 // quote. After that, Created could no longer be detected.
-                var action = Id == 0 ? EventAction.Created : EventAction.Updated;
+                var action = Id == 0 ? EventAction.Added : EventAction.Updated;
                 // The saved lines are rebuilt from the grid rows, so the grid is the source of
                 // truth for what gets sent.
                 _quotation.Items = ItemsList?.Select(a => a.QuotationItem).ToList();
@@ -412,9 +411,9 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 SPropertyInstanceManager<EventDispatcher<Quotation>>.Instance.Dispatch(_quotation, action);
                 HasChanged = false;
             }
-            catch (Common.Exception.MiteNiaNonSaveException ex)
+            catch (MiteNia.Common.Exception.MiteNiaNonSaveException ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 base.ShowNonSaveErrorMessage(ex.Message);
             }
             catch (InvalidOperationException ex)
@@ -423,7 +422,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
             // Runs after every catch, so the loading state always ends.
@@ -481,7 +480,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
             EndLoading();
         }

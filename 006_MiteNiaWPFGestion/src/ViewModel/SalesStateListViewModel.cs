@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using MiteNia.Common.WPF;
 using MiteNia.Common.Log;
-using MiteNia.Common.Properties;
 using MiteNia.Common.Util;
 using MiteNia.Gestion.Service;
 using MiteNia.Gestion.Service.Data;
@@ -106,7 +105,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GESTION, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             AppContext.AppViewModel.EndLoading();
@@ -125,7 +124,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GESTION, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
 
             HideModal();
@@ -152,7 +151,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GESTION, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
 
             EndLoading();

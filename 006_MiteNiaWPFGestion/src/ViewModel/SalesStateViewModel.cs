@@ -2,11 +2,9 @@ using System.Collections.Generic;
 
 using MiteNia.Common.WPF;
 using MiteNia.Common.Log;
-using MiteNia.Common.Properties;
 using MiteNia.Common.Util;
 using MiteNia.Gestion.Service;
 using MiteNia.Gestion.Service.Data;
-using MiteNia.WPF.Gestion.Operations;
 using MiteNia.WPF.Gestion.Helper;
 
 namespace MiteNia.WPF.Gestion.ViewModel

@@ -7,6 +7,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
     using MiteNia.Common.Log;
     using MiteNia.WPF.Gestion.Reporting.Data.DataReport;
     using System;
+    using AppContext = MiteNia.WPF.Gestion.AppContext;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;
@@ -61,7 +62,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             {
                 // A fresh collection is built on each read, so the view only sees new results when
                 // ThirdPartyList is raised.
-                if (_type == ThirdPartyFamilyTypeEnum.Customer)
+                if (_type == ThirdPartyFamilyTypeEnum.CUSTOMER)
                     return new ObservableCollection<object>(_customerList);
 
                 return new ObservableCollection<object>(_supplierList);
@@ -74,7 +75,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             {
                 // The cast to the type matching Type returns null when the stored object is of the
                 // other family.
-                if (_type == ThirdPartyFamilyTypeEnum.Customer)
+                if (_type == ThirdPartyFamilyTypeEnum.CUSTOMER)
                     return _selectedThird as MiteNia.Gestion.Service.Data.Customer;
 
                 return _selectedThird as MiteNia.Gestion.Service.Data.Supplier;
@@ -85,7 +86,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             set
             {
                 _selectedThird = value;
-                if (_type == ThirdPartyFamilyTypeEnum.Customer)
+                if (_type == ThirdPartyFamilyTypeEnum.CUSTOMER)
                     SetCustomerNameInSearchField(value as MiteNia.Gestion.Service.Data.Customer);
                 else
                     _searchThird = ((MiteNia.Gestion.Service.Data.Third)(_selectedThird as MiteNia.Gestion.Service.Data.Supplier))?.Name ?? string.Empty;
@@ -121,7 +122,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
         }
 
@@ -187,10 +188,10 @@ namespace MiteNia.WPF.Gestion.ViewModel
         }
 
         public Visibility CustomerVisibility
-            => Type == ThirdPartyFamilyTypeEnum.Customer ? Visibility.Visible : Visibility.Collapsed;
+            => Type == ThirdPartyFamilyTypeEnum.CUSTOMER ? Visibility.Visible : Visibility.Collapsed;
 
         public Visibility SupplierVisibility
-            => Type == ThirdPartyFamilyTypeEnum.Supplier ? Visibility.Visible : Visibility.Collapsed;
+            => Type == ThirdPartyFamilyTypeEnum.SUPPLIER ? Visibility.Visible : Visibility.Collapsed;
 
         public override object Initialize(Dictionary<string, object> items)
         {
@@ -206,13 +207,13 @@ namespace MiteNia.WPF.Gestion.ViewModel
         /// Runs the Type setter, so the first selection reset happens here.
         /// </summary>
         public SituationStateViewModelBase()
-            => Type = ThirdPartyFamilyTypeEnum.Customer;
+            => Type = ThirdPartyFamilyTypeEnum.CUSTOMER;
 
         private async void SearchThirdsAsync()
         {
             try
             {
-                if (_type == ThirdPartyFamilyTypeEnum.Customer)
+                if (_type == ThirdPartyFamilyTypeEnum.CUSTOMER)
                 {
                     // Only the first page of 20 matches is fetched.
                     var result = await AppContext.Current.GetCustomersAsync(null, _searchThird, true, null, null, 1, 20);
@@ -230,7 +231,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
         }
     }

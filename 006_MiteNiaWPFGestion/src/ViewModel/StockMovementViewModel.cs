@@ -10,11 +10,8 @@ using MiteNia.Common.Log;
 using MiteNia.Common.Pattern;
 using MiteNia.Common.Util;
 using MiteNia.Common.WPF;
-using MiteNia.Common.WPF.Report;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
-using MiteNia.Gestion.Service.Data.Report;
-using MiteNia.Gestion.Service.Event;
 using MiteNia.WPF.Gestion.Helper;
 using MessageBox = System.Windows.MessageBox;
 
@@ -536,24 +533,24 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     return;
                 }
                 // Id 0 means the movement has not been saved yet.
-                var action = Id == 0 ? EventAction.Create : EventAction.Modified;
+                var action = Id == 0 ? EventAction.Added : EventAction.Updated;
                 await AppContext.Current.SaveStockMovementAsync(_stockmovement);
                 SPropertyInstanceManager<EventDispatcher<StockMovement>>.Instance.Dispatch(_stockmovement, action);
                 // The product is fetched again so listeners receive its stock and cost as updated
                 // by the save.
                 var product = (await AppContext.Current.GetProductsAsync(ProductId)).List.FirstOrDefault();
-                if (product != null)  SPropertyInstanceManager<EventDispatcher<Product>>.Instance.Dispatch(product, EventAction.Modified); 
+                if (product != null)  SPropertyInstanceManager<EventDispatcher<Product>>.Instance.Dispatch(product, EventAction.Updated); 
                 CloseAction.Invoke();
                 Utility.AlerteSuccess("vos informations sont bien enregistrés");
             }
             catch (MiteNiaNonSaveException e)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, e);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, e);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
                 Utility.AlerteError(
                     "Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
@@ -604,7 +601,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.Gestion, e);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
             }
         }
 

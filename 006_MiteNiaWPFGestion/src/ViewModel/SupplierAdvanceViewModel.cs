@@ -403,7 +403,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                MiteNia.Common.Log.Logger.TraceLog(LProjectEnum.WPF, ex);
+                MiteNia.Common.Log.Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
         }
         /// <summary>
@@ -488,12 +488,12 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (MiteNia.Common.Exception.MiteNiaNonSaveException ex)
             {
-                Logger.TraceLog(LProjectEnum.WPF, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.WPF, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
         }

@@ -13,7 +13,6 @@ using MiteNia.Common.WPF;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
 
-using MiteNia.WPF.Gestion.Common;
 using MiteNia.WPF.Gestion.Helper;
 using MiteNia.WPF.Gestion.Views.Dialog;
 using System.Data;
@@ -145,7 +144,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia_WPF_Gestion, e);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
             }
         }
 
@@ -189,7 +188,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 }
                 catch (Exception e)
                 {
-                    Logger.TraceLog(LProjectEnum.MiteNia_WPF_Gestion, e);
+                    Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
                 }
             }
         }
@@ -203,7 +202,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     if (await AppContext.Current.DeleteSupplierHaveAsync(Id))
                     {
                         // Other screens are told about the deletion before this tab closes.
-                        SPropertyInstanceManager<EventDispatcher<MiteNia.Gestion.Service.Data.SupplierHave>>.Instance.Dispatch(SupplierHave, EventAction.Delete);
+                        SPropertyInstanceManager<EventDispatcher<MiteNia.Gestion.Service.Data.SupplierHave>>.Instance.Dispatch(SupplierHave, EventAction.Deleted);
 
                         Utility.AlerteSuccess("votre operation a bien réussi");
 
@@ -213,7 +212,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia_WPF_Gestion, e);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
         }
@@ -285,7 +284,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (MiteNiaNonSaveException ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia_WPF_Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
 
                 // The server reports a stock state that forbids unvalidating through this exact
                 // message text. Any other non-save reason gets the generic error.
@@ -300,7 +299,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia_WPF_Gestion, e);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             finally
@@ -333,7 +332,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
                 // The event kind is chosen before saving, because Id is no longer 0 once the first
                 // save has assigned one.
-                var action = Id == 0 ? EventAction.Create : EventAction.Save;
+                var action = Id == 0 ? EventAction.Added : EventAction.Save;
 
                 // The lines sent to the server are rebuilt from the screen rows on every save. An
                 // empty grid sends an empty list, and a null ItemsList sends null.
@@ -377,7 +376,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (MiteNiaNonSaveException ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia_WPF_Gestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 ShowNonSaveErrorMessage(ex.Message);
             }
             catch (InvalidOperationException e)
@@ -386,7 +385,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia_WPF_Gestion, e);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
                 Utility.AlerteError("Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
 
@@ -447,7 +446,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia_WPF_Gestion, e);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
             }
 
             EndLoading();

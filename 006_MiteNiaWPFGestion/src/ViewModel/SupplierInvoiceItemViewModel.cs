@@ -1,6 +1,4 @@
-using MiteNia.Gestion.Service.Communication;
 using MiteNia.Gestion.Service.Data;
-using MiteNia.WPF.Gestion.Helpers;
 
 namespace MiteNia.WPF.Gestion.ViewModel
 {

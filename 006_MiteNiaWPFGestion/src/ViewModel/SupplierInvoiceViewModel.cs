@@ -319,7 +319,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia_WPF_Service, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
         }
 
@@ -347,7 +347,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia_WPF_Service, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
         }
@@ -399,7 +399,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia_WPF_Service, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
             HideModal();
         }
@@ -418,7 +418,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia_WPF_Service, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
             HideModal();
         }
@@ -431,7 +431,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 if (info is string)
                 {
                     var msg = new List<String>();
-                    if (Enum.TryParse(info.ToString(), out ItemsEnum target))
+                    if (System.Enum.TryParse(info.ToString(), out ItemsEnum target))
                     {
                         // The command parameter names the target document type as an ItemsEnum
                         // member.
@@ -442,7 +442,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     // when the target name does not parse; in that case msg stays empty and the
                     // question shows only its fixed text.
                     _supplierinvoice.IsTransferred = true;
-                    SPropertyInstanceManager<EventDispatcher<SupplierInvoice>>.Instance.Dispatch(_supplierinvoice, EventAction.Update);
+                    SPropertyInstanceManager<EventDispatcher<SupplierInvoice>>.Instance.Dispatch(_supplierinvoice, EventAction.Updated);
                     if (Utility.AlerteQuestion(msg.FirstOrDefault() + ", Voulez-vous ouvrir cette pièce ?"))
                     {
                         // The service reply is read as a message first and the new document's
@@ -505,7 +505,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     _supplierinvoice = await AppContext.Current.SaveSupplierInvoiceAsync(_supplierinvoice);
                     LoadAuditAsync();
                     HasChanged = false;
-                    SPropertyInstanceManager<EventDispatcher<SupplierInvoice>>.Instance.Dispatch(SupplierInvoice, EventAction.Update);
+                    SPropertyInstanceManager<EventDispatcher<SupplierInvoice>>.Instance.Dispatch(SupplierInvoice, EventAction.Updated);
 
                     Utility.AlerteSuccess($"La facture N° {Number} est bien {(IsValidate ? "validée" : "dévalidée")}");
                 }
@@ -533,7 +533,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (MiteNiaNonSaveException ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia_WPF_Service, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 // The service signals a stock state that forbids unvalidation with this exact
                 // message text, so it gets its own alert.
                 if (ex.Message.Equals("Invalid_Stock_State"))
@@ -547,7 +547,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia_WPF_Service, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             finally
@@ -577,7 +577,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
                 // The action is chosen before saving because the save assigns an Id to a new
                 // invoice.
-                var action = Id == 0 ? EventAction.Create : EventAction.Update;
+                var action = Id == 0 ? EventAction.Added : EventAction.Updated;
                 // The lines sent to the service are rebuilt from ItemsList, so anything only in
                 // _supplierinvoice.Items is replaced.
                 _supplierinvoice.Items = ItemsList?.Select(a => a.SupplierInvoiceItem)?.ToList();
@@ -616,7 +616,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (MiteNiaNonSaveException ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia_WPF_Service, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 ShowNonSaveErrorMessage(ex.Message);
             }
             catch (InvalidOperationException ex)
@@ -625,7 +625,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia_WPF_Service, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
             EndLoading();
@@ -691,7 +691,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia_WPF_Service, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
 
             EndLoading();

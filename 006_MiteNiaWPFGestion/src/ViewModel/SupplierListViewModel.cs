@@ -9,7 +9,6 @@ using ExcelDataReader;
 using OfficeOpenXml;
 using MiteNia.Common.Util;
 using MiteNia.Common.WPF;
-using MiteNia.WPF.Gestion.Enum;
 using MiteNia.WPF.Gestion.Resources;
 using System.Diagnostics;
 using System.Windows.Documents;
@@ -192,12 +191,12 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (MiteNiaNonSaveException ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError(ex.Message);
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
             // This can run before an async import or export has finished, so the loading indicator
@@ -278,7 +277,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                         // continues where the last one ended: 500 rows fill rows 9 to 508, and the
                         // next batch starts at 509.
                         int start = 9;
-                        var famillies = await AppContext.Current.GetThirdPartyFamiliesAsync(ThirdPartyFamilyTypeEnum.Supplier);
+                        var famillies = await AppContext.Current.GetThirdPartyFamiliesAsync(ThirdPartyFamilyTypeEnum.SUPPLIER);
                         // Fetches pages of 500 suppliers filtered by the current keywords until a
                         // page comes back null or empty. A full final page therefore costs one
                         // extra empty request.
@@ -302,7 +301,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError(ex.Message);
             }
             EndLoading();
@@ -351,7 +350,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
             EndLoading();
         }
@@ -387,7 +386,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             // Subscribes to a shared dispatcher with no matching unsubscribe in this class, so the
             // dispatcher keeps this view model alive.
-            Common.Pattern.SPropertyInstanceManager<Common.Events.EventDispatcher<Supplier>>.Instance.OnItemChanged += OnSupplierChanged;
+            MiteNia.Common.Pattern.SPropertyInstanceManager<MiteNia.Common.Events.EventDispatcher<Supplier>>.Instance.OnItemChanged += OnSupplierChanged;
             Pagination.PropertyChanged += Pagination_Changed;
             EndLoading();
         }
@@ -424,21 +423,21 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
         }
 
-        void OnSupplierChanged(object sender, Common.Events.EventArg<Supplier> e)
+        void OnSupplierChanged(object sender, MiteNia.Common.Events.EventArg<Supplier> e)
         {
             if (e.Model == null) return;
-            if (e.Action == Common.Events.EventAction.Add)
+            if (e.Action == MiteNia.Common.Events.EventAction.Added)
             {
                 // Added suppliers are appended to the current page, whatever the filter or page
                 // size, and get no IsSelected handler.
                 SupplierList.Add(new SupplierViewModel(e.Model));
             }
-            else if (e.Action == Common.Events.EventAction.Edit)
+            else if (e.Action == MiteNia.Common.Events.EventAction.Updated)
             {
                 var oldSupplier = SupplierList.FirstOrDefault(c => c.Id == e.Model.Id);
                 if (oldSupplier != null) oldSupplier.Supplier = e.Model;
             }
-            else if (e.Action == Common.Events.EventAction.Remove)
+            else if (e.Action == MiteNia.Common.Events.EventAction.Deleted)
             {
                 var supplierToRemove = SupplierList.FirstOrDefault(c => c.Id == e.Model.Id);
                 if (supplierToRemove != null) SupplierList.Remove(supplierToRemove);

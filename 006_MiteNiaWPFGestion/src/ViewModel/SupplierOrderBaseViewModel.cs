@@ -199,7 +199,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     Date = order.Date,
                     IsTransfered = order.IsTransferred,
                     Order = 1,
-                    ItemId = ItemsEnum.Orders,
+                    ItemId = ItemsEnum.SupplierOrder,
                     Type = "Commande"
                 }
             };

@@ -132,10 +132,10 @@ namespace MiteNia.WPF.Gestion.ViewModel
             bool tranfert = IsValidated && Id != 0 && _purchasesRight.Edit;
             // If the parameter is not a known ItemsEnum name, target keeps the enum's default
             // value and only the base checks above apply.
-            Enum.TryParse(info as string, out ItemsEnum target);
+            System.Enum.TryParse(info as string, out ItemsEnum target);
             switch (target)
             {
-                case ItemsEnum.SupplierInvoince:
+                case ItemsEnum.SupplierInvoice:
                     tranfert &= _invoiceRight.Edit;
                     break;
                 case ItemsEnum.GoodReceipt:
@@ -173,7 +173,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (System.Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GESTION, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
         }
 
@@ -186,7 +186,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     if (await AppContext.Current.DeleteSupplierOrderAsync(Id))
                     {
                         Utility.AlerteSuccess("votre operation a bien réussi");
-                        SPropertyInstanceManager<EventDispatcher<SupplierOrder>>.Instance.Dispatch(SupplierOrder, EventAction.Delete);
+                        SPropertyInstanceManager<EventDispatcher<SupplierOrder>>.Instance.Dispatch(SupplierOrder, EventAction.Deleted);
                         CloseCommand.Execute(null);
                         return;
                     }
@@ -197,7 +197,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (System.Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GESTION, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
         }
@@ -244,7 +244,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.GESTION, e);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
             }
             HideModal();
         }
@@ -263,7 +263,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     _supplierorder = await AppContext.Current.SaveSupplierOrderAsync(_supplierorder);
                     LoadAuditAsync();
                     HasChanged = false;
-                    SPropertyInstanceManager<EventDispatcher<SupplierOrder>>.Instance.Dispatch(SupplierOrder, EventAction.Update);
+                    SPropertyInstanceManager<EventDispatcher<SupplierOrder>>.Instance.Dispatch(SupplierOrder, EventAction.Updated);
                     Utility.AlerteSuccess("La commande N° " + Number + " est bien validée");
                 }
             }
@@ -271,7 +271,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             {
                 IsValidated = (name as string) != "Validate";
                 HasChanged = false;
-                Logger.TraceLog(LProjectEnum.GESTION, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             EndLoading();
@@ -290,11 +290,11 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 if (info is string)
                 {
                     List<string> msg = new List<string>();
-                    if (Enum.TryParse<ItemsEnum>(info.ToString(), out ItemsEnum target))
+                    if (System.Enum.TryParse<ItemsEnum>(info.ToString(), out ItemsEnum target))
                         msg = await AppContext.Current.Transfer(Id, ItemsEnum.SupplierOrder, target);
 
                     _supplierorder.IsTransferred = true;
-                    SPropertyInstanceManager<EventDispatcher<SupplierOrder>>.Instance.Dispatch(SupplierOrder, EventAction.Update);
+                    SPropertyInstanceManager<EventDispatcher<SupplierOrder>>.Instance.Dispatch(SupplierOrder, EventAction.Updated);
 
                     if (Utility.AlerteQuestion(msg.FirstOrDefault() + ", Voulez-vous ouvrir cette pièce ?"))
                         AppHelper.OpenItem(msg.LastOrDefault(), target);
@@ -320,7 +320,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 BeforeSave();
                 // The action has to be worked out before the save, because the save gives a new
                 // order its Id.
-                EventAction action = Id == 0 ? EventAction.Add : EventAction.Update;
+                EventAction action = Id == 0 ? EventAction.Added : EventAction.Updated;
                 // The order's lines are rebuilt from the view models, so any line the user removed
                 // from the list is not sent with the order.
                 _supplierorder.Items = ItemsList?.Select(a => a.SupplierOrderItem)?.ToList();
@@ -355,7 +355,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (MiteNiaNonSaveException ex)
             {
-                Logger.TraceLog(LProjectEnum.GESTION, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 ShowNonSaveErrorMessage(ex.Message);
             }
             catch (InvalidOperationException ex)
@@ -364,7 +364,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (System.Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GESTION, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
             EndLoading();
@@ -405,7 +405,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 _right = AppContext.Current.GetFeatureRight(curentItem.ToString());
                 _invoiceRight = AppContext.Current.GetFeatureRight("SupplierInvoice");
                 _receiptRight = AppContext.Current.GetFeatureRight(ItemsEnum.GoodReceipt.ToString());
-                _advanceRight = AppContext.Current.GetFeatureRight(ItemsEnum.SupplierAdvance.ToString());
+                _advanceRight = AppContext.Current.GetFeatureRight(ItemsEnum.SupplierDeposite.ToString());
 
                 if (Id > 0)
                 {
@@ -427,7 +427,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GESTION, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
             EndLoading();
         }

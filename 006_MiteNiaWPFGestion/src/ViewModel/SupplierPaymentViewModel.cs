@@ -86,7 +86,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 {
                     // The action is chosen before saving, since the saved object returned by the
                     // service carries an id and would always look like an update.
-                    var action = Id == 0 ? EventAction.Create : EventAction.Update;
+                    var action = Id == 0 ? EventAction.Added : EventAction.Updated;
                     // The item list is rebuilt from the current selection each time, so items the
                     // user unselected are not sent again.
                     _supplierpayment.Items = new List<PaymentItem>();
@@ -115,7 +115,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (MiteNiaNonSaveException ex)
             {
-                Logger.TraceLog(LProjectEnum.ACCOUNT, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             catch (InvalidOperationException ex)
@@ -124,7 +124,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.ACCOUNT, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
 
@@ -211,7 +211,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.ACCOUNT, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
         }
 
@@ -255,7 +255,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.ACCOUNT, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
         }

@@ -78,7 +78,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Client, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!", false);
             }
         }
@@ -103,7 +103,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Client, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!", false);
             }
 
@@ -147,7 +147,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             catch (Exception ex)
             {
                 // Load failures are only logged; the old list stays and loading still ends.
-                Logger.TraceLog(LProjectEnum.Client, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
 
             EndLoading();

@@ -6,6 +6,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
     using Reporting.Data.DataReport;
     using MiteNia.WPF.Gestion.Helper;
     using System;
+    using AppContext = MiteNia.WPF.Gestion.AppContext;
     using System.Collections.Generic;
     using System.Data;
     using System.Linq;
@@ -33,7 +34,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 // they must be stored before the open command runs.
                 Utility.Set(AppContext.Items, "ReportViewerViewModel", new ReportViewerViewModel
                 {
-                    Title = $"Aperçu - état TVA RAS {(Type == ThirdPartyFamilyTypeEnum.Customer ? "clients" : "fournisseurs")}",
+                    Title = $"Aperçu - état TVA RAS {(Type == ThirdPartyFamilyTypeEnum.CUSTOMER ? "clients" : "fournisseurs")}",
                     TypeId = -129946,
                     EmbeddedResourceName = "TavRasState.rdlc",
                     ReportDataTableList = new List<DataTable>
@@ -47,7 +48,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
 
@@ -55,6 +56,6 @@ namespace MiteNia.WPF.Gestion.ViewModel
             AppContext.AppViewModel.EndLoading();
         }
 
-        public TavRasStateViewModel() => Type = ThirdPartyFamilyTypeEnum.Customer;
+        public TavRasStateViewModel() => Type = ThirdPartyFamilyTypeEnum.CUSTOMER;
     }
 }

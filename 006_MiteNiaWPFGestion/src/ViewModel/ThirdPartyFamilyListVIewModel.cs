@@ -102,7 +102,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception exp)
             {
-                Logger.TraceLog(LProjectEnum.Transportation, exp);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, exp);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
         }
@@ -131,7 +131,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception exp)
             {
-                Logger.TraceLog(LProjectEnum.Transportation, exp);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, exp);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
         }
@@ -142,7 +142,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             FamiliesList = FamiliesList ?? new ObservableCollection<ThirdPartyFamilyViewModel>();
             var ff = new ThirdPartyFamilyViewModel();
             // New rows default to the customer type.
-            ff.Type = ThirdPartyFamilyTypeEnum.Client; ;
+            ff.Type = ThirdPartyFamilyTypeEnum.CUSTOMER; ;
             ff.PropertyChanged += OnAPropertyChanged;
             FamiliesList.Add(ff);
         }
@@ -166,8 +166,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
                 // The type choices are built once and kept across reloads.
                 TypesList = TypesList ?? new ObservableCollection<DSelectItem> { 
-                    new DSelectItem{ Value=(int) ThirdPartyFamilyTypeEnum.Client,Text="Client"},
-                    new DSelectItem{ Value=(int) ThirdPartyFamilyTypeEnum.Fournisseur,Text="Fournisseur"},
+                    new DSelectItem{ Value=(int) ThirdPartyFamilyTypeEnum.CUSTOMER,Text="Client"},
+                    new DSelectItem{ Value=(int) ThirdPartyFamilyTypeEnum.SUPPLIER,Text="Fournisseur"},
                 };
 
 
@@ -185,7 +185,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception exp)
             {
-                Logger.TraceLog(LProjectEnum.Transportation, exp);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, exp);
             }
 
             // Runs whether or not loading failed, so the busy state always ends; a failure is only

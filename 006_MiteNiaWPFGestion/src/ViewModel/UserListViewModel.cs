@@ -90,7 +90,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GESTION, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
         }
 
@@ -117,7 +117,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GESTION, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
             HideModal();
         }
@@ -314,7 +314,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             // Only the in-memory User changes here; the reset password is written to storage only
             // when Save runs afterwards. It is hashed with the existing salt, so the salt stays
             // unchanged.
-            User.Password = Common.Cryptography.Hash.GenerateSHA256String("123456", User.Salt);
+            User.Password = MiteNia.Common.Cryptography.Hash.GenerateSHA256String("123456", User.Salt);
             Utility.AlerteSuccess("votre operation a bien réussi");
         }
 
@@ -328,10 +328,10 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     // A new user's salt is derived from Login + Email, so both must be filled in
                     // before the first save; later edits to either field do not change the stored
                     // salt.
-                    User.Salt = Common.Cryptography.Hash.GenerateSHA256String(User.Login + User.Email);
+                    User.Salt = MiteNia.Common.Cryptography.Hash.GenerateSHA256String(User.Login + User.Email);
                     // New users always start with the default password, hashed with the salt
                     // derived just above; Reset produces the same hash for an existing user.
-                    User.Password = Common.Cryptography.Hash.GenerateSHA256String("123456", User.Salt);
+                    User.Password = MiteNia.Common.Cryptography.Hash.GenerateSHA256String("123456", User.Salt);
                 }
 
                 // The saved user is reloaded before the rights loop because new rights need its
@@ -360,14 +360,14 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 Utility.AlerteSuccess("vos informations sont bien enregistrés");
                 
             }
-            catch (Common.Exception.MiteNiaNonSaveException ex)
+            catch (MiteNia.Common.Exception.MiteNiaNonSaveException ex)
             {
-                Logger.TraceLog(LProjectEnum.GESTION, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError($"L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GESTION, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError($"Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
             EndLoading();
@@ -415,7 +415,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.GESTION, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
         }
 

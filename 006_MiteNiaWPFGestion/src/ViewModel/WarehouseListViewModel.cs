@@ -8,7 +8,6 @@ using MiteNia.Common.Pattern;
 using MiteNia.Common.Util;
 using MiteNia.Common.WPF;
 using MiteNia.Gestion.Service.Data;
-using MiteNia.Common.Comparer;
 using MiteNia.WPF.Gestion.Views;
 
 namespace MiteNia.WPF.Gestion.ViewModel
@@ -73,14 +72,14 @@ namespace MiteNia.WPF.Gestion.ViewModel
             if (e.Model == null) return;
             switch (e.Action)
             {
-                case EventAction.Add:
+                case EventAction.Added:
                     ItemsList.Add(new WarehouseViewModel(e.Model));
                     break;
-                case EventAction.Update:
+                case EventAction.Updated:
                     var dest = ItemsList.FirstOrDefault(c => c.Id == e.Model.Id);
                     if (dest != null) dest.Warehouse = e.Model;
                     break;
-                case EventAction.Remove:
+                case EventAction.Deleted:
                     var toRem = ItemsList.FirstOrDefault(c => c.Id == e.Model.Id);
                     if (toRem != null)
                         ItemsList.Remove(toRem);
@@ -117,7 +116,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.Common, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
 
         }
@@ -143,7 +142,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception e)
             {
-                Logger.TraceLog(LProjectEnum.Common, e);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
             }
             HideModal();
         }

@@ -44,7 +44,7 @@ namespace MiteNia.WPF.Gestion.Views
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.WPFGestion, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
 
 

@@ -77,7 +77,7 @@ namespace MiteNia.WPF.Gestion.Views
             catch (Exception ex)
             {
                 // Failures are only logged, with no message, and the window stays open.
-                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.Gestion, ex);
+                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
             }
 
             brLoading.Visibility = Visibility.Collapsed;
@@ -104,7 +104,7 @@ namespace MiteNia.WPF.Gestion.Views
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.Gestion, ex);
+                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteWarnings("Impossible d'accèder à ce serveur essayer avec une autre adresse svp !!!");
             }
 
@@ -150,7 +150,7 @@ namespace MiteNia.WPF.Gestion.Views
             }
             catch(Exception ex)
             {
-                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.Gestion, ex);
+                Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteWarnings("Impossible de détécter le serveur");
             }
         }

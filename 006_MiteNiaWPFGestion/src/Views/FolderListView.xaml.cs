@@ -22,7 +22,7 @@ namespace MiteNia.WPF.Gestion.Views
             DataContext = new FolderListViewModel()
             {
                 CloseAction = () => Close()
-            }.Initialize(Views.AppContext.Items);
+            }.Initialize(Gestion.AppContext.Items);
             AppHelper.CheckForUpdate(false);
         }
 

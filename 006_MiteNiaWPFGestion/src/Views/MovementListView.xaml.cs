@@ -1,12 +1,12 @@
 namespace MiteNia.WPF.Gestion.Views
 {
     using System;
+    using AppContext = MiteNia.WPF.Gestion.AppContext;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Controls.Primitives;
     using MiteNia.Common.Util;
     using MiteNia.Common.Log;
-    using Common.ServiceModel.Gestion;
     using MiteNia.WPF.Gestion.ViewModel;
 
     public partial class MovementListView

@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using MiteNia.Gestion.Service.Third;
-using MiteNia.Gestion.Service.Tier;
 using MiteNia.WPF.Gestion.ViewModel;
 using contextMenu = System.Windows.Controls.ContextMenu;
 using TextBox = System.Windows.Controls.TextBox;

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using MiteNia.Gestion.Service.Suppliers;
 using MiteNia.WPF.Gestion.ViewModel;
 using TextBox = System.Windows.Controls.TextBox;
 

@@ -1,8 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using MiteNia.Gestion.Service.Inventory;
-using MiteNia.Gestion.Service.Product;
-using MiteNia.Gestion.Service.Suppliers;
 using MiteNia.WPF.Gestion.ViewModel;
 using TextBox = System.Windows.Controls.TextBox;
 

@@ -1,6 +1,7 @@
 namespace MiteNia.WPF.Gestion.Views
 {
     using System;
+    using AppContext = MiteNia.WPF.Gestion.AppContext;
     using System.Windows.Controls;
 	using ViewModel;
 

@@ -1,9 +1,8 @@
 namespace MiteNia.WPF.Gestion.Views
 {
     using System;
+    using AppContext = MiteNia.WPF.Gestion.AppContext;
 
-    using Common.ServiceModel.Gestion;
-    using Common.Enumeration;
     using MiteNia.Common.Util;
     using System.Windows;
     using System.Windows.Controls.Primitives;

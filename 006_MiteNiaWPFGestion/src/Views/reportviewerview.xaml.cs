@@ -1,6 +1,7 @@
 namespace MiteNia.WPF.Gestion.Views
 {
     using System;
+    using AppContext = MiteNia.WPF.Gestion.AppContext;
     using MiteNia.Common.Util;
     using Microsoft.Reporting.WinForms;
     using MiteNia.WPF.Gestion.ViewModel;
@@ -58,7 +59,7 @@ namespace MiteNia.WPF.Gestion.Views
 			{
 				// Failures here are only logged, so the control still appears, empty, rather than
 				// throwing from the constructor.
-				Logger.TraceLog(LProjectEnum.Gestion, err, null);
+				Logger.TraceLog(LProjectEnum.GESTION_WPF, err, null);
 			}
 		}
 	}

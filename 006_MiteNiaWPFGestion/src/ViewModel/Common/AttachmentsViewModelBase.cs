@@ -7,6 +7,7 @@ namespace MiteNia.WPF.Gestion.ViewModel.Common
     using MiteNia.Gestion.Service.Data.Enum;
     using Helper;
     using System;
+    using AppContext = MiteNia.WPF.Gestion.AppContext;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Diagnostics;
@@ -85,7 +86,7 @@ namespace MiteNia.WPF.Gestion.ViewModel.Common
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
         }
 
@@ -100,7 +101,7 @@ namespace MiteNia.WPF.Gestion.ViewModel.Common
                 Process.Start(file.FilePath);
             else
             {
-                await FileHelper.GetUploadsFileIfNotExist($"{file.Id}{file.Extension}", ItemsEnum.Article.ToString());
+                await FileHelper.GetUploadsFileIfNotExist($"{file.Id}{file.Extension}", ItemsEnum.Product.ToString());
                 Process.Start($@"{Constant.UploadsFolder}{file.ItemTypeId}\{file.Id}{file.Extension}");
             }
         }
@@ -161,7 +162,7 @@ namespace MiteNia.WPF.Gestion.ViewModel.Common
             }
             catch (Exception ex)
             {
-                Logger.TraceLog(LProjectEnum.MiteNia, ex);
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
             }
         }
     }

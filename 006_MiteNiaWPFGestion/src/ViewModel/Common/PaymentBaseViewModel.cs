@@ -2,8 +2,6 @@ using MiteNia.Common.WPF;
 using MiteNia.Gestion.Service;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
-using MiteNia.Gestion.Service.Data.Price;
-using MiteNia.Gestion.Service.Data.Util;
 using MiteNia.WPF.Gestion.Helper;
 using System;
 using System.Collections.Generic;
@@ -455,8 +453,8 @@ namespace MiteNia.WPF.Gestion.ViewModel.Common
                     // both saves have been awaited.
                     await AppContext.Current.SaveCustomerAdvanceAsync(ad);
                     await AppContext.Current.SaveCustomerInvoiceAsync(invoice);
-                    MiteNia.Common.Events.EventDispatcher<CustomerAdvance>.Instance.Dispatch(ad, MiteNia.Common.Events.EventAction.Add);
-                    MiteNia.Common.Events.EventDispatcher<CustomerInvoice>.Instance.Dispatch(invoice, MiteNia.Common.Events.EventAction.Update);
+                    MiteNia.Common.Events.EventDispatcher<CustomerAdvance>.Instance.Dispatch(ad, MiteNia.Common.Events.EventAction.Added);
+                    MiteNia.Common.Events.EventDispatcher<CustomerInvoice>.Instance.Dispatch(invoice, MiteNia.Common.Events.EventAction.Updated);
                     break;
                 case ItemsEnum.SupplierInvoice:
                     // Same sequence as the customer case, applied to the supplier invoice and a
@@ -475,8 +473,8 @@ namespace MiteNia.WPF.Gestion.ViewModel.Common
                     invoiceSup.AdvancePayment += adAmount;
                     await AppContext.Current.SaveSupplierAdvanceAsync(supAdvance);
                     await AppContext.Current.SaveSupplierInvoiceAsync(invoiceSup);
-                    MiteNia.Common.Events.EventDispatcher<SupplierAdvance>.Instance.Dispatch(supAdvance, MiteNia.Common.Events.EventAction.Add);
-                    MiteNia.Common.Events.EventDispatcher<SupplierInvoice>.Instance.Dispatch(invoiceSup, MiteNia.Common.Events.EventAction.Update);
+                    MiteNia.Common.Events.EventDispatcher<SupplierAdvance>.Instance.Dispatch(supAdvance, MiteNia.Common.Events.EventAction.Added);
+                    MiteNia.Common.Events.EventDispatcher<SupplierInvoice>.Instance.Dispatch(invoiceSup, MiteNia.Common.Events.EventAction.Updated);
                     break;
             }
         }

@@ -98,7 +98,7 @@ namespace MiteNia.WPF.Gestion.ViewModel.Common
       }
       catch (Exception e)
       {
-        Logger.TraceLog(LProjectEnum.Front, e);
+        Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
       }
     }
   }
