@@ -1,8 +1,6 @@
 using Microsoft.Win32;
 using MiteNia.Common.WPF;
-using MiteNia.Service.Gestion.Proxy;
 using MiteNia.WPF.Gestion.Helper;
-using MiteNia.WPF.Gestion.Models.Admin;
 using MiteNia.WPF.Gestion.ViewModel;
 using System;
 using System.Windows;

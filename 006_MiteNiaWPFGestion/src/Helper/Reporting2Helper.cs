@@ -2,7 +2,6 @@ using MiteNia.Common.Util;
 using MiteNia.Gestion.Service;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
-using MiteNia.Gestion.Service.Data.Filter.Base;
 using MiteNia.WPF.Gestion.Reporting.Data;
 using MiteNia.WPF.Gestion.Services;
 using System;

@@ -355,7 +355,7 @@ namespace MiteNia.WPF.Gestion.Helper
             return table;
         }
 
-        internal static DataReport.OrderStateDataTable GetOrderState(this List<WOrderState> rapportDetails, Service.Data.Enum.ThirdPartyFamilyTypeEnum type, WCommercial commercial = null)
+        internal static DataReport.OrderStateDataTable GetOrderState(this List<WOrderState> rapportDetails, MiteNia.Gestion.Service.Data.Enum.ThirdPartyFamilyTypeEnum type, WCommercial commercial = null)
         {
             DataReport.OrderStateDataTable table = new DataReport.OrderStateDataTable() { TableName = "OrderState" };
             foreach (WOrderState order in rapportDetails)
@@ -376,12 +376,12 @@ namespace MiteNia.WPF.Gestion.Helper
                 row.ThirdNumber = order.ThirdNumber;
                 // The label ends with a colon so the report can place the third party's name right
                 // after it.
-                row.Type = type == Service.Data.Enum.ThirdPartyFamilyTypeEnum.CUSTOMER ? "Client :" : "Fournisseur :";
+                row.Type = type == MiteNia.Gestion.Service.Data.Enum.ThirdPartyFamilyTypeEnum.CUSTOMER ? "Client :" : "Fournisseur :";
                 row.WithoutTaxAmount = order.WithoutTaxAmount;
                 row.ProductNumber = order.ProductNumber;
                 row.ProductDesignation = order.ProductDesignation;
                 // The salesperson is only shown on customer reports and only when one was chosen.
-                if (commercial != null && type == Service.Data.Enum.ThirdPartyFamilyTypeEnum.CUSTOMER)
+                if (commercial != null && type == MiteNia.Gestion.Service.Data.Enum.ThirdPartyFamilyTypeEnum.CUSTOMER)
                 {
                     row.Commercial = commercial.Name;
                 }

@@ -61,11 +61,11 @@ namespace MiteNia.WPF.Gestion.ViewModel
             if (Other == null) return;
             // Add actions keep the sign. Every other action makes the line negative, and the tax
             // follows that sign.
-            int sign = Other.ActionId == Service.Data.Enum.ActionEnum.Add ? 1 : -1;
+            int sign = Other.ActionId == MiteNia.Gestion.Service.Data.Enum.ActionEnum.Add ? 1 : -1;
             // A percentage applies to the invoice's amount before tax, and Invoice must be set.
             // For example, 10 on an invoice of 500 before tax gives 50, or -50 for a deduction.
             // Any other type uses Value as a fixed amount.
-            WithoutTaxAmount = sign * (Other.TypeId == Service.Data.Enum.TaxeTypeEnum.Percentage ? Invoice.WithoutTaxAmount * Value / 100 : Value);
+            WithoutTaxAmount = sign * (Other.TypeId == MiteNia.Gestion.Service.Data.Enum.TaxeTypeEnum.Rate ? Invoice.WithoutTaxAmount * Value / 100 : Value);
             // With no tax id, TvaAmount keeps its previous value and is still added into Amount.
             if (Other.TavId != null)
             {

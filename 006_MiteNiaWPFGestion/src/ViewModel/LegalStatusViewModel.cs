@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using MiteNia.Common.WPF;
-using Gestion;
 using MiteNia.Gestion.Service.Data;
 using System.ComponentModel.DataAnnotations;
 

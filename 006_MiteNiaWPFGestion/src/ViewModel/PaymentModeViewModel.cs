@@ -1,5 +1,4 @@
 using MiteNia.Gestion.Service.Data;
-using Gestion;
 using MiteNia.Common.WPF;
 using System.Collections.Generic;
 

@@ -6,8 +6,6 @@ using MiteNia.Common.WPF;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
 using MiteNia.WPF.Gestion.Helper;
-using MiteNia.WPF.Gestion.View.BaseItems;
-using MiteNia.WPF.Gestion.View.Logistic;
 using System;
 using System.Collections.Generic;
 using System.Linq;

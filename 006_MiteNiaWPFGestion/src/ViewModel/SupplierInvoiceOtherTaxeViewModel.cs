@@ -79,9 +79,9 @@ namespace MiteNia.WPF.Gestion.ViewModel
             // fixed rate of 2 on quantity 3 gives 6. At invoice level a percentage needs Invoice
             // set, while a fixed rate is the value itself.
             if (ItemId != null)
-                Value = Taxe?.TypeId == TaxeTypeEnum.PERCENT ? (Item?.WithoutTaxAmount ?? 0) * Taxe.Value / 100 : (Item?.Quantity ?? 0) * (Taxe?.Value ?? 0);
+                Value = Taxe?.TypeId == TaxeTypeEnum.Rate ? (Item?.WithoutTaxAmount ?? 0) * Taxe.Value / 100 : (Item?.Quantity ?? 0) * (Taxe?.Value ?? 0);
             else
-                Value = Taxe?.TypeId == TaxeTypeEnum.PERCENT ? (Invoice.WithoutTaxAmount) * (Taxe?.Value ?? 0) / 100 : (Taxe?.Value ?? 0);
+                Value = Taxe?.TypeId == TaxeTypeEnum.Rate ? (Invoice.WithoutTaxAmount) * (Taxe?.Value ?? 0) / 100 : (Taxe?.Value ?? 0);
         }
         public SupplierInvoiceOtherTaxeViewModel()
         {
