@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using MiteNia.Common.WPF;
-using Gestion;
 using MiteNia.Gestion.Service.Data;
 using System.ComponentModel.DataAnnotations;
-using MiteNia.Common.Exceptions;
 
 namespace MiteNia.WPF.Gestion.ViewModel
 {

@@ -6,16 +6,11 @@ using MiteNia.Common.Events;
 using MiteNia.Common.Pattern;
 using MiteNia.Common.Util;
 using MiteNia.Common.WPF;
-using MiteNia.Gestion.Service.CommonService.Enum;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
 using MiteNia.Gestion.Service.Inputs;
-using MiteNia.WPF.Gestion.Common.ControlWPF;
 using MiteNia.WPF.Gestion.Helper;
 using MiteNia.WPF.Gestion.Reporting.Data;
-using MiteNia.WPF.Gestion.Reporting.Enum;
-using MiteNia.WPF.Gestion.User.ChildWindow;
-using MiteNia.WPF.Gestion.User.UserControlPreview.ProductPreview;
 using MiteNia.WPF.Gestion.ViewModel.Import;
 using MiteNia.WPF.Gestion.Views;
 using MiteNia.WPF.Gestion.Views.Dialog;
@@ -351,7 +346,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_WPF_Gestion, ex);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
             }
             // The catch swallows every exception, so the overlay is always removed.
             HideModal();
@@ -372,7 +367,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_WPF_Gestion, ex);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
             // This runs after a refusal, a success or a logged error alike.
@@ -412,7 +407,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_WPF_Gestion, ex);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
             }
             EndLoading();
 
@@ -452,7 +447,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_WPF_Gestion, ex);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
             }
             HideModal();
         }
@@ -513,7 +508,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_WPF_Gestion, ex);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             EndLoading();
@@ -567,7 +562,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_WPF_Gestion, ex);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError(ex.Message);
             }
             EndLoading();
@@ -627,7 +622,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_WPF_Gestion, ex);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError(ex.Message);
             }
             EndLoading();
@@ -728,7 +723,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_WPF_Gestion, ex);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
             EndLoading();
@@ -809,18 +804,18 @@ namespace MiteNia.WPF.Gestion.ViewModel
             // An event without a model is ignored.
             if (e.Model == null) return;
 
-            if (e.Action == Common.Events.EventAction.Add)
+            if (e.Action == MiteNia.Common.Events.EventAction.Added)
             {
                 // An added product is appended to the page shown, whatever the filters.
                 ProductsList.Add(new ProductViewModel(e.Model));
             }
-            else if (e.Action == Common.Events.EventAction.Update)
+            else if (e.Action == MiteNia.Common.Events.EventAction.Updated)
             {
                 var lLine = ProductsList.FirstOrDefault(c => c.Id == e.Model.Id);
                 if (lLine != null)
                     lLine.Product = e.Model;
             }
-            else if (e.Action == Common.Events.EventAction.Delete)
+            else if (e.Action == MiteNia.Common.Events.EventAction.Deleted)
             {
                 var lLine = ProductsList.FirstOrDefault(c => c.Id == e.Model.Id);
                 if (lLine != null)
@@ -863,7 +858,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.MiteNia_WPF_Gestion, ex);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
             }
         }
 
