@@ -146,6 +146,7 @@ namespace MiteNia.Paie.Service
                     // SaveCompanyBankAsync are caught there and do not fail the company save.
                     foreach (var item in company.CompanyBanks)
                     {
+                        item.CompanyId = company.Id;
                         await this.SaveCompanyBankAsync(item);
                     }
                 }
