@@ -3187,8 +3187,12 @@ CREATE PROCEDURE ps_smp_employee_work_stoping_i (
 )
 BEGIN
     DECLARE vId CHAR(36) DEFAULT IF(Id IS NULL OR Id = '00000000-0000-0000-0000-000000000000', UUID(), Id);
-    INSERT INTO smp_employee_work_stoping (Id, EmployeeId, SituationId, StartDate, ExpectedDate, DeclarationDate, EndDate, Observation, BulletinId)
-    VALUES (vId, EmployeeId, SituationId, StartDate, ExpectedDate, DeclarationDate, EndDate, Observation, BulletinId);
+    DECLARE vOldSituationId INT;
+    -- The stoppage keeps the employee's situation before it and puts the employee in its own.
+    SELECT e.SituationId INTO vOldSituationId FROM smp_employee e WHERE e.Id = EmployeeId;
+    INSERT INTO smp_employee_work_stoping (Id, EmployeeId, SituationId, OldSituationId, StartDate, ExpectedDate, DeclarationDate, EndDate, Observation, BulletinId)
+    VALUES (vId, EmployeeId, SituationId, vOldSituationId, StartDate, ExpectedDate, DeclarationDate, EndDate, Observation, BulletinId);
+    UPDATE smp_employee e SET e.SituationId = SituationId, e.ReleaseDate = StartDate WHERE e.Id = EmployeeId;
     SELECT t.Id FROM smp_employee_work_stoping t WHERE t.Id = vId;
 END$$
 DELIMITER ;
