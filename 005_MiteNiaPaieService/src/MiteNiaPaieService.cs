@@ -179,7 +179,8 @@ namespace MiteNia.Paie.Service
                 bulletin.AdditionalHoursList = (await _miteNiaPaieDalService.Instance.GetAdditionalHourssAsync(bulletin.Id, null, null)).ToAdditionalHourssList();
                 bulletin.IndemnityBonusList = (await _miteNiaPaieDalService.Instance.GetSettingIndemnityBonusEmployeesAsync(bulletin.Id)).ToSettingIndemnityBonusEmployeesList();
                 bulletin.SocialOrganizationsList = (await _miteNiaPaieDalService.Instance.GetSettingSocialOrganizationEmployeesAsync(bulletin.Id)).ToSettingSocialOrganizationEmployeesList();
-                bulletin.BulletinPayment = payments?.Where(a => a.BulletinId == bulletin.Id).ToList().ToBulletinPaymentsList()?.FirstOrDefault();
+                // The payment state gives an unpaid payslip a line with the empty Id; only a stored payment is kept.
+                bulletin.BulletinPayment = payments?.Where(a => a.BulletinId == bulletin.Id && a.Id != Guid.Empty).ToList().ToBulletinPaymentsList()?.FirstOrDefault();
             }
 
             return bulletins;

@@ -145,6 +145,83 @@ namespace MiteNia.Tests
             Assert.Equal(1150, march.IncomeTax);
             Assert.NotEmpty(Ok(await s.GetAllStaticsAsync(f.March.Id, f.Year.Id)));
         }
+        [Fact]
+        public async Task A_folder_exported_to_a_backup_comes_back_whole_after_its_deletion()
+        {
+            var s = _db.Service;
+            var f = await MarchPayslipsAsync(2042);
+            var profile = Ok(await s.GetSettingProfilesAsync(f.Company.Id)).Single();
+            Ok(await s.SaveSettingCnssAsync(new SettingCnss { ProfileId = profile.Id, AffiliateNumber = "4242", AnnualCeiling = 72000 }));
+            var slip = f.Slips.Single(b => b.EmployeeId == f.Staff[0].Id);
+            slip.NetSalary = 7000;
+            slip.Cnss = new BulletinCnss { AmoWage = 203.4 };
+            Ok(await s.SaveEmployeeBulletinAsync(slip));
+            Ok(await s.SaveLoanListAsync(new List<Loan> { new Loan { EmployeeId = f.Staff[1].Id, Date = new DateTime(2042, 1, 5), Amount = 900, TypeId = LoanEnum.Advance } }));
+
+            var backup = await s.GenerateBackupAsync(f.Company.Id);
+            Ok(await s.DeleteCompanyAsync(f.Company.Id));
+            Assert.Empty(Ok(await s.GetEmployeesAsync(null, f.Company.Id)));
+            await s.RestoreFromBackupAsync(backup);
+
+            Assert.Equal(f.Company.Name, Ok(await s.GetCompanysAsync(f.Company.Id)).Single().Name);
+            Assert.Equal(f.Staff.Select(e => e.Number).OrderBy(n => n), Ok(await s.GetEmployeesAsync(null, f.Company.Id)).Select(e => e.Number).OrderBy(n => n));
+            var restoredProfile = Ok(await s.GetSettingProfilesAsync(f.Company.Id)).Single();
+            Assert.Equal("4242", Ok(await s.GetSettingCnsssAsync(restoredProfile.Id)).Single().AffiliateNumber);
+            var year = Ok(await s.GetCompanyExercicesAsync(f.Company.Id, true)).Single();
+            Assert.Equal(12, Ok(await s.GetCompanyExercicePeriodsAsync(year.Id)).Count);
+            var slips = Ok(await s.GetEmployeeBulletinsAsync(exerciceId: year.Id));
+            Assert.Equal(2, slips.Count);
+            Assert.Equal(7000, slips.Single(b => b.Id == slip.Id).NetSalary);
+            Assert.Equal(203.4, Ok(await s.GetBulletinCnsssAsync(f.March.Id)).Single(c => c.BulletinId == slip.Id).AmoWage);
+            Assert.Equal(900, Ok(await s.GetLoansAsync(null, f.Staff[1].Id, null, null)).Single().Amount);
+        }
+        [Fact]
+        public async Task New_payslips_keep_the_fixed_indemnities_of_the_last_one_and_an_import_skips_unknown_numbers()
+        {
+            var s = _db.Service;
+            var f = await MarchPayslipsAsync(2043);
+            var profile = Ok(await s.GetSettingProfilesAsync(f.Company.Id)).Single();
+            var fixedOne = Ok(await s.SaveSettingIndemnityBonusAsync(new SettingIndemnityBonus { ProfileId = profile.Id, Type = IndemnityBonusTypeEnum.INDEMNITY, Designation = "Panier" })).Single();
+            var share = Ok(await s.SaveSettingIndemnityBonusAsync(new SettingIndemnityBonus { ProfileId = profile.Id, Type = IndemnityBonusTypeEnum.BONUS, Designation = "Rendement", PercentageBaseSalary = 10 })).Single();
+            var slip = f.Slips.Single(b => b.EmployeeId == f.Staff[0].Id);
+            slip.IndemnityBonusList = new List<SettingIndemnityBonusEmployee>
+            {
+                new SettingIndemnityBonusEmployee { IndemnityBonusId = fixedOne.Id, Value = 250, IsActivated = true },
+                new SettingIndemnityBonusEmployee { IndemnityBonusId = share.Id, Value = 800, IsActivated = true }
+            };
+            Ok(await s.SaveEmployeeBulletinAsync(slip));
+
+            var periods = Ok(await s.GetCompanyExercicePeriodsAsync(f.Year.Id));
+            var april = periods.Single(p => p.Months == MonthsEnum.April);
+            Ok(await s.CreateEmployeeBulletinListAsync(new BulletinCreation
+            {
+                ExerciceId = f.Year.Id, CompanyId = f.Company.Id, PeriodId = april.Id, PaymentType = PaymentTypeEnum.MONTHLY, Order = 1,
+                StartDate = new DateTime(2043, 4, 1), EndDate = new DateTime(2043, 4, 30),
+                BulletinModeCreation = BulletinModeCreationEnum.Manual, BulletinBaseCreation = BulletinBaseCreationEnum.Last,
+                EmployeeIdsList = new List<Guid> { f.Staff[0].Id }
+            }));
+            var aprilSlip = Ok(await s.GetEmployeeBulletinsAsync(periodId: april.Id, details: true)).Single();
+            var kept = aprilSlip.IndemnityBonusList.Single();
+            Assert.Equal((fixedOne.Id, 250d), (kept.IndemnityBonusId, kept.Value));
+
+            var may = periods.Single(p => p.Months == MonthsEnum.May);
+            Ok(await s.SaveAdditionalHoursTypeAsync(new AdditionalHoursType { Designation = "Jour 2043", Rate = 25 })).Single();
+            Ok(await s.CreateEmployeeBulletinListAsync(new BulletinCreation
+            {
+                ExerciceId = f.Year.Id, CompanyId = f.Company.Id, PeriodId = may.Id, PaymentType = PaymentTypeEnum.MONTHLY, Order = 1,
+                StartDate = new DateTime(2043, 5, 1), EndDate = new DateTime(2043, 5, 31), BulletinModeCreation = BulletinModeCreationEnum.Excel,
+                CreationEmployees = new List<BulletinCreationEmployee>
+                {
+                    new BulletinCreationEmployee { EmployeeNumber = f.Staff[1].Number, NumberOfDays = 22, AdditionalHours25 = 6, Indemnites = new Dictionary<Guid, double> { [fixedOne.Id] = 300, [share.Id] = 0 } },
+                    new BulletinCreationEmployee { EmployeeNumber = "NOBODY", NumberOfDays = 26 }
+                }
+            }));
+            var maySlip = Ok(await s.GetEmployeeBulletinsAsync(periodId: may.Id, details: true)).Single();
+            Assert.Equal((f.Staff[1].Id, 22d), (maySlip.EmployeeId, maySlip.NumberOfDays));
+            Assert.Equal(300, maySlip.IndemnityBonusList.Single().Value);
+            var hours = Ok(await s.GetAdditionalHourssAsync(maySlip.Id, null, null)).Single();
+            Assert.Equal((25d, 6d), (Ok(await s.GetAdditionalHoursTypesAsync()).Single(t => t.Id == hours.TypeId).Rate, hours.Number));
+        }
     }
 
     internal static class TestExtensions
