@@ -121,8 +121,9 @@ namespace MiteNia.Tests
 
             Assert.Equal(316.4, Ok(await s.GetBulletinCnsssAsync(f.March.Id)).Sum(c => c.AmoWage), 3);
             Assert.Equal(316.4, Ok(await s.GetBulletinCnsssAsync(null, f.Year.Id)).Sum(c => c.AmoWage), 3);
-            var tax = Ok(await s.GetIncomeTaxStateAsync(null, null, f.Year.Id, null));
+            var tax = Ok(await s.GetIncomeTaxStateAsync(null, null, f.Year.Id, null, true));
             Assert.Equal(900, tax.Single(t => t.EmployeeId == f.Staff[0].Id).IncomeTax);
+            Assert.Equal(540, tax.Single(t => t.EmployeeId == f.Staff[0].Id).SocialOrganizationsList.Single().SalaryShare);
             Assert.Equal(1150, tax.Sum(t => t.IncomeTax));
             Assert.Equal(840, Ok(await s.GetOrganisationsStatesAsync(f.Company.Id, new DateTime(2041, 1, 1), new DateTime(2041, 12, 31))).Sum(o => o.SalaryShare));
             Assert.Equal(840, Ok(await s.GetJournalSocialsAsync(f.Year.Id, f.March.Id)).Single(j => j.Designation == "CIMR").SalaryShare);
@@ -143,7 +144,11 @@ namespace MiteNia.Tests
             var march = Ok(await s.GetStaticsAsync(f.Year.Id)).Where(m => m.GrossSalary > 0).Single();
             Assert.Equal(14000, march.GrossSalary);
             Assert.Equal(1150, march.IncomeTax);
-            Assert.NotEmpty(Ok(await s.GetAllStaticsAsync(f.March.Id, f.Year.Id)));
+            Assert.True((await s.ValidateEmployeeBulletinAsync(f.Slips.Single(b => b.EmployeeId == f.Staff[1].Id).Id, false)).IsOperationSuccess);
+            Assert.Equal(9000, Ok(await s.GetStaticsAsync(f.Year.Id)).Sum(m => m.GrossSalary));
+            var stats = Ok(await s.GetAllStaticsAsync(f.March.Id, f.Year.Id));
+            Assert.Equal(316.4, stats.Single(i => i.Type == "Social" && i.Designation == "AMO").Value, 3);
+            Assert.Equal(1680, stats.Single(i => i.Type == "Social" && i.Designation == "CIMR").Value);
         }
         [Fact]
         public async Task A_folder_exported_to_a_backup_comes_back_whole_after_its_deletion()
