@@ -55,6 +55,10 @@ namespace MiteNia.Tests
             Assert.Empty(Ok(await s.GetEmployeesWithOutBulletinAsync(f.March.Id, PaymentTypeEnum.MONTHLY, 1, f.Company.Id)));
             var slip = f.Slips.Single(b => b.EmployeeId == f.Staff[0].Id);
             var other = f.Slips.Single(b => b.EmployeeId == f.Staff[1].Id);
+            var tag = Ok(await s.SaveEmployeeTagAsync(new EmployeeTag { Name = "Tag 2040" })).Single();
+            f.Staff[0].Tags = new[] { tag.Id };
+            Ok(await s.SaveEmployeeAsync(f.Staff[0]));
+            Assert.Equal(new[] { slip.Id }, Ok(await s.GetEmployeeBulletinsAsync(periodId: f.March.Id, tagId: tag.Id)).Select(b => b.Id));
             var nav = Ok(await s.GetEmployeeBulletinNavigation(slip.Id)).Single();
             Assert.Contains(other.Id, new[] { nav.Previous, nav.Next });
 
