@@ -1,5 +1,4 @@
 using MiteNia.WPF.Gestion.ViewModel;
-using MiteNia.WPF.Gestion.Views.ParentViews.Dialog;
 using System;
 using System.Windows;
 using System.Windows.Controls;
