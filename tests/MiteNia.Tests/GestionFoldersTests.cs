@@ -26,6 +26,14 @@ namespace MiteNia.Tests
         }
 
         [Fact]
+        public void CreateDatabaseIfNotExiste_restores_the_shipped_database_once()
+        {
+            Assert.True(_db.Created);
+            Assert.True(DBConfig.CheckDatabaseExists("MITENIA_GESTION"));
+            Assert.True(_db.Service.CreateDatabaseIfNotExiste());
+        }
+
+        [Fact]
         public async Task Folder_is_created_with_its_fiscal_year_listed_and_deleted()
         {
             var s = _db.Service;
