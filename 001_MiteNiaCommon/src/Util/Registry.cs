@@ -37,9 +37,9 @@ namespace MiteNia.Common.Util
         {
 
             // CreateSubKey opens the key or creates it if absent, so a missing key never makes the
-            // read fail.
-            RegistryKey registry = UserRegkey.CreateSubKey(RegistryGlobalPath);
-            object obj = registry.GetValue(key);
+            // read fail; where there is no registry (not Windows) the hive is null and so is the read.
+            RegistryKey registry = UserRegkey?.CreateSubKey(RegistryGlobalPath);
+            object obj = registry?.GetValue(key);
 
             // A missing value gives default(TModel). A stored value of another type makes the cast
             // throw.

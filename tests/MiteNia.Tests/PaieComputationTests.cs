@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using MiteNia.Paie.Service;
+using MiteNia.Paie.Service.Data;
+using MiteNia.Paie.Service.Data.Enum;
+using MiteNia.WPF.Paie.ViewModel;
+using Xunit;
+using Xunit.Abstractions;
+using static MiteNia.Tests.PaieFolder;
+using PaieContext = MiteNia.WPF.Paie.AppContext;
+
+namespace MiteNia.Tests
+{
+    /// <summary>
+    /// #24: the payroll program's own computation (the payslip view model's activity chain) and declaration files,
+    /// run on settings, employees and periods saved through the service.
+    /// </summary>
+    [Collection("Paie")]
+    public class PaieComputationTests
+    {
+        private readonly PaieDatabase _db;
+        private readonly ITestOutputHelper _out;
+
+        public PaieComputationTests(PaieDatabase db, ITestOutputHelper o)
+        {
+            _db = db; _out = o;
+        }
+
+        /// <summary>
+        /// A folder of the given year with a settings profile filled as the settings screen fills it (26 days of 8 hours,
+        /// CNSS and AMO at the legal rates, 30000 of yearly professional-expense ceiling, 500 a year per dependant,
+        /// the yearly income-tax bands) and the program's context opened on it, as the folder list opens it.
+        /// </summary>
+        private async Task<(Company Company, CompanyExercice Year, CompanyExercicePeriod March, SettingProfile Profile, EmployeeRegime Regime)> OpenFolderAsync(int year)
+        {
+            var s = _db.Service;
+            var company = await PaieFolder.CreateAsync(s, year);
+            var exercice = Ok(await s.GetCompanyExercicesAsync(company.Id, true)).Single();
+            var march = Ok(await s.GetCompanyExercicePeriodsAsync(exercice.Id, true)).Single();
+            var profile = Ok(await s.GetSettingProfilesAsync(company.Id)).Single();
+            var p = profile.Id;
+            var regime = Ok(await s.SaveEmployeeRegimeAsync(new EmployeeRegime { Name = "Salarié " + year })).Single();
+            Ok(await s.SaveSettingBasisAsync(new SettingBasis { ProfileId = p, HoursPerDay = 8, DaysPerMonths = 26, NumberOfHolidayPeerMounths = 1.5 }));
+            Ok(await s.SaveSettingCnssAsync(new SettingCnss
+            {
+                ProfileId = p, AffiliateNumber = "7654321", AnnualCeiling = 72000, ShortTermSalaryBenefit = 4.48, ShortTermEmployeeBenefit = 8.98,
+                JobLostSalaryTax = 0.19, JobLostEmployerTax = 0.38, FamilyAllowances = 6.4, ProfessionalTraining = 1.6,
+                HasAmo = true, AmoWage = 2.26, AmoEmployer = 2.26, AmoSolidarity = 1.85
+            }));
+            Ok(await s.SaveSettingIncomeTaxParamsAsync(new SettingIncomeTaxParams { ProfileId = p, CeilingFreshDeduction = 30000, FamilyAllowanceDeduction = 500 }));
+            var from = new DateTime(year, 1, 1);
+            var to = new DateTime(year, 12, 31);
+            Ok(await s.SaveSettingIncomeTaxRateBandListAsync(new List<SettingIncomeTaxRateBand>
+            {
+                new SettingIncomeTaxRateBand { ProfileId = p, Start = 0, End = 40000, Rate = 0, From = from, To = to },
+                new SettingIncomeTaxRateBand { ProfileId = p, Start = 40000.01, End = 60000, Rate = 10, DeductAmount = 4000, From = from, To = to },
+                new SettingIncomeTaxRateBand { ProfileId = p, Start = 60000.01, End = 80000, Rate = 20, DeductAmount = 10000, From = from, To = to },
+                new SettingIncomeTaxRateBand { ProfileId = p, Start = 80000.01, End = 100000, Rate = 30, DeductAmount = 18000, From = from, To = to },
+                new SettingIncomeTaxRateBand { ProfileId = p, Start = 100000.01, End = 180000, Rate = 34, DeductAmount = 22000, From = from, To = to },
+                new SettingIncomeTaxRateBand { ProfileId = p, Start = 180000.01, End = 100000000, Rate = 37, DeductAmount = 27400, From = from, To = to }
+            }));
+            Ok(await s.SaveSettingProRateBandAsync(new SettingProRateBand { ProfileId = p, RegimeId = regime.Id, Max = 78000, Rate = 35 }));
+            Ok(await s.SaveSettingProRateBandAsync(new SettingProRateBand { ProfileId = p, RegimeId = regime.Id, Max = 100000000, Rate = 25 }));
+            Ok(await s.SaveSettingOptionsAsync(new SettingOptions { ProfileId = p, SeniorityAuto = true, HoursSupAuto = true, RegularizationTypeId = RegularizationTypeEnum.Annual }));
+
+            // As FolderListViewModel.Open sets the context; the settings profile has an internal setter only.
+            var ctx = PaieContext.Current;
+            ctx.Company = company;
+            ctx.Exercice = exercice;
+            ctx.Period = march;
+            ctx.User = new User { IsAdmin = true };
+            typeof(PaieContext).GetProperty("SettingProfile", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ctx, profile);
+            return (company, exercice, march, profile, regime);
+        }
+
+        private async Task<EmployeeBulletin> MarchSlipAsync(CompanyExercice year, CompanyExercicePeriod march, Employee employee)
+        {
+            var s = _db.Service;
+            Ok(await s.CreateEmployeeBulletinListAsync(new BulletinCreation
+            {
+                ExerciceId = year.Id, CompanyId = year.CompanyId, PeriodId = march.Id, PaymentType = PaymentTypeEnum.MONTHLY, Order = 1,
+                StartDate = new DateTime(year.StartDate.Value.Year, 3, 1), EndDate = new DateTime(year.StartDate.Value.Year, 3, 31),
+                BulletinModeCreation = BulletinModeCreationEnum.Manual, BulletinBaseCreation = BulletinBaseCreationEnum.Last,
+                EmployeeIdsList = new List<Guid> { employee.Id }
+            }));
+            return Ok(await s.GetEmployeeBulletinsAsync(periodId: march.Id)).Single(b => b.EmployeeId == employee.Id);
+        }
+
+        /// <summary>The payslip screen's computation, as the payslip list runs it: the slip handed over, Calculate (load, chain, save).</summary>
+        private static async Task<EmployeeBulletinViewModel> CalculateAsync(EmployeeBulletin slip)
+        {
+            PaieContext.Items["SelectedEmployeeBulletin"] = slip;
+            var vm = new EmployeeBulletinViewModel();
+            await vm.Calculate();
+            return vm;
+        }
+
+        [Fact]
+        public async Task A_months_payslip_is_computed_from_the_settings_and_saved()
+        {
+            var s = _db.Service;
+            var f = await OpenFolderAsync(2044);
+            var transport = Ok(await s.SaveSettingIndemnityBonusAsync(new SettingIndemnityBonus { ProfileId = f.Profile.Id, Type = IndemnityBonusTypeEnum.INDEMNITY, Designation = "Transport" })).Single();
+            var prime = Ok(await s.SaveSettingIndemnityBonusAsync(new SettingIndemnityBonus { ProfileId = f.Profile.Id, Type = IndemnityBonusTypeEnum.BONUS, Designation = "Prime", IsIrTaxable = true, IsCnssTaxable = true })).Single();
+            var overtime = Ok(await s.SaveAdditionalHoursTypeAsync(new AdditionalHoursType { Designation = "HS 25% 2044", Rate = 25 })).Single();
+            var employee = new Employee
+            {
+                CompanyId = f.Company.Id, SettingProfileId = f.Profile.Id, RegimeId = f.Regime.Id, FirstName = "Nadia", LastName = "Bennani", CNSS = "100200300",
+                BaseSalary = 7800, PaymentTypeId = PaymentTypeEnum.MONTHLY, ContratTypeId = EmployeeContratTypeEnum.PERMANENT,
+                EntryDate = new DateTime(2040, 1, 1), DeductionsNumber = 2
+            };
+            Ok(await s.SaveEmployeeAsync(employee));
+            var slip = await MarchSlipAsync(f.Year, f.March, employee);
+            // The worked days and the fixed salary as the payslip carries them once entered (a slip made from the last one).
+            slip.NumberOfDays = 26;
+            slip.FixSalary = 7800;
+            slip.AdditionalHoursList = new List<AdditionalHours> { new AdditionalHours { TypeId = overtime.Id, Date = new DateTime(2044, 3, 10), Number = 8 } };
+            slip.IndemnityBonusList = new List<SettingIndemnityBonusEmployee>
+            {
+                new SettingIndemnityBonusEmployee { IndemnityBonusId = transport.Id, Value = 300, IsActivated = true },
+                new SettingIndemnityBonusEmployee { IndemnityBonusId = prime.Id, Value = 500, IsActivated = true }
+            };
+            Ok(await s.SaveEmployeeBulletinAsync(slip));
+
+            var vm = await CalculateAsync(Ok(await s.GetEmployeeBulletinsAsync(slip.Id)).Single());
+
+            // base 7800 x 26 / 26 days = 7800; hourly 7800 / (26 x 8) = 37.50, 8 h at +25% = 375;
+            // seniority 4 years 3 months (2040-01-01 to 2044-03-31) = 5% of (7800 + 375) = 408.75
+            Assert.Equal(7800, vm.BaseSalary);
+            Assert.Equal(375, vm.AdditionalHoursAmount);
+            Assert.Equal(408.75, vm.SeniorityAmount);
+            // taxable gross 7800 + 375 + 408.75 + the taxable bonus 500 = 9083.75
+            Assert.Equal(9083.75, vm.TaxableGrossSalary, 2);
+            // CNSS on the ceiling 72000 / 12 = 6000: employee 4.48% = 268.80 + 0.19% = 11.40; employer 8.98% = 538.80 + 0.38% = 22.80;
+            // uncapped 9083.75: family allowances 6.4% = 581.36, training 1.6% = 145.34; AMO 2.26% = 205.29 each side, solidarity 1.85% = 168.05
+            Assert.Equal(268.8, vm.Cnss.ShortTermSalaryBenefit, 2);
+            Assert.Equal(11.4, vm.Cnss.JobLostSalaryTax, 2);
+            Assert.Equal(538.8, vm.Cnss.ShortTermEmployeeBenefit, 2);
+            Assert.Equal(581.36, vm.Cnss.FamilyAllowances, 2);
+            Assert.Equal(145.34, vm.Cnss.ProfessionalTraining, 2);
+            Assert.Equal(205.29, vm.Cnss.AmoWage, 2);
+            Assert.Equal(168.05, vm.Cnss.AmoSolidarity, 2);
+            // employee 268.80 + 11.40 + 205.29 = 485.49; employer 538.80 + 22.80 + 581.36 + 145.34 + 205.29 + 168.05 = 1661.64
+            Assert.Equal(485.49, vm.TotalWageShare, 2);
+            Assert.Equal(1661.64, vm.TotalEmployerContribution, 2);
+            // professional expenses: 9083.75 > 78000 / 12, so 25% = 2270.94 (under the 30000 / 12 = 2500 ceiling)
+            Assert.Equal(2270.94, vm.ProfessionalAbatementFee);
+            // taxable net 8583.75 - 485.49 - 2270.94 + 500 = 6327.32; x 12 = 75927.81 falls in the 20% band (deduction 10000 a year):
+            // 6327.32 x 20% - 10000 / 12 - 2 dependants x 500 / 12 = 1265.46 - 833.33 - 83.33 = 348.80
+            Assert.Equal(6327.32, vm.TaxableNetSalary, 2);
+            Assert.Equal(348.8, vm.IncomeTax);
+            // net 8583.75 - 485.49 - 348.80 = 7749.46, + transport 300 + bonus 500 = 8549.46, rounded up to 8550 (0.54)
+            Assert.Equal(8550, vm.NetSalary);
+            Assert.Equal(0.54, vm.Round, 2);
+            // gross 7800 + 375 + 408.75 + transport 300 + bonus 500 = 9383.75 (seniority counted once, though it also stands among the bonuses)
+            Assert.Equal(9383.75, vm.GrossSalary, 2);
+
+            var saved = Ok(await s.GetEmployeeBulletinsAsync(slip.Id)).Single();
+            Assert.Equal(8550, saved.NetSalary);
+            Assert.Equal(348.8, saved.IncomeTax);
+            Assert.Equal(205.29, Ok(await s.GetBulletinCnsssAsync(f.March.Id)).Single(c => c.BulletinId == slip.Id).AmoWage, 2);
+        }
+    }
+}
