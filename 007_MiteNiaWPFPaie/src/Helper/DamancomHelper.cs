@@ -261,8 +261,8 @@ namespace MiteNia.WPF.Paie.Helper
                 N_T_Enfants = line.Substring(22, 6).ToInt(),
                 N_T_AF_A_Payer = line.Substring(28, 12).ToDouble(),
                 N_T_AF_A_Deduire = line.Substring(40, 12).ToDouble(),
-                N_T_AF_Net_A_Payer = line.Substring(62, 12).ToDouble(),
-                N_T_Num_Imma = line.Substring(74, 15).ToDouble(),
+                N_T_AF_Net_A_Payer = line.Substring(52, 12).ToDouble(),
+                N_T_Num_Imma = line.Substring(64, 15).ToDouble(),
             };
 
             return result;
