@@ -57,6 +57,10 @@ namespace MiteNia.Gestion.Service.Interface
         [OperationContract]
         Task<ServiceMessage<Customer>> DeleteCustomerAsync(int id);
         [OperationContract]
+        Task<ServiceMessage<CustomerHave>> DeleteCustomerHaveAsync(int Id);
+        [OperationContract]
+        Task<ServiceMessage<CustomerInvoiceOtherExpense>> DeleteCustomerInvoiceOtherExpenseAsync(int Id);
+        [OperationContract]
         Task<ServiceMessage<CustomerHaveItem>> DeleteCustomerHaveItemAsync(int id, int? userId);
         System.Threading.Tasks.Task<ServiceMessage<CustomerInvoice>> DeleteCustomerInvoiceAsync(int id);
         System.Threading.Tasks.Task<ServiceMessage<CustomerInvoiceItem>> DeleteCustomerInvoiceItemAsync(int id, int? userId = null);
@@ -186,7 +190,13 @@ namespace MiteNia.Gestion.Service.Interface
         [OperationContract]
         Task<ServiceMessage<CustomerHave>> GetCustomerHavesAsync(int? id = null, string keyword = null, DateTime? startDate = null, DateTime? endDate = null, int? customerId = null, int? statusId = null, int? exerciceId = null, int? invoiceId = null, int? companyId = null, int page = 1, int size = 200);
         [OperationContract]
+        Task<ServiceMessage<CustomerInvoice>> GetCustomerInvoicesAsync(int? id = null, string keyword = null, DateTime? startDate = null, DateTime? endDate = null, int? customerId = null, int? commercialId = null, int? statusId = null, int? exerciceId = null, int? quotationId = null, int? orderId = null, int? deliveryId = null, int? companyId = null, int page = 1, int size = 200);
+        [OperationContract]
         Task<ServiceMessage<CustomerInvoiceItem>> GetCustomerInvoiceItemsAsync(int? id = null, int? invoiceId = null);
+        [OperationContract]
+        Task<ServiceMessage<CustomerInvoiceOtherExpense>> GetCustomerInvoiceOtherExpensesAsync(int invoiceId);
+        [OperationContract]
+        Task<ServiceMessage<CustomerInvoiceOtherTaxe>> GetCustomerInvoiceOtherTaxesAsync(int? id = null, int? invoiceId = null);
         [OperationContract]
         Task<ServiceMessage<CustomerOrderItem>> GetCustomerOrderItemsAsync(int? id = null, int? orderId = null);
         [OperationContract]
