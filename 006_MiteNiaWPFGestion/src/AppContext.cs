@@ -2933,5 +2933,176 @@ namespace MiteNia.WPF.Gestion
         }
         #endregion
 
+        /// <summary>
+        /// GetProductSuggestion
+        /// </summary>
+        internal async Task<List<Suggestion>> GetProductSuggestion(int customerId)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.GetProductSuggestion(customerId);
+                if (message.IsOperationSuccess && null != message.List)
+                    return message.List;
+                throw new MiteNiaNonLoadException(message.ErrorMessage);
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// GetCustomerInvoicesAsync
+        /// </summary>
+        internal async Task<ServiceMessage<CustomerInvoice>> GetCustomerInvoicesAsync(int? id = null, string keyword = null, DateTime? startDate = null, DateTime? endDate = null, int? customerId = null, int? commercialId = null, int? statusId = null, int? exerciceId = null, int? quotationId = null, int? orderId = null, int? deliveryId = null, int? companyId = null, int page = 1, int size = 200)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.GetCustomerInvoicesAsync(id, keyword, startDate, endDate, customerId, commercialId, statusId, exerciceId, quotationId, orderId, deliveryId, companyId, page, size);
+                if (message.IsOperationSuccess && null != message.List)
+                    return message;
+                throw new MiteNiaNonLoadException(message.ErrorMessage);
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// GetCustomerInvoiceOtherExpensesAsync
+        /// </summary>
+        internal async Task<List<CustomerInvoiceOtherExpense>> GetCustomerInvoiceOtherExpensesAsync(int invoiceId)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.GetCustomerInvoiceOtherExpensesAsync(invoiceId);
+                if (message.IsOperationSuccess && null != message.List)
+                    return message.List;
+                throw new MiteNiaNonLoadException(message.ErrorMessage);
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// GetCustomerInvoiceOtherTaxesAsync
+        /// </summary>
+        internal async Task<List<CustomerInvoiceOtherTaxe>> GetCustomerInvoiceOtherTaxesAsync(int? id = null, int? invoiceId = null)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.GetCustomerInvoiceOtherTaxesAsync(id, invoiceId);
+                if (message.IsOperationSuccess && null != message.List)
+                    return message.List;
+                throw new MiteNiaNonLoadException(message.ErrorMessage);
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// DeleteCustomerHaveAsync
+        /// </summary>
+        internal async Task<bool> DeleteCustomerHaveAsync(int Id)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.DeleteCustomerHaveAsync(Id);
+                return message.IsOperationSuccess;
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// DeleteCustomerInvoiceOtherExpenseAsync
+        /// </summary>
+        internal async Task<bool> DeleteCustomerInvoiceOtherExpenseAsync(int Id)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.DeleteCustomerInvoiceOtherExpenseAsync(Id);
+                return message.IsOperationSuccess;
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// GetCustomerOrderItemsAsync
+        /// </summary>
+        internal async Task<List<CustomerOrderItem>> GetCustomerOrderItemsAsync(int? id = null, int? orderId = null)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.GetCustomerOrderItemsAsync(id, orderId);
+                if (message.IsOperationSuccess && null != message.List)
+                    return message.List;
+                throw new MiteNiaNonLoadException(message.ErrorMessage);
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// DeleteCustomerOrderAsync
+        /// </summary>
+        internal async Task<bool> DeleteCustomerOrderAsync(int Id)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.DeleteCustomerOrderAsync(Id);
+                return message.IsOperationSuccess;
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// DeleteCustomerOrderItemAsync
+        /// </summary>
+        internal async Task<bool> DeleteCustomerOrderItemAsync(int id, int? userId = null)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.DeleteCustomerOrderItemAsync(id, userId);
+                return message.IsOperationSuccess;
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// SaveCompanyAsync
+        /// </summary>
+        internal async Task<Company> SaveCompanyAsync(Company company)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.SaveCompanyAsync(company);
+                if (message.IsOperationSuccess && null != message.List)
+                    return message.List.FirstOrDefault();
+                throw new MiteNiaNonSaveException(message.ErrorMessage);
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonSaveException(ex.Message, ex.InnerException);
+            }
+        }
     }
 }

@@ -270,11 +270,11 @@ namespace MiteNia.WPF.Gestion.Helper
                         product.HasStockManagement = (row[7] as string) == "Oui";
                         product.InAccount = row[15] as string;
                         product.OutAccount = row[16] as string;
-                        // Only the exact text "Personnalisé" maps to the inventory category; every
-                        // other value maps to the product category.
+                        // Only the exact text "Personnalisé" maps to the customized category; every
+                        // other value maps to the standard category.
                         product.CategoryId = (row[4] as string) == "Personnalisé" ? 
-                            ProductCategoryEnum.Inventory : 
-                            ProductCategoryEnum.Product;
+                            ProductCategoryEnum.Customized : 
+                            ProductCategoryEnum.Standard;
                         // This is checked against earlier rows only. The duplicate row is still
                         // added to the list, so the error is the only signal.
                         if (result.List.Any(a => !string.IsNullOrEmpty(a.InternalReference) && a.InternalReference.Equals(product.InternalReference, StringComparison.InvariantCultureIgnoreCase)))
@@ -593,7 +593,7 @@ namespace MiteNia.WPF.Gestion.Helper
                             // The parent is resolved later in CheckParentDataAsync.
                             if (!string.IsNullOrEmpty(row[15] as string))
                             {
-                                ((Customer)third).Type = ThirdTypeEnum.Physical;
+                                ((Customer)third).Type = ThirdTypeEnum.Sub;
                                 ((Customer)third).ParentName = row[15] as string;
                                 if (((Customer)third).ParentName.Equals(third.Name, StringComparison.InvariantCultureIgnoreCase))
                                 {
@@ -606,7 +606,7 @@ namespace MiteNia.WPF.Gestion.Helper
                             }
                             else
                             {
-                                ((Customer)third).Type = ThirdTypeEnum.Moral;
+                                ((Customer)third).Type = ThirdTypeEnum.Root;
                             }
 
                             if (!string.IsNullOrEmpty(row[16] as string))
@@ -647,7 +647,7 @@ namespace MiteNia.WPF.Gestion.Helper
                 null :
                 new Address()
                 {
-                    TypeId = AddressTypeEnum.Adress,
+                    TypeId = AddressTypeEnum.BILLING,
                     AdresseLine1 = row[10] as string,
                     AdresseLine2 = row[11] as string,
                     Zip = row[12] as string,
@@ -663,7 +663,7 @@ namespace MiteNia.WPF.Gestion.Helper
         /// </summary>
         internal static async Task CheckParentDataAsync(this ImportResult<Customer> result)
         {
-            var customers = result?.List?.Where(a => a.Type == ThirdTypeEnum.Physical);
+            var customers = result?.List?.Where(a => a.Type == ThirdTypeEnum.Sub);
             if (customers == null || !customers.Any()) return;
 
             foreach (var customer in customers)
@@ -785,7 +785,7 @@ namespace MiteNia.WPF.Gestion.Helper
                 var addresses = await AppContext.Current.GetAddressesAsync(isCustomer ? (int?)third.Id : null, !isCustomer ? (int?)third.Id : null);
                 // The first address of type address or contact is exported. Later ones are
                 // ignored.
-                var adress = addresses?.FirstOrDefault(a => a.TypeId == AddressTypeEnum.Adress || a.TypeId == AddressTypeEnum.Contact);
+                var adress = addresses?.FirstOrDefault(a => a.TypeId == AddressTypeEnum.BILLING || a.TypeId == AddressTypeEnum.ALL);
                 if (adress != null)
                 {
                     worksheet.Cells[start, 11].Value = adress.AdresseLine1;

@@ -27,18 +27,18 @@ namespace MiteNia.WPF.Gestion.Helper
             var path = string.Empty;
             switch (company_perfs.OrderModel)
             {
-                case OrderModelEnum.Light:
+                case OrderModelEnum.UP_WT_TAV:
                     path = "OrderLogoLight.rdlc";
                     break;
-                case OrderModelEnum.Dark:
+                case OrderModelEnum.UP_WT_TAV_TTC:
                     path = "OrderLogo.rdlc";
                     break;
-                case OrderModelEnum.Custom:
+                case OrderModelEnum.CUSTOM:
                     await FileHelper.GetUploadsFileIfNotExist(company_perfs.CustomModelPath, "Rapport");
                     path = Constant.UploadsFolder + @"Rapport\" + company_perfs.CustomModelPath;
                     break;
             }
-            return (isCustomized: company_perfs.OrderModel == OrderModelEnum.Custom, path: path);
+            return (isCustomized: company_perfs.OrderModel == OrderModelEnum.CUSTOM, path: path);
         }
 
         /// <summary>
@@ -131,7 +131,7 @@ namespace MiteNia.WPF.Gestion.Helper
                 row.ItemQuantity = item.Quantity;
                 // Under the HT setting this column shows the price without tax; otherwise it shows
                 // the full unit price. The label set a few lines below follows the same choice.
-                row.ItemWithoutTaxUnitPrice = company_perfs.GetItemPriceType() == ItemPriceTypeEnum.HT ? item.WithoutTaxUnitPrice : item.UnitPrice;
+                row.ItemWithoutTaxUnitPrice = company_perfs.GetItemPriceType() == ItemPriceTypeEnum.WithoutTaxAmount ? item.WithoutTaxUnitPrice : item.UnitPrice;
                 row.ItemUnitPrice = item.UnitPrice;
                 row.ItemDiscount = item.Discount;
                 row.ItemDiscountAmount = item.DiscountAmount;
@@ -145,10 +145,10 @@ namespace MiteNia.WPF.Gestion.Helper
                 {
                     row.OtherExpense = Math.Abs((order as CustomerInvoice).OtherExpense);
                 }
-                row.ItemUnitPriceLabel = company_perfs.GetItemPriceType() == ItemPriceTypeEnum.HT ? "P.U HT" : "P.U TTC";
+                row.ItemUnitPriceLabel = company_perfs.GetItemPriceType() == ItemPriceTypeEnum.WithoutTaxAmount ? "P.U HT" : "P.U TTC";
                 // N3 or N2 is the format string the template applies to amounts, meaning three or
                 // two decimals.
-                row.Precision = (company_perfs.Precision == PrecisionTypeEnum.price ? "N3" : "N2");
+                row.Precision = (company_perfs.Precision == PrecisionTypeEnum.Three ? "N3" : "N2");
                 row.CommissionTitle = commissionTitle;
 
                 if (item.Start.HasValue)
@@ -209,7 +209,7 @@ namespace MiteNia.WPF.Gestion.Helper
                         row.ParentThirdNumber = parent.Number ?? customerOrder.Customer.Id.ToString("FOU-0000");
                         // The first address typed Adress or Both is used, matching the rule for
                         // the third party's own address.
-                        var parentAdresss = (await AppContext.Current.GetAddressesAsync(parent.Id)).FirstOrDefault(a => a.TypeId == AddressTypeEnum.Adress || a.TypeId == AddressTypeEnum.Both);
+                        var parentAdresss = (await AppContext.Current.GetAddressesAsync(parent.Id)).FirstOrDefault(a => a.TypeId == AddressTypeEnum.BILLING || a.TypeId == AddressTypeEnum.ALL);
                         row.ParentThirdAddress = GetInlineAddress(parent, parentAdresss);
                         row.ThirdStatus = parent?.LegalStatus?.Name ?? string.Empty;
                     }
@@ -241,7 +241,7 @@ namespace MiteNia.WPF.Gestion.Helper
                 row.ThirdAddress = string.Empty;
                 if (addresses != null && addresses.Any())
                 {
-                    var adresss = addresses.FirstOrDefault(a => a.TypeId == AddressTypeEnum.Adress || a.TypeId == AddressTypeEnum.Both);
+                    var adresss = addresses.FirstOrDefault(a => a.TypeId == AddressTypeEnum.BILLING || a.TypeId == AddressTypeEnum.ALL);
                     var third = (order is CustomerOrderBase) ? (order as CustomerOrderBase)?.Customer : (order as SupplierOrderBase)?.Supplier;
                     row.ThirdAddress = GetInlineAddress(third, adresss);
                 }
@@ -259,7 +259,7 @@ namespace MiteNia.WPF.Gestion.Helper
             // the item table keeps a fixed height. With 5 items, 14 - 5 % 14 = 9 blank rows are
             // added. With no items, all 14 rows are blank. Custom templates never receive padding
             // rows.
-            if (items.Count() < 14 && company_perfs.OrderModel != OrderModelEnum.Custom)
+            if (items.Count() < 14 && company_perfs.OrderModel != OrderModelEnum.CUSTOM)
             {
                 var rest = 14 - items.Count() % 14;
                 while (rest-- > 0)
@@ -548,7 +548,7 @@ namespace MiteNia.WPF.Gestion.Helper
         /// </summary>
         internal static ItemPriceTypeEnum GetItemPriceType(this CompanyPreferences companyPreferences)
         {
-            return companyPreferences == null ? ItemPriceTypeEnum.HT : companyPreferences.PriceItemTypeId;
+            return companyPreferences == null ? ItemPriceTypeEnum.WithoutTaxAmount : companyPreferences.PriceItemTypeId;
         }
 
         /// <summary>

@@ -10,7 +10,6 @@ using MiteNia.WPF.Gestion.Reporting.Data;
 using MiteNia.WPF.Gestion.ViewModel;
 using WCustomer = MiteNia.Gestion.Service.Data.Customer;
 using WSupplier = MiteNia.Gestion.Service.Data.Supplier;
-using WTax = MiteNia.Gestion.Service.Data.Tax;
 using WProduct = MiteNia.Gestion.Service.Data.Product;
 using WProductMargin = MiteNia.Gestion.Service.Data.ProductSalesMargin;
 using WOrderState = MiteNia.Gestion.Service.Data.OrderState;
@@ -19,14 +18,12 @@ using WPayment = MiteNia.Gestion.Service.Data.CustomerPayment;
 using WPaymentItem = MiteNia.Gestion.Service.Data.PaymentItem;
 using WCustomerOrder = MiteNia.Gestion.Service.Data.CustomerOrder;
 using WCustomerOrderBase = MiteNia.Gestion.Service.Data.CustomerOrderBase;
-using WCustomerDelivery = MiteNia.Gestion.Service.Data.CustomerDelivery;
 using WCustomerInvoice = MiteNia.Gestion.Service.Data.CustomerInvoice;
 using WCustomerHave = MiteNia.Gestion.Service.Data.CustomerHave;
 using WSupplierInvoice = MiteNia.Gestion.Service.Data.SupplierInvoice;
 using WSupplierHave = MiteNia.Gestion.Service.Data.SupplierHave;
 using WProductStatics = MiteNia.Gestion.Service.Data.ProductStatics;
 using WCustomerAdvance = MiteNia.Gestion.Service.Data.CustomerAdvance;
-using WThirdEntry = MiteNia.Gestion.Service.Data.ThirdEntry;
 using WStockMovement = MiteNia.Gestion.Service.Data.StockMovement;
 
 namespace MiteNia.WPF.Gestion.Helper
@@ -462,7 +459,7 @@ namespace MiteNia.WPF.Gestion.Helper
                 // "MOV-0042".
                 row.Number = item.Number ?? item.Id.ToString("MOV-0000");
                 // Outputs are shown as negative quantities; inputs and transfers keep their sign.
-                row.Quantity = item.TypeId == MovementTypeEnum.Output
+                row.Quantity = item.TypeId == MovementTypeEnum.Out
                     ? -1d * item.Quantity
                     : item.Quantity;
                 row.Cmup = item.Cmup;
@@ -475,13 +472,13 @@ namespace MiteNia.WPF.Gestion.Helper
                 // 50 held, an input of 10 gives 60, an output of 10 gives 40, and a transfer
                 // leaves 50 because it only moves goods between warehouses.
                 row.Stock = 0;
-                if (item.TypeId == MovementTypeEnum.Input)
+                if (item.TypeId == MovementTypeEnum.In)
                 {
                     // Inputs are shown against the receiving warehouse.
                     row.Warehouse = warehouse.FirstOrDefault(a => a.Id == item.TargetId)?.Name;
                     row.Stock = item.OldQuantity + item.Quantity;
                 }
-                else if (item.TypeId == MovementTypeEnum.Output)
+                else if (item.TypeId == MovementTypeEnum.Out)
                 {
                     // Outputs are shown against the issuing warehouse.
                     row.Warehouse = warehouse.FirstOrDefault(a => a.Id == item.SourceId)?.Name;

@@ -1,5 +1,5 @@
 using MiteNia.WPF.Gestion.Reporting;
-using MiteNia.WPF.Gestion.Reporting.Data.DataReport;
+using static MiteNia.WPF.Gestion.Reporting.Data.DataReport;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,7 +17,7 @@ namespace MiteNia.WPF.Gestion.Helper
         {
             StockMvtDataTable data = new StockMvtDataTable
             {
-                TableName = nameof(StockMvt),
+                TableName = "StockMvt",
             };
 
             List<MiteNia.Gestion.Service.Data.Product> rapportDetails = await GetStockReportDetailsAsync(keyword, familyId, categoryId, customerId, stockState);

@@ -1,7 +1,7 @@
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
 using MiteNia.WPF.Gestion.Reporting;
-using MiteNia.WPF.Gestion.Reporting.Data.DataReport;
+using static MiteNia.WPF.Gestion.Reporting.Data.DataReport;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,9 +41,9 @@ namespace MiteNia.WPF.Gestion.Helper
                 row.Periode = $"Du {start:dd/MM/yyy} à {end:dd/MM/yyy}";
                 row.Domaine = AppHelper.GetTradeItems().FirstOrDefault(a => a.Value == (int)commission.ItemId)?.Text;
                 // Application starts as the item text and is then always overwritten, either by
-                // the type text for General commissions or by the commission date range.
+                // the type text for permanent commissions or by the commission date range.
                 row.Application = AppHelper.GetTradeItems().FirstOrDefault(a => a.Value == (int)commission.ItemId)?.Text;
-                if (commission.TypeId == TradeCommissionTypeEnum.General)
+                if (commission.TypeId == TradeCommissionTypeEnum.Permanence)
                 {
                     row.Application = AppHelper.GetTradeTypes().FirstOrDefault(a => a.Value == (int)commission.TypeId)?.Text;
                 }
@@ -99,7 +99,7 @@ namespace MiteNia.WPF.Gestion.Helper
                 row.Periode = $"Du {start:dd/MM/yyy} à {end:dd/MM/yyy}";
                 row.Domaine = AppHelper.GetTradeItems().FirstOrDefault(a => a.Value == (int)cItem.Commission.ItemId)?.Text;
                 row.Application = AppHelper.GetTradeItems().FirstOrDefault(a => a.Value == (int)cItem.Commission.ItemId)?.Text;
-                if (cItem.Commission.TypeId == TradeCommissionTypeEnum.General)
+                if (cItem.Commission.TypeId == TradeCommissionTypeEnum.Permanence)
                 {
                     row.Application = AppHelper.GetTradeTypes().FirstOrDefault(a => a.Value == (int)cItem.Commission.TypeId)?.Text;
                 }

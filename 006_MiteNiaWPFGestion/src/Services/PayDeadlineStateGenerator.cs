@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using MiteNia.WPF.Gestion.EDI;
 using MiteNia.WPF.Gestion.Helper;
-using MiteNia.WPF.Gestion.Reporting.Data.DataReport;
+using static MiteNia.WPF.Gestion.Reporting.Data.DataReport;
 
 namespace MiteNia.WPF.Gestion.Services
 {

@@ -319,7 +319,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
                 Number = Assembler.GetNumber("RC"),
             };
-            this.AmountType = PaymentAmountTypeEnum.Normal;
+            this.AmountType = PaymentAmountTypeEnum.Auto;
 
         }
 

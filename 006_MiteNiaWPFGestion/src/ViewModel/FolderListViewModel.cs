@@ -173,7 +173,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                      ?? new MiteNia.Gestion.Service.Data.CompanyPreferences();
             // Global number format: THREE gives "{0:N3}" (1234.5 shows as 1,234.500), anything
             // else "{0:N2}" (1,234.50).
-            Constant.StringFormat = po.Precision == MiteNia.Gestion.Service.Data.Enum.PrecisionTypeEnum.THREE ? "{0:N3}" : "{0:N2}";
+            Constant.StringFormat = po.Precision == MiteNia.Gestion.Service.Data.Enum.PrecisionTypeEnum.Three ? "{0:N3}" : "{0:N2}";
             AppContext.Current.Currency = po.CurrencyId.HasValue
                 ? (await AppContext.Current.GetCurrencysAsync(po.CurrencyId)).FirstOrDefault()
                 : new MiteNia.Gestion.Service.Data.Currency() { Symbol = "DH", Code = "MAD", Name = "Dirham marocain" };

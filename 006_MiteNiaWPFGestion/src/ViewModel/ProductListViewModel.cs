@@ -1,5 +1,4 @@
 using ExcelDataReader;
-using LiveCharts.Defaults;
 using Microsoft.Reporting.WinForms;
 using MiteNia.Common.Communication;
 using MiteNia.Common.Events;
@@ -671,7 +670,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 worksheet.Cells[start, 17].Value = p.OutAccount;
                 // Column 6 is filled only for personalized products with a customer. Columns 1 and
                 // 15 are never written.
-                if (p.CustomerId.HasValue && p.CategoryId == ProductCategoryEnum.Personalized)
+                if (p.CustomerId.HasValue && p.CategoryId == ProductCategoryEnum.Customized)
                 {
                     var ligne = worksheet.Cells[start, 6];
                     // This makes one server lookup per personalized row and keeps the name of the

@@ -115,7 +115,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     return "Transferé";
                 else if (IsValidated)
                 {
-                    if (StatusId == QuotationStatusEnum.Emit)
+                    if (StatusId == QuotationStatusEnum.Edited)
                         return "Edité";
                     else if (StatusId == QuotationStatusEnum.Rejected)
                         return "Rejeté";

@@ -5,7 +5,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
     using MiteNia.Common.WPF;
     using MiteNia.Gestion.Service.Data.Enum;
     using MiteNia.Common.Log;
-    using MiteNia.WPF.Gestion.Reporting.Data.DataReport;
+    using static MiteNia.WPF.Gestion.Reporting.Data.DataReport;
     using System;
     using AppContext = MiteNia.WPF.Gestion.AppContext;
     using System.Collections.Generic;

@@ -98,15 +98,15 @@ namespace MiteNia.WPF.Gestion.ViewModel
         /// An input has no source warehouse and an output has no target warehouse. A transfer needs
         /// both.
         /// </summary>
-        public bool IsSourceEnabled => TypeId != MovementTypeEnum.Input && EnableEdit;
+        public bool IsSourceEnabled => TypeId != MovementTypeEnum.In && EnableEdit;
 
-        public bool IsTargetEnabled => TypeId != MovementTypeEnum.Output && EnableEdit;
+        public bool IsTargetEnabled => TypeId != MovementTypeEnum.Out && EnableEdit;
 
         /// <summary>
         /// A transfer carries no purchase price, so price stays editable for inputs and outputs
         /// only.
         /// </summary>
-        public bool IsPriceEnabled => TypeId != MovementTypeEnum.Movement;
+        public bool IsPriceEnabled => TypeId != MovementTypeEnum.Internal;
 
         public bool IsProductPopUpOpen
         {
@@ -233,9 +233,9 @@ namespace MiteNia.WPF.Gestion.ViewModel
             set
             {
                 _stockmovement.TypeId = (MovementTypeEnum) value;
-                if (_stockmovement.TypeId == MovementTypeEnum.Input)
+                if (_stockmovement.TypeId == MovementTypeEnum.In)
                     SourceId = null;
-                else if (_stockmovement.TypeId == MovementTypeEnum.Output)
+                else if (_stockmovement.TypeId == MovementTypeEnum.Out)
                     TargetId = null;
                 RaisePropertyChanged("IsSourceEnabled", false);
                 RaisePropertyChanged("IsTargetEnabled", false);
@@ -265,7 +265,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             set
             {
                 _stockmovement.Quantity = value;
-                if (TypeId == MovementTypeEnum.Input)
+                if (TypeId == MovementTypeEnum.In)
                     Cmup = (OldCmup * OldQuantity + value * WithoutTaxUnitPrice) / (OldQuantity + Quantity);
                 else
                     Cmup = OldCmup;
@@ -296,9 +296,9 @@ namespace MiteNia.WPF.Gestion.ViewModel
             {
                 switch (TypeId)
                 {
-                    case MovementTypeEnum.Input:
+                    case MovementTypeEnum.In:
                         return _stockmovement.OldQuantity + _stockmovement.Quantity;
-                    case MovementTypeEnum.Output:
+                    case MovementTypeEnum.Out:
                         return _stockmovement.OldQuantity - _stockmovement.Quantity;
                     default:
                         return _stockmovement.OldQuantity;
@@ -336,7 +336,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             set
             {
                 _stockmovement.WithoutTaxUnitPrice = value;
-                if (TypeId == MovementTypeEnum.Input)
+                if (TypeId == MovementTypeEnum.In)
                     Cmup = (OldCmup * OldQuantity + value * Quantity) / (OldQuantity + Quantity);
                 RaisePropertyChanged("WithoutTaxUnitPrice", false);
                 RaisePropertyChanged("Cmup", false);
@@ -496,19 +496,19 @@ namespace MiteNia.WPF.Gestion.ViewModel
             try
             {
                 StartLoading();
-                if (TypeId == MovementTypeEnum.Movement && (SourceId == null || TargetId == null))
+                if (TypeId == MovementTypeEnum.Internal && (SourceId == null || TargetId == null))
                 {
                     Utility.AlerteWarnings("Il faut choisi l'entrepôt d'entrée et de sortie svp !!!");
                     EndLoading();
                     return;
                 }
-                if (TypeId == MovementTypeEnum.Input && TargetId == null)
+                if (TypeId == MovementTypeEnum.In && TargetId == null)
                 {
                     Utility.AlerteWarnings("Il faut choisi l'entrepôt d'entrée svp !!!");
                     EndLoading();
                     return;
                 }
-                if (TypeId == MovementTypeEnum.Movement && SourceId == null)
+                if (TypeId == MovementTypeEnum.Internal && SourceId == null)
                 {
                     Utility.AlerteWarnings("Il faut choisi l'entrepôt de sortie svp !!!");
                     EndLoading();
@@ -526,7 +526,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     EndLoading();
                     return;
                 }
-                if (WithoutTaxUnitPrice <= 0 && TypeId != MovementTypeEnum.Movement)
+                if (WithoutTaxUnitPrice <= 0 && TypeId != MovementTypeEnum.Internal)
                 {
                     Utility.AlerteWarnings("La prix d'achat ne peut pas être 0 !!!");
                     EndLoading();

@@ -3,7 +3,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
     using MiteNia.Common.Log;
     using MiteNia.Common.Util;
     using MiteNia.Gestion.Service.Data.Enum;
-    using Reporting.Data.DataReport;
+    using static Reporting.Data.DataReport;
     using MiteNia.WPF.Gestion.Helper;
     using System;
     using AppContext = MiteNia.WPF.Gestion.AppContext;

@@ -153,7 +153,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
         {
             get
             {
-                return Type == TradeCommissionTypeEnum.TEMPORAIRE;
+                return Type == TradeCommissionTypeEnum.Period;
             }
         }
         public TradeCommissionTypeEnum Type
@@ -385,7 +385,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             TypesList = AppHelper.GetTradeTypes();
             // Every dialog starts as PERMANENT; when editing, the stored commission replaces the
             // entity right after, along with its type.
-            Type = TradeCommissionTypeEnum.PERMANENT;
+            Type = TradeCommissionTypeEnum.Permanence;
 
             _deletedItems = new List<TradeCommissionItemViewModel>();
 

@@ -60,7 +60,7 @@ namespace MiteNia.WPF.Gestion.ViewModel.Common
                 _base.AmountType = value;
                 // The amount field is editable only in Divers mode. Recalculate runs after the
                 // type is stored so Normal mode immediately restores the computed Amount.
-                EnablePrice = value == PaymentAmountTypeEnum.Divers;
+                EnablePrice = value == PaymentAmountTypeEnum.Custom;
                 Recalculate();
                 RaisePropertyChanged("AmountType", !HasChanged);
 
@@ -368,7 +368,7 @@ namespace MiteNia.WPF.Gestion.ViewModel.Common
             HaveAmount = Items?.Where(a => (a.ItemType == ItemsEnum.SupplierReturn || a.ItemType == ItemsEnum.SupplierCredit) && a.IsSelected)?.Sum(a => a.Amount) ?? 0;
             // Only Normal mode overwrites Amount. In Divers mode the user-typed Amount is kept, so
             // RestAmount can differ from zero.
-            if (AmountType == PaymentAmountTypeEnum.Normal)
+            if (AmountType == PaymentAmountTypeEnum.Auto)
                 Amount = InvoiceAmount - HaveAmount;
         }
 
@@ -394,7 +394,7 @@ namespace MiteNia.WPF.Gestion.ViewModel.Common
             }
             // The selection check applies in Normal mode. In Divers mode a payment may be saved
             // without any selected line.
-            if (Items == null || !Items.Any(a => a.IsSelected) && AmountType == PaymentAmountTypeEnum.Normal)
+            if (Items == null || !Items.Any(a => a.IsSelected) && AmountType == PaymentAmountTypeEnum.Auto)
             {
                 throw new InvalidOperationException("Vous devez au moins sélectionner une ligne(facture/avoir) avant de passer l'enregistrement");
             }
