@@ -1484,15 +1484,33 @@ namespace MiteNia.WPF.Gestion
         }
 
         /// <summary>
+        /// GetDashboardStaticsAsync
+        /// </summary>
+        internal async Task<Dashboard> GetDashboardStaticsAsync(int? commercialId = null)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.GetDashboardStaticsAsync(Current.Exercice.Id, commercialId);
+                if (message.IsOperationSuccess && null != message.List)
+                    return message.List.FirstOrDefault();
+                throw new MiteNiaNonLoadException(message.ErrorMessage);
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
         /// GetQuotationStaticsAsync
         /// </summary>
-        internal async Task<QuotationStatics> GetQuotationStaticsAsync(int? commercialId = null)
+        internal async Task<List<QuotationStatics>> GetQuotationStaticsAsync(int? commercialId = null)
         {
             try
             {
                 var message = await MiteNiaGestionService.GetQuotationStaticsAsync(Current.Exercice.Id, commercialId);
                 if (message.IsOperationSuccess && null != message.List)
-                    return message.List.FirstOrDefault();
+                    return message.List;
                 throw new MiteNiaNonLoadException(message.ErrorMessage);
             }
             catch (Exception ex)
@@ -3102,6 +3120,76 @@ namespace MiteNia.WPF.Gestion
             catch (Exception ex)
             {
                 throw new MiteNiaNonSaveException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// GetOrderSatesAsync
+        /// </summary>
+        internal async Task<List<OrderState>> GetOrderSatesAsync(ThirdPartyFamilyTypeEnum type, int? thirdId = null, int? commercialId = null, int? productId = null, DateTime? start = null, DateTime? end = null, int? exerciceId = null)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.GetOrderSatesAsync(type, thirdId, commercialId, productId, start, end, exerciceId);
+                if (message.IsOperationSuccess && null != message.List)
+                    return message.List;
+                throw new MiteNiaNonLoadException(message.ErrorMessage);
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// GetProductSalesMarginAsync
+        /// </summary>
+        internal async Task<List<ProductSalesMargin>> GetProductSalesMarginAsync(int exerciceId, DateTime? from, DateTime? to, int? productId)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.GetProductSalesMarginAsync(exerciceId, from, to, productId);
+                if (message.IsOperationSuccess && null != message.List)
+                    return message.List;
+                throw new MiteNiaNonLoadException(message.ErrorMessage);
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// GetStockMovementsAsync
+        /// </summary>
+        internal async Task<ServiceMessage<StockMovement>> GetStockMovementsAsync(int? id = null, int? productId = null, int? exerciceId = null, int? invoiceId = null, int? deliveryId = null, int? receiptId = null, int? typeId = null, int? warehouseId = null, DateTime? from = null, DateTime? to = null, int page = 1, int size = 200)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.GetStockMovementsAsync(id, productId, exerciceId, invoiceId, deliveryId, receiptId, typeId, warehouseId, from, to, page, size);
+                if (message.IsOperationSuccess && null != message.List)
+                    return message;
+                throw new MiteNiaNonLoadException(message.ErrorMessage);
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// DeleteStockMovementAsync
+        /// </summary>
+        internal async Task<bool> DeleteStockMovementAsync(int Id)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.DeleteStockMovementAsync(Id);
+                return message.IsOperationSuccess;
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
             }
         }
     }

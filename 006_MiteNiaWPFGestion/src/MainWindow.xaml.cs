@@ -52,7 +52,7 @@ namespace MiteNia.WPF.Gestion
         {
             // Runs once the window content has shown, so the update check does not delay the first
             // display.
-            if (await MiteNiaGestionProxy.PublicProxy.CheckForUpdate() == true)
+            if (await Helper.AppHelper.CheckForUpdate() == true)
             {
                 var notifyIcon = AppContext.AppViewModel.ShowBalloon("Mitenia Gestion Com", $"Une nouvelle version de mitenia gestion commercial est disponible, cliquer ici pour la télécharger");
                 // The update action only runs if the user clicks the balloon.

@@ -528,7 +528,7 @@ namespace MiteNia.WPF.Gestion.Helper
         /// </summary>
         internal static string GetMonthsName(this int months) => months == 0 ? "Tout" : CultureInfo.CurrentCulture.TextInfo.ToTitleCase(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(months));
 
-        internal static ItemsEnum GetItemType(OrderBase order)
+        internal static ItemsEnum GetItemType(this OrderBase order)
         {
             // Looks up the exact runtime type, so a subclass of a listed type is not found and the
             // enum's default value is returned.

@@ -232,13 +232,13 @@ namespace MiteNia.WPF.Gestion.Helper
                         item.OldValue = string.IsNullOrEmpty(item.OldValue) ? string.Empty : units.FirstOrDefault(a => $"{a.Id}" == item.OldValue)?.Name;
                         item.NewValue = string.IsNullOrEmpty(item.NewValue) ? string.Empty : units.FirstOrDefault(a => $"{a.Id}" == item.NewValue)?.Name;
                         break;
-                    case nameof(Product.ThirdPartyId):
+                    case nameof(ProductPrice.ThirdPartyId):
                         // Product third-party ids are resolved only against customer families.
                         List<ThirdPartyFamily> fams0 = await AppContext.Current.GetThirdPartyFamiliesAsync(ThirdPartyFamilyTypeEnum.CUSTOMER);
                         item.OldValue = string.IsNullOrEmpty(item.OldValue) ? string.Empty : fams0.FirstOrDefault(a => $"{a.Id}" == item.OldValue)?.Name;
                         item.NewValue = string.IsNullOrEmpty(item.NewValue) ? string.Empty : fams0.FirstOrDefault(a => $"{a.Id}" == item.NewValue)?.Name;
                         break;
-                    case nameof(Product.WarehouseId):
+                    case nameof(Product.DefaultWarehouseId):
                         List<Warehouse> warehouses = await AppContext.Current.GetWarehousesAsync();
                         item.OldValue = string.IsNullOrEmpty(item.OldValue) ? string.Empty : warehouses.FirstOrDefault(a => $"{a.Id}" == item.OldValue)?.Name;
                         item.NewValue = string.IsNullOrEmpty(item.NewValue) ? string.Empty : warehouses.FirstOrDefault(a => $"{a.Id}" == item.NewValue)?.Name;
@@ -297,7 +297,7 @@ namespace MiteNia.WPF.Gestion.Helper
                         item.OldValue = string.IsNullOrEmpty(item.OldValue) ? string.Empty : banks.FirstOrDefault(a => $"{a.Id}" == item.OldValue)?.Name;
                         item.NewValue = string.IsNullOrEmpty(item.NewValue) ? string.Empty : banks.FirstOrDefault(a => $"{a.Id}" == item.NewValue)?.Name;
                         break;
-                    case nameof(Customer.TitleId):
+                    case nameof(Contact.TitleId):
                         List<ContactTitle> titles = await AppContext.Current.GetContactsTitlesAsync();
                         item.OldValue = string.IsNullOrEmpty(item.OldValue) ? string.Empty : titles.FirstOrDefault(a => $"{a.Id}" == item.OldValue)?.Name;
                         item.NewValue = string.IsNullOrEmpty(item.NewValue) ? string.Empty : titles.FirstOrDefault(a => $"{a.Id}" == item.NewValue)?.Name;
@@ -447,7 +447,7 @@ namespace MiteNia.WPF.Gestion.Helper
                     // Customers, suppliers and products are fetched one at a time by id, for each
                     // side of the change, so a long history makes one remote call per resolved
                     // value. Only positive integer ids are resolved.
-                    case nameof(ThirdItem.CustomerId):
+                    case nameof(CustomerOrderBase.CustomerId):
                         if (int.TryParse(item.OldValue, out int oldid) && oldid > 0)
                         {
 
@@ -461,7 +461,7 @@ namespace MiteNia.WPF.Gestion.Helper
                             item.NewValue = news?.List?.FirstOrDefault()?.Name;
                         }
                         break;
-                    case nameof(ThirdItem.SupplierId):
+                    case nameof(SupplierOrderBase.SupplierId):
                         if (int.TryParse(item.OldValue, out int oldid0) && oldid0 > 0)
                         {
 
@@ -475,22 +475,22 @@ namespace MiteNia.WPF.Gestion.Helper
                             item.NewValue = news?.List?.FirstOrDefault()?.Name;
                         }
                         break;
-                    case nameof(ThirdItem.ProductId): //used in item
+                    case nameof(OrderItemBase.ProductId): //used in item
                         if (int.TryParse(item.OldValue, out int oldid1) && oldid1 > 0)
                         {
-                            var old = await AppContext.Current.GetProductsAsync(oldid1);
+                            var old = await AppContext.Current.GetProductsAsync(new MiteNia.Gestion.Service.Inputs.ProductSearchCriteria { Id = oldid1 });
                             // Products are shown by Designation, not by Name.
                             item.OldValue = old?.List?.FirstOrDefault()?.Designation;
                         }
                         if (int.TryParse(item.NewValue, out int newid1) && newid1 > 0)
                         {
 
-                            var news = await AppContext.Current.GetProductsAsync(newid1);
+                            var news = await AppContext.Current.GetProductsAsync(new MiteNia.Gestion.Service.Inputs.ProductSearchCriteria { Id = newid1 });
                             item.NewValue = news?.List?.FirstOrDefault()?.Designation;
                         }
                         break;
                     // All document types map their status through the quotation status list.
-                    case nameof(ThirdItem.StatusId):
+                    case nameof(Quotation.StatusId):
                         if (!string.IsNullOrEmpty(item.OldValue))
                         {
                             Enum.TryParse(item.OldValue, out QuotationStatusEnum oldtype);
@@ -502,25 +502,25 @@ namespace MiteNia.WPF.Gestion.Helper
                             item.NewValue = AppHelper.GetQuotationStatus().FirstOrDefault(a => a.Value == (int)newtype)?.Text;
                         }
                         break;
-                    case nameof(ThirdItem.ShippingModeId):
+                    case nameof(OrderBase.ShippingModeId):
                         List<ShippingMode> shippings = await AppContext.Current.GetShippingModesAsync();
                         item.OldValue = string.IsNullOrEmpty(item.OldValue) ? string.Empty : shippings.FirstOrDefault(a => $"{a.Id}" == item.OldValue)?.Name;
                         item.NewValue = string.IsNullOrEmpty(item.NewValue) ? string.Empty : shippings.FirstOrDefault(a => $"{a.Id}" == item.NewValue)?.Name;
                         break;
-                    case nameof(ThirdItem.CommercialId):
+                    case nameof(OrderBase.CommercialId):
                         await TranslateCommercial(item);
                         break;
-                    case nameof(ThirdItem.ConditionId):
+                    case nameof(OrderBase.ConditionId):
                         List<PaymentCondition> conditions = await AppContext.Current.GetPaymentConditionsAsync();
                         item.OldValue = string.IsNullOrEmpty(item.OldValue) ? string.Empty : conditions.FirstOrDefault(a => $"{a.Id}" == item.OldValue)?.Name;
                         item.NewValue = string.IsNullOrEmpty(item.NewValue) ? string.Empty : conditions.FirstOrDefault(a => $"{a.Id}" == item.NewValue)?.Name;
                         break;
-                    case nameof(ThirdItem.TaxeId):
+                    case nameof(CustomerInvoiceOtherTaxe.TaxeId):
                         List<OtherTaxe> othertaxes = await AppContext.Current.GetOtherTaxesAsync();
                         item.OldValue = string.IsNullOrEmpty(item.OldValue) ? string.Empty : othertaxes.FirstOrDefault(a => $"{a.Id}" == item.OldValue)?.Name;
                         item.NewValue = string.IsNullOrEmpty(item.NewValue) ? string.Empty : othertaxes.FirstOrDefault(a => $"{a.Id}" == item.NewValue)?.Name;
                         break;
-                    case nameof(ThirdItemProduct.TavId):
+                    case nameof(OrderItemBase.TavId):
                         List<TavTax> taxes = await AppContext.Current.GetTavsTaxesAsync();
                         item.OldValue = !string.IsNullOrEmpty(item.OldValue) ? (taxes.FirstOrDefault(a => $"{a.Id}" == item.OldValue)?.Value.ToString("N2") + " %") : string.Empty;
                         item.NewValue = !string.IsNullOrEmpty(item.NewValue) ? (taxes.FirstOrDefault(a => $"{a.Id}" == item.NewValue)?.Value.ToString("N2") + " %") : string.Empty;

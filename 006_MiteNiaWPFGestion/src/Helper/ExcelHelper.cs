@@ -118,7 +118,7 @@ namespace MiteNia.WPF.Gestion.Helper
                         };
 
                         var productInternalReference = row[5] as string;
-                        var productMsg = await AppContext.Current.GetProductsAsync(null, productInternalReference, null);
+                        var productMsg = await AppContext.Current.GetProductsAsync(new MiteNia.Gestion.Service.Inputs.ProductSearchCriteria { Keyword = productInternalReference });
                         var product = productMsg?.List?.FirstOrDefault();
                         if (product != null)
                         {
@@ -254,7 +254,7 @@ namespace MiteNia.WPF.Gestion.Helper
                         // in the spreadsheet.
                         int index = dt_products.Rows.IndexOf(row) + 1;
                         string refrence = row[1] as string;
-                        var productMsg = await AppContext.Current.GetProductsAsync(null, refrence, null);
+                        var productMsg = await AppContext.Current.GetProductsAsync(new MiteNia.Gestion.Service.Inputs.ProductSearchCriteria { Keyword = refrence });
                         // The search result is narrowed to an exact case-insensitive reference
                         // match. A match is updated in place; otherwise a new, enabled product is
                         // created.
@@ -706,7 +706,7 @@ namespace MiteNia.WPF.Gestion.Helper
 
                         // The search uses the trimmed reference, but the filter compares against
                         // the untrimmed value.
-                        var productMsg = await AppContext.Current.GetProductsAsync(null, refrence?.Trim(), null);
+                        var productMsg = await AppContext.Current.GetProductsAsync(new MiteNia.Gestion.Service.Inputs.ProductSearchCriteria { Keyword = refrence?.Trim() });
                         var product = productMsg?.List?.FirstOrDefault(a => a.InternalReference.Equals(refrence, StringComparison.InvariantCultureIgnoreCase)) ?? new Product(); ;
 
                         productStockItems.Add(

@@ -204,7 +204,7 @@ namespace MiteNia.WPF.Gestion.Helper
                     // because this lookup sits inside the loop.
                     if (customerOrder.Customer.ParentId != null)
                     {
-                        var parent = (await AppContext.Current.GetCustomersAsync(customerOrder.Customer.ParentId, isBusiness: true))?.List?.FirstOrDefault();
+                        var parent = (await AppContext.Current.GetCustomersAsync(customerOrder.Customer.ParentId, enabled: true))?.List?.FirstOrDefault();
                         row.ParentThirdName = parent.Name;
                         row.ParentThirdNumber = parent.Number ?? customerOrder.Customer.Id.ToString("FOU-0000");
                         // The first address typed Adress or Both is used, matching the rule for
@@ -242,7 +242,7 @@ namespace MiteNia.WPF.Gestion.Helper
                 if (addresses != null && addresses.Any())
                 {
                     var adresss = addresses.FirstOrDefault(a => a.TypeId == AddressTypeEnum.BILLING || a.TypeId == AddressTypeEnum.ALL);
-                    var third = (order is CustomerOrderBase) ? (order as CustomerOrderBase)?.Customer : (order as SupplierOrderBase)?.Supplier;
+                    var third = (order is CustomerOrderBase) ? (Third)(order as CustomerOrderBase)?.Customer : (order as SupplierOrderBase)?.Supplier;
                     row.ThirdAddress = GetInlineAddress(third, adresss);
                 }
                 // The page number advances after the item whose 1-based index divides the current
@@ -284,7 +284,7 @@ namespace MiteNia.WPF.Gestion.Helper
             PaymentBase invoicePayment = null;
             if (order is CustomerInvoice customerInvoice && customerInvoice.Status)
             {
-                var invoice_payments = await AppContext.Current.GetCustomerPaymentsAsync(supplierId: order.Id);
+                var invoice_payments = await AppContext.Current.GetCustomerPaymentsAsync(invoiceId: order.Id);
                 invoicePayment = invoice_payments?.List?.FirstOrDefault();
             }
             else if (order is SupplierInvoice supplierInvoice && supplierInvoice.Status)
@@ -446,7 +446,7 @@ namespace MiteNia.WPF.Gestion.Helper
             int? quotationID = (order as CustomerOrder)?.QuotationId ?? (order as CustomerInvoice)?.QuotationId ?? (order as GoodDelivery)?.QuotationId;
             if (quotationID != null)
             {
-                var quotations = await AppContext.Current.GetQuotationsAsync(quotationID: quotationID);
+                var quotations = await AppContext.Current.GetQuotationsAsync(id: quotationID);
                 return quotations?.List.FirstOrDefault()?.Number;
             }
 

@@ -503,6 +503,24 @@ namespace MiteNia.WPF.Gestion.Helper
         }
 
         /// <summary>
+        /// VAT withholding lines as they come from the service, each with the third kind and the
+        /// period of the request.
+        /// </summary>
+        internal static DataTable GetTavRasState(List<MiteNia.Gestion.Service.Data.TavRasState> states, ThirdPartyFamilyTypeEnum type, DateTime? start, DateTime? end)
+        {
+            DataTable table = CreateDataTable(states);
+            table.TableName = "TavRasState";
+            table.Columns.Add("ThirdType", typeof(string));
+            table.Columns.Add("Periode", typeof(string));
+            foreach (DataRow row in table.Rows)
+            {
+                row["ThirdType"] = type == ThirdPartyFamilyTypeEnum.CUSTOMER ? "Clients" : "Fournisseurs";
+                row["Periode"] = $"Du {start:dd/MM/yyyy} à {end:dd/MM/yyyy}";
+            }
+            return table;
+        }
+
+        /// <summary>
         /// Each filled field is appended with its label and a separator; empty fields are skipped
         /// entirely, so a company with only an address and a phone gives "Siège social : ... - Tél
         /// : ...".

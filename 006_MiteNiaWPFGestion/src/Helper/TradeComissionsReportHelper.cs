@@ -90,7 +90,7 @@ namespace MiteNia.WPF.Gestion.Helper
                 row.InvoiceCustomerName = calc?.Customer;
                 // For payment receipts without status the advance payment is shown; otherwise the
                 // amount net of the credit note amount.
-                row.InvoiceWithoutTaxAmount = (cItem.Commission.ItemId == MiteNia.Gestion.Service.Data.Enum.ItemsEnum.PAYMENT_RECEIPT && !calc.Status)
+                row.InvoiceWithoutTaxAmount = (cItem.Commission.ItemId == MiteNia.Gestion.Service.Data.Enum.ItemsEnum.CustomerRegulation && !calc.Status)
                                                 ? calc.AdvancePayment
                                                 : calc.WithoutTaxAmount - calc.HaveWithoutTaxAmount;
                 row.Page = currentPage;
@@ -144,7 +144,7 @@ namespace MiteNia.WPF.Gestion.Helper
                 double totalAmount = 0.0;
                 // Payment receipts add the advance payment to the total before the credit note
                 // amount is taken off.
-                if (cItem.Commission.ItemId == MiteNia.Gestion.Service.Data.Enum.ItemsEnum.PAYMENT_RECEIPT)
+                if (cItem.Commission.ItemId == MiteNia.Gestion.Service.Data.Enum.ItemsEnum.CustomerRegulation)
                 {
                     totalAmount = cItem.Calculated.TTC + cItem.Calculated.AdvancePayment - cItem.Calculated.HaveWithoutTaxAmount;
                 }

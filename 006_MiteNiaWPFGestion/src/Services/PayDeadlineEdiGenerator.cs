@@ -47,7 +47,7 @@ namespace MiteNia.WPF.Gestion.Services
 
                 // A null start date means no lower bound: every validated invoice up to the period
                 // end is read in a single page of up to 100000.
-                var invoiceMsg = await AppContext.Current.GetSupplierInvoicesAsync(validate: 1, from: startDate, to: dateLimite, pageIndex: 1, pageSize: 100000);
+                var invoiceMsg = await AppContext.Current.GetSupplierInvoicesAsync(statusId: 1, startDate: startDate, endDate: dateLimite, page: 1, size: 100000);
                 var supplierInvoices = invoiceMsg?.List;
                 if (supplierInvoices != null && supplierInvoices.Any())
                 {
@@ -73,9 +73,9 @@ namespace MiteNia.WPF.Gestion.Services
                         if (si.AdvancePayment > 0)
                         {
                             var advanceMsg = await AppContext.Current.GetSupplierAdvancesAsync(
-                                orderId: si.Id,
+                                invoiceId: si.Id,
                                 supplierId: si.SupplierId,
-                                page: 1, perPage: 150);
+                                page: 1, size: 150);
                             var supplierAdvances = advanceMsg?.List;
                             if (supplierAdvances != null && supplierAdvances.Any())
                             {

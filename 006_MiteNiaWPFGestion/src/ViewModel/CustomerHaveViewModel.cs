@@ -13,6 +13,7 @@ using MiteNia.Common.Util;
 using MiteNia.Common.WPF;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
+using MiteNia.WPF.Gestion.ViewModel.Enum;
 using MiteNia.WPF.Gestion.Helper;
 using MiteNia.WPF.Gestion.Views.Dialog;
 
@@ -286,7 +287,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 if (_removedItemsList.Any())
                 {
                     foreach (var item in _removedItemsList)
-                        await AppContext.Current.DeleteCustomerHaveItemAsync(item.Id);
+                        await AppContext.Current.DeleteCustomerHaveItemAsync(item.Id, AppContext.Current.User?.Id);
                 }
                 LoadAuditAsync();
                 AppContext.AppViewModel.ChangeCurrentTabTitle("Avoir client: " + Number);

@@ -84,7 +84,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             set
             {
                 _orderbase = value;
-                RaisePropertyChanged(string.Empty, updateTitle: true);
+                RaisePropertyChanged(string.Empty, RefreshAll: true);
             }
         }
 
@@ -94,7 +94,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             set
             {
                 _taxeList = value;
-                RaisePropertyChanged(nameof(TaxeList), updateTitle: true);
+                RaisePropertyChanged(nameof(TaxeList), RefreshAll: true);
             }
         }
 
@@ -104,7 +104,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             set
             {
                 _expenseList = value;
-                RaisePropertyChanged(nameof(ExpenseList), updateTitle: true);
+                RaisePropertyChanged(nameof(ExpenseList), RefreshAll: true);
             }
         }
 
@@ -114,7 +114,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             set
             {
                 _otherTaxeList = value;
-                RaisePropertyChanged(nameof(OtherTaxeList), updateTitle: true);
+                RaisePropertyChanged(nameof(OtherTaxeList), RefreshAll: true);
             }
         }
 
@@ -124,7 +124,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             set
             {
                 _otherExpenseList = value;
-                RaisePropertyChanged(nameof(OtherExpenseList), updateTitle: true);
+                RaisePropertyChanged(nameof(OtherExpenseList), RefreshAll: true);
             }
         }
 
@@ -403,7 +403,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 var item = _customerinvoice.Items.FirstOrDefault(a => a.ProductId == ditem.ProductId);
                 if (item == null)
                 {
-                    var product = (await AppContext.Current.GetProductsAsync(ditem.ProductId)).List.FirstOrDefault();
+                    var product = (await AppContext.Current.GetProductsAsync(new MiteNia.Gestion.Service.Inputs.ProductSearchCriteria { Id = ditem.ProductId })).List.FirstOrDefault();
                     throw new InvalidOperationException($"Le produit {product.Designation} existe dans le bon de livraison, mais n'existe pas dans cette facture");
                 }
 
@@ -412,7 +412,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 if (item.Quantity == ditem.Quantity) continue;
                 // The product is looked up only when the line does not carry it, so that the error
                 // message can show its designation.
-                var product1 = item.Product ?? (await AppContext.Current.GetProductsAsync(ditem.ProductId)).List.FirstOrDefault();
+                var product1 = item.Product ?? (await AppContext.Current.GetProductsAsync(new MiteNia.Gestion.Service.Inputs.ProductSearchCriteria { Id = ditem.ProductId })).List.FirstOrDefault();
                 throw new InvalidOperationException($"La quantité de produit {product1.Designation} existe dans le bon de livraison est différente de celle de cette facture");
             }
 
@@ -605,7 +605,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 _customerinvoice.Expenses = _expenseList?.Select(a => a.CustomerInvoiceOtherExpense).ToList();
                 
                 _customerinvoice = await AppContext.Current.SaveCustomerInvoiceAsync(_customerinvoice);
-                RaisePropertyChanged(nameof(Number),updateTitle:true);
+                RaisePropertyChanged(nameof(Number),RefreshAll:true);
 
                 // Server Ids are copied back to the line view models by ProductId. A later removal
                 // then queues a real Id instead of 0.
@@ -691,7 +691,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 {
                     var serviceResult = await AppContext.Current.GetCustomerInvoicesAsync(Id);
                     _customerinvoice = serviceResult?.List?.FirstOrDefault();
-                    RaisePropertyChanged(string.Empty, updateTitle: true);
+                    RaisePropertyChanged(string.Empty, RefreshAll: true);
                 }
                 // The removal queues are reset on every load so that deletions from before a
                 // refresh are not replayed.
@@ -854,7 +854,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             // advances, for example 1200 TTC minus a 300 advance gives 900.
             if (Status)
             {
-                var payment = (await AppContext.Current.GetCustomerPaymentsAsync(CustomerInvoiceId:Id))?.List?.FirstOrDefault();
+                var payment = (await AppContext.Current.GetCustomerPaymentsAsync(invoiceId: Id))?.List?.FirstOrDefault();
                 if (payment != null)
                 {
                     PaymentLines.Add(new PaymentLineModel

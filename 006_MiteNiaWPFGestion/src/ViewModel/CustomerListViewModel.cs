@@ -284,7 +284,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                         {
                             // Uses the same keywords as the screen's search, 500 per request, so
                             // every matching customer is exported and not just the visible page.
-                            ServiceMessage<Customer> result = await AppContext.Current.GetCustomersAsync(page: page, size: 500, keywords: keywords);
+                            ServiceMessage<Customer> result = await AppContext.Current.GetCustomersAsync(page: page, size: 500, keyword: keywords);
                             exportResult = result?.List;
                             if (exportResult != null && exportResult.Any())
                             {
@@ -374,7 +374,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             var customer = (await AppContext.Current.GetCustomersAsync(id: SelectedCustomer.Id, size: 150)).List.FirstOrDefault();
             // Putting a customer in the shared items before opening the "Customer" view makes it
             // open for editing. AddNew alone does not set it.
-            Utility.Set<object>(AppContext.Items, "SelectedCustomer", new CustomerViewModel(customer));
+            Utility.Set(AppContext.Items, "SelectedCustomer", new CustomerViewModel(customer));
             AddNew();
         }
 
@@ -412,7 +412,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
         private async void SearchAsync()
         {
             StartLoading();
-            var result = await AppContext.Current.GetCustomersAsync(keywords: keywords, page: Pagination.Page, size: Pagination.Size);
+            var result = await AppContext.Current.GetCustomersAsync(keyword: keywords, page: Pagination.Page, size: Pagination.Size);
             // A fresh collection replaces the old one, so the rows' selection handlers must be
             // attached again on the line below.
             CustomerList = new ObservableCollection<CustomerViewModel>(result.List.ConvertAll(a => new CustomerViewModel(a)) ?? new List<CustomerViewModel>());

@@ -194,7 +194,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
         /// </summary>
         protected override async void SearchProductsAsync()
         {
-            var message = await AppContext.Current.GetProductsAsync(null, _searchProduct, null, null, CustomerId, null, ShowCustomerProductOnly, null, 1, 20);
+            var message = await AppContext.Current.GetProductsAsync(new MiteNia.Gestion.Service.Inputs.ProductSearchCriteria { Keyword = _searchProduct, CustomerId = CustomerId, OnlyCustomers = ShowCustomerProductOnly, Page = 1, Size = 20 });
             ProductList = new ObservableCollection<Product>(message.List ?? new List<Product>());
         }
         protected override void ClosePopUp(object param)
@@ -240,7 +240,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     {
                         foreach(var item in selected)
                         {
-                            var suggestion = await AppContext.Current.GetProductsAsync(item.ProductId, null, null, null, null, null, false, null, 1, 150);
+                            var suggestion = await AppContext.Current.GetProductsAsync(new MiteNia.Gestion.Service.Inputs.ProductSearchCriteria { Id = item.ProductId, Page = 1, Size = 150 });
                             var produt = suggestion?.List?.FirstOrDefault();
                             AddProdutFromSuggestion(item, produt);
                         }
@@ -295,14 +295,14 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             else
             {
-                var delivery = (await AppContext.Current.GetGoodDeliverysAsync(null, null, null, null, null, null, null, quotation.Id, null, 1, 150, false))?.List?.FirstOrDefault();
+                var delivery = (await AppContext.Current.GetGoodDeliverysAsync(quotationId: quotation.Id, size: 150))?.List?.FirstOrDefault();
                 if (delivery != null)
                 {
                     items.AddRange(await LoadDeliveryWorkFlowAsync((GoodDelivery)delivery));
                 }
                 else
                 {
-                    var invoice = (await AppContext.Current.GetCustomerInvoicesAsync(null, null, null, null, null, null, null, quotation.Id, null, null, 1, 150, false))?.List?.FirstOrDefault();
+                    var invoice = (await AppContext.Current.GetCustomerInvoicesAsync(quotationId: quotation.Id, size: 150))?.List?.FirstOrDefault();
                     if (invoice != null)
                     {
                         items.AddRange(await LoadInvoiceWorkFlowAsync((CustomerInvoice)invoice));
@@ -333,14 +333,14 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 return items;
             }
 
-            var delivery = (await AppContext.Current.GetGoodDeliverysAsync(null, null, null, null, null, null, null, null, order.Id, 1, 150, false))?.List?.FirstOrDefault();
+            var delivery = (await AppContext.Current.GetGoodDeliverysAsync(orderId: order.Id, size: 150))?.List?.FirstOrDefault();
             if (delivery != null)
             {
                 items.AddRange(await LoadDeliveryWorkFlowAsync((GoodDelivery)delivery));
             }
             else
             {
-                var invoice = (await AppContext.Current.GetCustomerInvoicesAsync(null, null, null, null, null, null, null, null, order.Id, null, 1, 150, false))?.List?.FirstOrDefault();
+                var invoice = (await AppContext.Current.GetCustomerInvoicesAsync(orderId: order.Id, size: 150))?.List?.FirstOrDefault();
                 if (invoice != null)
                 {
                     items.AddRange(await LoadInvoiceWorkFlowAsync((CustomerInvoice)invoice));
@@ -370,7 +370,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 return items;
             }
 
-            var invoice = (await AppContext.Current.GetCustomerInvoicesAsync(null, null, null, null, null, null, null, null, null, delivery.Id, 1, 150, false))?.List?.FirstOrDefault();
+            var invoice = (await AppContext.Current.GetCustomerInvoicesAsync(deliveryId: delivery.Id, size: 150))?.List?.FirstOrDefault();
             if (invoice != null)
             {
                 items.AddRange(await LoadInvoiceWorkFlowAsync((CustomerInvoice)invoice));
@@ -402,7 +402,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 return items;
             }
 
-            var have = (await AppContext.Current.GetCustomerHavesAsync(null, null, null, null, null, null, invoice.Id, 1, 150, false))?.List?.FirstOrDefault();
+            var have = (await AppContext.Current.GetCustomerHavesAsync(invoiceId: invoice.Id, size: 150))?.List?.FirstOrDefault();
             if (have != null)
             {
                 items.AddRange(LoadHaveWorkFlowAsync((CustomerHave)have));

@@ -26,6 +26,10 @@ namespace MiteNia.WPF.Gestion.ViewModel
         {
             get { return this._base as CustomerPayment; }
         }
+        // The invoice or credit note the payment was opened from (AppContext.Items), read once
+        // in LoadDataAsync.
+        private CustomerInvoice _invoice;
+        private CustomerHave _have;
 
         public CustomerPayment CustomerPayment
         {
@@ -98,7 +102,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 {
                     // The event kind is chosen before saving, because after saving the payment
                     // gets its id.
-                    var action = this.Id == 0 ? EventAction.INITIALIZE : EventAction.Updated;
+                    var action = this.Id == 0 ? EventAction.Added : EventAction.Updated;
 
                     this._customerpayment.Items = new List<PaymentItem>();
 
@@ -167,7 +171,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     this._invoice = Utility.Get<CustomerInvoice>(AppContext.Items, "Sales.SelectedCustomerInvoice");
 
                     // Invoice
-                    this._invoice = (await AppContext.Current.GetCustomerInvoicesAsync(this._invoice.Id, null, null, null, null, null, null, null, null, null, 1, 150, false))?.List?.FirstOrDefault();
+                    this._invoice = (await AppContext.Current.GetCustomerInvoicesAsync(this._invoice.Id, size: 150))?.List?.FirstOrDefault();
 
                     // The invoice is added as a line before the customer is set on the form.
                     this.AddPaymentItem(this._invoice);
@@ -181,7 +185,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     RaisePropertyChanged("SearchThird", !this.HasChanged);
 
                     // Have
-                    this._have = (await AppContext.Current.GetCustomerHavesAsync(null, null, null, null, null, null, this._invoice.Id, 1, 150, false))?.List?.FirstOrDefault();
+                    this._have = (await AppContext.Current.GetCustomerHavesAsync(invoiceId: this._invoice.Id, size: 150))?.List?.FirstOrDefault();
 
                     // A credit note linked to the invoice is added only when it has been
                     // validated.
@@ -200,7 +204,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     this._have = Utility.Get<CustomerHave>(AppContext.Items, "Sales.SelectedCustomerHave");
 
                     // Have
-                    this._have = (await AppContext.Current.GetCustomerHavesAsync(this._have.Id, null, null, null, null, null, null, 1, 150, false))?.List?.FirstOrDefault();
+                    this._have = (await AppContext.Current.GetCustomerHavesAsync(this._have.Id, size: 150))?.List?.FirstOrDefault();
 
                     AppContext.Items.Remove("Sales.SelectedCustomerHave");
 
@@ -220,9 +224,9 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
                     // A saved payment shows both normal and cash lines; cashItems is appended
                     // without a null check.
-                    var items = await AppContext.Current.GetPaymentItemsAsync(this.Id, ItemsEnum.Payment) ?? new List<PaymentItem>();
+                    var items = await AppContext.Current.GetPaymentItemsAsync(this.Id, ItemsEnum.CustomerInvoice) ?? new List<PaymentItem>();
 
-                    var cashItems = await AppContext.Current.GetPaymentItemsAsync(this.Id, ItemsEnum.PaymentCash);
+                    var cashItems = await AppContext.Current.GetPaymentItemsAsync(this.Id, ItemsEnum.CustomerHave);
 
                     items.AddRange(cashItems);
 
@@ -270,12 +274,12 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
             // Two invoice queries differ only in the status argument, 1 or 6; the second set is
             // kept only where Status is false.
-            var invoices = (await AppContext.Current.GetCustomerInvoicesAsync(null, null, null, null, this.ThirdId, null, 1, null, null, null, 1, 150, true))?.List;
+            var invoices = (await AppContext.Current.GetCustomerInvoicesAsync(customerId: this.ThirdId, statusId: 1, size: 150))?.List;
 
-            var Tinvoices = (await AppContext.Current.GetCustomerInvoicesAsync(null, null, null, null, this.ThirdId, null, 6, null, null, null, 1, 150, true))?.List;
+            var Tinvoices = (await AppContext.Current.GetCustomerInvoicesAsync(customerId: this.ThirdId, statusId: 6, size: 150))?.List;
 
             // Each query is capped at page 1 of 150 rows.
-            var haves = (await AppContext.Current.GetCustomerHavesAsync(null, null, null, null, this.ThirdId, 1, null, 1, 150, true))?.List;
+            var haves = (await AppContext.Current.GetCustomerHavesAsync(customerId: this.ThirdId, statusId: 1, size: 150))?.List;
 
             invoices?.ForEach(item => AddPaymentItem(item, false));
 
@@ -294,7 +298,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 {
                     // This declares the payment unpaid; the screen is closed only after the server
                     // call succeeds.
-                    await AppContext.Current.RollbackPaymentAsync(ItemsEnum.Payment, this.Id);
+                    await AppContext.Current.RollbackPaymentAsync(this.Id, ItemsEnum.CustomerInvoice);
 
                     this.CloseAction?.Invoke();
 
@@ -317,7 +321,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             {
                 Date = DateTime.Today,
 
-                Number = Assembler.GetNumber("RC"),
+                Number = Helper.AppHelper.GetNumber("RC"),
             };
             this.AmountType = PaymentAmountTypeEnum.Auto;
 

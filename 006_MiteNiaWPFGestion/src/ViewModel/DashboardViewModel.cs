@@ -129,7 +129,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
         private async void LoadDataStaticsAsync(int? commercialId)
         {
             var data = await AppContext.Current
-                .GetDashboardStaticsAsync(null, commercialId);
+                .GetDashboardStaticsAsync(commercialId);
             if (data == null)
                 return;
             if (data.TurnoverEvolutionList != null && data.TurnoverEvolutionList.Any())

@@ -92,7 +92,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.MiteNiaGestion, ex);
+                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
             }
             // Runs after the catch as well, so the modal overlay is removed even when the dialog
             // or loading throws.
@@ -110,7 +110,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.MiteNiaGestion, ex);
+                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
             }
             this.HideModal();
         }
@@ -155,7 +155,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             catch (Exception ex)
             {
 
-                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.MiteNiaGestion, ex);
+                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
         }
@@ -205,7 +205,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             try
             {
                 var lst = await AppContext.Current.GetLegalStatusAsync();
-                LegalStatusList = lst.ConvertAll(a => new Common.WPF.DSelectItem
+                LegalStatusList = lst.ConvertAll(a => new MiteNia.Common.WPF.DSelectItem
                 {
                     Text = a.Name,
                     Value = a.Id
@@ -239,7 +239,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.MiteNiaGestion, ex);
+                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
             }
             // Reached after both success and a logged exception, so the busy indicator never stays
             // on.
@@ -273,12 +273,12 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (MiteNia.Common.Exception.MiteNiaNonLoadException ex)
             {
-                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.MiteNiaGestion, ex);
+                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError(ex.Message);
             }
             catch (Exception ex)
             {
-                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.MiteNiaGestion, ex);
+                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
             }
             EndLoading();
         }

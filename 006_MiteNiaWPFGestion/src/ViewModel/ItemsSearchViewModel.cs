@@ -95,19 +95,9 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     list = list.Where(a => !quotationStatus.Contains(a.Value)).ToList();
                 }
 
-                if (_item != ItemsEnum.PurchaseDelivery && _item != ItemsEnum.SaleDelivery)
+                if (_item != ItemsEnum.GoodReceipt && _item != ItemsEnum.GoodDelivery)
                 {
-                    list = list.Where(a => a.Value != (int) QuotationStatusEnum.Transformed).ToList();
-                }
-
-                if (_item != ItemsEnum.Supplier && _item != ItemsEnum.Order)
-                {
-                    list = list.Where(a => a.Value != (int) ItemStatusEnum.Closed).ToList();
-                }
-
-                if (_item == ItemsEnum.PurchaseDelivery || _item == ItemsEnum.SaleDelivery)
-                {
-                    list = list.Where(a => a.Value != (int) ItemStatusEnum.Invoiced).ToList();
+                    list = list.Where(a => a.Value != (int) ItemStatusEnum.Transferred).ToList();
                 }
 
                 return list;
@@ -227,8 +217,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 _deadLineSelectedOperator = value;
 
                 // The deadline range is shown only for the kinds that show the deadline filter at
-                // all, namely CashFlow and PurchaseInvoice.
-                if (value == 3 && (_item == ItemsEnum.CashFlow || _item == ItemsEnum.PurchaseInvoice))
+                // all, namely the customer and supplier regulations.
+                if (value == 3 && (_item == ItemsEnum.CustomerRegulation || _item == ItemsEnum.SupplierRegulation))
                 {
                     DeadLineBetweenDatesVisibility = Visibility.Visible;
                 }
@@ -466,19 +456,19 @@ namespace MiteNia.WPF.Gestion.ViewModel
             DeadLineVisibility = Visibility.Collapsed;
             CommercialVisibility = Visibility.Collapsed;
 
-            if (_item == ItemsEnum.CashFlow || _item == ItemsEnum.PurchaseInvoice)
+            if (_item == ItemsEnum.CustomerRegulation || _item == ItemsEnum.SupplierRegulation)
             {
                 PaymentModeList = await AppContext.Current.GetPaymentModesAsync();
                 PaymentModeVisibility = Visibility.Visible;
                 StatusVisibility = Visibility.Collapsed;
             }
 
-            if (_item == ItemsEnum.SaleInvoice || _item == ItemsEnum.CreditNote)
+            if (_item == ItemsEnum.CustomerDeposite || _item == ItemsEnum.SupplierDeposite)
             {
                 StatusVisibility = Visibility.Collapsed;
             }
 
-            if (_item == ItemsEnum.CashFlow || _item == ItemsEnum.PurchaseInvoice)
+            if (_item == ItemsEnum.CustomerRegulation || _item == ItemsEnum.SupplierRegulation)
             {
                 DeadLineVisibility = Visibility.Visible;
             }
@@ -510,12 +500,12 @@ namespace MiteNia.WPF.Gestion.ViewModel
             {
                 if (_type == ThirdPartyFamilyTypeEnum.CUSTOMER)
                 {
-                    var result = await AppContext.Current.GetCustomersAsync(keywords: _searchThird, startAsc: true);
+                    var result = await AppContext.Current.GetCustomersAsync(keyword: _searchThird);
                     CustomerList = result.List ?? new List<Customer>();
                 }
                 else
                 {
-                    var result = await AppContext.Current.GetSuppliersAsync(keywords: _searchThird);
+                    var result = await AppContext.Current.GetSuppliersAsync(keyword: _searchThird);
                     SupplierList = result.List ?? new List<Supplier>();
                 }
 

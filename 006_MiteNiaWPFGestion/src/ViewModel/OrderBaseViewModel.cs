@@ -211,7 +211,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 return;
             }
             // Only the first product of the first page is used when several share the code.
-            var productListResult = await AppContext.Current.GetProductsAsync(barCode: barcode, pageIndex: 1, pageSize: 10);
+            var productListResult = await AppContext.Current.GetProductsAsync(new MiteNia.Gestion.Service.Inputs.ProductSearchCriteria { Barcode = barcode, Page = 1, Size = 10 });
             var product = productListResult.List.FirstOrDefault();
             // When the service returns no product the typed code is left in place and no line is
             // added.
@@ -472,7 +472,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 // before the stock comparison, which reads Product.Stock.
                 if (item.Product == null)
                 {
-                    var pageProduct = await AppContext.Current.GetProductsAsync(item.ProductId, pageIndex: 1, pageSize: 150);
+                    var pageProduct = await AppContext.Current.GetProductsAsync(new MiteNia.Gestion.Service.Inputs.ProductSearchCriteria { Id = item.ProductId, Page = 1, Size = 150 });
                     item.Product = pageProduct.List.FirstOrDefault();
                 }
 

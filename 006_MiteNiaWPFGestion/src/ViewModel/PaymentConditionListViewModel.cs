@@ -136,7 +136,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.MiteNiaGestion, ex);
+                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
                 Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
         }
@@ -165,7 +165,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.MiteNiaGestion, ex);
+                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
             }
         }
 

@@ -7,6 +7,7 @@ using MiteNia.Common.Util;
 using MiteNia.Common.WPF;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
+using MiteNia.WPF.Gestion.ViewModel.Enum;
 using MiteNia.Gestion.Service.Inputs;
 using MiteNia.WPF.Gestion.Helper;
 using MiteNia.WPF.Gestion.Reporting.Data;

@@ -519,7 +519,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             {
                 foreach (PaymentItem item in e.Model.Items)
                 {
-                    if (item.ItemTypeId == ItemsEnum.Invoice)
+                    if (item.ItemTypeId == ItemsEnum.SupplierInvoice)
                     {
                         // Documents not on the current page are skipped; they get the right state
                         // on their next search.
@@ -529,7 +529,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                             invoice.Status = e.Action == EventAction.Added;
                         }
                     }
-                    else if (item.ItemTypeId == ItemsEnum.Have)
+                    else if (item.ItemTypeId == ItemsEnum.SupplierHave)
                     {
                         SupplierHaveViewModel have = SupplierHaveList?.FirstOrDefault(a => a.Id == item.ItemId);
                         if (have != null)
@@ -1449,9 +1449,9 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 return;
 
             ServiceMessage<SupplierOrder> result = await AppContext.Current.GetSupplierOrdersAsync(
-                keywords: _orderFilter.Keywords,
-                status: _orderFilter.StatusId,
-                third: (_orderFilter.SelectedThird as Supplier)?.Id,
+                keyword: _orderFilter.Keywords,
+                statusId: _orderFilter.StatusId,
+                supplierId: (_orderFilter.SelectedThird as Supplier)?.Id,
                 startDate: _orderFilter.GetStartDate(),
                 endDate: _orderFilter.GetEndDate(),
                 page: _orderPagination.Page);
@@ -1469,9 +1469,9 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 return;
 
             ServiceMessage<SupplierInvoice> result = await AppContext.Current.GetSupplierInvoicesAsync(
-                keywords: _invoiceFilter.Keywords,
-                status: _invoiceFilter.StatusId,
-                third: (_invoiceFilter.SelectedThird as Supplier)?.Id,
+                keyword: _invoiceFilter.Keywords,
+                statusId: _invoiceFilter.StatusId,
+                supplierId: (_invoiceFilter.SelectedThird as Supplier)?.Id,
                 startDate: _invoiceFilter.GetStartDate(),
                 endDate: _invoiceFilter.GetEndDate(),
                 page: _invoicePagination.Page);
@@ -1485,9 +1485,9 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 return;
 
             ServiceMessage<GoodReceipt> result = await AppContext.Current.GetGoodReceiptsAsync(
-                keywords: _goodFilter.Keywords,
-                status: _goodFilter.StatusId,
-                third: (_goodFilter.SelectedThird as Supplier)?.Id,
+                keyword: _goodFilter.Keywords,
+                statusId: _goodFilter.StatusId,
+                supplierId: (_goodFilter.SelectedThird as Supplier)?.Id,
                 startDate: _goodFilter.GetStartDate(),
                 endDate: _goodFilter.GetEndDate(),
                 page: _goodPagination.Page);
@@ -1521,10 +1521,10 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 return;
 
             ServiceMessage<SupplierAdvance> result = await AppContext.Current.GetSupplierAdvancesAsync(
-                keywords: _advanceFilter.Keywords,
+                keyword: _advanceFilter.Keywords,
                 startDate: _advanceFilter.GetStartDate(),
                 endDate: _advanceFilter.GetEndDate(),
-                third: (_advanceFilter.SelectedThird as Supplier)?.Id,
+                supplierId: (_advanceFilter.SelectedThird as Supplier)?.Id,
                 page: _advancePagination.Page);
 
             SupplierAdvanceList = new ObservableCollection<SupplierAdvanceViewModel>(result.List.ConvertAll(a => new SupplierAdvanceViewModel(a)) ?? new List<SupplierAdvanceViewModel>());
@@ -1537,13 +1537,13 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 return;
 
             ServiceMessage<SupplierPayment> result = await AppContext.Current.GetSupplierPaymentsAsync(
-                keywords: _paymentFilter.Keywords,
+                keyword: _paymentFilter.Keywords,
                 startDate: _paymentFilter.GetStartDate(),
                 endDate: _paymentFilter.GetEndDate(),
                 deadLineStartDate: _paymentFilter.GetDeadLineStartDate(),
                 deadLineEndDate: _paymentFilter.GetDeadLineEndDate(),
-                mode: _paymentFilter.PaymentModeId,
-                third: (_paymentFilter.SelectedThird as Supplier)?.Id,
+                paymentModeId: _paymentFilter.PaymentModeId,
+                supplierId: (_paymentFilter.SelectedThird as Supplier)?.Id,
                 page: _paymentPagination.Page);
 
             SupplierPaymentList = new ObservableCollection<SupplierPaymentViewModel>(result.List.ConvertAll(a => new SupplierPaymentViewModel(a)) ?? new List<SupplierPaymentViewModel>());

@@ -12,6 +12,7 @@ using MiteNia.Common.Util;
 using MiteNia.Common.WPF;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
+using MiteNia.WPF.Gestion.ViewModel.Enum;
 using MiteNia.WPF.Gestion.Helper;
 using MessageBox = System.Windows.MessageBox;
 
@@ -538,7 +539,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 SPropertyInstanceManager<EventDispatcher<StockMovement>>.Instance.Dispatch(_stockmovement, action);
                 // The product is fetched again so listeners receive its stock and cost as updated
                 // by the save.
-                var product = (await AppContext.Current.GetProductsAsync(ProductId)).List.FirstOrDefault();
+                var product = (await AppContext.Current.GetProductsAsync(new MiteNia.Gestion.Service.Inputs.ProductSearchCriteria { Id = ProductId })).List.FirstOrDefault();
                 if (product != null)  SPropertyInstanceManager<EventDispatcher<Product>>.Instance.Dispatch(product, EventAction.Updated); 
                 CloseAction.Invoke();
                 Utility.AlerteSuccess("vos informations sont bien enregistrés");
@@ -581,7 +582,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     // fields so the Product setter does not overwrite the saved cost and quantity.
                     EnableEdit = false;
                     ChangeProductEnabled = false;
-                    _stockmovement.Product = (await AppContext.Current.GetProductsAsync(StockMovement.ProductId)).List.FirstOrDefault();
+                    _stockmovement.Product = (await AppContext.Current.GetProductsAsync(new MiteNia.Gestion.Service.Inputs.ProductSearchCriteria { Id = StockMovement.ProductId })).List.FirstOrDefault();
                     _searchProduct = Product.Designation;
                     Load_source_warehouse();
                 }
@@ -624,7 +625,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
         {
             // Only merchandise products are searched, and at most 20 results are returned.
             var result =
-                await AppContext.Current.GetProductsAsync(productType: (int)ProductType.Merchendise, searchKey: _searchProduct,pageSize:20);
+                await AppContext.Current.GetProductsAsync(new MiteNia.Gestion.Service.Inputs.ProductSearchCriteria { CategoryId = (int)ProductType.Merchendise, Keyword = _searchProduct, Size = 20 });
             ProductList = new ObservableCollection<Product>(result.List ?? new List<Product>());
         }
     }

@@ -277,7 +277,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     LoadAuditAsync();
                     HasChanged = false;
 
-                    SPropertyInstanceManager<EventDispatcher<MiteNia.Gestion.Service.Data.SupplierHave>>.Instance.Dispatch(SupplierHave, EventAction.Save);
+                    SPropertyInstanceManager<EventDispatcher<MiteNia.Gestion.Service.Data.SupplierHave>>.Instance.Dispatch(SupplierHave, EventAction.Updated);
 
                     Utility.AlerteSuccess("L'avoir N° " + Number + " est bien validé");
                 }
@@ -332,7 +332,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
                 // The event kind is chosen before saving, because Id is no longer 0 once the first
                 // save has assigned one.
-                var action = Id == 0 ? EventAction.Added : EventAction.Save;
+                var action = Id == 0 ? EventAction.Added : EventAction.Updated;
 
                 // The lines sent to the server are rebuilt from the screen rows on every save. An
                 // empty grid sends an empty list, and a null ItemsList sends null.

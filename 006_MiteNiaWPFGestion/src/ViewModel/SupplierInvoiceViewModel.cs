@@ -799,7 +799,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 {
                     var op = AppContext.Current;
                     // The product is fetched only to show its name in the message.
-                    var product = (await op.GetProductsAsync(ritem.ProductId, null, null,null,null,null, false,null, 1, 150)).List.FirstOrDefault();
+                    var product = (await op.GetProductsAsync(new MiteNia.Gestion.Service.Inputs.ProductSearchCriteria { Id = ritem.ProductId, Page = 1, Size = 150 })).List.FirstOrDefault();
                     throw new InvalidOperationException($"Le produit {product.Designation} existe dans le bon de réception, mais n'existe pas dans cette facture");
                 }
                 else if (item.Quantity != ritem.Quantity)
@@ -807,7 +807,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     // The designation comes from the loaded product when there is one, otherwise
                     // from a lookup by ProductId.
                     var product = item.Product == null
-                        ? (await AppContext.Current.GetProductsAsync(ritem.ProductId, null, null, null, null, null, false, null, 1, 150)).List.FirstOrDefault()
+                        ? (await AppContext.Current.GetProductsAsync(new MiteNia.Gestion.Service.Inputs.ProductSearchCriteria { Id = ritem.ProductId, Page = 1, Size = 150 })).List.FirstOrDefault()
                         : item.Product;
                     throw new InvalidOperationException($"La quantité de produit {product.Designation} existe dans le bon de réception est différente de celle de cette facture");
                 }

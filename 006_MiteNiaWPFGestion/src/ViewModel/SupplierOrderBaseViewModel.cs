@@ -338,13 +338,13 @@ namespace MiteNia.WPF.Gestion.ViewModel
         protected override async void SearchProductsAsync()
         {
             // Only the first page of 20 products that match the search text is loaded.
-            var result = await AppContext.Current.GetProductsAsync(null, _searchProduct, null, null, null, null, false, null, 1, 20);
+            var result = await AppContext.Current.GetProductsAsync(new MiteNia.Gestion.Service.Inputs.ProductSearchCriteria { Keyword = _searchProduct, Page = 1, Size = 20 });
             ProductList = new ObservableCollection<Product>(result.List?? new List<Product>());
         }
 
         async void SearchSupplierAsync()
         {
-            var result = await AppContext.Current.GetSuppliersAsync(searsh: SearchSupplier);
+            var result = await AppContext.Current.GetSuppliersAsync(keyword: SearchSupplier);
             SuppliersList = new ObservableCollection<Supplier>(result.List?? new List<Supplier>());
         }
         #endregion

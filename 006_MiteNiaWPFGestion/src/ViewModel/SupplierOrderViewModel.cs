@@ -339,7 +339,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 // delete fails, the rest are skipped and the catch below handles it.
                 if (_removedItemsList.Any())
                 {
-                    foreach (var item in _removedItemsList) await AppContext.Current.DeleteSupplierOrderItemAsync(item.Id);
+                    foreach (var item in _removedItemsList) await AppContext.Current.DeleteSupplierOrderItemAsync(item.Id, AppContext.Current.User?.Id);
                 }
 
 
@@ -409,7 +409,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
                 if (Id > 0)
                 {
-                    _supplierorder = (await AppContext.Current.GetSupplierOrdersAsync(Id: Id))?.List?.FirstOrDefault();
+                    _supplierorder = (await AppContext.Current.GetSupplierOrdersAsync(id: Id))?.List?.FirstOrDefault();
                     RaisePropertyChanged(string.Empty, true);
                 }
                 // The list of pending deletions is reset on every load, so deletions that were

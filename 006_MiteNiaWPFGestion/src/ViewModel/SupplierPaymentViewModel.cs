@@ -159,7 +159,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     RaisePropertyChanged("SearchThird", !HasChanged);
 
                     //Voir la consideration des avoirs dans la facture
-                    var item = await AppContext.Current.GetSupplierHavesAsync(null, null, null, null, null, null, invoice.Id, 1, 200, false);
+                    var item = await AppContext.Current.GetSupplierHavesAsync(invoiceId: invoice.Id);
                     var have = item?.List?.FirstOrDefault();
                     if (have != null && have.IsValidated)
                     {
@@ -169,7 +169,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 else if (Utility.Existe(AppContext.Items, "Sales.SelectedSupplierHave"))
                 {
                     var have = Utility.Get<SupplierHave>(AppContext.Items, "Sales.SelectedSupplierHave");
-                    var item = await AppContext.Current.GetSupplierHavesAsync(have.Id, null, null, null, null, null, null, 1, 200, false);
+                    var item = await AppContext.Current.GetSupplierHavesAsync(have.Id);
                     have = item?.List?.FirstOrDefault();
                     // The key is removed so the credit note is not picked up again when the screen
                     // next opens.
@@ -186,8 +186,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 {
                     // An existing payment reloads both its settled invoices and its credit notes
                     // into one list.
-                    var list = await AppContext.Current.GetPaymentItemsAsync(Id, ItemsEnum.Invoice) ?? new List<PaymentItem>();
-                    var crs = await AppContext.Current.GetPaymentItemsAsync(Id, ItemsEnum.SupplierCredit);
+                    var list = await AppContext.Current.GetPaymentItemsAsync(Id, ItemsEnum.SupplierInvoice) ?? new List<PaymentItem>();
+                    var crs = await AppContext.Current.GetPaymentItemsAsync(Id, ItemsEnum.SupplierHave);
 
                     list.AddRange(crs);
 
@@ -227,10 +227,10 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
             // The two queries differ only in the status value, 1 and 6; the second result is then
             // filtered to items whose Status is false.
-            var invoices = (await AppContext.Current.GetSupplierInvoicesAsync(null, null, null, null, ThirdId, 1, null, null, 1, 150, true))?.List;
-            var Tinvoices = (await AppContext.Current.GetSupplierInvoicesAsync(null, null, null, null, ThirdId, 6, null, null, 1, 150, true))?.List;
+            var invoices = (await AppContext.Current.GetSupplierInvoicesAsync(supplierId: ThirdId, statusId: 1, size: 150))?.List;
+            var Tinvoices = (await AppContext.Current.GetSupplierInvoicesAsync(supplierId: ThirdId, statusId: 6, size: 150))?.List;
 
-            var haves = (await AppContext.Current.GetSupplierHavesAsync(null, null, null, null, ThirdId, 1, null, 1, 200, true))?.List;
+            var haves = (await AppContext.Current.GetSupplierHavesAsync(supplierId: ThirdId, statusId: 1))?.List;
 
 
             invoices?.ForEach(item => this.AddPaymentItem(item));
@@ -246,8 +246,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
             {
                 if (Utility.AlerteQuestion("êtes-vous sûr de déclarer ce règlement impayé ?"))
                 {
-                    // The rollback is always requested with ItemsEnum.Invoice for this payment id.
-                    await AppContext.Current.RollbackPaymentAsync(ItemsEnum.Invoice, Id);
+                    // The rollback is always requested with ItemsEnum.SupplierInvoice for this payment id.
+                    await AppContext.Current.RollbackPaymentAsync(Id, ItemsEnum.SupplierInvoice);
 
                     this.CloseAction?.Invoke();
                     Utility.AlerteSuccess("votre operation a bien réussi");

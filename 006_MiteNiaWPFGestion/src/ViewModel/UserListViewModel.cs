@@ -98,7 +98,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
         {
             // The key must match the one UserViewModel.Initialize reads and removes; Edit then
             // reuses the same dialog as Add.
-            Utility.Set<User>(AppContext.Items, "SelectedUser", SelectedUser.User);
+            Utility.Set(AppContext.Items, "SelectedUser", SelectedUser.User);
             AddNew();
         }
 

@@ -103,7 +103,7 @@ namespace MiteNia.WPF.Gestion.Reporting.Data
             public string Commercial { get => Get<string>(); set => Set(value); }
             public string CommercialEmail { get => Get<string>(); set => Set(value); }
             public string CustomerInvoiceNumber { get => Get<string>(); set => Set(value); }
-            public string ImageData { get => Get<string>(); set => Set(value); }
+            public byte[] ImageData { get => Get<byte[]>(); set => Set(value); }
             public string LogoMimeType { get => Get<string>(); set => Set(value); }
             public string CompanyCity { get => Get<string>(); set => Set(value); }
             public DateTime Date { get => Get<DateTime>(); set => Set(value); }

@@ -77,8 +77,7 @@ namespace MiteNia.WPF.Gestion.ViewModel.Common
                     {
                         Name = Path.GetFileName(openFileDialog.FileName),
                         Extension = Path.GetExtension(openFileDialog.FileName),
-                        FilePath = openFileDialog.FileName,
-                        ItemTypeId = ItemsEnum.None
+                        FilePath = openFileDialog.FileName
                     });
 
                     RaisePropertyChanged(nameof(AttachsList), false);

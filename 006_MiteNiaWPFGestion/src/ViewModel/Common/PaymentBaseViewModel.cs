@@ -307,10 +307,10 @@ namespace MiteNia.WPF.Gestion.ViewModel.Common
             // share "Avoir". The values differ, so selection is by Value, not Text.
             TypeList = new ObservableCollection<MiteNia.Common.WPF.DSelectItem>
             {
-                new MiteNia.Common.WPF.DSelectItem {Text= "Facture" , Value = (int)ItemsEnum.Invoice },
+                new MiteNia.Common.WPF.DSelectItem {Text= "Facture" , Value = (int)ItemsEnum.CustomerInvoice },
                 new MiteNia.Common.WPF.DSelectItem {Text= "Facture" , Value = (int)ItemsEnum.SupplierInvoice },
-                new MiteNia.Common.WPF.DSelectItem {Text= "Avoir" , Value = (int)ItemsEnum.SupplierReturn },
-                new MiteNia.Common.WPF.DSelectItem {Text= "Avoir" , Value = (int)ItemsEnum.SupplierCredit }
+                new MiteNia.Common.WPF.DSelectItem {Text= "Avoir" , Value = (int)ItemsEnum.CustomerHave },
+                new MiteNia.Common.WPF.DSelectItem {Text= "Avoir" , Value = (int)ItemsEnum.SupplierHave }
             };
         }
 
@@ -364,8 +364,8 @@ namespace MiteNia.WPF.Gestion.ViewModel.Common
             if (_base == null) return;
             // Invoices count only their open part (Amount minus Advance), while credit notes count
             // their full Amount. Only selected lines are included.
-            InvoiceAmount = Items?.Where(a => (a.ItemType == ItemsEnum.Invoice || a.ItemType == ItemsEnum.SupplierInvoice) && a.IsSelected)?.Sum(a => a.Amount - a.Advance) ?? 0;
-            HaveAmount = Items?.Where(a => (a.ItemType == ItemsEnum.SupplierReturn || a.ItemType == ItemsEnum.SupplierCredit) && a.IsSelected)?.Sum(a => a.Amount) ?? 0;
+            InvoiceAmount = Items?.Where(a => (a.ItemType == ItemsEnum.CustomerInvoice || a.ItemType == ItemsEnum.SupplierInvoice) && a.IsSelected)?.Sum(a => a.Amount - a.Advance) ?? 0;
+            HaveAmount = Items?.Where(a => (a.ItemType == ItemsEnum.CustomerHave || a.ItemType == ItemsEnum.SupplierHave) && a.IsSelected)?.Sum(a => a.Amount) ?? 0;
             // Only Normal mode overwrites Amount. In Divers mode the user-typed Amount is kept, so
             // RestAmount can differ from zero.
             if (AmountType == PaymentAmountTypeEnum.Auto)
@@ -423,19 +423,19 @@ namespace MiteNia.WPF.Gestion.ViewModel.Common
         /// Unselected invoices whose open balance (Amount minus Advance) is at least the current
         /// RestAmount. It is re-evaluated on each access, so it follows the live totals.
         /// </summary>
-        IEnumerable<PaymentItemViewModel> NotSelectedInvoices => Items.Where(a => (a.ItemType == ItemsEnum.Invoice || a.ItemType == ItemsEnum.SupplierInvoice) && !a.IsSelected && (a.Amount - a.Advance) >= RestAmount);
+        IEnumerable<PaymentItemViewModel> NotSelectedInvoices => Items.Where(a => (a.ItemType == ItemsEnum.CustomerInvoice || a.ItemType == ItemsEnum.SupplierInvoice) && !a.IsSelected && (a.Amount - a.Advance) >= RestAmount);
 
         protected async Task AddAdvanceAsync(double adAmount)
         {
             // Uses the same criteria and first-match order as NotSelectedInvoices, so the invoice
             // receiving the advance is the one whose number appeared in the confirmation question.
-            var item = Items.Where(a => (a.ItemType == ItemsEnum.Invoice || a.ItemType == ItemsEnum.SupplierInvoice) && !a.IsSelected && (a.Amount - a.Advance) >= adAmount).FirstOrDefault();
+            var item = Items.Where(a => (a.ItemType == ItemsEnum.CustomerInvoice || a.ItemType == ItemsEnum.SupplierInvoice) && !a.IsSelected && (a.Amount - a.Advance) >= adAmount).FirstOrDefault();
             switch (item.ItemType)
             {
-                case ItemsEnum.Invoice:
+                case ItemsEnum.CustomerInvoice:
                     // The invoice is fetched again from the service, and its AdvancePayment is
                     // increased and saved, rather than editing the list row.
-                    var invoice = (await AppContext.Current.GetCustomerInvoicesAsync(item.ItemId, pageSize: 150))?.List?.FirstOrDefault();
+                    var invoice = (await AppContext.Current.GetCustomerInvoicesAsync(item.ItemId, size: 150))?.List?.FirstOrDefault();
                     CustomerAdvance ad = new CustomerAdvance
                     {
                         Date = DateTime.UtcNow,
@@ -459,7 +459,7 @@ namespace MiteNia.WPF.Gestion.ViewModel.Common
                 case ItemsEnum.SupplierInvoice:
                     // Same sequence as the customer case, applied to the supplier invoice and a
                     // SupplierAdvance.
-                    var invoiceSup = (await AppContext.Current.GetSupplierInvoicesAsync(item.ItemId, pageSize: 150))?.List?.FirstOrDefault();
+                    var invoiceSup = (await AppContext.Current.GetSupplierInvoicesAsync(item.ItemId, size: 150))?.List?.FirstOrDefault();
                     SupplierAdvance supAdvance = new SupplierAdvance
                     {
                         Date = DateTime.UtcNow,

@@ -61,7 +61,7 @@ namespace MiteNia.WPF.Gestion.ViewModel.Dashboard
         public async void LoadDataAsync(int? commercialId = null)
         {
             StartLoading();
-            var statics = await AppContext.Current.GetQuotationStaticsAsync(null, commercialId);
+            var statics = await AppContext.Current.GetQuotationStaticsAsync(commercialId);
 
             // Stacked columns put transferred and not transferred on top of each other, so each
             // column's height is the month's total quotations.

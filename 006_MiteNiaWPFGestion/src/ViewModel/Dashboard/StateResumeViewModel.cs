@@ -117,7 +117,7 @@ namespace MiteNia.WPF.Gestion.ViewModel.Dashboard
             {
                 this.Title = $"ACHATS ({AppContext.Current.Exercice.StartDate:dd/MM/yyyy} - " + $"{AppContext.Current.Exercice.EndDate:dd/MM/yyyy})";
                 // Purchases are always loaded with null, whatever commercialId was passed.
-                var pResume = await AppContext.Current.GetPurchasesResumeAsync(null);
+                var pResume = await AppContext.Current.GetPurchasesResumeAsync();
                 if (pResume != null)
                 {
                     this.Items = new ObservableCollection<StateResumeItemViewModel>
