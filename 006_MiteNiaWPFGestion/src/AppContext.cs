@@ -1484,15 +1484,33 @@ namespace MiteNia.WPF.Gestion
         }
 
         /// <summary>
+        /// GetDashboardStaticsAsync
+        /// </summary>
+        internal async Task<Dashboard> GetDashboardStaticsAsync(int? commercialId = null)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.GetDashboardStaticsAsync(Current.Exercice.Id, commercialId);
+                if (message.IsOperationSuccess && null != message.List)
+                    return message.List.FirstOrDefault();
+                throw new MiteNiaNonLoadException(message.ErrorMessage);
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
         /// GetQuotationStaticsAsync
         /// </summary>
-        internal async Task<QuotationStatics> GetQuotationStaticsAsync(int? commercialId = null)
+        internal async Task<List<QuotationStatics>> GetQuotationStaticsAsync(int? commercialId = null)
         {
             try
             {
                 var message = await MiteNiaGestionService.GetQuotationStaticsAsync(Current.Exercice.Id, commercialId);
                 if (message.IsOperationSuccess && null != message.List)
-                    return message.List.FirstOrDefault();
+                    return message.List;
                 throw new MiteNiaNonLoadException(message.ErrorMessage);
             }
             catch (Exception ex)
@@ -2933,5 +2951,246 @@ namespace MiteNia.WPF.Gestion
         }
         #endregion
 
+        /// <summary>
+        /// GetProductSuggestion
+        /// </summary>
+        internal async Task<List<Suggestion>> GetProductSuggestion(int customerId)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.GetProductSuggestion(customerId);
+                if (message.IsOperationSuccess && null != message.List)
+                    return message.List;
+                throw new MiteNiaNonLoadException(message.ErrorMessage);
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// GetCustomerInvoicesAsync
+        /// </summary>
+        internal async Task<ServiceMessage<CustomerInvoice>> GetCustomerInvoicesAsync(int? id = null, string keyword = null, DateTime? startDate = null, DateTime? endDate = null, int? customerId = null, int? commercialId = null, int? statusId = null, int? exerciceId = null, int? quotationId = null, int? orderId = null, int? deliveryId = null, int? companyId = null, int page = 1, int size = 200)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.GetCustomerInvoicesAsync(id, keyword, startDate, endDate, customerId, commercialId, statusId, exerciceId, quotationId, orderId, deliveryId, companyId, page, size);
+                if (message.IsOperationSuccess && null != message.List)
+                    return message;
+                throw new MiteNiaNonLoadException(message.ErrorMessage);
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// GetCustomerInvoiceOtherExpensesAsync
+        /// </summary>
+        internal async Task<List<CustomerInvoiceOtherExpense>> GetCustomerInvoiceOtherExpensesAsync(int invoiceId)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.GetCustomerInvoiceOtherExpensesAsync(invoiceId);
+                if (message.IsOperationSuccess && null != message.List)
+                    return message.List;
+                throw new MiteNiaNonLoadException(message.ErrorMessage);
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// GetCustomerInvoiceOtherTaxesAsync
+        /// </summary>
+        internal async Task<List<CustomerInvoiceOtherTaxe>> GetCustomerInvoiceOtherTaxesAsync(int? id = null, int? invoiceId = null)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.GetCustomerInvoiceOtherTaxesAsync(id, invoiceId);
+                if (message.IsOperationSuccess && null != message.List)
+                    return message.List;
+                throw new MiteNiaNonLoadException(message.ErrorMessage);
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// DeleteCustomerHaveAsync
+        /// </summary>
+        internal async Task<bool> DeleteCustomerHaveAsync(int Id)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.DeleteCustomerHaveAsync(Id);
+                return message.IsOperationSuccess;
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// DeleteCustomerInvoiceOtherExpenseAsync
+        /// </summary>
+        internal async Task<bool> DeleteCustomerInvoiceOtherExpenseAsync(int Id)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.DeleteCustomerInvoiceOtherExpenseAsync(Id);
+                return message.IsOperationSuccess;
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// GetCustomerOrderItemsAsync
+        /// </summary>
+        internal async Task<List<CustomerOrderItem>> GetCustomerOrderItemsAsync(int? id = null, int? orderId = null)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.GetCustomerOrderItemsAsync(id, orderId);
+                if (message.IsOperationSuccess && null != message.List)
+                    return message.List;
+                throw new MiteNiaNonLoadException(message.ErrorMessage);
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// DeleteCustomerOrderAsync
+        /// </summary>
+        internal async Task<bool> DeleteCustomerOrderAsync(int Id)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.DeleteCustomerOrderAsync(Id);
+                return message.IsOperationSuccess;
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// DeleteCustomerOrderItemAsync
+        /// </summary>
+        internal async Task<bool> DeleteCustomerOrderItemAsync(int id, int? userId = null)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.DeleteCustomerOrderItemAsync(id, userId);
+                return message.IsOperationSuccess;
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// SaveCompanyAsync
+        /// </summary>
+        internal async Task<Company> SaveCompanyAsync(Company company)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.SaveCompanyAsync(company);
+                if (message.IsOperationSuccess && null != message.List)
+                    return message.List.FirstOrDefault();
+                throw new MiteNiaNonSaveException(message.ErrorMessage);
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonSaveException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// GetOrderSatesAsync
+        /// </summary>
+        internal async Task<List<OrderState>> GetOrderSatesAsync(ThirdPartyFamilyTypeEnum type, int? thirdId = null, int? commercialId = null, int? productId = null, DateTime? start = null, DateTime? end = null, int? exerciceId = null)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.GetOrderSatesAsync(type, thirdId, commercialId, productId, start, end, exerciceId);
+                if (message.IsOperationSuccess && null != message.List)
+                    return message.List;
+                throw new MiteNiaNonLoadException(message.ErrorMessage);
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// GetProductSalesMarginAsync
+        /// </summary>
+        internal async Task<List<ProductSalesMargin>> GetProductSalesMarginAsync(int exerciceId, DateTime? from, DateTime? to, int? productId)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.GetProductSalesMarginAsync(exerciceId, from, to, productId);
+                if (message.IsOperationSuccess && null != message.List)
+                    return message.List;
+                throw new MiteNiaNonLoadException(message.ErrorMessage);
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// GetStockMovementsAsync
+        /// </summary>
+        internal async Task<ServiceMessage<StockMovement>> GetStockMovementsAsync(int? id = null, int? productId = null, int? exerciceId = null, int? invoiceId = null, int? deliveryId = null, int? receiptId = null, int? typeId = null, int? warehouseId = null, DateTime? from = null, DateTime? to = null, int page = 1, int size = 200)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.GetStockMovementsAsync(id, productId, exerciceId, invoiceId, deliveryId, receiptId, typeId, warehouseId, from, to, page, size);
+                if (message.IsOperationSuccess && null != message.List)
+                    return message;
+                throw new MiteNiaNonLoadException(message.ErrorMessage);
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// DeleteStockMovementAsync
+        /// </summary>
+        internal async Task<bool> DeleteStockMovementAsync(int Id)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.DeleteStockMovementAsync(Id);
+                return message.IsOperationSuccess;
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
     }
 }

@@ -1,7 +1,7 @@
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
 using MiteNia.WPF.Gestion.Reporting;
-using MiteNia.WPF.Gestion.Reporting.Data.DataReport;
+using static MiteNia.WPF.Gestion.Reporting.Data.DataReport;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,9 +41,9 @@ namespace MiteNia.WPF.Gestion.Helper
                 row.Periode = $"Du {start:dd/MM/yyy} à {end:dd/MM/yyy}";
                 row.Domaine = AppHelper.GetTradeItems().FirstOrDefault(a => a.Value == (int)commission.ItemId)?.Text;
                 // Application starts as the item text and is then always overwritten, either by
-                // the type text for General commissions or by the commission date range.
+                // the type text for permanent commissions or by the commission date range.
                 row.Application = AppHelper.GetTradeItems().FirstOrDefault(a => a.Value == (int)commission.ItemId)?.Text;
-                if (commission.TypeId == TradeCommissionTypeEnum.General)
+                if (commission.TypeId == TradeCommissionTypeEnum.Permanence)
                 {
                     row.Application = AppHelper.GetTradeTypes().FirstOrDefault(a => a.Value == (int)commission.TypeId)?.Text;
                 }
@@ -90,7 +90,7 @@ namespace MiteNia.WPF.Gestion.Helper
                 row.InvoiceCustomerName = calc?.Customer;
                 // For payment receipts without status the advance payment is shown; otherwise the
                 // amount net of the credit note amount.
-                row.InvoiceWithoutTaxAmount = (cItem.Commission.ItemId == MiteNia.Gestion.Service.Data.Enum.ItemsEnum.PAYMENT_RECEIPT && !calc.Status)
+                row.InvoiceWithoutTaxAmount = (cItem.Commission.ItemId == MiteNia.Gestion.Service.Data.Enum.ItemsEnum.CustomerRegulation && !calc.Status)
                                                 ? calc.AdvancePayment
                                                 : calc.WithoutTaxAmount - calc.HaveWithoutTaxAmount;
                 row.Page = currentPage;
@@ -99,7 +99,7 @@ namespace MiteNia.WPF.Gestion.Helper
                 row.Periode = $"Du {start:dd/MM/yyy} à {end:dd/MM/yyy}";
                 row.Domaine = AppHelper.GetTradeItems().FirstOrDefault(a => a.Value == (int)cItem.Commission.ItemId)?.Text;
                 row.Application = AppHelper.GetTradeItems().FirstOrDefault(a => a.Value == (int)cItem.Commission.ItemId)?.Text;
-                if (cItem.Commission.TypeId == TradeCommissionTypeEnum.General)
+                if (cItem.Commission.TypeId == TradeCommissionTypeEnum.Permanence)
                 {
                     row.Application = AppHelper.GetTradeTypes().FirstOrDefault(a => a.Value == (int)cItem.Commission.TypeId)?.Text;
                 }
@@ -144,7 +144,7 @@ namespace MiteNia.WPF.Gestion.Helper
                 double totalAmount = 0.0;
                 // Payment receipts add the advance payment to the total before the credit note
                 // amount is taken off.
-                if (cItem.Commission.ItemId == MiteNia.Gestion.Service.Data.Enum.ItemsEnum.PAYMENT_RECEIPT)
+                if (cItem.Commission.ItemId == MiteNia.Gestion.Service.Data.Enum.ItemsEnum.CustomerRegulation)
                 {
                     totalAmount = cItem.Calculated.TTC + cItem.Calculated.AdvancePayment - cItem.Calculated.HaveWithoutTaxAmount;
                 }

@@ -12,6 +12,7 @@ using MiteNia.Common.Util;
 using MiteNia.Common.WPF;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
+using MiteNia.WPF.Gestion.ViewModel.Enum;
 using MiteNia.WPF.Gestion.Helper;
 using MessageBox = System.Windows.MessageBox;
 
@@ -98,15 +99,15 @@ namespace MiteNia.WPF.Gestion.ViewModel
         /// An input has no source warehouse and an output has no target warehouse. A transfer needs
         /// both.
         /// </summary>
-        public bool IsSourceEnabled => TypeId != MovementTypeEnum.Input && EnableEdit;
+        public bool IsSourceEnabled => TypeId != MovementTypeEnum.In && EnableEdit;
 
-        public bool IsTargetEnabled => TypeId != MovementTypeEnum.Output && EnableEdit;
+        public bool IsTargetEnabled => TypeId != MovementTypeEnum.Out && EnableEdit;
 
         /// <summary>
         /// A transfer carries no purchase price, so price stays editable for inputs and outputs
         /// only.
         /// </summary>
-        public bool IsPriceEnabled => TypeId != MovementTypeEnum.Movement;
+        public bool IsPriceEnabled => TypeId != MovementTypeEnum.Internal;
 
         public bool IsProductPopUpOpen
         {
@@ -233,9 +234,9 @@ namespace MiteNia.WPF.Gestion.ViewModel
             set
             {
                 _stockmovement.TypeId = (MovementTypeEnum) value;
-                if (_stockmovement.TypeId == MovementTypeEnum.Input)
+                if (_stockmovement.TypeId == MovementTypeEnum.In)
                     SourceId = null;
-                else if (_stockmovement.TypeId == MovementTypeEnum.Output)
+                else if (_stockmovement.TypeId == MovementTypeEnum.Out)
                     TargetId = null;
                 RaisePropertyChanged("IsSourceEnabled", false);
                 RaisePropertyChanged("IsTargetEnabled", false);
@@ -265,7 +266,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             set
             {
                 _stockmovement.Quantity = value;
-                if (TypeId == MovementTypeEnum.Input)
+                if (TypeId == MovementTypeEnum.In)
                     Cmup = (OldCmup * OldQuantity + value * WithoutTaxUnitPrice) / (OldQuantity + Quantity);
                 else
                     Cmup = OldCmup;
@@ -296,9 +297,9 @@ namespace MiteNia.WPF.Gestion.ViewModel
             {
                 switch (TypeId)
                 {
-                    case MovementTypeEnum.Input:
+                    case MovementTypeEnum.In:
                         return _stockmovement.OldQuantity + _stockmovement.Quantity;
-                    case MovementTypeEnum.Output:
+                    case MovementTypeEnum.Out:
                         return _stockmovement.OldQuantity - _stockmovement.Quantity;
                     default:
                         return _stockmovement.OldQuantity;
@@ -336,7 +337,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             set
             {
                 _stockmovement.WithoutTaxUnitPrice = value;
-                if (TypeId == MovementTypeEnum.Input)
+                if (TypeId == MovementTypeEnum.In)
                     Cmup = (OldCmup * OldQuantity + value * Quantity) / (OldQuantity + Quantity);
                 RaisePropertyChanged("WithoutTaxUnitPrice", false);
                 RaisePropertyChanged("Cmup", false);
@@ -496,19 +497,19 @@ namespace MiteNia.WPF.Gestion.ViewModel
             try
             {
                 StartLoading();
-                if (TypeId == MovementTypeEnum.Movement && (SourceId == null || TargetId == null))
+                if (TypeId == MovementTypeEnum.Internal && (SourceId == null || TargetId == null))
                 {
                     Utility.AlerteWarnings("Il faut choisi l'entrepôt d'entrée et de sortie svp !!!");
                     EndLoading();
                     return;
                 }
-                if (TypeId == MovementTypeEnum.Input && TargetId == null)
+                if (TypeId == MovementTypeEnum.In && TargetId == null)
                 {
                     Utility.AlerteWarnings("Il faut choisi l'entrepôt d'entrée svp !!!");
                     EndLoading();
                     return;
                 }
-                if (TypeId == MovementTypeEnum.Movement && SourceId == null)
+                if (TypeId == MovementTypeEnum.Internal && SourceId == null)
                 {
                     Utility.AlerteWarnings("Il faut choisi l'entrepôt de sortie svp !!!");
                     EndLoading();
@@ -526,7 +527,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     EndLoading();
                     return;
                 }
-                if (WithoutTaxUnitPrice <= 0 && TypeId != MovementTypeEnum.Movement)
+                if (WithoutTaxUnitPrice <= 0 && TypeId != MovementTypeEnum.Internal)
                 {
                     Utility.AlerteWarnings("La prix d'achat ne peut pas être 0 !!!");
                     EndLoading();
@@ -538,7 +539,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 SPropertyInstanceManager<EventDispatcher<StockMovement>>.Instance.Dispatch(_stockmovement, action);
                 // The product is fetched again so listeners receive its stock and cost as updated
                 // by the save.
-                var product = (await AppContext.Current.GetProductsAsync(ProductId)).List.FirstOrDefault();
+                var product = (await AppContext.Current.GetProductsAsync(new MiteNia.Gestion.Service.Inputs.ProductSearchCriteria { Id = ProductId })).List.FirstOrDefault();
                 if (product != null)  SPropertyInstanceManager<EventDispatcher<Product>>.Instance.Dispatch(product, EventAction.Updated); 
                 CloseAction.Invoke();
                 Utility.AlerteSuccess("vos informations sont bien enregistrés");
@@ -581,7 +582,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     // fields so the Product setter does not overwrite the saved cost and quantity.
                     EnableEdit = false;
                     ChangeProductEnabled = false;
-                    _stockmovement.Product = (await AppContext.Current.GetProductsAsync(StockMovement.ProductId)).List.FirstOrDefault();
+                    _stockmovement.Product = (await AppContext.Current.GetProductsAsync(new MiteNia.Gestion.Service.Inputs.ProductSearchCriteria { Id = StockMovement.ProductId })).List.FirstOrDefault();
                     _searchProduct = Product.Designation;
                     Load_source_warehouse();
                 }
@@ -624,7 +625,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
         {
             // Only merchandise products are searched, and at most 20 results are returned.
             var result =
-                await AppContext.Current.GetProductsAsync(productType: (int)ProductType.Merchendise, searchKey: _searchProduct,pageSize:20);
+                await AppContext.Current.GetProductsAsync(new MiteNia.Gestion.Service.Inputs.ProductSearchCriteria { CategoryId = (int)ProductType.Merchendise, Keyword = _searchProduct, Size = 20 });
             ProductList = new ObservableCollection<Product>(result.List ?? new List<Product>());
         }
     }
