@@ -17,6 +17,9 @@ using MiteNia.Paie.Service.Interface;
 using MiteNia.WPF.Paie.Helper;
 using MiteNia.WPF.Paie.ViewModel;
 
+// The tests run the payroll computation and declaration files through the program's own (internal) classes.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("MiteNia.Tests")]
+
 namespace MiteNia.WPF.Paie
 {
     // The CacheManager.Core library brings a global namespace CacheManager that would hide Common's class.

@@ -163,5 +163,32 @@ namespace MiteNia.Tests
             Assert.Equal(348.8, saved.IncomeTax);
             Assert.Equal(205.29, Ok(await s.GetBulletinCnsssAsync(f.March.Id)).Single(c => c.BulletinId == slip.Id).AmoWage, 2);
         }
+
+        [Fact]
+        public async Task The_base_salary_is_worked_back_from_a_target_net()
+        {
+            var f = await OpenFolderAsync(2045);
+            var employee = new Employee
+            {
+                CompanyId = f.Company.Id, SettingProfileId = f.Profile.Id, RegimeId = f.Regime.Id, FirstName = "Omar", LastName = "Alaoui", CNSS = "100200301",
+                BaseSalary = 3000, PaymentTypeId = PaymentTypeEnum.MONTHLY, ContratTypeId = EmployeeContratTypeEnum.PERMANENT, EntryDate = DateTime.Today
+            };
+            Ok(await _db.Service.SaveEmployeeAsync(employee));
+            // As the payslip's CalculateBack opens the dialog: the employee handed over, the dialog's view model initialised.
+            PaieContext.Items["SelectedEmployeeForSimulation"] = employee;
+            var vm = new CaculateBackViewModel();
+            vm.Initialize();
+            var done = new TaskCompletionSource<bool>();
+            vm.PropertyChanged += (o, e) => { if (e.PropertyName == nameof(vm.BaseSalary)) done.TrySetResult(true); };
+
+            // A simulation has no slip start date, so the professional expenses take the employee's rate, 20% when none.
+            // Base 5000, under the 6000 CNSS ceiling: 4.48% + 0.19% + AMO 2.26% = 6.93% = 346.50; expenses 20% = 1000;
+            // taxable net 5000 - 346.50 - 1000 = 3653.50, x 12 = 43842 in the 10% band: 365.35 - 4000 / 12 = 32.02;
+            // net 5000 - 346.50 - 32.02 = 4621.48, so a target net of 4621.48 is a base of 5000.
+            vm.NetSalary = 4621.48;
+            vm.CalculateCommand.Execute(null);
+            Assert.Same(done.Task, await Task.WhenAny(done.Task, Task.Delay(TimeSpan.FromMinutes(2))));
+            Assert.InRange(vm.BaseSalary, 4999.99, 5000.01);
+        }
     }
 }
