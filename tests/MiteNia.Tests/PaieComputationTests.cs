@@ -190,5 +190,47 @@ namespace MiteNia.Tests
             Assert.Same(done.Task, await Task.WhenAny(done.Task, Task.Delay(TimeSpan.FromMinutes(2))));
             Assert.InRange(vm.BaseSalary, 4999.99, 5000.01);
         }
+
+        [Fact]
+        public async Task An_end_of_contract_balance_is_computed_with_the_last_payslip()
+        {
+            var s = _db.Service;
+            var f = await OpenFolderAsync(2046);
+            var employee = new Employee
+            {
+                CompanyId = f.Company.Id, SettingProfileId = f.Profile.Id, RegimeId = f.Regime.Id, FirstName = "Karim", LastName = "Tazi", CNSS = "100200302",
+                BaseSalary = 6500, PaymentTypeId = PaymentTypeEnum.MONTHLY, ContratTypeId = EmployeeContratTypeEnum.PERMANENT, EntryDate = new DateTime(2045, 3, 1)
+            };
+            Ok(await s.SaveEmployeeAsync(employee));
+            var slip = await MarchSlipAsync(f.Year, f.March, employee);
+            slip.NumberOfDays = 26;
+            slip.FixSalary = 6500;
+            Ok(await s.SaveEmployeeBulletinAsync(slip));
+            // A dismissal without agreement, with damages, one month and 13 days of notice, saved as the balance dialog saves it.
+            Ok(await s.SaveAccountBalanceAsync(new AccountBalance
+            {
+                BulletinId = slip.Id, EndDate = new DateTime(2046, 3, 31), IsFired = true, IsHard = true, NoticeMounths = 1, NoticeDays = 13
+            }));
+
+            var vm = await CalculateAsync(Ok(await s.GetEmployeeBulletinsAsync(slip.Id)).Single());
+
+            // 2045-03-01 to 2046-03-31 = 395 days / 365, rounded up to 2 years (no seniority bonus under 2 years):
+            // 2 x 96 h = 192 h / 8 = 24 days, 6500 x 24 / 26 = 6000; damages 1.5 months x 2 years x 6500 = 19500;
+            // notice (1 + 13 / 26) x 6500 = 9750
+            Assert.Equal(6000, vm.AccountBalance.IndemnityAmount);
+            Assert.Equal(19500, vm.AccountBalance.DamageAmount);
+            Assert.Equal(9750, vm.AccountBalance.NoticeAmount);
+            // notice is taxed with the month, indemnity and damages are not: taxable gross 6500 + 9750 = 16250;
+            // employee CNSS on the 6000 ceiling 268.80 + 11.40, AMO 2.26% of 16250 = 367.25, total 647.45;
+            // expenses 25% capped at 2500; taxable net 16250 - 647.45 - 2500 = 13102.55, x 12 in the 34% band: 4454.87 - 22000 / 12 = 2621.53;
+            // net 16250 - 647.45 - 2621.53 + 6000 + 19500 = 38481.02, rounded up to 38482; gross 16250 + 6000 + 19500 = 41750
+            Assert.Equal(16250, vm.TaxableGrossSalary, 2);
+            Assert.Equal(2621.53, vm.IncomeTax, 2);
+            Assert.Equal(38482, vm.NetSalary);
+            Assert.Equal(41750, vm.GrossSalary, 2);
+            var saved = Ok(await s.GetAccountBalancesAsync(slip.Id)).Single();
+            Assert.Equal(6000, saved.IndemnityAmount);
+            Assert.Equal(19500, saved.DamageAmount);
+        }
     }
 }
