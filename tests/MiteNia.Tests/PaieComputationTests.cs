@@ -6,6 +6,8 @@ using System.Threading.Tasks;
 using MiteNia.Paie.Service;
 using MiteNia.Paie.Service.Data;
 using MiteNia.Paie.Service.Data.Enum;
+using MiteNia.WPF.Paie.Helper;
+using MiteNia.WPF.Paie.Teledeclaration.DAMANCOM;
 using MiteNia.WPF.Paie.ViewModel;
 using Xunit;
 using Xunit.Abstractions;
@@ -231,6 +233,81 @@ namespace MiteNia.Tests
             var saved = Ok(await s.GetAccountBalancesAsync(slip.Id)).Single();
             Assert.Equal(6000, saved.IndemnityAmount);
             Assert.Equal(19500, saved.DamageAmount);
+        }
+
+        [Fact]
+        public async Task The_month_s_DAMANCOM_file_is_built_from_the_pre_established_file_and_the_validated_slips()
+        {
+            var s = _db.Service;
+            var f = await OpenFolderAsync(2047);
+            PaieContext.Current.Company.CNSS = "7654321";
+            // One insured already declared (in the pre-established file, registered), one new entrant (no situation yet).
+            var declared = new Employee
+            {
+                CompanyId = f.Company.Id, SettingProfileId = f.Profile.Id, RegimeId = f.Regime.Id, FirstName = "Salma", LastName = "Idrissi", CNSS = "100200310",
+                CIN = "AB123456", ChildrenNumber = 2, SituationId = EmployeeSituationEnum.INCOMING, BaseSalary = 5000, PaymentTypeId = PaymentTypeEnum.MONTHLY,
+                ContratTypeId = EmployeeContratTypeEnum.PERMANENT, EntryDate = new DateTime(2046, 1, 1)
+            };
+            var entrant = new Employee
+            {
+                CompanyId = f.Company.Id, SettingProfileId = f.Profile.Id, RegimeId = f.Regime.Id, FirstName = "Youssef", LastName = "Amrani", CNSS = "100200311",
+                CIN = "CD654321", BaseSalary = 9000, PaymentTypeId = PaymentTypeEnum.MONTHLY, ContratTypeId = EmployeeContratTypeEnum.PERMANENT, EntryDate = new DateTime(2047, 3, 1)
+            };
+            foreach (var employee in new[] { declared, entrant })
+            {
+                Ok(await s.SaveEmployeeAsync(employee));
+                var slip = await MarchSlipAsync(f.Year, f.March, employee);
+                slip.NumberOfDays = 26;
+                slip.FixSalary = employee.BaseSalary;
+                Ok(await s.SaveEmployeeBulletinAsync(slip));
+                await CalculateAsync(Ok(await s.GetEmployeeBulletinsAsync(slip.Id)).Single());
+                Assert.True((await s.ValidateEmployeeBulletinAsync(slip.Id, true)).IsOperationSuccess);
+            }
+            // The pre-established file as the CNSS hands it over, in the widths DamancomHelper reads.
+            var a01 = "A01" + "7654321" + "204703" + "FOLDER 2047".PadRight(40) + "SERVICES".PadRight(40) + "1 RUE DE FES".PadRight(120) + "RABAT".PadRight(20)
+                      + "10000 " + "01" + "20470401" + "20470410";
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "PE_7654321_204703.txt");
+            System.IO.File.WriteAllLines(file, new[]
+            {
+                "A00" + "20470301123456" + "A0" + new string(' ', 241),
+                a01,
+                "A02" + "7654321" + "204703" + "100200310" + "IDRISSI SALMA".PadRight(60) + "02" + "032000" + "001000" + "031000",
+                // A03 totals: 1 insured, 2 children, AF to pay 320.00, to deduct 10.00, net 310.00, registration numbers' sum
+                "A03" + "7654321" + "204703" + "000001" + "000002" + "000000032000" + "000000001000" + "000000031000" + "000000100200310"
+            });
+
+            // As DamancomViewModel chains it: the pre-established file read, the period's CNSS lines, then B00..B06.
+            var pree = DamancomHelper.GetPreestablished(file);
+            Assert.Equal(320, pree.A03.N_T_AF_A_Payer / 100);
+            Assert.Equal(10, pree.A03.N_T_AF_A_Deduire / 100);
+            Assert.Equal(310, pree.A03.N_T_AF_Net_A_Payer / 100);
+            Assert.Equal(100200310, pree.A03.N_T_Num_Imma);
+            var lines = (await PaieContext.Current.GetBulletinCnsssAsync(f.March.Id)).Select(c => new BulletinCnssViewModel(c)).ToList();
+            var period = pree.A01.L_Periode;
+            var bds = new Bds { B00 = new B_Type_1 { N_Identif_Transfert = pree.A00.N_Identif_Transfert }, B01 = DamancomHelper.GetB01(pree) };
+            bds.B02 = DamancomHelper.GetB02(lines, period);
+            bds.B03 = DamancomHelper.GetB03(bds.B02, period);
+            bds.B04 = DamancomHelper.GetB04(lines, period);
+            bds.B05 = DamancomHelper.GetB05(bds.B04, period);
+            bds.B06 = DamancomHelper.GetB06(bds.B03, bds.B05, period);
+            var bdsLines = bds.GetBdsLines();
+
+            Assert.Equal(7, bdsLines.Count);
+            Assert.All(bdsLines, l => Assert.Equal(260, l.Length));
+            Assert.Equal("B0020470301123456B0", bdsLines[0].TrimEnd());
+            Assert.Equal("B01" + a01.Substring(3), bdsLines[1]);
+            // declared: family allowances 6.4% of 5000 = 320.00; 26 days, 5000.00 real and capped (ceiling 6000), no exit situation;
+            // control 100200310 + 26 + 500000 + 500000 = 101200336
+            Assert.Equal("B027654321204703100200310" + "Idrissi Salma".PadRight(60) + "02" + "032000" + "000000" + "000000" + "000000" + "26"
+                         + "0000000500000" + "000500000" + "  " + "0000000000101200336", bdsLines[2].TrimEnd());
+            Assert.Equal("B037654321204703" + "000001" + "000002" + "000000032000" + "000000000000" + "000000000000" + "000000100200310" + "000000000000"
+                         + "000026" + "000000000500000" + "0000000500000" + "0000000000101200336", bdsLines[3].TrimEnd());
+            // entrant: 9000.00 real, 6000.00 capped; control 100200311 + 26 + 900000 + 600000 = 101700337
+            Assert.Equal("B047654321204703100200311" + "Amrani Youssef".PadRight(60) + "CD654321" + "26" + "0000000900000" + "000600000"
+                         + "0000000000101700337", bdsLines[4].TrimEnd());
+            Assert.Equal("B057654321204703" + "000001" + "000000100200311" + "000026" + "000000000900000" + "0000000600000" + "0000000000101700337", bdsLines[5].TrimEnd());
+            // totals: 2 insured, 100200310 + 100200311 = 200400621, 52 days, 14000.00 real, 11000.00 capped, 101200336 + 101700337 = 202900673
+            Assert.Equal("B067654321204703" + "000002" + "000000200400621" + "000052" + "000000001400000" + "0000001100000" + "0000000000202900673", bdsLines[6].TrimEnd());
         }
     }
 }
