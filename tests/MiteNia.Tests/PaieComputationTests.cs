@@ -8,6 +8,7 @@ using MiteNia.Paie.Service.Data;
 using MiteNia.Paie.Service.Data.Enum;
 using MiteNia.WPF.Paie.Helper;
 using MiteNia.WPF.Paie.Teledeclaration.DAMANCOM;
+using MiteNia.WPF.Paie.Teledeclaration.ETAT9421;
 using MiteNia.WPF.Paie.ViewModel;
 using Xunit;
 using Xunit.Abstractions;
@@ -98,6 +99,19 @@ namespace MiteNia.Tests
             var vm = new EmployeeBulletinViewModel();
             await vm.Calculate();
             return vm;
+        }
+
+        /// <summary>The employee saved, a March slip of 26 days at the base salary, computed as the payslip list computes it.</summary>
+        private async Task<EmployeeBulletin> ComputedMarchSlipAsync(CompanyExercice year, CompanyExercicePeriod march, Employee employee)
+        {
+            var s = _db.Service;
+            Ok(await s.SaveEmployeeAsync(employee));
+            var slip = await MarchSlipAsync(year, march, employee);
+            slip.NumberOfDays = 26;
+            slip.FixSalary = employee.BaseSalary;
+            Ok(await s.SaveEmployeeBulletinAsync(slip));
+            await CalculateAsync(Ok(await s.GetEmployeeBulletinsAsync(slip.Id)).Single());
+            return slip;
         }
 
         [Fact]
@@ -255,12 +269,7 @@ namespace MiteNia.Tests
             };
             foreach (var employee in new[] { declared, entrant })
             {
-                Ok(await s.SaveEmployeeAsync(employee));
-                var slip = await MarchSlipAsync(f.Year, f.March, employee);
-                slip.NumberOfDays = 26;
-                slip.FixSalary = employee.BaseSalary;
-                Ok(await s.SaveEmployeeBulletinAsync(slip));
-                await CalculateAsync(Ok(await s.GetEmployeeBulletinsAsync(slip.Id)).Single());
+                var slip = await ComputedMarchSlipAsync(f.Year, f.March, employee);
                 Assert.True((await s.ValidateEmployeeBulletinAsync(slip.Id, true)).IsOperationSuccess);
             }
             // The pre-established file as the CNSS hands it over, in the widths DamancomHelper reads.
@@ -308,6 +317,54 @@ namespace MiteNia.Tests
             Assert.Equal("B057654321204703" + "000001" + "000000100200311" + "000026" + "000000000900000" + "0000000600000" + "0000000000101700337", bdsLines[5].TrimEnd());
             // totals: 2 insured, 100200310 + 100200311 = 200400621, 52 days, 14000.00 real, 11000.00 capped, 101200336 + 101700337 = 202900673
             Assert.Equal("B067654321204703" + "000002" + "000000200400621" + "000052" + "000000001400000" + "0000001100000" + "0000000000202900673", bdsLines[6].TrimEnd());
+        }
+
+        [Fact]
+        public async Task The_yearly_9421_income_tax_declaration_is_written_for_two_employees()
+        {
+            var f = await OpenFolderAsync(2048);
+            var company = PaieContext.Current.Company;
+            company.TaxIdentifier = "1234567";
+            company.CNSS = "7654321";
+            company.AdresseLine1 = "1 rue de Fes";
+            company.Municipality = new Municipality { Code = "141", Name = "Rabat" };
+            foreach (var (first, last, cnss, salary) in new[] { ("Hind", "Berrada", "100200320", 5000.0), ("Adil", "Chraibi", "100200321", 9000.0) })
+            {
+                await ComputedMarchSlipAsync(f.Year, f.March, new Employee
+                {
+                    CompanyId = f.Company.Id, SettingProfileId = f.Profile.Id, RegimeId = f.Regime.Id, FirstName = first, LastName = last, CNSS = cnss,
+                    CIN = "K" + cnss.Substring(3), AdresseLine1 = "2 avenue Hassan II", FamilySituationId = FamilySituationEnum.SINGLE, BaseSalary = salary,
+                    PaymentTypeId = PaymentTypeEnum.MONTHLY, ContratTypeId = EmployeeContratTypeEnum.PERMANENT, EntryDate = new DateTime(2047, 1, 1)
+                });
+            }
+
+            // As the dialog's Save runs it: the declaration generated, no control error, then serialized (the file dialog and the opening stay in the window).
+            var vm = new IRTeledeclarationViewModel();
+            vm.Initialize(null);
+            await (Task)typeof(IRTeledeclarationViewModel).GetMethod("GenerateSalaryHandler", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(vm, null);
+            Assert.Empty(vm.ControlErrors);
+            var traitement = (TraitementEtSalaire)typeof(IRTeledeclarationViewModel).GetField("traitement", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(vm);
+            var xml = new System.IO.StringWriter();
+            new System.Xml.Serialization.XmlSerializer(typeof(TraitementEtSalaire)).Serialize(xml, traitement);
+            var doc = System.Xml.Linq.XDocument.Parse(xml.ToString()).Root;
+            string V(System.Xml.Linq.XElement e, string name) => e.Element(name).Value;
+            var people = doc.Element("listPersonnelPermanent").Elements("PersonnelPermanent").ToList();
+            Assert.Equal(new[] { "100200320", "100200321" }, people.Select(p => V(p, "numCNSS")));
+            // 5000: expenses 35% (5000 <= 78000 x 26 days / 312) = 1750; CNSS 4.48% + 0.19% + AMO 2.26% = 346.50;
+            // net taxable 5000 - 346.50 - 1750 = 2903.50, x 12 = 34842 in the exempt band: no tax
+            Assert.Equal(new[] { "5000", "1750", "346.5", "2903.5", "0", "26", "TPP.35.2009" },
+                new[] { "mtRevenuBrutImposable", "mtFraisProfess", "mtTotalDeduction", "mtRevenuNetImposable", "irPreleve", "periode" }.Select(n => V(people[0], n))
+                    .Append(people[0].Element("refTaux").Element("code").Value));
+            // 9000: expenses 25% = 2250; CNSS on the 6000 ceiling 280.20 + AMO 203.40 = 483.60; net taxable 9000 - 483.60 - 2250 = 6266.40,
+            // x 12 = 75196.80 in the 20% band: 1253.28 - 10000 / 12 = 419.95
+            Assert.Equal(new[] { "9000", "2250", "483.6", "6266.4", "419.95", "26", "TPP.25.2009" },
+                new[] { "mtRevenuBrutImposable", "mtFraisProfess", "mtTotalDeduction", "mtRevenuNetImposable", "irPreleve", "periode" }.Select(n => V(people[1], n))
+                    .Append(people[1].Element("refTaux").Element("code").Value));
+            // totals: 14000 gross, 2903.50 + 6266.40 = 9169.90 net taxable, 346.50 + 483.60 = 830.10 deductions, 419.95 tax, 2 employees
+            Assert.Equal(new[] { "1234567", "2048", "141", "2", "2", "14000", "9169.9", "830.1", "419.95", "14000", "14000" },
+                new[] { "identifiantFiscal", "annee" }.Select(n => V(doc, n)).Append(doc.Element("commune").Element("code").Value)
+                    .Concat(new[] { "effectifTotal", "nbrPersoPermanent", "totalMtRevenuBrutImposablePP", "totalMtRevenuNetImposablePP",
+                        "totalMtTotalDeductionPP", "totalMtIrPrelevePP", "montantPermanent", "totalSommePayeRTS" }.Select(n => V(doc, n))));
         }
     }
 }
