@@ -6,6 +6,9 @@ using System.Threading.Tasks;
 using MiteNia.Paie.Service;
 using MiteNia.Paie.Service.Data;
 using MiteNia.Paie.Service.Data.Enum;
+using MiteNia.WPF.Paie.Helper;
+using MiteNia.WPF.Paie.Teledeclaration.DAMANCOM;
+using MiteNia.WPF.Paie.Teledeclaration.ETAT9421;
 using MiteNia.WPF.Paie.ViewModel;
 using Xunit;
 using Xunit.Abstractions;
@@ -98,6 +101,19 @@ namespace MiteNia.Tests
             return vm;
         }
 
+        /// <summary>The employee saved, a March slip of 26 days at the base salary, computed as the payslip list computes it.</summary>
+        private async Task<EmployeeBulletin> ComputedMarchSlipAsync(CompanyExercice year, CompanyExercicePeriod march, Employee employee)
+        {
+            var s = _db.Service;
+            Ok(await s.SaveEmployeeAsync(employee));
+            var slip = await MarchSlipAsync(year, march, employee);
+            slip.NumberOfDays = 26;
+            slip.FixSalary = employee.BaseSalary;
+            Ok(await s.SaveEmployeeBulletinAsync(slip));
+            await CalculateAsync(Ok(await s.GetEmployeeBulletinsAsync(slip.Id)).Single());
+            return slip;
+        }
+
         [Fact]
         public async Task A_months_payslip_is_computed_from_the_settings_and_saved()
         {
@@ -162,6 +178,193 @@ namespace MiteNia.Tests
             Assert.Equal(8550, saved.NetSalary);
             Assert.Equal(348.8, saved.IncomeTax);
             Assert.Equal(205.29, Ok(await s.GetBulletinCnsssAsync(f.March.Id)).Single(c => c.BulletinId == slip.Id).AmoWage, 2);
+        }
+
+        [Fact]
+        public async Task The_base_salary_is_worked_back_from_a_target_net()
+        {
+            var f = await OpenFolderAsync(2045);
+            var employee = new Employee
+            {
+                CompanyId = f.Company.Id, SettingProfileId = f.Profile.Id, RegimeId = f.Regime.Id, FirstName = "Omar", LastName = "Alaoui", CNSS = "100200301",
+                BaseSalary = 3000, PaymentTypeId = PaymentTypeEnum.MONTHLY, ContratTypeId = EmployeeContratTypeEnum.PERMANENT, EntryDate = DateTime.Today
+            };
+            Ok(await _db.Service.SaveEmployeeAsync(employee));
+            // As the payslip's CalculateBack opens the dialog: the employee handed over, the dialog's view model initialised.
+            PaieContext.Items["SelectedEmployeeForSimulation"] = employee;
+            var vm = new CaculateBackViewModel();
+            vm.Initialize();
+            var done = new TaskCompletionSource<bool>();
+            vm.PropertyChanged += (o, e) => { if (e.PropertyName == nameof(vm.BaseSalary)) done.TrySetResult(true); };
+
+            // A simulation has no slip start date, so the professional expenses take the employee's rate, 20% when none.
+            // Base 5000, under the 6000 CNSS ceiling: 4.48% + 0.19% + AMO 2.26% = 6.93% = 346.50; expenses 20% = 1000;
+            // taxable net 5000 - 346.50 - 1000 = 3653.50, x 12 = 43842 in the 10% band: 365.35 - 4000 / 12 = 32.02;
+            // net 5000 - 346.50 - 32.02 = 4621.48, so a target net of 4621.48 is a base of 5000.
+            vm.NetSalary = 4621.48;
+            vm.CalculateCommand.Execute(null);
+            Assert.Same(done.Task, await Task.WhenAny(done.Task, Task.Delay(TimeSpan.FromMinutes(2))));
+            Assert.InRange(vm.BaseSalary, 4999.99, 5000.01);
+        }
+
+        [Fact]
+        public async Task An_end_of_contract_balance_is_computed_with_the_last_payslip()
+        {
+            var s = _db.Service;
+            var f = await OpenFolderAsync(2046);
+            var employee = new Employee
+            {
+                CompanyId = f.Company.Id, SettingProfileId = f.Profile.Id, RegimeId = f.Regime.Id, FirstName = "Karim", LastName = "Tazi", CNSS = "100200302",
+                BaseSalary = 6500, PaymentTypeId = PaymentTypeEnum.MONTHLY, ContratTypeId = EmployeeContratTypeEnum.PERMANENT, EntryDate = new DateTime(2045, 3, 1)
+            };
+            Ok(await s.SaveEmployeeAsync(employee));
+            var slip = await MarchSlipAsync(f.Year, f.March, employee);
+            slip.NumberOfDays = 26;
+            slip.FixSalary = 6500;
+            Ok(await s.SaveEmployeeBulletinAsync(slip));
+            // A dismissal without agreement, with damages, one month and 13 days of notice, saved as the balance dialog saves it.
+            Ok(await s.SaveAccountBalanceAsync(new AccountBalance
+            {
+                BulletinId = slip.Id, EndDate = new DateTime(2046, 3, 31), IsFired = true, IsHard = true, NoticeMounths = 1, NoticeDays = 13
+            }));
+
+            var vm = await CalculateAsync(Ok(await s.GetEmployeeBulletinsAsync(slip.Id)).Single());
+
+            // 2045-03-01 to 2046-03-31 = 395 days / 365, rounded up to 2 years (no seniority bonus under 2 years):
+            // 2 x 96 h = 192 h / 8 = 24 days, 6500 x 24 / 26 = 6000; damages 1.5 months x 2 years x 6500 = 19500;
+            // notice (1 + 13 / 26) x 6500 = 9750
+            Assert.Equal(6000, vm.AccountBalance.IndemnityAmount);
+            Assert.Equal(19500, vm.AccountBalance.DamageAmount);
+            Assert.Equal(9750, vm.AccountBalance.NoticeAmount);
+            // notice is taxed with the month, indemnity and damages are not: taxable gross 6500 + 9750 = 16250;
+            // employee CNSS on the 6000 ceiling 268.80 + 11.40, AMO 2.26% of 16250 = 367.25, total 647.45;
+            // expenses 25% capped at 2500; taxable net 16250 - 647.45 - 2500 = 13102.55, x 12 in the 34% band: 4454.87 - 22000 / 12 = 2621.53;
+            // net 16250 - 647.45 - 2621.53 + 6000 + 19500 = 38481.02, rounded up to 38482; gross 16250 + 6000 + 19500 = 41750
+            Assert.Equal(16250, vm.TaxableGrossSalary, 2);
+            Assert.Equal(2621.53, vm.IncomeTax, 2);
+            Assert.Equal(38482, vm.NetSalary);
+            Assert.Equal(41750, vm.GrossSalary, 2);
+            var saved = Ok(await s.GetAccountBalancesAsync(slip.Id)).Single();
+            Assert.Equal(6000, saved.IndemnityAmount);
+            Assert.Equal(19500, saved.DamageAmount);
+        }
+
+        [Fact]
+        public async Task The_month_s_DAMANCOM_file_is_built_from_the_pre_established_file_and_the_validated_slips()
+        {
+            var s = _db.Service;
+            var f = await OpenFolderAsync(2047);
+            PaieContext.Current.Company.CNSS = "7654321";
+            // One insured already declared (in the pre-established file, registered), one new entrant (no situation yet).
+            var declared = new Employee
+            {
+                CompanyId = f.Company.Id, SettingProfileId = f.Profile.Id, RegimeId = f.Regime.Id, FirstName = "Salma", LastName = "Idrissi", CNSS = "100200310",
+                CIN = "AB123456", ChildrenNumber = 2, SituationId = EmployeeSituationEnum.INCOMING, BaseSalary = 5000, PaymentTypeId = PaymentTypeEnum.MONTHLY,
+                ContratTypeId = EmployeeContratTypeEnum.PERMANENT, EntryDate = new DateTime(2046, 1, 1)
+            };
+            var entrant = new Employee
+            {
+                CompanyId = f.Company.Id, SettingProfileId = f.Profile.Id, RegimeId = f.Regime.Id, FirstName = "Youssef", LastName = "Amrani", CNSS = "100200311",
+                CIN = "CD654321", BaseSalary = 9000, PaymentTypeId = PaymentTypeEnum.MONTHLY, ContratTypeId = EmployeeContratTypeEnum.PERMANENT, EntryDate = new DateTime(2047, 3, 1)
+            };
+            foreach (var employee in new[] { declared, entrant })
+            {
+                var slip = await ComputedMarchSlipAsync(f.Year, f.March, employee);
+                Assert.True((await s.ValidateEmployeeBulletinAsync(slip.Id, true)).IsOperationSuccess);
+            }
+            // The pre-established file as the CNSS hands it over, in the widths DamancomHelper reads.
+            var a01 = "A01" + "7654321" + "204703" + "FOLDER 2047".PadRight(40) + "SERVICES".PadRight(40) + "1 RUE DE FES".PadRight(120) + "RABAT".PadRight(20)
+                      + "10000 " + "01" + "20470401" + "20470410";
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "PE_7654321_204703.txt");
+            System.IO.File.WriteAllLines(file, new[]
+            {
+                "A00" + "20470301123456" + "A0" + new string(' ', 241),
+                a01,
+                "A02" + "7654321" + "204703" + "100200310" + "IDRISSI SALMA".PadRight(60) + "02" + "032000" + "001000" + "031000",
+                // A03 totals: 1 insured, 2 children, AF to pay 320.00, to deduct 10.00, net 310.00, registration numbers' sum
+                "A03" + "7654321" + "204703" + "000001" + "000002" + "000000032000" + "000000001000" + "000000031000" + "000000100200310"
+            });
+
+            // As DamancomViewModel chains it: the pre-established file read, the period's CNSS lines, then B00..B06.
+            var pree = DamancomHelper.GetPreestablished(file);
+            Assert.Equal(320, pree.A03.N_T_AF_A_Payer / 100);
+            Assert.Equal(10, pree.A03.N_T_AF_A_Deduire / 100);
+            Assert.Equal(310, pree.A03.N_T_AF_Net_A_Payer / 100);
+            Assert.Equal(100200310, pree.A03.N_T_Num_Imma);
+            var lines = (await PaieContext.Current.GetBulletinCnsssAsync(f.March.Id)).Select(c => new BulletinCnssViewModel(c)).ToList();
+            var period = pree.A01.L_Periode;
+            var bds = new Bds { B00 = new B_Type_1 { N_Identif_Transfert = pree.A00.N_Identif_Transfert }, B01 = DamancomHelper.GetB01(pree) };
+            bds.B02 = DamancomHelper.GetB02(lines, period);
+            bds.B03 = DamancomHelper.GetB03(bds.B02, period);
+            bds.B04 = DamancomHelper.GetB04(lines, period);
+            bds.B05 = DamancomHelper.GetB05(bds.B04, period);
+            bds.B06 = DamancomHelper.GetB06(bds.B03, bds.B05, period);
+            var bdsLines = bds.GetBdsLines();
+
+            Assert.Equal(7, bdsLines.Count);
+            Assert.All(bdsLines, l => Assert.Equal(260, l.Length));
+            Assert.Equal("B0020470301123456B0", bdsLines[0].TrimEnd());
+            Assert.Equal("B01" + a01.Substring(3), bdsLines[1]);
+            // declared: family allowances 6.4% of 5000 = 320.00; 26 days, 5000.00 real and capped (ceiling 6000), no exit situation;
+            // control 100200310 + 26 + 500000 + 500000 = 101200336
+            Assert.Equal("B027654321204703100200310" + "Idrissi Salma".PadRight(60) + "02" + "032000" + "000000" + "000000" + "000000" + "26"
+                         + "0000000500000" + "000500000" + "  " + "0000000000101200336", bdsLines[2].TrimEnd());
+            Assert.Equal("B037654321204703" + "000001" + "000002" + "000000032000" + "000000000000" + "000000000000" + "000000100200310" + "000000000000"
+                         + "000026" + "000000000500000" + "0000000500000" + "0000000000101200336", bdsLines[3].TrimEnd());
+            // entrant: 9000.00 real, 6000.00 capped; control 100200311 + 26 + 900000 + 600000 = 101700337
+            Assert.Equal("B047654321204703100200311" + "Amrani Youssef".PadRight(60) + "CD654321" + "26" + "0000000900000" + "000600000"
+                         + "0000000000101700337", bdsLines[4].TrimEnd());
+            Assert.Equal("B057654321204703" + "000001" + "000000100200311" + "000026" + "000000000900000" + "0000000600000" + "0000000000101700337", bdsLines[5].TrimEnd());
+            // totals: 2 insured, 100200310 + 100200311 = 200400621, 52 days, 14000.00 real, 11000.00 capped, 101200336 + 101700337 = 202900673
+            Assert.Equal("B067654321204703" + "000002" + "000000200400621" + "000052" + "000000001400000" + "0000001100000" + "0000000000202900673", bdsLines[6].TrimEnd());
+        }
+
+        [Fact]
+        public async Task The_yearly_9421_income_tax_declaration_is_written_for_two_employees()
+        {
+            var f = await OpenFolderAsync(2048);
+            var company = PaieContext.Current.Company;
+            company.TaxIdentifier = "1234567";
+            company.CNSS = "7654321";
+            company.AdresseLine1 = "1 rue de Fes";
+            company.Municipality = new Municipality { Code = "141", Name = "Rabat" };
+            foreach (var (first, last, cnss, salary) in new[] { ("Hind", "Berrada", "100200320", 5000.0), ("Adil", "Chraibi", "100200321", 9000.0) })
+            {
+                await ComputedMarchSlipAsync(f.Year, f.March, new Employee
+                {
+                    CompanyId = f.Company.Id, SettingProfileId = f.Profile.Id, RegimeId = f.Regime.Id, FirstName = first, LastName = last, CNSS = cnss,
+                    CIN = "K" + cnss.Substring(3), AdresseLine1 = "2 avenue Hassan II", FamilySituationId = FamilySituationEnum.SINGLE, BaseSalary = salary,
+                    PaymentTypeId = PaymentTypeEnum.MONTHLY, ContratTypeId = EmployeeContratTypeEnum.PERMANENT, EntryDate = new DateTime(2047, 1, 1)
+                });
+            }
+
+            // As the dialog's Save runs it: the declaration generated, no control error, then serialized (the file dialog and the opening stay in the window).
+            var vm = new IRTeledeclarationViewModel();
+            vm.Initialize(null);
+            await (Task)typeof(IRTeledeclarationViewModel).GetMethod("GenerateSalaryHandler", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(vm, null);
+            Assert.Empty(vm.ControlErrors);
+            var traitement = (TraitementEtSalaire)typeof(IRTeledeclarationViewModel).GetField("traitement", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(vm);
+            var xml = new System.IO.StringWriter();
+            new System.Xml.Serialization.XmlSerializer(typeof(TraitementEtSalaire)).Serialize(xml, traitement);
+            var doc = System.Xml.Linq.XDocument.Parse(xml.ToString()).Root;
+            string V(System.Xml.Linq.XElement e, string name) => e.Element(name).Value;
+            var people = doc.Element("listPersonnelPermanent").Elements("PersonnelPermanent").ToList();
+            Assert.Equal(new[] { "100200320", "100200321" }, people.Select(p => V(p, "numCNSS")));
+            // 5000: expenses 35% (5000 <= 78000 x 26 days / 312) = 1750; CNSS 4.48% + 0.19% + AMO 2.26% = 346.50;
+            // net taxable 5000 - 346.50 - 1750 = 2903.50, x 12 = 34842 in the exempt band: no tax
+            Assert.Equal(new[] { "5000", "1750", "346.5", "2903.5", "0", "26", "TPP.35.2009" },
+                new[] { "mtRevenuBrutImposable", "mtFraisProfess", "mtTotalDeduction", "mtRevenuNetImposable", "irPreleve", "periode" }.Select(n => V(people[0], n))
+                    .Append(people[0].Element("refTaux").Element("code").Value));
+            // 9000: expenses 25% = 2250; CNSS on the 6000 ceiling 280.20 + AMO 203.40 = 483.60; net taxable 9000 - 483.60 - 2250 = 6266.40,
+            // x 12 = 75196.80 in the 20% band: 1253.28 - 10000 / 12 = 419.95
+            Assert.Equal(new[] { "9000", "2250", "483.6", "6266.4", "419.95", "26", "TPP.25.2009" },
+                new[] { "mtRevenuBrutImposable", "mtFraisProfess", "mtTotalDeduction", "mtRevenuNetImposable", "irPreleve", "periode" }.Select(n => V(people[1], n))
+                    .Append(people[1].Element("refTaux").Element("code").Value));
+            // totals: 14000 gross, 2903.50 + 6266.40 = 9169.90 net taxable, 346.50 + 483.60 = 830.10 deductions, 419.95 tax, 2 employees
+            Assert.Equal(new[] { "1234567", "2048", "141", "2", "2", "14000", "9169.9", "830.1", "419.95", "14000", "14000" },
+                new[] { "identifiantFiscal", "annee" }.Select(n => V(doc, n)).Append(doc.Element("commune").Element("code").Value)
+                    .Concat(new[] { "effectifTotal", "nbrPersoPermanent", "totalMtRevenuBrutImposablePP", "totalMtRevenuNetImposablePP",
+                        "totalMtTotalDeductionPP", "totalMtIrPrelevePP", "montantPermanent", "totalSommePayeRTS" }.Select(n => V(doc, n))));
         }
     }
 }
