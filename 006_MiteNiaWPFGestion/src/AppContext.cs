@@ -2517,7 +2517,7 @@ namespace MiteNia.WPF.Gestion
         /// Les onglets du module de vente
         /// </summary>
         public static List<string> SalesModule = new List<string>
-            { "CutomersList","Customer" ,"Sales", "QuotationList", "Quotation", "CustomerOrder", "CustomerInvoice"
+            { "CustomersList","Customer" ,"Sales", "QuotationList", "Quotation", "CustomerOrder", "CustomerInvoice"
                 , "GoodDelivery", "CustomerHave", "CustomerAdvance", "CustomerPayment" };
 
         /// <summary>
