@@ -11,7 +11,14 @@ namespace MiteNia.Common.WPF
         private readonly Action<object> _execute;
         private readonly Predicate<object> _canExecute;
 
-        public event EventHandler CanExecuteChanged;
+        /// <summary>
+        /// WPF asks the command again whenever it re-checks its commands (focus, input, …).
+        /// </summary>
+        public event EventHandler CanExecuteChanged
+        {
+            add { CommandManager.RequerySuggested += value; }
+            remove { CommandManager.RequerySuggested -= value; }
+        }
 
         public RelayCommand(Action<object> execute, Predicate<object> canExecute = null)
         {
@@ -31,7 +38,7 @@ namespace MiteNia.Common.WPF
 
         public void RaiseCanExecuteChanged()
         {
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+            CommandManager.InvalidateRequerySuggested();
         }
     }
 }
