@@ -27,5 +27,6 @@ namespace MiteNia.Gestion.Dal.Dao
         public double WithoutTaxAmount { get; set; }
         public double TTC { get; set; }
         public double HaveWithoutTaxAmount { get; set; }
+        public bool Status { get; set; }
     }
 }

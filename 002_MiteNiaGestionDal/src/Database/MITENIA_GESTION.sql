@@ -3245,9 +3245,9 @@ DELIMITER ;
 -- The amounts a sales representative's commission is computed on, one row.
 -- On sales (IsPayment = 0): his validated customer invoices dated in the period
 -- (without tax, with tax, advances paid on them, validated credit notes on them).
--- On payments (IsPayment = 1): his validated invoices that received payments in
--- the period; a settled invoice (Status) counts in full, an invoice still open
--- counts by the amount received in the period (AdvancePayment).
+-- On payments (IsPayment = 1): his validated invoices that received a payment or
+-- an advance in the period; a settled invoice (Status) counts in full, an invoice
+-- still open counts by the advances received on it in the period (AdvancePayment).
 DROP PROCEDURE IF EXISTS ps_calculated_commercial_commission;
 DELIMITER $$
 CREATE PROCEDURE ps_calculated_commercial_commission(
@@ -3270,7 +3270,7 @@ BEGIN
                    i.Status,
                    i.WithoutTaxAmount,
                    i.TTC,
-                   CASE WHEN IsPayment = 1 THEN pay.Amount ELSE i.AdvancePayment END AS AdvancePayment,
+                   CASE WHEN IsPayment = 1 THEN COALESCE(adv.Amount, 0) ELSE i.AdvancePayment END AS AdvancePayment,
                    COALESCE(hv.WithoutTaxAmount, 0) AS HaveWithoutTaxAmount
             FROM smg_customer_invoice i
             LEFT JOIN smg_customer cu ON cu.Id = i.CustomerId
@@ -3278,7 +3278,7 @@ BEGIN
                        FROM smg_customer_have h
                        WHERE h.IsValidated = 1
                        GROUP BY h.InvoiceId) hv ON hv.InvoiceId = i.Id
-            LEFT JOIN (SELECT pi.ItemId, SUM(pi.Amount) AS Amount
+            LEFT JOIN (SELECT pi.ItemId
                        FROM smg_payment_item pi
                        JOIN smg_customer_payment p ON p.Id = pi.PaymentId
                        WHERE pi.ItemTypeId = 8
@@ -3286,9 +3286,14 @@ BEGIN
                          AND (StartDate IS NULL OR p.`Date` >= DATE(StartDate))
                          AND (EndDate IS NULL OR p.`Date` < DATE(EndDate) + INTERVAL 1 DAY)
                        GROUP BY pi.ItemId) pay ON pay.ItemId = i.Id
+            LEFT JOIN (SELECT a.InvoiceId, SUM(a.`Value`) AS Amount
+                       FROM smg_customer_advance a
+                       WHERE (StartDate IS NULL OR a.`Date` >= DATE(StartDate))
+                         AND (EndDate IS NULL OR a.`Date` < DATE(EndDate) + INTERVAL 1 DAY)
+                       GROUP BY a.InvoiceId) adv ON adv.InvoiceId = i.Id
             WHERE i.CommercialId = CommercialId
               AND i.IsValidated = 1
-              AND ((IsPayment = 1 AND pay.ItemId IS NOT NULL)
+              AND ((IsPayment = 1 AND (pay.ItemId IS NOT NULL OR adv.InvoiceId IS NOT NULL))
                    OR (COALESCE(IsPayment, 0) = 0
                        AND (StartDate IS NULL OR i.`Date` >= DATE(StartDate))
                        AND (EndDate IS NULL OR i.`Date` < DATE(EndDate) + INTERVAL 1 DAY)))) x;
@@ -3296,7 +3301,7 @@ END$$
 DELIMITER ;
 
 -- The invoices behind ps_calculated_commercial_commission, one row each (Status:
--- the invoice is settled; AdvancePayment: advances, or on payments the amount
+-- the invoice is settled; AdvancePayment: advances, or on payments the advances
 -- received in the period).
 DROP PROCEDURE IF EXISTS ps_calculated_commercial_commission_details;
 DELIMITER $$
@@ -3322,7 +3327,7 @@ BEGIN
                    i.Status,
                    i.WithoutTaxAmount,
                    i.TTC,
-                   CASE WHEN IsPayment = 1 THEN pay.Amount ELSE i.AdvancePayment END AS AdvancePayment,
+                   CASE WHEN IsPayment = 1 THEN COALESCE(adv.Amount, 0) ELSE i.AdvancePayment END AS AdvancePayment,
                    COALESCE(hv.WithoutTaxAmount, 0) AS HaveWithoutTaxAmount
             FROM smg_customer_invoice i
             LEFT JOIN smg_customer cu ON cu.Id = i.CustomerId
@@ -3330,7 +3335,7 @@ BEGIN
                        FROM smg_customer_have h
                        WHERE h.IsValidated = 1
                        GROUP BY h.InvoiceId) hv ON hv.InvoiceId = i.Id
-            LEFT JOIN (SELECT pi.ItemId, SUM(pi.Amount) AS Amount
+            LEFT JOIN (SELECT pi.ItemId
                        FROM smg_payment_item pi
                        JOIN smg_customer_payment p ON p.Id = pi.PaymentId
                        WHERE pi.ItemTypeId = 8
@@ -3338,9 +3343,14 @@ BEGIN
                          AND (StartDate IS NULL OR p.`Date` >= DATE(StartDate))
                          AND (EndDate IS NULL OR p.`Date` < DATE(EndDate) + INTERVAL 1 DAY)
                        GROUP BY pi.ItemId) pay ON pay.ItemId = i.Id
+            LEFT JOIN (SELECT a.InvoiceId, SUM(a.`Value`) AS Amount
+                       FROM smg_customer_advance a
+                       WHERE (StartDate IS NULL OR a.`Date` >= DATE(StartDate))
+                         AND (EndDate IS NULL OR a.`Date` < DATE(EndDate) + INTERVAL 1 DAY)
+                       GROUP BY a.InvoiceId) adv ON adv.InvoiceId = i.Id
             WHERE i.CommercialId = CommercialId
               AND i.IsValidated = 1
-              AND ((IsPayment = 1 AND pay.ItemId IS NOT NULL)
+              AND ((IsPayment = 1 AND (pay.ItemId IS NOT NULL OR adv.InvoiceId IS NOT NULL))
                    OR (COALESCE(IsPayment, 0) = 0
                        AND (StartDate IS NULL OR i.`Date` >= DATE(StartDate))
                        AND (EndDate IS NULL OR i.`Date` < DATE(EndDate) + INTERVAL 1 DAY)))) x
