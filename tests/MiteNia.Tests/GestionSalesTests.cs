@@ -165,7 +165,6 @@ namespace MiteNia.Tests
             var resume = Ok(await s.GetSalesResumeAsync(f.Exercice.Id));
             Assert.Equal(300, resume.InvoiceWithoutTaxAmount);
             Assert.Equal(100, resume.HaveWithoutTaxAmount);
-            Assert.True((await s.GetDashboardStaticsAsync(f.Exercice.Id)).IsOperationSuccess);
             var ras = Ok(await s.GetTvaRasStatesAsync(f.Exercice.Id, ThirdPartyFamilyTypeEnum.CUSTOMER, f.Customer.Id, null, null));
             Assert.Equal(invoice.Number, ras.InvoiceNumber);
             Assert.Equal(1, ras.TavRasRate);

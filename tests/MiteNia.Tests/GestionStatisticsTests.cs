@@ -71,5 +71,78 @@ namespace MiteNia.Tests
             Assert.Equal(new[] { false, true }, paid.Details.OrderBy(d => d.Number).Select(d => d.Status));
             Assert.Equal(0, Ok(await s.GetCalculatedCommissionAsync(rep.Id, DateTime.Today.AddDays(1), DateTime.Today.AddDays(2), true)).TTC);
         }
+
+        [Fact]
+        public async Task Quotation_statistics_count_transferred_and_open_validated_quotations_per_month()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "qstat");
+            var s = f.Service;
+            var rep = Ok(await s.SaveCommercialAsync(new Commercial { Name = "Rep qstat", CompanyId = f.Company.Id }));
+            Quotation New(bool validated, int? commercialId) => new Quotation
+            {
+                CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, IsValidated = validated, CommercialId = commercialId,
+                Items = new() { new QuotationItem { ProductId = f.ProductA.Id, Quantity = 1, WithoutTaxUnitPrice = 100, WithoutTaxAmount = 100, Amount = 100 } }
+            };
+            var q1 = Ok(await s.SaveQuotationAsync(New(true, rep.Id)));
+            Ok(await s.SaveQuotationAsync(New(true, null)));
+            Ok(await s.SaveQuotationAsync(New(false, null)));   // not validated: left out
+            await s.Transfer(q1.Id, ItemsEnum.Quotation, ItemsEnum.CustomerOrder, 1);
+
+            var all = await s.GetQuotationStaticsAsync(f.Exercice.Id);
+            Assert.True(all.IsOperationSuccess, all.ErrorMessage);
+            Assert.Equal(12, all.List.Count);
+            var month = all.List.Single(m => m.From <= DateTime.Today && m.To >= DateTime.Today);
+            Assert.Equal((1, 1), (month.Transferred, month.NotTransferred));
+            Assert.Equal((1, 1), (all.List.Sum(m => m.Transferred), all.List.Sum(m => m.NotTransferred)));
+            var mine = (await s.GetQuotationStaticsAsync(f.Exercice.Id, rep.Id)).List.Single(m => m.From <= DateTime.Today && m.To >= DateTime.Today);
+            Assert.Equal((1, 0), (mine.Transferred, mine.NotTransferred));
+        }
+
+        [Fact]
+        public async Task Product_history_margin_suggestions_and_monthly_figures_come_from_the_invoices()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "pstat");
+            var s = f.Service;
+            var a = await f.ReloadAsync(f.ProductA);
+            a.Cmup = 40;
+            Ok(await s.SaveProductAsync(a));
+            Ok(await s.SaveCustomerInvoiceAsync(Invoice(f, 300, true, null, f.ProductA, 3)));
+            Ok(await s.SaveCustomerInvoiceAsync(Invoice(f, 180, true, null, f.ProductA, 2)));
+
+            var history = await s.GetProductSalesHistoryAsync(f.ProductA.Id);
+            Assert.True(history.IsOperationSuccess, history.ErrorMessage);
+            Assert.Equal(new[] { 90.0, 100.0 }, history.List.Select(h => h.WithoutTaxUnitPrice));
+            Assert.Equal(f.Customer.Name, history.List[0].CustomerName);
+            Assert.Single((await s.GetProductSalesHistoryAsync(f.ProductA.Id, 1)).List);
+
+            var suggestion = Ok(await s.GetProductSuggestion(f.Customer.Id));
+            Assert.Equal((f.ProductA.Id, 90.0), (suggestion.ProductId, suggestion.WithoutTaxUnitPrice));
+
+            var margin = Ok(await s.GetProductSalesMarginAsync(f.Exercice.Id, null, null, null));
+            Assert.Equal((f.ProductA.Id, 5.0, 480.0), (margin.ProductId, margin.Quantity, margin.WithoutTaxAmount));
+            Assert.Equal(40, margin.Cmup);
+
+            var months = await s.GetProductHistoricStaticsAsync(f.ProductA.Id, f.Exercice.Id);
+            Assert.True(months.IsOperationSuccess, months.ErrorMessage);
+            Assert.Equal(12, months.List.Count);
+            var month = months.List.Single(m => m.From <= DateTime.Today && m.To >= DateTime.Today);
+            Assert.Equal((5.0, 480.0), (month.Sales, month.SalesWithoutTaxAmount));
+        }
+
+        [Fact]
+        public async Task Dashboard_turnover_per_month_from_validated_invoices()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "dash");
+            var s = f.Service;
+            Ok(await s.SaveCustomerInvoiceAsync(Invoice(f, 300, true)));
+            Ok(await s.SaveCustomerInvoiceAsync(Invoice(f, 999, false)));   // not validated: left out
+            Ok(await s.SaveSupplierInvoiceAsync(new SupplierInvoice { SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, IsValidated = true, WithoutTaxAmount = 100, TTC = 120 }));
+
+            var dashboard = Ok(await s.GetDashboardStaticsAsync(f.Exercice.Id));
+            Assert.Equal(12, dashboard.TurnoverEvolutionList.Count);
+            var month = dashboard.TurnoverEvolutionList.Single(m => m.From <= DateTime.Today && m.To >= DateTime.Today);
+            Assert.Equal((300.0, 360.0, 100.0), (month.SalesWithoutTaxAmount, month.SalesAmount, month.PurchasesWithoutTaxAmount));
+            Assert.Equal(300, dashboard.TurnoverEvolutionList.Sum(m => m.SalesWithoutTaxAmount));
+        }
     }
 }
