@@ -6,10 +6,6 @@ namespace MiteNia.WPF.Gestion.ViewModel.Enum
     /// </summary>
     public enum WorkflowEnum
     {
-        Quotation = 0,
-        Order = 1,
-        Delivery = 2,
-        Invoice = 3,
         Have = 4
     }
 }
