@@ -10,7 +10,6 @@ namespace MiteNia.WPF.Gestion.ViewModel
     public class FamilyTreeViewModel : ViewModelBase
     {
         private bool _isSelected;
-        private bool _isExpanded;
 
         public static object SelectedItem { get; private set; }
 
@@ -19,8 +18,6 @@ namespace MiteNia.WPF.Gestion.ViewModel
         public int? ParentId { get; set; }
         public string Path { get; set; }
         public ObservableCollection<FamilyTreeViewModel> Childrens { get; } = new ObservableCollection<FamilyTreeViewModel>();
-
-        public bool IsExpanded { get => _isExpanded; set { _isExpanded = value; RaisePropertyChanged(); } }
 
         public bool IsSelected
         {
