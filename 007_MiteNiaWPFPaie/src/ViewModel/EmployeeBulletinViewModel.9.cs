@@ -66,16 +66,6 @@ namespace MiteNia.WPF.Paie.ViewModel
                 // Validation is recorded only after every loan refund has been saved.
                 await AppContext.Current.ValidateEmployeeBulletinAsync(Id, true);
 
-                // An intermittent (non-permanent) contract ends with its payslip: a work stop is
-                // created for a positive net salary when the employee has no work stop yet, or the
-                // last one has situation 2 and starts after this period, or situation 1 and was
-                // declared inside this period.
-                EmployeeWorkStoping dgm = (await AppContext.Current.GetEmployeeWorkStopingsAsync(employeeId: EmployeeId))?.OrderByDescending(a => a.DeclarationDate).FirstOrDefault();
-                if (EmployeeBulletin.NetSalary > 0 && Employee.ContratTypeId != EmployeeContratTypeEnum.PERMANENT && (dgm == null ||
-                   (dgm.SituationId == 2 && dgm.StartDate.Value > EndDate) ||
-                   (dgm.SituationId == 1 && dgm.DeclarationDate.Value >= StartDate && dgm.DeclarationDate.Value <= EndDate)))
-                    await CreateWorkStop(EmployeeBulletin.EndDate);
-
                 EmployeeExerciceHoliday emplyeeExerciceHoliday = (await AppContext.Current.GetEmployeeExerciceHolidaysAsync(employeeId: EmployeeId)).FirstOrDefault();
                 // An employee without a leave record gets a fresh one that is saved below.
                 if (emplyeeExerciceHoliday == null)
