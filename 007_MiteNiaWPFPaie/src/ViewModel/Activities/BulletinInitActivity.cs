@@ -110,9 +110,8 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
 
             #region Fix Holiday
 
-            // Simulations never regularize, whatever the stored option says.
-            if (model.IsSimulation)
-                model.SettingsOptions.RegularizationTypeId = MiteNia.Paie.Service.Data.Enum.RegularizationTypeEnum.Annual;
+            // A simulation's regularization type is left as stored: RegularizationTypeEnum holds no
+            // None to set, and each income-tax activity runs for a simulation whatever the option says.
 
             #endregion
 
