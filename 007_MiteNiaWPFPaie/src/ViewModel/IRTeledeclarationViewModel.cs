@@ -152,8 +152,8 @@ namespace MiteNia.WPF.Paie.ViewModel {
                 var all_amployees = await AppContext.Current.GetIncomeTaxStateAsync(null, null, null, null, true);
                 // Employees are split by contract kind into the declaration's sections. A contract
                 // kind not matched by any of these filters is not declared at all.
-                List<IncomeTaxState> Pemployees = all_amployees.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.PERMANENT || a.ContratTypeId== EmployeeContratTypeEnum.PERMANENT).ToList();
-                List<IncomeTaxState> Oemployees = all_amployees.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.OCCASIONAL || a.ContratTypeId == EmployeeContratTypeEnum.OCCASIONAL).ToList();
+                List<IncomeTaxState> Pemployees = all_amployees.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.PERMANENT).ToList();
+                List<IncomeTaxState> Oemployees = all_amployees.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.OCCASIONAL).ToList();
                 List<IncomeTaxState> Temployees = all_amployees.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.TRAINEE).ToList();
                 List<IncomeTaxState> Tahfizemployees = all_amployees.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.TAHFIZ).ToList();
                 List<IncomeTaxState> AnapecEmployees = all_amployees.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.ANAPEC_I || a.ContratTypeId == EmployeeContratTypeEnum.ANAPEC_II

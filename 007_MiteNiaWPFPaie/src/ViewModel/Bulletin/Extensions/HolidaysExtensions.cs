@@ -21,7 +21,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Bulletin.Extensions
 		/// <summary>
 		/// The _ salary included holidays types
 		/// </summary>
-		private static readonly HolidayRaisonEnum?[] _SalaryIncludedHolidaysTypes = { HolidayRaisonEnum.Leave, HolidayRaisonEnum.AbsenceAllowed, HolidayRaisonEnum.Mariage, HolidayRaisonEnum.Birth, HolidayRaisonEnum.Leave, HolidayRaisonEnum.Malady, HolidayRaisonEnum.Malady};
+		private static readonly HolidayRaisonEnum?[] _SalaryIncludedHolidaysTypes = { HolidayRaisonEnum.Leave, HolidayRaisonEnum.AbsenceAllowed, HolidayRaisonEnum.Mariage, HolidayRaisonEnum.Birth, HolidayRaisonEnum.Malady};
 
 
 		/// <summary>
