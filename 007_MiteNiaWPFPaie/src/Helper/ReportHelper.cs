@@ -155,7 +155,6 @@ namespace MiteNia.WPF.Paie.Helper
             {
                 CreateDataTable(table, item.Details, row =>
                 {
-                    Fill(row, "Company_", item.Company);
                     Fill(row, "Bulletin_", item.Bulletin);
                     Fill(row, "Annual_", item.Annual);
                     Fill(row, "Employee_", item.Employee);
