@@ -161,11 +161,6 @@ namespace MiteNia.Common.Pattern
     /// </summary>
     public abstract class Repository<TModel> : Repository<TModel, int>
     {
-        [Obsolete("Please pass connection string to constructor")]
-        protected Repository()
-        {
-        }
-
         protected Repository(string connectionString) : base(connectionString)
         {
         }

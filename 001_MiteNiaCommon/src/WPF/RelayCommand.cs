@@ -35,10 +35,5 @@ namespace MiteNia.Common.WPF
         {
             _execute(parameter);
         }
-
-        public void RaiseCanExecuteChanged()
-        {
-            CommandManager.InvalidateRequerySuggested();
-        }
     }
 }
