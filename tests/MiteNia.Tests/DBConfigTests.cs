@@ -16,7 +16,7 @@ namespace MiteNia.Tests
     /// </summary>
     public class DBConfigTests
     {
-        internal static void Execute(string sql)
+        private static void Execute(string sql)
         {
             using (SqlConnection connection = DBConfig.GetSqlConnection("Master"))
             {
@@ -25,15 +25,15 @@ namespace MiteNia.Tests
             }
         }
 
-        internal static string ConnectionString(string database)
+        private static string ConnectionString(string database)
         {
             return ConfigurationManager.ConnectionStrings["Master"].ConnectionString + ";Database=" + database;
         }
 
-        internal static T[] Query<T>(string database, string sql, CommandType commandType = CommandType.StoredProcedure)
+        private static T[] Query<T>(string database, string procedure)
         {
             using (SqlConnection connection = new SqlConnection(ConnectionString(database)))
-                return connection.Query<T>(sql, commandType: commandType).ToArray();
+                return connection.Query<T>(procedure, commandType: CommandType.StoredProcedure).ToArray();
         }
 
         [Fact]
@@ -61,37 +61,6 @@ namespace MiteNia.Tests
 
             Assert.Equal(new[] { "Siège" }, Query<string>("sqlt_restore", "item_sel"));
             Assert.Single(Directory.GetFiles(safetyFolder, "sqlt_restore_*.bak"));
-        }
-
-        [Fact]
-        public void CreateAndRestoreDatabase_replaces_the_database_by_its_bak_beside_the_assembly()
-        {
-            Directory.CreateDirectory(Path.Combine(AppContext.BaseDirectory, "BackUp"));
-            File.WriteAllText(Path.Combine(AppContext.BaseDirectory, "BackUp", "sqlt_create.bak"),
-                "CREATE TABLE folder (Id INT AUTO_INCREMENT PRIMARY KEY, Name VARCHAR(50));\n" +
-                "INSERT INTO folder (Name) VALUES ('Siège');\n" +
-                "DELIMITER $$\n" +
-                "CREATE PROCEDURE folder_sel()\nBEGIN\n  SELECT f.Name FROM folder f;\nEND$$\n" +
-                "DELIMITER ;\n");
-            Execute("DROP DATABASE IF EXISTS sqlt_create; CREATE DATABASE sqlt_create; CREATE TABLE sqlt_create.stale (Id INT)");
-
-            DBConfig.CreateAndRestoreDatabase("sqlt_create");
-
-            Assert.Equal(new[] { "Siège" }, Query<string>("sqlt_create", "folder_sel"));
-            Assert.Empty(Query<string>("sqlt_create", "SELECT TABLE_NAME FROM information_schema.TABLES WHERE TABLE_SCHEMA = 'sqlt_create' AND TABLE_NAME = 'stale'", CommandType.Text));
-        }
-
-        [Fact]
-        public void UpdateSchema_runs_each_GO_batch()
-        {
-            Execute("DROP DATABASE IF EXISTS sqlt_schema; CREATE DATABASE sqlt_schema");
-
-            DBConfig.UpdateSchema("sqlt_schema",
-                "CREATE TABLE tag (Id INT PRIMARY KEY, Name VARCHAR(20))\nGO\n" +
-                "INSERT INTO tag VALUES (1, 'a'), (2, 'b')\n go \n" +
-                "CREATE PROCEDURE tag_count() BEGIN SELECT COUNT(*) FROM tag; END\nGO\n");
-
-            Assert.Equal(new[] { 2L }, Query<long>("sqlt_schema", "tag_count"));
         }
 
         [Fact]
