@@ -146,7 +146,7 @@ namespace MiteNia.Tests
             {
                 CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today,
                 WithoutTaxAmount = 300, TavAmount = 60, TTC = 371, OtherTaxes = 1, OtherExpense = 10,
-                Items = new() { new CustomerInvoiceItem { ProductId = f.ProductA.Id, Quantity = 3, WithoutTaxUnitPrice = 100, WithoutTaxAmount = 300, TavAmount = 60, Amount = 360 } },
+                Items = new() { new CustomerInvoiceItem { ProductId = f.ProductA.Id, Quantity = 3, WithoutTaxUnitPrice = 100, WithoutTaxAmount = 300, TavAmount = 60, Amount = 360, SerialNumber = "SN-1;SN-2" } },
                 Taxes = new() { new CustomerInvoiceOtherTaxe { TaxeId = tax.Id, Value = 1 } },
                 Expenses = new() { new CustomerInvoiceOtherExpense { OtherId = expense.Id, Value = 10, WithoutTaxAmount = 10, Amount = 10 } }
             }));

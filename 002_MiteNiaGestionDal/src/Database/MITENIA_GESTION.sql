@@ -4206,6 +4206,42 @@ END$$
 
 DELIMITER ;
 
+-- Product serial numbers: registered from the customer invoice lines (one row per number).
+DROP TABLE IF EXISTS `smg_product_serial_number`;
+CREATE TABLE `smg_product_serial_number` (
+    `Id` INT AUTO_INCREMENT PRIMARY KEY,
+    `Number` VARCHAR(255) NULL,
+    `NumberReference` VARCHAR(255) NULL,
+    `ProductId` INT NULL,
+    KEY `IX_smg_product_serial_number_Number` (`Number`)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+DELIMITER $$
+
+DROP PROCEDURE IF EXISTS `ps_smg_product_serial_number_i`$$
+CREATE PROCEDURE `ps_smg_product_serial_number_i`(
+    IN `Number` VARCHAR(255),
+    IN `NumberReference` VARCHAR(255),
+    IN `ProductId` INT
+)
+BEGIN
+    INSERT INTO `smg_product_serial_number` (`Number`, `NumberReference`, `ProductId`)
+    VALUES (`Number`, `NumberReference`, `ProductId`);
+    SELECT LAST_INSERT_ID() AS `Id`;
+END$$
+
+DROP PROCEDURE IF EXISTS `ps_smg_product_serial_number_s`$$
+CREATE PROCEDURE `ps_smg_product_serial_number_s`(
+    IN `Number` VARCHAR(255)
+)
+BEGIN
+    SELECT t.`Id`, t.`Number`, t.`NumberReference`, t.`ProductId`
+    FROM `smg_product_serial_number` t
+    WHERE (`Number` IS NULL OR t.`Number` = `Number`);
+END$$
+
+DELIMITER ;
+
 
 -- ====================================================================================================
 -- #12 Product statistics
