@@ -3939,13 +3939,15 @@ END$$
 DROP PROCEDURE IF EXISTS `ps_smg_product_warehouse_s`$$
 CREATE PROCEDURE `ps_smg_product_warehouse_s`(
     IN `id` INT,
-    IN `productId` INT
+    IN `productId` INT,
+    IN `warehouseId` INT
 )
 BEGIN
     SELECT t.*
     FROM `smg_product_warehouse` t
     WHERE (`id` IS NULL OR t.`Id` = `id`)
       AND (`productId` IS NULL OR t.`ProductId` = `productId`)
+      AND (`warehouseId` IS NULL OR t.`WarehouseId` = `warehouseId`)
     ORDER BY t.`Id`;
 END$$
 
