@@ -200,8 +200,8 @@ namespace MiteNia.Paie.Service
                     throw new InvalidOperationException("Company with id '" + companyId + "' not found");
                 }
                 Logger.TraceLog(LProjectEnum.PAIE_SERVICE, "Backup:: export datas for company :" + companyId);
-                // Employee tags and banks are shared by every company, so every backup carries the
-                // complete lists.
+                // Employee tags and banks are fetched without a company filter, so every backup
+                // carries the complete shared lists.
                 var employeeTags = SmartAssembler.ToEmployeeTagsList(await _miteNiaPaieDalService.Instance.GetEmployeeTagsAsync());
                 var banks = SmartAssembler.ToBanksList(await _miteNiaPaieDalService.Instance.GetBanksAsync());
                 //----------Functions-
@@ -220,6 +220,8 @@ namespace MiteNia.Paie.Service
                 var additionalPay = await _miteNiaPaieDalService.Instance.GetSettingIndemnityBonussAsync(DefaultProfileId);
                 Logger.TraceLog(LProjectEnum.PAIE_SERVICE, "Backup:: additional pay :" + additionalPay.Count());
                 //----------Exercices-
+                // An empty list replaces null so later steps that read or fill the fiscal years can
+                // enumerate them.
                 var exercices = SmartAssembler.ToCompanyExercicesBackupList(await _miteNiaPaieDalService.Instance.GetCompanyExercicesAsync(companyId)) ?? new List<ExerciceBackup>();
                 Logger.TraceLog(LProjectEnum.PAIE_SERVICE, "Backup:: exercice av, adding :" + exercices.Count());
                 //---------Counters--
@@ -228,6 +230,8 @@ namespace MiteNia.Paie.Service
                 //--------------------
                 var companyBanks = await _miteNiaPaieDalService.Instance.GetCompanyBanksAsync(companyId);
                 //------------------
+                // Work stoppages are loaded per company, not per employee, so they stay outside the
+                // employee loop.
                 var stopWorkings = await _miteNiaPaieDalService.Instance.GetEmployeeWorkStopingsAsync(companyId);
                 Logger.TraceLog(LProjectEnum.PAIE_SERVICE, "Backup:: stop working av, adding :" + stopWorkings.Count());
                 //--------Create backup
@@ -248,8 +252,8 @@ namespace MiteNia.Paie.Service
                     EmployeeTags = employeeTags,
                     Banks = banks
                 };
-                // The settings profile, then the fiscal years with their periods and payslips, are
-                // filled on the assembled company.
+                // Settings and fiscal-year population run after every collection is loaded, since they
+                // work on the filled company object.
                 await PopulateSettingsAsync(backup.Company);
                 // This log line reports the counters count, not the profile.
                 Logger.TraceLog(LProjectEnum.PAIE_SERVICE, "Backup:: profile av, adding :" + counters.Count());
