@@ -68,11 +68,6 @@ namespace MiteNia.Paie.Service
                     // employees before loans and refunds. Each later step can then refer to rows
                     // that already exist.
                     await LoadSettingsAsync(company.SettingProfile);
-                    // Allowances of the default profile that the restored profile does not already
-                    // hold; those of a profile left out of the backup are not restored.
-                    var additionalPays = company.AdditionalPays?.Where(a => a.ProfileId == company.SettingProfile?.Id && company.SettingProfile.SettingIndemnitiesBonuss?.Exists(b => b.Id == a.Id) != true).ToList();
-                    if (!additionalPays.IsNullOrEmpty())
-                        await _miteNiaPaieDalService.Instance.BulkInsert(additionalPays);
                     if (!company.CompanyBanks.IsNullOrEmpty())
                     {
                         foreach (var companyBank in company.CompanyBanks)
