@@ -1482,7 +1482,7 @@ DELIMITER ;
 -- ====================================================================================================
 -- #15 Payroll settings profiles
 -- A company has settings profiles; each part below belongs to one profile (ProfileId). A new profile
--- copies the parts of the default profile, whose Id is the empty Guid (the service's DefaultProfileId).
+-- copies the parts of the company's profile flagged IsDefault (the service's DefaultProfileId).
 -- ====================================================================================================
 
 -- ----------------------------------------------------------------------------------------------------
