@@ -1,0 +1,58 @@
+using System;
+using System.Threading.Tasks;
+using MiteNia.Common.Exception;
+using MiteNia.Gestion.Service.Data;
+using MiteNia.Gestion.Service.Data.Enum;
+using MiteNia.WPF.Gestion.ViewModel;
+using Xunit;
+using static MiteNia.Tests.GestionTradeFolder;
+using GestionContext = MiteNia.WPF.Gestion.AppContext;
+
+namespace MiteNia.Tests
+{
+    /// <summary>
+    /// #12: the commercial-management program's stock check, as the customer order screen runs it before a transfer.
+    /// </summary>
+    [Collection("Gestion")]
+    public class GestionStockCheckTests
+    {
+        private readonly GestionDatabase _db;
+
+        public GestionStockCheckTests(GestionDatabase db)
+        {
+            _db = db;
+        }
+
+        [Fact]
+        public async Task An_order_line_beyond_the_stock_raises_the_stock_exception()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "stockcheck");
+            var s = f.Service;
+            // 10 of A in stock
+            Ok(await s.SaveProductWarehouseAsync(new ProductWarehouse { ProductId = f.ProductA.Id, WarehouseId = f.Warehouse.Id }));
+            Ok(await s.SaveStockMovementAsync(new StockMovement { Date = DateTime.Now, TypeId = MovementTypeEnum.In, ProductId = f.ProductA.Id, Quantity = 10, WithoutTaxUnitPrice = 50, Cmup = 50, ExerciceId = f.Exercice.Id, TargetId = f.Warehouse.Id }));
+
+            // As FolderListViewModel.Open and the login set the context; the service is the in-process one.
+            var ctx = GestionContext.Current;
+            ctx.Company = f.Company;
+            ctx.Exercice = f.Exercice;
+            ctx.User = new User { IsAdmin = true };
+
+            // An order saved with one line of A, loaded as the sales list loads it (lines and products not loaded):
+            // CheckStock fetches the lines, then each line's product, as Transfer calls it.
+            async Task<CustomerOrderViewModel> OrderOf(double quantity)
+            {
+                var order = Ok(await s.SaveCustomerOrderAsync(new CustomerOrder
+                {
+                    CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today,
+                    Items = new() { new CustomerOrderItem { ProductId = f.ProductA.Id, Quantity = quantity, WithoutTaxUnitPrice = 100, UnitPrice = 100, WithoutTaxAmount = 100 * quantity, Amount = 100 * quantity } }
+                }));
+                return new CustomerOrderViewModel(Ok(await s.GetCustomerOrdersAsync(order.Id)));
+            }
+
+            await (await OrderOf(10)).CheckStock();
+            var ex = await Assert.ThrowsAsync<MiteNiaStockNotEnoughException>(async () => await (await OrderOf(11)).CheckStock());
+            Assert.Contains(f.ProductA.Designation, ex.Message);
+        }
+    }
+}
