@@ -45,8 +45,6 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exception)
             {
-                // Failures here are logged under the security project, unlike the other
-                // operations.
                 Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception);
                 message.IsOperationSuccess = false;
                 message.ErrorMessage = exception.Message;

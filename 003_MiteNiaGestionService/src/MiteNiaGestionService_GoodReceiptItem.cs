@@ -2,11 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Transactions;
+using MiteNia.Common.Database;
 using MiteNia.Common.Log;
 using MiteNia.Common.Pattern;
 using MiteNia.Gestion.Dal.Dao;
 using MiteNia.Gestion.Service.Assembler;
 using MiteNia.Gestion.Service.Data;
+using MiteNia.Gestion.Service.Data.Base;
 using MiteNia.Gestion.Service.Data.Enum;
 
 namespace MiteNia.Gestion.Service
@@ -63,7 +65,7 @@ namespace MiteNia.Gestion.Service
             }
             catch (Exception exception)
             {
-                Logger.TraceLog(LProjectEnum.GESTION_SERVICE, exception, null);
+                Logger.TraceLog(LProjectEnum.Datalayer, exception, null);
                 serviceMessageGoodReceiptItem.IsOperationSuccess = false;
                 serviceMessageGoodReceiptItem.ErrorMessage = exception.Message;
             }

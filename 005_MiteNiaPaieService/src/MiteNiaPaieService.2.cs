@@ -290,8 +290,8 @@ namespace MiteNia.Paie.Service
                     // fewer than twelve periods.
                     if (companyExercice.Id != default(Guid))
                     {
-                        // Create one exercice period per month.
-                        foreach (MonthsEnum month in Enum.GetValues(typeof(MonthsEnum)))
+                        // Create one exercice period per month (All names no month).
+                        foreach (MonthsEnum month in Enum.GetValues(typeof(MonthsEnum)).Cast<MonthsEnum>().Where(m => m != MonthsEnum.All))
                         {
                             // Exactly one period is flagged current, the one matching
                             // CurrentPeriod; if CurrentPeriod matches no month, none is.

@@ -17,7 +17,6 @@ using MiteNia.Paie.Service.Interface;
 using MiteNia.WPF.Paie.Helper;
 using MiteNia.WPF.Paie.ViewModel;
 
-// The tests run the payroll computation and declaration files through the program's own (internal) classes.
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("MiteNia.Tests")]
 
 namespace MiteNia.WPF.Paie

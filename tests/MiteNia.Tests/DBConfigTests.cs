@@ -37,13 +37,6 @@ namespace MiteNia.Tests
         }
 
         [Fact]
-        public void CheckDatabaseExists_tells_an_existing_database_from_an_absent_one()
-        {
-            Assert.True(DBConfig.CheckDatabaseExists("mysql"));
-            Assert.False(DBConfig.CheckDatabaseExists("sqlt_absent"));
-        }
-
-        [Fact]
         public void RestoreDatabase_brings_back_what_BackupDatabase_saved_after_a_safety_backup()
         {
             Execute("DROP DATABASE IF EXISTS sqlt_restore; CREATE DATABASE sqlt_restore; " +

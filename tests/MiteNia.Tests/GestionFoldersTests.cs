@@ -26,11 +26,14 @@ namespace MiteNia.Tests
         }
 
         [Fact]
-        public void CreateDatabaseIfNotExiste_restores_the_shipped_database_once()
+        public async Task CreateDatabaseIfNotExiste_restores_the_shipped_database_once()
         {
             Assert.True(_db.Created);
             Assert.True(DBConfig.CheckDatabaseExists("MITENIA_GESTION"));
+            var company = Ok(await _db.Service.SaveCompanyAsync(new Company { Name = "Kept folder", Currency = "Dirham", Symbole = "DH" }));
+
             Assert.True(_db.Service.CreateDatabaseIfNotExiste());
+            Assert.Contains((await _db.Service.GetCompanysAsync()).List, c => c.Id == company.Id);
         }
 
         [Fact]

@@ -10,6 +10,7 @@ namespace MiteNia.Common.Util
         UnValid,
         Connection,
         Expired,
-        UUID
+        UUID,
+        FromTime
     }
 }

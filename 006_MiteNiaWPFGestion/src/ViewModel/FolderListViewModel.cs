@@ -224,9 +224,9 @@ namespace MiteNia.WPF.Gestion.ViewModel
                         error = Helper.LicensingHelper.CheckLicenseValidation();
                     }
                 }
-                // Expiry only shows a message; any remaining error then shuts
+                // Expiry and clock problems only show a message; any remaining error then shuts
                 // the application down.
-                if (error == LicenseError.Expired)
+                if (error == LicenseError.Expired || error == LicenseError.FromTime)
                 {
                     Utility.AlerteError(Helper.LicensingHelper.GetErrorMessage(error), true);
                 }

@@ -100,6 +100,16 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     list = list.Where(a => a.Value != (int) ItemStatusEnum.Transferred).ToList();
                 }
 
+                if (_item != ItemsEnum.SupplierOrder && _item != ItemsEnum.CustomerOrder)
+                {
+                    list = list.Where(a => a.Value != (int) ItemStatusEnum.Closed).ToList();
+                }
+
+                if (_item == ItemsEnum.GoodReceipt || _item == ItemsEnum.GoodDelivery)
+                {
+                    list = list.Where(a => a.Value != (int) ItemStatusEnum.Invoiced).ToList();
+                }
+
                 return list;
             }
             set

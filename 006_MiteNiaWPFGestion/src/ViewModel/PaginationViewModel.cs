@@ -86,14 +86,15 @@ namespace MiteNia.WPF.Gestion.ViewModel
         public double TotalTTC { get => _pagination.TotalTTC; set { _pagination.TotalTTC=value; RaisePropertyChanged(nameof(TotalTTC), true); } }
 
         /// <summary>
-        /// Totals are hidden for invoices and quotes; a null item shows them.
+        /// Totals are hidden for invoices, invoice states, delivery note details and quotes; a null
+        /// item shows them.
         /// </summary>
-        public Visibility TotalDetailsVisibility => _item == ItemsEnum.SupplierInvoice || _item == ItemsEnum.Quotation ? Visibility.Collapsed : Visibility.Visible;
+        public Visibility TotalDetailsVisibility => _item == ItemsEnum.SupplierInvoice ||  _item == ItemsEnum.InvoiceState || _item == ItemsEnum.BLDetail || _item == ItemsEnum.Quotation ? Visibility.Collapsed : Visibility.Visible;
 
         /// <summary>
-        /// Same list as above.
+        /// Same list as above plus Bank.
         /// </summary>
-        public Visibility AdvanceVisibility => _item == ItemsEnum.SupplierInvoice || _item == ItemsEnum.Quotation ? Visibility.Collapsed : Visibility.Visible;
+        public Visibility AdvanceVisibility => _item == ItemsEnum.SupplierInvoice || _item == ItemsEnum.InvoiceState || _item == ItemsEnum.BLDetail || _item == ItemsEnum.Quotation || _item == ItemsEnum.Bank ? Visibility.Collapsed : Visibility.Visible;
                
         #endregion
 

@@ -221,6 +221,8 @@ namespace MiteNia.WPF.Paie.Helper
         /// </summary>
         internal static string GetMonthsName(MonthsEnum months)
         {
+            if (months == MonthsEnum.All)
+                return "Tout";
 
             return CultureInfo.CurrentCulture.TextInfo.ToTitleCase(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName((int) months));
         }

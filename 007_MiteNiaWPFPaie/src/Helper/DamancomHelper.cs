@@ -125,11 +125,11 @@ namespace MiteNia.WPF.Paie.Helper
             if (cnssLineList != null)
             {
                 // Employees with a recorded situation other than EnActivité go to B02, and GetB04
-                // takes the complementary set. Together they cover each validated
+                // takes the complementary set. Together they cover each validated non-Bénévole
                 // slip exactly once.
                 var items = cnssLineList.Where(a => a.Employee.SituationId.HasValue 
                     && a.Employee.SituationId != EmployeeSituationEnum.WORKING 
-                    && a.IsValidated).OrderBy(a => a.CNSS);
+                    && a.Employee.ContratTypeId != EmployeeContratTypeEnum.Bénévole && a.IsValidated).OrderBy(a => a.CNSS);
                 // Records are ordered by insured number, so the output is in the same order on
                 // every run.
                 foreach (var bulletin in items)
@@ -188,7 +188,7 @@ namespace MiteNia.WPF.Paie.Helper
                 // must stay the exact complement of the filter in GetB02.
                 var items = cnssLineList.Where( a => (!a.Employee.SituationId.HasValue 
                     || a.Employee.SituationId == EmployeeSituationEnum.WORKING) 
-                    && a.IsValidated).OrderBy(a => a.CNSS).ToList() ;
+                    && a.Employee.ContratTypeId != EmployeeContratTypeEnum.Bénévole && a.IsValidated).OrderBy(a => a.CNSS).ToList() ;
                 foreach (var bulletin in items)
                 {
                     var temp = new B_Type_5

@@ -362,7 +362,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         List<ReportCnssModel> GetReportCnssModelList(string period = null, EmployeeSituationEnum? situationId = null)
         {
             var list = new List<ReportCnssModel>();
-            foreach (var item in CnssLineList.Where(a => (!situationId.HasValue || (a.Employee?.SituationId == situationId))))
+            foreach (var item in CnssLineList.Where(a => a.Employee.ContratTypeId != EmployeeContratTypeEnum.Ordre && (!situationId.HasValue || (a.Employee?.SituationId == situationId))))
             {
                 list.Add(new ReportCnssModel()
                 {

@@ -363,7 +363,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                         viewmodel.State = "NoValide";
                         viewmodel.Observation = "Le bulletin pour cette periode n'est pas encore validé";
                     }
-                    else if (cnss.NumberOfDays > 0 && cnss.Ceiling <=0)
+                    else if (cnss.NumberOfDays > 0 && cnss.Ceiling <=0 && cnss.Employee.SituationId != EmployeeSituationEnum.HS)
                     {
                         generateBds = false;
                         viewmodel.State = "NoValide";
@@ -417,7 +417,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                         viewmodel.State = "NoValide";
                         viewmodel.Observation = "Le N° CIN de l'assuré n'est pas valide, nombre de caractères > 8";
                     }
-                    else if (curamat.NumberOfDays > 0 && curamat.Ceiling <= 0)
+                    else if (curamat.NumberOfDays > 0 && curamat.Ceiling <= 0 && curamat.Employee.SituationId != EmployeeSituationEnum.HS)
                     {
                         generateBds = false;
                         viewmodel.State = "NoValide";

@@ -155,10 +155,20 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             TotalEmployerContribution = 0;
             TotalDeductions = 0;
-            // The flat rate is 30 %. The 17 % for simple apprentice workers (bulletins starting
-            // before 2023-01-01) and the 0 % for tourist contracts name occasional contract types
-            // that EmployeeContratTypeEnum does not hold, so no employee gets them.
+            // The default flat rate is 30 %. Simple apprentice workers use 17 % only for bulletins
+            // starting before 2023-01-01, and tourist contracts are taxed at 0 %.
             double rate = 30;
+            //Contact apprentis ouvriers (Comptons 17 %) ETA contact apprentis 
+            if (Employee.ContratTypeId == EmployeeContratTypeEnum.SalarieOccasionnelApprentisOuvrierSimple && StartDate < new DateTime(2023, 1, 1))
+            {
+                rate = 17;
+            }
+
+            //Contact touristique
+            else if (Employee.ContratTypeId == EmployeeContratTypeEnum.SalarieOccasionnelTouristique)
+            {
+                rate = 0;
+            }
 
             EmployeeBulletin.IncomeTax = Math.Round(GrossSalary * AppHelper.Percent(rate), 2);
             NetSalary = GrossSalary - EmployeeBulletin.IncomeTax;

@@ -433,10 +433,11 @@ namespace MiteNia.WPF.Paie.ViewModel
         {
             if (SelectedEmployee == null) return false;
 
-            // Working counts as working; every other situation counts as stopped.
+            // Working and RetourSuspendu count as working; every other situation counts as stopped.
             MiteNia.Paie.Service.Data.Enum.EmployeeSituationEnum?[] situationList = new MiteNia.Paie.Service.Data.Enum.EmployeeSituationEnum?[]
               {
-                   MiteNia.Paie.Service.Data.Enum.EmployeeSituationEnum.WORKING
+                   MiteNia.Paie.Service.Data.Enum.EmployeeSituationEnum.WORKING,
+                   MiteNia.Paie.Service.Data.Enum.EmployeeSituationEnum.RetourSuspendu
              };
 
             switch (name.ToString())

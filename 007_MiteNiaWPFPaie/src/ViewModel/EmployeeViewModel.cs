@@ -1723,12 +1723,14 @@ namespace MiteNia.WPF.Paie.ViewModel
                 TotalEmployerContribution = 0;
                 Bulletin.TotalDeductions = 0;
 
-                // 30 % by default, 17 % for a trainee. For
+                // 30 % by default, 17 % for a trainee, 0 % for InternRemunerated. For
                 // example, a base of 2000 at 17 % gives tax 340.00 and net 1660.
                 double percent = 30;
 
                 if (Employee.ContratTypeId == EmployeeContratTypeEnum.TRAINEE)//stage
                     percent = 17;
+                else if (Employee.ContratTypeId == EmployeeContratTypeEnum.InternRemunerated)//apprentissage
+                    percent = 0;
 
                 Bulletin.IncomeTax = Math.Round(Employee.BaseSalary * AppHelper.Percent(percent), 2);
                 NetSalary = Employee.BaseSalary - Bulletin.IncomeTax;

@@ -335,7 +335,10 @@ namespace MiteNia.WPF.Paie.ViewModel
                 // whose ContratTypeId matches none of them is left out of every list and every
                 // total.
                 EmployeePermanentsList = empList.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.PERMANENT).ToList();
-                EmployeeOccasionnelsList = empList.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.OCCASIONAL).ToList();
+                // The occasional list holds two contract types, ContratStageFin and
+                // OCCASIONAL.
+                EmployeeOccasionnelsList = empList.Where(a => a.ContratTypeId == EmployeeContratTypeEnum.ContratStageFin
+                || a.ContratTypeId == EmployeeContratTypeEnum.OCCASIONAL).ToList();
                 // traineContracts holds nullable values, so the check works directly on
                 // ContratTypeId. Rows with a null type never match.
                 EmployeeTrainnersList = empList.Where(a => traineContracts.Contains(a.ContratTypeId)).ToList();

@@ -122,7 +122,19 @@ namespace MiteNia.Gestion.Service.Data.Enum
         /// ValidatedOrPaid (Payer ou Valider)
         /// </summary>
         [EnumMember]
-        ValidatedOrPaid = 8
+        ValidatedOrPaid = 8,
+
+        /// <summary>
+        /// Closed (Clôturer)
+        /// </summary>
+        [EnumMember]
+        Closed = 9,
+
+        /// <summary>
+        /// Invoiced (Facturer)
+        /// </summary>
+        [EnumMember]
+        Invoiced = 10
     }
 
     /// <summary>
@@ -244,6 +256,18 @@ namespace MiteNia.Gestion.Service.Data.Enum
         /// </summary>
         [EnumMember]
         Project,
+
+        [EnumMember]
+        None,
+
+        [EnumMember]
+        InvoiceState,
+
+        [EnumMember]
+        BLDetail,
+
+        [EnumMember]
+        Bank,
     }
 
     /// <summary>

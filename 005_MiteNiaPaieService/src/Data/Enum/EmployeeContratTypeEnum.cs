@@ -45,5 +45,32 @@ namespace MiteNia.Paie.Service.Data.Enum
 
         [EnumMember]
         PhdStudent,
+
+        [EnumMember]
+        Bénévole,
+
+        [EnumMember]
+        Interim,
+
+        [EnumMember]
+        Subcontractor,
+
+        [EnumMember]
+        Projapiter,
+
+        [EnumMember]
+        Ordre,
+
+        [EnumMember]
+        InternRemunerated,
+
+        [EnumMember]
+        SalarieOccasionnelApprentisOuvrierSimple,
+
+        [EnumMember]
+        SalarieOccasionnelTouristique,
+
+        [EnumMember]
+        ContratStageFin,
     }
 }

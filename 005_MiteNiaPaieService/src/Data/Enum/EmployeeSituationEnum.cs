@@ -29,6 +29,12 @@ namespace MiteNia.Paie.Service.Data.Enum
         WORKING = 9,
 
         [EnumMember]
-        MaintainedWithoutPay
+        MaintainedWithoutPay,
+
+        [EnumMember]
+        RetourSuspendu,
+
+        [EnumMember]
+        HS
     }
 }

@@ -33,6 +33,9 @@ namespace MiteNia.Paie.Service.Data.Enum
         Mariage,
 
         [EnumMember]
-        Birth
+        Birth,
+
+        [EnumMember]
+        Maternity
     }
 }

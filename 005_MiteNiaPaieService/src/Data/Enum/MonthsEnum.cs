@@ -43,6 +43,9 @@ namespace MiteNia.Paie.Service.Data.Enum
         November,
 
         [EnumMember]
-        December
+        December,
+
+        [EnumMember]
+        All
     }
 }

@@ -7,6 +7,8 @@ namespace MiteNia.Paie.Service.Data.Enum
     {
         Annual,
 
-        Monthly
+        Monthly,
+
+        None
     }
 }

@@ -77,7 +77,8 @@ namespace MiteNia.WPF.Gestion.ViewModel.Common
                     {
                         Name = Path.GetFileName(openFileDialog.FileName),
                         Extension = Path.GetExtension(openFileDialog.FileName),
-                        FilePath = openFileDialog.FileName
+                        FilePath = openFileDialog.FileName,
+                        ItemTypeId = ItemsEnum.None
                     });
 
                     RaisePropertyChanged(nameof(AttachsList), false);

@@ -1,4 +1,5 @@
 using MiteNia.WPF.Gestion.ViewModel;
+using MiteNia.WPF.Gestion.Views.ParentViews.Dialog;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -110,8 +110,9 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
 
             #region Fix Holiday
 
-            // A simulation's regularization type is left as stored: RegularizationTypeEnum holds no
-            // None to set, and each income-tax activity runs for a simulation whatever the option says.
+            // Simulations never regularize, whatever the stored option says.
+            if (model.IsSimulation)
+                model.SettingsOptions.RegularizationTypeId = MiteNia.Paie.Service.Data.Enum.RegularizationTypeEnum.None;
 
             #endregion
 

@@ -13,6 +13,11 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
     {
         public Task<bool> ExecuteAsync(EmployeeBulletinViewModel model)
         {
+            if (model.Employee.ContratTypeId == EmployeeContratTypeEnum.Interim ||
+                model.Employee.ContratTypeId == EmployeeContratTypeEnum.Subcontractor)
+            {
+                return Task.FromResult(true);
+            }
 
             model.a_txableDeductableSocialOrganization = 0;
 

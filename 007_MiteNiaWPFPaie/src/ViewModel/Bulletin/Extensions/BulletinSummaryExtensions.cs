@@ -142,7 +142,9 @@ namespace MiteNia.WPF.Paie.ViewModel.Bulletin.Extensions
 						Base = baseSalary / settingBasis.DaysPerMonths
 					};
 
-					// The label shows dd/MM, with an end date only when it differs from the start.
+					// Maternity lines carry no date range in their label; all others show dd/MM,
+					// with an end date only when it differs from the start.
+					if (h.Raison != HolidayRaisonEnum.Maternity)
 					{
 						line.Designation += " " + h.Start.ToString("dd/MM");
 						if (h.Start != h.End)
@@ -373,7 +375,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Bulletin.Extensions
 
 			// Trainee (apprentice, internship) contracts get zero rates and amounts, yet both
 			// lines are still added.
-			var trainee = (contrat == EmployeeContratTypeEnum.TRAINEE);
+			var trainee = (contrat == EmployeeContratTypeEnum.TRAINEE || contrat == EmployeeContratTypeEnum.Projapiter);
 
 			// AMO applies to the uncapped salary, and the employer share adds solidarity to the
 			// employer rate.

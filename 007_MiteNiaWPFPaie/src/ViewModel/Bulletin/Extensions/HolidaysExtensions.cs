@@ -21,7 +21,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Bulletin.Extensions
 		/// <summary>
 		/// The _ salary included holidays types
 		/// </summary>
-		private static readonly HolidayRaisonEnum?[] _SalaryIncludedHolidaysTypes = { HolidayRaisonEnum.Leave, HolidayRaisonEnum.AbsenceAllowed, HolidayRaisonEnum.Mariage, HolidayRaisonEnum.Birth, HolidayRaisonEnum.Malady};
+		private static readonly HolidayRaisonEnum?[] _SalaryIncludedHolidaysTypes = { HolidayRaisonEnum.Leave, HolidayRaisonEnum.AbsenceAllowed, HolidayRaisonEnum.Mariage, HolidayRaisonEnum.Birth, HolidayRaisonEnum.Maternity, HolidayRaisonEnum.Malady};
 
 
 		/// <summary>
@@ -42,7 +42,8 @@ namespace MiteNia.WPF.Paie.ViewModel.Bulletin.Extensions
 		/// <returns>IEnumerable&lt;EmployeeBulletinHolidayViewModel&gt;.</returns>
 		public static IEnumerable<EmployeeBulletinHolidayViewModel> GetTakenHolidays(this IEnumerable<EmployeeBulletinHolidayViewModel> list)
 		{
-			return list;
+			// Maternity is left out of the taken holidays, while a null reason is kept.
+			return list.Where(a => a.Raison != HolidayRaisonEnum.Maternity);
 		}
 
 		/// <summary>
@@ -85,8 +86,8 @@ namespace MiteNia.WPF.Paie.ViewModel.Bulletin.Extensions
 
 			foreach (var holiday in list)
 			{
-				// Only Holiday reasons count toward paid holidays.
-				if (holiday.Raison != HolidayRaisonEnum.Leave)
+				// Only Holiday and Maternity reasons count toward paid holidays.
+				if (holiday.Raison != HolidayRaisonEnum.Leave && holiday.Raison != HolidayRaisonEnum.Maternity)
 				{
 					continue;
 				}
