@@ -14,6 +14,9 @@ using MiteNia.Gestion.Service.Inputs;
 using MiteNia.WPF.Gestion.Helper;
 using MiteNia.WPF.Gestion.ViewModel;
 
+// The tests run the product import through the program's own (internal) classes.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("MiteNia.Tests")]
+
 namespace MiteNia.WPF.Gestion
 {
     public partial class AppContext
@@ -982,7 +985,7 @@ namespace MiteNia.WPF.Gestion
         /// <summary>
         /// GetCustomerHaveItemsAsync
         /// </summary>
-        internal async Task<List<CustomerHaveItem>> GetCustomerHaveItemsAsync(int? id = null, int? haveId = null)
+        internal async Task<List<CustomerHaveItem>> GetCustomerHaveItemsAsync(int? haveId = null, int? id = null)
         {
             try
             {
@@ -1018,7 +1021,7 @@ namespace MiteNia.WPF.Gestion
         /// <summary>
         /// GetCustomerInvoiceItemsAsync
         /// </summary>
-        internal async Task<List<CustomerInvoiceItem>> GetCustomerInvoiceItemsAsync(int? id = null, int? invoiceId = null)
+        internal async Task<List<CustomerInvoiceItem>> GetCustomerInvoiceItemsAsync(int? invoiceId = null, int? id = null)
         {
             try
             {
@@ -1108,7 +1111,7 @@ namespace MiteNia.WPF.Gestion
         /// <summary>
         /// GetGoodDeliveryItemsAsync
         /// </summary>
-        internal async Task<List<GoodDeliveryItem>> GetGoodDeliveryItemsAsync(int? id = null, int? deliveryId = null)
+        internal async Task<List<GoodDeliveryItem>> GetGoodDeliveryItemsAsync(int? deliveryId = null, int? id = null)
         {
             try
             {
@@ -1144,7 +1147,7 @@ namespace MiteNia.WPF.Gestion
         /// <summary>
         /// GetGoodReceiptItemsAsync
         /// </summary>
-        internal async Task<List<GoodReceiptItem>> GetGoodReceiptItemsAsync(int? id = null, int? receiptId = null)
+        internal async Task<List<GoodReceiptItem>> GetGoodReceiptItemsAsync(int? receiptId = null, int? id = null)
         {
             try
             {
@@ -1468,7 +1471,7 @@ namespace MiteNia.WPF.Gestion
         /// <summary>
         /// GetQuotationItemsAsync
         /// </summary>
-        internal async Task<List<QuotationItem>> GetQuotationItemsAsync(int? id = null, int? quotationId = null)
+        internal async Task<List<QuotationItem>> GetQuotationItemsAsync(int? quotationId = null, int? id = null)
         {
             try
             {
@@ -1612,7 +1615,7 @@ namespace MiteNia.WPF.Gestion
         /// <summary>
         /// GetSupplierHaveItemsAsync
         /// </summary>
-        internal async Task<List<SupplierHaveItem>> GetSupplierHaveItemsAsync(int? id = null, int? haveId = null)
+        internal async Task<List<SupplierHaveItem>> GetSupplierHaveItemsAsync(int? haveId = null, int? id = null)
         {
             try
             {
@@ -1648,7 +1651,7 @@ namespace MiteNia.WPF.Gestion
         /// <summary>
         /// GetSupplierInvoiceItemsAsync
         /// </summary>
-        internal async Task<List<SupplierInvoiceItem>> GetSupplierInvoiceItemsAsync(int? id = null, int? invoiceId = null)
+        internal async Task<List<SupplierInvoiceItem>> GetSupplierInvoiceItemsAsync(int? invoiceId = null, int? id = null)
         {
             try
             {
@@ -1684,7 +1687,7 @@ namespace MiteNia.WPF.Gestion
         /// <summary>
         /// GetSupplierOrderItemsAsync
         /// </summary>
-        internal async Task<List<SupplierOrderItem>> GetSupplierOrderItemsAsync(int? id = null, int? orderId = null)
+        internal async Task<List<SupplierOrderItem>> GetSupplierOrderItemsAsync(int? orderId = null, int? id = null)
         {
             try
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using MiteNia.Common.Exception;
 using MiteNia.Gestion.Service.Data;
@@ -52,6 +53,34 @@ namespace MiteNia.Tests
 
             await (await OrderOf(10)).CheckStock();
             var ex = await Assert.ThrowsAsync<MiteNiaStockNotEnoughException>(async () => await (await OrderOf(11)).CheckStock());
+            Assert.Contains(f.ProductA.Designation, ex.Message);
+        }
+
+        [Fact]
+        public async Task A_delivery_line_beyond_the_stock_raises_the_stock_exception()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "deliverycheck");
+            var s = f.Service;
+            Ok(await s.SaveProductWarehouseAsync(new ProductWarehouse { ProductId = f.ProductA.Id, WarehouseId = f.Warehouse.Id }));
+            Ok(await s.SaveStockMovementAsync(new StockMovement { Date = DateTime.Now, TypeId = MovementTypeEnum.In, ProductId = f.ProductA.Id, Quantity = 10, WithoutTaxUnitPrice = 50, Cmup = 50, ExerciceId = f.Exercice.Id, TargetId = f.Warehouse.Id }));
+            var ctx = GestionContext.Current;
+            ctx.Company = f.Company;
+            ctx.Exercice = f.Exercice;
+            ctx.User = new User { IsAdmin = true };
+
+            // A delivery loaded as the sales list loads it (no lines): CheckStock fetches the delivery's own lines.
+            async Task<GoodDeliveryViewModel> DeliveryOf(params double[] quantities)
+            {
+                var delivery = Ok(await s.SaveGoodDeliveryAsync(new GoodDelivery
+                {
+                    CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today,
+                    Items = quantities.Select(q => new GoodDeliveryItem { ProductId = f.ProductA.Id, Quantity = q, WithoutTaxUnitPrice = 100, UnitPrice = 100, WithoutTaxAmount = 100 * q, Amount = 100 * q }).ToList()
+                }));
+                return new GoodDeliveryViewModel(Ok(await s.GetGoodDeliverysAsync(delivery.Id)));
+            }
+
+            await (await DeliveryOf(4, 6)).CheckStock();
+            var ex = await Assert.ThrowsAsync<MiteNiaStockNotEnoughException>(async () => await (await DeliveryOf(11)).CheckStock());
             Assert.Contains(f.ProductA.Designation, ex.Message);
         }
     }
