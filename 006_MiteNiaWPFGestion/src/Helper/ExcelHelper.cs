@@ -262,6 +262,7 @@ namespace MiteNia.WPF.Gestion.Helper
                         if (product == null) product = new Product { IsEnabled = true };
 
                         product.Date = DateTime.Today;
+                        product.CompanyId = AppContext.Current.Company.Id;
                         product.IsWithoutTax = true;
                         product.LastUpdate = DateTime.Today;
                         product.InternalReference = refrence;
@@ -782,7 +783,7 @@ namespace MiteNia.WPF.Gestion.Helper
                 bool isCustomer = typeof(Customer) == third.GetType();
                 // One service call per entity. The identifier goes to the customer or the supplier
                 // parameter depending on the runtime type.
-                var addresses = await AppContext.Current.GetAddressesAsync(isCustomer ? (int?)third.Id : null, !isCustomer ? (int?)third.Id : null);
+                var addresses = await AppContext.Current.GetAddressesAsync(customerId: isCustomer ? (int?)third.Id : null, supplierId: !isCustomer ? (int?)third.Id : null);
                 // The first address of type address or contact is exported. Later ones are
                 // ignored.
                 var adress = addresses?.FirstOrDefault(a => a.TypeId == AddressTypeEnum.BILLING || a.TypeId == AddressTypeEnum.ALL);

@@ -209,7 +209,7 @@ namespace MiteNia.WPF.Gestion.Helper
                         row.ParentThirdNumber = parent.Number ?? customerOrder.Customer.Id.ToString("FOU-0000");
                         // The first address typed Adress or Both is used, matching the rule for
                         // the third party's own address.
-                        var parentAdresss = (await AppContext.Current.GetAddressesAsync(parent.Id)).FirstOrDefault(a => a.TypeId == AddressTypeEnum.BILLING || a.TypeId == AddressTypeEnum.ALL);
+                        var parentAdresss = (await AppContext.Current.GetAddressesAsync(customerId: parent.Id)).FirstOrDefault(a => a.TypeId == AddressTypeEnum.BILLING || a.TypeId == AddressTypeEnum.ALL);
                         row.ParentThirdAddress = GetInlineAddress(parent, parentAdresss);
                         row.ThirdStatus = parent?.LegalStatus?.Name ?? string.Empty;
                     }
