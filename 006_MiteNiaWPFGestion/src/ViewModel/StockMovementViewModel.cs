@@ -463,7 +463,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
         {
             _stockmovement = new StockMovement
             {
-                Date = DateTime.Today
+                Date = DateTime.Today,
+                ExerciceId = AppContext.Current.Exercice.Id
             };
 
             EnableEdit = true;
