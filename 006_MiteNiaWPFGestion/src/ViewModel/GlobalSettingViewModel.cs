@@ -3,7 +3,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
     /// <summary>
     /// Holds no state and exposes no members.
     /// </summary>
-    class GlobalSettingViewModel
+    class GlobalSettingViewModel : MiteNia.Common.WPF.ViewModelBase
     {
         public GlobalSettingViewModel()
         {
