@@ -405,6 +405,7 @@ namespace MiteNia.Gestion.Dal
                 Initialize();
 
                 companyDao.Id = await _companyRepository.CreateAsync(companyDao);
+                await CreateCompanyPreferencesAsync(new CompanyPreferencesDao { CompanyId = companyDao.Id });
 
                 return companyDao;
             }

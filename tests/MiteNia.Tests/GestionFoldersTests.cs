@@ -47,6 +47,7 @@ namespace MiteNia.Tests
             Assert.Equal(new DateTime(2026, 12, 31), current.EndDate);
             var preferences = await s.GetCompanyPreferencessAsync(company.Id);
             Assert.True(preferences.IsOperationSuccess, preferences.ErrorMessage);
+            Assert.Single(preferences.List);
 
             Assert.True((await s.DeleteCompanyAsync(company.Id)).IsOperationSuccess);
             Assert.DoesNotContain((await s.GetCompanysAsync()).List, c => c.Id == company.Id);
