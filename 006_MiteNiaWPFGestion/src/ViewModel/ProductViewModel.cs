@@ -32,6 +32,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
         public List<Unit> UnitList { get; set; }
         public List<Packaging> PackagingList { get; set; }
         public List<Warehouse> WarehouseList { get; set; }
+        public List<Supplier> SupplierList { get; set; }
 
         public ObservableCollection<ProductPriceViewModel> Prices { get => _prices; set { _prices = value; RaisePropertyChanged(nameof(Prices), true); } }
         public ObservableCollection<ProductSupplierViewModel> Suppliers { get => _suppliers; set { _suppliers = value; RaisePropertyChanged(nameof(Suppliers), true); } }
@@ -76,6 +77,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 UnitList = await AppContext.Current.GetUnitsAsync();
                 PackagingList = await AppContext.Current.GetPackagingsAsync();
                 WarehouseList = await AppContext.Current.GetWarehousesAsync();
+                SupplierList = (await AppContext.Current.GetSuppliersAsync(size: int.MaxValue))?.List;
                 var prices = Id > 0 ? await AppContext.Current.GetProductPricesAsync(null, Id) : new List<ProductPrice>();
                 var suppliers = Id > 0 ? await AppContext.Current.GetProductSuppliersAsync(null, Id) : new List<ProductSupplier>();
                 var warehouses = Id > 0 ? await AppContext.Current.GetProductWarehousesAsync(null, Id) : new List<ProductWarehouse>();
