@@ -38,7 +38,7 @@ namespace MiteNia.Common.WPF
             set
             {
                 _saveEnabled = value;
-                RaisePropertyChanged("HasChanged");
+                RaisePropertyChanged("HasChanged", true);
             }
         }
 
@@ -49,7 +49,7 @@ namespace MiteNia.Common.WPF
             set
             {
                 _isWaiting = value;
-                RaisePropertyChanged("IsWaiting");
+                RaisePropertyChanged("IsWaiting", true);
             }
         }
 
@@ -60,16 +60,19 @@ namespace MiteNia.Common.WPF
             set
             {
                 _isModal = value;
-                RaisePropertyChanged("IsModal");
+                RaisePropertyChanged("IsModal", true);
             }
         }
 
         /// <summary>
-        /// With RefreshAll every binding of the view model is refreshed, not only the named one.
+        /// A change is an edit and sets HasChanged, unless RefreshAll says it only refreshes what
+        /// the view shows (loads, lists, paging); an empty name refreshes every binding.
         /// </summary>
         public void RaisePropertyChanged([CallerMemberName] string propertyName = null, bool RefreshAll = false)
         {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(RefreshAll ? string.Empty : propertyName));
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            if (!RefreshAll && !_saveEnabled)
+                HasChanged = true;
         }
 
         public void RaisePropertyChanged<T>(Expression<Func<T>> property, bool RefreshAll = false)
