@@ -5864,11 +5864,12 @@ CREATE PROCEDURE `ps_smg_customer_have_i`(
     IN `AdvancePayment` DECIMAL(18,3),
     IN `Status` TINYINT(1),
     IN `Etag` CHAR(36),
-    IN `ExerciceId` INT
+    IN `ExerciceId` INT,
+    IN `CommercialId` INT
 )
 BEGIN
-    INSERT INTO `smg_customer_have` (`Date`, `IsValidated`, `Observation`, `InvoiceId`, `Number`, `Reference`, `ConditionId`, `CustomerId`, `TavAmount`, `TTC`, `WithoutTaxAmount`, `Discount`, `AdvancePayment`, `Status`, `Etag`, `ExerciceId`)
-    VALUES (`Date`, `IsValidated`, `Observation`, `InvoiceId`, `Number`, `Reference`, `ConditionId`, `CustomerId`, `TavAmount`, `TTC`, `WithoutTaxAmount`, `Discount`, `AdvancePayment`, `Status`, `Etag`, `ExerciceId`);
+    INSERT INTO `smg_customer_have` (`Date`, `IsValidated`, `Observation`, `InvoiceId`, `Number`, `Reference`, `ConditionId`, `CustomerId`, `TavAmount`, `TTC`, `WithoutTaxAmount`, `Discount`, `AdvancePayment`, `Status`, `Etag`, `ExerciceId`, `CommercialId`)
+    VALUES (`Date`, `IsValidated`, `Observation`, `InvoiceId`, `Number`, `Reference`, `ConditionId`, `CustomerId`, `TavAmount`, `TTC`, `WithoutTaxAmount`, `Discount`, `AdvancePayment`, `Status`, `Etag`, `ExerciceId`, `CommercialId`);
     SELECT LAST_INSERT_ID() AS `Id`;
 END$$
 
@@ -5890,7 +5891,8 @@ CREATE PROCEDURE `ps_smg_customer_have_u`(
     IN `AdvancePayment` DECIMAL(18,3),
     IN `Status` TINYINT(1),
     IN `Etag` CHAR(36),
-    IN `ExerciceId` INT
+    IN `ExerciceId` INT,
+    IN `CommercialId` INT
 )
 BEGIN
     UPDATE `smg_customer_have` t
@@ -5909,7 +5911,8 @@ BEGIN
         t.`AdvancePayment` = `AdvancePayment`,
         t.`Status` = `Status`,
         t.`Etag` = `Etag`,
-        t.`ExerciceId` = `ExerciceId`
+        t.`ExerciceId` = `ExerciceId`,
+        t.`CommercialId` = `CommercialId`
     WHERE t.`Id` = `Id`;
 END$$
 

@@ -46,7 +46,8 @@ namespace MiteNia.Gestion.Dal.Repository
                 AdvancePayment = item.AdvancePayment,
                 Status = item.Status,
                 Etag = item.Etag,
-                ExerciceId = item.ExerciceId
+                ExerciceId = item.ExerciceId,
+                CommercialId = item.CommercialId
             };
         }
 
