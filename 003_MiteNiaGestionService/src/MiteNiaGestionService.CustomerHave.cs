@@ -45,7 +45,7 @@ namespace MiteNia.Gestion.Service
 
 
         /// <summary>
-        /// Posts one Output stock movement per stored line of the credit note, all tagged with the
+        /// Posts one Input stock movement per stored line of the credit note, all tagged with the
         /// credit note id and number so Rollback_Stock can find them again.
         /// </summary>
         protected async Task Update_stock(Data.CustomerHave have)
@@ -59,17 +59,17 @@ namespace MiteNia.Gestion.Service
             List<Dal.Dao.CustomerHaveItemDao> items = await _miteNiaGestionDalService.Instance.GetCustomerHaveItemsAsync(haveId: have.Id);
             foreach (Dal.Dao.CustomerHaveItemDao item in items)
             {
-                await this.SetProductStockAsync(warehouseList: warehouseList, company: company, productId: item.ProductId, quantity: item.Quantity, price: item.WithoutTaxUnitPrice, type: MovementTypeEnum.Out, exericeId: have.ExerciceId, haveId: have.Id, number: have.Number);
+                await this.SetProductStockAsync(warehouseList: warehouseList, company: company, productId: item.ProductId, quantity: item.Quantity, price: item.WithoutTaxUnitPrice, type: MovementTypeEnum.In, exericeId: have.ExerciceId, haveId: have.Id, number: have.Number);
             }
 
         }
         /// <summary>
-        /// Cancels only the Output movements recorded against this credit note, by logical delete.
+        /// Cancels only the Input movements recorded against this credit note, by logical delete.
         /// A null result or empty list leaves stock untouched.
         /// </summary>
         private async Task Rollback_Stock(Data.CustomerHave have)
         {
-            var stockmovements = (await this._miteNiaGestionDalService.Instance.GetStockMovementsAsync(haveId: have.Id))?.List?.Where(a => a.TypeId == MovementTypeEnumDao.Out);
+            var stockmovements = (await this._miteNiaGestionDalService.Instance.GetStockMovementsAsync(haveId: have.Id))?.List?.Where(a => a.TypeId == MovementTypeEnumDao.In);
             if (stockmovements != null && stockmovements.Any())
                 foreach (Dal.Dao.StockMovementDao stockmovement in stockmovements)
                 {

@@ -59,7 +59,7 @@ namespace MiteNia.Gestion.Service
             return message;
         }
         /// <summary>
-        /// Books one incoming (Entree) stock entry per credit-note line in the warehouses of the
+        /// Books one outgoing (Sortie) stock entry per credit-note line in the warehouses of the
         /// company owning the fiscal year, tagged with the note's Id and Number.
         /// </summary>
         protected async Task Update_stock(SupplierHave have)
@@ -70,17 +70,17 @@ namespace MiteNia.Gestion.Service
             var company = (await this._miteNiaGestionDalService.Instance.GetCompanysAsync(CompanyId)).FirstOrDefault();
             var items = await this._miteNiaGestionDalService.Instance.GetSupplierHaveItemsAsync(null, have.Id);
             foreach (var item in items)
-                await SetProductStockAsync(warehouseList, company, item.ProductId, item.Quantity, item.WithoutTaxUnitPrice, MovementTypeEnum.In,
+                await SetProductStockAsync(warehouseList, company, item.ProductId, item.Quantity, item.WithoutTaxUnitPrice, MovementTypeEnum.Out,
                     have.ExerciceId, haveId: have.Id, number: have.Number);
         }
         /// <summary>
-        /// Removes the incoming movements linked to this credit note by its Id; other movement
+        /// Removes the outgoing movements linked to this credit note by its Id; other movement
         /// types are left in place.
         /// </summary>
         private async Task Rollback_Stock(SupplierHave have)
         {
             var movements = (await this._miteNiaGestionDalService.Instance.GetStockMovementsAsync(null, null, null, null, null, null, have.Id))?.List;
-            var stockmovements = movements.Where(m => m.TypeId == MovementTypeEnumDao.In);
+            var stockmovements = movements.Where(m => m.TypeId == MovementTypeEnumDao.Out);
 
             if (stockmovements != null && stockmovements.Any())
                 foreach (var stockmovement in stockmovements)

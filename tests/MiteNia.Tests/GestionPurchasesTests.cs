@@ -139,5 +139,31 @@ namespace MiteNia.Tests
             Assert.Equal(450, resume.InvoiceWithoutTaxAmount);
             Assert.Equal(30, resume.HaveWithoutTaxAmount);
         }
+
+        [Fact]
+        public async Task A_supplier_credit_note_takes_its_goods_out_of_stock_when_validated_and_back_when_devalidated()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "buy3");
+            var s = f.Service;
+            Ok(await s.SaveStockMovementAsync(new StockMovement
+            {
+                Date = DateTime.Now, TypeId = MovementTypeEnum.In, ProductId = f.ProductA.Id, Quantity = 5, WithoutTaxUnitPrice = 40,
+                OldCmup = 40, Cmup = 40, TargetId = f.Warehouse.Id, ExerciceId = f.Exercice.Id, Reference = "test"
+            }));
+            var have = Ok(await s.SaveSupplierHaveAsync(new SupplierHave
+            {
+                SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = 120,
+                Items = new() { new SupplierHaveItem { ProductId = f.ProductA.Id, Quantity = 2, WithoutTaxUnitPrice = 60, WithoutTaxAmount = 120 } }
+            }));
+            have = Ok(await s.GetSupplierHavesAsync(have.Id));
+            have.IsValidated = true;
+            Ok(await s.SaveSupplierHaveAsync(have));
+            var a = await f.ReloadAsync(f.ProductA);
+            Assert.Equal(3, a.Stock);
+            Assert.Equal(40, a.Cmup);
+            have.IsValidated = false;
+            Ok(await s.SaveSupplierHaveAsync(have));
+            Assert.Equal(5, (await f.ReloadAsync(f.ProductA)).Stock);
+        }
     }
 }

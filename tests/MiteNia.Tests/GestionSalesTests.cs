@@ -172,5 +172,26 @@ namespace MiteNia.Tests
             Assert.Equal(f.ProductA.Id, top.Id);
             Assert.Equal(3, top.Quantity);
         }
+
+        [Fact]
+        public async Task A_customer_credit_note_puts_its_goods_back_in_stock_when_validated_and_out_when_devalidated()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "sales4");
+            var s = f.Service;
+            var rep = Ok(await s.SaveCommercialAsync(new Commercial { Name = "Rep sales4", CompanyId = f.Company.Id }));
+            var have = Ok(await s.SaveCustomerHaveAsync(new CustomerHave
+            {
+                CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = 100, CommercialId = rep.Id,
+                Items = new() { new CustomerHaveItem { ProductId = f.ProductA.Id, Quantity = 1, WithoutTaxUnitPrice = 100, WithoutTaxAmount = 100 } }
+            }));
+            Assert.Equal(100, Ok(await s.GetSalesResumeAsync(f.Exercice.Id, rep.Id)).HaveWithoutTaxAmount);
+            have = Ok(await s.GetCustomerHavesAsync(have.Id));
+            have.IsValidated = true;
+            Ok(await s.SaveCustomerHaveAsync(have));
+            Assert.Equal(1, (await f.ReloadAsync(f.ProductA)).Stock);
+            have.IsValidated = false;
+            Ok(await s.SaveCustomerHaveAsync(have));
+            Assert.Equal(0, (await f.ReloadAsync(f.ProductA)).Stock);
+        }
     }
 }
