@@ -193,5 +193,16 @@ namespace MiteNia.Tests
             Ok(await s.SaveCustomerHaveAsync(have));
             Assert.Equal(0, (await f.ReloadAsync(f.ProductA)).Stock);
         }
+
+        [Fact]
+        public async Task A_quotation_number_already_used_in_the_year_is_refused()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "sales5");
+            var s = f.Service;
+            var first = Ok(await s.SaveQuotationAsync(new Quotation { CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today }));
+            var twin = await s.SaveQuotationAsync(new Quotation { CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, Number = first.Number });
+            Assert.False(twin.IsOperationSuccess);
+            Assert.Equal("Ce numéro '" + first.Number + "' est déjà utilisé, veuillez choisir un autre", twin.ErrorMessage);
+        }
     }
 }

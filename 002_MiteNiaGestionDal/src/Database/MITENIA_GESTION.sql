@@ -4385,7 +4385,7 @@ CREATE TABLE `smg_quotation` (
     `CustomerId` INT NULL,
     `DeliveryTime` DECIMAL(18,3) NULL,
     KEY `IX_smg_quotation_CustomerId` (`CustomerId`),
-    KEY `IX_smg_quotation_ExerciceId` (`ExerciceId`)
+    UNIQUE KEY `unique_smg_quotation_number` (`ExerciceId`, `Number`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
 DROP TABLE IF EXISTS `smg_quotation_item`;
@@ -4682,7 +4682,7 @@ CREATE TABLE `smg_customer_order` (
     `DeliveryDate` DATETIME NULL,
     `QuotationId` INT NULL,
     KEY `IX_smg_customer_order_CustomerId` (`CustomerId`),
-    KEY `IX_smg_customer_order_ExerciceId` (`ExerciceId`),
+    UNIQUE KEY `unique_smg_customer_order_number` (`ExerciceId`, `Number`),
     KEY `IX_smg_customer_order_QuotationId` (`QuotationId`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
@@ -5002,7 +5002,7 @@ CREATE TABLE `smg_good_delivery` (
     `OrderId` INT NULL,
     `QuotationId` INT NULL,
     KEY `IX_smg_good_delivery_CustomerId` (`CustomerId`),
-    KEY `IX_smg_good_delivery_ExerciceId` (`ExerciceId`),
+    UNIQUE KEY `unique_smg_good_delivery_number` (`ExerciceId`, `Number`),
     KEY `IX_smg_good_delivery_OrderId` (`OrderId`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
@@ -5302,7 +5302,7 @@ CREATE TABLE `smg_customer_invoice` (
     `OtherTaxes` DECIMAL(18,3) NULL,
     `OtherExpense` DECIMAL(18,3) NULL,
     KEY `IX_smg_customer_invoice_CustomerId` (`CustomerId`),
-    KEY `IX_smg_customer_invoice_ExerciceId` (`ExerciceId`),
+    UNIQUE KEY `unique_smg_customer_invoice_number` (`ExerciceId`, `Number`),
     KEY `IX_smg_customer_invoice_DeliveryId` (`DeliveryId`),
     KEY `IX_smg_customer_invoice_OrderId` (`OrderId`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
@@ -5819,7 +5819,7 @@ CREATE TABLE `smg_customer_have` (
     `CustomerId` INT NULL,
     `InvoiceId` INT NULL,
     KEY `IX_smg_customer_have_CustomerId` (`CustomerId`),
-    KEY `IX_smg_customer_have_ExerciceId` (`ExerciceId`),
+    UNIQUE KEY `unique_smg_customer_have_number` (`ExerciceId`, `Number`),
     KEY `IX_smg_customer_have_InvoiceId` (`InvoiceId`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
@@ -6645,7 +6645,7 @@ CREATE TABLE `smg_supplier_order` (
     `SupplierId` INT NULL,
     `ReceiptDate` DATETIME NULL,
     KEY `IX_smg_supplier_order_SupplierId` (`SupplierId`),
-    KEY `IX_smg_supplier_order_ExerciceId` (`ExerciceId`)
+    UNIQUE KEY `unique_smg_supplier_order_number` (`ExerciceId`, `Number`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
 DROP TABLE IF EXISTS `smg_supplier_order_item`;
@@ -6950,7 +6950,7 @@ CREATE TABLE `smg_good_receipt` (
     `ReceiptDate` DATETIME NULL,
     `OrderId` INT NULL,
     KEY `IX_smg_good_receipt_SupplierId` (`SupplierId`),
-    KEY `IX_smg_good_receipt_ExerciceId` (`ExerciceId`),
+    UNIQUE KEY `unique_smg_good_receipt_number` (`ExerciceId`, `Number`),
     KEY `IX_smg_good_receipt_OrderId` (`OrderId`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
@@ -7232,7 +7232,7 @@ CREATE TABLE `smg_supplier_invoice` (
     `ReceiptId` INT NULL,
     `OtherTaxes` DECIMAL(18,3) NULL,
     KEY `IX_smg_supplier_invoice_SupplierId` (`SupplierId`),
-    KEY `IX_smg_supplier_invoice_ExerciceId` (`ExerciceId`),
+    UNIQUE KEY `unique_smg_supplier_invoice_number` (`ExerciceId`, `Number`),
     KEY `IX_smg_supplier_invoice_OrderId` (`OrderId`),
     KEY `IX_smg_supplier_invoice_ReceiptId` (`ReceiptId`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
@@ -7585,7 +7585,7 @@ CREATE TABLE `smg_supplier_have` (
     `SupplierId` INT NULL,
     `InvoiceId` INT NULL,
     KEY `IX_smg_supplier_have_SupplierId` (`SupplierId`),
-    KEY `IX_smg_supplier_have_ExerciceId` (`ExerciceId`),
+    UNIQUE KEY `unique_smg_supplier_have_number` (`ExerciceId`, `Number`),
     KEY `IX_smg_supplier_have_InvoiceId` (`InvoiceId`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
