@@ -53,6 +53,18 @@ namespace MiteNia.Tests
         }
 
         [Fact]
+        public async Task Open_a_fiscal_year_lists_every_year_of_the_folder_only()
+        {
+            var s = _db.Service;
+            var folder = await _db.NewFolderAsync("Years folder");
+            await _db.NewFolderAsync("Years folder 2");
+            var past = Ok(await s.SaveCompanyExerciceAsync(new CompanyExercice
+            { CompanyId = folder.Company.Id, StartDate = new DateTime(2020, 1, 1), EndDate = new DateTime(2020, 12, 31) }));
+            var years = (await s.GetCompanyExercicesAsync(folder.Company.Id, null)).List;
+            Assert.Equal(new[] { folder.Exercice.Id, past.Id }, years.Select(e => e.Id));
+        }
+
+        [Fact]
         public async Task Folder_with_customers_is_not_deleted()
         {
             var folder = await _db.NewFolderAsync("Busy folder");

@@ -290,13 +290,14 @@ BEGIN
 END$$
 DELIMITER ;
 
--- Two callers: GetAsync sends Id = the fiscal year's id (Current is NULL);
--- GetAllByCompanyAsync sends Id = the company's id together with Current, and gets
+-- Two callers: GetAsync sends Id = the fiscal year's id;
+-- GetAllByCompanyAsync sends CompanyId together with Current (NULL: every year), and gets
 -- that company's current (or past) fiscal years, the latest first.
 DROP PROCEDURE IF EXISTS ps_smg_company_exercice_s;
 DELIMITER $$
 CREATE PROCEDURE ps_smg_company_exercice_s(
     IN Id        INT,
+    IN CompanyId INT,
     IN `Current` TINYINT(1)
 )
 BEGIN
@@ -307,8 +308,8 @@ BEGIN
            e.Fenced,
            e.IsCurrent
     FROM smg_company_exercice e
-    WHERE (`Current` IS NULL AND (Id IS NULL OR e.Id = Id))
-       OR (`Current` IS NOT NULL AND (Id IS NULL OR e.CompanyId = Id) AND e.IsCurrent = `Current`)
+    WHERE (Id IS NULL OR e.Id = Id) AND (CompanyId IS NULL OR e.CompanyId = CompanyId)
+      AND (`Current` IS NULL OR e.IsCurrent = `Current`)
     ORDER BY e.StartDate DESC, e.Id DESC;
 END$$
 DELIMITER ;

@@ -26,9 +26,7 @@ namespace MiteNia.Gestion.Dal.Repository
         {
             using (IDbConnection db = Connection)
             {
-                // The company id is sent under the parameter name Id, not CompanyId, so the
-                // procedure's Id parameter stands for the company here.
-                var result = await db.QueryAsync<CompanyExerciceDao>(SelectSoredProcedure, new { Id = companyId, Current = current }, commandType: CommandType.StoredProcedure);
+                var result = await db.QueryAsync<CompanyExerciceDao>(SelectSoredProcedure, new { CompanyId = companyId, Current = current }, commandType: CommandType.StoredProcedure);
                 db.Close();
                 return result.ToList();
             }
