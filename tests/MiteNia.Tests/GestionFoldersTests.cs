@@ -89,7 +89,7 @@ namespace MiteNia.Tests
             Assert.False((await s.CheckLogin("amina", "wrong")).IsOperationSuccess);
             Assert.False((await s.CheckLogin("nobody", "s3cret")).IsOperationSuccess);
 
-            var feature = Ok(await s.SaveFeatureAsync(new Feature { Name = "CustomerInvoice", Designation = "Factures" }));
+            var feature = (await s.GetFeaturesAsync()).List.Single(x => x.Name == "CustomerInvoice"); // shipped with the database
             Ok(await s.SaveFeatureRightAsync(new FeatureRight { FeatureId = feature.Id, UserId = user.Id, Read = true, Edit = true }));
             var right = Ok(await s.GetFeatureRightsAsync(user.Id));
             Assert.True(right.Read && right.Edit && !right.Delete);

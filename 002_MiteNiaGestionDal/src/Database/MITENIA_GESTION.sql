@@ -595,6 +595,29 @@ CREATE TABLE smg_feature (
     Designation VARCHAR(255) NULL
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
+-- The screens whose rights the program checks (AppViewModel.CanOpen and the screens'
+-- GetFeatureRight calls), by the names it checks them by; UserList and CompanyCard are
+-- for administrators only, who hold every right.
+INSERT INTO smg_feature (Name, Designation) VALUES
+    ('Sales', 'Pièces clients'), ('CustomersList', 'Liste des clients'), ('Customer', 'Nouveau client'),
+    ('Quotation', 'Devis'), ('CustomerOrder', 'Commande client'), ('GoodDelivery', 'Bon de livraison'),
+    ('CustomerInvoice', 'Facture client'), ('CustomerHave', 'Avoir client'), ('CustomerAdvance', 'Avances clients'),
+    ('CustomerPayment', 'Règlements clients'), ('Purchases', 'Pièces fournisseurs'), ('SuppliersList', 'Liste des fournisseurs'),
+    ('Supplier', 'Nouveau fournisseur'), ('SupplierOrder', 'Commande fournisseur'), ('GoodReceipt', 'Bon de réception'),
+    ('SupplierInvoice', 'Facture fournisseur'), ('SupplierHave', 'Avoir fournisseur'), ('SupplierAdvance', 'Avances fournisseurs'),
+    ('SupplierPayment', 'Règlements fournisseurs'), ('ProductsList', 'Liste des produits'), ('Product', 'Nouveau produit'),
+    ('ProductsFamiliesList', 'Familles de produits'), ('StockMovement', 'Mouvements de stock'), ('StockRegularization', 'Régularisation de stock'),
+    ('Warehouses', 'Entrepôts'), ('CommercialsList', 'Commerciaux'), ('TradeCommissionList', 'Barèmes commissions'),
+    ('TradeCommissionState', 'Commissions'), ('SalesState', 'État des ventes'), ('InvoiceState', 'État des factures'),
+    ('OrderState', 'État des commandes'), ('PaymentState', 'État des règlements'), ('SituationState', 'Situation'),
+    ('ProductMarginState', 'Marges produits'), ('ThirdPartyFamily', 'Familles de tiers'), ('UnitList', 'Unités'),
+    ('TavTaxList', 'TVA'), ('OtherTaxe', 'Autres taxes'), ('OtherExpenseList', 'Autres frais'),
+    ('PackagingList', 'Emballages'), ('ConditionList', 'Conditions de paiement'), ('PaymentModesList', 'Modes de paiement'),
+    ('ShippingModesList', 'Modes de livraison'), ('BanksList', 'Banques'), ('LegalStatusList', 'Statuts juridiques'),
+    ('NewExercice', 'Nouvel exercice'), ('OpenExercice', 'Ouvrir un exercice'), ('GlobalSetting', 'Paramètres généraux'),
+    ('User', 'Nouvel utilisateur'), ('Password', 'Mot de passe'), ('BackUp', 'Sauvegarder'),
+    ('Restore', 'Restaurer'), ('About', 'À propos');
+
 DROP PROCEDURE IF EXISTS ps_smg_feature_i;
 DELIMITER $$
 CREATE PROCEDURE ps_smg_feature_i(
