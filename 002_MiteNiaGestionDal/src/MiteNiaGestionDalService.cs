@@ -5073,7 +5073,10 @@ namespace MiteNia.Gestion.Dal
             {
                 Initialize();
 
-                return await _userRepository.GetAllAsync(login);
+                var users = await _userRepository.GetAllAsync(login);
+                foreach (var user in users)
+                    user.CompanyIds = (await GetUserCompaniesIdsAsync(user.Id)).ToList();
+                return users;
             }
             catch (SqlException e)
             {

@@ -86,6 +86,7 @@ namespace MiteNia.Tests
 
             var logged = Ok(await s.CheckLogin("amina", "s3cret"));
             Assert.Equal(user.Id, logged.Id);
+            Assert.Equal(new[] { folder.Company.Id }, logged.CompanyIds);
             Assert.False((await s.CheckLogin("amina", "wrong")).IsOperationSuccess);
             Assert.False((await s.CheckLogin("nobody", "s3cret")).IsOperationSuccess);
 
@@ -98,7 +99,7 @@ namespace MiteNia.Tests
             user = (await s.GetUsersAsync()).List.Single(u => u.Id == user.Id);
             user.Function = "Comptable";
             Ok(await s.SaveUserAsync(user));
-            Assert.True((await s.CheckLogin("amina", "s3cret")).IsOperationSuccess);
+            Assert.Equal(new[] { folder.Company.Id }, Ok(await s.CheckLogin("amina", "s3cret")).CompanyIds);
 
             user.IsBlocked = true;
             Ok(await s.SaveUserAsync(user));
