@@ -139,5 +139,18 @@ namespace MiteNia.Tests
             // An id that is no longer there is reported as a failure.
             Assert.False((await s.DeleteContactsAsync(new List<int> { contact.Id }, null)).IsOperationSuccess);
         }
+
+        [Fact]
+        public async Task A_unit_used_by_a_product_is_not_deleted()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "refs-unit");
+            var s = f.Service;
+            var unit = Ok(await s.SaveUnitAsync(new Unit { Name = "Box", Alias = "bx" }));
+            var p = f.ProductA;
+            p.UnitId = unit.Id;
+            Ok(await s.SaveProductAsync(p));
+            Assert.False((await s.DeleteUnitAsync(unit.Id)).IsOperationSuccess);
+            Assert.Contains((await s.GetUnitsAsync()).List, u => u.Id == unit.Id);
+        }
     }
 }

@@ -1398,12 +1398,16 @@ BEGIN
 END$$
 DELIMITER ;
 
+-- The unit is used by a product: not deleted (the list screen says it is linked).
 DROP PROCEDURE IF EXISTS ps_smg_unit_d;
 DELIMITER $$
 CREATE PROCEDURE ps_smg_unit_d(
     IN Id INT
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM smg_product t WHERE t.UnitId = Id) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The unit is used by a product';
+    END IF;
     DELETE u FROM smg_unit u WHERE u.Id = Id;
 END$$
 DELIMITER ;
@@ -1777,12 +1781,22 @@ BEGIN
 END$$
 DELIMITER ;
 
+-- The shipping mode is used by a document: not deleted (the list screen says it is linked).
 DROP PROCEDURE IF EXISTS ps_smg_shipping_mode_d;
 DELIMITER $$
 CREATE PROCEDURE ps_smg_shipping_mode_d(
     IN Id INT
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM smg_quotation t WHERE t.ShippingModeId = Id)
+       OR EXISTS (SELECT 1 FROM smg_customer_order t WHERE t.ShippingModeId = Id)
+       OR EXISTS (SELECT 1 FROM smg_good_delivery t WHERE t.ShippingModeId = Id)
+       OR EXISTS (SELECT 1 FROM smg_customer_invoice t WHERE t.ShippingModeId = Id)
+       OR EXISTS (SELECT 1 FROM smg_supplier_order t WHERE t.ShippingModeId = Id)
+       OR EXISTS (SELECT 1 FROM smg_good_receipt t WHERE t.ShippingModeId = Id)
+       OR EXISTS (SELECT 1 FROM smg_supplier_invoice t WHERE t.ShippingModeId = Id) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The shipping mode is used by a document';
+    END IF;
     DELETE sm FROM smg_shipping_mode sm WHERE sm.Id = Id;
 END$$
 DELIMITER ;
@@ -1840,12 +1854,16 @@ BEGIN
 END$$
 DELIMITER ;
 
+-- The packaging is used by a product: not deleted (the list screen says it is linked).
 DROP PROCEDURE IF EXISTS ps_smg_packaging_d;
 DELIMITER $$
 CREATE PROCEDURE ps_smg_packaging_d(
     IN Id INT
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM smg_product t WHERE t.PackagingId = Id) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The packaging is used by a product';
+    END IF;
     DELETE pk FROM smg_packaging pk WHERE pk.Id = Id;
 END$$
 DELIMITER ;
@@ -2049,12 +2067,16 @@ BEGIN
 END$$
 DELIMITER ;
 
+-- The VAT rate is used by a product: not deleted (the list screen says it is linked).
 DROP PROCEDURE IF EXISTS ps_smg_tav_tax_d;
 DELIMITER $$
 CREATE PROCEDURE ps_smg_tav_tax_d(
     IN Id INT
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM smg_product t WHERE t.TavTaxId = Id) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The VAT rate is used by a product';
+    END IF;
     DELETE tt FROM smg_tav_tax tt WHERE tt.Id = Id;
 END$$
 DELIMITER ;
@@ -3534,11 +3556,15 @@ BEGIN
     WHERE t.`Id` = `Id`;
 END$$
 
+-- The family is used by a product: not deleted (the list screen says it is linked).
 DROP PROCEDURE IF EXISTS `ps_smg_product_family_d`$$
 CREATE PROCEDURE `ps_smg_product_family_d`(
     IN `Id` INT
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM `smg_product` p WHERE p.`FamilyId` = `Id`) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The family is used by a product';
+    END IF;
     DELETE t FROM `smg_product_family` t WHERE t.`Id` = `Id`;
 END$$
 
