@@ -26,6 +26,7 @@ namespace MiteNia.Gestion.Service
     {
         public async Task UpdateProductMovement(Data.Product product, int exerciceId, int? userId)
         {
+            Initialize();
             // Movements are replayed in date order because each one's cost depends on the running
             // quantity and average left by the ones before it; movements with the same date keep
             // the order in which they were returned.

@@ -123,7 +123,11 @@ namespace MiteNia.Gestion.Service
                 if (exercice != null && !exercice.Fenced && products != null && products.Any())
                 {
                     foreach (var product in products)
+                    {
                         await CalculateSingleProductCmup(product, exercice.Id, criteria.UserId);
+                        // The product's average cost is replayed from the year's movements.
+                        await UpdateProductMovement(product, exercice.Id, criteria.UserId);
+                    }
                 }
                 scope.Complete();
                 message.List = new List<Data.Product>();
@@ -177,11 +181,9 @@ namespace MiteNia.Gestion.Service
                 foreach (var warehouseId in occurenceList)
                 {
                     //Vérifier la présence
-                    var movementList = (await _miteNiaGestionDalService.Instance.GetStockMovementsAsync(productId: product.Id)).List;
-                    // The first movement in the list, in whatever order the data layer returns it,
-                    // becomes the source of the warehouse stock written at the end. If the product
-                    // has no movements, this warehouse is skipped and its stock row is left
-                    // unchanged.
+                    var movementList = (await _miteNiaGestionDalService.Instance.GetStockMovementsAsync(productId: product.Id, size: int.MaxValue)).List;
+                    // If the product has no movements, this warehouse is skipped and its stock row
+                    // is left unchanged.
                     var lastMovement = movementList.FirstOrDefault();
                     if (lastMovement is null)
                     {
@@ -253,7 +255,9 @@ namespace MiteNia.Gestion.Service
                         Id = stockW?.Id ?? 0,
                         ProductId = product.Id,
                         WarehouseId = warehouseId,
-                        Stock = lastMovement.NewQuantity
+                        // What this warehouse received (entries, transfers in) less what left it.
+                        Stock = movementList.Where(a => a.TargetId == warehouseId && a.TypeId != MovementTypeEnumDao.Out).Sum(a => a.Quantity)
+                              - movementList.Where(a => a.SourceId == warehouseId && a.TypeId != MovementTypeEnumDao.In).Sum(a => a.Quantity)
                     });
                 }
             }

@@ -132,5 +132,25 @@ namespace MiteNia.Tests
             Ok(await s.RecalculateCmupAsync(new ProductSearchCriteria { CompanyId = f.Company.Id }));
             Assert.Equal(15, (await s.GetProductWarehousesAsync(productId: p.Id)).List.Single().Stock);
         }
+
+        [Fact]
+        public async Task Recalculation_gives_each_warehouse_its_own_stock_and_the_product_its_average_cost()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "stock4");
+            var s = f.Service;
+            var p = f.ProductA;
+            var second = Ok(await s.SaveWarehouseAsync(new Warehouse { Name = "Second stock4", CompanyId = f.Company.Id }));
+            Ok(await s.SaveStockMovementAsync(Movement(f, p, MovementTypeEnum.In, 10, 150, 0, 150)));
+            var toSecond = Movement(f, p, MovementTypeEnum.In, 10, 250, 0, 250); // recorded at a cost of 250
+            toSecond.TargetId = second.Id;
+            Ok(await s.SaveStockMovementAsync(toSecond));
+            Ok(await s.SaveStockMovementAsync(Movement(f, p, MovementTypeEnum.Out, 5, 0, 20, 250)));
+
+            Ok(await s.RecalculateCmupAsync(new ProductSearchCriteria { CompanyId = f.Company.Id }));
+            var stocks = (await s.GetProductWarehousesAsync(productId: p.Id)).List;
+            Assert.Equal(5, stocks.Single(w => w.WarehouseId == f.Warehouse.Id).Stock);
+            Assert.Equal(10, stocks.Single(w => w.WarehouseId == second.Id).Stock);
+            Assert.Equal(200, (await f.ReloadAsync(p)).Cmup); // (10 x 150 + 10 x 250) / 20
+        }
     }
 }
