@@ -28,6 +28,7 @@ namespace MiteNia.Gestion.Service.Interface
         Task<ServiceMessage<SupplierInvoiceOtherTaxe>> AddSupplierInvoiceOtherTaxeAsync(SupplierInvoiceOtherTaxe supplierInvoiceOtherTaxe);
         [OperationContract]
         Task<ServiceMessage<SupplierOrder>> AddSupplierOrderAsync(SupplierOrder supplierOrder);
+        [OperationContract]
         Task<bool> BackupDatabase(string filename);
         [OperationContract]
         Task<List<string>> BatchDocuments(int id, ItemsEnum target, int userId);
@@ -35,6 +36,7 @@ namespace MiteNia.Gestion.Service.Interface
         Task<ServiceMessage<string>> Bing();
         [OperationContract]
         Task<ServiceMessage<User>> CheckLogin(string login, string password);
+        [OperationContract]
         bool CreateDatabaseIfNotExiste();
         [OperationContract]
         Task CreateOrUpdateStockMovementAsync(StockMovement stockMovement);
@@ -62,11 +64,15 @@ namespace MiteNia.Gestion.Service.Interface
         Task<ServiceMessage<CustomerInvoiceOtherExpense>> DeleteCustomerInvoiceOtherExpenseAsync(int Id);
         [OperationContract]
         Task<ServiceMessage<CustomerHaveItem>> DeleteCustomerHaveItemAsync(int id, int? userId);
+        [OperationContract]
         System.Threading.Tasks.Task<ServiceMessage<CustomerInvoice>> DeleteCustomerInvoiceAsync(int id);
+        [OperationContract]
         System.Threading.Tasks.Task<ServiceMessage<CustomerInvoiceItem>> DeleteCustomerInvoiceItemAsync(int id, int? userId = null);
+        [OperationContract]
         System.Threading.Tasks.Task<ServiceMessage<CustomerInvoiceOtherTaxe>> DeleteCustomerInvoiceOtherTaxeAsync(int id, int? userId = null);
         [OperationContract]
         Task<ServiceMessage<CustomerOrder>> DeleteCustomerOrderAsync(int Id);
+        [OperationContract]
         System.Threading.Tasks.Task<ServiceMessage<CustomerOrderItem>> DeleteCustomerOrderItemAsync(int id, int? userId = null);
         [OperationContract]
         Task<ServiceMessage<CustomerPayment>> DeleteCustomerPaymentAsync(int id);
@@ -76,6 +82,7 @@ namespace MiteNia.Gestion.Service.Interface
         Task<ServiceMessage<Data.FeatureRight>> DeleteFeatureRightAsync(int Id);
         [OperationContract]
         Task<ServiceMessage<Data.GoodDelivery>> DeleteGoodDeliveryAsync(int Id);
+        [OperationContract]
         System.Threading.Tasks.Task<ServiceMessage<GoodDeliveryItem>> DeleteGoodDeliveryItemAsync(int id, int? userId = null);
         [OperationContract]
         Task<ServiceMessage<Data.GoodReceipt>> DeleteGoodReceiptAsync(int Id);
@@ -329,6 +336,7 @@ namespace MiteNia.Gestion.Service.Interface
         Task<ServiceMessage<Warehouse>> GetWarehousesAsync(int companyId);
         [OperationContract]
         Task<ServiceMessage<Data.Product>> RecalculateCmupAsync(ProductSearchCriteria criteria);
+        [OperationContract]
         Task<bool> RestoreDatabase(string filename);
         [OperationContract]
         Task<ServiceMessage<Audit>> SaveAuditAsync(Audit audit);
@@ -372,6 +380,7 @@ namespace MiteNia.Gestion.Service.Interface
         Task<ServiceMessage<GoodDelivery>> SaveGoodDeliveryAsync(GoodDelivery goodDelivery);
         [OperationContract]
         Task<ServiceMessage<Data.GoodDeliveryItem>> SaveGoodDeliveryItemAsync(Data.GoodDeliveryItem goodDeliveryItem);
+        [OperationContract]
         System.Threading.Tasks.Task<ServiceMessage<Data.GoodReceipt>> SaveGoodReceiptAsync(Data.GoodReceipt goodReceipt);
         [OperationContract]
         Task<ServiceMessage<GoodReceiptItem>> SaveGoodReceiptItemAsync(GoodReceiptItem goodReceiptItem);
@@ -469,6 +478,7 @@ namespace MiteNia.Gestion.Service.Interface
         Task<List<string>> TransferQuotationAsync(int userId, int id, ItemsEnum target);
         [OperationContract]
         Task<List<string>> TransfertOrderToSuppleirInvoice(int id, int userId, ItemsEnum target);
+        [OperationContract]
         Task<bool> UpdateDatabaseSchema();
         [OperationContract]
         Task UpdateProductMovement(Data.Product product, int exerciceId, int? userId);
