@@ -57,6 +57,18 @@ namespace MiteNia.Tests
         }
 
         [Fact]
+        public async Task Open_a_fiscal_year_lists_every_year_of_the_folder_only()
+        {
+            var s = _db.Service;
+            var folder = await _db.NewFolderAsync("Years folder");
+            await _db.NewFolderAsync("Years folder 2");
+            var past = Ok(await s.SaveCompanyExerciceAsync(new CompanyExercice
+            { CompanyId = folder.Company.Id, StartDate = new DateTime(2020, 1, 1), EndDate = new DateTime(2020, 12, 31) }));
+            var years = (await s.GetCompanyExercicesAsync(folder.Company.Id, null)).List;
+            Assert.Equal(new[] { folder.Exercice.Id, past.Id }, years.Select(e => e.Id));
+        }
+
+        [Fact]
         public async Task Folder_with_customers_is_not_deleted()
         {
             var folder = await _db.NewFolderAsync("Busy folder");
@@ -78,10 +90,11 @@ namespace MiteNia.Tests
 
             var logged = Ok(await s.CheckLogin("amina", "s3cret"));
             Assert.Equal(user.Id, logged.Id);
+            Assert.Equal(new[] { folder.Company.Id }, logged.CompanyIds);
             Assert.False((await s.CheckLogin("amina", "wrong")).IsOperationSuccess);
             Assert.False((await s.CheckLogin("nobody", "s3cret")).IsOperationSuccess);
 
-            var feature = Ok(await s.SaveFeatureAsync(new Feature { Name = "CustomerInvoice", Designation = "Factures" }));
+            var feature = (await s.GetFeaturesAsync()).List.Single(x => x.Name == "CustomerInvoice"); // shipped with the database
             Ok(await s.SaveFeatureRightAsync(new FeatureRight { FeatureId = feature.Id, UserId = user.Id, Read = true, Edit = true }));
             var right = Ok(await s.GetFeatureRightsAsync(user.Id));
             Assert.True(right.Read && right.Edit && !right.Delete);
@@ -90,7 +103,7 @@ namespace MiteNia.Tests
             user = (await s.GetUsersAsync()).List.Single(u => u.Id == user.Id);
             user.Function = "Comptable";
             Ok(await s.SaveUserAsync(user));
-            Assert.True((await s.CheckLogin("amina", "s3cret")).IsOperationSuccess);
+            Assert.Equal(new[] { folder.Company.Id }, Ok(await s.CheckLogin("amina", "s3cret")).CompanyIds);
 
             user.IsBlocked = true;
             Ok(await s.SaveUserAsync(user));

@@ -290,13 +290,14 @@ BEGIN
 END$$
 DELIMITER ;
 
--- Two callers: GetAsync sends Id = the fiscal year's id (Current is NULL);
--- GetAllByCompanyAsync sends Id = the company's id together with Current, and gets
+-- Two callers: GetAsync sends Id = the fiscal year's id;
+-- GetAllByCompanyAsync sends CompanyId together with Current (NULL: every year), and gets
 -- that company's current (or past) fiscal years, the latest first.
 DROP PROCEDURE IF EXISTS ps_smg_company_exercice_s;
 DELIMITER $$
 CREATE PROCEDURE ps_smg_company_exercice_s(
     IN Id        INT,
+    IN CompanyId INT,
     IN `Current` TINYINT(1)
 )
 BEGIN
@@ -307,8 +308,8 @@ BEGIN
            e.Fenced,
            e.IsCurrent
     FROM smg_company_exercice e
-    WHERE (`Current` IS NULL AND (Id IS NULL OR e.Id = Id))
-       OR (`Current` IS NOT NULL AND (Id IS NULL OR e.CompanyId = Id) AND e.IsCurrent = `Current`)
+    WHERE (Id IS NULL OR e.Id = Id) AND (CompanyId IS NULL OR e.CompanyId = CompanyId)
+      AND (`Current` IS NULL OR e.IsCurrent = `Current`)
     ORDER BY e.StartDate DESC, e.Id DESC;
 END$$
 DELIMITER ;
@@ -593,6 +594,29 @@ CREATE TABLE smg_feature (
     Name        VARCHAR(255) NULL,
     Designation VARCHAR(255) NULL
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- The screens whose rights the program checks (AppViewModel.CanOpen and the screens'
+-- GetFeatureRight calls), by the names it checks them by; UserList and CompanyCard are
+-- for administrators only, who hold every right.
+INSERT INTO smg_feature (Name, Designation) VALUES
+    ('Sales', 'Pièces clients'), ('CustomersList', 'Liste des clients'), ('Customer', 'Nouveau client'),
+    ('Quotation', 'Devis'), ('CustomerOrder', 'Commande client'), ('GoodDelivery', 'Bon de livraison'),
+    ('CustomerInvoice', 'Facture client'), ('CustomerHave', 'Avoir client'), ('CustomerAdvance', 'Avances clients'),
+    ('CustomerPayment', 'Règlements clients'), ('Purchases', 'Pièces fournisseurs'), ('SuppliersList', 'Liste des fournisseurs'),
+    ('Supplier', 'Nouveau fournisseur'), ('SupplierOrder', 'Commande fournisseur'), ('GoodReceipt', 'Bon de réception'),
+    ('SupplierInvoice', 'Facture fournisseur'), ('SupplierHave', 'Avoir fournisseur'), ('SupplierAdvance', 'Avances fournisseurs'),
+    ('SupplierPayment', 'Règlements fournisseurs'), ('ProductsList', 'Liste des produits'), ('Product', 'Nouveau produit'),
+    ('ProductsFamiliesList', 'Familles de produits'), ('StockMovement', 'Mouvements de stock'), ('StockRegularization', 'Régularisation de stock'),
+    ('Warehouses', 'Entrepôts'), ('CommercialsList', 'Commerciaux'), ('TradeCommissionList', 'Barèmes commissions'),
+    ('TradeCommissionState', 'Commissions'), ('SalesState', 'État des ventes'), ('InvoiceState', 'État des factures'),
+    ('OrderState', 'État des commandes'), ('PaymentState', 'État des règlements'), ('SituationState', 'Situation'),
+    ('ProductMarginState', 'Marges produits'), ('ThirdPartyFamily', 'Familles de tiers'), ('UnitList', 'Unités'),
+    ('TavTaxList', 'TVA'), ('OtherTaxe', 'Autres taxes'), ('OtherExpenseList', 'Autres frais'),
+    ('PackagingList', 'Emballages'), ('ConditionList', 'Conditions de paiement'), ('PaymentModesList', 'Modes de paiement'),
+    ('ShippingModesList', 'Modes de livraison'), ('BanksList', 'Banques'), ('LegalStatusList', 'Statuts juridiques'),
+    ('NewExercice', 'Nouvel exercice'), ('OpenExercice', 'Ouvrir un exercice'), ('GlobalSetting', 'Paramètres généraux'),
+    ('User', 'Nouvel utilisateur'), ('Password', 'Mot de passe'), ('BackUp', 'Sauvegarder'),
+    ('Restore', 'Restaurer'), ('About', 'À propos');
 
 DROP PROCEDURE IF EXISTS ps_smg_feature_i;
 DELIMITER $$
@@ -1374,12 +1398,16 @@ BEGIN
 END$$
 DELIMITER ;
 
+-- The unit is used by a product: not deleted (the list screen says it is linked).
 DROP PROCEDURE IF EXISTS ps_smg_unit_d;
 DELIMITER $$
 CREATE PROCEDURE ps_smg_unit_d(
     IN Id INT
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM smg_product t WHERE t.UnitId = Id) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The unit is used by a product';
+    END IF;
     DELETE u FROM smg_unit u WHERE u.Id = Id;
 END$$
 DELIMITER ;
@@ -1753,12 +1781,22 @@ BEGIN
 END$$
 DELIMITER ;
 
+-- The shipping mode is used by a document: not deleted (the list screen says it is linked).
 DROP PROCEDURE IF EXISTS ps_smg_shipping_mode_d;
 DELIMITER $$
 CREATE PROCEDURE ps_smg_shipping_mode_d(
     IN Id INT
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM smg_quotation t WHERE t.ShippingModeId = Id)
+       OR EXISTS (SELECT 1 FROM smg_customer_order t WHERE t.ShippingModeId = Id)
+       OR EXISTS (SELECT 1 FROM smg_good_delivery t WHERE t.ShippingModeId = Id)
+       OR EXISTS (SELECT 1 FROM smg_customer_invoice t WHERE t.ShippingModeId = Id)
+       OR EXISTS (SELECT 1 FROM smg_supplier_order t WHERE t.ShippingModeId = Id)
+       OR EXISTS (SELECT 1 FROM smg_good_receipt t WHERE t.ShippingModeId = Id)
+       OR EXISTS (SELECT 1 FROM smg_supplier_invoice t WHERE t.ShippingModeId = Id) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The shipping mode is used by a document';
+    END IF;
     DELETE sm FROM smg_shipping_mode sm WHERE sm.Id = Id;
 END$$
 DELIMITER ;
@@ -1816,12 +1854,16 @@ BEGIN
 END$$
 DELIMITER ;
 
+-- The packaging is used by a product: not deleted (the list screen says it is linked).
 DROP PROCEDURE IF EXISTS ps_smg_packaging_d;
 DELIMITER $$
 CREATE PROCEDURE ps_smg_packaging_d(
     IN Id INT
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM smg_product t WHERE t.PackagingId = Id) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The packaging is used by a product';
+    END IF;
     DELETE pk FROM smg_packaging pk WHERE pk.Id = Id;
 END$$
 DELIMITER ;
@@ -2025,12 +2067,16 @@ BEGIN
 END$$
 DELIMITER ;
 
+-- The VAT rate is used by a product: not deleted (the list screen says it is linked).
 DROP PROCEDURE IF EXISTS ps_smg_tav_tax_d;
 DELIMITER $$
 CREATE PROCEDURE ps_smg_tav_tax_d(
     IN Id INT
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM smg_product t WHERE t.TavTaxId = Id) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The VAT rate is used by a product';
+    END IF;
     DELETE tt FROM smg_tav_tax tt WHERE tt.Id = Id;
 END$$
 DELIMITER ;
@@ -3510,11 +3556,15 @@ BEGIN
     WHERE t.`Id` = `Id`;
 END$$
 
+-- The family is used by a product: not deleted (the list screen says it is linked).
 DROP PROCEDURE IF EXISTS `ps_smg_product_family_d`$$
 CREATE PROCEDURE `ps_smg_product_family_d`(
     IN `Id` INT
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM `smg_product` p WHERE p.`FamilyId` = `Id`) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The family is used by a product';
+    END IF;
     DELETE t FROM `smg_product_family` t WHERE t.`Id` = `Id`;
 END$$
 
@@ -4385,7 +4435,7 @@ CREATE TABLE `smg_quotation` (
     `CustomerId` INT NULL,
     `DeliveryTime` DECIMAL(18,3) NULL,
     KEY `IX_smg_quotation_CustomerId` (`CustomerId`),
-    KEY `IX_smg_quotation_ExerciceId` (`ExerciceId`)
+    UNIQUE KEY `unique_smg_quotation_number` (`ExerciceId`, `Number`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
 DROP TABLE IF EXISTS `smg_quotation_item`;
@@ -4682,7 +4732,7 @@ CREATE TABLE `smg_customer_order` (
     `DeliveryDate` DATETIME NULL,
     `QuotationId` INT NULL,
     KEY `IX_smg_customer_order_CustomerId` (`CustomerId`),
-    KEY `IX_smg_customer_order_ExerciceId` (`ExerciceId`),
+    UNIQUE KEY `unique_smg_customer_order_number` (`ExerciceId`, `Number`),
     KEY `IX_smg_customer_order_QuotationId` (`QuotationId`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
@@ -5002,7 +5052,7 @@ CREATE TABLE `smg_good_delivery` (
     `OrderId` INT NULL,
     `QuotationId` INT NULL,
     KEY `IX_smg_good_delivery_CustomerId` (`CustomerId`),
-    KEY `IX_smg_good_delivery_ExerciceId` (`ExerciceId`),
+    UNIQUE KEY `unique_smg_good_delivery_number` (`ExerciceId`, `Number`),
     KEY `IX_smg_good_delivery_OrderId` (`OrderId`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
@@ -5302,7 +5352,7 @@ CREATE TABLE `smg_customer_invoice` (
     `OtherTaxes` DECIMAL(18,3) NULL,
     `OtherExpense` DECIMAL(18,3) NULL,
     KEY `IX_smg_customer_invoice_CustomerId` (`CustomerId`),
-    KEY `IX_smg_customer_invoice_ExerciceId` (`ExerciceId`),
+    UNIQUE KEY `unique_smg_customer_invoice_number` (`ExerciceId`, `Number`),
     KEY `IX_smg_customer_invoice_DeliveryId` (`DeliveryId`),
     KEY `IX_smg_customer_invoice_OrderId` (`OrderId`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
@@ -5819,7 +5869,7 @@ CREATE TABLE `smg_customer_have` (
     `CustomerId` INT NULL,
     `InvoiceId` INT NULL,
     KEY `IX_smg_customer_have_CustomerId` (`CustomerId`),
-    KEY `IX_smg_customer_have_ExerciceId` (`ExerciceId`),
+    UNIQUE KEY `unique_smg_customer_have_number` (`ExerciceId`, `Number`),
     KEY `IX_smg_customer_have_InvoiceId` (`InvoiceId`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
@@ -5864,11 +5914,12 @@ CREATE PROCEDURE `ps_smg_customer_have_i`(
     IN `AdvancePayment` DECIMAL(18,3),
     IN `Status` TINYINT(1),
     IN `Etag` CHAR(36),
-    IN `ExerciceId` INT
+    IN `ExerciceId` INT,
+    IN `CommercialId` INT
 )
 BEGIN
-    INSERT INTO `smg_customer_have` (`Date`, `IsValidated`, `Observation`, `InvoiceId`, `Number`, `Reference`, `ConditionId`, `CustomerId`, `TavAmount`, `TTC`, `WithoutTaxAmount`, `Discount`, `AdvancePayment`, `Status`, `Etag`, `ExerciceId`)
-    VALUES (`Date`, `IsValidated`, `Observation`, `InvoiceId`, `Number`, `Reference`, `ConditionId`, `CustomerId`, `TavAmount`, `TTC`, `WithoutTaxAmount`, `Discount`, `AdvancePayment`, `Status`, `Etag`, `ExerciceId`);
+    INSERT INTO `smg_customer_have` (`Date`, `IsValidated`, `Observation`, `InvoiceId`, `Number`, `Reference`, `ConditionId`, `CustomerId`, `TavAmount`, `TTC`, `WithoutTaxAmount`, `Discount`, `AdvancePayment`, `Status`, `Etag`, `ExerciceId`, `CommercialId`)
+    VALUES (`Date`, `IsValidated`, `Observation`, `InvoiceId`, `Number`, `Reference`, `ConditionId`, `CustomerId`, `TavAmount`, `TTC`, `WithoutTaxAmount`, `Discount`, `AdvancePayment`, `Status`, `Etag`, `ExerciceId`, `CommercialId`);
     SELECT LAST_INSERT_ID() AS `Id`;
 END$$
 
@@ -5890,7 +5941,8 @@ CREATE PROCEDURE `ps_smg_customer_have_u`(
     IN `AdvancePayment` DECIMAL(18,3),
     IN `Status` TINYINT(1),
     IN `Etag` CHAR(36),
-    IN `ExerciceId` INT
+    IN `ExerciceId` INT,
+    IN `CommercialId` INT
 )
 BEGIN
     UPDATE `smg_customer_have` t
@@ -5909,7 +5961,8 @@ BEGIN
         t.`AdvancePayment` = `AdvancePayment`,
         t.`Status` = `Status`,
         t.`Etag` = `Etag`,
-        t.`ExerciceId` = `ExerciceId`
+        t.`ExerciceId` = `ExerciceId`,
+        t.`CommercialId` = `CommercialId`
     WHERE t.`Id` = `Id`;
 END$$
 
@@ -6642,7 +6695,7 @@ CREATE TABLE `smg_supplier_order` (
     `SupplierId` INT NULL,
     `ReceiptDate` DATETIME NULL,
     KEY `IX_smg_supplier_order_SupplierId` (`SupplierId`),
-    KEY `IX_smg_supplier_order_ExerciceId` (`ExerciceId`)
+    UNIQUE KEY `unique_smg_supplier_order_number` (`ExerciceId`, `Number`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
 DROP TABLE IF EXISTS `smg_supplier_order_item`;
@@ -6947,7 +7000,7 @@ CREATE TABLE `smg_good_receipt` (
     `ReceiptDate` DATETIME NULL,
     `OrderId` INT NULL,
     KEY `IX_smg_good_receipt_SupplierId` (`SupplierId`),
-    KEY `IX_smg_good_receipt_ExerciceId` (`ExerciceId`),
+    UNIQUE KEY `unique_smg_good_receipt_number` (`ExerciceId`, `Number`),
     KEY `IX_smg_good_receipt_OrderId` (`OrderId`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
@@ -7229,7 +7282,7 @@ CREATE TABLE `smg_supplier_invoice` (
     `ReceiptId` INT NULL,
     `OtherTaxes` DECIMAL(18,3) NULL,
     KEY `IX_smg_supplier_invoice_SupplierId` (`SupplierId`),
-    KEY `IX_smg_supplier_invoice_ExerciceId` (`ExerciceId`),
+    UNIQUE KEY `unique_smg_supplier_invoice_number` (`ExerciceId`, `Number`),
     KEY `IX_smg_supplier_invoice_OrderId` (`OrderId`),
     KEY `IX_smg_supplier_invoice_ReceiptId` (`ReceiptId`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
@@ -7582,7 +7635,7 @@ CREATE TABLE `smg_supplier_have` (
     `SupplierId` INT NULL,
     `InvoiceId` INT NULL,
     KEY `IX_smg_supplier_have_SupplierId` (`SupplierId`),
-    KEY `IX_smg_supplier_have_ExerciceId` (`ExerciceId`),
+    UNIQUE KEY `unique_smg_supplier_have_number` (`ExerciceId`, `Number`),
     KEY `IX_smg_supplier_have_InvoiceId` (`InvoiceId`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
