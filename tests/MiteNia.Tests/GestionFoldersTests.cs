@@ -37,6 +37,15 @@ namespace MiteNia.Tests
         }
 
         [Fact]
+        public void Network_mode_builds_a_channel_over_the_whole_contract()
+        {
+            // AppContext.ConfigService's network branch; nothing answers on port 1.
+            var factory = new System.ServiceModel.ChannelFactory<MiteNia.Gestion.Service.Interface.IMiteNiaGestionService>(
+                new System.ServiceModel.BasicHttpBinding(), new System.ServiceModel.EndpointAddress("http://127.0.0.1:1/MiteNiaGestionService.svc"));
+            Assert.NotNull(factory.CreateChannel());
+        }
+
+        [Fact]
         public async Task Folder_is_created_with_its_fiscal_year_listed_and_deleted()
         {
             var s = _db.Service;

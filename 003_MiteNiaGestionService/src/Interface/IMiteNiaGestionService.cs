@@ -300,7 +300,7 @@ namespace MiteNia.Gestion.Service.Interface
         Task<ServiceMessage<SupplierHave>> GetSupplierHavesAsync(int? id = null, string keyword = null, DateTime? startDate = null, DateTime? endDate = null, int? supplierId = null, int? statusId = null, int? exerciceId = null, int? invoiceId = null, int? companyId = null, int page = 1, int size = 200);
         [OperationContract]
         Task<ServiceMessage<SupplierInvoiceItem>> GetSupplierInvoiceItems(int? id = null, int? invoiceId = null);
-        [OperationContract]
+        [OperationContract(Name = "GetSupplierInvoiceItemsAsync")]
         Task<ServiceMessage<SupplierInvoiceItem>> GetSupplierInvoiceItemsAsync(int? id = null, int? invoiceId = null);
         [OperationContract]
         Task<ServiceMessage<SupplierInvoiceOtherTaxe>> GetSupplierInvoiceOtherTaxesAsync(int? id = null, int? invoiceId = null);
@@ -308,7 +308,7 @@ namespace MiteNia.Gestion.Service.Interface
         Task<ServiceMessage<SupplierInvoice>> GetSupplierInvoicesAsync(int? id = null, string keyword = null, DateTime? startDate = null, DateTime? endDate = null, int? supplierId = null, int? statusId = null, int? exerciceId = null, int? orderId = null, int? receiptId=null, int? companyId = null, int page = 1,int size=200);
         [OperationContract]
         Task<ServiceMessage<SupplierOrderItem>> GetSupplierOrderItems(int? id = null, int? orderId = null);
-        [OperationContract]
+        [OperationContract(Name = "GetSupplierOrderItemsAsync")]
         Task<ServiceMessage<SupplierOrderItem>> GetSupplierOrderItemsAsync(int? id = null, int? orderId = null);
         [OperationContract]
         Task<ServiceMessage<SupplierOrder>> GetSupplierOrdersAsync(int? id, string keyword = null, DateTime? startDate = null, DateTime? endDate = null, int? supplierId = null, int? statusId = null, int? exerciceId = null, int page = 1, int size = 200);
@@ -474,7 +474,7 @@ namespace MiteNia.Gestion.Service.Interface
         Task<List<string>> TransferCustomerInvoice(int id, ItemsEnum target, int userId);
         [OperationContract]
         Task<List<string>> TransferQuotation(int id, Data.Enum.ItemsEnum target, int userId);
-        [OperationContract]
+        [OperationContract(Name = "TransferQuotationAsync")]
         Task<List<string>> TransferQuotationAsync(int userId, int id, ItemsEnum target);
         [OperationContract]
         Task<List<string>> TransfertOrderToSuppleirInvoice(int id, int userId, ItemsEnum target);
