@@ -184,13 +184,13 @@ Veuillez augmenter le salaire net cible en conséquence.", false);
                 // it serves a single dialog.
                 _employee = Utility.Get<Employee>(AppContext.Items, "SelectedEmployeeForSimulation");
 
-                // Backing fields are set directly, so no change notification is raised for these
-                // two values.
+                // Backing fields are set directly; one refresh below shows both values.
                 _baseSalary = _employee.BaseSalary;
 
                 var indemList = await AppContext.Current.GetSettingIndemnityBonussAsync();
                 _indemnitiesbonus =
                     indemList?.ConvertAll(a => new Bulletin.CalBackIndemnityBonusViewModel(a));
+                RaisePropertyChanged(string.Empty, true);
 
                 AppContext.Items.Remove("SelectedEmployeeForSimulation");
             }

@@ -230,6 +230,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             EdiCommand = new RelayCommand(op => AppContext.AppViewModel.OpenCommand.Execute("SimplIR"));
 
             DeleteCommand = new RelayCommand(DeleteItem, op => _userRight == AccessTypeEnum.Full);
+            RefreshCommand = new RelayCommand(op => LoadVariablesAsync());
             LoadDataAsync();
 
             return base.Initialize(items);
