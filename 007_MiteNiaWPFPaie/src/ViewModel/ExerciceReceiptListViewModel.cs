@@ -153,6 +153,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 ReceiptList.CollectionChanged += (sender, e) => { HasChanged = true; };
                 ReceiptList?.ToList()?.ForEach(a => a.PropertyChanged += A_PropertyChanged);
                 _userRight = AppContext.Current.GetUserRight();
+                RaisePropertyChanged(nameof(ReadOnly), true);
             }
             catch (MiteNiaNonLoadException em) { Logger.TraceLog(LProjectEnum.PAIE_WPF, em); }
         }
