@@ -49,6 +49,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             {
                 _holidys = value;
                 RaisePropertyChanged(Reflect.GetPropertyName(this, p => Holidys));
+                RaisePropertyChanged(Reflect.GetPropertyName(this, p => Have));
             }
         }
 
