@@ -2732,12 +2732,10 @@ namespace MiteNia.WPF.Gestion
                     MiteNia.Common.Cache.CacheManager.RemoveFromCache("Units", "List");
                     return true;
                 }
-                throw new MiteNiaNonSaveException(message.ErrorMessage);
+                return false;
             }
             catch (Exception ex)
             {
-                // The MiteNiaNonSaveException thrown above for a refused delete is caught here,
-                // so callers only ever receive MiteNiaNonLoadException from this method.
                 throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
             }
         }

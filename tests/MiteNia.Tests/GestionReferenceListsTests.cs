@@ -141,7 +141,7 @@ namespace MiteNia.Tests
         }
 
         [Fact]
-        public async Task A_unit_used_by_a_product_is_not_deleted()
+        public async Task A_unit_or_bank_in_use_is_not_deleted_and_the_program_gets_false()
         {
             var f = await GestionTradeFolder.CreateAsync(_db, "refs-unit");
             var s = f.Service;
@@ -149,8 +149,14 @@ namespace MiteNia.Tests
             var p = f.ProductA;
             p.UnitId = unit.Id;
             Ok(await s.SaveProductAsync(p));
-            Assert.False((await s.DeleteUnitAsync(unit.Id)).IsOperationSuccess);
+            // As UnitListViewModel.RemoveItem and BankListViewModel.RemoveItem call it: false shows "… est liée à …".
+            Assert.False(await MiteNia.WPF.Gestion.AppContext.Current.DeleteUnitAsync(unit.Id));
             Assert.Contains((await s.GetUnitsAsync()).List, u => u.Id == unit.Id);
+            var bank = Ok(await s.SaveBankAsync(new Bank { Name = "Bank refs" }));
+            f.Customer.BankId = bank.Id;
+            Ok(await s.SaveCustomerAsync(f.Customer));
+            Assert.False(await MiteNia.WPF.Gestion.AppContext.Current.DeleteBankAsync(bank.Id));
+            Assert.Contains((await s.GetBanksAsync()).List, b => b.Id == bank.Id);
         }
     }
 }

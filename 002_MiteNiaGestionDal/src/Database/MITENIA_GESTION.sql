@@ -1276,12 +1276,18 @@ END$$
 DELIMITER ;
 
 -- LegalStatusRepository names no delete procedure; the DAL deletes through this one.
+-- The legal form is used by a third party or a folder: not deleted (the list screen says it is linked).
 DROP PROCEDURE IF EXISTS ps_smg_legal_status_d;
 DELIMITER $$
 CREATE PROCEDURE ps_smg_legal_status_d(
     IN Id INT
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM smg_customer t WHERE t.LegalStatusId = Id)
+       OR EXISTS (SELECT 1 FROM smg_supplier t WHERE t.LegalStatusId = Id)
+       OR EXISTS (SELECT 1 FROM smg_company t WHERE t.LegalStatusId = Id) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The legal form is used by a third party or a folder';
+    END IF;
     DELETE l FROM smg_legal_status l WHERE l.Id = Id;
 END$$
 DELIMITER ;
@@ -1533,12 +1539,18 @@ BEGIN
 END$$
 DELIMITER ;
 
+-- The bank is used by a third party or a folder: not deleted (the list screen says it is linked).
 DROP PROCEDURE IF EXISTS ps_smg_bank_d;
 DELIMITER $$
 CREATE PROCEDURE ps_smg_bank_d(
     IN Id INT
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM smg_customer t WHERE t.BankId = Id)
+       OR EXISTS (SELECT 1 FROM smg_supplier t WHERE t.BankId = Id)
+       OR EXISTS (SELECT 1 FROM smg_company t WHERE t.BankId = Id) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The bank is used by a third party or a folder';
+    END IF;
     DELETE b FROM smg_bank b WHERE b.Id = Id;
 END$$
 DELIMITER ;
@@ -1591,12 +1603,20 @@ BEGIN
 END$$
 DELIMITER ;
 
+-- The payment mode is used by an advance, a payment or a payment condition: not deleted (the list screen says it is linked).
 DROP PROCEDURE IF EXISTS ps_smg_payment_mode_d;
 DELIMITER $$
 CREATE PROCEDURE ps_smg_payment_mode_d(
     IN Id INT
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM smg_customer_advance t WHERE t.PaymentModeId = Id)
+       OR EXISTS (SELECT 1 FROM smg_customer_payment t WHERE t.PaymentModeId = Id)
+       OR EXISTS (SELECT 1 FROM smg_supplier_advance t WHERE t.PaymentModeId = Id)
+       OR EXISTS (SELECT 1 FROM smg_supplier_payment t WHERE t.PaymentModeId = Id)
+       OR EXISTS (SELECT 1 FROM smg_payment_condition_item t WHERE t.PaymentModeId = Id) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The payment mode is used by a document or a payment condition';
+    END IF;
     DELETE pm FROM smg_payment_mode pm WHERE pm.Id = Id;
 END$$
 DELIMITER ;
@@ -1936,12 +1956,16 @@ BEGIN
 END$$
 DELIMITER ;
 
+-- The expense is used by an invoice: not deleted (the list screen says it is linked).
 DROP PROCEDURE IF EXISTS ps_smg_other_expense_d;
 DELIMITER $$
 CREATE PROCEDURE ps_smg_other_expense_d(
     IN Id INT
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM smg_customer_invoice_other_expense t WHERE t.OtherId = Id) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The expense is used by an invoice';
+    END IF;
     DELETE oe FROM smg_other_expense oe WHERE oe.Id = Id;
 END$$
 DELIMITER ;
@@ -2004,12 +2028,17 @@ BEGIN
 END$$
 DELIMITER ;
 
+-- The tax is used by an invoice: not deleted (the list screen says it is linked).
 DROP PROCEDURE IF EXISTS ps_smg_other_taxe_d;
 DELIMITER $$
 CREATE PROCEDURE ps_smg_other_taxe_d(
     IN Id INT
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM smg_customer_invoice_other_taxe t WHERE t.TaxeId = Id)
+       OR EXISTS (SELECT 1 FROM smg_supplier_invoice_other_taxe t WHERE t.TaxeId = Id) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The tax is used by an invoice';
+    END IF;
     DELETE ot FROM smg_other_taxe ot WHERE ot.Id = Id;
 END$$
 DELIMITER ;
@@ -2119,12 +2148,17 @@ BEGIN
 END$$
 DELIMITER ;
 
+-- The family is used by a customer or a supplier: not deleted (the list screen says it is linked).
 DROP PROCEDURE IF EXISTS ps_smg_third_party_family_d;
 DELIMITER $$
 CREATE PROCEDURE ps_smg_third_party_family_d(
     IN Id INT
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM smg_customer t WHERE t.FamilyId = Id)
+       OR EXISTS (SELECT 1 FROM smg_supplier t WHERE t.FamilyId = Id) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The family is used by a customer or a supplier';
+    END IF;
     DELETE f FROM smg_third_party_family f WHERE f.Id = Id;
 END$$
 DELIMITER ;
