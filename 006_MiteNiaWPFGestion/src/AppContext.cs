@@ -787,6 +787,22 @@ namespace MiteNia.WPF.Gestion
         }
 
         /// <summary>
+        /// DeleteOtherTaxeAsync
+        /// </summary>
+        internal async Task<bool> DeleteOtherTaxeAsync(int id)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.DeleteOtherTaxeAsync(id);
+                return message.IsOperationSuccess;
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
         /// DeleteThirdPartyFamilyAsync
         /// </summary>
         internal async Task<bool> DeleteThirdPartyFamilyAsync(int Id)

@@ -67,8 +67,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     if (SelectedItem.Id > 0)
                     {
                         // A false result means the server refused the delete because the line is
-                        // still linked to a product; the line then stays in the list.
-                        if (!await AppContext.Current.DeleteTavTaxAsync(SelectedItem.Id))
+                        // still used by an invoice; the line then stays in the list.
+                        if (!await AppContext.Current.DeleteOtherTaxeAsync(SelectedItem.Id))
                         {
                             Utility.AlerteError("la ligne " + SelectedItem.Name + " est liée à un produit, impossible de la supprimer !!!", false);
                             return;
