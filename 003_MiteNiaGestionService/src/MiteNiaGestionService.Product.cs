@@ -255,6 +255,7 @@ namespace MiteNia.Gestion.Service
                         Id = stockW?.Id ?? 0,
                         ProductId = product.Id,
                         WarehouseId = warehouseId,
+                        ArticleLocation = stockW?.ArticleLocation,
                         // What this warehouse received (entries, transfers in) less what left it.
                         Stock = movementList.Where(a => a.TargetId == warehouseId && a.TypeId != MovementTypeEnumDao.Out).Sum(a => a.Quantity)
                               - movementList.Where(a => a.SourceId == warehouseId && a.TypeId != MovementTypeEnumDao.In).Sum(a => a.Quantity)

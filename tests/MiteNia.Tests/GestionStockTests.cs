@@ -128,9 +128,11 @@ namespace MiteNia.Tests
             // the recalculation puts the warehouse stock back to what the movements leave
             var pw = (await s.GetProductWarehousesAsync(productId: p.Id)).List.Single();
             pw.Stock = 99;
+            pw.ArticleLocation = "A-12";
             Ok(await s.SaveProductWarehouseAsync(pw));
             Ok(await s.RecalculateCmupAsync(new ProductSearchCriteria { CompanyId = f.Company.Id }));
             Assert.Equal(15, (await s.GetProductWarehousesAsync(productId: p.Id)).List.Single().Stock);
+            Assert.Equal("A-12", (await s.GetProductWarehousesAsync(productId: p.Id)).List.Single().ArticleLocation); // kept
         }
 
         [Fact]
