@@ -787,6 +787,22 @@ namespace MiteNia.WPF.Gestion
         }
 
         /// <summary>
+        /// DeleteOtherTaxeAsync
+        /// </summary>
+        internal async Task<bool> DeleteOtherTaxeAsync(int id)
+        {
+            try
+            {
+                var message = await MiteNiaGestionService.DeleteOtherTaxeAsync(id);
+                return message.IsOperationSuccess;
+            }
+            catch (Exception ex)
+            {
+                throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
+            }
+        }
+
+        /// <summary>
         /// DeleteThirdPartyFamilyAsync
         /// </summary>
         internal async Task<bool> DeleteThirdPartyFamilyAsync(int Id)
@@ -2732,12 +2748,10 @@ namespace MiteNia.WPF.Gestion
                     MiteNia.Common.Cache.CacheManager.RemoveFromCache("Units", "List");
                     return true;
                 }
-                throw new MiteNiaNonSaveException(message.ErrorMessage);
+                return false;
             }
             catch (Exception ex)
             {
-                // The MiteNiaNonSaveException thrown above for a refused delete is caught here,
-                // so callers only ever receive MiteNiaNonLoadException from this method.
                 throw new MiteNiaNonLoadException(ex.Message, ex.InnerException);
             }
         }
