@@ -58,6 +58,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 LegalStatusList = await AppContext.Current.GetLegalStatusAsync();
                 CommercialList = await AppContext.Current.GetCommercialsAsync();
                 BankList = await AppContext.Current.GetBanksAsync();
+                _supplier.Addresses = Id == 0 ? new List<Address>() : await AppContext.Current.GetAddressesAsync(supplierId: Id);
+                _supplier.Contacts = _supplier.Contacts ?? new List<Contact>();
                 RaisePropertyChanged(string.Empty, true);
                 HasChanged = false;
             }
