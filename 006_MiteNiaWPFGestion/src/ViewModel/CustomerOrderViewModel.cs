@@ -34,6 +34,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
         private FeatureRight _invoiceRight = new FeatureRight();
         private FeatureRight _deliveryRight = new FeatureRight();
+        private FeatureRight _advanceRight = new FeatureRight();
 
         public override string State
         {
@@ -63,6 +64,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
         public override object Initialize(Dictionary<string, object> items)
         {
             TransferCommand = new RelayCommand(Transfer, CanTransfert);
+            AdvanceCommand = new RelayCommand(Advance, (op) => !HasChanged && IsValidated && _advanceRight.Edit && _salesRight.Edit);
             LoadDataAsync();
             return base.Initialize(items);
         }
@@ -95,6 +97,27 @@ namespace MiteNia.WPF.Gestion.ViewModel
             ItemsList.Clear();
             AppContext.AppViewModel.ChangeCurrentTabTitle("Nouvelle Cmde");
             HasChanged = false;
+        }
+
+        private void Advance(object obj)
+        {
+            try
+            {
+                ShowModal();
+                Utility.Set(AppContext.Items, "Sales.SelectedCustomerOrder", _customerorder);
+                var window = new Views.Dialog.AdvanceViewDialog();
+                window.ShowDialog();
+                var viewmodel = window.DataContext as CustomerAdvanceViewModel;
+                if (viewmodel != null && viewmodel.CustomerAdvance != null && viewmodel.CustomerAdvance.Order != null)
+                {
+                    AdvancePayment = viewmodel.CustomerAdvance.Order.AdvancePayment;
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
+            }
+            HideModal();
         }
 
         private bool CanTransfert(object info)
@@ -270,6 +293,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 _right = AppContext.Current.GetFeatureRight("CustomerOrder");
                 _invoiceRight = AppContext.Current.GetFeatureRight("CustomerInvoice");
                 _deliveryRight = AppContext.Current.GetFeatureRight("GoodDelivery");
+                _advanceRight = AppContext.Current.GetFeatureRight("CustomerAdvance");
                 _removedItemsList = new List<CustomerOrderItemViewModel>();
                 base.LoadDataAsync();
                 await LoadItemsAsync();
