@@ -39,7 +39,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             From = AppContext.Current.Exercice?.StartDate ?? new DateTime(DateTime.Today.Year, 1, 1);
             To = AppContext.Current.Exercice?.EndDate ?? new DateTime(DateTime.Today.Year, 12, 31);
             AddCommand = new RelayCommand(op => OpenDialog(new MovementViewDialog()), op => _right.Edit);
-            EditCommand = new RelayCommand(op => OpenDialog(new MovementViewDialog(SelectedMovement)), op => SelectedMovement != null);
+            EditCommand = new RelayCommand(op => { Utility.Set(AppContext.Items, Constant.SelectedStockMovment_key, SelectedMovement.StockMovement); OpenDialog(new MovementViewDialog(SelectedMovement)); }, op => SelectedMovement != null);
             RemoveCommand = new RelayCommand(Remove, op => SelectedMovement != null && _right.Delete);
             RefreshCommand = new RelayCommand(op => LoadDataAsync());
             PrintCommand = new RelayCommand(Print, op => MovementList != null && MovementList.Any() && _right.Print);

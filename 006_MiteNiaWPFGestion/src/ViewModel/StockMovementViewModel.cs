@@ -595,7 +595,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     ProductId = Product.Id;
                     AppContext.Items.Remove("StockManage_SelectedProduct");
                 }
-                else
+                else if (Id == 0)
                 {
                     ChangeProductEnabled = true;
                 }
