@@ -291,6 +291,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             // Reset is disabled for a user that has not been saved yet, because Save already
             // assigns the default password on creation.
             ResetCommand = new RelayCommand(Reset, op => Id != 0);
+            CancelCommand = new RelayCommand(op => CloseAction());
 
             // The user to edit is passed through AppContext.Items and removed straight away, so
             // the next dialog opened for a new user does not pick up a stale selection.
