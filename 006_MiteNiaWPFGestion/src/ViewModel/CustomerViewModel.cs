@@ -43,7 +43,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
         public override object Initialize(Dictionary<string, object> items = null)
         {
-            SaveCommand = new RelayCommand(Save, op => HasChanged && _right.Edit);
+            SaveCommand = new RelayCommand(Save, op => _right.Edit);
             LoadDataAsync();
             return this;
         }
