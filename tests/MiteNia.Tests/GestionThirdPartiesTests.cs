@@ -54,6 +54,28 @@ namespace MiteNia.Tests
         }
 
         [Fact]
+        public async Task A_card_saved_back_with_its_loaded_addresses_updates_them_and_adds_the_new_one()
+        {
+            var folder = await _db.NewFolderAsync("Card addresses folder");
+            var ctx = MiteNia.WPF.Gestion.AppContext.Current;
+            var customer = await ctx.SaveCustomerAsync(new Customer
+            {
+                Name = "Dar Bahia", CompanyId = folder.Company.Id, IsEnabled = true, Date = DateTime.Today,
+                Addresses = new List<Address> { new Address { AdresseLine1 = "Derb Bahia", City = "Fès" } }
+            });
+
+            // As the customer card reopens it (CustomerViewModel.LoadDataAsync), edits a row, adds one and saves.
+            var card = new Customer { Id = customer.Id, Number = customer.Number, Name = customer.Name, CompanyId = folder.Company.Id, IsEnabled = true, Date = DateTime.Today };
+            card.Addresses = await ctx.GetAddressesAsync(customerId: card.Id);
+            card.Addresses[0].City = "Meknès";
+            card.Addresses.Add(new Address { AdresseLine1 = "Route de Sefrou", City = "Fès" });
+            await ctx.SaveCustomerAsync(card);
+
+            var addresses = await ctx.GetAddressesAsync(customerId: card.Id);
+            Assert.Equal(new[] { "Fès", "Meknès" }, addresses.Select(a => a.City).OrderBy(c => c).ToArray());
+        }
+
+        [Fact]
         public async Task Customers_are_searched_by_keyword_a_page_at_a_time()
         {
             var s = _db.Service;
