@@ -43,7 +43,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
         public override object Initialize(Dictionary<string, object> items = null)
         {
-            SaveCommand = new RelayCommand(Save, op => HasChanged && _right.Edit);
+            SaveCommand = new RelayCommand(Save, op => _right.Edit);
             LoadDataAsync();
             return this;
         }
@@ -58,6 +58,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 LegalStatusList = await AppContext.Current.GetLegalStatusAsync();
                 CommercialList = await AppContext.Current.GetCommercialsAsync();
                 BankList = await AppContext.Current.GetBanksAsync();
+                _customer.Addresses = Id == 0 ? new List<Address>() : await AppContext.Current.GetAddressesAsync(customerId: Id);
+                _customer.Contacts = _customer.Contacts ?? new List<Contact>();
                 RaisePropertyChanged(string.Empty, true);
                 HasChanged = false;
             }
