@@ -48,13 +48,13 @@ namespace MiteNia.Paie.Dal
                     return true;
 
                 // Get all SQL schema scripts
-                string dir = string.Format("{0}\\{1}{2}", Utility.GetAssemblyDirectory(), @"DbScript\", string.Empty);
+                string dir = System.IO.Path.Combine(Utility.GetAssemblyDirectory(), "DbScript");
 
                 // Get all file sql script from the application directory
                 List<string> files = Utility.GetDirectoryFiles(dir);
 
-                // A missing or empty script folder counts as success, and in that case no new
-                // version row is written.
+                // An empty script folder counts as success, and in that case no new version row is
+                // written; a missing one throws and the update returns false.
                 if (files == null || files.Count <= 0)
                     return true;
 
