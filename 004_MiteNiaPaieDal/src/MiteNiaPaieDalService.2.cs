@@ -548,10 +548,7 @@ namespace MiteNia.Paie.Dal
             try
             {
                 Initialize();
-                // Unlike the other create methods, this one does not assign the repository's
-                // result to Id. The returned object keeps whatever Id the caller had set before
-                // the call.
-                await _companyRightRepository.CreateAsync(companyRightDao);
+                companyRightDao.Id = await _companyRightRepository.CreateAsync(companyRightDao);
                 return companyRightDao;
             }
             catch (SqlException ex)

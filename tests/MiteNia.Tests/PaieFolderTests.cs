@@ -38,7 +38,10 @@ namespace MiteNia.Tests
             Assert.Equal(login, Ok(await s.CheckLogin(login, "secret")).Single().Login);
 
             var company = await PaieFolder.CreateAsync(s, 2026);
-            Ok(await s.SaveCompanyRightAsync(new CompanyRight { CompanyId = company.Id, UserId = user.Id, Access = AccessTypeEnum.Read }));
+            var saved = Ok(await s.SaveCompanyRightAsync(new CompanyRight { CompanyId = company.Id, UserId = user.Id, Access = AccessTypeEnum.Full })).Single();
+            // Saved again as the rights screen saves it, the right changes in place.
+            saved.Access = AccessTypeEnum.Read;
+            Ok(await s.SaveCompanyRightAsync(saved));
             var right = Ok(await s.GetCompanyRightsAsync(null, user.Id)).Single();
             Assert.Equal(company.Id, right.CompanyId);
             Assert.Equal(AccessTypeEnum.Read, right.Access);
