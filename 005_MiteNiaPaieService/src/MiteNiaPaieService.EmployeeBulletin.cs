@@ -98,15 +98,15 @@ namespace MiteNia.Paie.Service
         }
 
         /// <summary>
-        /// Lists income-tax statements. Unlike the other reads, this method does not call
-        /// Initialize first. With details set, exempt allowances and social bodies are loaded for
-        /// the whole exercise, because the period is passed as null.
+        /// Lists income-tax statements. With details set, exempt allowances and social bodies are
+        /// loaded for the whole exercise, because the period is passed as null.
         /// </summary>
         public async Task<ServiceMessage<IncomeTaxState>> GetIncomeTaxStateAsync(Guid? employeeId, int? contractId, Guid? exerciceId, Guid? periodId, bool details = false)
         {
             ServiceMessage<IncomeTaxState> message = new ServiceMessage<IncomeTaxState>();
             try
             {
+                Initialize();
                 message.IsOperationSuccess = true;
                 message.List = SmartAssembler.ToIcomeTaxStateList(await _miteNiaPaieDalService.Instance.GetIncomeTaxStateAsync(employeeId, contractId, exerciceId, periodId));
                 if (details)

@@ -155,6 +155,11 @@ namespace MiteNia.Tests
             Assert.Equal(1680, stats.Single(i => i.Type == "Social" && i.Designation == "CIMR").Value);
         }
         [Fact]
+        public async Task The_income_tax_statement_answers_as_the_first_call_of_a_new_service()
+        {
+            Assert.Empty(Ok(await new MiteNiaPaieService().GetIncomeTaxStateAsync(null, null, Guid.NewGuid(), null)));
+        }
+        [Fact]
         public async Task A_folder_exported_to_a_backup_comes_back_whole_after_its_deletion()
         {
             var s = _db.Service;
