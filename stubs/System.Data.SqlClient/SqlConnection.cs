@@ -1,5 +1,6 @@
 // Stands in for System.Data.SqlClient.SqlConnection (SQL Server): a connection to MariaDB through
 // MySqlConnector's MySqlConnection.
+using System.Collections.Concurrent;
 using System.Data.Common;
 using System.Threading;
 using System.Threading.Tasks;
@@ -12,6 +13,9 @@ namespace System.Data.SqlClient
     /// Takes MySqlConnector's connection string (Server, Port, Database, User ID, Password; SQL Server's
     /// Data Source and Initial Catalog are read as Server and Database). Opened inside a TransactionScope
     /// it enlists in it as MySqlConnector does, with a plain (not XA) transaction, so that DDL can run.
+    /// That transaction lives on one session, which MySqlConnector hands from one connection to the next
+    /// once the first is closed; so the connections a scope opens together (SQL Server enlists them all)
+    /// take turns, one at a time per transaction (after the connection timeout, MySqlConnector refuses it).
     /// </summary>
     public sealed class SqlConnection : DbConnection
     {
@@ -22,6 +26,23 @@ namespace System.Data.SqlClient
 
         /// <summary>The ambient transaction the connection enlisted in when it opened, if any.</summary>
         internal Transaction EnlistedIn { get; private set; }
+
+        private static readonly ConcurrentDictionary<Transaction, SemaphoreSlim> s_turns = new ConcurrentDictionary<Transaction, SemaphoreSlim>();
+
+        /// <summary>The turn this connection holds in its transaction while open.</summary>
+        private SemaphoreSlim m_turn;
+
+        private static SemaphoreSlim Turn(Transaction transaction) => transaction == null ? null : s_turns.GetOrAdd(transaction, t =>
+        {
+            t.TransactionCompleted += (sender, e) => s_turns.TryRemove(t, out _);
+            return new SemaphoreSlim(1, 1);
+        });
+
+        private void Leave()
+        {
+            m_turn?.Release();
+            m_turn = null;
+        }
 
         public SqlConnection(string connectionString)
         {
@@ -46,13 +67,19 @@ namespace System.Data.SqlClient
 
         public override void Open()
         {
-            SqlException.Run(() => { Inner.Open(); return 0; });
+            SemaphoreSlim turn = Turn(Transaction.Current);
+            m_turn = turn != null && turn.Wait(TimeSpan.FromSeconds(Inner.ConnectionTimeout)) ? turn : null;
+            try { SqlException.Run(() => { Inner.Open(); return 0; }); }
+            catch { Leave(); throw; }
             EnlistedIn = Transaction.Current;
         }
 
         public override async Task OpenAsync(CancellationToken cancellationToken)
         {
-            await SqlException.RunAsync(async () => { await Inner.OpenAsync(cancellationToken).ConfigureAwait(false); return 0; }).ConfigureAwait(false);
+            SemaphoreSlim turn = Turn(Transaction.Current);
+            m_turn = turn != null && await turn.WaitAsync(TimeSpan.FromSeconds(Inner.ConnectionTimeout), cancellationToken).ConfigureAwait(false) ? turn : null;
+            try { await SqlException.RunAsync(async () => { await Inner.OpenAsync(cancellationToken).ConfigureAwait(false); return 0; }).ConfigureAwait(false); }
+            catch { Leave(); throw; }
             EnlistedIn = Transaction.Current;
         }
 
@@ -60,6 +87,7 @@ namespace System.Data.SqlClient
         {
             Inner.Close();
             EnlistedIn = null;
+            Leave();
         }
 
         public override void ChangeDatabase(string databaseName) => Inner.ChangeDatabase(databaseName);
@@ -71,7 +99,10 @@ namespace System.Data.SqlClient
         protected override void Dispose(bool disposing)
         {
             if (disposing)
+            {
                 Inner.Dispose();
+                Leave();
+            }
             base.Dispose(disposing);
         }
     }

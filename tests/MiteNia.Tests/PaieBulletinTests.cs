@@ -171,6 +171,8 @@ namespace MiteNia.Tests
             slip.Cnss = new BulletinCnss { AmoWage = 203.4 };
             Ok(await s.SaveEmployeeBulletinAsync(slip));
             Ok(await s.SaveLoanListAsync(new List<Loan> { new Loan { EmployeeId = f.Staff[1].Id, Date = new DateTime(2042, 1, 5), Amount = 900, TypeId = LoanEnum.Advance } }));
+            // The year's savings go in beside its periods, within the restore's one transaction.
+            Ok(await s.SaveExerciceSavingAsync(new ExerciceSaving { ExerciceId = f.Year.Id, FirstName = "Sara", LastName = "Chraibi", PlanNumber = "P-42", PaidContributionAmount = 6000 }));
 
             var backup = await s.GenerateBackupAsync(f.Company.Id);
             Ok(await s.DeleteCompanyAsync(f.Company.Id));
@@ -183,6 +185,7 @@ namespace MiteNia.Tests
             Assert.Equal("4242", Ok(await s.GetSettingCnsssAsync(restoredProfile.Id)).Single().AffiliateNumber);
             var year = Ok(await s.GetCompanyExercicesAsync(f.Company.Id, true)).Single();
             Assert.Equal(12, Ok(await s.GetCompanyExercicePeriodsAsync(year.Id)).Count);
+            Assert.Equal("P-42", Ok(await s.GetExerciceSavingsAsync(year.Id)).Single().PlanNumber);
             var slips = Ok(await s.GetEmployeeBulletinsAsync(exerciceId: year.Id));
             Assert.Equal(2, slips.Count);
             Assert.Equal(7000, slips.Single(b => b.Id == slip.Id).NetSalary);
