@@ -181,6 +181,30 @@ namespace MiteNia.Tests
         }
 
         [Fact]
+        public async Task A_monthly_payslip_counts_the_month_s_days_less_the_unpaid_absences()
+        {
+            var s = _db.Service;
+            var f = await OpenFolderAsync(2049);
+            var employee = new Employee
+            {
+                CompanyId = f.Company.Id, SettingProfileId = f.Profile.Id, RegimeId = f.Regime.Id, FirstName = "Youssef", LastName = "Amrani", CNSS = "100200304",
+                BaseSalary = 4200, PaymentTypeId = PaymentTypeEnum.MONTHLY, ContratTypeId = EmployeeContratTypeEnum.PERMANENT, EntryDate = new DateTime(2049, 1, 1)
+            };
+            Ok(await s.SaveEmployeeAsync(employee));
+            var slip = await MarchSlipAsync(f.Year, f.March, employee);
+            slip.UnknownAbsence = 2;
+            Ok(await s.SaveEmployeeBulletinAsync(slip));
+
+            var vm = await CalculateAsync(Ok(await s.GetEmployeeBulletinsAsync(slip.Id)).Single());
+
+            // 26 - 2 = 24 days: 4200 x 24 / 26 = 3876.92; CNSS and AMO 6.93% = 268.67, no income tax (0% band);
+            // net 3876.92 - 268.67 = 3608.25, rounded up to 3609
+            Assert.Equal(24, vm.NumberOfDays);
+            Assert.Equal(3876.92, vm.BaseSalary);
+            Assert.Equal(3609, vm.NetSalary);
+        }
+
+        [Fact]
         public async Task The_base_salary_is_worked_back_from_a_target_net()
         {
             var f = await OpenFolderAsync(2045);

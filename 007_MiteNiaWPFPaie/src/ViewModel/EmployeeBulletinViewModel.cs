@@ -191,13 +191,13 @@ namespace MiteNia.WPF.Paie.ViewModel
 
 
         /// <summary>
-        /// Despite the name, this is true for every employee who is not paid daily, and it is
-        /// always true while an account balance is shown. It is false only for daily-paid employees
-        /// with no account balance, or when Employee is null.
+        /// True for a daily-paid employee, whose days are entered, and always true while an account
+        /// balance is shown. It is false for every other employee, whose days are counted from the
+        /// month, or when Employee is null.
         /// </summary>
         public bool IsDaily =>
             (Employee != null &&
-            Employee.PaymentTypeId.GetValueOrDefault() != PaymentTypeEnum.DAILY) ||
+            Employee.PaymentTypeId.GetValueOrDefault() == PaymentTypeEnum.DAILY) ||
             AccountBalance != null;
 
         public bool IsSelected
