@@ -221,14 +221,14 @@ namespace MiteNia.Tests
             var done = new TaskCompletionSource<bool>();
             vm.PropertyChanged += (o, e) => { if (e.PropertyName == nameof(vm.BaseSalary)) done.TrySetResult(true); };
 
-            // A simulation has no slip start date, so the professional expenses take the employee's rate, 20% when none.
-            // Base 5000, under the 6000 CNSS ceiling: 4.48% + 0.19% + AMO 2.26% = 6.93% = 346.50; expenses 20% = 1000;
-            // taxable net 5000 - 346.50 - 1000 = 3653.50, x 12 = 43842 in the 10% band: 365.35 - 4000 / 12 = 32.02;
-            // net 5000 - 346.50 - 32.02 = 4621.48, so a target net of 4621.48 is a base of 5000.
-            vm.NetSalary = 4621.48;
+            // The simulation starts with the open period (March), so the professional expenses come from the rate bands.
+            // Base 5587.19, under the 6000 CNSS ceiling: 4.48% + 0.19% + AMO 2.26% = 6.93% = 387.19; under 78000 / 12
+            // the expenses are 35% = 1955.52 (under the 2500 cap); taxable net 5587.19 - 387.19 - 1955.52 = 3244.48,
+            // x 12 = 38933.76 in the 0% band; net 5587.19 - 387.19 = 5200, so a target net of 5200 is a base of 5587.19.
+            vm.NetSalary = 5200;
             vm.CalculateCommand.Execute(null);
             Assert.Same(done.Task, await Task.WhenAny(done.Task, Task.Delay(TimeSpan.FromMinutes(2))));
-            Assert.InRange(vm.BaseSalary, 4999.99, 5000.01);
+            Assert.InRange(vm.BaseSalary, 5587.18, 5587.20);
         }
 
         [Fact]

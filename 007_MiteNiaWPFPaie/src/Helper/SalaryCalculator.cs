@@ -37,6 +37,7 @@ namespace MiteNia.WPF.Paie.Helper
                 Period = AppContext.Current.Period,
                 Employee = employee,
                 IsSimulation = true,
+                StartDate = new DateTime(AppContext.Current.Exercice.StartDate.Value.Year, (int)AppContext.Current.Period.Months, 1),
                 EndDate = DateTime.Today,
                 VariableList = variables,
             };
@@ -66,6 +67,7 @@ namespace MiteNia.WPF.Paie.Helper
                 Period = AppContext.Current.Period,
                 Employee = employee,
                 IsSimulation = true,
+                StartDate = new DateTime(AppContext.Current.Exercice.StartDate.Value.Year, (int)AppContext.Current.Period.Months, 1),
                 EndDate = DateTime.Today,
                 VariableList = variables,
             };
@@ -112,6 +114,7 @@ namespace MiteNia.WPF.Paie.Helper
                 Period = AppContext.Current.Period,
                 Employee = employee,
                 IsSimulation = true,
+                StartDate = new DateTime(AppContext.Current.Exercice.StartDate.Value.Year, (int)AppContext.Current.Period.Months, 1),
                 EndDate = DateTime.Today,
                 VariableList = new List<VariableViewModel>(),
             };
