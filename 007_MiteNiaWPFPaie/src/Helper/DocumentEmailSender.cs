@@ -1,4 +1,5 @@
 using MiteNia.Common.Mailing;
+using MiteNia.Common.Utilities;
 using MiteNia.WPF.Paie.ViewModel;
 using System;
 using System.Collections.Generic;
@@ -7,7 +8,7 @@ namespace MiteNia.WPF.Paie.Helper
 {
     static class DocumentEmailSender
     {
-        internal static void SendBulletin(ReportViewerViewModel vm, string name, string emailAddr, string periode, string file)
+        internal static void SendBulletin(ReportViewerViewModel vm, string name, string emailAddr, string periode, string file, string smtpConfiguration)
         {
             // A null view model or a missing address sends nothing and reports no error, so a
             // caller cannot tell a skipped payslip from a sent one.
@@ -16,6 +17,7 @@ namespace MiteNia.WPF.Paie.Helper
 
             var mail = new MiteNiaMail()
             {
+                SmtpInfos = string.IsNullOrEmpty(smtpConfiguration) ? null : JsonHelper.Deserialize<SmtpInfos>(smtpConfiguration),
                 To = new SMEmail() { Adresse = emailAddr },
                 Subject = $"Votre bulletin de paie - {periode}",
                 Attachements = new List<string>() { file },

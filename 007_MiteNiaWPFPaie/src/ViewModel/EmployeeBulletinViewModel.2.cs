@@ -166,7 +166,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 // the same slip overwrites the earlier file.
                 var filePath = basePath + "\\Bulletin-" + name + "-" + period + ".pdf";
                 System.IO.File.WriteAllBytes(filePath, ReportToFileHelper.Generate(vm, "PDF"));
-                DocumentEmailSender.SendBulletin(vm, name, Employee.Email, period, filePath);
+                DocumentEmailSender.SendBulletin(vm, name, Employee.Email, period, filePath, SettingsOptions.SmtpConfiguration);
             }
             catch (Exception ex)
             {
