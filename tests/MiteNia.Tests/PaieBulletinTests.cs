@@ -155,6 +155,11 @@ namespace MiteNia.Tests
             Assert.Equal(1680, stats.Single(i => i.Type == "Social" && i.Designation == "CIMR").Value);
         }
         [Fact]
+        public async Task The_income_tax_statement_answers_as_the_first_call_of_a_new_service()
+        {
+            Assert.Empty(Ok(await new MiteNiaPaieService().GetIncomeTaxStateAsync(null, null, Guid.NewGuid(), null)));
+        }
+        [Fact]
         public async Task A_folder_exported_to_a_backup_comes_back_whole_after_its_deletion()
         {
             var s = _db.Service;
@@ -166,6 +171,8 @@ namespace MiteNia.Tests
             slip.Cnss = new BulletinCnss { AmoWage = 203.4 };
             Ok(await s.SaveEmployeeBulletinAsync(slip));
             Ok(await s.SaveLoanListAsync(new List<Loan> { new Loan { EmployeeId = f.Staff[1].Id, Date = new DateTime(2042, 1, 5), Amount = 900, TypeId = LoanEnum.Advance } }));
+            // The year's savings go in beside its periods, within the restore's one transaction.
+            Ok(await s.SaveExerciceSavingAsync(new ExerciceSaving { ExerciceId = f.Year.Id, FirstName = "Sara", LastName = "Chraibi", PlanNumber = "P-42", PaidContributionAmount = 6000 }));
 
             var backup = await s.GenerateBackupAsync(f.Company.Id);
             Ok(await s.DeleteCompanyAsync(f.Company.Id));
@@ -178,6 +185,7 @@ namespace MiteNia.Tests
             Assert.Equal("4242", Ok(await s.GetSettingCnsssAsync(restoredProfile.Id)).Single().AffiliateNumber);
             var year = Ok(await s.GetCompanyExercicesAsync(f.Company.Id, true)).Single();
             Assert.Equal(12, Ok(await s.GetCompanyExercicePeriodsAsync(year.Id)).Count);
+            Assert.Equal("P-42", Ok(await s.GetExerciceSavingsAsync(year.Id)).Single().PlanNumber);
             var slips = Ok(await s.GetEmployeeBulletinsAsync(exerciceId: year.Id));
             Assert.Equal(2, slips.Count);
             Assert.Equal(7000, slips.Single(b => b.Id == slip.Id).NetSalary);
