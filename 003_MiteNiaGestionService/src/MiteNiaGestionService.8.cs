@@ -29,8 +29,8 @@ namespace MiteNia.Gestion.Service
             Initialize();
             // Movements are replayed in date order because each one's cost depends on the running
             // quantity and average left by the ones before it; movements with the same date keep
-            // the order in which they were returned.
-            var movements = (await _miteNiaGestionDalService.Instance.GetStockMovementsAsync(productId: product.Id, exerciceId: exerciceId)).List?.OrderBy(a => a.Date).ToList();
+            // the order in which they were made.
+            var movements = (await _miteNiaGestionDalService.Instance.GetStockMovementsAsync(productId: product.Id, exerciceId: exerciceId)).List?.OrderBy(a => a.Date).ThenBy(a => a.Id).ToList();
             double CurrentCmup = 0;
             double newCmup = 0;
             double currentTotalQuantity = 0;

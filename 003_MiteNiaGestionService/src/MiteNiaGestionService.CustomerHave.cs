@@ -59,7 +59,9 @@ namespace MiteNia.Gestion.Service
             List<Dal.Dao.CustomerHaveItemDao> items = await _miteNiaGestionDalService.Instance.GetCustomerHaveItemsAsync(haveId: have.Id);
             foreach (Dal.Dao.CustomerHaveItemDao item in items)
             {
-                await this.SetProductStockAsync(warehouseList: warehouseList, company: company, productId: item.ProductId, quantity: item.Quantity, price: item.WithoutTaxUnitPrice, type: MovementTypeEnum.In, exericeId: have.ExerciceId, haveId: have.Id, number: have.Number);
+                // Returned goods come back at the product's current cost, not at their selling price.
+                var product = (await _miteNiaGestionDalService.Instance.GetProductsAsync(item.ProductId))?.List?.FirstOrDefault();
+                await this.SetProductStockAsync(warehouseList: warehouseList, company: company, productId: item.ProductId, quantity: item.Quantity, price: product == null ? 0 : product.Cmup != 0 ? product.Cmup : product.BuyingPrice, type: MovementTypeEnum.In, exericeId: have.ExerciceId, haveId: have.Id, number: have.Number);
             }
 
         }

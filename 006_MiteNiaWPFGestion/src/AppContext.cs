@@ -14,7 +14,6 @@ using MiteNia.Gestion.Service.Inputs;
 using MiteNia.WPF.Gestion.Helper;
 using MiteNia.WPF.Gestion.ViewModel;
 
-// The tests run the product import through the program's own (internal) classes.
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("MiteNia.Tests")]
 
 namespace MiteNia.WPF.Gestion
@@ -1379,7 +1378,7 @@ namespace MiteNia.WPF.Gestion
         /// <summary>
         /// GetProductPricesAsync
         /// </summary>
-        internal async Task<List<ProductPrice>> GetProductPricesAsync(int? id = null, int? productId = null)
+        internal async Task<List<ProductPrice>> GetProductPricesAsync(int? productId = null, int? id = null)
         {
             try
             {
@@ -1397,7 +1396,7 @@ namespace MiteNia.WPF.Gestion
         /// <summary>
         /// GetProductSuppliersAsync
         /// </summary>
-        internal async Task<List<ProductSupplier>> GetProductSuppliersAsync(int? id = null, int? productId = null)
+        internal async Task<List<ProductSupplier>> GetProductSuppliersAsync(int? productId = null, int? id = null)
         {
             try
             {
@@ -1415,7 +1414,7 @@ namespace MiteNia.WPF.Gestion
         /// <summary>
         /// GetProductWarehousesAsync
         /// </summary>
-        internal async Task<List<ProductWarehouse>> GetProductWarehousesAsync(int? id = null, int? productId = null)
+        internal async Task<List<ProductWarehouse>> GetProductWarehousesAsync(int? productId = null, int? id = null)
         {
             try
             {
@@ -3025,7 +3024,7 @@ namespace MiteNia.WPF.Gestion
         /// <summary>
         /// GetCustomerInvoiceOtherTaxesAsync
         /// </summary>
-        internal async Task<List<CustomerInvoiceOtherTaxe>> GetCustomerInvoiceOtherTaxesAsync(int? id = null, int? invoiceId = null)
+        internal async Task<List<CustomerInvoiceOtherTaxe>> GetCustomerInvoiceOtherTaxesAsync(int? invoiceId = null, int? id = null)
         {
             try
             {

@@ -57,6 +57,21 @@ namespace MiteNia.Tests
             return (company, exercice, customer);
         }
 
+        /// <summary>
+        /// A screen's save, which ends on a message box: WPF is not on this machine, so the box's missing
+        /// assembly is where the save stops.
+        /// </summary>
+        public static async Task ScreenSaveAsync(Func<Task> save)
+        {
+            try
+            {
+                await save();
+            }
+            catch (System.IO.FileNotFoundException e) when (e.FileName?.StartsWith("PresentationFramework") == true)
+            {
+            }
+        }
+
         /// <summary>The single item of a successful service answer.</summary>
         public static T Ok<T>(ServiceMessage<T> message)
         {

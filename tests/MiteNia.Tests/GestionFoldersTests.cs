@@ -6,13 +6,14 @@ using MiteNia.Common.Configuration;
 using MiteNia.Common.Cryptography;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
+using MiteNia.WPF.Gestion.ViewModel;
 using Xunit;
 using static MiteNia.Tests.GestionDatabase;
 
 namespace MiteNia.Tests
 {
     /// <summary>
-    /// Issue #9: company folders and fiscal years, users and rights, document numbers, audit trail,
+    /// Company folders and fiscal years, users and rights, document numbers, audit trail,
     /// attachments and the schema version, through MiteNiaGestionService as the app calls it.
     /// </summary>
     [Collection("Gestion")]
@@ -63,6 +64,23 @@ namespace MiteNia.Tests
 
             Assert.True((await s.DeleteCompanyAsync(company.Id)).IsOperationSuccess);
             Assert.DoesNotContain((await s.GetCompanysAsync()).List, c => c.Id == company.Id);
+        }
+
+        [Fact]
+        public async Task The_company_card_saves_an_edited_field()
+        {
+            var folder = await _db.NewFolderAsync("Card folder");
+            MiteNia.WPF.Gestion.AppContext.Current.Company = folder.Company;
+            var card = new CompanyViewModel();
+            var loaded = new TaskCompletionSource<bool>();
+            card.PropertyChanged += (o, e) => { if (e.PropertyName == nameof(card.HasChanged) && !card.HasChanged) loaded.TrySetResult(true); };
+            card.Initialize(null);
+            Assert.Same(loaded.Task, await Task.WhenAny(loaded.Task, Task.Delay(TimeSpan.FromMinutes(1))));
+
+            card.Company.ICE = "001525874000088";
+            Assert.True(card.SaveCommand.CanExecute(null));
+            await ScreenSaveAsync(card.Save);
+            Assert.Equal("001525874000088", (await _db.Service.GetCompanysAsync()).List.Single(c => c.Id == folder.Company.Id).ICE);
         }
 
         [Fact]

@@ -3,8 +3,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
+using MiteNia.WPF.Gestion.ViewModel;
 using Xunit;
 using static MiteNia.Tests.GestionTradeFolder;
+using GestionContext = MiteNia.WPF.Gestion.AppContext;
 
 namespace MiteNia.Tests
 {
@@ -64,6 +66,14 @@ namespace MiteNia.Tests
             Assert.Equal(480, invoice.WithoutTaxAmount);
             Assert.Equal(2, (await s.GetSupplierInvoiceItemsAsync(invoiceId: invoiceId)).List.Count);
             Assert.True(Ok(await s.GetGoodReceiptsAsync(receiptId)).IsTransferred);
+
+            // the payment screen opened on the invoice the purchases list hands it takes the invoice, so the next screen gets none
+            GestionContext.Current.Company = f.Company;
+            GestionContext.Items["Purchases.SelectedInvoice"] = invoice;
+            var payment = new SupplierPaymentViewModel();
+            payment.Initialize(null);
+            Assert.Equal(invoiceId, payment.Items.Single().ItemId);
+            Assert.False(GestionContext.Items.ContainsKey("Purchases.SelectedInvoice"));
         }
     
         [Fact]

@@ -3,8 +3,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
+using MiteNia.WPF.Gestion.ViewModel;
 using Xunit;
 using static MiteNia.Tests.GestionTradeFolder;
+using GestionContext = MiteNia.WPF.Gestion.AppContext;
 
 namespace MiteNia.Tests
 {
@@ -150,7 +152,12 @@ namespace MiteNia.Tests
                 Taxes = new() { new CustomerInvoiceOtherTaxe { TaxeId = tax.Id, Value = 1 } },
                 Expenses = new() { new CustomerInvoiceOtherExpense { OtherId = expense.Id, Value = 10, WithoutTaxAmount = 10, Amount = 10 } }
             }));
-            Assert.Single((await s.GetCustomerInvoiceOtherTaxesAsync(invoiceId: invoice.Id)).List);
+            // the invoice screen loads the invoice's own other tax
+            GestionContext.Current.Company = f.Company;
+            GestionContext.Current.Exercice = f.Exercice;
+            var screen = new CustomerInvoiceViewModel(Ok(await s.GetCustomerInvoicesAsync(invoice.Id)));
+            await screen.LoadItemsAsync();
+            Assert.Equal(tax.Id, screen.TaxeList.Single().TaxeId);
             Assert.Equal(10, (await s.GetCustomerInvoiceOtherExpensesAsync(invoice.Id)).List.Single().Value);
             Ok(await s.SavePaymentDeadlineAsync(new PaymentDeadline { InvoiceId = invoice.Id, NatureMarchandise = "tools", DelaiPaiementSecteurActivite = 60 }));
             Assert.Equal(60, (await s.GetPaymentDeadlinesAsync(invoice.Id)).List.Single().DelaiPaiementSecteurActivite);
@@ -189,6 +196,7 @@ namespace MiteNia.Tests
             have.IsValidated = true;
             Ok(await s.SaveCustomerHaveAsync(have));
             Assert.Equal(1, (await f.ReloadAsync(f.ProductA)).Stock);
+            Assert.Equal(50, (await f.ReloadAsync(f.ProductA)).Cmup); // back at its cost, not at the 100 it was sold at
             have.IsValidated = false;
             Ok(await s.SaveCustomerHaveAsync(have));
             Assert.Equal(0, (await f.ReloadAsync(f.ProductA)).Stock);

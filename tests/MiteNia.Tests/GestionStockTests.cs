@@ -4,8 +4,11 @@ using System.Threading.Tasks;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
 using MiteNia.Gestion.Service.Inputs;
+using MiteNia.WPF.Gestion.Helper;
+using MiteNia.WPF.Gestion.ViewModel;
 using Xunit;
 using static MiteNia.Tests.GestionTradeFolder;
+using GestionContext = MiteNia.WPF.Gestion.AppContext;
 
 namespace MiteNia.Tests
 {
@@ -54,11 +57,14 @@ namespace MiteNia.Tests
             var unit = Ok(await s.SaveUnitAsync(new Unit { Name = "Piece", Alias = "pc" }));
             var p = await f.NewProductAsync("Hammer", 80, child.Id);
             p.UnitId = unit.Id;
-            p.Suppliers = new() { new ProductSupplier { SupplierId = f.Supplier.Id, SupplierReference = "H-1", BuyingPrice = 40 } };
+            p.Suppliers = new() { new ProductSupplier { SupplierId = f.Supplier.Id, SupplierReference = "H-1", BuyingPrice = 38 } };
             p.ProductWarehouses = new() { new ProductWarehouse { WarehouseId = f.Warehouse.Id, ArticleLocation = "A1" } };
-            p.Prices = new() { new ProductPrice { Quantity = 10, Price = 75 } };
+            var retailers = Ok(await s.SaveThirdPartyFamilyAsync(new ThirdPartyFamily { Name = "Retailers", TypeId = ThirdPartyFamilyTypeEnum.CUSTOMER }));
+            f.Customer.FamilyId = retailers.Id;
+            Ok(await s.SaveCustomerAsync(f.Customer));
+            p.Prices = new() { new ProductPrice { Quantity = 10, Price = 75, ThirdPartyId = retailers.Id } };
             Ok(await s.SaveProductAsync(p));
-            Ok(await s.SetPriceAsync(new ProductPrice { ProductId = p.Id, Quantity = 50, Price = 70 }));
+            Ok(await s.SetPriceAsync(new ProductPrice { ProductId = p.Id, Quantity = 50, Price = 70, ThirdPartyId = retailers.Id }));
 
             var saved = await f.ReloadAsync(p);
             Assert.Equal(unit.Id, saved.UnitId);
@@ -67,6 +73,10 @@ namespace MiteNia.Tests
             Assert.Equal(new[] { 70.0, 75.0 }, (await s.GetProductPricesAsync(productId: p.Id)).List.Select(x => x.Price).OrderBy(x => x));
             Assert.Equal("H-1", (await s.GetProductSuppliersAsync(productId: p.Id)).List.Single().SupplierReference);
             Assert.Equal(f.Warehouse.Id, (await s.GetProductWarehousesAsync(productId: p.Id)).List.Single().WarehouseId);
+            // the program prices a line of 10 from the product's own offer and its supplier's price
+            GestionContext.Current.Company = f.Company;
+            Assert.Equal(75, await saved.GetCustomerPrice(f.Customer.Id, 10));
+            Assert.Equal(38, await saved.GetSupplierPrice(f.Supplier.Id));
 
             // entry of 10 at 40, then exit of 4
             Ok(await s.SaveStockMovementAsync(Movement(f, saved, MovementTypeEnum.In, 10, 40, 0, 40)));
@@ -76,6 +86,19 @@ namespace MiteNia.Tests
             var movements = (await s.GetStockMovementsAsync(productId: p.Id)).List;
             Assert.Equal(2, movements.Count);
             Assert.All(movements, m => Assert.False(string.IsNullOrEmpty(m.Number)));
+
+            // the product sheet loads the product's own offers; an edited price can be saved, and the offers stay
+            GestionContext.Current.User = new User { IsAdmin = true };
+            var sheet = new ProductViewModel(await f.ReloadAsync(p));
+            var loaded = new TaskCompletionSource<bool>();
+            sheet.PropertyChanged += (o, e) => { if (e.PropertyName == nameof(sheet.IsWaiting) && !sheet.IsWaiting) loaded.TrySetResult(true); };
+            sheet.Initialize();
+            Assert.Same(loaded.Task, await Task.WhenAny(loaded.Task, Task.Delay(TimeSpan.FromMinutes(1))));
+            sheet.Product.WithoutTaxPrice = 90;
+            Assert.True(sheet.SaveCommand.CanExecute(null));
+            await GestionDatabase.ScreenSaveAsync(sheet.Save);
+            Assert.Equal(90, (await f.ReloadAsync(p)).WithoutTaxPrice);
+            Assert.Equal(new[] { 70.0, 75.0 }, (await s.GetProductPricesAsync(productId: p.Id)).List.Select(x => x.Price).OrderBy(x => x));
         }
     
         [Fact]
@@ -124,15 +147,6 @@ namespace MiteNia.Tests
             // weighted average cost: 10 at 40 and 10 at 60 give 50
             await s.UpdateProductMovement(await f.ReloadAsync(p), f.Exercice.Id, 1);
             Assert.Equal(50, (await f.ReloadAsync(p)).Cmup);
-
-            // the recalculation puts the warehouse stock back to what the movements leave
-            var pw = (await s.GetProductWarehousesAsync(productId: p.Id)).List.Single();
-            pw.Stock = 99;
-            pw.ArticleLocation = "A-12";
-            Ok(await s.SaveProductWarehouseAsync(pw));
-            Ok(await s.RecalculateCmupAsync(new ProductSearchCriteria { CompanyId = f.Company.Id }));
-            Assert.Equal(15, (await s.GetProductWarehousesAsync(productId: p.Id)).List.Single().Stock);
-            Assert.Equal("A-12", (await s.GetProductWarehousesAsync(productId: p.Id)).List.Single().ArticleLocation); // kept
         }
 
         [Fact]
@@ -142,15 +156,25 @@ namespace MiteNia.Tests
             var s = f.Service;
             var p = f.ProductA;
             var second = Ok(await s.SaveWarehouseAsync(new Warehouse { Name = "Second stock4", CompanyId = f.Company.Id }));
-            Ok(await s.SaveStockMovementAsync(Movement(f, p, MovementTypeEnum.In, 10, 150, 0, 150)));
+            // manual movements carry the day only: those of one day replay in the order they were made
+            var first = Movement(f, p, MovementTypeEnum.In, 10, 150, 0, 150);
             var toSecond = Movement(f, p, MovementTypeEnum.In, 10, 250, 0, 250); // recorded at a cost of 250
             toSecond.TargetId = second.Id;
-            Ok(await s.SaveStockMovementAsync(toSecond));
-            Ok(await s.SaveStockMovementAsync(Movement(f, p, MovementTypeEnum.Out, 5, 0, 20, 250)));
+            var exit = Movement(f, p, MovementTypeEnum.Out, 5, 0, 20, 250);
+            foreach (var m in new[] { first, toSecond, exit })
+            {
+                m.Date = DateTime.Today;
+                Ok(await s.SaveStockMovementAsync(m));
+            }
+            var pw = (await s.GetProductWarehousesAsync(productId: p.Id)).List.Single(w => w.WarehouseId == f.Warehouse.Id);
+            pw.Stock = 99;
+            pw.ArticleLocation = "A-12";
+            Ok(await s.SaveProductWarehouseAsync(pw));
 
             Ok(await s.RecalculateCmupAsync(new ProductSearchCriteria { CompanyId = f.Company.Id }));
             var stocks = (await s.GetProductWarehousesAsync(productId: p.Id)).List;
             Assert.Equal(5, stocks.Single(w => w.WarehouseId == f.Warehouse.Id).Stock);
+            Assert.Equal("A-12", stocks.Single(w => w.WarehouseId == f.Warehouse.Id).ArticleLocation); // kept
             Assert.Equal(10, stocks.Single(w => w.WarehouseId == second.Id).Stock);
             Assert.Equal(200, (await f.ReloadAsync(p)).Cmup); // (10 x 150 + 10 x 250) / 20
         }

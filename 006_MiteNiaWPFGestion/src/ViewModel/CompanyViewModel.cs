@@ -55,7 +55,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
         public override object Initialize(Dictionary<string, object> items)
         {
-            SaveCommand = new RelayCommand(Save, (param) => HasChanged);
+            SaveCommand = new RelayCommand(Save);
             _exercice = new CompanyExercice { StartDate = new DateTime(DateTime.Today.Year, 1, 1), EndDate = new DateTime(DateTime.Today.Year, 12, 31), IsCurrent = true };
             LoadDataAsync();
             return this;

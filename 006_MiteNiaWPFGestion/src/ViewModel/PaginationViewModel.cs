@@ -89,12 +89,12 @@ namespace MiteNia.WPF.Gestion.ViewModel
         /// Totals are hidden for invoices, invoice states, delivery note details and quotes; a null
         /// item shows them.
         /// </summary>
-        public Visibility TotalDetailsVisibility => _item == ItemsEnum.SupplierInvoice ||  _item == ItemsEnum.InvoiceState || _item == ItemsEnum.BLDetail || _item == ItemsEnum.Quotation ? Visibility.Collapsed : Visibility.Visible;
+        public Visibility TotalDetailsVisibility => _item == ItemsEnum.CustomerInvoice ||  _item == ItemsEnum.InvoiceState || _item == ItemsEnum.BLDetail || _item == ItemsEnum.Quotation ? Visibility.Collapsed : Visibility.Visible;
 
         /// <summary>
         /// Same list as above plus Bank.
         /// </summary>
-        public Visibility AdvanceVisibility => _item == ItemsEnum.SupplierInvoice || _item == ItemsEnum.InvoiceState || _item == ItemsEnum.BLDetail || _item == ItemsEnum.Quotation || _item == ItemsEnum.Bank ? Visibility.Collapsed : Visibility.Visible;
+        public Visibility AdvanceVisibility => _item == ItemsEnum.CustomerInvoice || _item == ItemsEnum.InvoiceState || _item == ItemsEnum.BLDetail || _item == ItemsEnum.Quotation || _item == ItemsEnum.Bank ? Visibility.Collapsed : Visibility.Visible;
                
         #endregion
 

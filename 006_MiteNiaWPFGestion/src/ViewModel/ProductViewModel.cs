@@ -61,7 +61,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
         public override object Initialize(Dictionary<string, object> items = null)
         {
-            SaveCommand = new RelayCommand(Save, op => HasChanged && _right.Edit);
+            SaveCommand = new RelayCommand(Save, op => _right.Edit);
             LoadDataAsync();
             return this;
         }
@@ -78,9 +78,9 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 PackagingList = await AppContext.Current.GetPackagingsAsync();
                 WarehouseList = await AppContext.Current.GetWarehousesAsync();
                 SupplierList = (await AppContext.Current.GetSuppliersAsync(size: int.MaxValue))?.List;
-                var prices = Id > 0 ? await AppContext.Current.GetProductPricesAsync(null, Id) : new List<ProductPrice>();
-                var suppliers = Id > 0 ? await AppContext.Current.GetProductSuppliersAsync(null, Id) : new List<ProductSupplier>();
-                var warehouses = Id > 0 ? await AppContext.Current.GetProductWarehousesAsync(null, Id) : new List<ProductWarehouse>();
+                var prices = Id > 0 ? await AppContext.Current.GetProductPricesAsync(Id) : new List<ProductPrice>();
+                var suppliers = Id > 0 ? await AppContext.Current.GetProductSuppliersAsync(Id) : new List<ProductSupplier>();
+                var warehouses = Id > 0 ? await AppContext.Current.GetProductWarehousesAsync(Id) : new List<ProductWarehouse>();
                 Prices = new ObservableCollection<ProductPriceViewModel>(prices.ConvertAll(a => new ProductPriceViewModel(a)));
                 Suppliers = new ObservableCollection<ProductSupplierViewModel>(suppliers.ConvertAll(a => new ProductSupplierViewModel(a)));
                 Warehouses = new ObservableCollection<ProductWarehouseViewModel>(warehouses.ConvertAll(a => new ProductWarehouseViewModel(a)));

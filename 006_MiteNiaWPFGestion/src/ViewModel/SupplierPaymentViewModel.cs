@@ -148,9 +148,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 {
                     var invoice = Utility.Get<SupplierInvoice>(AppContext.Items, "Purchases.SelectedInvoice");
 
-                    // Only the selected supplier invoice key is read here; this line removes a
-                    // different key.
-                    AppContext.Items.Remove("Sales.SelectedCustomerInvoice");
+                    AppContext.Items.Remove("Purchases.SelectedInvoice");
 
                     ThirdId = invoice.SupplierId;
                     _searchThird = invoice.Supplier?.Name;
