@@ -11,7 +11,7 @@ using GestionContext = MiteNia.WPF.Gestion.AppContext;
 namespace MiteNia.Tests
 {
     /// <summary>
-    /// #28: the product list's Excel import, run through the commercial-management program's own code.
+    /// The product list's Excel import, run through the commercial-management program's own code.
     /// </summary>
     [Collection("Gestion")]
     public class GestionProductImportTests

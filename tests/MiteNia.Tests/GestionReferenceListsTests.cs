@@ -11,7 +11,7 @@ using static MiteNia.Tests.GestionDatabase;
 namespace MiteNia.Tests
 {
     /// <summary>
-    /// Issue #10: the reference lists, payment modes and conditions, warehouses, and a third party's
+    /// The reference lists, payment modes and conditions, warehouses, and a third party's
     /// addresses and contacts, through MiteNiaGestionService as the app calls it.
     /// </summary>
     [Collection("Gestion")]

@@ -10,7 +10,7 @@ using static MiteNia.Tests.GestionTradeFolder;
 namespace MiteNia.Tests
 {
     /// <summary>
-    /// Issues #12 and #13: a sales representative's commission, the quotation, product and dashboard
+    /// A sales representative's commission, the quotation, product and dashboard
     /// figures, checked against the documents each test makes.
     /// </summary>
     [Collection("Gestion")]

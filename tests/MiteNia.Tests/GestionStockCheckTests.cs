@@ -12,7 +12,7 @@ using GestionContext = MiteNia.WPF.Gestion.AppContext;
 namespace MiteNia.Tests
 {
     /// <summary>
-    /// #12: the commercial-management program's stock check, as the customer order screen runs it before a transfer.
+    /// The commercial-management program's stock check, as the customer order screen runs it before a transfer.
     /// </summary>
     [Collection("Gestion")]
     public class GestionStockCheckTests

@@ -4,13 +4,14 @@ using System.Linq;
 using System.Threading.Tasks;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
+using MiteNia.WPF.Gestion.ViewModel;
 using Xunit;
 using static MiteNia.Tests.GestionDatabase;
 
 namespace MiteNia.Tests
 {
     /// <summary>
-    /// Issue #11: customers, suppliers, sales representatives and their commission schemes, through
+    /// Customers, suppliers, sales representatives and their commission schemes, through
     /// MiteNiaGestionService as the app calls it.
     /// </summary>
     [Collection("Gestion")]
@@ -58,20 +59,24 @@ namespace MiteNia.Tests
         {
             var folder = await _db.NewFolderAsync("Card addresses folder");
             var ctx = MiteNia.WPF.Gestion.AppContext.Current;
+            ctx.Company = folder.Company;
             var customer = await ctx.SaveCustomerAsync(new Customer
             {
                 Name = "Dar Bahia", CompanyId = folder.Company.Id, IsEnabled = true, Date = DateTime.Today,
                 Addresses = new List<Address> { new Address { AdresseLine1 = "Derb Bahia", City = "Fès" } }
             });
 
-            // As the customer card reopens it (CustomerViewModel.LoadDataAsync), edits a row, adds one and saves.
-            var card = new Customer { Id = customer.Id, Number = customer.Number, Name = customer.Name, CompanyId = folder.Company.Id, IsEnabled = true, Date = DateTime.Today };
-            card.Addresses = await ctx.GetAddressesAsync(customerId: card.Id);
-            card.Addresses[0].City = "Meknès";
-            card.Addresses.Add(new Address { AdresseLine1 = "Route de Sefrou", City = "Fès" });
-            await ctx.SaveCustomerAsync(card);
+            // The customer card opened on the listed customer runs its own load; a row is edited, one added, and the card saved.
+            var card = new CustomerViewModel((await ctx.GetCustomersAsync(customer.Id)).List.Single());
+            var loaded = new TaskCompletionSource<bool>();
+            card.PropertyChanged += (o, e) => { if (e.PropertyName == nameof(card.IsWaiting) && !card.IsWaiting) loaded.TrySetResult(true); };
+            card.Initialize();
+            Assert.Same(loaded.Task, await Task.WhenAny(loaded.Task, Task.Delay(TimeSpan.FromMinutes(1))));
+            card.Customer.Addresses[0].City = "Meknès";
+            card.Customer.Addresses.Add(new Address { AdresseLine1 = "Route de Sefrou", City = "Fès" });
+            await ScreenSaveAsync(card.Save);
 
-            var addresses = await ctx.GetAddressesAsync(customerId: card.Id);
+            var addresses = await ctx.GetAddressesAsync(customerId: customer.Id);
             Assert.Equal(new[] { "Fès", "Meknès" }, addresses.Select(a => a.City).OrderBy(c => c).ToArray());
         }
 

@@ -10,7 +10,7 @@ using static MiteNia.Tests.PaieFolder;
 
 namespace MiteNia.Tests
 {
-    /// <summary>#17: a period's payslips, their parts, validation, statements, and a folder's backup.</summary>
+    /// <summary>A period's payslips, their parts, validation, statements, and a folder's backup.</summary>
     [Collection("Paie")]
     public class PaieBulletinTests
     {

@@ -18,7 +18,7 @@ using PaieContext = MiteNia.WPF.Paie.AppContext;
 namespace MiteNia.Tests
 {
     /// <summary>
-    /// #24: the payroll program's own computation (the payslip view model's activity chain) and declaration files,
+    /// The payroll program's own computation (the payslip view model's activity chain) and declaration files,
     /// run on settings, employees and periods saved through the service.
     /// </summary>
     [Collection("Paie")]

@@ -9,7 +9,7 @@ using static MiteNia.Tests.PaieFolder;
 
 namespace MiteNia.Tests
 {
-    /// <summary>#16: employees, their import, leave, work stoppages, loans, home loans and yearly records.</summary>
+    /// <summary>Employees, their import, leave, work stoppages, loans, home loans and yearly records.</summary>
     [Collection("Paie")]
     public class PaieEmployeeTests
     {

@@ -9,7 +9,7 @@ using static MiteNia.Tests.PaieFolder;
 
 namespace MiteNia.Tests
 {
-    /// <summary>#15: users, company folders, fiscal years, holidays, reference lists, settings profiles.</summary>
+    /// <summary>Users, company folders, fiscal years, holidays, reference lists, settings profiles.</summary>
     [Collection("Paie")]
     public class PaieFolderTests
     {

@@ -18,7 +18,7 @@
 -- =============================================================================
 
 -- =============================================================================
--- #9 Company folders, fiscal years, users and rights, numbering, audit,
+-- Company folders, fiscal years, users and rights, numbering, audit,
 -- attachments, projects and the schema version
 -- =============================================================================
 
@@ -1224,7 +1224,7 @@ END$$
 DELIMITER ;
 
 -- =============================================================================
--- #10 Reference lists, warehouses, addresses and contacts
+-- Reference lists, warehouses, addresses and contacts
 -- =============================================================================
 
 -- -----------------------------------------------------------------------------
@@ -2512,7 +2512,7 @@ END$$
 DELIMITER ;
 
 -- =============================================================================
--- #11 Customers, suppliers, sales representatives and commission rules
+-- Customers, suppliers, sales representatives and commission rules
 -- =============================================================================
 
 -- -----------------------------------------------------------------------------
@@ -3439,7 +3439,7 @@ END$$
 DELIMITER ;
 
 -- ====================================================================================================
--- #12 Products: families, products, prices, suppliers, warehouses, attachments
+-- Products: families, products, prices, suppliers, warehouses, attachments
 -- Products with their family (tree by ParentId), prices by quantity and third party, supplier references,
 -- stock per warehouse and attached files. Stock and weighted average cost (Cmup) are kept by the service
 -- from the stock movements; the procedures store and return them.
@@ -4092,7 +4092,7 @@ DELIMITER ;
 
 
 -- ====================================================================================================
--- #12 Stock movements
+-- Stock movements
 -- One row per entry (TypeId 1), exit (2) or internal transfer (3) of a product, with the quantity and
 -- cost before and after. The service updates the product stock and recomputes the Cmup from these rows.
 -- SourceId/TargetId are the warehouses of the movement (the repository sends TargetId as supplier_id).
@@ -4330,7 +4330,7 @@ DELIMITER ;
 
 
 -- ====================================================================================================
--- #12 Product statistics
+-- Product statistics
 -- Sales history, margins, suggestions and top products, read from validated documents.
 -- ====================================================================================================
 
@@ -4441,7 +4441,7 @@ DELIMITER ;
 
 
 -- ====================================================================================================
--- #13 Sales: quotations
+-- Sales: quotations
 -- Quotation header and lines. Transfers to order/delivery/invoice set IsTransferred on the source.
 -- ====================================================================================================
 
@@ -4738,7 +4738,7 @@ DELIMITER ;
 
 
 -- ====================================================================================================
--- #13 Sales: customer orders
+-- Sales: customer orders
 -- Customer order header and lines, and the order state (ordered against delivered quantities).
 -- ====================================================================================================
 
@@ -5057,7 +5057,7 @@ DELIMITER ;
 
 
 -- ====================================================================================================
--- #13 Sales: good deliveries
+-- Sales: good deliveries
 -- Delivery note header and lines. The service takes delivered quantities out of stock (stock movements).
 -- ====================================================================================================
 
@@ -5353,7 +5353,7 @@ DELIMITER ;
 
 
 -- ====================================================================================================
--- #13 Sales: customer invoices
+-- Sales: customer invoices
 -- Invoice header and lines, other expenses and other taxes of an invoice, and payment deadlines
 -- (late payment statement data).
 -- ====================================================================================================
@@ -5876,7 +5876,7 @@ DELIMITER ;
 
 
 -- ====================================================================================================
--- #13 Sales: customer credit notes (have)
+-- Sales: customer credit notes (have)
 -- Credit note header and lines; the service puts returned quantities back into stock.
 -- ====================================================================================================
 
@@ -6155,7 +6155,7 @@ DELIMITER ;
 
 
 -- ====================================================================================================
--- #13 Sales: customer advances and payments
+-- Sales: customer advances and payments
 -- Advances on an order, delivery or invoice; payments, each spread over one or more documents
 -- through smg_payment_item (ItemTypeId as ItemsEnumDao: 8 customer invoice, 1 supplier invoice, ...).
 -- ====================================================================================================
@@ -6556,7 +6556,7 @@ DELIMITER ;
 
 
 -- ====================================================================================================
--- #13 Sales: states and statistics
+-- Sales: states and statistics
 -- Dashboard figures, activity summaries, sales by customer and the VAT withholding statement.
 -- ====================================================================================================
 
@@ -6702,7 +6702,7 @@ DELIMITER ;
 
 
 -- ====================================================================================================
--- #14 Purchases: supplier orders
+-- Purchases: supplier orders
 -- Supplier order header and lines, and the order state (ordered against received quantities).
 -- ====================================================================================================
 
@@ -7006,7 +7006,7 @@ DELIMITER ;
 
 
 -- ====================================================================================================
--- #14 Purchases: good receipts
+-- Purchases: good receipts
 -- Receipt header and lines. The service puts received quantities into stock (stock movements).
 -- ====================================================================================================
 
@@ -7286,7 +7286,7 @@ DELIMITER ;
 
 
 -- ====================================================================================================
--- #14 Purchases: supplier invoices
+-- Purchases: supplier invoices
 -- Supplier invoice header and lines, and its other taxes.
 -- ====================================================================================================
 
@@ -7642,7 +7642,7 @@ DELIMITER ;
 
 
 -- ====================================================================================================
--- #14 Purchases: supplier credit notes (have)
+-- Purchases: supplier credit notes (have)
 -- Credit note header and lines; the service takes returned quantities out of stock.
 -- ====================================================================================================
 
@@ -7908,7 +7908,7 @@ DELIMITER ;
 
 
 -- ====================================================================================================
--- #14 Purchases: supplier advances, payments and summary
+-- Purchases: supplier advances, payments and summary
 -- Advances on a supplier order, receipt or invoice; supplier payments (spread over documents through
 -- smg_payment_item); amounts of the purchase documents of an exercice.
 -- ====================================================================================================

@@ -7,7 +7,8 @@ using MiteNia.Paie.Service.Data.Enum;
 namespace MiteNia.WPF.Paie.ViewModel.Activities
 {
     /// <summary>
-    /// Employee and employer social contributions, added to the running totals.
+    /// Employee and employer social contributions, added to the running totals. Interim and
+    /// subcontractor contracts are skipped entirely.
     /// </summary>
     internal class ComputeSocialOrganizationsActivity : IActivity<EmployeeBulletinViewModel>
     {

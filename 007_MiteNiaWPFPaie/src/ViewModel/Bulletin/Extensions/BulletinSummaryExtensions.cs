@@ -373,7 +373,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Bulletin.Extensions
 			if (cnss == null)
 				return;
 
-			// Trainee (apprentice, internship) contracts get zero rates and amounts, yet both
+			// Apprentice, internship and Projapiter contracts get zero rates and amounts, yet both
 			// lines are still added.
 			var trainee = (contrat == EmployeeContratTypeEnum.TRAINEE || contrat == EmployeeContratTypeEnum.Projapiter);
 
