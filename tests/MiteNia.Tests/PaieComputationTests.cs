@@ -202,6 +202,16 @@ namespace MiteNia.Tests
             Assert.Equal(24, vm.NumberOfDays);
             Assert.Equal(3876.92, vm.BaseSalary);
             Assert.Equal(3609, vm.NetSalary);
+
+            // with no payment type (the import's blank "Paiement" cell) the employee is not daily: the month's 26 days
+            var unset = new Employee
+            {
+                CompanyId = f.Company.Id, SettingProfileId = f.Profile.Id, RegimeId = f.Regime.Id, FirstName = "Hamza", LastName = "Amrani", CNSS = "100200305",
+                BaseSalary = 4200, ContratTypeId = EmployeeContratTypeEnum.PERMANENT, EntryDate = new DateTime(2049, 1, 1)
+            };
+            Ok(await s.SaveEmployeeAsync(unset));
+            var unsetSlip = await MarchSlipAsync(f.Year, f.March, unset);
+            Assert.Equal(26, (await CalculateAsync(Ok(await s.GetEmployeeBulletinsAsync(unsetSlip.Id)).Single())).NumberOfDays);
         }
 
         [Fact]

@@ -197,7 +197,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         /// </summary>
         public bool IsDaily =>
             (Employee != null &&
-            Employee.PaymentTypeId.GetValueOrDefault() == PaymentTypeEnum.DAILY) ||
+            Employee.PaymentTypeId == PaymentTypeEnum.DAILY) ||
             AccountBalance != null;
 
         public bool IsSelected

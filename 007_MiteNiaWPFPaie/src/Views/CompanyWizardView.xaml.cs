@@ -33,6 +33,8 @@ namespace MiteNia.WPF.Paie.Views
             try
             {
                 var vm = DataContext as CompanyViewModel;
+                // Cancelled so the wizard does not close itself; it closes below, after the save.
+                e.Cancel = true;
 
                 if (vm != null)
                 {
