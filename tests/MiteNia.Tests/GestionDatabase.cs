@@ -72,6 +72,18 @@ namespace MiteNia.Tests
             }
         }
 
+        /// <summary>
+        /// A screen's Initialize starts its load without awaiting it: this initializes the screen and waits
+        /// until a change of the given property finds done() true.
+        /// </summary>
+        public static async Task LoadScreenAsync(MiteNia.Common.WPF.ViewModelBase screen, string property, Func<bool> done)
+        {
+            var loaded = new TaskCompletionSource<bool>();
+            screen.PropertyChanged += (o, e) => { if (e.PropertyName == property && done()) loaded.TrySetResult(true); };
+            screen.Initialize(null);
+            Assert.Same(loaded.Task, await Task.WhenAny(loaded.Task, Task.Delay(TimeSpan.FromMinutes(1))));
+        }
+
         /// <summary>The single item of a successful service answer.</summary>
         public static T Ok<T>(ServiceMessage<T> message)
         {

@@ -72,10 +72,7 @@ namespace MiteNia.Tests
             var folder = await _db.NewFolderAsync("Card folder");
             MiteNia.WPF.Gestion.AppContext.Current.Company = folder.Company;
             var card = new CompanyViewModel();
-            var loaded = new TaskCompletionSource<bool>();
-            card.PropertyChanged += (o, e) => { if (e.PropertyName == nameof(card.HasChanged) && !card.HasChanged) loaded.TrySetResult(true); };
-            card.Initialize(null);
-            Assert.Same(loaded.Task, await Task.WhenAny(loaded.Task, Task.Delay(TimeSpan.FromMinutes(1))));
+            await LoadScreenAsync(card, nameof(card.HasChanged), () => !card.HasChanged);
 
             card.Company.ICE = "001525874000088";
             Assert.True(card.SaveCommand.CanExecute(null));

@@ -24,20 +24,27 @@ namespace MiteNia.Tests
             _db = db;
         }
 
-        [Fact]
-        public async Task An_order_line_beyond_the_stock_raises_the_stock_exception()
+        /// <summary>
+        /// A folder with 10 of A in stock, its context set as FolderListViewModel.Open and the login set it
+        /// (the service is the in-process one).
+        /// </summary>
+        private async Task<GestionTradeFolder> TenOfAInStockAsync(string name)
         {
-            var f = await GestionTradeFolder.CreateAsync(_db, "stockcheck");
-            var s = f.Service;
-            // 10 of A in stock
-            Ok(await s.SaveProductWarehouseAsync(new ProductWarehouse { ProductId = f.ProductA.Id, WarehouseId = f.Warehouse.Id }));
-            Ok(await s.SaveStockMovementAsync(new StockMovement { Date = DateTime.Now, TypeId = MovementTypeEnum.In, ProductId = f.ProductA.Id, Quantity = 10, WithoutTaxUnitPrice = 50, Cmup = 50, ExerciceId = f.Exercice.Id, TargetId = f.Warehouse.Id }));
-
-            // As FolderListViewModel.Open and the login set the context; the service is the in-process one.
+            var f = await GestionTradeFolder.CreateAsync(_db, name);
+            Ok(await f.Service.SaveProductWarehouseAsync(new ProductWarehouse { ProductId = f.ProductA.Id, WarehouseId = f.Warehouse.Id }));
+            Ok(await f.Service.SaveStockMovementAsync(new StockMovement { Date = DateTime.Now, TypeId = MovementTypeEnum.In, ProductId = f.ProductA.Id, Quantity = 10, WithoutTaxUnitPrice = 50, Cmup = 50, ExerciceId = f.Exercice.Id, TargetId = f.Warehouse.Id }));
             var ctx = GestionContext.Current;
             ctx.Company = f.Company;
             ctx.Exercice = f.Exercice;
             ctx.User = new User { IsAdmin = true };
+            return f;
+        }
+
+        [Fact]
+        public async Task An_order_line_beyond_the_stock_raises_the_stock_exception()
+        {
+            var f = await TenOfAInStockAsync("stockcheck");
+            var s = f.Service;
 
             // An order saved with one line of A, loaded as the sales list loads it (lines and products not loaded):
             // CheckStock fetches the lines, then each line's product, as Transfer calls it.
@@ -59,14 +66,8 @@ namespace MiteNia.Tests
         [Fact]
         public async Task A_delivery_line_beyond_the_stock_raises_the_stock_exception()
         {
-            var f = await GestionTradeFolder.CreateAsync(_db, "deliverycheck");
+            var f = await TenOfAInStockAsync("deliverycheck");
             var s = f.Service;
-            Ok(await s.SaveProductWarehouseAsync(new ProductWarehouse { ProductId = f.ProductA.Id, WarehouseId = f.Warehouse.Id }));
-            Ok(await s.SaveStockMovementAsync(new StockMovement { Date = DateTime.Now, TypeId = MovementTypeEnum.In, ProductId = f.ProductA.Id, Quantity = 10, WithoutTaxUnitPrice = 50, Cmup = 50, ExerciceId = f.Exercice.Id, TargetId = f.Warehouse.Id }));
-            var ctx = GestionContext.Current;
-            ctx.Company = f.Company;
-            ctx.Exercice = f.Exercice;
-            ctx.User = new User { IsAdmin = true };
 
             // A delivery loaded as the sales list loads it (no lines): CheckStock fetches the delivery's own lines.
             async Task<GoodDeliveryViewModel> DeliveryOf(params double[] quantities)

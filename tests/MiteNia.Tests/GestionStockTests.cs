@@ -90,10 +90,7 @@ namespace MiteNia.Tests
             // the product sheet loads the product's own offers; an edited price can be saved, and the offers stay
             GestionContext.Current.User = new User { IsAdmin = true };
             var sheet = new ProductViewModel(await f.ReloadAsync(p));
-            var loaded = new TaskCompletionSource<bool>();
-            sheet.PropertyChanged += (o, e) => { if (e.PropertyName == nameof(sheet.IsWaiting) && !sheet.IsWaiting) loaded.TrySetResult(true); };
-            sheet.Initialize();
-            Assert.Same(loaded.Task, await Task.WhenAny(loaded.Task, Task.Delay(TimeSpan.FromMinutes(1))));
+            await GestionDatabase.LoadScreenAsync(sheet, nameof(sheet.IsWaiting), () => !sheet.IsWaiting);
             sheet.Product.WithoutTaxPrice = 90;
             Assert.True(sheet.SaveCommand.CanExecute(null));
             await GestionDatabase.ScreenSaveAsync(sheet.Save);

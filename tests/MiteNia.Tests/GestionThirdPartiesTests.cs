@@ -68,10 +68,7 @@ namespace MiteNia.Tests
 
             // The customer card opened on the listed customer runs its own load; a row is edited, one added, and the card saved.
             var card = new CustomerViewModel((await ctx.GetCustomersAsync(customer.Id)).List.Single());
-            var loaded = new TaskCompletionSource<bool>();
-            card.PropertyChanged += (o, e) => { if (e.PropertyName == nameof(card.IsWaiting) && !card.IsWaiting) loaded.TrySetResult(true); };
-            card.Initialize();
-            Assert.Same(loaded.Task, await Task.WhenAny(loaded.Task, Task.Delay(TimeSpan.FromMinutes(1))));
+            await LoadScreenAsync(card, nameof(card.IsWaiting), () => !card.IsWaiting);
             card.Customer.Addresses[0].City = "Meknès";
             card.Customer.Addresses.Add(new Address { AdresseLine1 = "Route de Sefrou", City = "Fès" });
             await ScreenSaveAsync(card.Save);
