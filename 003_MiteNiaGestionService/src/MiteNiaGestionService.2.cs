@@ -240,9 +240,9 @@ namespace MiteNia.Gestion.Service
         }
 
         /// <summary>
-        /// Writes the status flag onto the document a payment item points to. Only Invoice and
-        /// SupplierOrder items are handled; any other item type falls through the switch and
-        /// changes nothing.
+        /// Writes the status flag onto the document a payment item points to: a customer invoice,
+        /// a supplier order, a supplier invoice or a supplier credit note; any other item type
+        /// falls through the switch and changes nothing.
         /// </summary>
         private async Task UpdateItemStatusAsync(PaymentItem item, int exerciceId, bool status)
         {
@@ -260,6 +260,16 @@ namespace MiteNia.Gestion.Service
                     var supplierOrder = await _miteNiaGestionDalService.Instance.GetSupplierOrdersAsync(item.ItemId, exerciceId: exerciceId);
                     supplierOrder.List[0].Status = status;
                     await _miteNiaGestionDalService.Instance.UpdateSupplierOrderAsync(supplierOrder.List[0]);
+                    break;
+                case ItemsEnum.SupplierInvoice:
+                    var supplierInvoice = await _miteNiaGestionDalService.Instance.GetSupplierInvoicesAsync(item.ItemId, exerciceId: exerciceId);
+                    supplierInvoice.List[0].Status = status;
+                    await _miteNiaGestionDalService.Instance.UpdateSupplierInvoiceAsync(supplierInvoice.List[0]);
+                    break;
+                case ItemsEnum.SupplierHave:
+                    var supplierHave = await _miteNiaGestionDalService.Instance.GetSupplierHavesAsync(item.ItemId, exerciceId: exerciceId);
+                    supplierHave.List[0].Status = status;
+                    await _miteNiaGestionDalService.Instance.UpdateSupplierHaveAsync(supplierHave.List[0]);
                     break;
             }
         }

@@ -104,11 +104,12 @@ namespace MiteNia.Gestion.Service
 
                 using (var scope = new System.Transactions.TransactionScope(System.Transactions.TransactionScopeAsyncFlowOption.Enabled))
                 {
-                    // Invoice rows are read first and order rows are appended to the same list, so
-                    // both kinds of item linked to the payment are detached and have their status
-                    // reverted in one pass.
+                    // Invoice rows are read first and order and credit note rows are appended to
+                    // the same list, so every kind of item linked to the payment is detached and
+                    // has its status reverted in one pass.
                     var itemsDao = await _miteNiaGestionDalService.Instance.GetPaymentItemsAsync(id, ItemsEnumDao.SupplierInvoice);
                     itemsDao.AddRange(await _miteNiaGestionDalService.Instance.GetPaymentItemsAsync(id, ItemsEnumDao.SupplierOrder));
+                    itemsDao.AddRange(await _miteNiaGestionDalService.Instance.GetPaymentItemsAsync(id, ItemsEnumDao.SupplierHave));
 
                     var items = itemsDao?.ToPaymentItemsList();
                     // The right-hand side is still evaluated when items is null, because the

@@ -27,10 +27,10 @@ namespace MiteNia.Gestion.Service
         public async Task UpdateProductMovement(Data.Product product, int exerciceId, int? userId)
         {
             Initialize();
-            // Movements are replayed in date order because each one's cost depends on the running
-            // quantity and average left by the ones before it; movements with the same date keep
-            // the order in which they were made.
-            var movements = (await _miteNiaGestionDalService.Instance.GetStockMovementsAsync(productId: product.Id, exerciceId: exerciceId)).List?.OrderBy(a => a.Date).ThenBy(a => a.Id).ToList();
+            // All the year's movements are replayed in date order because each one's cost depends
+            // on the running quantity and average left by the ones before it; movements of the
+            // same day keep the order in which they were made.
+            var movements = (await _miteNiaGestionDalService.Instance.GetStockMovementsAsync(productId: product.Id, exerciceId: exerciceId, size: int.MaxValue)).List?.OrderBy(a => a.Date.Date).ThenBy(a => a.Id).ToList();
             double CurrentCmup = 0;
             double newCmup = 0;
             double currentTotalQuantity = 0;

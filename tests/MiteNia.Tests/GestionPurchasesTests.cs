@@ -130,18 +130,27 @@ namespace MiteNia.Tests
             Assert.False(string.IsNullOrEmpty(have.Number));
             Assert.Single((await s.GetSupplierHavesAsync(invoiceId: invoice.Id)).List);
 
-            // an advance and a payment on the invoice
+            // an advance on the invoice; the payment screen opened on it takes it with its validated credit note
             var adv = Ok(await s.SaveSupplierAdvanceAsync(new SupplierAdvance { SupplierId = f.Supplier.Id, InvoiceId = invoice.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, Value = 40, PaymentModeId = 1 }));
             Assert.Single((await s.GetSupplierAdvancesAsync(invoiceId: invoice.Id)).List);
-            var pay = Ok(await s.SaveSupplierPaymentAsync(new SupplierPayment
-            {
-                SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, Amount = 200, PaymentModeId = 1,
-                Items = new() { new PaymentItem { ItemTypeId = ItemsEnum.SupplierInvoice, ItemId = invoice.Id, Amount = 200, Advance = 40 } }
-            }));
+            have.IsValidated = true;
+            Ok(await s.SaveSupplierHaveAsync(have));
+            GestionContext.Current.Company = f.Company;
+            GestionContext.Items["Purchases.SelectedInvoice"] = Ok(await s.GetSupplierInvoicesAsync(invoice.Id));
+            var payment = new SupplierPaymentViewModel { CloseAction = () => { } };
+            await GestionDatabase.LoadScreenAsync(payment, nameof(payment.Items), () => payment.Items.Count == 2);
+            payment.PaymentModeId = 1;
+            payment.DeadLineDate = DateTime.Today;
+            await GestionDatabase.ScreenSaveAsync(payment.Save);
+            var pay = Ok(await s.GetSupplierPaymentsAsync(invoiceId: invoice.Id));
             Assert.False(string.IsNullOrEmpty(pay.Number));
-            Assert.Single((await s.GetSupplierPaymentsAsync(invoiceId: invoice.Id)).List);
+            // the payment marks the invoice paid and the credit note refunded; deleting it takes both back
+            Assert.True(Ok(await s.GetSupplierInvoicesAsync(invoice.Id)).Status);
+            Assert.True(Ok(await s.GetSupplierHavesAsync(have.Id)).Status);
             Ok(await s.DeleteSupplierPaymentAsync(pay.Id));
             Assert.Empty((await s.GetSupplierPaymentsAsync(supplierId: f.Supplier.Id)).List);
+            Assert.False(Ok(await s.GetSupplierInvoicesAsync(invoice.Id)).Status);
+            Assert.False(Ok(await s.GetSupplierHavesAsync(have.Id)).Status);
 
             // purchases resume of the year: receipts 400 + 600, the invoices 250 + 200, the credit note 30
             var resume = Ok(await s.GetPurchasesResumeAsync(f.Exercice.Id));

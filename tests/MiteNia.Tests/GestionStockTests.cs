@@ -175,5 +175,33 @@ namespace MiteNia.Tests
             Assert.Equal(10, stocks.Single(w => w.WarehouseId == second.Id).Stock);
             Assert.Equal(200, (await f.ReloadAsync(p)).Cmup); // (10 x 150 + 10 x 250) / 20
         }
+
+        [Fact]
+        public async Task Recalculation_replays_all_the_years_movements_those_of_one_day_in_the_order_they_were_made()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "stock5");
+            var s = f.Service;
+            var p = f.ProductA;
+            // 200 in at 100 and, the same day, a delivery that takes them out one a line (its movements carry the
+            // time, manual ones the day only), then a manual entry of 10 at 200: 202 movements, cost 200
+            var initial = Movement(f, p, MovementTypeEnum.In, 200, 100, 0, 100);
+            initial.Date = DateTime.Today;
+            Ok(await s.SaveStockMovementAsync(initial));
+            var d = Ok(await s.SaveGoodDeliveryAsync(new GoodDelivery
+            {
+                CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today,
+                Items = Enumerable.Range(0, 200).Select(_ => new GoodDeliveryItem { ProductId = p.Id, Quantity = 1, WithoutTaxUnitPrice = 150, WithoutTaxAmount = 150, Amount = 150 }).ToList()
+            }));
+            d = Ok(await s.GetGoodDeliverysAsync(d.Id));
+            d.IsValidated = true;
+            Ok(await s.SaveGoodDeliveryAsync(d));
+            var entry = Movement(f, p, MovementTypeEnum.In, 10, 200, 0, 100);
+            entry.Date = DateTime.Today;
+            Ok(await s.SaveStockMovementAsync(entry));
+            Assert.Equal(200, (await f.ReloadAsync(p)).Cmup);
+
+            Ok(await s.RecalculateCmupAsync(new ProductSearchCriteria { CompanyId = f.Company.Id }));
+            Assert.Equal(200, (await f.ReloadAsync(p)).Cmup);
+        }
     }
 }

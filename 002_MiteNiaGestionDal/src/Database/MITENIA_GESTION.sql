@@ -7473,7 +7473,7 @@ BEGIN
       AND (`end_date` IS NULL OR t.`Date` < DATE_ADD(DATE(`end_date`), INTERVAL 1 DAY))
       AND (`supplier_id` IS NULL OR t.`SupplierId` = `supplier_id`)
       AND (`status_id` IS NULL OR t.`Status` = `status_id`)
-      AND (`exercice_id` IS NULL OR t.`ExerciceId` = `exercice_id`)
+      AND (COALESCE(`exercice_id`, 0) = 0 OR t.`ExerciceId` = `exercice_id`)
       AND (`order_id` IS NULL OR t.`OrderId` = `order_id`)
       AND (`receipt_id` IS NULL OR t.`ReceiptId` = `receipt_id`)
       AND (`company_id` IS NULL OR t.`ExerciceId` IN (SELECT e.`Id` FROM `smg_company_exercice` e WHERE e.`CompanyId` = `company_id`))
@@ -7497,7 +7497,7 @@ BEGIN
       AND (`end_date` IS NULL OR t.`Date` < DATE_ADD(DATE(`end_date`), INTERVAL 1 DAY))
       AND (`supplier_id` IS NULL OR t.`SupplierId` = `supplier_id`)
       AND (`status_id` IS NULL OR t.`Status` = `status_id`)
-      AND (`exercice_id` IS NULL OR t.`ExerciceId` = `exercice_id`)
+      AND (COALESCE(`exercice_id`, 0) = 0 OR t.`ExerciceId` = `exercice_id`)
       AND (`order_id` IS NULL OR t.`OrderId` = `order_id`)
       AND (`receipt_id` IS NULL OR t.`ReceiptId` = `receipt_id`)
       AND (`company_id` IS NULL OR t.`ExerciceId` IN (SELECT e.`Id` FROM `smg_company_exercice` e WHERE e.`CompanyId` = `company_id`));
@@ -7800,7 +7800,7 @@ BEGIN
       AND (`end_date` IS NULL OR t.`Date` < DATE_ADD(DATE(`end_date`), INTERVAL 1 DAY))
       AND (`supplier_id` IS NULL OR t.`SupplierId` = `supplier_id`)
       AND (`status_id` IS NULL OR t.`Status` = `status_id`)
-      AND (`exercice_id` IS NULL OR t.`ExerciceId` = `exercice_id`)
+      AND (COALESCE(`exercice_id`, 0) = 0 OR t.`ExerciceId` = `exercice_id`)
       AND (`invoice_id` IS NULL OR t.`InvoiceId` = `invoice_id`)
       AND (`company_id` IS NULL OR t.`ExerciceId` IN (SELECT e.`Id` FROM `smg_company_exercice` e WHERE e.`CompanyId` = `company_id`))
     ORDER BY t.`Date` DESC, t.`Id` DESC
@@ -7824,7 +7824,7 @@ BEGIN
       AND (`end_date` IS NULL OR t.`Date` < DATE_ADD(DATE(`end_date`), INTERVAL 1 DAY))
       AND (`supplier_id` IS NULL OR t.`SupplierId` = `supplier_id`)
       AND (`status_id` IS NULL OR t.`Status` = `status_id`)
-      AND (`exercice_id` IS NULL OR t.`ExerciceId` = `exercice_id`)
+      AND (COALESCE(`exercice_id`, 0) = 0 OR t.`ExerciceId` = `exercice_id`)
       AND (`invoice_id` IS NULL OR t.`InvoiceId` = `invoice_id`)
       AND (`company_id` IS NULL OR t.`ExerciceId` IN (SELECT e.`Id` FROM `smg_company_exercice` e WHERE e.`CompanyId` = `company_id`));
 END$$
