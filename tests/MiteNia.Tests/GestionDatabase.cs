@@ -74,13 +74,13 @@ namespace MiteNia.Tests
 
         /// <summary>
         /// A screen's Initialize starts its load without awaiting it: this initializes the screen and waits
-        /// until a change of the given property finds done() true.
+        /// until a change of the given property finds done() true; open, when given, starts the load instead.
         /// </summary>
-        public static async Task LoadScreenAsync(MiteNia.Common.WPF.ViewModelBase screen, string property, Func<bool> done)
+        public static async Task LoadScreenAsync(MiteNia.Common.WPF.ViewModelBase screen, string property, Func<bool> done, Action open = null)
         {
             var loaded = new TaskCompletionSource<bool>();
             screen.PropertyChanged += (o, e) => { if (e.PropertyName == property && done()) loaded.TrySetResult(true); };
-            screen.Initialize(null);
+            (open ?? (() => screen.Initialize(null)))();
             Assert.Same(loaded.Task, await Task.WhenAny(loaded.Task, Task.Delay(TimeSpan.FromMinutes(1))));
         }
 

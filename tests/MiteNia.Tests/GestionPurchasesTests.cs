@@ -160,6 +160,34 @@ namespace MiteNia.Tests
         }
 
         [Fact]
+        public async Task A_new_supplier_payment_offers_the_suppliers_validated_unpaid_invoices_and_credit_notes()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "buy4");
+            var s = f.Service;
+            async Task<SupplierInvoice> Invoice(bool validated, bool paid)
+            {
+                var i = Ok(await s.SaveSupplierInvoiceAsync(new SupplierInvoice { SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = 100, TTC = 120 }));
+                i = Ok(await s.GetSupplierInvoicesAsync(i.Id));
+                i.IsValidated = validated;
+                i.Status = paid;
+                return Ok(await s.SaveSupplierInvoiceAsync(i));
+            }
+            await Invoice(false, false);
+            var unpaid = await Invoice(true, false);
+            await Invoice(true, true);
+            var have = Ok(await s.SaveSupplierHaveAsync(new SupplierHave { SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = 10, TTC = 12 }));
+            have = Ok(await s.GetSupplierHavesAsync(have.Id));
+            have.IsValidated = true;
+            Ok(await s.SaveSupplierHaveAsync(have));
+
+            GestionContext.Current.Company = f.Company;
+            var payment = new SupplierPaymentViewModel { CloseAction = () => { } };
+            payment.Initialize(null);
+            await GestionDatabase.LoadScreenAsync(payment, nameof(payment.Items), () => payment.Items.Any(i => i.Number == have.Number), () => payment.SelectedThird = f.Supplier);
+            Assert.Equal(new[] { unpaid.Number, have.Number }, payment.Items.Select(i => i.Number));
+        }
+
+        [Fact]
         public async Task A_supplier_credit_note_takes_its_goods_out_of_stock_when_validated_and_back_when_devalidated()
         {
             var f = await GestionTradeFolder.CreateAsync(_db, "buy3");

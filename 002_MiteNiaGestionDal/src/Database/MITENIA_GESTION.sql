@@ -4603,7 +4603,7 @@ BEGIN
       AND (`endDate` IS NULL OR t.`Date` < DATE_ADD(DATE(`endDate`), INTERVAL 1 DAY))
       AND (`customerId` IS NULL OR t.`CustomerId` = `customerId`)
       AND (`commercialId` IS NULL OR t.`CommercialId` = `commercialId`)
-      AND (`statusId` IS NULL OR t.`StatusId` = `statusId`)
+      AND (`statusId` IS NULL OR CASE WHEN t.`IsTransferred` THEN 6 WHEN t.`IsValidated` THEN CASE t.`StatusId` WHEN 0 THEN 2 WHEN 1 THEN 4 WHEN 2 THEN 3 ELSE 1 END ELSE 0 END = `statusId`)
       AND (`exerciceId` IS NULL OR t.`ExerciceId` = `exerciceId`)
     ORDER BY t.`Date` DESC, t.`Id` DESC
     LIMIT `skip`, `take`;
@@ -4625,7 +4625,7 @@ BEGIN
       AND (`endDate` IS NULL OR t.`Date` < DATE_ADD(DATE(`endDate`), INTERVAL 1 DAY))
       AND (`customerId` IS NULL OR t.`CustomerId` = `customerId`)
       AND (`commercialId` IS NULL OR t.`CommercialId` = `commercialId`)
-      AND (`statusId` IS NULL OR t.`StatusId` = `statusId`)
+      AND (`statusId` IS NULL OR CASE WHEN t.`IsTransferred` THEN 6 WHEN t.`IsValidated` THEN CASE t.`StatusId` WHEN 0 THEN 2 WHEN 1 THEN 4 WHEN 2 THEN 3 ELSE 1 END ELSE 0 END = `statusId`)
       AND (`exerciceId` IS NULL OR t.`ExerciceId` = `exerciceId`);
 END$$
 
@@ -4908,7 +4908,7 @@ BEGIN
       AND (`end_date` IS NULL OR t.`Date` < DATE_ADD(DATE(`end_date`), INTERVAL 1 DAY))
       AND (`customer_id` IS NULL OR t.`CustomerId` = `customer_id`)
       AND (`commercial_id` IS NULL OR t.`CommercialId` = `commercial_id`)
-      AND (`status_id` IS NULL OR t.`Status` = `status_id`)
+      AND (`status_id` IS NULL OR CASE WHEN t.`IsTransferred` THEN 6 WHEN t.`IsValidated` THEN 1 ELSE 0 END = `status_id`)
       AND (`exercice_id` IS NULL OR t.`ExerciceId` = `exercice_id`)
       AND (`quotation_id` IS NULL OR t.`QuotationId` = `quotation_id`)
     ORDER BY t.`Date` DESC, t.`Id` DESC
@@ -4931,7 +4931,7 @@ BEGIN
       AND (`end_date` IS NULL OR t.`Date` < DATE_ADD(DATE(`end_date`), INTERVAL 1 DAY))
       AND (`customer_id` IS NULL OR t.`CustomerId` = `customer_id`)
       AND (`commercial_id` IS NULL OR t.`CommercialId` = `commercial_id`)
-      AND (`status_id` IS NULL OR t.`Status` = `status_id`)
+      AND (`status_id` IS NULL OR CASE WHEN t.`IsTransferred` THEN 6 WHEN t.`IsValidated` THEN 1 ELSE 0 END = `status_id`)
       AND (`exercice_id` IS NULL OR t.`ExerciceId` = `exercice_id`)
       AND (`quotation_id` IS NULL OR t.`QuotationId` = `quotation_id`);
 END$$
@@ -5233,7 +5233,7 @@ BEGIN
       AND (`endDate` IS NULL OR t.`Date` < DATE_ADD(DATE(`endDate`), INTERVAL 1 DAY))
       AND (`customerId` IS NULL OR t.`CustomerId` = `customerId`)
       AND (`commercialId` IS NULL OR t.`CommercialId` = `commercialId`)
-      AND (`statusId` IS NULL OR t.`Status` = `statusId`)
+      AND (`statusId` IS NULL OR CASE WHEN t.`IsTransferred` THEN 6 WHEN t.`IsValidated` THEN 1 ELSE 0 END = `statusId`)
       AND (`exerciceId` IS NULL OR t.`ExerciceId` = `exerciceId`)
       AND (`companyId` IS NULL OR t.`ExerciceId` IN (SELECT e.`Id` FROM `smg_company_exercice` e WHERE e.`CompanyId` = `companyId`))
       AND (`quotationId` IS NULL OR t.`QuotationId` = `quotationId`)
@@ -5258,7 +5258,7 @@ BEGIN
       AND (`endDate` IS NULL OR t.`Date` < DATE_ADD(DATE(`endDate`), INTERVAL 1 DAY))
       AND (`customerId` IS NULL OR t.`CustomerId` = `customerId`)
       AND (`commercialId` IS NULL OR t.`CommercialId` = `commercialId`)
-      AND (`statusId` IS NULL OR t.`Status` = `statusId`)
+      AND (`statusId` IS NULL OR CASE WHEN t.`IsTransferred` THEN 6 WHEN t.`IsValidated` THEN 1 ELSE 0 END = `statusId`)
       AND (`exerciceId` IS NULL OR t.`ExerciceId` = `exerciceId`)
       AND (`companyId` IS NULL OR t.`ExerciceId` IN (SELECT e.`Id` FROM `smg_company_exercice` e WHERE e.`CompanyId` = `companyId`))
       AND (`quotationId` IS NULL OR t.`QuotationId` = `quotationId`)
@@ -5582,7 +5582,7 @@ BEGIN
       AND (`end_date` IS NULL OR t.`Date` < DATE_ADD(DATE(`end_date`), INTERVAL 1 DAY))
       AND (`customer_id` IS NULL OR t.`CustomerId` = `customer_id`)
       AND (`commercial_id` IS NULL OR t.`CommercialId` = `commercial_id`)
-      AND (`status_id` IS NULL OR t.`Status` = `status_id`)
+      AND (`status_id` IS NULL OR CASE WHEN t.`IsTransferred` THEN 6 WHEN t.`Status` THEN 5 WHEN t.`IsValidated` THEN 1 ELSE 0 END = `status_id`)
       AND (COALESCE(`exercice_id`, 0) = 0 OR t.`ExerciceId` = `exercice_id`)
       AND (`quotation_id` IS NULL OR t.`QuotationId` = `quotation_id`)
       AND (`order_id` IS NULL OR t.`OrderId` = `order_id`)
@@ -5608,7 +5608,7 @@ BEGIN
       AND (`end_date` IS NULL OR t.`Date` < DATE_ADD(DATE(`end_date`), INTERVAL 1 DAY))
       AND (`customer_id` IS NULL OR t.`CustomerId` = `customer_id`)
       AND (`commercial_id` IS NULL OR t.`CommercialId` = `commercial_id`)
-      AND (`status_id` IS NULL OR t.`Status` = `status_id`)
+      AND (`status_id` IS NULL OR CASE WHEN t.`IsTransferred` THEN 6 WHEN t.`Status` THEN 5 WHEN t.`IsValidated` THEN 1 ELSE 0 END = `status_id`)
       AND (COALESCE(`exercice_id`, 0) = 0 OR t.`ExerciceId` = `exercice_id`)
       AND (`quotation_id` IS NULL OR t.`QuotationId` = `quotation_id`)
       AND (`order_id` IS NULL OR t.`OrderId` = `order_id`)
@@ -6037,7 +6037,7 @@ BEGIN
       AND (`StartDate` IS NULL OR t.`Date` >= `StartDate`)
       AND (`EndDate` IS NULL OR t.`Date` < DATE_ADD(DATE(`EndDate`), INTERVAL 1 DAY))
       AND (`CustomerId` IS NULL OR t.`CustomerId` = `CustomerId`)
-      AND (`StatusId` IS NULL OR t.`Status` = `StatusId`)
+      AND (`StatusId` IS NULL OR CASE WHEN t.`Status` THEN 7 WHEN t.`IsValidated` THEN 1 ELSE 0 END = `StatusId`)
       AND (`ExerciceId` IS NULL OR t.`ExerciceId` = `ExerciceId`)
       AND (`InvoiceId` IS NULL OR t.`InvoiceId` = `InvoiceId`)
       AND (`CompanyId` IS NULL OR t.`ExerciceId` IN (SELECT e.`Id` FROM `smg_company_exercice` e WHERE e.`CompanyId` = `CompanyId`))
@@ -6061,7 +6061,7 @@ BEGIN
       AND (`StartDate` IS NULL OR t.`Date` >= `StartDate`)
       AND (`EndDate` IS NULL OR t.`Date` < DATE_ADD(DATE(`EndDate`), INTERVAL 1 DAY))
       AND (`CustomerId` IS NULL OR t.`CustomerId` = `CustomerId`)
-      AND (`StatusId` IS NULL OR t.`Status` = `StatusId`)
+      AND (`StatusId` IS NULL OR CASE WHEN t.`Status` THEN 7 WHEN t.`IsValidated` THEN 1 ELSE 0 END = `StatusId`)
       AND (`ExerciceId` IS NULL OR t.`ExerciceId` = `ExerciceId`)
       AND (`InvoiceId` IS NULL OR t.`InvoiceId` = `InvoiceId`)
       AND (`CompanyId` IS NULL OR t.`ExerciceId` IN (SELECT e.`Id` FROM `smg_company_exercice` e WHERE e.`CompanyId` = `CompanyId`));
@@ -6862,7 +6862,7 @@ BEGIN
       AND (`start_date` IS NULL OR t.`Date` >= `start_date`)
       AND (`end_date` IS NULL OR t.`Date` < DATE_ADD(DATE(`end_date`), INTERVAL 1 DAY))
       AND (`supplier_id` IS NULL OR t.`SupplierId` = `supplier_id`)
-      AND (`status_id` IS NULL OR t.`Status` = `status_id`)
+      AND (`status_id` IS NULL OR CASE WHEN t.`IsTransferred` THEN 6 WHEN t.`IsValidated` THEN 1 ELSE 0 END = `status_id`)
       AND (COALESCE(`exercice_id`, 0) = 0 OR t.`ExerciceId` = `exercice_id`)
     ORDER BY t.`Date` DESC, t.`Id` DESC
     LIMIT `offset`, `size`;
@@ -6883,7 +6883,7 @@ BEGIN
       AND (`start_date` IS NULL OR t.`Date` >= `start_date`)
       AND (`end_date` IS NULL OR t.`Date` < DATE_ADD(DATE(`end_date`), INTERVAL 1 DAY))
       AND (`supplier_id` IS NULL OR t.`SupplierId` = `supplier_id`)
-      AND (`status_id` IS NULL OR t.`Status` = `status_id`)
+      AND (`status_id` IS NULL OR CASE WHEN t.`IsTransferred` THEN 6 WHEN t.`IsValidated` THEN 1 ELSE 0 END = `status_id`)
       AND (COALESCE(`exercice_id`, 0) = 0 OR t.`ExerciceId` = `exercice_id`);
 END$$
 
@@ -7171,7 +7171,7 @@ BEGIN
       AND (`startDate` IS NULL OR t.`Date` >= `startDate`)
       AND (`endDate` IS NULL OR t.`Date` < DATE_ADD(DATE(`endDate`), INTERVAL 1 DAY))
       AND (`supplierId` IS NULL OR t.`SupplierId` = `supplierId`)
-      AND (`statusId` IS NULL OR t.`Status` = `statusId`)
+      AND (`statusId` IS NULL OR CASE WHEN t.`IsTransferred` THEN 6 WHEN t.`IsValidated` THEN 1 ELSE 0 END = `statusId`)
       AND (`exerciceId` IS NULL OR t.`ExerciceId` = `exerciceId`)
       AND (`orderId` IS NULL OR t.`OrderId` = `orderId`)
     ORDER BY t.`Date` DESC, t.`Id` DESC
@@ -7193,7 +7193,7 @@ BEGIN
       AND (`startDate` IS NULL OR t.`Date` >= `startDate`)
       AND (`endDate` IS NULL OR t.`Date` < DATE_ADD(DATE(`endDate`), INTERVAL 1 DAY))
       AND (`supplierId` IS NULL OR t.`SupplierId` = `supplierId`)
-      AND (`statusId` IS NULL OR t.`Status` = `statusId`)
+      AND (`statusId` IS NULL OR CASE WHEN t.`IsTransferred` THEN 6 WHEN t.`IsValidated` THEN 1 ELSE 0 END = `statusId`)
       AND (`exerciceId` IS NULL OR t.`ExerciceId` = `exerciceId`)
       AND (`orderId` IS NULL OR t.`OrderId` = `orderId`);
 END$$
@@ -7472,7 +7472,7 @@ BEGIN
       AND (`start_date` IS NULL OR t.`Date` >= `start_date`)
       AND (`end_date` IS NULL OR t.`Date` < DATE_ADD(DATE(`end_date`), INTERVAL 1 DAY))
       AND (`supplier_id` IS NULL OR t.`SupplierId` = `supplier_id`)
-      AND (`status_id` IS NULL OR t.`Status` = `status_id`)
+      AND (`status_id` IS NULL OR CASE WHEN t.`IsTransferred` THEN 6 WHEN t.`Status` THEN 5 WHEN t.`IsValidated` THEN 1 ELSE 0 END = `status_id`)
       AND (COALESCE(`exercice_id`, 0) = 0 OR t.`ExerciceId` = `exercice_id`)
       AND (`order_id` IS NULL OR t.`OrderId` = `order_id`)
       AND (`receipt_id` IS NULL OR t.`ReceiptId` = `receipt_id`)
@@ -7496,7 +7496,7 @@ BEGIN
       AND (`start_date` IS NULL OR t.`Date` >= `start_date`)
       AND (`end_date` IS NULL OR t.`Date` < DATE_ADD(DATE(`end_date`), INTERVAL 1 DAY))
       AND (`supplier_id` IS NULL OR t.`SupplierId` = `supplier_id`)
-      AND (`status_id` IS NULL OR t.`Status` = `status_id`)
+      AND (`status_id` IS NULL OR CASE WHEN t.`IsTransferred` THEN 6 WHEN t.`Status` THEN 5 WHEN t.`IsValidated` THEN 1 ELSE 0 END = `status_id`)
       AND (COALESCE(`exercice_id`, 0) = 0 OR t.`ExerciceId` = `exercice_id`)
       AND (`order_id` IS NULL OR t.`OrderId` = `order_id`)
       AND (`receipt_id` IS NULL OR t.`ReceiptId` = `receipt_id`)
@@ -7799,7 +7799,7 @@ BEGIN
       AND (`start_date` IS NULL OR t.`Date` >= `start_date`)
       AND (`end_date` IS NULL OR t.`Date` < DATE_ADD(DATE(`end_date`), INTERVAL 1 DAY))
       AND (`supplier_id` IS NULL OR t.`SupplierId` = `supplier_id`)
-      AND (`status_id` IS NULL OR t.`Status` = `status_id`)
+      AND (`status_id` IS NULL OR CASE WHEN t.`Status` THEN 7 WHEN t.`IsValidated` THEN 1 ELSE 0 END = `status_id`)
       AND (COALESCE(`exercice_id`, 0) = 0 OR t.`ExerciceId` = `exercice_id`)
       AND (`invoice_id` IS NULL OR t.`InvoiceId` = `invoice_id`)
       AND (`company_id` IS NULL OR t.`ExerciceId` IN (SELECT e.`Id` FROM `smg_company_exercice` e WHERE e.`CompanyId` = `company_id`))
@@ -7823,7 +7823,7 @@ BEGIN
       AND (`start_date` IS NULL OR t.`Date` >= `start_date`)
       AND (`end_date` IS NULL OR t.`Date` < DATE_ADD(DATE(`end_date`), INTERVAL 1 DAY))
       AND (`supplier_id` IS NULL OR t.`SupplierId` = `supplier_id`)
-      AND (`status_id` IS NULL OR t.`Status` = `status_id`)
+      AND (`status_id` IS NULL OR CASE WHEN t.`Status` THEN 7 WHEN t.`IsValidated` THEN 1 ELSE 0 END = `status_id`)
       AND (COALESCE(`exercice_id`, 0) = 0 OR t.`ExerciceId` = `exercice_id`)
       AND (`invoice_id` IS NULL OR t.`InvoiceId` = `invoice_id`)
       AND (`company_id` IS NULL OR t.`ExerciceId` IN (SELECT e.`Id` FROM `smg_company_exercice` e WHERE e.`CompanyId` = `company_id`));
