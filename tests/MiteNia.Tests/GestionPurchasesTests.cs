@@ -188,6 +188,25 @@ namespace MiteNia.Tests
         }
 
         [Fact]
+        public async Task The_supplier_invoice_screen_holds_its_invoice_and_the_receipt_it_was_made_from()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "buy5");
+            var s = f.Service;
+            var receipt = Ok(await s.SaveGoodReceiptAsync(new GoodReceipt { SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = 100 }));
+            receipt = Ok(await s.GetGoodReceiptsAsync(receipt.Id));
+            receipt.IsValidated = true;
+            Ok(await s.SaveGoodReceiptAsync(receipt));
+            var invoice = Ok(await s.GetSupplierInvoicesAsync(int.Parse((await s.Transfer(receipt.Id, ItemsEnum.GoodReceipt, ItemsEnum.SupplierInvoice, 1)).Last())));
+            GestionContext.Current.Company = f.Company;
+
+            // opened as the purchases list and the document chain open it, on the view model of the stored invoice
+            var screen = new SupplierInvoiceViewModel(invoice) { CloseAction = () => { } };
+            await GestionDatabase.LoadScreenAsync(screen, nameof(screen.WorkflowItems), () => true);
+            Assert.Equal(invoice.Number, screen.SupplierInvoice?.Number);
+            Assert.Contains(screen.WorkflowItems, w => w.Number == receipt.Number);
+        }
+
+        [Fact]
         public async Task A_supplier_credit_note_takes_its_goods_out_of_stock_when_validated_and_back_when_devalidated()
         {
             var f = await GestionTradeFolder.CreateAsync(_db, "buy3");

@@ -288,7 +288,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
             // Only the first result of the page is used, so if several orders point to the same
             // quote, the others are not traced.
-            var order = (await AppContext.Current.GetCustomerOrdersAsync(null, null, null, null, null, null, null, quotation.Id, 1, 150))?.List?.FirstOrDefault();
+            var order = (await AppContext.Current.GetCustomerOrdersAsync(quotationId: quotation.Id, size: 150))?.List?.FirstOrDefault();
             if (order != null)
             {
                 items.AddRange(await LoadOrderWorkFlowAsync((CustomerOrder)order));

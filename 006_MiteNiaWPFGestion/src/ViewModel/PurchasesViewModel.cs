@@ -1509,9 +1509,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 _haveFilter.GetEndDate(),
                 (_haveFilter.SelectedThird as Supplier)?.Id,
                 _haveFilter.StatusId,
-                null,
-                _havePagination.Page,
-                200);
+                page: _havePagination.Page,
+                size: 200);
             SupplierHaveList = new ObservableCollection<SupplierHaveViewModel>(result.List.ConvertAll(a => new SupplierHaveViewModel(a)) ?? new List<SupplierHaveViewModel>());
             _havePagination.Pagination = result.Pagination;
         }

@@ -518,7 +518,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 // the first match from page 1 of at most 150 results.
                 if (ReceiptId != null && Utility.AlerteQuestion($"Es que vous voulez mettre à jour le bon de réception ?"))
                 {
-                    var receiptData = await AppContext.Current.GetGoodReceiptsAsync(ReceiptId, null, null, null, null, null, null, 1, 150);
+                    var receiptData = await AppContext.Current.GetGoodReceiptsAsync(ReceiptId, size: 150);
                     var receipt = receiptData?.List?.FirstOrDefault();
                     if (receipt != null)
                     {
@@ -647,7 +647,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 {
                     // The invoice is read back as the first result of page 1 with at most 150
                     // rows.
-                    var msg = await AppContext.Current.GetSupplierInvoicesAsync(Id, null, null, null, null, null, null, null, 1, 150);
+                    var msg = await AppContext.Current.GetSupplierInvoicesAsync(Id, size: 150);
                     _supplierinvoice = msg?.List?.FirstOrDefault();
 
                     var deadlines = await AppContext.Current.GetPaymentDeadlinesAsync(Id);
@@ -707,7 +707,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             // invoice itself.
             if (_supplierinvoice.OrderId != null)
             {
-                var orders = await AppContext.Current.GetSupplierOrdersAsync(_supplierinvoice.OrderId, null,null,null, null, null, 1, 150);
+                var orders = await AppContext.Current.GetSupplierOrdersAsync(_supplierinvoice.OrderId, size: 150);
                 var order = orders.List?.FirstOrDefault();
                 if (order != null)
                 {
@@ -716,7 +716,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             else if (_supplierinvoice.ReceiptId != null)
             {
-                var receipts = await AppContext.Current.GetGoodReceiptsAsync(_supplierinvoice.ReceiptId, null, null, null, null, null, null, 1, 150);
+                var receipts = await AppContext.Current.GetGoodReceiptsAsync(_supplierinvoice.ReceiptId, size: 150);
                 var receipt = receipts.List?.FirstOrDefault();
                 if (receipt != null)
                 {
