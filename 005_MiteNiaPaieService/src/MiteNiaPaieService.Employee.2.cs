@@ -41,8 +41,9 @@ namespace MiteNia.Paie.Service
             {
                 number = reference + ((++counter.Current)).ToString("0000");
                 var emloyees = await _miteNiaPaieDalService.Instance.GetEmployeesAsync(number, companyId);
-                // A null result from the lookup counts as "not taken".
-                exists = emloyees?.Any() == true;
+                // A null result from the lookup counts as "not taken"; the search also finds numbers
+                // that only contain this one, so only an equal number counts.
+                exists = emloyees?.Any(e => e.Number == number) == true;
             }
 
             reference = number;
@@ -83,7 +84,7 @@ namespace MiteNia.Paie.Service
                     }
                     else
                     {
-                        old = (await _miteNiaPaieDalService.Instance.GetEmployeesAsync(employee.Number, employee.CompanyId)).FirstOrDefault();
+                        old = (await _miteNiaPaieDalService.Instance.GetEmployeesAsync(employee.Number, employee.CompanyId)).FirstOrDefault(e => e.Number == employee.Number);
                         // Any Id sent by the caller is replaced, so only the number lookup decides
                         // whether this is an update.
                         employee.Id = old?.Id ?? Guid.Empty;

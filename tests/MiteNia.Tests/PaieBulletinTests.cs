@@ -98,7 +98,10 @@ namespace MiteNia.Tests
             Assert.All(Ok(await s.GetEmployeeBulletinsAsync(periodId: f.March.Id)), b => Assert.True(b.IsEdited));
 
             Ok(await s.DeleteEmployeeBulletinAsync(other.Id));
-            Assert.Equal(f.Staff[1].Id, Ok(await s.GetEmployeesWithOutBulletinAsync(f.March.Id, PaymentTypeEnum.MONTHLY, 1, f.Company.Id)).Single().Id);
+            // an employee with no payment type is paid by the month, so the monthly list offers him too
+            var unset = new Employee { CompanyId = f.Company.Id, FirstName = "Rachid", LastName = "Berrada", BaseSalary = 4000 };
+            Ok(await s.SaveEmployeeAsync(unset));
+            Assert.Equal(new[] { f.Staff[1].Id, unset.Id }, Ok(await s.GetEmployeesWithOutBulletinAsync(f.March.Id, PaymentTypeEnum.MONTHLY, 1, f.Company.Id)).Select(e => e.Id));
         }
         [Fact]
         public async Task Statements_of_a_period_and_a_year_add_up_the_saved_payslips()

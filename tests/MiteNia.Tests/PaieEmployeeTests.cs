@@ -63,10 +63,12 @@ namespace MiteNia.Tests
             {
                 new Employee { CompanyId = company.Id, Number = known.Number, FirstName = "Nadia", LastName = "Alaoui", BaseSalary = 3500 },
                 new Employee { CompanyId = company.Id, FirstName = "Karim", LastName = "Tazi", BaseSalary = 5000, ImportHolidaysBalance = 4.5 },
-                new Employee { CompanyId = company.Id, Number = "M-77", FirstName = "Leila", LastName = "Fassi", BaseSalary = 7000 }
+                new Employee { CompanyId = company.Id, Number = "M-77", FirstName = "Leila", LastName = "Fassi", BaseSalary = 7000 },
+                // a number held by nobody, though contained in M-77, is a new employee
+                new Employee { CompanyId = company.Id, Number = "M-7", FirstName = "Youssef", LastName = "Amrani", BaseSalary = 4000 }
             }, year.Id));
             var all = Ok(await s.GetEmployeesAsync(null, company.Id));
-            Assert.Equal(new[] { "EMP-0001", "EMP-0002", "M-77" }, all.Select(e => e.Number).OrderBy(n => n));
+            Assert.Equal(new[] { "EMP-0001", "EMP-0002", "M-7", "M-77" }, all.Select(e => e.Number).OrderBy(n => n, StringComparer.Ordinal));
             Assert.Equal(3500, all.Single(e => e.Id == known.Id).BaseSalary);
             var karim = all.Single(e => e.FirstName == "Karim");
             Assert.Equal(4.5, Ok(await s.GetEmployeeExerciceHolidaysAsync(year.Id, karim.Id)).Single().LastYearHave);

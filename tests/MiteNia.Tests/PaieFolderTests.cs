@@ -59,6 +59,18 @@ namespace MiteNia.Tests
             Assert.Contains(holidays, h => h.StartDate == new DateTime(2026, 1, 1));
             Assert.Equal(holidays.Count, Ok(await s.GetDefaultHolidaysListAsync(company.Id)).Count);
 
+            // a period or a year saved as current is the company's only current one
+            var april = periods.Single(p => p.Months == MonthsEnum.April);
+            april.IsCurrent = true;
+            Ok(await s.SaveCompanyExercicePeriodAsync(april));
+            Assert.Equal(april.Id, Ok(await s.GetCompanyExercicePeriodsAsync(year.Id, true)).Single().Id);
+            var next = new CompanyExercice { CompanyId = company.Id, StartDate = new DateTime(2027, 1, 1), EndDate = new DateTime(2027, 12, 31), IsCurrent = true };
+            Ok(await s.SaveCompanyExerciceAsync(next));
+            Assert.Equal(next.Id, Ok(await s.GetCompanyExercicesAsync(company.Id, true)).Single().Id);
+            year.IsCurrent = true;
+            Ok(await s.SaveCompanyExerciceAsync(year));
+            Assert.Equal(year.Id, Ok(await s.GetCompanyExercicesAsync(company.Id, true)).Single().Id);
+
             Ok(await s.DeleteCompanyAsync(company.Id));
             Assert.DoesNotContain(Ok(await s.GetCompanysAsync(null)), c => c.Id == company.Id);
         }

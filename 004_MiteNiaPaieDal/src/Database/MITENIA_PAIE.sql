@@ -616,6 +616,8 @@ BEGIN
     DECLARE vId CHAR(36) DEFAULT IF(Id IS NULL OR Id = '00000000-0000-0000-0000-000000000000', UUID(), Id);
     INSERT INTO smp_company_exercice (Id, CompanyId, StartDate, EndDate, Fenced, IsCurrent)
     VALUES (vId, CompanyId, StartDate, EndDate, Fenced, IsCurrent);
+    -- A company has one current fiscal year: a new current one clears the flag on the others.
+    UPDATE smp_company_exercice t SET t.IsCurrent = 0 WHERE IsCurrent AND t.CompanyId = CompanyId AND t.Id <> vId;
     SELECT t.Id FROM smp_company_exercice t WHERE t.Id = vId;
 END$$
 DELIMITER ;
@@ -638,6 +640,7 @@ BEGIN
         t.Fenced = Fenced,
         t.IsCurrent = IsCurrent
     WHERE t.Id = Id;
+    UPDATE smp_company_exercice t SET t.IsCurrent = 0 WHERE IsCurrent AND t.CompanyId = CompanyId AND t.Id <> Id;
 END$$
 DELIMITER ;
 
@@ -712,6 +715,9 @@ BEGIN
         t.Months = Months,
         t.IsCurrent = IsCurrent
     WHERE t.Id = Id;
+    -- A company has one current period: saving one as current clears the flag on the others.
+    UPDATE smp_company_exercice_period t JOIN smp_company_exercice e ON e.Id = t.ExerciceId SET t.IsCurrent = 0
+    WHERE IsCurrent AND t.Id <> Id AND e.CompanyId = (SELECT x.CompanyId FROM smp_company_exercice x WHERE x.Id = ExerciceId);
 END$$
 DELIMITER ;
 
@@ -2866,8 +2872,8 @@ CREATE PROCEDURE ps_smp_employee_wtihout_bulletin_s (
     IN CompanyId CHAR(36)
 )
 BEGIN
-    -- Employees of the company (paid the given way) that have no payslip of that order in the
-    -- period yet.
+    -- Employees of the company (paid the given way; an unset payment type reads as monthly, 3) that
+    -- have no payslip of that order in the period yet.
     SELECT e.Id, e.Number, e.FirstName, e.LastName, e.AdresseLine1, e.AdresseLine2, e.MunicipalityId, e.Zip, e.Phone,
         e.FunctionId, e.BirthDate, e.EntryDate, e.IssuedDate, e.ContratTypeId, e.Nationality, e.CIN, e.CNSS,
         e.PoliceNumber, e.CENumber, e.PPRNumber, e.SexeId, e.FamilySituationId, e.ChildrenNumber, e.DeductionsNumber,
@@ -2877,7 +2883,7 @@ BEGIN
         e.SituationId, e.PhotoUrl, e.ReleaseDate, e.Etag, e.NumberOfHolidayPeerMounths, e.RegimeId
     FROM smp_employee e
     WHERE (CompanyId IS NULL OR e.CompanyId = CompanyId)
-      AND (`Type` IS NULL OR e.PaymentTypeId = `Type`)
+      AND (`Type` IS NULL OR COALESCE(e.PaymentTypeId, 3) = `Type`)
       AND NOT EXISTS (
             SELECT 1 FROM smp_employee_bulletin b
             WHERE b.EmployeeId = e.Id
