@@ -50,5 +50,30 @@ namespace MiteNia.Tests
             var saved = (await f.Service.GetProductsAsync(new ProductSearchCriteria { CompanyId = f.Company.Id, Keyword = "IMP-" })).List;
             Assert.Equal(new[] { "Marteau import", "Scie import" }, saved.Select(a => a.Designation).OrderBy(a => a));
         }
+
+        [Fact]
+        public async Task An_imported_sub_customer_takes_the_customer_of_that_exact_name_as_its_parent()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "import2");
+            var ctx = GestionContext.Current;
+            ctx.Company = f.Company;
+            ctx.User = new User { IsAdmin = true };
+            foreach (var name in new[] { "Alpha Omega", "Omega" })
+                Ok(await f.Service.SaveCustomerAsync(new Customer { Name = name, CompanyId = f.Company.Id, IsEnabled = true, Date = System.DateTime.Today }));
+
+            // The sheet as AsDataSet reads it: 8 heading rows, then a customer a row (name in column 2, parent's name in column 15).
+            var sheet = new DataTable();
+            for (int i = 0; i < 20; i++) sheet.Columns.Add("Column" + i, typeof(object));
+            for (int i = 0; i < 8; i++) sheet.Rows.Add();
+            sheet.Rows.Add(null, null, "Omega Rabat", null, null, null, null, null, null, null, null, null, null, null, null, "Omega");
+            var ds = new DataSet();
+            ds.Tables.Add(sheet);
+
+            // As CustomerListViewModel's import: read, then resolve the parents.
+            var result = await ExcelHelper.GetThirds<Customer>(ds);
+            await ExcelHelper.CheckParentDataAsync(result);
+            Assert.Empty(result.Errors);
+            Assert.Equal("Omega", result.List.Single().Parent.Name);
+        }
     }
 }

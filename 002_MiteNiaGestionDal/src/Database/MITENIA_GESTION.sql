@@ -2686,7 +2686,7 @@ DELIMITER ;
 
 -- A page of customers, each row split on "id" into the customer, its legal status
 -- and its parent customer; then one pagination row (Total).
--- keyword searches name, number, ICE, phones and e-mail.
+-- keyword searches name, number, ICE, phones and e-mail; a name equal to it comes first.
 DROP PROCEDURE IF EXISTS ps_smg_customer_s;
 DELIMITER $$
 CREATE PROCEDURE ps_smg_customer_s(
@@ -2786,7 +2786,7 @@ BEGIN
            OR c.Phone LIKE CONCAT('%', keyword, '%')
            OR c.Mobile LIKE CONCAT('%', keyword, '%')
            OR c.Email LIKE CONCAT('%', keyword, '%'))
-    ORDER BY c.Name, c.Id
+    ORDER BY (c.Name = keyword) DESC, c.Name, c.Id
     LIMIT v_size OFFSET v_offset;
 
     SELECT COUNT(*) AS Total
