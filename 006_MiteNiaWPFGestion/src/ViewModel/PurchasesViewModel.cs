@@ -1509,6 +1509,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 _haveFilter.GetEndDate(),
                 (_haveFilter.SelectedThird as Supplier)?.Id,
                 _haveFilter.StatusId,
+                null,
                 page: _havePagination.Page,
                 size: 200);
             SupplierHaveList = new ObservableCollection<SupplierHaveViewModel>(result.List.ConvertAll(a => new SupplierHaveViewModel(a)) ?? new List<SupplierHaveViewModel>());
