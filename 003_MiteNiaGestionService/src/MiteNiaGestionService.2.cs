@@ -164,8 +164,8 @@ namespace MiteNia.Gestion.Service
                             {
                                 item.PaymentId = customerPayment.Id;
                                 await _miteNiaGestionDalService.Instance.CreatePaymentItemAsync(Assembler.Assembler.ToPaymentItemDao(item));
-                                // Passing true sets HasLitigation on the linked invoice or
-                                // supplier order. DeleteCustomerPaymentAsync passes false for the
+                                // Passing true sets Status on the linked invoice or
+                                // credit note. DeleteCustomerPaymentAsync passes false for the
                                 // same items. The exercice falls back to 0 when the payment has
                                 // none.
                                 await UpdateItemStatusAsync(item, customerPayment.ExerciceId.GetValueOrDefault(), true);
@@ -205,10 +205,10 @@ namespace MiteNia.Gestion.Service
                 // half unlinked.
                 using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
                 {
-                    // Invoice links and supplier order links are read separately and merged into
+                    // Invoice links and credit note links are read separately and merged into
                     // one list, so both kinds are unlinked before the payment row is deleted.
                     var list = await _miteNiaGestionDalService.Instance.GetPaymentItemsAsync(id, ItemsEnumDao.CustomerInvoice);
-                    list.AddRange(await _miteNiaGestionDalService.Instance.GetPaymentItemsAsync(id, ItemsEnumDao.SupplierOrder));
+                    list.AddRange(await _miteNiaGestionDalService.Instance.GetPaymentItemsAsync(id, ItemsEnumDao.CustomerHave));
                     var items = list?.ToPaymentItemsList();
                     if (items != null && items.Any())
                     {
@@ -241,7 +241,7 @@ namespace MiteNia.Gestion.Service
 
         /// <summary>
         /// Writes the status flag onto the document a payment item points to: a customer invoice,
-        /// a supplier order, a supplier invoice or a supplier credit note; any other item type
+        /// a supplier order, a supplier invoice, a supplier or a customer credit note; any other item type
         /// falls through the switch and changes nothing.
         /// </summary>
         private async Task UpdateItemStatusAsync(PaymentItem item, int exerciceId, bool status)
@@ -270,6 +270,11 @@ namespace MiteNia.Gestion.Service
                     var supplierHave = await _miteNiaGestionDalService.Instance.GetSupplierHavesAsync(item.ItemId, exerciceId: exerciceId);
                     supplierHave.List[0].Status = status;
                     await _miteNiaGestionDalService.Instance.UpdateSupplierHaveAsync(supplierHave.List[0]);
+                    break;
+                case ItemsEnum.CustomerHave:
+                    var customerHave = await _miteNiaGestionDalService.Instance.GetCustomerHavesAsync(item.ItemId, exerciceId: exerciceId);
+                    customerHave.List[0].Status = status;
+                    await _miteNiaGestionDalService.Instance.UpdateCustomerHaveAsync(customerHave.List[0]);
                     break;
             }
         }

@@ -65,6 +65,14 @@ public partial class MiteNiaGestionService
                         }
                     }
 
+                    // The payment's credit notes are set back to unrefunded as its invoices are.
+                    foreach (var haveItem in Assembler.Assembler.ToPaymentItemsList(await _miteNiaGestionDalService.Instance!
+                        .GetPaymentItemsAsync(paymentId: id, itemType: ItemsEnumDao.CustomerHave)
+                        .ConfigureAwait(continueOnCapturedContext: false)))
+                    {
+                        await UpdateItemStatusAsync(haveItem, 0, false).ConfigureAwait(continueOnCapturedContext: false);
+                    }
+
                     // Only the first page of up to 200 advances is fetched, so only those are
                     // deleted and added back to the payment.
                     var cas = await GetCustomerAdvancesAsync(
@@ -128,6 +136,12 @@ public partial class MiteNiaGestionService
                         }
                     }
 
+                    foreach (var haveItem in Assembler.Assembler.ToPaymentItemsList(await _miteNiaGestionDalService.Instance!
+                        .GetPaymentItemsAsync(paymentId: id, itemType: ItemsEnumDao.SupplierHave)
+                        .ConfigureAwait(continueOnCapturedContext: false)))
+                    {
+                        await UpdateItemStatusAsync(haveItem, 0, false).ConfigureAwait(continueOnCapturedContext: false);
+                    }
 
                     // As on the customer side, a single page of at most 200 advances is read and
                     // handled.

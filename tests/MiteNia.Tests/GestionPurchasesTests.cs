@@ -160,6 +160,28 @@ namespace MiteNia.Tests
         }
 
         [Fact]
+        public async Task A_supplier_payment_declared_unpaid_sets_its_invoice_and_credit_note_back()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "buy6");
+            var s = f.Service;
+            var invoice = Ok(await s.SaveSupplierInvoiceAsync(new SupplierInvoice { SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = 1000, TTC = 1200 }));
+            var have = Ok(await s.SaveSupplierHaveAsync(new SupplierHave { SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, InvoiceId = invoice.Id, WithoutTaxAmount = 200, TTC = 240 }));
+            var pay = Ok(await s.SaveSupplierPaymentAsync(new SupplierPayment
+            {
+                SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, Amount = 960, PaymentModeId = 1,
+                Items = new()
+                {
+                    new PaymentItem { ItemTypeId = ItemsEnum.SupplierInvoice, ItemId = invoice.Id, Amount = 1200 },
+                    new PaymentItem { ItemTypeId = ItemsEnum.SupplierHave, ItemId = have.Id, Amount = -240 }
+                }
+            }));
+            Assert.True(Ok(await s.GetSupplierHavesAsync(have.Id)).Status);
+            Assert.True(await GestionContext.Current.RollbackPaymentAsync(pay.Id, ItemsEnum.SupplierInvoice));
+            Assert.False(Ok(await s.GetSupplierInvoicesAsync(invoice.Id)).Status);
+            Assert.False(Ok(await s.GetSupplierHavesAsync(have.Id)).Status);
+        }
+
+        [Fact]
         public async Task A_new_supplier_payment_offers_the_suppliers_validated_unpaid_invoices_and_credit_notes()
         {
             var f = await GestionTradeFolder.CreateAsync(_db, "buy4");

@@ -138,6 +138,47 @@ namespace MiteNia.Tests
         }
     
         [Fact]
+        public async Task A_customer_payment_refunds_the_invoices_credit_note_and_its_delete_leaves_the_supplier_payment_of_the_same_id()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "sales5");
+            var s = f.Service;
+            var invoice = Ok(await s.SaveCustomerInvoiceAsync(new CustomerInvoice { CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = 100, TTC = 120 }));
+            var have = Ok(await s.SaveCustomerHaveAsync(new CustomerHave { CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, InvoiceId = invoice.Id, WithoutTaxAmount = 50, TTC = 60 }));
+            have = Ok(await s.GetCustomerHavesAsync(have.Id));
+            have.IsValidated = true;
+            Ok(await s.SaveCustomerHaveAsync(have));
+
+            // customer and supplier payments number apart: both are brought to the same id, then a supplier payment pays an order
+            async Task<int> Customer() => Ok(await s.SaveCustomerPaymentAsync(new CustomerPayment { CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, PaymentModeId = 1 })).Id;
+            async Task<int> Supplier(params PaymentItem[] items) => Ok(await s.SaveSupplierPaymentAsync(new SupplierPayment { SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, PaymentModeId = 1, Items = items.ToList() })).Id;
+            int c = await Customer(), p = await Supplier();
+            while (c < p) c = await Customer();
+            while (p < c) p = await Supplier();
+            var order = Ok(await s.SaveSupplierOrderAsync(new SupplierOrder { SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = 10, TTC = 10 }));
+            var supplierPayment = await Supplier(new PaymentItem { ItemTypeId = ItemsEnum.SupplierOrder, ItemId = order.Id, Amount = 10 });
+
+            GestionContext.Current.Company = f.Company;
+            GestionContext.Items["Sales.SelectedCustomerInvoice"] = invoice;
+            var payment = new CustomerPaymentViewModel { CloseAction = () => { } };
+            await GestionDatabase.LoadScreenAsync(payment, nameof(payment.Items), () => payment.Items.Count == 2);
+            // saved as the screen's Save saves it (its void form ends in a message box): the ticked lines, no year
+            var pay = await GestionContext.Current.SaveCustomerPaymentAsync(new CustomerPayment
+            {
+                CustomerId = f.Customer.Id, Date = DateTime.Today, Amount = payment.Amount, PaymentModeId = 1,
+                Items = payment.Items.Where(i => i.IsSelected).Select(i => i.PaymentItem).ToList()
+            });
+            Assert.Equal(supplierPayment, pay.Id);
+            Assert.True(Ok(await s.GetCustomerInvoicesAsync(invoice.Id)).Status);
+            Assert.True(Ok(await s.GetCustomerHavesAsync(have.Id)).Status);
+
+            Ok(await s.DeleteCustomerPaymentAsync(pay.Id));
+            Assert.False(Ok(await s.GetCustomerInvoicesAsync(invoice.Id)).Status);
+            Assert.False(Ok(await s.GetCustomerHavesAsync(have.Id)).Status);
+            Assert.True(Ok(await s.GetSupplierOrdersAsync(order.Id)).Status);
+            Assert.Single((await s.GetPaymentItemsAsync(supplierPayment, ItemsEnum.SupplierOrder)).List);
+        }
+
+        [Fact]
         public async Task Invoice_with_taxes_expenses_deadline_credit_note_and_sales_states()
         {
             var f = await GestionTradeFolder.CreateAsync(_db, "sales3");

@@ -6038,7 +6038,7 @@ BEGIN
       AND (`EndDate` IS NULL OR t.`Date` < DATE_ADD(DATE(`EndDate`), INTERVAL 1 DAY))
       AND (`CustomerId` IS NULL OR t.`CustomerId` = `CustomerId`)
       AND (`StatusId` IS NULL OR CASE WHEN t.`Status` THEN 7 WHEN t.`IsValidated` THEN 1 ELSE 0 END = `StatusId`)
-      AND (`ExerciceId` IS NULL OR t.`ExerciceId` = `ExerciceId`)
+      AND (COALESCE(`ExerciceId`, 0) = 0 OR t.`ExerciceId` = `ExerciceId`)
       AND (`InvoiceId` IS NULL OR t.`InvoiceId` = `InvoiceId`)
       AND (`CompanyId` IS NULL OR t.`ExerciceId` IN (SELECT e.`Id` FROM `smg_company_exercice` e WHERE e.`CompanyId` = `CompanyId`))
     ORDER BY t.`Date` DESC, t.`Id` DESC
@@ -6062,7 +6062,7 @@ BEGIN
       AND (`EndDate` IS NULL OR t.`Date` < DATE_ADD(DATE(`EndDate`), INTERVAL 1 DAY))
       AND (`CustomerId` IS NULL OR t.`CustomerId` = `CustomerId`)
       AND (`StatusId` IS NULL OR CASE WHEN t.`Status` THEN 7 WHEN t.`IsValidated` THEN 1 ELSE 0 END = `StatusId`)
-      AND (`ExerciceId` IS NULL OR t.`ExerciceId` = `ExerciceId`)
+      AND (COALESCE(`ExerciceId`, 0) = 0 OR t.`ExerciceId` = `ExerciceId`)
       AND (`InvoiceId` IS NULL OR t.`InvoiceId` = `InvoiceId`)
       AND (`CompanyId` IS NULL OR t.`ExerciceId` IN (SELECT e.`Id` FROM `smg_company_exercice` e WHERE e.`CompanyId` = `CompanyId`));
 END$$
