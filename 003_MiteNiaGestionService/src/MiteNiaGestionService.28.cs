@@ -40,7 +40,7 @@ namespace MiteNia.Gestion.Service
             }
 
             // Same once-only rule, checked against delivery notes.
-            MiteNia.Gestion.Dal.Dao.PaginatedResult<MiteNia.Gestion.Dal.Dao.GoodDeliveryDao> deliveryResult = await _miteNiaGestionDalService.Instance.GetGoodDeliverysAsync(null, null, null, null, null, null, null, null, id, null, page: 1, size: 200);
+            MiteNia.Gestion.Dal.Dao.PaginatedResult<MiteNia.Gestion.Dal.Dao.GoodDeliveryDao> deliveryResult = await _miteNiaGestionDalService.Instance.GetGoodDeliverysAsync(null, null, null, null, null, null, null, null, null, quotationId: id, page: 1, size: 200);
             if (deliveryResult != null && deliveryResult.List != null && deliveryResult.List.Any())
             {
                 throw new InvalidOperationException("L'operation n'est pas réussi, cette demande de prix est déjà transferé en BL N° " + deliveryResult.List.First().Number);
@@ -161,11 +161,12 @@ namespace MiteNia.Gestion.Service
                 quotationDeliveryOld.Number = string.Empty;
                 quotationDeliveryOld.UserId = userId;
 
-                // Unlike invoices, no IsValidated is set on a delivery note; it keeps whatever the
-                // mapping gives.
+                // As with invoices, the delivery note starts as a draft, so its validation moves
+                // the stock.
                 MiteNia.Gestion.Dal.Dao.GoodDeliveryDao delivery = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<MiteNia.Gestion.Dal.Dao.GoodDeliveryDao>(quotationInvoice);
                 delivery.QuotationId = id;
                 delivery.Date = DateTime.Today;
+                delivery.IsValidated = false;
                 delivery.Number = await GetReference(Data.Enum.ItemsEnum.GoodDelivery, delivery.ExerciceId, null);
                 await _miteNiaGestionDalService.Instance.CreateGoodDeliveryAsync(delivery);
 

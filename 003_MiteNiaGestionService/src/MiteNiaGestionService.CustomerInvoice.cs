@@ -44,7 +44,7 @@ namespace MiteNia.Gestion.Service
 
 
         /// <summary>
-        /// Cancels only the Input movements tagged with this invoice id, matching the type
+        /// Cancels only the Out movements tagged with this invoice id, matching the type
         /// Update_stock posts for invoices.
         /// </summary>
         async private Task Rollback_Stock(Data.CustomerInvoice invoice)

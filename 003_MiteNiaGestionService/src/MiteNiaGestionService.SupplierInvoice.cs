@@ -42,13 +42,13 @@ namespace MiteNia.Gestion.Service
         }
        
         /// <summary>
-        /// Undoes the stock effect of an invoice: each linked movement is deleted, and its quantity
+        /// Undoes the stock effect of an invoice: each linked entry is deleted, and its quantity
         /// is taken back off the matching stock row. For example, 10 available with a movement of 4
         /// leaves 6.
         /// </summary>
         private async Task Rollback_Stock(SupplierInvoice invoice)
         {
-            var stockmovements = (await this._miteNiaGestionDalService.Instance.GetStockMovementsAsync(invoiceId: invoice.Id))?.List;
+            var stockmovements = (await this._miteNiaGestionDalService.Instance.GetStockMovementsAsync(invoiceId: invoice.Id))?.List?.Where(a => a.TypeId == MovementTypeEnumDao.In);
 
             if (stockmovements != null && stockmovements.Any())
                 foreach (var stockmovement in stockmovements)

@@ -203,5 +203,50 @@ namespace MiteNia.Tests
             Ok(await s.RecalculateCmupAsync(new ProductSearchCriteria { CompanyId = f.Company.Id }));
             Assert.Equal(200, (await f.ReloadAsync(p)).Cmup);
         }
+
+        [Fact]
+        public async Task Unvalidating_a_supplier_invoice_leaves_the_exit_of_the_customer_invoice_with_the_same_id()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "stock6");
+            var s = f.Service;
+            var p = f.ProductA;
+            Ok(await s.SaveStockMovementAsync(Movement(f, p, MovementTypeEnum.In, 100, 50, 0, 50)));
+            // customer and supplier invoices number apart: both are brought to the same id
+            async Task<int> Sale(double quantity) => Ok(await s.SaveCustomerInvoiceAsync(new CustomerInvoice { CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, Items = new() { new CustomerInvoiceItem { ProductId = p.Id, Quantity = quantity, WithoutTaxUnitPrice = 100, WithoutTaxAmount = 100 * quantity } } })).Id;
+            async Task<int> Purchase(double quantity) => Ok(await s.SaveSupplierInvoiceAsync(new SupplierInvoice { SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, Items = new() { new SupplierInvoiceItem { ProductId = p.Id, Quantity = quantity, WithoutTaxUnitPrice = 50, WithoutTaxAmount = 50 * quantity } } })).Id;
+            int c = await Sale(0), v = await Purchase(0);
+            while (c < v) c = await Sale(0);
+            while (v < c) v = await Purchase(0);
+            var sale = Ok(await s.GetCustomerInvoicesAsync(await Sale(10)));
+            var purchase = Ok(await s.GetSupplierInvoicesAsync(await Purchase(5)));
+            Assert.Equal(sale.Id, purchase.Id);
+            sale.IsValidated = true;
+            Ok(await s.SaveCustomerInvoiceAsync(sale));
+            purchase.IsValidated = true;
+            purchase = Ok(await s.SaveSupplierInvoiceAsync(purchase));
+            Assert.Equal(95, (await f.ReloadAsync(p)).Stock);
+            purchase.IsValidated = false;
+            Ok(await s.SaveSupplierInvoiceAsync(purchase));
+            Assert.Equal(90, (await f.ReloadAsync(p)).Stock);
+        }
+
+        [Fact]
+        public async Task A_validated_quotation_transferred_to_a_delivery_gives_a_draft_whose_validation_takes_the_goods_out()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "stock7");
+            var s = f.Service;
+            Ok(await s.SaveStockMovementAsync(Movement(f, f.ProductA, MovementTypeEnum.In, 100, 50, 0, 50)));
+            var q = Ok(await s.SaveQuotationAsync(new Quotation
+            {
+                CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, IsValidated = true,
+                Items = new() { new QuotationItem { ProductId = f.ProductA.Id, Quantity = 4, WithoutTaxUnitPrice = 100, WithoutTaxAmount = 400 } }
+            }));
+            var delivery = Ok(await s.GetGoodDeliverysAsync(int.Parse((await s.Transfer(q.Id, ItemsEnum.Quotation, ItemsEnum.GoodDelivery, 1)).Last())));
+            Assert.False(delivery.IsValidated);
+            await Assert.ThrowsAsync<InvalidOperationException>(() => s.Transfer(q.Id, ItemsEnum.Quotation, ItemsEnum.GoodDelivery, 1));
+            delivery.IsValidated = true;
+            Ok(await s.SaveGoodDeliveryAsync(delivery));
+            Assert.Equal(96, (await f.ReloadAsync(f.ProductA)).Stock);
+        }
     }
 }
