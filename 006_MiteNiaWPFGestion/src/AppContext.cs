@@ -1994,6 +1994,8 @@ namespace MiteNia.WPF.Gestion
         {
             try
             {
+                if (customerHave.Id == 0)
+                    customerHave.ExerciceId = Exercice.Id;
                 var message = await MiteNiaGestionService.SaveCustomerHaveAsync(customerHave);
                 if (message.IsOperationSuccess && null != message.List)
                     return message.List.FirstOrDefault();
@@ -2012,6 +2014,8 @@ namespace MiteNia.WPF.Gestion
         {
             try
             {
+                if (customerInvoice.Id == 0)
+                    customerInvoice.ExerciceId = Exercice.Id;
                 var message = await MiteNiaGestionService.SaveCustomerInvoiceAsync(customerInvoice);
                 if (message.IsOperationSuccess && null != message.List)
                     return message.List.FirstOrDefault();
@@ -2030,6 +2034,8 @@ namespace MiteNia.WPF.Gestion
         {
             try
             {
+                if (customerOrder.Id == 0)
+                    customerOrder.ExerciceId = Exercice.Id;
                 var message = await MiteNiaGestionService.SaveCustomerOrderAsync(customerOrder);
                 if (message.IsOperationSuccess && null != message.List)
                     return message.List.FirstOrDefault();
@@ -2048,6 +2054,8 @@ namespace MiteNia.WPF.Gestion
         {
             try
             {
+                if (customerPayment.Id == 0)
+                    customerPayment.ExerciceId = Exercice.Id;
                 var message = await MiteNiaGestionService.SaveCustomerPaymentAsync(customerPayment);
                 if (message.IsOperationSuccess && null != message.List)
                     return message.List.FirstOrDefault();
@@ -2084,6 +2092,8 @@ namespace MiteNia.WPF.Gestion
         {
             try
             {
+                if (goodDelivery.Id == 0)
+                    goodDelivery.ExerciceId = Exercice.Id;
                 var message = await MiteNiaGestionService.SaveGoodDeliveryAsync(goodDelivery);
                 if (message.IsOperationSuccess && null != message.List)
                     return message.List.FirstOrDefault();
@@ -2102,6 +2112,8 @@ namespace MiteNia.WPF.Gestion
         {
             try
             {
+                if (goodReceipt.Id == 0)
+                    goodReceipt.ExerciceId = Exercice.Id;
                 var message = await MiteNiaGestionService.SaveGoodReceiptAsync(goodReceipt);
                 if (message.IsOperationSuccess && null != message.List)
                     return message.List.FirstOrDefault();
@@ -2336,6 +2348,8 @@ namespace MiteNia.WPF.Gestion
         {
             try
             {
+                if (quotation.Id == 0)
+                    quotation.ExerciceId = Exercice.Id;
                 var message = await MiteNiaGestionService.SaveQuotationAsync(quotation);
                 if (message.IsOperationSuccess && null != message.List)
                     return message.List.FirstOrDefault();
@@ -2426,6 +2440,8 @@ namespace MiteNia.WPF.Gestion
         {
             try
             {
+                if (supplierHave.Id == 0)
+                    supplierHave.ExerciceId = Exercice.Id;
                 var message = await MiteNiaGestionService.SaveSupplierHaveAsync(supplierHave);
                 if (message.IsOperationSuccess && null != message.List)
                     return message.List.FirstOrDefault();
@@ -2444,6 +2460,8 @@ namespace MiteNia.WPF.Gestion
         {
             try
             {
+                if (supplierInvoice.Id == 0)
+                    supplierInvoice.ExerciceId = Exercice.Id;
                 var message = await MiteNiaGestionService.SaveSupplierInvoiceAsync(supplierInvoice);
                 if (message.IsOperationSuccess && null != message.List)
                     return message.List.FirstOrDefault();
@@ -2462,6 +2480,8 @@ namespace MiteNia.WPF.Gestion
         {
             try
             {
+                if (supplierOrder.Id == 0)
+                    supplierOrder.ExerciceId = Exercice.Id;
                 var message = await MiteNiaGestionService.SaveSupplierOrderAsync(supplierOrder);
                 if (message.IsOperationSuccess && null != message.List)
                     return message.List.FirstOrDefault();
@@ -2480,6 +2500,8 @@ namespace MiteNia.WPF.Gestion
         {
             try
             {
+                if (supplierPayment.Id == 0)
+                    supplierPayment.ExerciceId = Exercice.Id;
                 var message = await MiteNiaGestionService.SaveSupplierPaymentAsync(supplierPayment);
                 if (message.IsOperationSuccess && null != message.List)
                     return message.List.FirstOrDefault();

@@ -136,6 +136,7 @@ namespace MiteNia.Tests
             have.IsValidated = true;
             Ok(await s.SaveSupplierHaveAsync(have));
             GestionContext.Current.Company = f.Company;
+            GestionContext.Current.Exercice = f.Exercice;
             GestionContext.Items["Purchases.SelectedInvoice"] = Ok(await s.GetSupplierInvoicesAsync(invoice.Id));
             var payment = new SupplierPaymentViewModel { CloseAction = () => { } };
             await GestionDatabase.LoadScreenAsync(payment, nameof(payment.Items), () => payment.Items.Count == 2);

@@ -158,10 +158,11 @@ namespace MiteNia.Tests
             var supplierPayment = await Supplier(new PaymentItem { ItemTypeId = ItemsEnum.SupplierOrder, ItemId = order.Id, Amount = 10 });
 
             GestionContext.Current.Company = f.Company;
+            GestionContext.Current.Exercice = f.Exercice;
             GestionContext.Items["Sales.SelectedCustomerInvoice"] = invoice;
             var payment = new CustomerPaymentViewModel { CloseAction = () => { } };
             await GestionDatabase.LoadScreenAsync(payment, nameof(payment.Items), () => payment.Items.Count == 2);
-            // saved as the screen's Save saves it (its void form ends in a message box): the ticked lines, no year
+            // saved as the screen's Save saves it (its void form ends in a message box): the ticked lines
             var pay = await GestionContext.Current.SaveCustomerPaymentAsync(new CustomerPayment
             {
                 CustomerId = f.Customer.Id, Date = DateTime.Today, Amount = payment.Amount, PaymentModeId = 1,
@@ -176,6 +177,25 @@ namespace MiteNia.Tests
             Assert.False(Ok(await s.GetCustomerHavesAsync(have.Id)).Status);
             Assert.True(Ok(await s.GetSupplierOrdersAsync(order.Id)).Status);
             Assert.Single((await s.GetPaymentItemsAsync(supplierPayment, ItemsEnum.SupplierOrder)).List);
+        }
+
+        [Fact]
+        public async Task An_invoice_made_on_its_screen_takes_the_current_year_so_the_sales_list_finds_it_and_the_next_gets_the_next_number()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "sales6");
+            GestionContext.Current.Company = f.Company;
+            GestionContext.Current.Exercice = f.Exercice;
+            var screen = new CustomerInvoiceViewModel();
+            await GestionDatabase.LoadScreenAsync(screen, nameof(screen.OtherExpenseList), () => screen.OtherExpenseList != null);
+            screen.Customer = f.Customer;
+            screen.CustomerId = f.Customer.Id;
+            screen.ItemsList.Add(new CustomerInvoiceItemViewModel(new CustomerInvoiceItem { Product = f.ProductB, ProductId = f.ProductB.Id, Quantity = 1 }, f.Customer.Id));
+            await GestionDatabase.ScreenSaveAsync(screen.Save);
+            // the next invoice of the year, made as a transfer makes it, with the source's year
+            var next = Ok(await f.Service.SaveCustomerInvoiceAsync(new CustomerInvoice { CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today }));
+            Assert.NotEqual(screen.Number, next.Number);
+            var list = await GestionContext.Current.GetCustomerInvoicesAsync(customerId: f.Customer.Id, exerciceId: GestionContext.Current.Exercice.Id);
+            Assert.Equal(new[] { next.Number, screen.Number }, list.List.Select(i => i.Number));
         }
 
         [Fact]
