@@ -147,12 +147,11 @@ namespace MiteNia.Gestion.Service
                 quotationOrderNew.UserId = userId;
                 await AddAudit("Transfer", quotationOrderOld, quotationOrderNew);
 
-                // Orders return a third element, the IsProgramed flag as text, which is always
-                // "False" here.
+                // As for the other targets, the last element is the new order's id, which the
+                // screen opens.
                 return new List<string>() {
                     $"La demande de prix N° {quotationInvoice.Number} est bien transferé en commande N° {order.Number}",
                     $"{order.Id}",
-                    $"{order.IsProgramed}",
                 };
             }
             else if (target == Data.Enum.ItemsEnum.GoodDelivery)

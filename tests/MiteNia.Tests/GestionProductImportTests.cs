@@ -52,7 +52,7 @@ namespace MiteNia.Tests
         }
 
         [Fact]
-        public async Task An_imported_sub_customer_takes_the_customer_of_that_exact_name_as_its_parent()
+        public async Task An_imported_sub_customer_takes_the_customer_of_that_exact_name_as_its_parent_and_is_saved_in_its_folder()
         {
             var f = await GestionTradeFolder.CreateAsync(_db, "import2");
             var ctx = GestionContext.Current;
@@ -74,6 +74,14 @@ namespace MiteNia.Tests
             await ExcelHelper.CheckParentDataAsync(result);
             Assert.Empty(result.Errors);
             Assert.Equal("Omega", result.List.Single().Parent.Name);
+
+            // saved as the import saves it: the folder's customers under 'Omega' hold it
+            foreach (var customer in result.List)
+            {
+                customer.ParentId = ((Customer)customer.Parent).Id;
+                await ctx.SaveCustomerAsync(customer);
+            }
+            Assert.Equal("Omega Rabat", (await ctx.GetCustomersAsync(parentId: result.List.Single().ParentId)).List.Single().Name);
         }
     }
 }

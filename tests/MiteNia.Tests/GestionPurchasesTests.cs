@@ -183,6 +183,32 @@ namespace MiteNia.Tests
         }
 
         [Fact]
+        public async Task An_advance_covering_a_whole_supplier_invoice_can_be_lowered_on_its_screen()
+        {
+            var f = await GestionTradeFolder.CreateAsync(_db, "buy7");
+            var s = f.Service;
+            var invoice = Ok(await s.SaveSupplierInvoiceAsync(new SupplierInvoice { SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = 100, TTC = 120 }));
+            GestionContext.Current.Company = f.Company;
+            GestionContext.Current.Exercice = f.Exercice;
+            GestionContext.Items["Purchases.SelectedInvoice"] = Ok(await s.GetSupplierInvoicesAsync(invoice.Id));
+            var screen = new SupplierAdvanceViewModel { CloseAction = () => { } };
+            screen.Initialize(null);
+            screen.PaymentModeId = 1;
+            screen.Value = 120;
+            await GestionDatabase.ScreenSaveAsync(screen.Save);
+            Assert.Equal(120, Ok(await s.GetSupplierInvoicesAsync(invoice.Id)).AdvancePayment);
+
+            // reopened from the purchases list and lowered to 50
+            var advance = Ok(await s.GetSupplierAdvancesAsync(invoiceId: invoice.Id));
+            screen = new SupplierAdvanceViewModel(advance) { CloseAction = () => { } };
+            screen.Initialize(null);
+            screen.Value = 50;
+            await GestionDatabase.ScreenSaveAsync(screen.Save);
+            Assert.Equal(50, Ok(await s.GetSupplierAdvancesAsync(invoiceId: invoice.Id)).Value);
+            Assert.Equal(50, Ok(await s.GetSupplierInvoicesAsync(invoice.Id)).AdvancePayment);
+        }
+
+        [Fact]
         public async Task A_new_supplier_payment_offers_the_suppliers_validated_unpaid_invoices_and_credit_notes()
         {
             var f = await GestionTradeFolder.CreateAsync(_db, "buy4");

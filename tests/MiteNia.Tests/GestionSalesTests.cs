@@ -55,7 +55,7 @@ namespace MiteNia.Tests
             Assert.Equal(2, (await s.GetQuotationItemsAsync(quotationId: q.Id)).List.Count);
 
             var toOrder = await s.Transfer(q.Id, ItemsEnum.Quotation, ItemsEnum.CustomerOrder, 1);
-            int orderId = int.Parse(toOrder[1]);
+            int orderId = int.Parse(toOrder.Last()); // the entry the quotation screen opens
             Assert.True(Ok(await s.GetQuotationsAsync(q.Id)).IsTransferred);
             var order = Ok(await s.GetCustomerOrdersAsync(orderId));
             Assert.Equal(q.Id, order.QuotationId);

@@ -527,6 +527,7 @@ namespace MiteNia.WPF.Gestion.Helper
                             new Customer();
 
                         third.Date = DateTime.Today;
+                        third.CompanyId = AppContext.Current.Company.Id;
                         third.Number = row[1] as string;
                         third.Name = row[2] as string;
                         third.Phone = row[5] as string;

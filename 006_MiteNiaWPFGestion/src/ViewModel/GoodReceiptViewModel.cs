@@ -249,6 +249,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
         protected override async void Validate(object name)
         {
+            var saved = false;
             try
             {
                 bool validate = name as string == "Validate";
@@ -262,6 +263,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     // The saved receipt returned by the service replaces the local one. Anything
                     // read from _goodreceipt afterwards reflects the server state.
                     _goodreceipt = await AppContext.Current.SaveGoodReceiptAsync(_goodreceipt);
+                    saved = true;
                     LoadAuditAsync();
                     HasChanged = false;
 
@@ -288,11 +290,10 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             finally
             {
-                // The finally block always runs, so IsValidated ends up as the opposite of the
-                // requested action even after a successful save. Validating leaves IsValidated
-                // false, and unvalidating leaves it true. Any change here alters what the Validate
-                // and Unvalidate commands show after a call.
-                IsValidated = name as string != "Validate";
+                // A save failure leaves the flag at its value from before the attempt; once saved,
+                // the server result stands.
+                if (!saved)
+                    IsValidated = name as string != "Validate";
                 HasChanged = false;
             }
             EndLoading();

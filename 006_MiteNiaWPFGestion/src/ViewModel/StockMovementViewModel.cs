@@ -510,7 +510,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     EndLoading();
                     return;
                 }
-                if (TypeId == MovementTypeEnum.Internal && SourceId == null)
+                if (TypeId == MovementTypeEnum.Out && SourceId == null)
                 {
                     Utility.AlerteWarnings("Il faut choisi l'entrepôt de sortie svp !!!");
                     EndLoading();

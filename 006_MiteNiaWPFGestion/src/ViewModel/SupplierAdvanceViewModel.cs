@@ -24,7 +24,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
         /// <summary>
         /// Amount already counted in the document's advance total before this edit. Save adds it
-        /// back to the order's cap and subtracts it before adding the new amount, so re-saving 100
+        /// back to the document's cap and subtracts it before adding the new amount, so re-saving 100
         /// as 150 moves the total by 50, not 150.
         /// </summary>
         private double? oldValue;
@@ -342,6 +342,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
         public SupplierAdvanceViewModel(SupplierAdvance supplieradvance)
         {
             _supplieradvance = supplieradvance;
+            oldValue = supplieradvance.Value;
         }
         public override object Initialize(Dictionary<string, object> items)
         {
@@ -450,7 +451,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 {
                     // Invoice is checked before the receipt here, while the display properties
                     // check the receipt first.
-                    double maxValue = _supplieradvance.Invoice.TTC - _supplieradvance.Invoice.AdvancePayment;
+                    double maxValue = _supplieradvance.Invoice.TTC - _supplieradvance.Invoice.AdvancePayment + (oldValue ?? 0);
                     if (maxValue < _supplieradvance.Value)
                     {
                         Utility.AlerteWarnings($"Le montant maximal que vous pouvez saisir est  {maxValue}");
@@ -461,7 +462,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 }
                 else if (_supplieradvance.ReceiptId != null)
                 {
-                    double maxValue = _supplieradvance.Receipt.TTC - _supplieradvance.Receipt.AdvancePayment;
+                    double maxValue = _supplieradvance.Receipt.TTC - _supplieradvance.Receipt.AdvancePayment + (oldValue ?? 0);
                     if (maxValue < _supplieradvance.Value)
                     {
                         Utility.AlerteWarnings($"Le montant maximal que vous pouvez saisir est  {maxValue}");

@@ -473,6 +473,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
         protected async override void Validate(Object name)
         {
             var IsValidate = name as string == "Validate";
+            var saved = false;
 
             try
             {
@@ -503,6 +504,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     // flag.
                     IsValidated = IsValidate;
                     _supplierinvoice = await AppContext.Current.SaveSupplierInvoiceAsync(_supplierinvoice);
+                    saved = true;
                     LoadAuditAsync();
                     HasChanged = false;
                     SPropertyInstanceManager<EventDispatcher<SupplierInvoice>>.Instance.Dispatch(SupplierInvoice, EventAction.Updated);
@@ -552,11 +554,10 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             finally
             {
-                // The finally block runs after success and every failure, so after a successful
-                // validate this sets IsValidated back to false, and after a successful unvalidate
-                // back to true; the saved invoice returned by the service is what reflects the
-                // real state.
-                IsValidated = IsValidate ? false : true;
+                // A save failure leaves the flag at its value from before the attempt; once saved,
+                // the saved invoice returned by the service reflects the real state.
+                if (!saved)
+                    IsValidated = IsValidate ? false : true;
                 HasChanged = false;
             }
 
