@@ -42,8 +42,9 @@ namespace MiteNia.Paie.Service
                 number = reference + ((++counter.Current)).ToString("0000");
                 var emloyees = await _miteNiaPaieDalService.Instance.GetEmployeesAsync(number, companyId);
                 // A null result from the lookup counts as "not taken"; the search also finds numbers
-                // that only contain this one, so only an equal number counts.
-                exists = emloyees?.Any(e => e.Number == number) == true;
+                // that only contain this one, so only an equal number (in any letter case, as the
+                // database compares) counts.
+                exists = emloyees?.Any(e => string.Equals(e.Number, number, StringComparison.OrdinalIgnoreCase)) == true;
             }
 
             reference = number;
@@ -84,7 +85,7 @@ namespace MiteNia.Paie.Service
                     }
                     else
                     {
-                        old = (await _miteNiaPaieDalService.Instance.GetEmployeesAsync(employee.Number, employee.CompanyId)).FirstOrDefault(e => e.Number == employee.Number);
+                        old = (await _miteNiaPaieDalService.Instance.GetEmployeesAsync(employee.Number, employee.CompanyId)).FirstOrDefault(e => string.Equals(e.Number, employee.Number, StringComparison.OrdinalIgnoreCase));
                         // Any Id sent by the caller is replaced, so only the number lookup decides
                         // whether this is an update.
                         employee.Id = old?.Id ?? Guid.Empty;

@@ -171,7 +171,7 @@ namespace MiteNia.Paie.Service
 
             foreach (var c_employee in bulletinCreation.CreationEmployees)
             {
-                var employee = (await _miteNiaPaieDalService.Instance.GetEmployeesAsync(keyWords: c_employee.EmployeeNumber, companyId: bulletinCreation.CompanyId)).FirstOrDefault(e => e.Number == c_employee.EmployeeNumber);
+                var employee = (await _miteNiaPaieDalService.Instance.GetEmployeesAsync(keyWords: c_employee.EmployeeNumber, companyId: bulletinCreation.CompanyId)).FirstOrDefault(e => string.Equals(e.Number, c_employee.EmployeeNumber, StringComparison.OrdinalIgnoreCase));
                 if (employee == null)
                 {
                     continue;

@@ -232,7 +232,7 @@ namespace MiteNia.Tests
                 StartDate = new DateTime(2043, 5, 1), EndDate = new DateTime(2043, 5, 31), BulletinModeCreation = BulletinModeCreationEnum.Excel,
                 CreationEmployees = new List<BulletinCreationEmployee>
                 {
-                    new BulletinCreationEmployee { EmployeeNumber = f.Staff[1].Number, NumberOfDays = 22, AdditionalHours25 = 6, Indemnites = new Dictionary<Guid, double> { [fixedOne.Id] = 300, [share.Id] = 0 } },
+                    new BulletinCreationEmployee { EmployeeNumber = f.Staff[1].Number.ToLowerInvariant(), NumberOfDays = 22, AdditionalHours25 = 6, Indemnites = new Dictionary<Guid, double> { [fixedOne.Id] = 300, [share.Id] = 0 } },
                     new BulletinCreationEmployee { EmployeeNumber = "NOBODY", NumberOfDays = 26 }
                 }
             }));

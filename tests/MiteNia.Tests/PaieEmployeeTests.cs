@@ -65,11 +65,20 @@ namespace MiteNia.Tests
                 new Employee { CompanyId = company.Id, FirstName = "Karim", LastName = "Tazi", BaseSalary = 5000, ImportHolidaysBalance = 4.5 },
                 new Employee { CompanyId = company.Id, Number = "M-77", FirstName = "Leila", LastName = "Fassi", BaseSalary = 7000 },
                 // a number held by nobody, though contained in M-77, is a new employee
-                new Employee { CompanyId = company.Id, Number = "M-7", FirstName = "Youssef", LastName = "Amrani", BaseSalary = 4000 }
+                new Employee { CompanyId = company.Id, Number = "M-7", FirstName = "Youssef", LastName = "Amrani", BaseSalary = 4000 },
+                // M-77 in other letters, as the database compares numbers, updates it
+                new Employee { CompanyId = company.Id, Number = "m-77", FirstName = "Leila", LastName = "Fassi", BaseSalary = 7200 }
             }, year.Id));
             var all = Ok(await s.GetEmployeesAsync(null, company.Id));
-            Assert.Equal(new[] { "EMP-0001", "EMP-0002", "M-7", "M-77" }, all.Select(e => e.Number).OrderBy(n => n, StringComparer.Ordinal));
+            Assert.Equal(new[] { "EMP-0001", "EMP-0002", "M-7", "m-77" }, all.Select(e => e.Number).OrderBy(n => n, StringComparer.Ordinal));
             Assert.Equal(3500, all.Single(e => e.Id == known.Id).BaseSalary);
+            Assert.Equal(7200, all.Single(e => e.FirstName == "Leila").BaseSalary);
+
+            // a number typed in other letters is taken: the next blank-numbered employee passes it
+            Ok(await s.SaveEmployeeAsync(new Employee { CompanyId = company.Id, Number = "emp-0003", FirstName = "Sara", LastName = "Idrissi", BaseSalary = 3000 }));
+            var next = new Employee { CompanyId = company.Id, FirstName = "Omar", LastName = "Bennani", BaseSalary = 3000 };
+            Ok(await s.SaveEmployeeAsync(next));
+            Assert.Equal("EMP-0004", next.Number);
             var karim = all.Single(e => e.FirstName == "Karim");
             Assert.Equal(4.5, Ok(await s.GetEmployeeExerciceHolidaysAsync(year.Id, karim.Id)).Single().LastYearHave);
         }

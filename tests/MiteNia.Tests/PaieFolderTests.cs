@@ -59,7 +59,7 @@ namespace MiteNia.Tests
             Assert.Contains(holidays, h => h.StartDate == new DateTime(2026, 1, 1));
             Assert.Equal(holidays.Count, Ok(await s.GetDefaultHolidaysListAsync(company.Id)).Count);
 
-            // a period or a year saved as current is the company's only current one
+            // a period saved as current is its year's only current one, a year the company's
             var april = periods.Single(p => p.Months == MonthsEnum.April);
             april.IsCurrent = true;
             Ok(await s.SaveCompanyExercicePeriodAsync(april));
@@ -67,6 +67,11 @@ namespace MiteNia.Tests
             var next = new CompanyExercice { CompanyId = company.Id, StartDate = new DateTime(2027, 1, 1), EndDate = new DateTime(2027, 12, 31), IsCurrent = true };
             Ok(await s.SaveCompanyExerciceAsync(next));
             Assert.Equal(next.Id, Ok(await s.GetCompanyExercicesAsync(company.Id, true)).Single().Id);
+            var may = periods.Single(p => p.Months == MonthsEnum.May);
+            may.IsCurrent = true;
+            Ok(await s.SaveCompanyExercicePeriodAsync(may));
+            Assert.Equal(may.Id, Ok(await s.GetCompanyExercicePeriodsAsync(year.Id, true)).Single().Id);
+            Assert.Equal(MonthsEnum.January, Ok(await s.GetCompanyExercicePeriodsAsync(next.Id, true)).Single().Months);
             year.IsCurrent = true;
             Ok(await s.SaveCompanyExerciceAsync(year));
             Assert.Equal(year.Id, Ok(await s.GetCompanyExercicesAsync(company.Id, true)).Single().Id);

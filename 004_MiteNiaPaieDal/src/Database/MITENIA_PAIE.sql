@@ -715,9 +715,8 @@ BEGIN
         t.Months = Months,
         t.IsCurrent = IsCurrent
     WHERE t.Id = Id;
-    -- A company has one current period: saving one as current clears the flag on the others.
-    UPDATE smp_company_exercice_period t JOIN smp_company_exercice e ON e.Id = t.ExerciceId SET t.IsCurrent = 0
-    WHERE IsCurrent AND t.Id <> Id AND e.CompanyId = (SELECT x.CompanyId FROM smp_company_exercice x WHERE x.Id = ExerciceId);
+    -- A fiscal year has one current period: saving one as current clears the flag on the year's others.
+    UPDATE smp_company_exercice_period t SET t.IsCurrent = 0 WHERE IsCurrent AND t.Id <> Id AND t.ExerciceId = ExerciceId;
 END$$
 DELIMITER ;
 

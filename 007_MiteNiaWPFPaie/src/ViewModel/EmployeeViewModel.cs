@@ -1166,10 +1166,10 @@ namespace MiteNia.WPF.Paie.ViewModel
                     if (result)
                     {
                         // After a successful delete the tab is closed and the list screen is told
-                        // through the callback; Callback must have been supplied in Initialize.
+                        // through the employee events, as a save tells it.
                         AppContext.AppViewModel.SelectedTab.Close(true);
 
-                        callback(null);
+                        SPropertyInstanceManager<EmployeeEventDispatcher>.Instance.Dispatch(_employee, EventAction.Deleted);
                         Utility.AlerteSuccess("L'opération a bien réussi");
                     }
                 }
