@@ -166,9 +166,9 @@ namespace MiteNia.Gestion.Service
                                 await _miteNiaGestionDalService.Instance.CreatePaymentItemAsync(Assembler.Assembler.ToPaymentItemDao(item));
                                 // Passing true sets Status on the linked invoice or
                                 // credit note. DeleteCustomerPaymentAsync passes false for the
-                                // same items. The exercice falls back to 0 when the payment has
-                                // none.
-                                await UpdateItemStatusAsync(item, customerPayment.ExerciceId.GetValueOrDefault(), true);
+                                // same items. Exercice 0 looks the item up by its id alone, as the
+                                // delete does: a payment may settle an earlier year's document.
+                                await UpdateItemStatusAsync(item, 0, true);
                             }
                         }
                         // Complete is the last statement in the scope, so it runs only if every

@@ -60,8 +60,9 @@ namespace MiteNia.Gestion.Service
                                 await _miteNiaGestionDalService.Instance.CreatePaymentItemAsync(Assembler.Assembler.ToPaymentItemDao(item));
                                 // The linked invoice or order is marked as paid within the same
                                 // scope, so an item row never exists without its status change.
-                                // When ExerciceId is null, zero is passed.
-                                await UpdateItemStatusAsync(item, supplierPayment.ExerciceId ?? 0, true);
+                                // Zero looks the item up by its id alone, as the delete does: a
+                                // payment may settle an earlier year's document.
+                                await UpdateItemStatusAsync(item, 0, true);
                             }
                         }
 

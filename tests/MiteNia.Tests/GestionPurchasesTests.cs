@@ -130,13 +130,14 @@ namespace MiteNia.Tests
             Assert.False(string.IsNullOrEmpty(have.Number));
             Assert.Single((await s.GetSupplierHavesAsync(invoiceId: invoice.Id)).List);
 
-            // an advance on the invoice; the payment screen opened on it takes it with its validated credit note
+            // an advance on the invoice; the payment screen opened on it in the next year takes it with its validated credit note
             var adv = Ok(await s.SaveSupplierAdvanceAsync(new SupplierAdvance { SupplierId = f.Supplier.Id, InvoiceId = invoice.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, Value = 40, PaymentModeId = 1 }));
             Assert.Single((await s.GetSupplierAdvancesAsync(invoiceId: invoice.Id)).List);
             have.IsValidated = true;
             Ok(await s.SaveSupplierHaveAsync(have));
             GestionContext.Current.Company = f.Company;
-            GestionContext.Current.Exercice = f.Exercice;
+            GestionContext.Current.Exercice = Ok(await s.SaveCompanyExerciceAsync(new CompanyExercice
+            { CompanyId = f.Company.Id, StartDate = f.Exercice.StartDate.AddYears(1), EndDate = f.Exercice.EndDate.AddYears(1) }));
             GestionContext.Items["Purchases.SelectedInvoice"] = Ok(await s.GetSupplierInvoicesAsync(invoice.Id));
             var payment = new SupplierPaymentViewModel { CloseAction = () => { } };
             await GestionDatabase.LoadScreenAsync(payment, nameof(payment.Items), () => payment.Items.Count == 2);
