@@ -89,6 +89,8 @@ namespace MiteNia.Gestion.Service
                             // undo the whole save.
                             if (!smInvoiceItem.IsOperationSuccess) throw new OperationCanceledException(smInvoiceItem.ErrorMessage);
                         }
+                        // Each line renewed the stored Etag; the invoice handed back carries the last.
+                        supplierInvoice.Etag = (await _miteNiaGestionDalService.Instance.GetSupplierInvoicesAsync(supplierInvoice.Id)).List[0].Etag;
                     }
                     // Stock moves only when the validation flag actually changed on an existing
                     // invoice that has no receipt; for a new invoice, or one linked to a receipt,

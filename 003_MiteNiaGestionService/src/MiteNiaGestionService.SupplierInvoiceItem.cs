@@ -35,8 +35,9 @@ namespace MiteNia.Gestion.Service
                     await RenewSupplierInvoiceEtagAsync(supplierInvoiceItem.InvoiceId);
                 }
 
+                // A new line takes its generated Id, so the invoice's next save updates it.
                 if (supplierInvoiceItem.Id == 0)
-                    await _miteNiaGestionDalService.Instance.CreateSupplierInvoiceItemAsync(item);
+                    supplierInvoiceItem.Id = (await _miteNiaGestionDalService.Instance.CreateSupplierInvoiceItemAsync(item)).Id;
                 else
                 {
                     // The stored line is read before the update so the audit holds the prior
@@ -46,7 +47,7 @@ namespace MiteNia.Gestion.Service
                 }
 
                 // The request object, not a fresh read, is audited as the new value.
-                await AddAudit(supplierInvoiceItem.Id == 0 ? "Add" : "Update", Old, supplierInvoiceItem);
+                await AddAudit(Old == null ? "Add" : "Update", Old, supplierInvoiceItem);
             }
             catch (Exception exception)
             {

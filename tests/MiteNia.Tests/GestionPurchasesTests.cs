@@ -111,7 +111,7 @@ namespace MiteNia.Tests
                 SupplierId = f.Supplier.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = 250,
                 Items = new() { new SupplierInvoiceItem { ProductId = f.ProductA.Id, Quantity = 5, WithoutTaxUnitPrice = 50, WithoutTaxAmount = 250 } }
             }));
-            direct = Ok(await s.GetSupplierInvoicesAsync(direct.Id));
+            // the invoice handed back, lines and all, is saved again as validated
             direct.IsValidated = true;
             direct = Ok(await s.SaveSupplierInvoiceAsync(direct));
             Assert.Equal(15, (await f.ReloadAsync(f.ProductA)).Stock);

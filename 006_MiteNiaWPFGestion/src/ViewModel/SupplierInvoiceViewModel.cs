@@ -602,6 +602,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     {
                         await AppContext.Current.DeleteSupplierInvoiceItemAsync(item.Id);
                     }
+                    // Each delete renewed the stored Etag; the screen keeps it for its next save.
+                    _supplierinvoice.Etag = (await AppContext.Current.GetSupplierInvoicesAsync(Id)).List[0].Etag;
                 }
 
                 // The deadline record is attached to the invoice Id after the save, so a new
