@@ -158,6 +158,19 @@ namespace MiteNia.Tests
             Assert.Equal(1680, stats.Single(i => i.Type == "Social" && i.Designation == "CIMR").Value);
         }
         [Fact]
+        public async Task A_bank_used_by_an_employee_and_an_employee_with_a_payslip_are_refused_on_delete_and_stay()
+        {
+            var s = _db.Service;
+            var f = await MarchPayslipsAsync(2050);
+            var bank = Ok(await s.SaveBankAsync(new Bank { Alias = "E2050", Name = "Employee bank 2050" })).Single();
+            f.Staff[1].BankId = bank.Id;
+            Ok(await s.SaveEmployeeAsync(f.Staff[1]));
+            Assert.False((await s.DeleteBankAsync(bank.Id)).IsOperationSuccess);
+            Assert.Contains(Ok(await s.GetBanksAsync()), b => b.Id == bank.Id);
+            Assert.False((await s.DeleteEmployeeAsync(f.Staff[0].Id)).IsOperationSuccess);
+            Assert.Equal(2, Ok(await s.GetEmployeesAsync(null, f.Company.Id)).Count);
+        }
+        [Fact]
         public async Task The_income_tax_statement_answers_as_the_first_call_of_a_new_service()
         {
             Assert.Empty(Ok(await new MiteNiaPaieService().GetIncomeTaxStateAsync(null, null, Guid.NewGuid(), null)));

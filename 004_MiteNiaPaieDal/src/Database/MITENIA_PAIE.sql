@@ -255,12 +255,19 @@ BEGIN
 END$$
 DELIMITER ;
 
+-- Refused while used by companies, company banks, employees or payslip payments (the screens say it is linked).
 DROP PROCEDURE IF EXISTS ps_smp_bank_d;
 DELIMITER $$
 CREATE PROCEDURE ps_smp_bank_d (
     IN Id CHAR(36)
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM smp_company c WHERE c.BankId = Id)
+       OR EXISTS (SELECT 1 FROM smp_company_bank b WHERE b.BankId = Id)
+       OR EXISTS (SELECT 1 FROM smp_employee e WHERE e.BankId = Id)
+       OR EXISTS (SELECT 1 FROM smp_bulletin_payment p WHERE p.BankId = Id) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The bank is still in use';
+    END IF;
     DELETE t FROM smp_ban t WHERE t.Id = Id;
 END$$
 DELIMITER ;
@@ -940,12 +947,16 @@ BEGIN
 END$$
 DELIMITER ;
 
+-- Refused while used by a municipality (the screens say it is linked).
 DROP PROCEDURE IF EXISTS ps_smp_city_d;
 DELIMITER $$
 CREATE PROCEDURE ps_smp_city_d (
     IN Id CHAR(36)
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM smp_municipality m WHERE m.CityId = Id) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The city is still in use';
+    END IF;
     DELETE t FROM smp_city t WHERE t.Id = Id;
 END$$
 DELIMITER ;
@@ -1009,12 +1020,17 @@ BEGIN
 END$$
 DELIMITER ;
 
+-- Refused while used by a company or an employee (the screens say it is linked).
 DROP PROCEDURE IF EXISTS ps_smp_municipality_d;
 DELIMITER $$
 CREATE PROCEDURE ps_smp_municipality_d (
     IN Id CHAR(36)
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM smp_company c WHERE c.MunicipalityId = Id)
+       OR EXISTS (SELECT 1 FROM smp_employee e WHERE e.MunicipalityId = Id) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The municipality is still in use';
+    END IF;
     DELETE t FROM smp_municipality t WHERE t.Id = Id;
 END$$
 DELIMITER ;
@@ -1078,12 +1094,16 @@ BEGIN
 END$$
 DELIMITER ;
 
+-- Refused while used by an employee (the screens say it is linked).
 DROP PROCEDURE IF EXISTS ps_smp_departement_d;
 DELIMITER $$
 CREATE PROCEDURE ps_smp_departement_d (
     IN Id CHAR(36)
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM smp_employee e WHERE e.DepartementId = Id) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The department is still in use';
+    END IF;
     DELETE t FROM smp_departement t WHERE t.Id = Id;
 END$$
 DELIMITER ;
@@ -1147,12 +1167,16 @@ BEGIN
 END$$
 DELIMITER ;
 
+-- Refused while used by an employee (the screens say it is linked).
 DROP PROCEDURE IF EXISTS ps_smp_function_d;
 DELIMITER $$
 CREATE PROCEDURE ps_smp_function_d (
     IN Id CHAR(36)
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM smp_employee e WHERE e.FunctionId = Id) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The function is still in use';
+    END IF;
     DELETE t FROM smp_function t WHERE t.Id = Id;
 END$$
 DELIMITER ;
@@ -1334,12 +1358,16 @@ BEGIN
 END$$
 DELIMITER ;
 
+-- Refused while used by an employee (the screens say it is linked).
 DROP PROCEDURE IF EXISTS ps_smp_employee_tag_d;
 DELIMITER $$
 CREATE PROCEDURE ps_smp_employee_tag_d (
     IN Id CHAR(36)
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM smp_employee_sel_tag x WHERE x.TagId = Id) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The tag is still in use';
+    END IF;
     DELETE t FROM smp_employee_tag t WHERE t.Id = Id;
 END$$
 DELIMITER ;
@@ -2802,12 +2830,16 @@ BEGIN
 END$$
 DELIMITER ;
 
+-- Refused while used by a payslip (the screens say it is linked).
 DROP PROCEDURE IF EXISTS ps_smp_employee_d;
 DELIMITER $$
 CREATE PROCEDURE ps_smp_employee_d (
     IN Id CHAR(36)
 )
 BEGIN
+    IF EXISTS (SELECT 1 FROM smp_employee_bulletin b WHERE b.EmployeeId = Id) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The employee is still in use';
+    END IF;
     DELETE x FROM smp_employee_sel_tag x WHERE x.EmployeeId = Id;
     DELETE e FROM smp_employee e WHERE e.Id = Id;
 END$$
