@@ -543,6 +543,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
             catch (MiteNiaNonSaveException ex)
             {
                 Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
+                // The refused save leaves the flag as it was stored.
+                IsValidated = name as string != "Validate";
                 // "Invalid_Stock_State" is the server's signal that current stock forbids
                 // unvalidating the invoice.
                 if (ex.Message.Equals("Invalid_Stock_State"))
