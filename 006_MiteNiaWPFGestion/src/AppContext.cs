@@ -1958,6 +1958,8 @@ namespace MiteNia.WPF.Gestion
         {
             try
             {
+                if (customerAdvance.Id == 0)
+                    customerAdvance.ExerciceId = Exercice.Id;
                 var message = await MiteNiaGestionService.SaveCustomerAdvanceAsync(customerAdvance);
                 if (message.IsOperationSuccess && null != message.List)
                     return message.List.FirstOrDefault();
@@ -2404,6 +2406,8 @@ namespace MiteNia.WPF.Gestion
         {
             try
             {
+                if (supplierAdvance.Id == 0)
+                    supplierAdvance.ExerciceId = Exercice.Id;
                 var message = await MiteNiaGestionService.SaveSupplierAdvanceAsync(supplierAdvance);
                 if (message.IsOperationSuccess && null != message.List)
                     return message.List.FirstOrDefault();

@@ -198,6 +198,7 @@ namespace MiteNia.Tests
             screen.Value = 120;
             await GestionDatabase.ScreenSaveAsync(screen.Save);
             Assert.Equal(120, Ok(await s.GetSupplierInvoicesAsync(invoice.Id)).AdvancePayment);
+            Assert.Single((await GestionContext.Current.GetSupplierAdvancesAsync(exerciceId: f.Exercice.Id)).List);
 
             // reopened from the purchases list and lowered to 50
             var advance = Ok(await s.GetSupplierAdvancesAsync(invoiceId: invoice.Id));

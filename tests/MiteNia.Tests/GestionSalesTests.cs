@@ -113,9 +113,12 @@ namespace MiteNia.Tests
             var i1 = Ok(await s.SaveCustomerInvoiceAsync(new CustomerInvoice { CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = 100, TTC = 120 }));
             var i2 = Ok(await s.SaveCustomerInvoiceAsync(new CustomerInvoice { CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, WithoutTaxAmount = 50, TTC = 60 }));
             Assert.NotEqual(i1.Number, i2.Number);
-            var adv = Ok(await s.SaveCustomerAdvanceAsync(new CustomerAdvance { CustomerId = f.Customer.Id, InvoiceId = i1.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today, Value = 20, PaymentModeId = 1 }));
+            // saved as its dialog saves it, with no year typed: the sales list's search of the open year finds it
+            GestionContext.Current.Company = f.Company;
+            GestionContext.Current.Exercice = f.Exercice;
+            var adv = await GestionContext.Current.SaveCustomerAdvanceAsync(new CustomerAdvance { CustomerId = f.Customer.Id, InvoiceId = i1.Id, Date = DateTime.Today, Value = 20, PaymentModeId = 1 });
             Assert.False(string.IsNullOrEmpty(adv.Number));
-            Assert.Single((await s.GetCustomerAdvancesAsync(invoiceId: i1.Id)).List);
+            Assert.Single((await GestionContext.Current.GetCustomerAdvancesAsync(invoiceId: i1.Id, exerciceId: f.Exercice.Id)).List);
 
             var pay = Ok(await s.SaveCustomerPaymentAsync(new CustomerPayment
             {
