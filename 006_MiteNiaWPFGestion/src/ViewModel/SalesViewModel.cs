@@ -4,6 +4,7 @@ using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
 using MiteNia.WPF.Gestion.Helper;
 using MiteNia.WPF.Gestion.ViewModel.Enum;
+using MiteNia.WPF.Gestion.Views.Dialog;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -70,7 +71,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             AddCommand = new RelayCommand(op => AppContext.AppViewModel?.OpenCommand?.Execute(TabScreens[(int)SelectedTabItem]),
                 op => TabScreens[(int)SelectedTabItem] != null && _right.Edit && AppContext.Current.GetFeatureRight(TabRights[(int)SelectedTabItem]).Edit);
-            EditCommand = new RelayCommand(Edit, op => SelectedItem != null && TabScreens[(int)SelectedTabItem] != null);
+            EditCommand = new RelayCommand(Edit, op => SelectedItem != null);
             RefreshCommand = new RelayCommand(SearchAsync);
             SearchCommand = new RelayCommand(SearchAsync);
             SelectedTabItem = SalesTabEnum.QUOTATION;
@@ -79,9 +80,25 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
         private void Edit(object obj)
         {
-            // The document is reloaded by its screen, through the same path as the workflow links.
-            var id = SelectedItem.GetType().GetProperty("Id").GetValue(SelectedItem);
-            AppHelper.OpenItem($"{id}", TabItems[(int)SelectedTabItem]);
+            // Advances and payments open in their dialog, as the purchases list's do, and the tab is searched again after.
+            switch (SelectedItem)
+            {
+                case CustomerAdvanceViewModel advance:
+                    ShowModal();
+                    new AdvanceViewDialog(advance).ShowDialog();
+                    break;
+                case CustomerPaymentViewModel payment:
+                    ShowModal();
+                    new PaymentViewDialog(payment).ShowDialog();
+                    break;
+                default:
+                    // The document is reloaded by its screen, through the same path as the workflow links.
+                    var id = SelectedItem.GetType().GetProperty("Id").GetValue(SelectedItem);
+                    AppHelper.OpenItem($"{id}", TabItems[(int)SelectedTabItem]);
+                    return;
+            }
+            SearchAsync(null);
+            HideModal();
         }
 
         private async void SearchAsync(object name)
