@@ -659,7 +659,7 @@ namespace MiteNia.WPF.Paie
                     return true;
                 }
                 else
-                    throw new MiteNiaNonLoadException(message.ErrorMessage);
+                    return false;
             }
             catch (Exception exception)
             {
@@ -2412,7 +2412,7 @@ namespace MiteNia.WPF.Paie
                     return true;
                 }
                 else
-                    throw new MiteNiaNonSaveException(message.ErrorMessage);
+                    return false;
             }
             catch (Exception exception)
             {
