@@ -206,7 +206,7 @@ namespace MiteNia.Paie.Service
                 var functions = await _miteNiaPaieDalService.Instance.GetFunctionsAsync(companyId);
                 Logger.TraceLog(LProjectEnum.PAIE_SERVICE, "Backup:: functions av, adding :" + functions.Count());
                 //---------Employees--
-                var employees = SmartAssembler.ToEmployeesBackupList(await _miteNiaPaieDalService.Instance.GetEmployeesAsync(companyId: companyId));
+                var employees = SmartAssembler.ToEmployeesBackupList(await _miteNiaPaieDalService.Instance.GetEmployeesAsync(companyId: companyId, details: true));
                 Logger.TraceLog(LProjectEnum.PAIE_SERVICE, "Backup:: employes av, adding :" + employees.Count());
                 await LoadEmployeeLoanAsyn(employees);
                 //---------BONUS-------

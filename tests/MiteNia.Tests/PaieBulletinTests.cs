@@ -187,6 +187,9 @@ namespace MiteNia.Tests
             slip.Cnss = new BulletinCnss { AmoWage = 203.4 };
             Ok(await s.SaveEmployeeBulletinAsync(slip));
             Ok(await s.SaveLoanListAsync(new List<Loan> { new Loan { EmployeeId = f.Staff[1].Id, Date = new DateTime(2042, 1, 5), Amount = 900, TypeId = LoanEnum.Advance } }));
+            var tag = Ok(await s.SaveEmployeeTagAsync(new EmployeeTag { Name = "Tag 2042" })).Single();
+            f.Staff[0].Tags = new[] { tag.Id };
+            Ok(await s.SaveEmployeeAsync(f.Staff[0]));
             // The year's savings go in beside its periods, within the restore's one transaction.
             Ok(await s.SaveExerciceSavingAsync(new ExerciceSaving { ExerciceId = f.Year.Id, FirstName = "Sara", LastName = "Chraibi", PlanNumber = "P-42", PaidContributionAmount = 6000 }));
 
@@ -207,6 +210,7 @@ namespace MiteNia.Tests
             Assert.Equal(7000, slips.Single(b => b.Id == slip.Id).NetSalary);
             Assert.Equal(203.4, Ok(await s.GetBulletinCnsssAsync(f.March.Id)).Single(c => c.BulletinId == slip.Id).AmoWage);
             Assert.Equal(900, Ok(await s.GetLoansAsync(null, f.Staff[1].Id, null, null)).Single().Amount);
+            Assert.Equal(new[] { tag.Id }, Ok(await s.GetEmployeesAsync(null, f.Company.Id, details: true)).Single(e => e.Id == f.Staff[0].Id).Tags);
         }
         [Fact]
         public async Task New_payslips_keep_the_fixed_indemnities_of_the_last_one_and_an_import_skips_unknown_numbers()
