@@ -202,7 +202,7 @@ namespace MiteNia.Tests
         }
 
         [Fact]
-        public async Task Invoice_with_taxes_expenses_deadline_credit_note_and_sales_states()
+        public async Task Invoice_with_taxes_expenses_own_advances_deadline_credit_note_and_sales_states()
         {
             var f = await GestionTradeFolder.CreateAsync(_db, "sales3");
             var s = f.Service;
@@ -216,11 +216,17 @@ namespace MiteNia.Tests
                 Taxes = new() { new CustomerInvoiceOtherTaxe { TaxeId = tax.Id, Value = 1 } },
                 Expenses = new() { new CustomerInvoiceOtherExpense { OtherId = expense.Id, Value = 10, WithoutTaxAmount = 10, Amount = 10 } }
             }));
+            // an advance on the invoice, another on an order: the screen of the invoice, which has no order or delivery, lists its own only
+            var own = Ok(await s.SaveCustomerAdvanceAsync(new CustomerAdvance { CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, InvoiceId = invoice.Id, Date = DateTime.Today, Value = 90, PaymentModeId = 1 }));
+            var order = Ok(await s.SaveCustomerOrderAsync(new CustomerOrder { CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today }));
+            Ok(await s.SaveCustomerAdvanceAsync(new CustomerAdvance { CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, OrderId = order.Id, Date = DateTime.Today, Value = 50, PaymentModeId = 1 }));
             // the invoice screen loads the invoice's own other tax
             GestionContext.Current.Company = f.Company;
             GestionContext.Current.Exercice = f.Exercice;
             var screen = new CustomerInvoiceViewModel(Ok(await s.GetCustomerInvoicesAsync(invoice.Id)));
-            await screen.LoadItemsAsync();
+            await GestionDatabase.LoadScreenAsync(screen, nameof(screen.PaymentLines), () => screen.PaymentLines != null, () => _ = screen.LoadItemsAsync());
+            await Task.Delay(200); // the lines are added just after the list is set
+            Assert.Equal(own.Number, screen.PaymentLines.Single().Number);
             Assert.Equal(tax.Id, screen.TaxeList.Single().TaxeId);
             Assert.Equal(10, (await s.GetCustomerInvoiceOtherExpensesAsync(invoice.Id)).List.Single().Value);
             Ok(await s.SavePaymentDeadlineAsync(new PaymentDeadline { InvoiceId = invoice.Id, NatureMarchandise = "tools", DelaiPaiementSecteurActivite = 60 }));

@@ -829,8 +829,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
         /// </summary>
         private async void LoadPaymentLinesAsync()
         {
-            var listadvances = (await AppContext.Current.GetCustomerAdvancesAsync(orderId: OrderId))?.List ?? new List<CustomerAdvance>();
-            listadvances.AddRange((await AppContext.Current.GetCustomerAdvancesAsync(deliveryId: DeliveryId))?.List ?? new List<CustomerAdvance>());
+            var listadvances = OrderId > 0 ? (await AppContext.Current.GetCustomerAdvancesAsync(orderId: OrderId))?.List ?? new List<CustomerAdvance>() : new List<CustomerAdvance>();
+            if (DeliveryId > 0) listadvances.AddRange((await AppContext.Current.GetCustomerAdvancesAsync(deliveryId: DeliveryId))?.List ?? new List<CustomerAdvance>());
             listadvances.AddRange((await AppContext.Current.GetCustomerAdvancesAsync(invoiceId: Id))?.List ?? new List<CustomerAdvance>());
 
             PaymentLines = new ObservableCollection<PaymentLineModel>();
