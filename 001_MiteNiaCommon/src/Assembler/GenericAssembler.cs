@@ -70,9 +70,9 @@ namespace MiteNia.Common.Assembler
                             if (prop.PropertyType.IsNullableEnum() && prop.GetValue(objSource) != null)
                             {
                                 var enumValue = prop.GetValue(objSource).ToString();
-                                // Looks the enum type up by the source name, so a renamed property
-                                // leaves ps null and the exception is swallowed below.
-                                var ps = targetProperties.Where(p => p.Name == prop.Name).FirstOrDefault();
+                                // Takes the enum type from the matched target property, so a
+                                // renamed property is handled as well.
+                                var ps = _targetProperty;
                                 var ut = Nullable.GetUnderlyingType(ps.PropertyType) ?? ps.PropertyType;
                                 _targetProperty.SetValue(model, Enum.Parse(ut, enumValue));
                             }
@@ -158,7 +158,7 @@ namespace MiteNia.Common.Assembler
                             if (prop.PropertyType.IsNullableEnum() && prop.GetValue(objSource) != null)
                             {
                                 var enumValue = prop.GetValue(objSource).ToString();
-                                var ps = targetProperties.Where(p => p.Name == prop.Name).FirstOrDefault();
+                                var ps = _targetProperty;
                                 var ut = Nullable.GetUnderlyingType(ps.PropertyType) ?? ps.PropertyType;
                                 _targetProperty.SetValue(model, Enum.Parse(ut, enumValue));
                             }
