@@ -12,6 +12,7 @@ namespace MiteNia.Common.Cache
     public class CacheManager
     {
         private static ICacheManager<Dictionary<string, object>> _cacheStore;
+        private static readonly object _itemLock = new object();
         public static ICacheManager<Dictionary<string, object>> CacheStore
         {
             get
@@ -35,12 +36,15 @@ namespace MiteNia.Common.Cache
         private static T GetFromCache<T>(String category, String itemKey)
         {
             var cacheContent = CacheStore.Get(category);
-            if (cacheContent != null && cacheContent.ContainsKey(itemKey))
+            lock (_itemLock)
             {
-                var itemContent = cacheContent[itemKey];
-                if (itemContent is T)
+                if (cacheContent != null && cacheContent.ContainsKey(itemKey))
                 {
-                    return (T)cacheContent[itemKey];
+                    var itemContent = cacheContent[itemKey];
+                    if (itemContent is T)
+                    {
+                        return (T)cacheContent[itemKey];
+                    }
                 }
             }
             return default(T);
@@ -53,12 +57,15 @@ namespace MiteNia.Common.Cache
         {
             ToUpperInvariants(ref category, ref itemKey);
             var cacheContent = CacheStore.Get(category);
-            if (cacheContent != null && cacheContent.ContainsKey(itemKey))
+            lock (_itemLock)
             {
-                cacheContent.Remove(itemKey);
-                return true;
+                if (cacheContent != null && cacheContent.ContainsKey(itemKey))
+                {
+                    cacheContent.Remove(itemKey);
+                    return true;
+                }
+                else return false;
             }
-            else return false;
         }
 
         /// <summary>
@@ -81,13 +88,16 @@ namespace MiteNia.Common.Cache
             // The category dictionary is changed in place, so readers holding it see the change at
             // once.
             var categoryCacheContent = CacheStore.GetOrAdd(category, new Dictionary<String, Object>());
-            if (categoryCacheContent.ContainsKey(key))
+            lock (_itemLock)
             {
-                categoryCacheContent[key] = objectToPutInCache;
-            }
-            else
-            {
-                categoryCacheContent.Add(key, objectToPutInCache);
+                if (categoryCacheContent.ContainsKey(key))
+                {
+                    categoryCacheContent[key] = objectToPutInCache;
+                }
+                else
+                {
+                    categoryCacheContent.Add(key, objectToPutInCache);
+                }
             }
             // Writes the category back so its presence is refreshed in the store.
             CacheStore.AddOrUpdate(category, categoryCacheContent, (v) => categoryCacheContent);
@@ -111,7 +121,7 @@ namespace MiteNia.Common.Cache
         {
             ToUpperInvariants(ref category, ref key);
             var cacheContentItem = GetFromCache<T>(category, key);
-            if (cacheContentItem == null)
+            if (EqualityComparer<T>.Default.Equals(cacheContentItem, default(T)))
             {
                 // DynamicInvoke wraps exceptions thrown by compute in TargetInvocationException.
                 cacheContentItem = (T)compute.DynamicInvoke(args);
@@ -128,7 +138,7 @@ namespace MiteNia.Common.Cache
         {
             ToUpperInvariants(ref category, ref key);
             var cacheContentItem = GetFromCache<T>(category, key);
-            if (cacheContentItem == null)
+            if (EqualityComparer<T>.Default.Equals(cacheContentItem, default(T)))
             {
                 cacheContentItem = await(compute.DynamicInvoke(args) as Task<T>);
                 AddOrUpdateFromCache(category, key, cacheContentItem);
