@@ -185,6 +185,7 @@ namespace MiteNia.Common.Configuration
         private static void Query(SqlConnection connection, string query)
         {
             SqlCommand command = new SqlCommand(query, connection);
+            command.CommandTimeout = 0;
             command.ExecuteNonQuery();
         }
 
