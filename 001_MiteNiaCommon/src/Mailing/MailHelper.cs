@@ -23,12 +23,13 @@ namespace MiteNia.Common.Mailing
 
       if (mail.SmtpInfos != null)
         {
-        // Port and SSL are fixed here; the Port and EnableSsl values of SmtpInfos are not read.
+        // Port and SSL are taken from the Port and EnableSsl values of SmtpInfos; an unset port
+        // falls back to 587.
         var smtp = new SmtpClient
         {
           Host = mail.SmtpInfos.Host,
-          Port = 587,
-          EnableSsl = true,
+          Port = mail.SmtpInfos.Port > 0 ? mail.SmtpInfos.Port : 587,
+          EnableSsl = mail.SmtpInfos.EnableSsl,
           DeliveryMethod = SmtpDeliveryMethod.Network,
           UseDefaultCredentials = false,
           Credentials = new NetworkCredential(mail.SmtpInfos.Credentials.Email, mail.SmtpInfos.Credentials.Password)

@@ -21,7 +21,7 @@ namespace MiteNia.Common.Mailing
   {
     public string Host { get; set; }
     public int Port { get; set; }
-    public bool EnableSsl { get; set; }
+    public bool EnableSsl { get; set; } = true;
     public SMCredential Credentials { get; set; }
     /// <summary>
     /// Sender address used when a mail names none.
