@@ -31,8 +31,7 @@ namespace MiteNia.Common.Pattern
         }
 
         /// <summary>
-        /// The current instance is disposed before being replaced; if Instance was never read,
-        /// tProperty is still null here and this throws.
+        /// The current instance, if any, is disposed before being replaced.
         /// </summary>
         public void SetSpecializedInstance<U>() where U : T, new()
         {
@@ -41,7 +40,7 @@ namespace MiteNia.Common.Pattern
                 throw new Exception("PropertyInstanceManager");
             }
 
-            tProperty.Dispose();
+            if (tProperty != null) tProperty.Dispose();
             tProperty = new U();
         }
 
@@ -49,7 +48,7 @@ namespace MiteNia.Common.Pattern
         {
             if (!Disposed)
             {
-                tProperty.Dispose();
+                if (tProperty != null) tProperty.Dispose();
                 Disposed = true;
             }
         }
@@ -90,7 +89,7 @@ namespace MiteNia.Common.Pattern
                 throw new Exception("PropertyInstanceManager");
             }
 
-            tProperty.Dispose();
+            if (tProperty != null) tProperty.Dispose();
             tProperty = new U();
         }
 
@@ -102,7 +101,7 @@ namespace MiteNia.Common.Pattern
         {
             if (!Disposed)
             {
-                tProperty.Dispose();
+                if (tProperty != null) tProperty.Dispose();
                 Disposed = true;
             }
         }
