@@ -12,7 +12,7 @@ namespace MiteNia.Gestion.Dal.Dao.Enum
         Ms = 2,
         PROFFESOR = 3,
         DOCTOR = 4,
-        DIRECTOR = 4
+        DIRECTOR = 5
 	} 
 
 }
