@@ -170,6 +170,10 @@ namespace MiteNia.Gestion.Service
                     resp.ErrorMessage = ex.Message;
                 }
             }
+            finally
+            {
+                transaction?.Dispose();
+            }
 
             return resp;
         }
