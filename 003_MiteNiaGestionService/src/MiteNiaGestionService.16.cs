@@ -44,6 +44,8 @@ namespace MiteNia.Gestion.Service
                         var id = await _miteNiaGestionDalService.Instance.CreateCustomerHaveAsync(customerHave.ToCustomerHaveDao());
                         customerHave.Id = id.Id;
                         await AddAudit("Add", null, customerHave);
+                        if (customerHave.IsValidated)
+                            stockAction = true;
                     }
                     else
                     {
