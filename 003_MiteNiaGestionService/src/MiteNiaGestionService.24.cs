@@ -130,7 +130,7 @@ namespace MiteNia.Gestion.Service
             var itemMessage = new ServiceMessage<SupplierOrder>();
             // Unlike the invoice line and tax saves, the order save and its audit trace run inside
             // one transaction scope, so they are kept or discarded together.
-            using (var txScope = new TransactionScope())
+            using (var txScope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
             {
                 try
                 {
