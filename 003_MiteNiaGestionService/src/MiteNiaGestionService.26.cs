@@ -63,6 +63,8 @@ namespace MiteNia.Gestion.Service
                 // within the same exercice as the invoice.
                 dao.Number = await GetReference(ItemsEnum.CustomerHave, customerInvoice.ExerciceId);
 
+                using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
+                {
                 await _miteNiaGestionDalService.Instance.CreateCustomerHaveAsync(dao);
 
                 var bonReception = GenericAssembler.AssemblerToView<CustomerHave>(dao);
@@ -86,6 +88,8 @@ namespace MiteNia.Gestion.Service
                 // A fresh Etag is set on every update of the invoice.
                 customerInvoice.Etag= Guid.NewGuid();
                 await _miteNiaGestionDalService.Instance.UpdateCustomerInvoiceAsync(customerInvoice);
+                scope.Complete();
+                }
 
                 var customerInvoiceAfter = GenericAssembler.AssemblerToView<CustomerInvoice>(customerInvoice);
                 customerInvoiceAfter.Number = dao.Number;
