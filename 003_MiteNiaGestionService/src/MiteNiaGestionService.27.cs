@@ -70,6 +70,8 @@ namespace MiteNia.Gestion.Service
 
                 // The invoice is created before its lines because each line takes invoice.Id, read
                 // after this call.
+                using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
+                {
                 await _miteNiaGestionDalService.Instance.CreateCustomerInvoiceAsync(invoice);
 
                 var invoiceView = GenericAssembler.AssemblerToView<CustomerInvoice>(invoice, null);
@@ -95,6 +97,9 @@ namespace MiteNia.Gestion.Service
                 order.Etag = Guid.NewGuid();
 
                 await _miteNiaGestionDalService.Instance.UpdateCustomerOrderAsync(order);
+
+                scope.Complete();
+                }
 
                 var orderEditView = GenericAssembler.AssemblerToView<CustomerOrder>(order, null);
                 // The audit "after" state carries the new invoice number in place of the order
