@@ -74,12 +74,14 @@ namespace MiteNia.Gestion.Service
                 Initialize();
                 message.IsOperationSuccess = true;
 
+                // The line is read first so its parent receipt id is known for the audit key.
+                var oldItem = (await _miteNiaGestionDalService.Instance.GetGoodReceiptItemsAsync(id)).FirstOrDefault();
                 // The delete happens before the audit. If the audit throws, the line stays deleted
                 // but the response reports failure.
                 await _miteNiaGestionDalService.Instance.DeleteGoodReceiptItemAsync(id);
-                // The old value carries only the id and the new value only the user. The audit key
-                // therefore comes from ReceiptId on an otherwise empty item.
-                await AddAudit(AuditActionEnum.Delete.ToString(), new GoodReceiptItem() { Id = id }, new GoodReceiptItem() { UserId = userId });
+                // The old value carries only the id and the new value the user and the receipt id
+                // read before the delete, which the audit is keyed on.
+                await AddAudit(AuditActionEnum.Delete.ToString(), new GoodReceiptItem() { Id = id }, new GoodReceiptItem() { UserId = userId, ReceiptId = oldItem?.ReceiptId ?? 0 });
 
             }
 
