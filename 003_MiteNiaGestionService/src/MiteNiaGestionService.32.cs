@@ -51,10 +51,10 @@ namespace MiteNia.Gestion.Service
             };
 
             // Weighted average cost. Example: old cost 10 for 5 units, plus 5 units at 16, gives
-            // (50 + 80) / 10 = 13. If old and incoming quantities add up to zero, the division
-            // gives infinity or NaN.
+            // (50 + 80) / 10 = 13. If old and incoming quantities add up to zero, the incoming
+            // price is used.
             if (type == MovementTypeEnum.In)
-                stockMovement.Cmup = (stockMovement.OldCmup * stockMovement.OldQuantity + stockMovement.WithoutTaxUnitPrice * stockMovement.Quantity) / (stockMovement.OldQuantity + stockMovement.Quantity);
+                stockMovement.Cmup = (stockMovement.OldQuantity + stockMovement.Quantity) != 0 ? (stockMovement.OldCmup * stockMovement.OldQuantity + stockMovement.WithoutTaxUnitPrice * stockMovement.Quantity) / (stockMovement.OldQuantity + stockMovement.Quantity) : stockMovement.WithoutTaxUnitPrice;
             else
                 stockMovement.Cmup = stockMovement.OldCmup;
 
@@ -90,6 +90,8 @@ namespace MiteNia.Gestion.Service
             {
                 //Deleted quantity decremented for each warehouse.
                 var currentQuantity = quantity;
+
+                if (productWarehouses == null) return;
 
                 // Fullest warehouses come first, so the quantity is taken from as few warehouses
                 // as possible. Example: taking 8 from stocks 5 and 4 gives movements of 5 and 3.
