@@ -39,7 +39,7 @@ namespace MiteNia.Gestion.Service
 
                 // The line is read before the delete so the audit entry can still carry its data
                 // and the user id.
-                await AddAudit("ItemUpdate", null, item);
+                await AddAudit("ItemDelete", null, item);
             }
             catch (Exception exception)
             {
