@@ -95,9 +95,9 @@ public partial class MiteNiaGestionService
 
                     // Each deleted advance's value is added back to the payment, for example an
                     // amount of 100 with advances of 30 and 20 becomes 150. This runs after the
-                    // deletions, and the list is read again even when the lookup returned no list.
-                    paymentDao.Amount += customerAdvances!.Sum(a => a.Value);
-                    paymentDao.WithoutTaxAmount += customerAdvances!.Sum(a => a.WithoutTaxValue);
+                    // deletions, and nothing is added when the lookup returned no list.
+                    paymentDao.Amount += customerAdvances?.Sum(a => a.Value) ?? 0;
+                    paymentDao.WithoutTaxAmount += customerAdvances?.Sum(a => a.WithoutTaxValue) ?? 0;
 
                     await _miteNiaGestionDalService.Instance!.UpdateCustomerPaymentAsync(paymentDao)
                         .ConfigureAwait(continueOnCapturedContext: false);
@@ -166,7 +166,7 @@ public partial class MiteNiaGestionService
 
                     // Only the amount is increased here; unlike the customer branch, the amount
                     // without tax is not adjusted.
-                    paymentDao.Amount += supplierAdvanceDaos!.Sum(a => a.Value);
+                    paymentDao.Amount += supplierAdvanceDaos?.Sum(a => a.Value) ?? 0;
 
                     await _miteNiaGestionDalService.Instance!
                         .UpdateSupplierPaymentAsync(paymentDao)
