@@ -88,12 +88,13 @@ namespace MiteNia.Paie.Service.Data
         public string Agency { get; set; }
 
         /// <summary>
-        /// Has a getter but no setter, so it is sent to clients but cannot be filled on
+        /// Has a getter and an empty private setter, so it is sent to clients but cannot be filled on
         /// deserialization; it is null when Municipality was not loaded.
         /// </summary>
         [DataMember]
         public string MunicipalityName  {
             get { return this.Municipality?.Name; }
+            private set { }
         }
 
         [DataMember]
