@@ -115,16 +115,17 @@ namespace MiteNia.Paie.Service
                     if (employeeBulletin.Cnss != null)
                     {
                         employeeBulletin.Cnss.BulletinId = employeeBulletin.Id;
-                        // Each child save catches its own exceptions and returns a message that is
-                        // ignored here. A failed child save therefore does not turn
-                        // IsOperationSuccess false for the bulletin.
-                        await SaveBulletinCnssAsync(employeeBulletin.Cnss);
+                        // Each child save catches its own exceptions and returns a message. A
+                        // failed child save is rethrown here so that IsOperationSuccess turns
+                        // false for the bulletin and carries the child's error message.
+                        var childResult = await SaveBulletinCnssAsync(employeeBulletin.Cnss);
+                        if (!childResult.IsOperationSuccess) throw new Exception(childResult.ErrorMessage);
                     }
 
-                    if (employeeBulletin.HolidaysList != null) await SaveEmployeeBulletinHolidayListAsync(employeeBulletin.HolidaysList);
-                    if (employeeBulletin.AdditionalHoursList != null) await SaveAdditionalHoursListAsync(employeeBulletin.AdditionalHoursList);
-                    if (employeeBulletin.IndemnityBonusList != null) await SaveSettingIndemnityBonusEmployeeListAsync(employeeBulletin.IndemnityBonusList);
-                    if (employeeBulletin.SocialOrganizationsList != null) await SaveSettingSocialOrganizationEmployeeListAsync(employeeBulletin.SocialOrganizationsList);
+                    if (employeeBulletin.HolidaysList != null) { var childResult = await SaveEmployeeBulletinHolidayListAsync(employeeBulletin.HolidaysList); if (!childResult.IsOperationSuccess) throw new Exception(childResult.ErrorMessage); }
+                    if (employeeBulletin.AdditionalHoursList != null) { var childResult = await SaveAdditionalHoursListAsync(employeeBulletin.AdditionalHoursList); if (!childResult.IsOperationSuccess) throw new Exception(childResult.ErrorMessage); }
+                    if (employeeBulletin.IndemnityBonusList != null) { var childResult = await SaveSettingIndemnityBonusEmployeeListAsync(employeeBulletin.IndemnityBonusList); if (!childResult.IsOperationSuccess) throw new Exception(childResult.ErrorMessage); }
+                    if (employeeBulletin.SocialOrganizationsList != null) { var childResult = await SaveSettingSocialOrganizationEmployeeListAsync(employeeBulletin.SocialOrganizationsList); if (!childResult.IsOperationSuccess) throw new Exception(childResult.ErrorMessage); }
                 }
 
                 // The same instance is returned, now carrying the assigned Id, the new Etag and
