@@ -90,8 +90,8 @@ namespace MiteNia.Paie.Service
                 // touching the data layer.
                 foreach(var settingSocialOrganizationEmployee in settingSocialOrganizationEmployeeList)
                 {
-                    // The generated Ids reach only the caller's objects, because no list is set on
-                    // the returned message.
+                    // The generated Ids are stored on the caller's objects, which are returned as
+                    // the message list.
                     if (settingSocialOrganizationEmployee.Id == Guid.Empty)
                     {
                         settingSocialOrganizationEmployee.Id = (await _miteNiaPaieDalService.Instance.CreateSettingSocialOrganizationEmployeeAsync(SmartAssembler.ToSettingSocialOrganizationEmployeeDao(
@@ -102,6 +102,7 @@ namespace MiteNia.Paie.Service
                         await _miteNiaPaieDalService.Instance.UpdateSettingSocialOrganizationEmployeeAsync(SmartAssembler.ToSettingSocialOrganizationEmployeeDao(settingSocialOrganizationEmployee));
                     }
                 }
+                message.List = settingSocialOrganizationEmployeeList;
             }
             catch (Exception ex)
             {
