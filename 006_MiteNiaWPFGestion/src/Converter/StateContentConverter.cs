@@ -25,8 +25,10 @@ namespace MiteNia.WPF.Gestion.Converter
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             Enum.TryParse(parameter as string, out StateContentEnum enuParam);
-            // The value is ignored; checking a button always sets the state named by its
-            // parameter.
+            // Unchecking a button leaves the state as it is; checking a button sets the state
+            // named by its parameter.
+            if (value is bool isChecked && !isChecked)
+                return Binding.DoNothing;
             return enuParam;
         }
     }
