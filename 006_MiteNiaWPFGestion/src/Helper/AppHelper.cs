@@ -70,14 +70,13 @@ namespace MiteNia.WPF.Gestion.Helper
         }
 
         /// <summary>
-        /// Appends month, day, hour, minute and second to the prefix; with hh on a 12-hour clock, 2
-        /// AM and 2 PM on the same day at the same minute and second give the same number, e.g. "F"
-        /// + "0315021530".
+        /// Appends year, month, day, hour, minute and second to the prefix, with the hour on a
+        /// 24-hour clock, e.g. "F" + "240315141530".
         /// </summary>
         public static string GetNumber(this string prefix)
         {
-            // Numbers made within the same second are identical, and the year is not part of them.
-            return prefix + DateTime.Now.ToString("MMddhhmmss");
+            // Numbers made within the same second are identical.
+            return prefix + DateTime.Now.ToString("yyMMddHHmmss");
         }
 
         public static Warehouse GetDefaultWarehouse()
@@ -163,9 +162,9 @@ namespace MiteNia.WPF.Gestion.Helper
                 {
                     client.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
                     var url = SMConfigurationManager.GetAppSettingsToString("MiteniaUpdateUrl", string.Empty);
-                    // The download is synchronous inside an async method, so it blocks the calling
-                    // thread until the server answers.
-                    var res = client.DownloadString(url);
+                    // The download is awaited, so the calling thread stays free until the server
+                    // answers.
+                    var res = await client.DownloadStringTaskAsync(url);
 
                     var infos = JsonConvert.DeserializeObject<UpdateInfo>(res);
                     // The local version comes from the app settings and defaults to 1.0.0 when the
@@ -419,6 +418,8 @@ namespace MiteNia.WPF.Gestion.Helper
         /// </summary>
         internal static async void OpenItem(string itemId, ItemsEnum target)
         {
+            try
+            {
             // A non-numeric id does nothing, and item types without a case here, such as payments
             // or stock, are ignored.
             if (int.TryParse(itemId, out var id))
@@ -505,6 +506,11 @@ namespace MiteNia.WPF.Gestion.Helper
                             break;
                         }
                 }
+            }
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex, null);
             }
         }
         internal static List<DSelectItem> GetOrderModelList()
