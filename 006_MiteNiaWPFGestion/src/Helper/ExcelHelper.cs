@@ -25,6 +25,7 @@ namespace MiteNia.WPF.Gestion.Helper
             {
                 string errors = string.Empty;
                 var customerInvoices = new List<CustomerInvoice>();
+                var usedProducts = new List<Product>();
 
                 var tavs = await AppContext.Current.GetTavsTaxesAsync();
 
@@ -122,6 +123,9 @@ namespace MiteNia.WPF.Gestion.Helper
                         var product = productMsg?.List?.FirstOrDefault();
                         if (product != null)
                         {
+                            var knownProduct = usedProducts.FirstOrDefault(a => a.Id == product.Id);
+                            if (knownProduct != null) product = knownProduct;
+                            else usedProducts.Add(product);
                             item.ProductId = product.Id;
                         }
                         else
@@ -143,8 +147,8 @@ namespace MiteNia.WPF.Gestion.Helper
                             }
                             else if (product != null && product.HasStockManagement && customerInvoice.IsValidated && !customerInvoice.IsTransferred)
                             {
-                                // This changes only the product object fetched for this row, and
-                                // only when the quantity is available.
+                                // This changes the product object shared by all rows of the same
+                                // product, and only when the quantity is available.
                                 product.Stock -= quantity;
                             }
                         }
@@ -162,12 +166,12 @@ namespace MiteNia.WPF.Gestion.Helper
                         // rate by exact equality, for example 0.2 becomes 20.
                         if (!string.IsNullOrEmpty(strTav) && double.TryParse(strTav.Replace('.', ','), out double tav))
                         {
-                            tav *= 100;
+                            tav = (double)((decimal)tav * 100);
                             tavTax = tavs.FirstOrDefault(a => a.Value == tav);
                             if (tavTax != null) item.TavId = tavTax.Id;
                         }
 
-                        if (int.TryParse(row[7].ToString(), out int priceWithoutTax))
+                        if (double.TryParse(row[7].ToString(), out double priceWithoutTax))
                         {
                             item.WithoutTaxUnitPrice = priceWithoutTax;
                             // The unit price including tax is derived from the price before tax,
@@ -355,7 +359,7 @@ namespace MiteNia.WPF.Gestion.Helper
                         // are ignored without an error.
                         if (!string.IsNullOrEmpty(tavValue) && double.TryParse(tavValue.Replace('.', ','), out double dTavValue) && dTavValue < 1)
                         {
-                            dTavValue *= 100;
+                            dTavValue = (double)((decimal)dTavValue * 100);
                             var tav = tavs.FirstOrDefault(a => a.Value == dTavValue);
                             if (tav != null)
                             {
@@ -379,7 +383,7 @@ namespace MiteNia.WPF.Gestion.Helper
                             // Cas 0,200 or 0,2
                             if (!string.IsNullOrEmpty(tavValue) && double.TryParse(tavValue.Replace(',', '.'), out double pValue) && pValue < 1)
                             {
-                                pValue *= 100;
+                                pValue = (double)((decimal)pValue * 100);
                                 var tav = tavs.FirstOrDefault(a => a.Value == pValue);
                                 if (tav != null)
                                 {
@@ -709,7 +713,7 @@ namespace MiteNia.WPF.Gestion.Helper
                         // The search uses the trimmed reference, but the filter compares against
                         // the untrimmed value.
                         var productMsg = await AppContext.Current.GetProductsAsync(new MiteNia.Gestion.Service.Inputs.ProductSearchCriteria { Keyword = refrence?.Trim() });
-                        var product = productMsg?.List?.FirstOrDefault(a => a.InternalReference.Equals(refrence, StringComparison.InvariantCultureIgnoreCase)) ?? new Product(); ;
+                        var product = productMsg?.List?.FirstOrDefault(a => a.InternalReference.Equals(refrence, StringComparison.InvariantCultureIgnoreCase)); ;
 
                         productStockItems.Add(
                             new ProductStockItem
@@ -775,9 +779,9 @@ namespace MiteNia.WPF.Gestion.Helper
                 worksheet.Cells[start, 9].Value = third.ICE;
                 worksheet.Cells[start, 10].Value = third.TaxIdentifier;
                 worksheet.Cells[start, 4].Value = third?.LegalStatus?.Name;
-                // Column 16 first gets the family name and is overwritten with the parent name
-                // when the customer has a parent.
-                worksheet.Cells[start, 16].Value = third?.Family?.Name;
+                // Column 5 first gets the family name and is overwritten with the name found in
+                // the families list.
+                worksheet.Cells[start, 5].Value = third?.Family?.Name;
 
                 worksheet.Cells[start, 5].Value = families?.FirstOrDefault(a => a.Id == third.FamilyId)?.Name;
 
