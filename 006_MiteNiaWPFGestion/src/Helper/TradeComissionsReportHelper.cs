@@ -146,11 +146,11 @@ namespace MiteNia.WPF.Gestion.Helper
                 // amount is taken off.
                 if (cItem.Commission.ItemId == MiteNia.Gestion.Service.Data.Enum.ItemsEnum.CustomerRegulation)
                 {
-                    totalAmount = cItem.Calculated.TTC + cItem.Calculated.AdvancePayment - cItem.Calculated.HaveWithoutTaxAmount;
+                    totalAmount = cItem.Calculated.WithoutTaxAmount + cItem.Calculated.AdvancePayment - cItem.Calculated.HaveWithoutTaxAmount;
                 }
                 else
                 {
-                    totalAmount = cItem.Calculated.TTC - cItem.Calculated.HaveWithoutTaxAmount;
+                    totalAmount = cItem.Calculated.WithoutTaxAmount - cItem.Calculated.HaveWithoutTaxAmount;
                 }
 
                 double culmToDate = 0.0;
