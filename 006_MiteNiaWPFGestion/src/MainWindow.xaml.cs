@@ -33,17 +33,11 @@ namespace MiteNia.WPF.Gestion
             var cantCloseBeforeTabs = AppContext.AppViewModel.Tabs.Where(a => a.CanCloseBeforeClose);
             if(cantCloseBeforeTabs.Any())
             {
-                // Closing is cancelled first; each tab is then closed in the background and Close
-                // is called again when it finishes.
+                // Closing is cancelled first; the tabs are then closed and Close is called again
+                // once all of them have finished.
                 e.Cancel = true;
-                foreach (var tab in cantCloseBeforeTabs)
-                {
-                    Task.Run(async () =>
-                    {
-                            await tab.Close(true);
-                            e.Cancel = false;
-                    }).GetAwaiter().OnCompleted(() => this.Close());                    
-                }
+                var closeTasks = cantCloseBeforeTabs.ToList().Select(async tab => await tab.Close(true)).ToList();
+                Task.WhenAll(closeTasks).GetAwaiter().OnCompleted(() => this.Close());
             }
 
         }
