@@ -34,9 +34,23 @@ namespace MiteNia.WPF.Gestion.ViewModel
         public MiteNia.Gestion.Service.Data.Address Address
         {
             get { return _address; }
-            // Replacing the address notifies only "Address"; bindings to the individual fields are
-            // not told to refresh.
-            set { _address = value; RaisePropertyChanged("Address"); }
+            // Replacing the address notifies "Address" and every field property so bindings refresh.
+            set
+            {
+                _address = value;
+                RaisePropertyChanged("Address");
+                RaisePropertyChanged("Id");
+                RaisePropertyChanged("AdresseLine1");
+                RaisePropertyChanged("AdresseLine2");
+                RaisePropertyChanged("Zip");
+                RaisePropertyChanged("Phone");
+                RaisePropertyChanged("Email");
+                RaisePropertyChanged("City");
+                RaisePropertyChanged("Country");
+                RaisePropertyChanged("TypeId");
+                RaisePropertyChanged("CustomerId");
+                RaisePropertyChanged("SupplierId");
+            }
         }
 
         #region Address Property
