@@ -126,9 +126,16 @@ namespace MiteNia.WPF.Gestion.ViewModel
             if (!_right.Read) return;
 
             StartLoading();
-            var datas = await AppContext.Current.GetCommercialsAsync();
-            CommercialList = new ObservableCollection<CommercialViewModel>(datas.ConvertAll(a => new CommercialViewModel(a))) ?? new ObservableCollection<CommercialViewModel>();
-            LinesSummary = $" {CommercialList.Count} " + (CommercialList.Count == 1 ? "ligne" : "lignes");
+            try
+            {
+                var datas = await AppContext.Current.GetCommercialsAsync();
+                CommercialList = new ObservableCollection<CommercialViewModel>(datas.ConvertAll(a => new CommercialViewModel(a))) ?? new ObservableCollection<CommercialViewModel>();
+                LinesSummary = $" {CommercialList.Count} " + (CommercialList.Count == 1 ? "ligne" : "lignes");
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
+            }
 
             EndLoading();
         }
