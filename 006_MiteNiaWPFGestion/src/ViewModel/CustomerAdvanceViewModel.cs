@@ -47,7 +47,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
         }
 
         /// <summary>
-        /// Amount this advance had when editing started, or null for a new advance. Save uses it to
+        /// Amount of this advance already counted in the document, or null for a new advance. Save uses it to
         /// take the old amount back out of the document before adding the new one.
         /// </summary>
         private double? oldValue;
@@ -241,6 +241,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 CustomerAdvance.Delivery.AdvancePayment = CustomerAdvance.Delivery.AdvancePayment + CustomerAdvance.Value;
 
             }
+            // The document now counts this amount, so a second Save replaces it instead of adding it again.
+            oldValue = CustomerAdvance.Value;
             // Taken before saving, while Id == 0 still marks a new advance. Listeners receive New
             // or Edit based on this.
             var action = Id == 0 ? EventAction.Added : EventAction.Updated;
