@@ -31,9 +31,9 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
         /// <summary>
         /// Choosing an expense copies its default value in through the Value setter, which triggers
-        /// Recalculate. If the values are already equal, nothing is recalculated.
+        /// Recalculate. If the values are already equal, Recalculate is called directly.
         /// </summary>
-        public OtherExpense Other { get { return _customerinvoiceotherexpense.Other; } set { _customerinvoiceotherexpense.Other = value; if (value != null && value.Value != Value) Value = value.Value; } }
+        public OtherExpense Other { get { return _customerinvoiceotherexpense.Other; } set { _customerinvoiceotherexpense.Other = value; if (value != null && value.Value != Value) Value = value.Value; else Recalculate(); } }
         public double Value { get { return _customerinvoiceotherexpense.Value; } set { _customerinvoiceotherexpense.Value = value; Recalculate(); RaisePropertyChanged(); } }
 
         public double Amount { get { return _customerinvoiceotherexpense.Amount; } set { _customerinvoiceotherexpense.Amount = value; RaisePropertyChanged(); } }
@@ -66,13 +66,17 @@ namespace MiteNia.WPF.Gestion.ViewModel
             // For example, 10 on an invoice of 500 before tax gives 50, or -50 for a deduction.
             // Any other type uses Value as a fixed amount.
             WithoutTaxAmount = sign * (Other.TypeId == MiteNia.Gestion.Service.Data.Enum.TaxeTypeEnum.Rate ? Invoice.WithoutTaxAmount * Value / 100 : Value);
-            // With no tax id, TvaAmount keeps its previous value and is still added into Amount.
+            // With no tax id, TvaAmount is 0.
             if (Other.TavId != null)
             {
                 var tav = TavTaxes.FirstOrDefault(a => a.Id == Other.TavId);
                 // An unknown tax id counts as a 0 rate. For example, -50 at a rate of 20 gives
                 // -10.
                 TvaAmount = WithoutTaxAmount * (tav?.Value ?? 0) / 100;
+            }
+            else
+            {
+                TvaAmount = 0;
             }
 
             Amount = WithoutTaxAmount + TvaAmount;
