@@ -162,6 +162,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
         private async void Open(object obj)
         {
+            try
+            {
             // Order matters: the company must be set before the exercise, preferences and currency
             // calls, which read it from the context.
             AppContext.Current.Company = SelectedCompany.Company;
@@ -198,6 +200,12 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 view.Show();
             }
             CloseAction();
+            }
+            catch (Exception ex)
+            {
+                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
+                Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
+            }
         }
 
         public async void LoadDataAsync()
