@@ -114,6 +114,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             GoodDelivery = new MiteNia.Gestion.Service.Data.GoodDelivery { Date = DateTime.Today };
             SearchClient = string.Empty;
             ItemsList.Clear();
+            _removedItemsList = new List<GoodDeliveryItemViewModel>();
             AppContext.AppViewModel.ChangeCurrentTabTitle("Nouveau bon de livr");
             HasChanged = false;
         }
@@ -289,8 +290,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 var action = Id == 0 ? EventAction.Added : EventAction.Updated;
 
                 // The server assigns ids, so each returned line is matched back to its row by
-                // ProductId; two rows with the same product both take the first match's id, and a
-                // returned product with no row throws here.
+                // ProductId; BeforeSave has refused two rows of the same product.
                 _gooddelivery.Items = ItemsList?.Select(a => a.GoodDeliveryItem)?.ToList();
                 _gooddelivery = await AppContext.Current.SaveGoodDeliveryAsync(_gooddelivery);
                 RaisePropertyChanged("Number", true);
