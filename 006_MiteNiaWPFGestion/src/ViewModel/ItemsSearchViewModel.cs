@@ -441,7 +441,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             _type = type;
             _item = item;
             // Fire-and-forget async void. The constructor returns before the payment modes and
-            // salespeople arrive, and exceptions thrown here are not caught.
+            // salespeople arrive, and exceptions thrown while loading are logged.
             LoadDataAsync();
         }
 
@@ -451,6 +451,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
         private async void LoadDataAsync()
         {
+            try
+            {
             // Sets the backing fields directly, without change notifications, before any binding
             // reads them.
             _operators = AppHelper.GetOperators();
@@ -492,7 +494,11 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
             // Loaded for every document kind, even when the salesperson filter stays hidden.
             CommercialList = await AppContext.Current.GetCommercialsAsync();
-
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
+            }
         }
 
         public override object Initialize(Dictionary<string, object> items = null)
