@@ -74,7 +74,16 @@ namespace MiteNia.WPF.Gestion.ViewModel
         {
             // The save result only updates the Id; the window closes even when no status is
             // returned.
-            LegalStatus status = await AppContext.Current.SaveLegalStatusAsync(_legalStatus);
+            LegalStatus status;
+            try
+            {
+                status = await AppContext.Current.SaveLegalStatusAsync(_legalStatus);
+            }
+            catch (Exception ex)
+            {
+                System.Windows.MessageBox.Show(ex.Message);
+                return;
+            }
 
             if (status != null)
                 Id = status.Id;
