@@ -176,11 +176,18 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 this.ConditionItemList = new ObservableCollection<PaymentConditionItemViewModel>();
                 return;
             }
-            // A null result from the service is treated as no instalments.
-            var lst = await AppContext.Current.GetPaymentConditionItemsAsync(this.SelectedCondition.Id)
-                ?? new List<PaymentConditionItem>();
-            this.ConditionItemList = new ObservableCollection<PaymentConditionItemViewModel>(lst
-                .ConvertAll(a => new PaymentConditionItemViewModel(a)));
+            try
+            {
+                // A null result from the service is treated as no instalments.
+                var lst = await AppContext.Current.GetPaymentConditionItemsAsync(this.SelectedCondition.Id)
+                    ?? new List<PaymentConditionItem>();
+                this.ConditionItemList = new ObservableCollection<PaymentConditionItemViewModel>(lst
+                    .ConvertAll(a => new PaymentConditionItemViewModel(a)));
+            }
+            catch (Exception ex)
+            {
+                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
+            }
         }
 
         /// <summary>
@@ -203,8 +210,17 @@ namespace MiteNia.WPF.Gestion.ViewModel
                         // saved first and replaced by the service's copy.
                         if (this.SelectedCondition.Id == 0)
                         {
-                            var condition = await AppContext.Current.SavePaymentConditionAsync(this.SelectedCondition.PaymentCondition);
-                            this.SelectedCondition.PaymentCondition = condition;
+                            try
+                            {
+                                var condition = await AppContext.Current.SavePaymentConditionAsync(this.SelectedCondition.PaymentCondition);
+                                this.SelectedCondition.PaymentCondition = condition;
+                            }
+                            catch (Exception ex)
+                            {
+                                Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
+                                Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
+                                return;
+                            }
                         }
                         var item1 = new PaymentConditionItemViewModel()
                         {
