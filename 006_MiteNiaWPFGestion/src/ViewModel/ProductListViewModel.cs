@@ -826,12 +826,19 @@ namespace MiteNia.WPF.Gestion.ViewModel
         private async void SearchAsync()
         {
             StartLoading();
-            var result = await AppContext.Current.GetProductsAsync(GetSearchCriteria(Pagination.Page, Pagination.Size));
-            // A new collection replaces the old one, so the ProductsList setter notifies the view.
-            // Handlers are attached only to the new rows.
-            ProductsList = new ObservableCollection<ProductViewModel>(result.List.ConvertAll(a => new ProductViewModel(a)) ?? new List<ProductViewModel>());
-            Pagination.Pagination = result.Pagination;
-            ProductsList?.ToList()?.ForEach(a => a.PropertyChanged += A_PropertyChanged);
+            try
+            {
+                var result = await AppContext.Current.GetProductsAsync(GetSearchCriteria(Pagination.Page, Pagination.Size));
+                // A new collection replaces the old one, so the ProductsList setter notifies the view.
+                // Handlers are attached only to the new rows.
+                ProductsList = new ObservableCollection<ProductViewModel>(result.List?.ConvertAll(a => new ProductViewModel(a)) ?? new List<ProductViewModel>());
+                Pagination.Pagination = result.Pagination;
+                ProductsList?.ToList()?.ForEach(a => a.PropertyChanged += A_PropertyChanged);
+            }
+            catch (Exception ex)
+            {
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
+            }
             EndLoading();
         }
 
