@@ -203,11 +203,16 @@ namespace MiteNia.WPF.Gestion.ViewModel
             // The current quote is saved only when it has changes and the user agrees. Otherwise
             // those edits are discarded.
             if (HasChanged && Utility.AlerteQuestion("Voulez-vous enregister les modifications ?"))
+            {
                 await Save();
+                if (HasChanged)
+                    return;
+            }
             Quotation = new Quotation { Date = DateTime.Today };
 
             SearchClient = string.Empty;
             ItemsList.Clear();
+            _removedItemsList = new List<QuotationItemViewModel>();
             AppContext.AppViewModel.ChangeCurrentTabTitle("Nouveau devis");
             HasChanged = false;
         }
@@ -392,8 +397,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 RaisePropertyChanged("Number");
                 foreach (var item in _quotation.Items)
                 {
-                    // Server Ids are copied back to the rows by matching ProductId. If two rows
-                    // hold the same product, both returned lines map onto the first matching row.
+                    // Server Ids are copied back to the rows by matching ProductId; BeforeSave has
+                    // refused two rows of the same product.
                     var iTem = ItemsList.FirstOrDefault(i => i.ProductId == item.ProductId);
                     iTem.Id = item.Id;
                 }
@@ -403,6 +408,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 if (_removedItemsList.Any())
                     foreach (var item in _removedItemsList)
                         await AppContext.Current.DeleteQuotationItemAsync(item.Id);
+                _removedItemsList.Clear();
                 LoadAuditAsync();
                 AppContext.AppViewModel.ChangeCurrentTabTitle($"Devis: {Number}");
                 Utility.AlerteSuccess("vos informations sont bien enregistrés");
