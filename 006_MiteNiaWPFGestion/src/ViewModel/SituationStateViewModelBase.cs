@@ -63,9 +63,9 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 // A fresh collection is built on each read, so the view only sees new results when
                 // ThirdPartyList is raised.
                 if (_type == ThirdPartyFamilyTypeEnum.CUSTOMER)
-                    return new ObservableCollection<object>(_customerList);
+                    return new ObservableCollection<object>(_customerList ?? new List<MiteNia.Gestion.Service.Data.Customer>());
 
-                return new ObservableCollection<object>(_supplierList);
+                return new ObservableCollection<object>(_supplierList ?? new List<MiteNia.Gestion.Service.Data.Supplier>());
             }
         }
 
