@@ -205,44 +205,64 @@ namespace MiteNia.WPF.Gestion.ViewModel
         }
         async void ImportSuppliers()
         {
-            var dialog = new OpenFileDialog
+            try
             {
-                Filter = "Fichiers Excel (*.xlsx)|*.xlsx"
-            };
-            dialog.ShowDialog();
-            // Loading starts even when the dialog is cancelled. In that case nothing here calls
-            // EndLoading, and only ImportExport's own EndLoading closes it.
-            StartLoading();
-            if (!string.IsNullOrEmpty(dialog.FileName))
-            {
-                using (var stream = File.Open(dialog.FileName, FileMode.Open, FileAccess.Read))
+                var dialog = new OpenFileDialog
                 {
-                    using (var excelReader = ExcelDataReader.ExcelReaderFactory.CreateReader(stream))
+                    Filter = "Fichiers Excel (*.xlsx)|*.xlsx"
+                };
+                dialog.ShowDialog();
+                // Loading starts even when the dialog is cancelled. In that case nothing here calls
+                // EndLoading, and only ImportExport's own EndLoading closes it.
+                StartLoading();
+                if (!string.IsNullOrEmpty(dialog.FileName))
+                {
+                    using (var stream = File.Open(dialog.FileName, FileMode.Open, FileAccess.Read))
                     {
+                        using (var excelReader = ExcelDataReader.ExcelReaderFactory.CreateReader(stream))
+                        {
 
-                        // When any row has errors, the whole file is rejected and no supplier is
-                        // saved.
-                        var result = await ExcelHelper.GetThirds<Supplier>(excelReader.AsDataSet()); if (result.Errors.Any())
-                        {
-                            excelReader.Close();
-                            ShowErrorsDialog(result);
-                            EndLoading();
-                            return;
-                        }
-                        if (Utility.AlerteQuestion(string.Format("{0} fournisseurs sont importés, voulez-vous les enregistrés", result?.List?.Count())))
-                        {
-                            // Suppliers are saved one at a time. A failure part way through leaves
-                            // the earlier suppliers already saved.
-                            foreach (Supplier supplier in result?.List)
+                            // When any row has errors, the whole file is rejected and no supplier is
+                            // saved.
+                            var result = await ExcelHelper.GetThirds<Supplier>(excelReader.AsDataSet()); if (result.Errors.Any())
                             {
-                                var savedItem = await AppContext.Current.SaveSupplierAsync(supplier);
+                                excelReader.Close();
+                                ShowErrorsDialog(result);
+                                EndLoading();
+                                return;
                             }
-                            Utility.AlerteSuccess("vos informations sont bien enregistrés");
+                            if (Utility.AlerteQuestion(string.Format("{0} fournisseurs sont importés, voulez-vous les enregistrés", result?.List?.Count())))
+                            {
+                                // Suppliers are saved one at a time. A failure part way through leaves
+                                // the earlier suppliers already saved.
+                                foreach (Supplier supplier in result?.List)
+                                {
+                                    var savedItem = await AppContext.Current.SaveSupplierAsync(supplier);
+                                }
+                                Utility.AlerteSuccess("vos informations sont bien enregistrés");
+                            }
+                            excelReader.Close();
                         }
-                        excelReader.Close();
                     }
-                }
 
+                }
+            }
+            catch (IOException)
+            {
+                Utility.AlerteError("Mitenia ne peut pas accéder au fichier sélectionné, car il est en cours d'utilisation par un autre logiciel.");
+                EndLoading();
+            }
+            catch (MiteNiaNonSaveException ex)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
+                Utility.AlerteError(ex.Message);
+                EndLoading();
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
+                Utility.AlerteError("Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
+                EndLoading();
             }
         }
 
@@ -361,10 +381,18 @@ namespace MiteNia.WPF.Gestion.ViewModel
         /// </summary>
         async void Edit(object obj)
         {
-            var supplier =
-                (await AppContext.Current.GetSuppliersAsync(SelectedSupplier.Id, null, 1, 150)).List.FirstOrDefault();
-            Utility.Set(AppContext.Items, "SelectedSupplier", new SupplierViewModel(supplier)); 
-            AddNew();
+            try
+            {
+                var supplier =
+                    (await AppContext.Current.GetSuppliersAsync(SelectedSupplier.Id, null, 1, 150)).List.FirstOrDefault();
+                Utility.Set(AppContext.Items, "SelectedSupplier", new SupplierViewModel(supplier)); 
+                AddNew();
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
+                Utility.AlerteError("Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
+            }
         }
 
         void AddNew(object obj = null) => AppContext.AppViewModel.OpenCommand.Execute("Supplier");
