@@ -212,6 +212,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 if (Utility.AlerteQuestion("Voulez-vous enregister les modifications ?"))
                 {
                     await Save();
+                    if (HasChanged) return;
                 }
             }
             SupplierOrder = new SupplierOrder() { Date = DateTime.Today };
