@@ -125,13 +125,21 @@ namespace MiteNia.WPF.Gestion.ViewModel
         private async void LoadDataAsync()
         {
             StartLoading();
-            var list = await AppContext.Current.GetUsersAsync();
-            // ConvertAll always returns a list, so the ?? fallback never applies; a null result
-            // from GetUsersAsync would throw here and, since this async void has no try/catch, the
-            // exception escapes to the dispatcher instead of being logged.
-            UserList = new ObservableCollection<UserViewModel>(list.ConvertAll(a => new UserViewModel(a))) ?? new ObservableCollection<UserViewModel>();
-            LinesSummary = $" {UserList.Count} " + (UserList.Count == 1 ? "ligne" : "lignes");
-            EndLoading();
+            try
+            {
+                var list = await AppContext.Current.GetUsersAsync();
+                // A null result from GetUsersAsync gives an empty list; any failure is logged.
+                UserList = new ObservableCollection<UserViewModel>(list?.ConvertAll(a => new UserViewModel(a)) ?? new List<UserViewModel>()) ?? new ObservableCollection<UserViewModel>();
+                LinesSummary = $" {UserList.Count} " + (UserList.Count == 1 ? "ligne" : "lignes");
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
+            }
+            finally
+            {
+                EndLoading();
+            }
         }
         #endregion
    
