@@ -128,7 +128,7 @@ namespace MiteNia.WPF.Gestion.Views
                 // hidden and the client closed in every case.
                 discoveryClient.FindCompleted += (s, ee) =>
                 {
-                    if (ee.Result != null && ee.Result.Endpoints != null)
+                    if (ee.Error == null && !ee.Cancelled && ee.Result != null && ee.Result.Endpoints != null)
                     {
                         var endpoints = ee.Result.Endpoints;
                         if (endpoints != null && endpoints.Any())
