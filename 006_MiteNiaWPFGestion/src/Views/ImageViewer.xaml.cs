@@ -29,7 +29,7 @@ namespace MiteNia.WPF.Gestion.Views
             if (Utility.Existe(AppContext.Items, "ImageViewerSelectedPath"))
             {
                 imagePath  = Utility.Get<string>(AppContext.Items, "ImageViewerSelectedPath");
-                // This System.Drawing image is used only to read its size and is never disposed.
+                // This System.Drawing image is used only to read its size and is disposed right after.
                 var image = System.Drawing.Image.FromFile(imagePath);
                 // The window is the image size plus 10, held between 100 and 600 wide and 100 and
                 // 500 high; a 50×900 image gives a 100×500 window.
@@ -40,6 +40,7 @@ namespace MiteNia.WPF.Gestion.Views
                 this.Height = image.Height + 10;
                 this.Height = this.Height > 100 ? this.Height : 100;
                 this.Height = this.Height < 500 ? this.Height : 500;
+                image.Dispose();
 
                 WindowStartupLocation = WindowStartupLocation.CenterScreen;
                 BitmapImage bitmapImage = new BitmapImage();
