@@ -192,9 +192,10 @@ namespace MiteNia.WPF.Gestion.Views.UserControls.UI
             {
                 // Applique la sélection au normal en remplaçant le format par du texte brut
                 var plainText = sel.Text;
-                // Writing the text back replaces the selected range with plain runs, dropping
-                // bold, italic, underline, size and colour there.
+                // Writing the text back replaces the selected range, then clearing its properties
+                // drops bold, italic, underline, size and colour there.
                 sel.Text = plainText;
+                sel.ClearAllProperties();
             }
             else
             {
