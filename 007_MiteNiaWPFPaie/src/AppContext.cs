@@ -2387,7 +2387,7 @@ namespace MiteNia.WPF.Paie
 
                 if (message.IsOperationSuccess && message.List != null)
                 {
-                    CacheManager.RemoveFromCache("Params", "Municipalities");
+                    CacheManager.RemoveCategory("Params");
 
                     return message.List.FirstOrDefault();
                 }
@@ -2408,7 +2408,7 @@ namespace MiteNia.WPF.Paie
 
                 if (message.IsOperationSuccess)
                 {
-                    CacheManager.RemoveFromCache("Params", "Municipalities");
+                    CacheManager.RemoveCategory("Params");
                     return true;
                 }
                 else
