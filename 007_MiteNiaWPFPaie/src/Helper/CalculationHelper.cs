@@ -132,7 +132,7 @@ namespace MiteNia.WPF.Paie.Helper {
                         case 1:
                             if(i)
                                 l += "onze ";
-                            else l += "un ";
+                            else if(!(m == 1000 && h == 1)) l += "un ";
                             break;
                         case 2:
                             if(i) l += "douze ";
