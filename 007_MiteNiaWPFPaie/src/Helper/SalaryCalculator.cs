@@ -92,7 +92,7 @@ namespace MiteNia.WPF.Paie.Helper
                 }
                 else if (vm.NetSalary < netSalary)
                 {
-                    baseSalary += (minus / netSalary) * baseSalary;
+                    baseSalary += minus * baseSalary;
                 }
                 else { break; }
             }
