@@ -47,6 +47,8 @@ namespace MiteNia.WPF.Paie
             this.Closing += Window_Closing;
         }
         
+        private bool closingTabs;
+
         private void Window_Closing(object sender, CancelEventArgs e)
         {
             // Deferred query, so it is re-evaluated by both Any and foreach.
@@ -54,22 +56,29 @@ namespace MiteNia.WPF.Paie
 
             if (tabsToClose.Any())
             {
-                // The first close is cancelled. Each matching tab is closed on a worker thread,
-                // and the continuation then calls Close again on the captured UI context. That
-                // call re-enters this handler once per tab.
+                // The first close is cancelled. Each matching tab is closed on the UI thread,
+                // and once all of them are done the continuation calls Close again on the
+                // captured UI context. That call re-enters this handler once.
                 e.Cancel = true;
 
-                foreach (var tab in tabsToClose)
+                if (closingTabs)
+                    return;
+                closingTabs = true;
+
+                var closeTasks = new List<Task>();
+                foreach (var tab in tabsToClose.ToList())
                 {
-                    Task.Run(
-                        async () =>
-                        {
-                            await tab.Close(true);
-                            e.Cancel = false;
-                        }
-                    ).GetAwaiter()
-                    .OnCompleted(() => Close());
+                    closeTasks.Add(tab.Close(true));
                 }
+
+                var allClosed = Task.WhenAll(closeTasks);
+                allClosed.GetAwaiter()
+                .OnCompleted(() =>
+                {
+                    closingTabs = false;
+                    allClosed.GetAwaiter().GetResult();
+                    Close();
+                });
             }
         }
     }
