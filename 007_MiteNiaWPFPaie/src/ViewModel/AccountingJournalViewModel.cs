@@ -135,8 +135,13 @@ namespace MiteNia.WPF.Paie.ViewModel {
             // "Reset" restores the current application period and clears the tag filter before
             // refreshing; any other parameter only refreshes.
             if (name as string == "Reset") {
-                this.SelectedExercicePeriod = CompanyExercicePeriodList.FirstOrDefault(a => a.Value == AppContext.Current.Period.Id);
                 Tag = null;
+                var period = CompanyExercicePeriodList.FirstOrDefault(a => a.Value == AppContext.Current.Period.Id);
+                if (period != null) {
+                    // The period setter already refreshes.
+                    this.SelectedExercicePeriod = period;
+                    return;
+                }
             }
             Refresh_State();
         }
