@@ -50,7 +50,7 @@ namespace MiteNia.WPF.Paie.ViewModel.Bulletin.Extensions
 			// amount computed above.
 			if (isTimetable)
 			{
-				baselLine.Base = Math.Round(baseSalary / numberOfHours,2);
+				baselLine.Base = Math.Round(numberOfDays * baseSalary / (settingBasis.DaysPerMonths * numberOfHours),2);
 				baselLine.Rate = numberOfHours;
 				baselLine.EmployeeRate = numberOfHours;
 			}
