@@ -296,6 +296,10 @@ namespace MiteNia.WPF.Paie.ViewModel
                 Logger.TraceLog(Constant.Project, ex);
                 Utility.AlerteError("🧑🏻\u200D💻 Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.");
             }
+            finally
+            {
+                EndLoading();
+            }
         }
         private List<MiteNia.Paie.Service.Data.BulletinCreationEmployee> ReadLines(ExcelWorksheet worksheet, Dictionary<Guid, int> indmIndexs)
         {
@@ -344,11 +348,11 @@ namespace MiteNia.WPF.Paie.ViewModel
         private Dictionary<Guid, int> GetIndemnitesIndexs(ExcelWorksheet worksheet)
         {
             var result = new Dictionary<Guid, int>();
-            // Allowance columns start at 11 and run to the table's column count. The loop only
+            // Allowance columns start at 11 and run to the table's column count plus one. The loop only
             // lines up with sheet columns because the table added in WriteLines starts at column 2
             // and holds no allowance columns before 11.
             var colCount = worksheet.Tables.First().Columns.Count();
-            for (int col = 11; col < colCount + 1; col++)
+            for (int col = 11; col <= colCount + 1; col++)
             {
                 if (Guid.TryParse(worksheet.Cells[8, col].Value.ToString(), out Guid id))
                 {
@@ -513,6 +517,8 @@ namespace MiteNia.WPF.Paie.ViewModel
 
         async void LoadEmployeesAsync()
         {
+            if (SelectedExercicePeriod == null)
+                return;
             var list = await GetEmployeesWithoutBulletinsAsync();
             // Rebuilding the list clears any ticks made before the period, pay type or order
             // changed.
@@ -528,7 +534,7 @@ namespace MiteNia.WPF.Paie.ViewModel
 
         void LoadPeriodDates()
         {
-            if(AppContext.Current.Exercice != null && AppContext.Current.Exercice.StartDate.HasValue)
+            if(AppContext.Current.Exercice != null && AppContext.Current.Exercice.StartDate.HasValue && _selectedExercicePeriod != null)
             {
                 // Only the year comes from the exercise start. The month comes from the selected
                 // period. For example, period month 3 gives 1 Mar to 31 Mar. The first half then
