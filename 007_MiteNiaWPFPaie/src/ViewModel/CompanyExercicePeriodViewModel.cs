@@ -40,7 +40,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         {
             get { return _companyexerciceperiod.Months; }
             // Changing Months also changes Title.
-            set { _companyexerciceperiod.Months = value; RaisePropertyChanged("Months"); }
+            set { _companyexerciceperiod.Months = value; RaisePropertyChanged("Months"); RaisePropertyChanged("Title"); }
         }
         /// <summary>
         /// Title is derived from Months and has no backing field, so writes are dropped and Months
