@@ -100,7 +100,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 _selectedPeriod = value;
                 // Changing the period reloads payslip lines without awaiting. Items from a
                 // previously loaded file are not recomputed.
-                Load_Cnss_Lines();
+                Load_Cnss_Lines().ContinueWith(t => Logger.TraceLog(LProjectEnum.PAIE_WPF, t.Exception.InnerException), TaskContinuationOptions.OnlyOnFaulted);
                 RaisePropertyChanged("SelectedPeriod");
             }
         }
@@ -200,7 +200,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 // again once employees are available.
                 SelectedPeriod = PeriodsList.FirstOrDefault(a => a.Id == AppContext.Current.Period.Id);
                 EmployeeList = await AppContext.Current.GetEmployeesAsync();
-                Load_Cnss_Lines();
+                await Load_Cnss_Lines();
             }
             catch (Exception er)
             {
@@ -514,40 +514,46 @@ namespace MiteNia.WPF.Paie.ViewModel
         private async Task Load_Cnss_Lines()
         {
             StartLoading();
-            var cList = await AppContext.Current.GetBulletinCnsssAsync(SelectedPeriod.Id);
-            // Only employees for which AppHelper.IsIntern is true are kept.
-            cList = cList.Where(a => AppHelper.IsIntern(a.Employee)).ToList();
-            CnssLineList = new List<BulletinCnssViewModel>();
-            // A new handler is attached on each call, and Items must be non-null here.
-            // LoadDataAsync creates it before the first period is selected.
-            Items.CollectionChanged += (e, s) => { RaisePropertyChanged("LinesSummary"); };
-            foreach (var item in cList)
+            try
             {
-                BulletinCnssViewModel exist;
-                // Several payslip lines for one employee in the period are merged into a single
-                // line by summing every amount and the day count. The first line's other fields
-                // are kept.
-                if ((exist = CnssLineList.FirstOrDefault((a) => a.Employee.Id == item.Employee.Id)) != null)
+                var cList = await AppContext.Current.GetBulletinCnsssAsync(SelectedPeriod.Id);
+                // Only employees for which AppHelper.IsIntern is true are kept.
+                cList = cList.Where(a => AppHelper.IsIntern(a.Employee)).ToList();
+                CnssLineList = new List<BulletinCnssViewModel>();
+                // A new handler is attached on each call, and Items must be non-null here.
+                // LoadDataAsync creates it before the first period is selected.
+                Items.CollectionChanged += (e, s) => { RaisePropertyChanged("LinesSummary"); };
+                foreach (var item in cList)
                 {
-                    exist.BulletinCnss.ShortTermSalaryBenefit += item.ShortTermSalaryBenefit;
-                    exist.BulletinCnss.LongTermSalaryBenefit += item.LongTermSalaryBenefit;
-                    exist.BulletinCnss.ShortTermEmployeeBenefit += item.ShortTermEmployeeBenefit;
-                    exist.BulletinCnss.LongTermEmployeeBenefit += item.LongTermEmployeeBenefit;
-                    exist.BulletinCnss.FamilyAllowances += item.FamilyAllowances;
-                    exist.BulletinCnss.ProfessionalTraining += item.ProfessionalTraining;
-                    exist.BulletinCnss.SalaryWithOutCeiling += item.SalaryWithOutCeiling;
-                    exist.BulletinCnss.Ceiling += item.Ceiling;
-                    exist.BulletinCnss.JobLostSalaryTax += item.JobLostSalaryTax;
-                    exist.BulletinCnss.JobLostEmployerTax += item.JobLostEmployerTax;
-                    exist.BulletinCnss.AmoSolidarity += item.AmoSolidarity;
-                    exist.BulletinCnss.AmoWage += item.AmoWage;
-                    exist.BulletinCnss.AmoEmployer += item.AmoEmployer;
-                    exist.BulletinCnss.NumberOfDays += item.NumberOfDays;
+                    BulletinCnssViewModel exist;
+                    // Several payslip lines for one employee in the period are merged into a single
+                    // line by summing every amount and the day count. The first line's other fields
+                    // are kept.
+                    if ((exist = CnssLineList.FirstOrDefault((a) => a.Employee.Id == item.Employee.Id)) != null)
+                    {
+                        exist.BulletinCnss.ShortTermSalaryBenefit += item.ShortTermSalaryBenefit;
+                        exist.BulletinCnss.LongTermSalaryBenefit += item.LongTermSalaryBenefit;
+                        exist.BulletinCnss.ShortTermEmployeeBenefit += item.ShortTermEmployeeBenefit;
+                        exist.BulletinCnss.LongTermEmployeeBenefit += item.LongTermEmployeeBenefit;
+                        exist.BulletinCnss.FamilyAllowances += item.FamilyAllowances;
+                        exist.BulletinCnss.ProfessionalTraining += item.ProfessionalTraining;
+                        exist.BulletinCnss.SalaryWithOutCeiling += item.SalaryWithOutCeiling;
+                        exist.BulletinCnss.Ceiling += item.Ceiling;
+                        exist.BulletinCnss.JobLostSalaryTax += item.JobLostSalaryTax;
+                        exist.BulletinCnss.JobLostEmployerTax += item.JobLostEmployerTax;
+                        exist.BulletinCnss.AmoSolidarity += item.AmoSolidarity;
+                        exist.BulletinCnss.AmoWage += item.AmoWage;
+                        exist.BulletinCnss.AmoEmployer += item.AmoEmployer;
+                        exist.BulletinCnss.NumberOfDays += item.NumberOfDays;
+                    }
+                    else
+                        CnssLineList.Add(new BulletinCnssViewModel(item));
                 }
-                else
-                    CnssLineList.Add(new BulletinCnssViewModel(item));
             }
-            EndLoading();
+            finally
+            {
+                EndLoading();
+            }
         }
     }
 }
