@@ -1,5 +1,6 @@
 using LiveCharts;
 using LiveCharts.Wpf;
+using MiteNia.Common.Log;
 using MiteNia.Common.WPF;
 using System;
 using System.Linq;
@@ -33,6 +34,8 @@ namespace MiteNia.WPF.Paie.ViewModel.Dashboard
         public async void LoadDataAsync()
         {
             StartLoading();
+            try
+            {
             var statics = await AppContext.Current.GetStaticsAsync(null, true);
             // The three series share the order of statics, so point i of each matches label i.
             StaticsCollection = new SeriesCollection()
@@ -59,7 +62,15 @@ namespace MiteNia.WPF.Paie.ViewModel.Dashboard
             Chartlables = statics.Select(a => a.Month).ToArray();
             // Zero values are left unlabelled so empty months show no "0.00 DH" text.
             Formatter = value => value == 0 ? string.Empty : string.Format("{0:N2} DH", value);
-            EndLoading();
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
+            }
+            finally
+            {
+                EndLoading();
+            }
         }
     }
 }
