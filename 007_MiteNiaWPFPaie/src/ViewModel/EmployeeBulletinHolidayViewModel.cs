@@ -130,6 +130,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             set
             {
                 _employeebulletinholiday.TypeId = value;
+                RaisePropertyChanged(nameof(Type));
                 RaisePropertyChanged(nameof(TypeId));
             }
         }
