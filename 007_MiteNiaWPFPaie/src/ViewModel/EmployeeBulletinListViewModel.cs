@@ -363,6 +363,12 @@ namespace MiteNia.WPF.Paie.ViewModel
                         // block below.
                         if (bulletinsCount <= 10)
                             await task;
+                        else
+                            _ = task.ContinueWith(t =>
+                            {
+                                Logger.TraceLog(Constant.Project, t.Exception);
+                                Utility.AlerteError("🧑🏻‍💻 Un problème technique empêche actuellement le bon fonctionnement de votre application, Merci de contactez votre administrateur.", false);
+                            }, TaskContinuationOptions.OnlyOnFaulted);
                     }
                 }
             }
@@ -394,7 +400,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         {
             return new ReportViewerViewModel()
             {
-                EmbeddedResourceName = SettingsOptions.BulletinModelId == 0 ?
+                EmbeddedResourceName = (SettingsOptions?.BulletinModelId ?? 0) == 0 ?
                                         "Bulletin.bulletin_model_02.rdlc" :
                                         "Bulletin.bulletin_model_03.rdlc",
                 ReportDataTableList = new List<DataTable> {
@@ -490,7 +496,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 {
                     Title = "Aperçu - Bulletin",
                     TypeId = selecteditems.Count == 1 ? selecteditems[0].Id : Guid.NewGuid(),
-                    EmbeddedResourceName = SettingsOptions.BulletinModelId == 0 ?
+                    EmbeddedResourceName = (SettingsOptions?.BulletinModelId ?? 0) == 0 ?
                                             "Bulletin.bulletin_model_02.rdlc" :
                                             "Bulletin.bulletin_model_03.rdlc",
                     ReportDataTableList = new List<DataTable> { bulletinData }
@@ -548,7 +554,7 @@ namespace MiteNia.WPF.Paie.ViewModel
 
         /// <summary>
         /// A single validated payslip in the selection stops the whole batch with a warning before
-        /// any calculation is awaited.
+        /// any calculation starts.
         /// </summary>
         private async void CaculateBulletin(object obj)
         {
@@ -564,7 +570,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 if (selecteditems != null && selecteditems.Count > 0)
                 {
                     var tasks = new List<Task>();
-                    foreach (EmployeeBulletinViewModel item in selecteditems)
+                    foreach (EmployeeBulletinViewModel item in selecteditems.OrderByDescending(a => a.IsValidated))
                     {
                         if (item.IsValidated)
                         {
@@ -590,9 +596,11 @@ namespace MiteNia.WPF.Paie.ViewModel
                 EndLoading();
                 LoadBulletinsList();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Logger.TraceLog(Constant.Project, ex);
                 Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!", false);
+                EndLoading();
             }
         }
 
@@ -700,6 +708,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             {
                 Logger.TraceLog(Constant.Project, e);
                 Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!", false);
+                EndLoading();
             }
         }
 
@@ -719,11 +728,11 @@ namespace MiteNia.WPF.Paie.ViewModel
                 if (selecteditems != null && selecteditems.Count > 0)
                 {
                     var tasks = new List<Task>();
-                    foreach (EmployeeBulletinViewModel item in selecteditems)
+                    foreach (EmployeeBulletinViewModel item in selecteditems.OrderByDescending(a => a.IsValidated))
                     {
                         AppContext.AppViewModel.SetMessage(item?.Employee?.Number);
-                        // A payslip that is already validated stops the batch, and nothing from it
-                        // is awaited or reloaded.
+                        // A payslip that is already validated stops the batch before any
+                        // validation starts.
                         if (item.IsValidated)
                         {
                             Utility.AlerteWarnings("Le bulletin de l'employee " + item?.Employee?.Number + ", Période " + SelectedExercicePeriod?.Title + " est déjà validé", false);
@@ -772,11 +781,11 @@ namespace MiteNia.WPF.Paie.ViewModel
                 if (selecteditems != null && selecteditems.Count > 0)
                 {
                     var tasks = new List<Task>();
-                    foreach (var item in selecteditems)
+                    foreach (var item in selecteditems.OrderBy(a => a.IsValidated))
                     {
                         AppContext.AppViewModel.SetMessage(item.Employee.Number);
-                        // Only validated payslips can be unvalidated. The first one that is not
-                        // validated stops the batch.
+                        // Only validated payslips can be unvalidated. One that is not validated
+                        // stops the batch before any unvalidation starts.
                         if (!item.IsValidated)
                         {
                             Utility.AlerteWarnings("Le bulletin de l'employee " + item.Employee.Number + ", Période " + SelectedExercicePeriod?.Title + "n'est pas validé", false);
