@@ -229,9 +229,10 @@ namespace MiteNia.WPF.Paie.ViewModel
                 if (accBalance != null)
                     this.AccountBalance = new AccountBalanceViewModel(accBalance);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                throw;
+                Logger.TraceLog(Constant.Project, ex);
+                Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!", false);
             }
             AppContext.AppViewModel?.HideModal();
         }
@@ -272,10 +273,10 @@ namespace MiteNia.WPF.Paie.ViewModel
             try
             {
                 // Unsaved changes are offered for saving before the slip is replaced; Save here is
-                // not awaited.
+                // awaited.
                 if (HasChanged && Utility.AlerteQuestion("Voulez-vous enregister les modifications ?", false))
                 {
-                    Save();
+                    await Save();
                 }
                 switch (action.ToString())
                 {
