@@ -116,6 +116,8 @@ namespace MiteNia.WPF.Paie.ViewModel
 
         private async void ComputeOccasionnelsNetSalary()
         {
+          try
+          {
 
             StartLoading();
 
@@ -207,6 +209,12 @@ namespace MiteNia.WPF.Paie.ViewModel
 
 
 
+          }
+          catch (Exception ex)
+          {
+              Logger.TraceLog(Constant.Project, ex);
+              EndLoading();
+          }
         }
 
         private async Task ReloadAddtionalHours()
@@ -318,6 +326,8 @@ namespace MiteNia.WPF.Paie.ViewModel
             {
                 vm_holidays.Add(new EmployeeBulletinHolidayViewModel(h));
             }
+            EmployeeExerciceHolidays.Acquired = 0;
+            EmployeeExerciceHolidays.Taken = 0;
             foreach (var bull in bulletins)
             {
                 // The employee's monthly leave rate takes priority over the basis rate, and a
