@@ -80,7 +80,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                     PeriodsList = periods?.ConvertAll(a => new CompanyExercicePeriodViewModel(a));
 
                     if (PeriodId == Guid.Empty)
-                        PeriodId = periods.FirstOrDefault(a => (int)a.Months == DateTime.Today.Month).Id;
+                        PeriodId = periods?.FirstOrDefault(a => (int)a.Months == DateTime.Today.Month)?.Id ?? Guid.Empty;
                 }
 
                 // Load Variabmes
@@ -117,10 +117,10 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             catch (Exception ex)
             {
-                // Any failure is logged and shown to the user. EndLoading is not called on this
-                // path.
+                // Any failure is logged and shown to the user, and the loading state is ended.
                 Logger.TraceLog(Constant.Project, ex);
                 Utility.AlerteError(ex.Message, false);
+                EndLoading();
             }
         }
     }
