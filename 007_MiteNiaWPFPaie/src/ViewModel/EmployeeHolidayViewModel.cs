@@ -229,7 +229,8 @@ namespace MiteNia.WPF.Paie.ViewModel
             {
                 // A holiday handed over through AppContext.Items replaces the new record. The key
                 // is removed so the next window opens empty.
-                if (Utility.Existe(AppContext.Items, "SelectedHoliday"))
+                bool editing = Utility.Existe(AppContext.Items, "SelectedHoliday");
+                if (editing)
                 {
                     _employeeholiday = Utility.Get<EmployeeHoliday>(AppContext.Items, "SelectedHoliday");
                     AppContext.Items.Remove("SelectedHoliday");
@@ -238,8 +239,9 @@ namespace MiteNia.WPF.Paie.ViewModel
                 RaisonsList = AppHelper.HolidaysRaisonsList();
                 TypesList = AppHelper.GetHolidayTypes();
                 _userRight = AppContext.Current.GetUserRight();
-                // Resets the reason to 0 even for a holiday passed in for editing.
-                RaisonId = 0;
+                // Resets the reason to 0 only for a new holiday; an edited one keeps its reason.
+                if (!editing)
+                    RaisonId = 0;
 
                 var list = await AppContext.Current.GetEmployeesAsync();
 
