@@ -253,6 +253,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                     {
                         await AppContext.Current.DeleteEmployeeHomeLoanItemAsync(item.Id);
                     }
+                    _OldhomeLoanItemsList = null;
 
                 }
                 "💾 Vos informations ont été enregistrées avec succès.".AlerteSuccess();
@@ -277,7 +278,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
             // The current rows are kept aside so their Ids can be reused by Order, and any row not
             // reused is deleted on Save.
-            _OldhomeLoanItemsList = this.HomeLoanItemsList.ToList();
+            _OldhomeLoanItemsList = (_OldhomeLoanItemsList ?? new List<EmployeeHomeLoanItemViewModel>()).Concat(this.HomeLoanItemsList).ToList();
             this.HomeLoanItemsList = new ObservableCollection<EmployeeHomeLoanItemViewModel>();
             double total = Amount;
             DateTime date = Date;
