@@ -579,11 +579,18 @@ namespace MiteNia.WPF.Paie.ViewModel
                 int? situationId = SelectedSituation != null && SelectedSituation.Value != 0 ? SelectedSituation.Value : default(int?);
 
                 StartLoading();
-                var list = await AppContext.Current.GetEmployeesAsync(keyWords, null, null, contractId, departementId, functionId, (EmployeeSituationEnum?)situationId);
-                // The whole collection is replaced, so IsSelected ticks and the multiple-selection
-                // state of the old rows are lost on every refresh, and the setter also raises
-                // LinesSummary.
-                EmployeesList = new ObservableCollection<EmployeeViewModel>(list.ConvertAll(a => new EmployeeViewModel(a))) ?? new ObservableCollection<EmployeeViewModel>();
+                try
+                {
+                    var list = await AppContext.Current.GetEmployeesAsync(keyWords, null, null, contractId, departementId, functionId, (EmployeeSituationEnum?)situationId);
+                    // The whole collection is replaced, so IsSelected ticks and the multiple-selection
+                    // state of the old rows are lost on every refresh, and the setter also raises
+                    // LinesSummary.
+                    EmployeesList = new ObservableCollection<EmployeeViewModel>((list ?? new List<Employee>()).ConvertAll(a => new EmployeeViewModel(a))) ?? new ObservableCollection<EmployeeViewModel>();
+                }
+                catch (Exception ex)
+                {
+                    Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
+                }
                 EndLoading();
             }
         }
