@@ -250,7 +250,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         { 
             // Until the service assigns a number, a placeholder built from the Id is shown; this
             // is not stored unless the user edits it.
-            get => string.IsNullOrEmpty(_employee.Number) ? Id.ToString("EMP-0000.") : _employee.Number;
+            get => string.IsNullOrEmpty(_employee.Number) ? Id.ToString() : _employee.Number;
             set
             {
                 _employee.Number = value;
@@ -1183,17 +1183,16 @@ namespace MiteNia.WPF.Paie.ViewModel
 
         /// <summary>
         /// Navigate is async void, so exceptions thrown after an await escape to the dispatcher and
-        /// are not caught here. The Save() call is not awaited, so the record fetch below can
-        /// replace Employee while the save is still running.
+        /// are not caught here. The Save() call is awaited, so the record fetch below starts
+        /// only after the save has finished.
         /// </summary>
         private async void Navigate(object action)
         {
             StartLoading();
             if (HasChanged && Utility.AlerteQuestion("Voulez-vous enregister les modifications ?"))
             {
-                // Unlike New, this save is fire-and-forget; StartLoading is already on, and
-                // EndLoading runs only after the target record and its variables have loaded.
-                Save();
+                // As in New, this save is awaited, so the next record is fetched only after it.
+                await Save();
             }
 
             switch (action.ToString())
@@ -1357,8 +1356,8 @@ namespace MiteNia.WPF.Paie.ViewModel
             if (Id == default)
             {
 
-                // Throws if no SettingBasis exists, because SettingBasis is null then.
-                NumberOfHolidayPeerMounths = SettingBasis.NumberOfHolidayPeerMounths;
+                // Falls back to 0 if no SettingBasis exists, because SettingBasis is null then.
+                NumberOfHolidayPeerMounths = SettingBasis?.NumberOfHolidayPeerMounths ?? 0;
             }
         }
         private void Tags_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -1449,9 +1448,9 @@ namespace MiteNia.WPF.Paie.ViewModel
                     InitVariablesIndeminityBounus(indeminityBounusList);
                     InitVariablesSocialOrganizations(socialOrganizationsList);
 
-                    // This runs even when r.EmployeeBulletin is null, so that case throws here,
-                    // and the exception ends in the catch below.
-                    VariableList.Add(new VariableViewModel(r.EmployeeBulletin.IncomeTax));
+                    // The income-tax row is added only when a bulletin was returned.
+                    if (r.EmployeeBulletin != null)
+                        VariableList.Add(new VariableViewModel(r.EmployeeBulletin.IncomeTax));
                 }
                 else
                 {
