@@ -186,7 +186,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 // two-digit month, the previous situation comes back, or Actif when there is none;
                 // otherwise the employee becomes Actif. Only the month number is compared, not the
                 // year.
-                if (endateUpdated)
+                if (endateUpdated && EndDate.HasValue)
                 {
                     SelectedItem.Employee.SituationId = StartDate.Value.ToString("MM").Equals(EndDate.Value.ToString("MM")) ? _employeeworkstoping.OldSituationId.GetValueOrDefault(EmployeeSituationEnum.WORKING) : EmployeeSituationEnum.WORKING;
                     SelectedItem.ReleaseDate = null;
