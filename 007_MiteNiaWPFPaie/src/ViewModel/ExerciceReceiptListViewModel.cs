@@ -123,11 +123,12 @@ namespace MiteNia.WPF.Paie.ViewModel
                 RList?.ForEach(a => a.ExerciceId = AppContext.Current.Exercice.Id);
                 await AppContext.Current.SaveExerciceReceiptListAsync(RList);
                 Utility.AlerteSuccess("💾 Vos informations ont été enregistrées avec succès.");
-                // Reloaded after saving so new rows get their stored Ids; the new collection has
-                // no CollectionChanged or PropertyChanged handlers, so later edits no longer set
-                // HasChanged here.
+                // Reloaded after saving so new rows get their stored Ids; the change handlers are
+                // attached again so later edits still set HasChanged here.
                 List<ExerciceReceipt> rList = await AppContext.Current.GetExerciceReceiptsAsync();
                 ReceiptList = new ObservableCollection<ExerciceReceiptViewModel>(rList?.ConvertAll(a => new ExerciceReceiptViewModel(a)));
+                ReceiptList.CollectionChanged += (sender, e) => { HasChanged = true; };
+                ReceiptList?.ToList()?.ForEach(a => a.PropertyChanged += A_PropertyChanged);
             }
             catch (MiteNiaNonSaveException ex)
             {
