@@ -250,12 +250,13 @@ namespace MiteNia.WPF.Paie.ViewModel
             _userRight = AppContext.Current.GetUserRight();
             var profilesList =   await AppContext.Current.GetSettingProfilesAsync();
             SettingsProfileList = new ObservableCollection<SettingProfileViewModel>(profilesList.ConvertAll(a => new SettingProfileViewModel(a)));
-            // If no profile is flagged IsDefault, SelectedProfile is null and the next line throws
-            // inside an async void method.
-            SelectedProfile = SettingsProfileList.FirstOrDefault(p => p.IsDefault);
+            // If no profile is flagged IsDefault, the first profile is used; an empty list leaves
+            // SelectedProfile null.
+            SelectedProfile = SettingsProfileList.FirstOrDefault(p => p.IsDefault) ?? SettingsProfileList.FirstOrDefault();
             // The chosen profile is published to the shared context, because section saves read
             // AppContext.Current.SettingProfile.Id when stamping ProfileId.
-            AppContext.Current.SettingProfile = SelectedProfile.SettingProfile;
+            if (SelectedProfile != null)
+                AppContext.Current.SettingProfile = SelectedProfile.SettingProfile;
             RaisePropertyChanged(nameof(SelectedProfile), true);
         }
 
