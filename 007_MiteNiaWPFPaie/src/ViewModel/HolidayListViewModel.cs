@@ -139,14 +139,24 @@ namespace MiteNia.WPF.Paie.ViewModel
             if (_fullLoad)
             {
                 StartLoading();
-                // Clears the grid while the service call runs.
-                HolidaysList = new List<EmployeeHolidayViewModel>();
-                // A missing employee or Guid.Empty yields null, meaning all employees.
-                Guid? employeeId = (SelectedEmployee != null && SelectedEmployee.Id != Guid.Empty) ? SelectedEmployee.Id : default(Guid?);
-                int? raisonId = (SelectedRaison != null && SelectedRaison.Value != 0) ? SelectedRaison.Value : default(int?);
-                var data = await AppContext.Current.GetEmployeeHolidaysAsync(employeeId: employeeId, raisonId: raisonId);
-                HolidaysList = data.ConvertAll(a => new EmployeeHolidayViewModel(a));
-                EndLoading();
+                try
+                {
+                    // Clears the grid while the service call runs.
+                    HolidaysList = new List<EmployeeHolidayViewModel>();
+                    // A missing employee or Guid.Empty yields null, meaning all employees.
+                    Guid? employeeId = (SelectedEmployee != null && SelectedEmployee.Id != Guid.Empty) ? SelectedEmployee.Id : default(Guid?);
+                    int? raisonId = (SelectedRaison != null && SelectedRaison.Value != 0) ? SelectedRaison.Value : default(int?);
+                    var data = await AppContext.Current.GetEmployeeHolidaysAsync(employeeId: employeeId, raisonId: raisonId);
+                    HolidaysList = data?.ConvertAll(a => new EmployeeHolidayViewModel(a)) ?? new List<EmployeeHolidayViewModel>();
+                }
+                catch (Exception ex)
+                {
+                    Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
+                }
+                finally
+                {
+                    EndLoading();
+                }
             }
         }
 
@@ -181,9 +191,10 @@ namespace MiteNia.WPF.Paie.ViewModel
                 {
                     if (await AppContext.Current.DeleteEmployeeHolidayAsync(SelectedHoliday.Id))
                     {
-                        // Removes the row from the existing list instance without reassigning
-                        // HolidaysList; only the server result decides whether it is removed.
+                        // Removes the row and reassigns HolidaysList so the grid updates; only the
+                        // server result decides whether it is removed.
                         HolidaysList.Remove(SelectedHoliday);
+                        HolidaysList = new List<EmployeeHolidayViewModel>(HolidaysList);
                         RaisePropertyChanged(nameof(SelectedHoliday));
                     }
                 }
