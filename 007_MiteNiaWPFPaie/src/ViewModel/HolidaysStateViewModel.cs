@@ -222,7 +222,10 @@ namespace MiteNia.WPF.Paie.ViewModel
             {
                 // A null service result is treated as no matches, so the popup list becomes empty
                 // rather than null.
-                var result = await AppContext.Current.GetEmployeesAsync(_searchItem) ?? new List<Employee>();
+                var searchText = _searchItem;
+                var result = await AppContext.Current.GetEmployeesAsync(searchText) ?? new List<Employee>();
+                if (searchText != _searchItem)
+                    return;
                 EmployeeList = result.ConvertAll(a => new EmployeeViewModel(a));
             }
             catch (Exception ex)
