@@ -75,7 +75,13 @@ namespace MiteNia.WPF.Paie.ViewModel {
 
         public override async void Save(object obj = null) {
 
-            await GenerateSalaryHandler();
+            try {
+                await GenerateSalaryHandler();
+            }
+            catch (Exception) {
+                // Generation has already logged and reported the error.
+                return;
+            }
 
             // Any missing-data finding blocks writing the file. The user sees the list instead,
             // and nothing is written or opened.
@@ -84,13 +90,19 @@ namespace MiteNia.WPF.Paie.ViewModel {
                 return;
             }
 
-            var xs = new XmlSerializer(typeof(TraitementEtSalaire));
-            using (StreamWriter wd = new StreamWriter(Path)) {
-                xs.Serialize(wd, traitement);
-                wd.Close();
-                Utility.AlerteSuccess("Votre fichiers XML est bien construit ");
-                // The written file is opened with its associated application.
-                Process.Start(Path);
+            try {
+                var xs = new XmlSerializer(typeof(TraitementEtSalaire));
+                using (StreamWriter wd = new StreamWriter(Path)) {
+                    xs.Serialize(wd, traitement);
+                    wd.Close();
+                    Utility.AlerteSuccess("Votre fichiers XML est bien construit ");
+                    // The written file is opened with its associated application.
+                    Process.Start(Path);
+                }
+            }
+            catch (Exception ex) {
+                Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
+                Utility.AlerteError(ex.Message);
             }
         }
         void Browse(object obj) {
