@@ -143,7 +143,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 return;
             this.StartLoading();
             var data = await AppContext.Current.GetLoanRefundsAsync(loanId: selectedLoan.Id);
-            selectedLoan.LoanRefundList = new ObservableCollection<LoanRefundViewModel>(data.ConvertAll(a => new LoanRefundViewModel(a))) ?? new ObservableCollection<LoanRefundViewModel>();
+            selectedLoan.LoanRefundList = data != null ? new ObservableCollection<LoanRefundViewModel>(data.ConvertAll(a => new LoanRefundViewModel(a))) : new ObservableCollection<LoanRefundViewModel>();
             this.EndLoading();
         }
     }
