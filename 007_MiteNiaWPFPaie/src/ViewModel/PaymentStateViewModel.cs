@@ -26,6 +26,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         DSelectItem _selectedOrder;
         double _totalSalary;
         Visibility _orderVisibility;
+        int _refreshVersion;
 
         #endregion
 
@@ -215,9 +216,13 @@ namespace MiteNia.WPF.Paie.ViewModel
                     // The list is cleared before the await so stale rows from the previous filters
                     // are not shown during the request.
                     PaymentList = new ObservableCollection<BulletinPaymentViewModel>();
+                    var version = ++_refreshVersion;
 
                     var plist = await AppContext.Current.GetBulletinPaymentsAsync(SelectedPeriod?.Id, SelectedMethod?.Id, SelectedType?.Value
                         , SelectedOrder?.Value);
+
+                    if (version != _refreshVersion)
+                        return;
 
                     PaymentList = new ObservableCollection<BulletinPaymentViewModel>(plist.ConvertAll(a => new BulletinPaymentViewModel(a)));
 
