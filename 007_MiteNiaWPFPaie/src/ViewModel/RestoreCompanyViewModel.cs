@@ -57,13 +57,14 @@ namespace MiteNia.WPF.Paie.ViewModel
                     _started = true;
                     RestoreDispatchProgress(5, "Lecture de fichier");
                     await AppContext.Current.RestoreFromBackupAsync(_restoreFilePath,RestoreDispatchProgress);
-                    // Set only on success; after an exception _started stays true, so Browse and
-                    // Restore stay disabled until Path changes.
+                    // Set only on success; after an exception _started is reset, so Browse,
+                    // Restore and Cancel become available again.
                     _finished = true;
                 } 
                 catch (Exception em) 
                 { 
                     Logger.TraceLog(Constant.Project, em);
+                    _started = false;
                     Utility.AlerteError(em.Message); 
                 }
             });
