@@ -176,11 +176,13 @@ namespace MiteNia.WPF.Paie.ViewModel
                 case "City":
                     // New rows are selected at once so the Remove command can act on them.
                     var city = new CityViewModel();
+                    city.PropertyChanged += OnAPropertyChanged;
                     CitiesList.Add(city);
                     SelectedCity = city;
                     break;
                 case "Municipality":
                     var municipality = new MunicipalityViewModel();
+                    municipality.PropertyChanged += OnAPropertyChanged;
                     MunicipalitiesList.Add(municipality);
                     SelectedMunicipality = municipality;
                     break;
@@ -229,6 +231,9 @@ namespace MiteNia.WPF.Paie.ViewModel
 
             _removedCitiesList.Clear();
 
+            // Saved rows are clean again, so their next edit marks the screen.
+            CitiesList.ToList().ForEach(a => a.HasChanged = false);
+            MunicipalitiesList.ToList().ForEach(a => a.HasChanged = false);
             // HasChanged is reset only after every save and delete call has returned.
             HasChanged = false;
             EndLoading();
