@@ -323,7 +323,8 @@ namespace MiteNia.WPF.Paie.ViewModel
 		{
 			StartLoading();
 			_settingincometaxparams.ProfileId = AppContext.Current.SettingProfile.Id;
-			await AppContext.Current.SaveIncomeTaxParamsAsync(_settingincometaxparams);
+			var savedParams = await AppContext.Current.SaveIncomeTaxParamsAsync(_settingincometaxparams);
+			_settingincometaxparams.Id = savedParams.Id;
 
 			await AppContext.Current.SaveSettingIncomeTaxRateBandListAsync(IncomeTaxRateBandList.Select(a => a.SettingIncomeTaxRateBand).ToList());
 			foreach (var item in EmployeeRegimesList)
