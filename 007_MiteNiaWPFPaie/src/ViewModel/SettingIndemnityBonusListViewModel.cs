@@ -113,6 +113,8 @@ namespace MiteNia.WPF.Paie.ViewModel
         public override async Task Save()
         {
             StartLoading();
+            try
+            {
 
             // Only rows reporting a change are sent; the server is not told about unchanged rows.
             var items = _settingsIndemnityBonusList.Where(a => a.HasChanged).ToList();
@@ -142,7 +144,11 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
 
             HasChanged = false;
-            EndLoading();
+            }
+            finally
+            {
+                EndLoading();
+            }
         }
 
 
