@@ -78,6 +78,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             // SelectedSocialOrganization through the binding.
             _removedSettingSocialOrganizationsList.Add(SelectedSocialOrganization);
             SettingSocialOrganizationsList.Remove(SelectedSocialOrganization);
+            HasChanged = true;
         }
 
         /// <summary>
@@ -109,19 +110,20 @@ namespace MiteNia.WPF.Paie.ViewModel
             // Only rows flagged HasChanged are sent; untouched rows are not saved again.
             var items = SettingSocialOrganizationsList.Where(a=>a.HasChanged).ToList();
 
-            if (items != null && items.Count > 0)
+            if ((items != null && items.Count > 0) || (_removedSettingSocialOrganizationsList != null && _removedSettingSocialOrganizationsList.Any()))
             {
                 // Every saved row is bound to the active profile, including rows added through
                 // AddCommand that start with an empty ProfileId.
                 items.ForEach(a=>a.ProfileId = AppContext.Current.SettingProfile.Id);
-                await AppContext.Current.SaveSettingSocialOrganizationListAsync(items.ConvertAll(a => a.SettingSocialOrganization));
+                if (items.Count > 0)
+                    await AppContext.Current.SaveSettingSocialOrganizationListAsync(items.ConvertAll(a => a.SettingSocialOrganization));
 
                 //if any is removed then
                 if(_removedSettingSocialOrganizationsList!=null && _removedSettingSocialOrganizationsList.Any())
                 {
-                    // Deletions only run inside this block, so they are sent only when at least
-                    // one row was also changed.
+                    // Deletions are sent whenever rows were removed, even if no other row changed.
                     await AppContext.Current.DeleteSettingSocialOrganizationListAsync(_removedSettingSocialOrganizationsList.Select(a => a.Id).ToList());
+                    _removedSettingSocialOrganizationsList.Clear();
                 }
 
                 // Reloading picks up the Ids the service assigned to new rows, so later saves
