@@ -148,11 +148,21 @@ namespace MiteNia.WPF.Paie.ViewModel
         private async void LoadDataAsync()
         {
             StartLoading();
-            var val = await AppContext.Current.GetUsersAsync();
-            UserList = new ObservableCollection<UserViewModel>(val.ConvertAll(a => new UserViewModel(a))) ?? 
-                new ObservableCollection<UserViewModel>();
-            LinesSummary = $" {UserList.Count} " + (UserList.Count == 1 ? "ligne" : "lignes");
-            EndLoading();
+            try
+            {
+                var val = await AppContext.Current.GetUsersAsync();
+                UserList = val != null ? new ObservableCollection<UserViewModel>(val.ConvertAll(a => new UserViewModel(a))) :
+                    new ObservableCollection<UserViewModel>();
+                LinesSummary = $" {UserList.Count} " + (UserList.Count == 1 ? "ligne" : "lignes");
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(Constant.Project, ex);
+            }
+            finally
+            {
+                EndLoading();
+            }
         }
         #endregion
 
