@@ -216,10 +216,19 @@ namespace MiteNia.WPF.Paie.ViewModel
 			return this;
 		}
 
-		private void Reset(object obj)
+		private async void Reset(object obj)
 		{
-			User.Password = Hash.GenerateSHA256String("123456", User.Salt);
-			Utility.AlerteSuccess("✅ Votre operation a bien réussi");
+			try
+			{
+				User.Password = Hash.GenerateSHA256String("123456", User.Salt);
+				await AppContext.Current.SaveUserAsync(_user);
+				Utility.AlerteSuccess("✅ Votre operation a bien réussi");
+			}
+			catch (Exception ex)
+			{
+				Logger.TraceLog(Constant.Project, ex);
+				Utility.AlerteError("⚠\uFE0F L'opération n'a pas réussi, contacter l'administrateur svp !!!");
+			}
 		}
 
 		public async override void Save(object obj = null)
