@@ -101,7 +101,7 @@ namespace MiteNia.WPF.Paie.Views
                 DiscoveryClient discoveryClient = new DiscoveryClient(new UdpDiscoveryEndpoint());
                 discoveryClient.FindCompleted += (s, ee) =>
                     {
-                        if (ee.Result != null && ee.Result.Endpoints != null)
+                        if (ee.Error == null && !ee.Cancelled && ee.Result != null && ee.Result.Endpoints != null)
                         {
                             var endPts = ee.Result.Endpoints;
                             if (endPts != null && endPts.Any())
