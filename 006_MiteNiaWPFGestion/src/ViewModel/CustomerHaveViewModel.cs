@@ -246,11 +246,15 @@ namespace MiteNia.WPF.Gestion.ViewModel
             if (HasChanged)
             {
                 if (Utility.AlerteQuestion("Voulez-vous enregister les modifications ?"))
+                {
                     await Save();
+                    if (HasChanged) return;
+                }
             }
             CustomerHave = new CustomerHave { Date = DateTime.Today };
             SearchClient = string.Empty;
             ItemsList.Clear();
+            _removedItemsList = new List<CustomerHaveItemViewModel>();
             AppContext.AppViewModel.ChangeCurrentTabTitle("Nouvel avoir");
             HasChanged = false;
         }

@@ -311,12 +311,18 @@ namespace MiteNia.WPF.Gestion.ViewModel
             // Pending edits may be saved before the screen is reset. Declining discards them.
             if (HasChanged)
                 if (Utility.AlerteQuestion("Voulez-vous enregister les modifications ?"))
+                {
                     await Save();
+                    if (HasChanged) return;
+                }
             CustomerInvoice = new CustomerInvoice { Date = DateTime.Today };
             SearchClient = string.Empty;
             ItemsList.Clear();
             TaxeList.Clear();
             ExpenseList.Clear();
+            _removedItemsList = new List<CustomerInvoiceItemViewModel>();
+            _removedTaxesList = new List<CustomerInvoiceOtherTaxeViewModel>();
+            _removedExpenseList = new List<CustomerInvoiceOtherExpenseViewModel>();
             AppContext.AppViewModel.ChangeCurrentTabTitle("Nouvelle facture");
             // Cleared last, because replacing the invoice and clearing the lists raise change
             // notifications.

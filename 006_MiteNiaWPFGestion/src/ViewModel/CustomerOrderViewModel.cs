@@ -90,11 +90,15 @@ namespace MiteNia.WPF.Gestion.ViewModel
         protected override async void New(object obj)
         {
             if (HasChanged && Utility.AlerteQuestion("Voulez-vous enregister les modifications ?"))
+            {
                 await Save();
+                if (HasChanged) return;
+            }
             CustomerOrder = new CustomerOrder { Date = DateTime.Today };
 
             SearchClient = string.Empty;
             ItemsList.Clear();
+            _removedItemsList = new List<CustomerOrderItemViewModel>();
             AppContext.AppViewModel.ChangeCurrentTabTitle("Nouvelle Cmde");
             HasChanged = false;
         }

@@ -109,7 +109,10 @@ namespace MiteNia.WPF.Gestion.ViewModel
             if (HasChanged)
             {
                 if (Utility.AlerteQuestion("Voulez-vous enregister les modifications ?"))
+                {
                     await Save();
+                    if (HasChanged) return;
+                }
             }
             GoodDelivery = new MiteNia.Gestion.Service.Data.GoodDelivery { Date = DateTime.Today };
             SearchClient = string.Empty;

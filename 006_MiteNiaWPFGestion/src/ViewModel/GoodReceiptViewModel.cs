@@ -166,11 +166,13 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 if (Utility.AlerteQuestion("Voulez-vous enregister les modifications ?") == true)
                 {
                     await Save();
+                    if (HasChanged) return;
                 }
             }
             GoodReceipt = new GoodReceipt { Date = DateTime.Today };
             SearchSupplier = string.Empty;
             ItemsList.Clear();
+            _removedItemsList = new List<GoodReceiptItemViewModel>();
             AppContext.AppViewModel.ChangeCurrentTabTitle("Nouveau bon récp");
             HasChanged = false;
         }

@@ -226,12 +226,14 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 if (Utility.AlerteQuestion("Voulez-vous enregister les modifications ?"))
                 {
                     await Save();
+                    if (HasChanged) return;
                 }
             }
 
             SupplierHave = new MiteNia.Gestion.Service.Data.SupplierHave { Date = DateTime.Today };
             SearchSupplier = string.Empty;
             ItemsList.Clear();
+            _removedItemsList = new List<SupplierHaveItemViewModel>();
             AppContext.AppViewModel.ChangeCurrentTabTitle("Nouvel avoir");
             HasChanged = false;
         }

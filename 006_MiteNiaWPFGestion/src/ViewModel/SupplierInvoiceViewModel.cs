@@ -359,15 +359,16 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 if (Utility.AlerteQuestion("Voulez-vous enregister les modifications ?"))
                 {
                     await Save();
+                    if (HasChanged) return;
                 }
             }
 
-            // The current invoice is replaced even when the save above failed, so those changes
-            // are then lost.
             this.SupplierInvoice = new SupplierInvoice { Date = DateTime.Today };
             this.SearchSupplier = string.Empty;
             ItemsList.Clear();
             TaxeList.Clear();
+            _removedItemsList = new List<SupplierInvoiceItemViewModel>();
+            _removedTaxesList = new List<SupplierInvoiceOtherTaxeViewModel>();
             AppContext.AppViewModel.ChangeCurrentTabTitle("Nouvelle facture");
             HasChanged = false;
         }

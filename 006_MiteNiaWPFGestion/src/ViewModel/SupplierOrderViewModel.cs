@@ -218,6 +218,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             SupplierOrder = new SupplierOrder() { Date = DateTime.Today };
             SearchSupplier = string.Empty;
             ItemsList.Clear();
+            _removedItemsList = new List<SupplierOrderItemViewModel>();
             AppContext.AppViewModel.ChangeCurrentTabTitle("Nouvelle cde");
             // Reset last, because replacing the order and clearing the lines both mark the screen
             // as changed.
