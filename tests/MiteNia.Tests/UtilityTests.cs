@@ -10,7 +10,7 @@ namespace MiteNia.Tests
         [InlineData(0, "zero ")]
         [InlineData(71, "soixante onze ")]
         [InlineData(200, "deux cents ")]
-        [InlineData(1250.75, "un mille deux cent cinquante ")]
+        [InlineData(1250.75, "mille deux cent cinquante ")]
         [InlineData(2000000, "deux millions ")]
         public void ToLettres_writes_the_integer_part_in_french(double amount, string words)
         {

@@ -284,7 +284,7 @@ namespace MiteNia.Common.Util
 
     /// <summary>
     /// Writes the integer part in French words, three-digit group by group from milliards down; the
-    /// fraction is dropped. Example: 1250 gives "un mille deux cent cinquante ".
+    /// fraction is dropped. Example: 1250 gives "mille deux cent cinquante ".
     /// </summary>
     public static string ToLettres(this double chiffre)
     {
@@ -400,7 +400,7 @@ namespace MiteNia.Common.Util
               break;
             case 1:
               if (ajouter_et) lettre = lettre + "onze ";
-              else lettre = lettre + "un ";
+              else if (!(_position == 1000 && _tranche == 1)) lettre = lettre + "un ";
               break;
             case 2:
               if (ajouter_et) lettre = lettre + "douze ";
