@@ -318,13 +318,21 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
         #region Commands
 
-        private void Reset(object obj)
+        private async void Reset(object obj)
         {
-            // Only the in-memory User changes here; the reset password is written to storage only
-            // when Save runs afterwards. It is hashed with the existing salt, so the salt stays
-            // unchanged.
-            User.Password = MiteNia.Common.Cryptography.Hash.GenerateSHA256String("123456", User.Salt);
-            Utility.AlerteSuccess("votre operation a bien réussi");
+            // The reset password is stored at once. It is hashed with the existing salt, so the
+            // salt stays unchanged.
+            try
+            {
+                User.Password = MiteNia.Common.Cryptography.Hash.GenerateSHA256String("123456", User.Salt);
+                await AppContext.Current.SaveUserAsync(_user);
+                Utility.AlerteSuccess("votre operation a bien réussi");
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
+                Utility.AlerteError($"L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
+            }
         }
 
         public override async void Save(object obj = null)
