@@ -20,7 +20,9 @@ namespace MiteNia.WPF.Gestion.Converter
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             Enum.TryParse(parameter as string, out ThirdPartyFamilyTypeEnum enuParam);
-            // Always returns the parameter's member, whatever the checked state.
+            // Returns the parameter's member, leaving the source untouched when the button is unchecked.
+            if (value is bool isChecked && !isChecked)
+                return Binding.DoNothing;
             return enuParam;
         }
     }

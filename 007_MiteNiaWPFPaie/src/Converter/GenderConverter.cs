@@ -18,8 +18,8 @@ namespace MiteNia.WPF.Paie.Converter
         public object ConvertBack(object value, Type targetType, object parameter,
                                   CultureInfo culture)
         {
-            // Checked gives back the parameter, and unchecked gives null.
-            return ((bool)value) ? parameter : null;
+            // Checked gives back the parameter; unchecked leaves the source as it is.
+            return ((bool)value) ? parameter : Binding.DoNothing;
         }
     }
 }
