@@ -294,9 +294,7 @@ namespace MiteNia.WPF.Paie.Helper
         public static async Task<bool> CheckForUpdate(bool result = false)
         {
             // Always returns true, whether or not an update exists or the check fails. When result
-            // is true and a newer version exists, it returns before the dialog is shown. There is
-            // no await in the body, so the download and the dialog run synchronously on the
-            // calling thread.
+            // is true and a newer version exists, it returns before the dialog is shown.
             try
             {
                 var wb = new WebClient();
@@ -304,7 +302,7 @@ namespace MiteNia.WPF.Paie.Helper
 
                 // An empty setting yields an empty address, and that failure, like any network,
                 // JSON or version error, ends in the catch below.
-                var json = wb.DownloadString(SMConfigurationManager.GetAppSettingsToString("MiteniaUpdateUrl", string.Empty));
+                var json = await wb.DownloadStringTaskAsync(SMConfigurationManager.GetAppSettingsToString("MiteniaUpdateUrl", string.Empty));
                 var infos = JsonConvert.DeserializeObject<UpdateInfo>(json);
                 // When no Version setting is present, the installed version is taken as 1.0.0.
                 var current = SMConfigurationManager.GetAppSettingsToString("Version", "1.0.0");
