@@ -19,18 +19,16 @@ namespace MiteNia.Gestion.Service.Assembler
     public static class Assembler
     {
         /// <summary>
-        /// Builds a document number as the prefix followed by ten digits: month, day, hour, minute
-        /// and second. Nothing here checks whether the number has been used before. A null prefix
-        /// is concatenated as empty, so only the ten digits are returned.
+        /// Builds a document number as the prefix followed by twelve digits: year, month, day,
+        /// hour (24-hour clock), minute and second. Nothing here checks whether the number has been
+        /// used before. A null prefix is concatenated as empty, so only the twelve digits are
+        /// returned.
         /// </summary>
         public static string GetNumber(this string prefix)
         {
-            // The format has no year and uses "hh", the 12-hour clock with no AM/PM marker. With
-            // prefix "FA", both 02:05:09 and 14:05:09 on 7 March give "FA0307020509", and that
-            // same string comes back every year. Two calls within the same second also return the
-            // same number. DateTime.Now is local server time, so the result depends on the
-            // machine's time zone.
-            return prefix + DateTime.Now.ToString("MMddhhmmss");
+            // Two calls within the same second return the same number. DateTime.Now is local
+            // server time, so the result depends on the machine's time zone.
+            return prefix + DateTime.Now.ToString("yyMMddHHmmss");
         }
 
         #region Company
