@@ -471,6 +471,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     if (oldValue != null) _supplieradvance.Receipt.AdvancePayment -= (double)oldValue;
                     _supplieradvance.Receipt.AdvancePayment += _supplieradvance.Value;
                 }
+                // The document now counts this amount, so a second Save replaces it instead of adding it again.
+                oldValue = _supplieradvance.Value;
 
                 // The advance is saved before the document. If the second save fails, the document
                 // total in memory has already changed.
