@@ -178,6 +178,8 @@ namespace MiteNia.Gestion.Service
                     
                 // The invoice is created first because its generated Id is needed on each copied
                 // line.
+                using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
+                {
                 await this._miteNiaGestionDalService.Instance.CreateCustomerInvoiceAsync(invoice);
                 var sInvoice = GenericAssembler.AssemblerToView<Data.CustomerInvoice>(invoice);
                 sInvoice.UserId = userId;
@@ -200,6 +202,9 @@ namespace MiteNia.Gestion.Service
                 delivery.Etag = Guid.NewGuid();
 
                 await _miteNiaGestionDalService.Instance.UpdateGoodDeliveryAsync(delivery);
+
+                scope.Complete();
+                }
 
                 var New = GenericAssembler.AssemblerToView<Data.GoodDelivery>(delivery);
                 New.Number = invoice.Number;

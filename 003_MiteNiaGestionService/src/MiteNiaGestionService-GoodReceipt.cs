@@ -144,6 +144,8 @@ namespace MiteNia.Gestion.Service
                 invoice.IsValidated = false;
                 invoice.Number = await GetReference(ItemsEnum.SupplierInvoice, invoice.ExerciceId);
                 // The invoice is created before its lines so they can take its generated Id.
+                using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
+                {
                 await this._miteNiaGestionDalService.Instance.CreateSupplierInvoiceAsync(invoice);
                 var sInvoice = GenericAssembler.AssemblerToView<Data.SupplierInvoice>(invoice);
                 sInvoice.UserId = userId;
@@ -165,6 +167,9 @@ namespace MiteNia.Gestion.Service
                 receipt.Etag = Guid.NewGuid();
 
                 await _miteNiaGestionDalService.Instance.UpdateGoodReceiptAsync(receipt);
+
+                scope.Complete();
+                }
 
                 var New = GenericAssembler.AssemblerToView<Data.GoodReceipt>(receipt);
                 New.Number = invoice.Number;

@@ -122,6 +122,8 @@ namespace MiteNia.Gestion.Service
                 delivery.Number = await GetReference(ItemsEnum.GoodDelivery, exerciceId: delivery.ExerciceId);
 
                 // Creation precedes the lines because each line takes delivery.Id.
+                using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
+                {
                 await _miteNiaGestionDalService.Instance.CreateGoodDeliveryAsync(delivery);
 
                 var deliveryView = GenericAssembler.AssemblerToView<GoodDelivery>(delivery, null);
@@ -144,6 +146,9 @@ namespace MiteNia.Gestion.Service
                 order.Etag = Guid.NewGuid();
 
                 await _miteNiaGestionDalService.Instance.UpdateCustomerOrderAsync(order);
+
+                scope.Complete();
+                }
 
                 var orderEditView = GenericAssembler.AssemblerToView<CustomerOrder>(order, null);
                 orderEditView.Number = delivery.Number;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
 using System.Threading.Tasks;
+using System.Transactions;
 
 namespace MiteNia.Gestion.Service
 {
@@ -74,6 +75,8 @@ namespace MiteNia.Gestion.Service
                 invoice.Date = DateTime.Today;
                 invoice.IsValidated = false;
                 invoice.Number = await GetReference(Data.Enum.ItemsEnum.CustomerInvoice, invoice.ExerciceId, null);
+                using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
+                {
                 await _miteNiaGestionDalService.Instance.CreateCustomerInvoiceAsync(invoice);
 
                 Data.CustomerInvoice customerInvoice = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<Data.CustomerInvoice>(invoice);
@@ -93,6 +96,9 @@ namespace MiteNia.Gestion.Service
                 quotationInvoice.IsTransferred = true;
                 quotationInvoice.Etag = Guid.NewGuid();
                 await _miteNiaGestionDalService.Instance.UpdateQuotationAsync(quotationInvoice);
+
+                scope.Complete();
+                }
 
                 Data.Quotation quotationInvoiceNew = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<Data.Quotation>(quotationInvoice);
                 quotationInvoiceNew.Number = invoice.Number;
@@ -122,6 +128,8 @@ namespace MiteNia.Gestion.Service
                 order.QuotationId = id;
                 order.Date = DateTime.Today;
                 order.Number = await GetReference(Data.Enum.ItemsEnum.CustomerOrder, order.ExerciceId, null);
+                using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
+                {
                 await _miteNiaGestionDalService.Instance.CreateCustomerOrderAsync(order);
 
                 Data.CustomerOrder customerOrder = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<Data.CustomerOrder>(order);
@@ -141,6 +149,9 @@ namespace MiteNia.Gestion.Service
                 quotationInvoice.IsTransferred = true;
                 quotationInvoice.Etag = Guid.NewGuid();
                 await _miteNiaGestionDalService.Instance.UpdateQuotationAsync(quotationInvoice);
+
+                scope.Complete();
+                }
 
                 Data.Quotation quotationOrderNew = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<Data.Quotation>(quotationInvoice);
                 quotationOrderNew.Number = order.Number;
@@ -167,6 +178,8 @@ namespace MiteNia.Gestion.Service
                 delivery.Date = DateTime.Today;
                 delivery.IsValidated = false;
                 delivery.Number = await GetReference(Data.Enum.ItemsEnum.GoodDelivery, delivery.ExerciceId, null);
+                using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
+                {
                 await _miteNiaGestionDalService.Instance.CreateGoodDeliveryAsync(delivery);
 
                 Data.GoodDelivery deliveryy = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<Data.GoodDelivery>(delivery);
@@ -186,6 +199,9 @@ namespace MiteNia.Gestion.Service
                 quotationInvoice.IsTransferred = true;
                 quotationInvoice.Etag = Guid.NewGuid();
                 await _miteNiaGestionDalService.Instance.UpdateQuotationAsync(quotationInvoice);
+
+                scope.Complete();
+                }
 
                 Data.Quotation quotationDeliveryNew = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<Data.Quotation>(quotationInvoice);
                 quotationDeliveryNew.Number = delivery.Number;

@@ -75,6 +75,8 @@ namespace MiteNia.Gestion.Service
 
                 // The items below and the returned id both read invoice.Id after this call. Keep
                 // the item copy after the create.
+                using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
+                {
                 await _miteNiaGestionDalService.Instance.CreateCustomerInvoiceAsync(invoice);
 
                 var destination = GenericAssembler.AssemblerToView<CustomerInvoice>(invoice);
@@ -101,6 +103,9 @@ namespace MiteNia.Gestion.Service
                 quotation.Etag = Guid.NewGuid();
                 await _miteNiaGestionDalService.Instance.UpdateQuotationAsync(quotation);
 
+                scope.Complete();
+                }
+
                 // The Transfer audit's new value is the updated quote, with Number replaced by the
                 // new invoice number. The quote number itself stays in the message.
                 var oldValue = GenericAssembler.AssemblerToView<Quotation>(quotation);
@@ -126,6 +131,8 @@ namespace MiteNia.Gestion.Service
                 // Same numbering rule as for invoices, using the customer order sequence.
                 order.Number = await GetReference(ItemsEnum.CustomerOrder, exerciceId: order.ExerciceId);
 
+                using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
+                {
                 await _miteNiaGestionDalService.Instance.CreateCustomerOrderAsync(order);
 
                 var destination = GenericAssembler.AssemblerToView<CustomerOrder>(order);
@@ -146,6 +153,9 @@ namespace MiteNia.Gestion.Service
                 quotation.IsTransferred = true;
                 quotation.Etag = Guid.NewGuid();
                 await _miteNiaGestionDalService.Instance.UpdateQuotationAsync(quotation);
+
+                scope.Complete();
+                }
 
                 // As for invoices: the audit shows the new order number on the quote.
                 var oldValue = GenericAssembler.AssemblerToView<Quotation>(quotation);
@@ -170,6 +180,8 @@ namespace MiteNia.Gestion.Service
                 // Same numbering rule, using the delivery note sequence.
                 delivery.Number = await GetReference(ItemsEnum.GoodDelivery, exerciceId: delivery.ExerciceId);
 
+                using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
+                {
                 await _miteNiaGestionDalService.Instance.CreateGoodDeliveryAsync(delivery);
 
                 var destination = GenericAssembler.AssemblerToView<GoodDelivery>(delivery);
@@ -190,6 +202,9 @@ namespace MiteNia.Gestion.Service
                 quotation.IsTransferred = true;
                 quotation.Etag = Guid.NewGuid();
                 await _miteNiaGestionDalService.Instance.UpdateQuotationAsync(quotation);
+
+                scope.Complete();
+                }
 
                 // As for invoices: the audit shows the new delivery number on the quote.
                 var oldValue = GenericAssembler.AssemblerToView<Quotation>(quotation);

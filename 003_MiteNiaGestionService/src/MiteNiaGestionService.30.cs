@@ -74,6 +74,8 @@ namespace MiteNia.Gestion.Service
 
                 // Must run before the items are copied, since each item takes orderInvoiceNew.Id
                 // as its InvoiceId.
+                using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
+                {
                 await _miteNiaGestionDalService.Instance.CreateSupplierInvoiceAsync(orderInvoiceNew);
                 var orderInvoiceNewView = GenericAssembler.AssemblerToView<SupplierInvoice>(orderInvoiceNew);
 
@@ -100,6 +102,9 @@ namespace MiteNia.Gestion.Service
                 orderGet.IsTransferred = true;
                 orderGet.Etag = Guid.NewGuid();
                 await _miteNiaGestionDalService.Instance.UpdateSupplierOrderAsync(orderGet);
+
+                scope.Complete();
+                }
                 var orderAudit = GenericAssembler.AssemblerToView<SupplierOrder>(orderGet);
                 // The "after" snapshot carries the invoice number in place of the order number, so
                 // the audit records which invoice the order became.
@@ -122,6 +127,8 @@ namespace MiteNia.Gestion.Service
 
                 // Must run before the items are copied, since each item takes
                 // orderGoodReceiptNew.Id as its ReceiptId.
+                using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
+                {
                 await _miteNiaGestionDalService.Instance.CreateGoodReceiptAsync(orderGoodReceiptNew);
                 var orderGoodiceptNewView = GenericAssembler.AssemblerToView<GoodReceipt>(orderGoodReceiptNew);
 
@@ -143,6 +150,9 @@ namespace MiteNia.Gestion.Service
                 orderGet.IsTransferred = true;
                 orderGet.Etag = Guid.NewGuid();
                 await _miteNiaGestionDalService.Instance.UpdateSupplierOrderAsync(orderGet);
+
+                scope.Complete();
+                }
                 var orderAudit = GenericAssembler.AssemblerToView<SupplierOrder>(orderGet);
                 orderAudit.Number = orderGoodReceiptNew.Number;
                 orderAudit.UserId = userId;

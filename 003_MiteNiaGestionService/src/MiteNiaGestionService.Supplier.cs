@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
 using System.Threading.Tasks;
+using System.Transactions;
 using MiteNia.Common.Assembler;
 using MiteNia.Common.Communication;
 using MiteNia.Common.Pattern;
@@ -64,6 +65,8 @@ namespace MiteNia.Gestion.Service
                 have.IsValidated = false;
                 have.Status = false;
                 have.Number = await GetReference(ItemsEnum.SupplierHave, invoice.ExerciceId);
+                using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
+                {
                 await _miteNiaGestionDalService.Instance.CreateSupplierHaveAsync(have);
 
                 #endregion
@@ -100,6 +103,9 @@ namespace MiteNia.Gestion.Service
                 // A new Etag marks the invoice as changed for anyone holding the old one.
                 invoice.Etag = Guid.NewGuid();
                 await _miteNiaGestionDalService.Instance.UpdateSupplierInvoiceAsync(invoice);
+
+                scope.Complete();
+                }
 
                 #endregion
 
