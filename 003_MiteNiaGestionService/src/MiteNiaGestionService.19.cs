@@ -96,6 +96,7 @@ namespace MiteNia.Gestion.Service
                         var item2 = await _miteNiaGestionDalService.Instance.CreateGoodDeliveryAsync(goodDelivery.ToGoodDeliveryDao());
                         good.Id = item2.Id;
                         await AddAudit("Add", null, goodDelivery);
+                        if (goodDelivery.IsValidated) isStockUpdated = true;
                     }
                     else
                     {
@@ -112,8 +113,8 @@ namespace MiteNia.Gestion.Service
 
                         var item = "Update";
                         // Stock is touched only when the validation flag flips; a plain update of
-                        // an already validated delivery leaves stock unchanged. isStockUpdated
-                        // stays null for new deliveries, so creating a delivery never moves stock.
+                        // an already validated delivery leaves stock unchanged. A new delivery
+                        // moves stock only when it is created validated.
                         if (initialGoodDelivery.IsValidated != goodDelivery.IsValidated)
                         {
                             isStockUpdated = goodDelivery.IsValidated;

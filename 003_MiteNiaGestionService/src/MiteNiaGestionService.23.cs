@@ -52,6 +52,7 @@ namespace MiteNia.Gestion.Service
                         var supplierInvoiceDao = await _miteNiaGestionDalService.Instance.CreateSupplierInvoiceAsync(supplierInvoice.ToSupplierInvoiceDao());
                         supplierInvoice.Id = supplierInvoiceDao.Id;
                         await AddAudit("Add", null, supplierInvoice);
+                        if (supplierInvoice.IsValidated && supplierInvoice.ReceiptId == null) validate = true;
                     }
                     else
                     {
@@ -92,8 +93,8 @@ namespace MiteNia.Gestion.Service
                         // Each line renewed the stored Etag; the invoice handed back carries the last.
                         supplierInvoice.Etag = (await _miteNiaGestionDalService.Instance.GetSupplierInvoicesAsync(supplierInvoice.Id)).List[0].Etag;
                     }
-                    // Stock moves only when the validation flag actually changed on an existing
-                    // invoice that has no receipt; for a new invoice, or one linked to a receipt,
+                    // Stock moves only for an invoice with no receipt, when the validation flag
+                    // changed or the invoice is created validated; for one linked to a receipt,
                     // validate stays null and stock is left untouched here.
                     if (validate.HasValue)
                     {

@@ -46,6 +46,7 @@ namespace MiteNia.Gestion.Service
                         var grDao = await _miteNiaGestionDalService.Instance.CreateGoodReceiptAsync(Assembler.Assembler.ToGoodReceiptDao(goodReceipt));
                         goodReceipt.Id = grDao.Id;
                         await AddAudit("Add", null, goodReceipt);
+                        if (goodReceipt.IsValidated) InOutStock = true;
                     }
                     else
                     {

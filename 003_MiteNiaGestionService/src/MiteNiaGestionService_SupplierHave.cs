@@ -55,6 +55,7 @@ namespace MiteNia.Gestion.Service
                         var dao = await this._miteNiaGestionDalService.Instance.CreateSupplierHaveAsync(supplierHave.ToSupplierHaveDao());
                         supplierHave.Id = dao.Id;
                         await this.AddAudit("Add", null, supplierHave);
+                        if (supplierHave.IsValidated) state = 1;
                     }
                     else
                     {
