@@ -257,8 +257,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
         /// <summary>
         /// For an input, Cmup is recomputed as a weighted average of old stock and incoming stock.
         /// Example: old 10 units at 5 plus 10 units at 8 gives (50 + 80) / 20 = 6.5. For other
-        /// types the old cost is kept. If OldQuantity + Quantity is 0, the division yields NaN or
-        /// Infinity.
+        /// types the old cost is kept. If OldQuantity + Quantity is 0, the unit price is used.
         /// </summary>
         public double Quantity
         {
@@ -267,7 +266,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             {
                 _stockmovement.Quantity = value;
                 if (TypeId == MovementTypeEnum.In)
-                    Cmup = (OldCmup * OldQuantity + value * WithoutTaxUnitPrice) / (OldQuantity + Quantity);
+                    Cmup = (OldQuantity + Quantity) != 0 ? (OldCmup * OldQuantity + value * WithoutTaxUnitPrice) / (OldQuantity + Quantity) : WithoutTaxUnitPrice;
                 else
                     Cmup = OldCmup;
 
@@ -338,7 +337,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             {
                 _stockmovement.WithoutTaxUnitPrice = value;
                 if (TypeId == MovementTypeEnum.In)
-                    Cmup = (OldCmup * OldQuantity + value * Quantity) / (OldQuantity + Quantity);
+                    Cmup = (OldQuantity + Quantity) != 0 ? (OldCmup * OldQuantity + value * Quantity) / (OldQuantity + Quantity) : value;
                 RaisePropertyChanged("WithoutTaxUnitPrice", false);
                 RaisePropertyChanged("Cmup", false);
             }
