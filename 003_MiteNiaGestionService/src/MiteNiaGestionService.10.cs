@@ -78,8 +78,7 @@ namespace MiteNia.Gestion.Service
                 oldItem.UserId = userId;
 
                 await _miteNiaGestionDalService.Instance.DeleteSupplierOrderItemAsync(id).ConfigureAwait(false);
-                // The audit entry is recorded under the key "ItemUpdate".
-                await AddAudit("ItemUpdate", newValue: null, oldValue: oldItem).ConfigureAwait(false);
+                await AddAudit("ItemDelete", newValue: null, oldValue: oldItem).ConfigureAwait(false);
             }
             catch (Exception ex)
             {
