@@ -107,7 +107,8 @@ namespace MiteNia.Paie.Service
                     employeeBulletin?.IndemnityBonusList?.ForEach(a => a.BulletinId = employeeBulletin.Id);
 
                     // On sauvgarde
-                    await this.SaveSettingIndemnityBonusEmployeeListAsync(employeeBulletin.IndemnityBonusList);
+                    var childResult = await this.SaveSettingIndemnityBonusEmployeeListAsync(employeeBulletin.IndemnityBonusList);
+                    if (!childResult.IsOperationSuccess) throw new Exception(childResult.ErrorMessage);
                 }
 
 

@@ -249,12 +249,14 @@ namespace MiteNia.Paie.Service
                     if (!Utility.IsNullOrEmpty(employeeBulletin.IndemnityBonusList))
                     {
                         employeeBulletin?.IndemnityBonusList?.ForEach(a => a.BulletinId = employeeBulletin.Id);
-                        await SaveSettingIndemnityBonusEmployeeListAsync(employeeBulletin.IndemnityBonusList);
+                        var childResult = await SaveSettingIndemnityBonusEmployeeListAsync(employeeBulletin.IndemnityBonusList);
+                        if (!childResult.IsOperationSuccess) throw new Exception(childResult.ErrorMessage);
                     }
                     if (!Utility.IsNullOrEmpty(employeeBulletin.AdditionalHoursList))
                     {
                         employeeBulletin?.AdditionalHoursList?.ForEach(a => a.BulletinId = employeeBulletin.Id);
-                        await SaveAdditionalHoursListAsync(employeeBulletin.AdditionalHoursList);
+                        var childResult = await SaveAdditionalHoursListAsync(employeeBulletin.AdditionalHoursList);
+                        if (!childResult.IsOperationSuccess) throw new Exception(childResult.ErrorMessage);
                     }
                 }
             }
