@@ -125,8 +125,8 @@ namespace MiteNia.Paie.Service
 				message.IsOperationSuccess = true;
 
 				// Each item is created or updated on its own. A failure partway leaves the earlier
-				// items saved. New Ids are written onto the caller's objects, but the reply List
-				// is left unset.
+				// items saved. New Ids are written onto the caller's objects, which are returned
+				// as the reply List.
 				foreach (var settingIndemnityBonusEmployee in settingIndemnityBonusEmployeeList)
 				{ 
 					if (settingIndemnityBonusEmployee.Id == Guid.Empty)
@@ -134,6 +134,7 @@ namespace MiteNia.Paie.Service
 					else
 						await _miteNiaPaieDalService.Instance.UpdateSettingIndemnityBonusEmployeeAsync(settingIndemnityBonusEmployee.ToSettingIndemnityBonusEmployeeDao());
 				}
+				message.List = settingIndemnityBonusEmployeeList;
 			}
 			catch (Exception ex)
 			{

@@ -135,11 +135,12 @@ namespace MiteNia.Paie.Service
                         
                     }
                 }
+                message.List = additionalHoursList;
                 
             }
             catch (Exception ex)
             {
-                    // The message List is never set for a batch save, on success or on failure.
+                    // On failure the message List is left unset.
                     Logger.TraceLog(LProjectEnum.PAIE_SERVICE, ex);
                     message.IsOperationSuccess = false;
                     message.ErrorMessage = ex.Message;

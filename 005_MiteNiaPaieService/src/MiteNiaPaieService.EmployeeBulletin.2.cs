@@ -241,9 +241,9 @@ namespace MiteNia.Paie.Service
 
         /// <summary>
         /// Entries are saved one by one with no rollback, so a failure partway leaves earlier
-        /// entries written. Newly created entries get their Id on the caller's objects, but the
-        /// response List stays empty. A null list throws at the foreach and is reported as a
-        /// failure.
+        /// entries written. Newly created entries get their Id on the caller's objects, which
+        /// are returned as the response List. A null list throws at the foreach and is reported
+        /// as a failure.
         /// </summary>
         public async Task<ServiceMessage<EmployeeBulletinHoliday>> SaveEmployeeBulletinHolidayListAsync(List<EmployeeBulletinHoliday> employeeBulletinHolidayList)
         {
@@ -263,7 +263,7 @@ namespace MiteNia.Paie.Service
                         await _miteNiaPaieDalService.Instance.UpdateEmployeeBulletinHolidayAsync(employeeBulletinHoliday.ToEmployeeBulletinHolidayDao());
                     }
                 }
-
+                message.List = employeeBulletinHolidayList;
             }
             catch (Exception ex)
             {
