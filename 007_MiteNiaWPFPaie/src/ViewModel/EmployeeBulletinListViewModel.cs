@@ -904,8 +904,11 @@ namespace MiteNia.WPF.Paie.ViewModel
             try
             {
                 //Get from AppContext apis
+                var searchText = _searchItem;
                 var result = await AppContext.Current
-                                        .GetEmployeesAsync(_searchItem);
+                                        .GetEmployeesAsync(searchText);
+                if (searchText != _searchItem)
+                    return;
                 EmployeeList = result?.ConvertAll(a => new EmployeeViewModel(a)) ?? new List<EmployeeViewModel>();
             }
             catch (Exception ex)

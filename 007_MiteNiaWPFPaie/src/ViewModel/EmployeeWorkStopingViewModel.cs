@@ -275,7 +275,10 @@ namespace MiteNia.WPF.Paie.ViewModel
                 // Only working employees, those on sick leave (DAMANCOM IL), or those with no situation, can be picked
                 // for a new stoppage.
                 var acceptedVistuations = new EmployeeSituationEnum?[] { EmployeeSituationEnum.WORKING, EmployeeSituationEnum.DISEASE };
-                var result = (await AppContext.Current.GetEmployeesAsync(_searchItem) ?? new List<Employee>()).Where(a => !a.SituationId.HasValue || (acceptedVistuations.Contains(a.SituationId)));
+                var searchText = _searchItem;
+                var result = (await AppContext.Current.GetEmployeesAsync(searchText) ?? new List<Employee>()).Where(a => !a.SituationId.HasValue || (acceptedVistuations.Contains(a.SituationId)));
+                if (searchText != _searchItem)
+                    return;
                 ItemsList = new System.Collections.ObjectModel.ObservableCollection<EmployeeViewModel>(result.Select(a => new EmployeeViewModel(a)));
             }
             catch (Exception ex)

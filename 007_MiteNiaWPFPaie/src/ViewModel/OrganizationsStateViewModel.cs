@@ -127,7 +127,10 @@ namespace MiteNia.WPF.Paie.ViewModel
             {
                 // A null result becomes an empty list, so the search list is cleared rather than
                 // left showing stale matches.
-                var result = await AppContext.Current.GetEmployeesAsync(_searchItem) ?? new List<Employee>();
+                var searchText = _searchItem;
+                var result = await AppContext.Current.GetEmployeesAsync(searchText) ?? new List<Employee>();
+                if (searchText != _searchItem)
+                    return;
 
                 ItemsList = new ObservableCollection<EmployeeViewModel>(result.ConvertAll(a => new EmployeeViewModel(a)));
             }

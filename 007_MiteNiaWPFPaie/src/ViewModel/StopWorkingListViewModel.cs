@@ -170,7 +170,10 @@ namespace MiteNia.WPF.Paie.ViewModel
             {
                 // A null service result becomes an empty list so the popup shows no items instead
                 // of failing.
-                var result = await AppContext.Current.GetEmployeesAsync(_searchItem) ?? new List<Employee>();
+                var searchText = _searchItem;
+                var result = await AppContext.Current.GetEmployeesAsync(searchText) ?? new List<Employee>();
+                if (searchText != _searchItem)
+                    return;
                 ItemsList = new ObservableCollection<EmployeeViewModel>(result.ConvertAll(a => new EmployeeViewModel(a)));
             }
             catch (Exception ex)
