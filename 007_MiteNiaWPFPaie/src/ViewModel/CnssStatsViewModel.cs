@@ -20,6 +20,7 @@ namespace MiteNia.WPF.Paie.ViewModel
         ObservableCollection<BulletinCnssViewModel> _cnssLineList;
         CompanyExercicePeriodViewModel _selectedExercicePeriod;
         List<CompanyExercicePeriodViewModel> _companyExercicePeriodList;
+        int _refreshVersion;
 
         SettingCnss SettingCnss { get; set; }
 
@@ -242,11 +243,14 @@ namespace MiteNia.WPF.Paie.ViewModel
             try
             {
                 StartLoading();
+                var version = ++_refreshVersion;
                 var periodId = SelectedExercicePeriod?.Id;
                 // The empty placeholder inserted at the top of the period list has Guid.Empty as
                 // its id; it is turned into null so the service query is not narrowed to a period.
                 periodId = periodId == System.Guid.Empty ? null : periodId;
                 var cList = await AppContext.Current.GetBulletinCnsssAsync(periodId);
+                if (version != _refreshVersion)
+                    return;
                 // Only employees for which IsIntern() returns true are kept; every total and
                 // report below is built from this filtered list, so changing the filter changes
                 // all figures on the screen.
