@@ -302,10 +302,11 @@ namespace MiteNia.WPF.Paie.ViewModel
             foreach (var item in HolidaysList)
                 item.Id = (await AppContext.Current.SaveSettingBasisHolidaysAsync(item.Model)).Id;
 
-            // The removal queue is never cleared after deleting, so every later save sends the
-            // same deletes again.
             foreach (var item in _removedHolidaysList)
                 await AppContext.Current.DeleteSettingBasisHolidaysAsync(item.Id);
+            _removedHolidaysList.Clear();
+            // Saved rows are clean again, so their next edit marks the section.
+            HolidaysList.ToList().ForEach(a => a.HasChanged = false);
             HasChanged = false;
             EndLoading();
         }
