@@ -81,7 +81,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                System.Windows.MessageBox.Show(ex.Message);
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
+                MiteNia.Common.Util.Utility.AlerteError(ex.Message);
                 return;
             }
 
