@@ -76,7 +76,17 @@ namespace MiteNia.WPF.Gestion.ViewModel
         /// </summary>
         public override async void Save(object obj)
         {
-           var title = await AppContext.Current.SaveContactTitleAsync(_contacttitle);
+            ContactTitle title;
+            try
+            {
+                title = await AppContext.Current.SaveContactTitleAsync(_contacttitle);
+            }
+            catch (Exception ex)
+            {
+                MiteNia.Common.Log.Logger.TraceLog(MiteNia.Common.Log.LProjectEnum.GESTION_WPF, ex);
+                MiteNia.Common.Util.Utility.AlerteError(ex.Message);
+                return;
+            }
 
 			// A null result leaves Id as it was, so a new title keeps its zero id.
 			if (title != null) Id = title.Id;
