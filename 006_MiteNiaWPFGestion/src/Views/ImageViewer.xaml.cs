@@ -45,6 +45,7 @@ namespace MiteNia.WPF.Gestion.Views
                 WindowStartupLocation = WindowStartupLocation.CenterScreen;
                 BitmapImage bitmapImage = new BitmapImage();
                 bitmapImage.BeginInit();
+                bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
                 bitmapImage.UriSource = new Uri(imagePath);
                 bitmapImage.EndInit();
                 VImage.Source = bitmapImage;
