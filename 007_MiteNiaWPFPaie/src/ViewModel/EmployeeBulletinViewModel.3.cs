@@ -127,7 +127,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             {
                 Title = "Aperçu - Bulletin",
                 TypeId = Id,
-                EmbeddedResourceName = SettingsOptions.BulletinModelId == 0 ? "Bulletin.bulletin_model_02.rdlc" : "Bulletin.bulletin_model_03.rdlc",
+                EmbeddedResourceName = (SettingsOptions?.BulletinModelId ?? 0) == 0 ? "Bulletin.bulletin_model_02.rdlc" : "Bulletin.bulletin_model_03.rdlc",
                 ReportDataTableList = new List<DataTable>() { await Helper.ReportHelper.GetBulletinData(pool, showHolidayState) },
             };
             return vm;

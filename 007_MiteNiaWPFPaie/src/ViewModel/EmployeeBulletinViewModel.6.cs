@@ -55,9 +55,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                 var holidaysSettings = await AppContext.Current.GetSettingBasisHolidayssAsync();
                 SettingBasisHolidays = holidaysSettings;
 
-                // SettingsOptions is dereferenced without a null check, so an empty options list
-                // ends up in the catch block.
-                if (SettingsOptions.InitHolidays && !IsValidated) InitHolidays();
+                if (SettingsOptions != null && SettingsOptions.InitHolidays && !IsValidated) InitHolidays();
 
                 var employeeHolidaysExercices = await AppContext.Current.GetEmployeeExerciceHolidaysAsync(EmployeeId);
                 EmployeeExerciceHoliday employeeHolidaysExercice = employeeHolidaysExercices?.FirstOrDefault();
