@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using MiteNia.Gestion.Service.Data;
 using MiteNia.Gestion.Service.Data.Enum;
+using MiteNia.WPF.Gestion.Helper;
 using Xunit;
 using static MiteNia.Tests.GestionTradeFolder;
 
@@ -70,6 +71,12 @@ namespace MiteNia.Tests
             Assert.Equal((500, 600, 300), (paid.WithoutTaxAmount, paid.TTC, paid.AdvancePayment));
             Assert.Equal(new[] { false, true }, paid.Details.OrderBy(d => d.Number).Select(d => d.Status));
             Assert.Equal(0, Ok(await s.GetCalculatedCommissionAsync(rep.Id, DateTime.Today.AddDays(1), DateTime.Today.AddDays(2), true)).TTC);
+
+            // the commission report's base, as the state screen builds it: amounts without tax
+            double Base(TradeCommission commission, CalculatedCommercialCommission calculated) =>
+                new List<CommissionItem> { new() { Commission = commission, Calculated = calculated } }.GetCommissionItemsData().Rows.Cast<MiteNia.WPF.Gestion.Reporting.Data.DataReport.CommissionItemRow>().First().TotalAmount;
+            Assert.Equal(1400, Base(scheme, detailed));
+            Assert.Equal(800, Base(new TradeCommission { ItemId = ItemsEnum.CustomerRegulation, Items = scheme.Items }, paid));
         }
 
         [Fact]
