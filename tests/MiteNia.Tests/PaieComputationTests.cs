@@ -203,6 +203,13 @@ namespace MiteNia.Tests
             Assert.Equal(3876.92, vm.BaseSalary);
             Assert.Equal(3609, vm.NetSalary);
 
+            // validating counts the year's leave from the validated slips; validating again counts it anew, not on top
+            await vm.Validate();
+            var acquired = Ok(await s.GetEmployeeExerciceHolidaysAsync(null, employee.Id)).Single().Acquired;
+            await vm.Validate();
+            Assert.True(acquired > 0);
+            Assert.Equal(acquired, Ok(await s.GetEmployeeExerciceHolidaysAsync(null, employee.Id)).Single().Acquired);
+
             // with no payment type (the import's blank "Paiement" cell) the employee is not daily: the month's 26 days
             var unset = new Employee
             {
