@@ -222,6 +222,23 @@ namespace MiteNia.Tests
         }
 
         [Fact]
+        public async Task A_social_organization_removed_on_its_settings_screen_is_deleted_by_the_save()
+        {
+            var s = _db.Service;
+            var f = await OpenFolderAsync(2051);
+            var cimr = Ok(await s.SaveSettingSocialOrganizationAsync(new SettingSocialOrganization { ProfileId = f.Profile.Id, Designation = "CIMR 2051" })).Single();
+            var vm = new SettingSocialOrganizationListViewModel();
+            await GestionDatabase.LoadScreenAsync(vm, nameof(vm.SettingSocialOrganizationsList), () => vm.SettingSocialOrganizationsList.Any(o => o.Id == cimr.Id));
+
+            vm.SelectedSocialOrganization = vm.SettingSocialOrganizationsList.Single(o => o.Id == cimr.Id);
+            vm.RemoveCommand.Execute(null);
+            Assert.True(vm.HasChanged);
+            await vm.Save();
+
+            Assert.DoesNotContain(Ok(await s.GetSettingSocialOrganizationsAsync(f.Profile.Id)), o => o.Id == cimr.Id);
+        }
+
+        [Fact]
         public async Task The_base_salary_is_worked_back_from_a_target_net()
         {
             var f = await OpenFolderAsync(2045);
