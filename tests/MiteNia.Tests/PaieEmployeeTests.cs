@@ -121,6 +121,13 @@ namespace MiteNia.Tests
             Assert.Equal(new DateTime(2033, 7, 10), leave.EndDate);
             Ok(await s.DeleteEmployeeHolidayAsync(leave.Id));
             Assert.Single(Ok(await s.GetEmployeeHolidaysAsync(year.Id, employee.Id)));
+            // the leave dialog opened on the sick leave, as the holidays list's Edit opens it, keeps its reason
+            MiteNia.WPF.Paie.AppContext.Current.Company = company;
+            MiteNia.WPF.Paie.AppContext.Current.User = new User { IsAdmin = true };
+            MiteNia.WPF.Paie.AppContext.Items["SelectedHoliday"] = Ok(await s.GetEmployeeHolidaysAsync(year.Id, employee.Id)).Single();
+            var dialog = new MiteNia.WPF.Paie.ViewModel.EmployeeHolidayViewModel();
+            dialog.Initialize(null);
+            Assert.Equal((int)HolidayRaisonEnum.Malady, dialog.RaisonId);
 
             var stop = new EmployeeWorkStoping { EmployeeId = employee.Id, StartDate = new DateTime(2033, 9, 1), ExpectedDate = new DateTime(2033, 9, 30), SituationId = (int)EmployeeSituationEnum.DISEASE };
             Ok(await s.SaveEmployeeWorkStopingAsync(stop));
