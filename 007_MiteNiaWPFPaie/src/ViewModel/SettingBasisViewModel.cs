@@ -285,12 +285,13 @@ namespace MiteNia.WPF.Paie.ViewModel
         /// <summary>
         /// The basis is saved first and stamped with the current profile's Id. Holidays are then
         /// upserted, with the returned Id written back so later saves update rather than insert.
-        /// Removals are sent last. An exception thrown before EndLoading leaves the loading state
-        /// on.
+        /// Removals are sent last. Loading ends even when an exception is thrown.
         /// </summary>
         public override async Task Save()
         {
             StartLoading();
+            try
+            {
 
             _settingbasis.ProfileId = AppContext.Current.SettingProfile.Id;
             var setingBasis = await AppContext.Current.SaveSettingBasisAsync(_settingbasis);
@@ -308,7 +309,11 @@ namespace MiteNia.WPF.Paie.ViewModel
             // Saved rows are clean again, so their next edit marks the section.
             HolidaysList.ToList().ForEach(a => a.HasChanged = false);
             HasChanged = false;
-            EndLoading();
+            }
+            finally
+            {
+                EndLoading();
+            }
         }
 
         public SettingBasisViewModel()

@@ -192,6 +192,8 @@ namespace MiteNia.WPF.Paie.ViewModel
         public async override Task Save()
         {
             StartLoading();
+            try
+            {
 
             var clist = CitiesList.Where(a => a.HasChanged).Select(a => a.City).ToList();
 
@@ -236,7 +238,11 @@ namespace MiteNia.WPF.Paie.ViewModel
             MunicipalitiesList.ToList().ForEach(a => a.HasChanged = false);
             // HasChanged is reset only after every save and delete call has returned.
             HasChanged = false;
-            EndLoading();
+            }
+            finally
+            {
+                EndLoading();
+            }
         }
     }
 }

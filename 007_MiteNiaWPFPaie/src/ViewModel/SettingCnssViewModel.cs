@@ -206,6 +206,8 @@ namespace MiteNia.WPF.Paie.ViewModel
 		public override async Task Save()
 		{
 			StartLoading();
+			try
+			{
 			_settingcnss.ProfileId = AppContext.Current.SettingProfile.Id;
 			var result = await AppContext.Current.SaveSettingCnssAsync(_settingcnss);
 			if (result != null)
@@ -215,7 +217,11 @@ namespace MiteNia.WPF.Paie.ViewModel
 				_settingcnss.Id = result.Id;
 			}
 			HasChanged = false;
-			EndLoading();
+			}
+			finally
+			{
+				EndLoading();
+			}
 		}
 	}
 }

@@ -322,6 +322,8 @@ namespace MiteNia.WPF.Paie.ViewModel
 		public override async Task Save()
 		{
 			StartLoading();
+			try
+			{
 			_settingincometaxparams.ProfileId = AppContext.Current.SettingProfile.Id;
 			var savedParams = await AppContext.Current.SaveIncomeTaxParamsAsync(_settingincometaxparams);
 			_settingincometaxparams.Id = savedParams.Id;
@@ -330,7 +332,7 @@ namespace MiteNia.WPF.Paie.ViewModel
 			foreach (var item in EmployeeRegimesList)
 			{
 				// Each regime is saved with its own call. If a call throws, the rest of the method
-				// is skipped, so HasChanged stays true and loading is not ended.
+				// is skipped, so HasChanged stays true; loading still ends.
 				var result = await AppContext.Current.SaveEmployeeRegimeAsync(item.Model);
 				item.Id = result.Id;
 			}
@@ -365,7 +367,11 @@ namespace MiteNia.WPF.Paie.ViewModel
 			// The removed lists are not cleared here, so the same ids are sent for deletion again
 			// on the next save.
 			HasChanged = false;
-			EndLoading();
+			}
+			finally
+			{
+				EndLoading();
+			}
 		}
 	}
 }

@@ -348,6 +348,8 @@ namespace MiteNia.WPF.Paie.ViewModel
         public override async Task Save()
         {
             StartLoading();
+            try
+            {
 
             // The record is always attached to the active profile before saving.
             _settingoptions.ProfileId = AppContext.Current.SettingProfile.Id;
@@ -366,7 +368,11 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
 
             HasChanged = false;
-            EndLoading();
+            }
+            finally
+            {
+                EndLoading();
+            }
         }
 
 

@@ -167,6 +167,8 @@ namespace MiteNia.WPF.Paie.ViewModel
         public override async Task Save()
         {
             StartLoading();
+            try
+            {
 
             // Only rows flagged HasChanged are sent; an unchanged screen makes no save call for
             // that list.
@@ -203,7 +205,11 @@ namespace MiteNia.WPF.Paie.ViewModel
 
             HasChanged = false;
 
-            EndLoading();
+            }
+            finally
+            {
+                EndLoading();
+            }
         }
 
         /// <summary>

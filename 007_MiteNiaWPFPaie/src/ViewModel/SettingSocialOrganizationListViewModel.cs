@@ -106,6 +106,8 @@ namespace MiteNia.WPF.Paie.ViewModel
         public async override Task Save()
         {
             StartLoading();
+            try
+            {
 
             // Only rows flagged HasChanged are sent; untouched rows are not saved again.
             var items = SettingSocialOrganizationsList.Where(a=>a.HasChanged).ToList();
@@ -140,7 +142,11 @@ namespace MiteNia.WPF.Paie.ViewModel
             }
 
             HasChanged = false;
-            EndLoading();
+            }
+            finally
+            {
+                EndLoading();
+            }
         }
 
         /// <summary>
