@@ -7,6 +7,7 @@ namespace MiteNia.Paie.Service
 {
     /// <summary>
     /// MiteNia service
+    /// Service MiteNiaPaieService
     /// </summary>
     public partial class MiteNiaPaieService : IMiteNiaPaieService
     {
