@@ -1,8 +1,8 @@
 // Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService-GoodDelivery.cs because the member
 // stands in another piece (the kept copy); left out of the build (see the .csproj).
-//   DeleteGoodDeliveryItemAsync -> kept in MiteNiaGestionService.9.cs
-//   GetGoodDeliveryItemsAsync -> kept in MiteNiaGestionService.11.cs
-//   SaveGoodDeliveryAsync -> kept in MiteNiaGestionService.19.cs
+//   DeleteGoodDeliveryItemAsync -> kept in MiteNiaGestionService.CustomerDocumentDeletes.cs
+//   GetGoodDeliveryItemsAsync -> kept in MiteNiaGestionService.CustomerDocumentLines.cs
+//   SaveGoodDeliveryAsync -> kept in MiteNiaGestionService.SaveCustomerOrderLineAndDelivery.cs
 namespace MiteNia.Gestion.Service
 {
     public partial class MiteNiaGestionService

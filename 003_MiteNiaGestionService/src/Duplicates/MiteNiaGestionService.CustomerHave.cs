@@ -1,8 +1,8 @@
 // Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.CustomerHave.cs because the member
 // stands in another piece (the kept copy); left out of the build (see the .csproj).
-//   DeleteCustomerHaveItemAsync -> kept in MiteNiaGestionService.8.cs
-//   GetCustomerHaveItemsAsync -> kept in MiteNiaGestionService.11.cs
-//   SaveCustomerHaveItemAsync -> kept in MiteNiaGestionService.16.cs
+//   DeleteCustomerHaveItemAsync -> kept in MiteNiaGestionService.AddressContactAndCreditNoteLineDeletes.cs
+//   GetCustomerHaveItemsAsync -> kept in MiteNiaGestionService.CustomerDocumentLines.cs
+//   SaveCustomerHaveItemAsync -> kept in MiteNiaGestionService.SaveCustomerHave.cs
 namespace MiteNia.Gestion.Service
 {
     public partial class MiteNiaGestionService

@@ -1,12 +1,12 @@
 // Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.CustomerInvoice.cs because the member
 // stands in another piece (the kept copy); left out of the build (see the .csproj).
-//   DeleteCustomerInvoiceAsync -> kept in MiteNiaGestionService.9.cs
-//   DeleteCustomerInvoiceItemAsync -> kept in MiteNiaGestionService.9.cs
-//   DeleteCustomerInvoiceOtherTaxeAsync -> kept in MiteNiaGestionService.9.cs
-//   GetCustomerInvoiceItemsAsync -> kept in MiteNiaGestionService.11.cs
-//   SaveCustomerInvoiceAsync -> kept in MiteNiaGestionService.17.cs
-//   SaveCustomerInvoiceOtherTaxeAsync -> kept in MiteNiaGestionService.18.cs
-//   TransferCustomerInvoice -> kept in MiteNiaGestionService.26.cs
+//   DeleteCustomerInvoiceAsync -> kept in MiteNiaGestionService.CustomerDocumentDeletes.cs
+//   DeleteCustomerInvoiceItemAsync -> kept in MiteNiaGestionService.CustomerDocumentDeletes.cs
+//   DeleteCustomerInvoiceOtherTaxeAsync -> kept in MiteNiaGestionService.CustomerDocumentDeletes.cs
+//   GetCustomerInvoiceItemsAsync -> kept in MiteNiaGestionService.CustomerDocumentLines.cs
+//   SaveCustomerInvoiceAsync -> kept in MiteNiaGestionService.SaveCustomerInvoice.cs
+//   SaveCustomerInvoiceOtherTaxeAsync -> kept in MiteNiaGestionService.SaveCustomerInvoiceTaxAndOrder.cs
+//   TransferCustomerInvoice -> kept in MiteNiaGestionService.TransferCustomerInvoice.cs
 namespace MiteNia.Gestion.Service
 {
     public partial class MiteNiaGestionService

@@ -1,10 +1,10 @@
 // Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.Quotation.cs because the member
 // stands in another piece (the kept copy); left out of the build (see the .csproj).
 //   DeleteQuotationItemAsync -> kept in MiteNiaGestionService.IQuotationItem.cs
-//   GetQuotationItemsAsync -> kept in MiteNiaGestionService.12.cs
-//   SaveQuotationAsync -> kept in MiteNiaGestionService.2.svc.cs
-//   SaveQuotationItemAsync -> kept in MiteNiaGestionService.2.svc.cs
-//   TransferQuotation -> kept in MiteNiaGestionService.28.cs
+//   GetQuotationItemsAsync -> kept in MiteNiaGestionService.QuotationAndSupplierDocumentLines.cs
+//   SaveQuotationAsync -> kept in MiteNiaGestionService.SaveQuotation.cs
+//   SaveQuotationItemAsync -> kept in MiteNiaGestionService.SaveQuotation.cs
+//   TransferQuotation -> kept in MiteNiaGestionService.TransferQuotation.cs
 namespace MiteNia.Gestion.Service
 {
     public partial class MiteNiaGestionService

@@ -1,7 +1,7 @@
 // Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.SupplierHaveItem.cs because the member
 // stands in another piece (the kept copy); left out of the build (see the .csproj).
 //   DeleteSupplierHaveItemAsync -> kept in MiteNiaGestionService.ISupplierHaveItem.cs
-//   GetSupplierHaveItemsAsync -> kept in MiteNiaGestionService.12.cs
+//   GetSupplierHaveItemsAsync -> kept in MiteNiaGestionService.QuotationAndSupplierDocumentLines.cs
 namespace MiteNia.Gestion.Service
 {
     public partial class MiteNiaGestionService

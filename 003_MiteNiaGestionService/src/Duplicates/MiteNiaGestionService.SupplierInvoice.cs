@@ -1,7 +1,7 @@
 // Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.SupplierInvoice.cs because the member
 // stands in another piece (the kept copy); left out of the build (see the .csproj).
-//   DeleteSupplierInvoiceAsync -> kept in MiteNiaGestionService.10.cs
-//   SaveSupplierInvoiceAsync -> kept in MiteNiaGestionService.23.cs
+//   DeleteSupplierInvoiceAsync -> kept in MiteNiaGestionService.SupplierDocumentDeletes.cs
+//   SaveSupplierInvoiceAsync -> kept in MiteNiaGestionService.SaveSupplierInvoice.cs
 namespace MiteNia.Gestion.Service
 {
     public partial class MiteNiaGestionService

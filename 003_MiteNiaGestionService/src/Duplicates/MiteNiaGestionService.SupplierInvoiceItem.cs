@@ -1,6 +1,6 @@
 // Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.SupplierInvoiceItem.cs because the member
 // stands in another piece (the kept copy); left out of the build (see the .csproj).
-//   GetSupplierInvoiceItemsAsync -> kept in MiteNiaGestionService.12.cs
+//   GetSupplierInvoiceItemsAsync -> kept in MiteNiaGestionService.QuotationAndSupplierDocumentLines.cs
 namespace MiteNia.Gestion.Service
 {
     public partial class MiteNiaGestionService

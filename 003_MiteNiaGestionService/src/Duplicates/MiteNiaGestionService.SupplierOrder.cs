@@ -1,7 +1,7 @@
 // Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.SupplierOrder.cs because the member
 // stands in another piece (the kept copy); left out of the build (see the .csproj).
-//   SaveSupplierOrderAsync -> kept in MiteNiaGestionService.25.cs
-//   TransferSupplierOrder -> another name for TransfertOrderToSuppleirInvoice (MiteNiaGestionService.30.cs, the fuller supplier order to invoice or receipt transfer); this copy checks credit notes by an order id they do not carry and sets an IsDelivered flag the order lacks
+//   SaveSupplierOrderAsync -> kept in MiteNiaGestionService.SaveSupplierOrder.cs
+//   TransferSupplierOrder -> another name for TransfertOrderToSuppleirInvoice (MiteNiaGestionService.TransferSupplierOrder.cs, the fuller supplier order to invoice or receipt transfer); this copy checks credit notes by an order id they do not carry and sets an IsDelivered flag the order lacks
 namespace MiteNia.Gestion.Service
 {
     public partial class MiteNiaGestionService

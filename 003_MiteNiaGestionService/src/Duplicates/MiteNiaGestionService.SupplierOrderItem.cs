@@ -1,7 +1,7 @@
 // Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.SupplierOrderItem.cs because the member
 // stands in another piece (the kept copy); left out of the build (see the .csproj).
-//   DeleteSupplierOrderItemAsync -> kept in MiteNiaGestionService.10.cs
-//   SaveSupplierOrderItemAsync -> kept in MiteNiaGestionService.25.cs
+//   DeleteSupplierOrderItemAsync -> kept in MiteNiaGestionService.SupplierDocumentDeletes.cs
+//   SaveSupplierOrderItemAsync -> kept in MiteNiaGestionService.SaveSupplierOrder.cs
 namespace MiteNia.Gestion.Service
 {
     public partial class MiteNiaGestionService

@@ -1,7 +1,7 @@
 // Members of MiteNiaGestionService cut out of MiteNiaGestionService.cs: each is another name for a member
 // that stands in another piece; left out of the build (see the .csproj).
-//   SaveAddressAsync -> another name for AddAddressAsync (MiteNiaGestionService.14.cs, create or update with audit); this copy stamps Operation/DateCreated/DateModified members the address lacks
-//   DeleteAddressesAsync -> another name for DeleteAddresssAsync (MiteNiaGestionService.8.cs, deletes each address and audits it); this copy passes the whole list to the one-id data-layer delete
+//   SaveAddressAsync -> another name for AddAddressAsync (MiteNiaGestionService.AddressesContacts.cs, create or update with audit); this copy stamps Operation/DateCreated/DateModified members the address lacks
+//   DeleteAddressesAsync -> another name for DeleteAddresssAsync (MiteNiaGestionService.AddressContactAndCreditNoteLineDeletes.cs, deletes each address and audits it); this copy passes the whole list to the one-id data-layer delete
 namespace MiteNia.Gestion.Service
 {
     public partial class MiteNiaGestionService

@@ -1,4 +1,4 @@
-// Members of MiteNiaGestionService cut out of MiteNiaGestionService.22.cs: each is another name for a member
+// Members of MiteNiaGestionService cut out of MiteNiaGestionService.CreateOrUpdateStockMovement.cs: each is another name for a member
 // that stands in another piece; left out of the build (see the .csproj).
 //   CreateSupplierAsync -> MiteNiaGestionService_Supplier.cs (SaveSupplierAsync; this copy is written against an older ServiceMessage API: Status/Comment/Result/Exception, ServiceStatus, MiteNiaGestionServiceException, CreateContactAsync/CreateAddressAsync)
 namespace MiteNia.Gestion.Service

@@ -1,4 +1,4 @@
-// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.17.cs because the member
+// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.SaveCustomerInvoice.cs because the member
 // stands in another piece (the kept copy); left out of the build (see the .csproj).
 //   SaveCustomerInvoiceItemAsync -> kept in MiteNiaGestionService.CustomerInvoice.cs
 namespace MiteNia.Gestion.Service

@@ -1,4 +1,4 @@
-// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.10.cs because the member
+// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.SupplierDocumentDeletes.cs because the member
 // stands in another piece (the kept copy); left out of the build (see the .csproj).
 //   DeleteSupplierInvoiceItemAsync -> kept in MiteNiaGestionService.SupplierInvoiceItem.cs
 //   DeleteSupplierInvoiceOtherTaxeAsync -> kept in MiteNiaGestionService.SupplierInvoiceOtherTaxe.cs

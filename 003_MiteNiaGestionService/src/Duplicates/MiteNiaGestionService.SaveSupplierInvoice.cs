@@ -1,4 +1,4 @@
-// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.23.cs because the member
+// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.SaveSupplierInvoice.cs because the member
 // stands in another piece (the kept copy); left out of the build (see the .csproj).
 //   SaveSupplierHaveItemAsync -> kept in MiteNiaGestionService.SupplierHaveItem.cs
 //   SaveSupplierInvoiceItemAsync -> kept in MiteNiaGestionService.SupplierInvoiceItem.cs

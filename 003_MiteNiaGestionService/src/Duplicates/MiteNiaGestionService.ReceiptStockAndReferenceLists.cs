@@ -1,7 +1,7 @@
-// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.3.cs because the member
+// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.ReceiptStockAndReferenceLists.cs because the member
 // stands in another piece (the kept copy); left out of the build (see the .csproj).
-//   GetGoodReceiptItemsAsync -> kept in MiteNiaGestionService.12.cs
-//   SaveGoodReceiptItemAsync -> kept in MiteNiaGestionService.20.cs
+//   GetGoodReceiptItemsAsync -> kept in MiteNiaGestionService.QuotationAndSupplierDocumentLines.cs
+//   SaveGoodReceiptItemAsync -> kept in MiteNiaGestionService.SaveReceiptLineAndProduct.cs
 namespace MiteNia.Gestion.Service
 {
     public partial class MiteNiaGestionService

@@ -1,6 +1,6 @@
-// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.15.cs because the member
+// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.SaveCustomer.cs because the member
 // stands in another piece (the kept copy); left out of the build (see the .csproj).
-//   SaveCustomerHaveAsync -> kept in MiteNiaGestionService.16.cs
+//   SaveCustomerHaveAsync -> kept in MiteNiaGestionService.SaveCustomerHave.cs
 namespace MiteNia.Gestion.Service
 {
     public partial class MiteNiaGestionService

@@ -1,4 +1,4 @@
-// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.12.cs because the member
+// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.QuotationAndSupplierDocumentLines.cs because the member
 // stands in another piece (the kept copy); left out of the build (see the .csproj).
 //   GetGoodReceiptsAsync -> kept in MiteNiaGestionService-GoodReceipt.cs
 namespace MiteNia.Gestion.Service

@@ -1,6 +1,6 @@
-// Members of MiteNiaGestionService cut out of MiteNiaGestionService.21.cs: each is another name for a member
+// Members of MiteNiaGestionService cut out of MiteNiaGestionService.ProductPriceSupplierWarehouse.cs: each is another name for a member
 // that stands in another piece; left out of the build (see the .csproj).
-//   SetQuotationAsync -> MiteNiaGestionService.2.svc.cs (SaveQuotationAsync; this copy also archives the quotation file through a ProjectFileStore and a GetNextCodification numbering that exist nowhere)
+//   SetQuotationAsync -> MiteNiaGestionService.SaveQuotation.cs (SaveQuotationAsync; this copy also archives the quotation file through a ProjectFileStore and a GetNextCodification numbering that exist nowhere)
 namespace MiteNia.Gestion.Service
 {
     public partial class MiteNiaGestionService

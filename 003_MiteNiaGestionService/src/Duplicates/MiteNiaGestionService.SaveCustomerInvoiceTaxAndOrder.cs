@@ -1,6 +1,6 @@
-// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.18.cs because the member
+// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.SaveCustomerInvoiceTaxAndOrder.cs because the member
 // stands in another piece (the kept copy); left out of the build (see the .csproj).
-//   SaveCustomerOrderItemAsync -> kept in MiteNiaGestionService.19.cs
+//   SaveCustomerOrderItemAsync -> kept in MiteNiaGestionService.SaveCustomerOrderLineAndDelivery.cs
 namespace MiteNia.Gestion.Service
 {
     public partial class MiteNiaGestionService

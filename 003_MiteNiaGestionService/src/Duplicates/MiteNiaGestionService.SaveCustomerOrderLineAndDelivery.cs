@@ -1,4 +1,4 @@
-// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.19.cs because the member
+// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.SaveCustomerOrderLineAndDelivery.cs because the member
 // stands in another piece (the kept copy); left out of the build (see the .csproj).
 //   SaveGoodDeliveryItemAsync -> kept in MiteNiaGestionService-GoodDelivery.cs
 namespace MiteNia.Gestion.Service

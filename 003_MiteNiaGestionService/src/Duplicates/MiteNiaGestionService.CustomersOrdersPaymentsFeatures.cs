@@ -1,13 +1,13 @@
-// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.2.cs because the member
+// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.CustomersOrdersPaymentsFeatures.cs because the member
 // stands in another piece (the kept copy); left out of the build (see the .csproj).
-//   TransferCustomerOrder -> another name for BatchDocuments (MiteNiaGestionService.27.cs, customer order to
+//   TransferCustomerOrder -> another name for BatchDocuments (MiteNiaGestionService.BatchDocuments.cs, customer order to
 //     invoice or delivery); its only caller was the SaveCustomerOrderAsync copy above, and the
 //     TransferOrderItems it calls exists nowhere
-//   DeleteCustomerOrderItemAsync -> kept in MiteNiaGestionService.9.cs
-//   GetCustomerOrderItemsAsync -> kept in MiteNiaGestionService.11.cs
-//   SaveCustomerAsync -> kept in MiteNiaGestionService.15.cs
-//   SaveCustomerOrderAsync -> kept in MiteNiaGestionService.18.cs
-//   SaveCustomerOrderItemAsync -> kept in MiteNiaGestionService.19.cs
+//   DeleteCustomerOrderItemAsync -> kept in MiteNiaGestionService.CustomerDocumentDeletes.cs
+//   GetCustomerOrderItemsAsync -> kept in MiteNiaGestionService.CustomerDocumentLines.cs
+//   SaveCustomerAsync -> kept in MiteNiaGestionService.SaveCustomer.cs
+//   SaveCustomerOrderAsync -> kept in MiteNiaGestionService.SaveCustomerInvoiceTaxAndOrder.cs
+//   SaveCustomerOrderItemAsync -> kept in MiteNiaGestionService.SaveCustomerOrderLineAndDelivery.cs
 namespace MiteNia.Gestion.Service
 {
     public partial class MiteNiaGestionService

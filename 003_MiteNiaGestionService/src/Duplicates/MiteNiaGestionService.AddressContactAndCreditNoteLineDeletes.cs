@@ -1,6 +1,6 @@
-// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.8.cs because the member
+// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.AddressContactAndCreditNoteLineDeletes.cs because the member
 // stands in another piece (the kept copy); left out of the build (see the .csproj).
-//   DeleteCustomerInvoiceAsync -> kept in MiteNiaGestionService.9.cs
+//   DeleteCustomerInvoiceAsync -> kept in MiteNiaGestionService.CustomerDocumentDeletes.cs
 namespace MiteNia.Gestion.Service
 {
     public partial class MiteNiaGestionService

@@ -1,4 +1,4 @@
-// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.20.cs because the member
+// Copies of members of MiteNiaGestionService cut out of MiteNiaGestionService.SaveReceiptLineAndProduct.cs because the member
 // stands in another piece (the kept copy); left out of the build (see the .csproj).
 //   SaveProductPriceAsync -> kept in MiteNiaGestionService.Product.cs
 namespace MiteNia.Gestion.Service

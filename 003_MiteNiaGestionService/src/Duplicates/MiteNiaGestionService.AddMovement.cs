@@ -1,6 +1,6 @@
-// Members of MiteNiaGestionService cut out of MiteNiaGestionService.31.cs: each is another name for a member
+// Members of MiteNiaGestionService cut out of MiteNiaGestionService.AddMovement.cs: each is another name for a member
 // that stands in another piece; left out of the build (see the .csproj).
-//   AddStockMovement -> MiteNiaGestionService.32.cs (SetProductStockAsync: same twelve parameters, current data model; AddStockMovement was never called)
+//   AddStockMovement -> MiteNiaGestionService.SetProductStock.cs (SetProductStockAsync: same twelve parameters, current data model; AddStockMovement was never called)
 namespace MiteNia.Gestion.Service
 {
     public partial class MiteNiaGestionService
