@@ -336,7 +336,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             AppContext c = AppContext.Current;
             EmployeeBulletin.IsValidated = false;
             await c.SaveEmployeeBulletinAsync(EmployeeBulletin);
-            // Reopening also undoes what Validate booked (LoadData, EmployeeBulletinViewModel.8.cs).
+            // Reopening also undoes what Validate booked (LoadData, EmployeeBulletinViewModel.LoadData.cs).
             await LoadData();
         }
 

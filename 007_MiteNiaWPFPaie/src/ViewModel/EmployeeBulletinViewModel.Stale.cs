@@ -14,8 +14,8 @@ namespace MiteNia.WPF.Paie.ViewModel
 {
     /// <summary>
     /// The older copies of LoadDataAsync, LoadLoans and Validate that stood in
-    /// EmployeeBulletinViewModel.3.cs. The kept copies are in .5 (LoadDataAsync), .6 (LoadLoans) and
-    /// .9 (Validate); these call a service API that exists nowhere (GetEmployeeAsync,
+    /// EmployeeBulletinViewModel.ConstructorsAndCalculation.cs. The kept copies are in .LoadDataAsync, .LoadHolidaysAndLoans and
+    /// .Validate; these call a service API that exists nowhere (GetEmployeeAsync,
     /// GetBulletinCnssAsync with a PeriodFilter, GetEmployeeLoanRefundsAsync, SaveEmployeeBulletinResult,
     /// GetLastEmployeeWorkStopingAsync, GetSettingsAsync).
     /// </summary>
