@@ -72,8 +72,7 @@ namespace MiteNia.Common.Assembler
                                 var enumValue = prop.GetValue(objSource).ToString();
                                 // Takes the enum type from the matched target property, so a
                                 // renamed property is handled as well.
-                                var ps = _targetProperty;
-                                var ut = Nullable.GetUnderlyingType(ps.PropertyType) ?? ps.PropertyType;
+                                var ut = Nullable.GetUnderlyingType(_targetProperty.PropertyType) ?? _targetProperty.PropertyType;
                                 _targetProperty.SetValue(model, Enum.Parse(ut, enumValue));
                             }
                             // Nested object of a mapped type: converted recursively with the same
@@ -158,8 +157,7 @@ namespace MiteNia.Common.Assembler
                             if (prop.PropertyType.IsNullableEnum() && prop.GetValue(objSource) != null)
                             {
                                 var enumValue = prop.GetValue(objSource).ToString();
-                                var ps = _targetProperty;
-                                var ut = Nullable.GetUnderlyingType(ps.PropertyType) ?? ps.PropertyType;
+                                var ut = Nullable.GetUnderlyingType(_targetProperty.PropertyType) ?? _targetProperty.PropertyType;
                                 _targetProperty.SetValue(model, Enum.Parse(ut, enumValue));
                             }
                             else if (!IsSimpleType(prop.PropertyType) && underPropertyTypeList !=
