@@ -779,10 +779,6 @@ namespace MiteNia.WPF.Gestion.Helper
                 worksheet.Cells[start, 9].Value = third.ICE;
                 worksheet.Cells[start, 10].Value = third.TaxIdentifier;
                 worksheet.Cells[start, 4].Value = third?.LegalStatus?.Name;
-                // Column 5 first gets the family name and is overwritten with the name found in
-                // the families list.
-                worksheet.Cells[start, 5].Value = third?.Family?.Name;
-
                 worksheet.Cells[start, 5].Value = families?.FirstOrDefault(a => a.Id == third.FamilyId)?.Name;
 
                 bool isCustomer = typeof(Customer) == third.GetType();
