@@ -180,30 +180,30 @@ namespace MiteNia.Gestion.Service
                 // line.
                 using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
                 {
-                await this._miteNiaGestionDalService.Instance.CreateCustomerInvoiceAsync(invoice);
-                var sInvoice = GenericAssembler.AssemblerToView<Data.CustomerInvoice>(invoice);
-                sInvoice.UserId = userId;
+                    await this._miteNiaGestionDalService.Instance.CreateCustomerInvoiceAsync(invoice);
+                    var sInvoice = GenericAssembler.AssemblerToView<Data.CustomerInvoice>(invoice);
+                    sInvoice.UserId = userId;
 
-                await AddAudit("Add", null, sInvoice);
-                // A note with no lines still gets an invoice, just without lines.
-                if (oldItems != null && oldItems.Any())
-                {
-                    foreach (var item in oldItems)
+                    await AddAudit("Add", null, sInvoice);
+                    // A note with no lines still gets an invoice, just without lines.
+                    if (oldItems != null && oldItems.Any())
                     {
-                        var invoiceItem = GenericAssembler.AssemblerToView<Dao.CustomerInvoiceItemDao>(item);
-                        invoiceItem.InvoiceId = invoice.Id;
-                        await this._miteNiaGestionDalService.Instance.CreateCustomerInvoiceItemAsync(invoiceItem);
+                        foreach (var item in oldItems)
+                        {
+                            var invoiceItem = GenericAssembler.AssemblerToView<Dao.CustomerInvoiceItemDao>(item);
+                            invoiceItem.InvoiceId = invoice.Id;
+                            await this._miteNiaGestionDalService.Instance.CreateCustomerInvoiceItemAsync(invoiceItem);
+                        }
                     }
-                }
 
-                // A new Etag is set on the loaded note before it is marked as transferred and
-                // updated.
-                delivery.IsTransferred = true;
-                delivery.Etag = Guid.NewGuid();
+                    // A new Etag is set on the loaded note before it is marked as transferred and
+                    // updated.
+                    delivery.IsTransferred = true;
+                    delivery.Etag = Guid.NewGuid();
 
-                await _miteNiaGestionDalService.Instance.UpdateGoodDeliveryAsync(delivery);
+                    await _miteNiaGestionDalService.Instance.UpdateGoodDeliveryAsync(delivery);
 
-                scope.Complete();
+                    scope.Complete();
                 }
 
                 var New = GenericAssembler.AssemblerToView<Data.GoodDelivery>(delivery);

@@ -146,29 +146,29 @@ namespace MiteNia.Gestion.Service
                 // The invoice is created before its lines so they can take its generated Id.
                 using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
                 {
-                await this._miteNiaGestionDalService.Instance.CreateSupplierInvoiceAsync(invoice);
-                var sInvoice = GenericAssembler.AssemblerToView<Data.SupplierInvoice>(invoice);
-                sInvoice.UserId = userId;
-                await AddAudit("Add", null, sInvoice);
+                    await this._miteNiaGestionDalService.Instance.CreateSupplierInvoiceAsync(invoice);
+                    var sInvoice = GenericAssembler.AssemblerToView<Data.SupplierInvoice>(invoice);
+                    sInvoice.UserId = userId;
+                    await AddAudit("Add", null, sInvoice);
 
-                if (oldItems != null && oldItems.Any())
-                {
-                    foreach (var item in oldItems)
+                    if (oldItems != null && oldItems.Any())
                     {
-                        var invoiceItem = GenericAssembler.AssemblerToView<Dao.SupplierInvoiceItemDao>(item);
-                        invoiceItem.InvoiceId = invoice.Id;
-                        await this._miteNiaGestionDalService.Instance.CreateSupplierInvoiceItemAsync(invoiceItem);
+                        foreach (var item in oldItems)
+                        {
+                            var invoiceItem = GenericAssembler.AssemblerToView<Dao.SupplierInvoiceItemDao>(item);
+                            invoiceItem.InvoiceId = invoice.Id;
+                            await this._miteNiaGestionDalService.Instance.CreateSupplierInvoiceItemAsync(invoiceItem);
+                        }
                     }
-                }
 
-                // A new Etag is set on the loaded receipt before it is marked as transferred and
-                // updated.
-                receipt.IsTransferred = true;
-                receipt.Etag = Guid.NewGuid();
+                    // A new Etag is set on the loaded receipt before it is marked as transferred and
+                    // updated.
+                    receipt.IsTransferred = true;
+                    receipt.Etag = Guid.NewGuid();
 
-                await _miteNiaGestionDalService.Instance.UpdateGoodReceiptAsync(receipt);
+                    await _miteNiaGestionDalService.Instance.UpdateGoodReceiptAsync(receipt);
 
-                scope.Complete();
+                    scope.Complete();
                 }
 
                 var New = GenericAssembler.AssemblerToView<Data.GoodReceipt>(receipt);

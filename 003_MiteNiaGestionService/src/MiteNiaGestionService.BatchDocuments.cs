@@ -72,33 +72,33 @@ namespace MiteNia.Gestion.Service
                 // after this call.
                 using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
                 {
-                await _miteNiaGestionDalService.Instance.CreateCustomerInvoiceAsync(invoice);
+                    await _miteNiaGestionDalService.Instance.CreateCustomerInvoiceAsync(invoice);
 
-                var invoiceView = GenericAssembler.AssemblerToView<CustomerInvoice>(invoice, null);
-                invoiceView.UserId = userId;
+                    var invoiceView = GenericAssembler.AssemblerToView<CustomerInvoice>(invoice, null);
+                    invoiceView.UserId = userId;
 
-                await AddAudit("Add", null, invoiceView);
+                    await AddAudit("Add", null, invoiceView);
 
-                // An order with no lines still yields an invoice header and is still marked
-                // transferred.
-                if (orderItems != null && orderItems.Any())
-                {
-                    foreach (var orderItem in orderItems)
+                    // An order with no lines still yields an invoice header and is still marked
+                    // transferred.
+                    if (orderItems != null && orderItems.Any())
                     {
-                        var invoiceItem = GenericAssembler.AssemblerToView<CustomerInvoiceItemDao>(orderItem, null);
-                        invoiceItem.InvoiceId = invoice.Id;
+                        foreach (var orderItem in orderItems)
+                        {
+                            var invoiceItem = GenericAssembler.AssemblerToView<CustomerInvoiceItemDao>(orderItem, null);
+                            invoiceItem.InvoiceId = invoice.Id;
 
-                        await _miteNiaGestionDalService.Instance.CreateCustomerInvoiceItemAsync(invoiceItem);
+                            await _miteNiaGestionDalService.Instance.CreateCustomerInvoiceItemAsync(invoiceItem);
+                        }
                     }
-                }
 
-                order.IsTransferred = true;
-                // A new Etag is set on every change to the order row.
-                order.Etag = Guid.NewGuid();
+                    order.IsTransferred = true;
+                    // A new Etag is set on every change to the order row.
+                    order.Etag = Guid.NewGuid();
 
-                await _miteNiaGestionDalService.Instance.UpdateCustomerOrderAsync(order);
+                    await _miteNiaGestionDalService.Instance.UpdateCustomerOrderAsync(order);
 
-                scope.Complete();
+                    scope.Complete();
                 }
 
                 var orderEditView = GenericAssembler.AssemblerToView<CustomerOrder>(order, null);
@@ -124,30 +124,30 @@ namespace MiteNia.Gestion.Service
                 // Creation precedes the lines because each line takes delivery.Id.
                 using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
                 {
-                await _miteNiaGestionDalService.Instance.CreateGoodDeliveryAsync(delivery);
+                    await _miteNiaGestionDalService.Instance.CreateGoodDeliveryAsync(delivery);
 
-                var deliveryView = GenericAssembler.AssemblerToView<GoodDelivery>(delivery, null);
-                deliveryView.UserId = userId;
+                    var deliveryView = GenericAssembler.AssemblerToView<GoodDelivery>(delivery, null);
+                    deliveryView.UserId = userId;
 
-                await AddAudit("Add", null, deliveryView);
+                    await AddAudit("Add", null, deliveryView);
 
-                if (orderItems != null && orderItems.Any())
-                {
-                    foreach (var orderItem in orderItems)
+                    if (orderItems != null && orderItems.Any())
                     {
-                        var deliveryItem = GenericAssembler.AssemblerToView<GoodDeliveryItemDao>(orderItem, null);
-                        deliveryItem.DeliveryId = delivery.Id;
+                        foreach (var orderItem in orderItems)
+                        {
+                            var deliveryItem = GenericAssembler.AssemblerToView<GoodDeliveryItemDao>(orderItem, null);
+                            deliveryItem.DeliveryId = delivery.Id;
 
-                        await _miteNiaGestionDalService.Instance.CreateGoodDeliveryItemAsync(deliveryItem);
+                            await _miteNiaGestionDalService.Instance.CreateGoodDeliveryItemAsync(deliveryItem);
+                        }
                     }
-                }
 
-                order.IsTransferred = true;
-                order.Etag = Guid.NewGuid();
+                    order.IsTransferred = true;
+                    order.Etag = Guid.NewGuid();
 
-                await _miteNiaGestionDalService.Instance.UpdateCustomerOrderAsync(order);
+                    await _miteNiaGestionDalService.Instance.UpdateCustomerOrderAsync(order);
 
-                scope.Complete();
+                    scope.Complete();
                 }
 
                 var orderEditView = GenericAssembler.AssemblerToView<CustomerOrder>(order, null);

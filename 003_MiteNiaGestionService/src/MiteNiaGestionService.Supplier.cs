@@ -67,44 +67,44 @@ namespace MiteNia.Gestion.Service
                 have.Number = await GetReference(ItemsEnum.SupplierHave, invoice.ExerciceId);
                 using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
                 {
-                await _miteNiaGestionDalService.Instance.CreateSupplierHaveAsync(have);
+                    await _miteNiaGestionDalService.Instance.CreateSupplierHaveAsync(have);
 
-                #endregion
+                    #endregion
 
-                #region Add audit
+                    #region Add audit
 
-                // Audited after the insert so the snapshot carries the Id the DAL assigned to the
-                // have.
-                var SHave = GenericAssembler.AssemblerToView<SupplierHave>(have);
-                SHave.UserId = userId;
-                await AddAudit("Add", null, SHave);
-                #endregion
+                    // Audited after the insert so the snapshot carries the Id the DAL assigned to the
+                    // have.
+                    var SHave = GenericAssembler.AssemblerToView<SupplierHave>(have);
+                    SHave.UserId = userId;
+                    await AddAudit("Add", null, SHave);
+                    #endregion
 
-                #region Create SupplierHave Item
+                    #region Create SupplierHave Item
 
-                // An invoice with no lines still produces an empty have.
-                if (items != null && items.Any())
-                {
-                    foreach (var item in items)
+                    // An invoice with no lines still produces an empty have.
+                    if (items != null && items.Any())
                     {
-                        var invoiceItem = GenericAssembler.AssemblerToView<SupplierHaveItemDao>(item);
-                        // have.Id is set only once CreateSupplierHaveAsync has run, so the lines
-                        // must be created after the header.
-                        invoiceItem.HaveId = have.Id;
-                        await _miteNiaGestionDalService.Instance.CreateSupplierHaveItemAsync(invoiceItem);
+                        foreach (var item in items)
+                        {
+                            var invoiceItem = GenericAssembler.AssemblerToView<SupplierHaveItemDao>(item);
+                            // have.Id is set only once CreateSupplierHaveAsync has run, so the lines
+                            // must be created after the header.
+                            invoiceItem.HaveId = have.Id;
+                            await _miteNiaGestionDalService.Instance.CreateSupplierHaveItemAsync(invoiceItem);
+                        }
                     }
-                }
 
-                #endregion
+                    #endregion
 
-                #region Update Invoice IsTransferred
+                    #region Update Invoice IsTransferred
 
-                invoice.IsTransferred = true;
-                // A new Etag marks the invoice as changed for anyone holding the old one.
-                invoice.Etag = Guid.NewGuid();
-                await _miteNiaGestionDalService.Instance.UpdateSupplierInvoiceAsync(invoice);
+                    invoice.IsTransferred = true;
+                    // A new Etag marks the invoice as changed for anyone holding the old one.
+                    invoice.Etag = Guid.NewGuid();
+                    await _miteNiaGestionDalService.Instance.UpdateSupplierInvoiceAsync(invoice);
 
-                scope.Complete();
+                    scope.Complete();
                 }
 
                 #endregion

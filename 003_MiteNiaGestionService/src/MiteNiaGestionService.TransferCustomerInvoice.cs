@@ -65,30 +65,30 @@ namespace MiteNia.Gestion.Service
 
                 using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
                 {
-                await _miteNiaGestionDalService.Instance.CreateCustomerHaveAsync(dao);
+                    await _miteNiaGestionDalService.Instance.CreateCustomerHaveAsync(dao);
 
-                var bonReception = GenericAssembler.AssemblerToView<CustomerHave>(dao);
-                bonReception.UserId = userId;
-                await AddAudit("Add", null, bonReception);
+                    var bonReception = GenericAssembler.AssemblerToView<CustomerHave>(dao);
+                    bonReception.UserId = userId;
+                    await AddAudit("Add", null, bonReception);
 
 
-                if (customerInvoiceItems != null && customerInvoiceItems.Any())
-                    foreach (var customerInvoiceItem in customerInvoiceItems)
-                    {
-                        var daoBrItem = GenericAssembler.AssemblerToView<CustomerHaveItemDao>(customerInvoiceItem);
+                    if (customerInvoiceItems != null && customerInvoiceItems.Any())
+                        foreach (var customerInvoiceItem in customerInvoiceItems)
+                        {
+                            var daoBrItem = GenericAssembler.AssemblerToView<CustomerHaveItemDao>(customerInvoiceItem);
 
-                        // Relies on CreateCustomerHaveAsync having filled dao.Id, so each copied
-                        // line points at the new credit note.
-                        daoBrItem.HaveId = dao.Id;
+                            // Relies on CreateCustomerHaveAsync having filled dao.Id, so each copied
+                            // line points at the new credit note.
+                            daoBrItem.HaveId = dao.Id;
                       
-                        await _miteNiaGestionDalService.Instance.CreateCustomerHaveItemAsync(daoBrItem);
-                    }
+                            await _miteNiaGestionDalService.Instance.CreateCustomerHaveItemAsync(daoBrItem);
+                        }
 
-                customerInvoice.IsTransferred = true;
-                // A fresh Etag is set on every update of the invoice.
-                customerInvoice.Etag= Guid.NewGuid();
-                await _miteNiaGestionDalService.Instance.UpdateCustomerInvoiceAsync(customerInvoice);
-                scope.Complete();
+                    customerInvoice.IsTransferred = true;
+                    // A fresh Etag is set on every update of the invoice.
+                    customerInvoice.Etag= Guid.NewGuid();
+                    await _miteNiaGestionDalService.Instance.UpdateCustomerInvoiceAsync(customerInvoice);
+                    scope.Complete();
                 }
 
                 var customerInvoiceAfter = GenericAssembler.AssemblerToView<CustomerInvoice>(customerInvoice);

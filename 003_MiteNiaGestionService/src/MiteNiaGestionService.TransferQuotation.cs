@@ -77,27 +77,27 @@ namespace MiteNia.Gestion.Service
                 invoice.Number = await GetReference(Data.Enum.ItemsEnum.CustomerInvoice, invoice.ExerciceId, null);
                 using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
                 {
-                await _miteNiaGestionDalService.Instance.CreateCustomerInvoiceAsync(invoice);
+                    await _miteNiaGestionDalService.Instance.CreateCustomerInvoiceAsync(invoice);
 
-                Data.CustomerInvoice customerInvoice = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<Data.CustomerInvoice>(invoice);
-                customerInvoice.UserId = userId;
-                await AddAudit("Add", null, customerInvoice);
+                    Data.CustomerInvoice customerInvoice = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<Data.CustomerInvoice>(invoice);
+                    customerInvoice.UserId = userId;
+                    await AddAudit("Add", null, customerInvoice);
 
-                if (itemsInvoice != null && itemsInvoice.Any())
-                {
-                    foreach (var item in itemsInvoice)
+                    if (itemsInvoice != null && itemsInvoice.Any())
                     {
-                        var newCustomerInvoiceItem = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<MiteNia.Gestion.Dal.Dao.CustomerInvoiceItemDao>(item);
-                        newCustomerInvoiceItem.InvoiceId = invoice.Id;
-                        await _miteNiaGestionDalService.Instance.CreateCustomerInvoiceItemAsync(newCustomerInvoiceItem);
+                        foreach (var item in itemsInvoice)
+                        {
+                            var newCustomerInvoiceItem = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<MiteNia.Gestion.Dal.Dao.CustomerInvoiceItemDao>(item);
+                            newCustomerInvoiceItem.InvoiceId = invoice.Id;
+                            await _miteNiaGestionDalService.Instance.CreateCustomerInvoiceItemAsync(newCustomerInvoiceItem);
+                        }
                     }
-                }
 
-                quotationInvoice.IsTransferred = true;
-                quotationInvoice.Etag = Guid.NewGuid();
-                await _miteNiaGestionDalService.Instance.UpdateQuotationAsync(quotationInvoice);
+                    quotationInvoice.IsTransferred = true;
+                    quotationInvoice.Etag = Guid.NewGuid();
+                    await _miteNiaGestionDalService.Instance.UpdateQuotationAsync(quotationInvoice);
 
-                scope.Complete();
+                    scope.Complete();
                 }
 
                 Data.Quotation quotationInvoiceNew = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<Data.Quotation>(quotationInvoice);
@@ -130,27 +130,27 @@ namespace MiteNia.Gestion.Service
                 order.Number = await GetReference(Data.Enum.ItemsEnum.CustomerOrder, order.ExerciceId, null);
                 using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
                 {
-                await _miteNiaGestionDalService.Instance.CreateCustomerOrderAsync(order);
+                    await _miteNiaGestionDalService.Instance.CreateCustomerOrderAsync(order);
 
-                Data.CustomerOrder customerOrder = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<Data.CustomerOrder>(order);
-                customerOrder.UserId = userId;
-                await AddAudit("Add", null, customerOrder);
+                    Data.CustomerOrder customerOrder = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<Data.CustomerOrder>(order);
+                    customerOrder.UserId = userId;
+                    await AddAudit("Add", null, customerOrder);
 
-                if (itemsInvoice != null && itemsInvoice.Any())
-                {
-                    foreach (var item in itemsInvoice)
+                    if (itemsInvoice != null && itemsInvoice.Any())
                     {
-                        var newCustomerOrderItem = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<MiteNia.Gestion.Dal.Dao.CustomerOrderItemDao>(item);
-                        newCustomerOrderItem.OrderId = order.Id;
-                        await _miteNiaGestionDalService.Instance.CreateCustomerOrderItemAsync(newCustomerOrderItem);
+                        foreach (var item in itemsInvoice)
+                        {
+                            var newCustomerOrderItem = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<MiteNia.Gestion.Dal.Dao.CustomerOrderItemDao>(item);
+                            newCustomerOrderItem.OrderId = order.Id;
+                            await _miteNiaGestionDalService.Instance.CreateCustomerOrderItemAsync(newCustomerOrderItem);
+                        }
                     }
-                }
 
-                quotationInvoice.IsTransferred = true;
-                quotationInvoice.Etag = Guid.NewGuid();
-                await _miteNiaGestionDalService.Instance.UpdateQuotationAsync(quotationInvoice);
+                    quotationInvoice.IsTransferred = true;
+                    quotationInvoice.Etag = Guid.NewGuid();
+                    await _miteNiaGestionDalService.Instance.UpdateQuotationAsync(quotationInvoice);
 
-                scope.Complete();
+                    scope.Complete();
                 }
 
                 Data.Quotation quotationOrderNew = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<Data.Quotation>(quotationInvoice);
@@ -180,27 +180,27 @@ namespace MiteNia.Gestion.Service
                 delivery.Number = await GetReference(Data.Enum.ItemsEnum.GoodDelivery, delivery.ExerciceId, null);
                 using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
                 {
-                await _miteNiaGestionDalService.Instance.CreateGoodDeliveryAsync(delivery);
+                    await _miteNiaGestionDalService.Instance.CreateGoodDeliveryAsync(delivery);
 
-                Data.GoodDelivery deliveryy = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<Data.GoodDelivery>(delivery);
-                deliveryy.UserId = userId;
-                await AddAudit("Add", null, deliveryy);
+                    Data.GoodDelivery deliveryy = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<Data.GoodDelivery>(delivery);
+                    deliveryy.UserId = userId;
+                    await AddAudit("Add", null, deliveryy);
 
-                if (itemsInvoice != null && itemsInvoice.Any())
-                {
-                    foreach (var item in itemsInvoice)
+                    if (itemsInvoice != null && itemsInvoice.Any())
                     {
-                        var newGoodDeliveryItem = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<MiteNia.Gestion.Dal.Dao.GoodDeliveryItemDao>(item);
-                        newGoodDeliveryItem.DeliveryId = delivery.Id;
-                        await _miteNiaGestionDalService.Instance.CreateGoodDeliveryItemAsync(newGoodDeliveryItem);
+                        foreach (var item in itemsInvoice)
+                        {
+                            var newGoodDeliveryItem = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<MiteNia.Gestion.Dal.Dao.GoodDeliveryItemDao>(item);
+                            newGoodDeliveryItem.DeliveryId = delivery.Id;
+                            await _miteNiaGestionDalService.Instance.CreateGoodDeliveryItemAsync(newGoodDeliveryItem);
+                        }
                     }
-                }
 
-                quotationInvoice.IsTransferred = true;
-                quotationInvoice.Etag = Guid.NewGuid();
-                await _miteNiaGestionDalService.Instance.UpdateQuotationAsync(quotationInvoice);
+                    quotationInvoice.IsTransferred = true;
+                    quotationInvoice.Etag = Guid.NewGuid();
+                    await _miteNiaGestionDalService.Instance.UpdateQuotationAsync(quotationInvoice);
 
-                scope.Complete();
+                    scope.Complete();
                 }
 
                 Data.Quotation quotationDeliveryNew = MiteNia.Common.Assembler.GenericAssembler.AssemblerToView<Data.Quotation>(quotationInvoice);

@@ -77,33 +77,33 @@ namespace MiteNia.Gestion.Service
                 // the item copy after the create.
                 using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
                 {
-                await _miteNiaGestionDalService.Instance.CreateCustomerInvoiceAsync(invoice);
+                    await _miteNiaGestionDalService.Instance.CreateCustomerInvoiceAsync(invoice);
 
-                var destination = GenericAssembler.AssemblerToView<CustomerInvoice>(invoice);
-                destination.UserId = userId;
+                    var destination = GenericAssembler.AssemblerToView<CustomerInvoice>(invoice);
+                    destination.UserId = userId;
 
-                // The Add audit has no old value and records the new invoice with the caller as
-                // user.
-                await AddAudit("Add", null, destination);
+                    // The Add audit has no old value and records the new invoice with the caller as
+                    // user.
+                    await AddAudit("Add", null, destination);
 
-                // A quote with no items still produces a document header and is still marked as
-                // transferred.
-                if (quotationItems != null && quotationItems.Any())
-                {
-                    foreach (var item in quotationItems)
+                    // A quote with no items still produces a document header and is still marked as
+                    // transferred.
+                    if (quotationItems != null && quotationItems.Any())
                     {
-                        var detail = GenericAssembler.AssemblerToView<CustomerInvoiceItemDao>(item);
-                        detail.InvoiceId = invoice.Id;
-                        await _miteNiaGestionDalService.Instance.CreateCustomerInvoiceItemAsync(detail);
+                        foreach (var item in quotationItems)
+                        {
+                            var detail = GenericAssembler.AssemblerToView<CustomerInvoiceItemDao>(item);
+                            detail.InvoiceId = invoice.Id;
+                            await _miteNiaGestionDalService.Instance.CreateCustomerInvoiceItemAsync(detail);
+                        }
                     }
-                }
 
-                quotation.IsTransferred = true;
-                // A new Etag is set with the IsTransferred flag for this update.
-                quotation.Etag = Guid.NewGuid();
-                await _miteNiaGestionDalService.Instance.UpdateQuotationAsync(quotation);
+                    quotation.IsTransferred = true;
+                    // A new Etag is set with the IsTransferred flag for this update.
+                    quotation.Etag = Guid.NewGuid();
+                    await _miteNiaGestionDalService.Instance.UpdateQuotationAsync(quotation);
 
-                scope.Complete();
+                    scope.Complete();
                 }
 
                 // The Transfer audit's new value is the updated quote, with Number replaced by the
@@ -133,28 +133,28 @@ namespace MiteNia.Gestion.Service
 
                 using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
                 {
-                await _miteNiaGestionDalService.Instance.CreateCustomerOrderAsync(order);
+                    await _miteNiaGestionDalService.Instance.CreateCustomerOrderAsync(order);
 
-                var destination = GenericAssembler.AssemblerToView<CustomerOrder>(order);
-                destination.UserId = userId;
+                    var destination = GenericAssembler.AssemblerToView<CustomerOrder>(order);
+                    destination.UserId = userId;
 
-                await AddAudit("Add", null, destination);
+                    await AddAudit("Add", null, destination);
 
-                if (quotationItems != null && quotationItems.Any())
-                {
-                    foreach (var item in quotationItems)
+                    if (quotationItems != null && quotationItems.Any())
                     {
-                        var detail = GenericAssembler.AssemblerToView<CustomerOrderItemDao>(item);
-                        detail.OrderId = order.Id;
-                        await _miteNiaGestionDalService.Instance.CreateCustomerOrderItemAsync(detail);
+                        foreach (var item in quotationItems)
+                        {
+                            var detail = GenericAssembler.AssemblerToView<CustomerOrderItemDao>(item);
+                            detail.OrderId = order.Id;
+                            await _miteNiaGestionDalService.Instance.CreateCustomerOrderItemAsync(detail);
+                        }
                     }
-                }
 
-                quotation.IsTransferred = true;
-                quotation.Etag = Guid.NewGuid();
-                await _miteNiaGestionDalService.Instance.UpdateQuotationAsync(quotation);
+                    quotation.IsTransferred = true;
+                    quotation.Etag = Guid.NewGuid();
+                    await _miteNiaGestionDalService.Instance.UpdateQuotationAsync(quotation);
 
-                scope.Complete();
+                    scope.Complete();
                 }
 
                 // As for invoices: the audit shows the new order number on the quote.
@@ -182,28 +182,28 @@ namespace MiteNia.Gestion.Service
 
                 using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
                 {
-                await _miteNiaGestionDalService.Instance.CreateGoodDeliveryAsync(delivery);
+                    await _miteNiaGestionDalService.Instance.CreateGoodDeliveryAsync(delivery);
 
-                var destination = GenericAssembler.AssemblerToView<GoodDelivery>(delivery);
-                destination.UserId = userId;
+                    var destination = GenericAssembler.AssemblerToView<GoodDelivery>(delivery);
+                    destination.UserId = userId;
 
-                await AddAudit("Add", null, destination);
+                    await AddAudit("Add", null, destination);
 
-                if (quotationItems != null && quotationItems.Any())
-                {
-                    foreach (var item in quotationItems)
+                    if (quotationItems != null && quotationItems.Any())
                     {
-                        var detail = GenericAssembler.AssemblerToView<GoodDeliveryItemDao>(item);
-                        detail.DeliveryId = delivery.Id;
-                        await _miteNiaGestionDalService.Instance.CreateGoodDeliveryItemAsync(detail);
+                        foreach (var item in quotationItems)
+                        {
+                            var detail = GenericAssembler.AssemblerToView<GoodDeliveryItemDao>(item);
+                            detail.DeliveryId = delivery.Id;
+                            await _miteNiaGestionDalService.Instance.CreateGoodDeliveryItemAsync(detail);
+                        }
                     }
-                }
 
-                quotation.IsTransferred = true;
-                quotation.Etag = Guid.NewGuid();
-                await _miteNiaGestionDalService.Instance.UpdateQuotationAsync(quotation);
+                    quotation.IsTransferred = true;
+                    quotation.Etag = Guid.NewGuid();
+                    await _miteNiaGestionDalService.Instance.UpdateQuotationAsync(quotation);
 
-                scope.Complete();
+                    scope.Complete();
                 }
 
                 // As for invoices: the audit shows the new delivery number on the quote.

@@ -76,34 +76,34 @@ namespace MiteNia.Gestion.Service
                 // as its InvoiceId.
                 using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
                 {
-                await _miteNiaGestionDalService.Instance.CreateSupplierInvoiceAsync(orderInvoiceNew);
-                var orderInvoiceNewView = GenericAssembler.AssemblerToView<SupplierInvoice>(orderInvoiceNew);
+                    await _miteNiaGestionDalService.Instance.CreateSupplierInvoiceAsync(orderInvoiceNew);
+                    var orderInvoiceNewView = GenericAssembler.AssemblerToView<SupplierInvoice>(orderInvoiceNew);
 
-                orderInvoiceNewView.UserId = userId;
+                    orderInvoiceNewView.UserId = userId;
 
-                await AddAudit("Add", null, orderInvoiceNewView);
+                    await AddAudit("Add", null, orderInvoiceNewView);
 
-                // An order with no lines still produces an empty invoice and is still marked
-                // transferred.
-                if (orderItems != null && orderItems.Any())
-                {
-                    foreach (var item in orderItems)
+                    // An order with no lines still produces an empty invoice and is still marked
+                    // transferred.
+                    if (orderItems != null && orderItems.Any())
                     {
-                        var orderInvoiceItemNew = GenericAssembler.AssemblerToView<SupplierInvoiceItemDao>(item);
+                        foreach (var item in orderItems)
+                        {
+                            var orderInvoiceItemNew = GenericAssembler.AssemblerToView<SupplierInvoiceItemDao>(item);
 
-                        orderInvoiceItemNew.InvoiceId = orderInvoiceNew.Id;
+                            orderInvoiceItemNew.InvoiceId = orderInvoiceNew.Id;
                         
-                        await _miteNiaGestionDalService.Instance.CreateSupplierInvoiceItemAsync(orderInvoiceItemNew);
+                            await _miteNiaGestionDalService.Instance.CreateSupplierInvoiceItemAsync(orderInvoiceItemNew);
+                        }
                     }
-                }
 
-                // Marking the order transferred and giving it a fresh Etag happens only after the
-                // document and all its lines are created.
-                orderGet.IsTransferred = true;
-                orderGet.Etag = Guid.NewGuid();
-                await _miteNiaGestionDalService.Instance.UpdateSupplierOrderAsync(orderGet);
+                    // Marking the order transferred and giving it a fresh Etag happens only after the
+                    // document and all its lines are created.
+                    orderGet.IsTransferred = true;
+                    orderGet.Etag = Guid.NewGuid();
+                    await _miteNiaGestionDalService.Instance.UpdateSupplierOrderAsync(orderGet);
 
-                scope.Complete();
+                    scope.Complete();
                 }
                 var orderAudit = GenericAssembler.AssemblerToView<SupplierOrder>(orderGet);
                 // The "after" snapshot carries the invoice number in place of the order number, so
@@ -129,29 +129,29 @@ namespace MiteNia.Gestion.Service
                 // orderGoodReceiptNew.Id as its ReceiptId.
                 using (var scope = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled))
                 {
-                await _miteNiaGestionDalService.Instance.CreateGoodReceiptAsync(orderGoodReceiptNew);
-                var orderGoodiceptNewView = GenericAssembler.AssemblerToView<GoodReceipt>(orderGoodReceiptNew);
+                    await _miteNiaGestionDalService.Instance.CreateGoodReceiptAsync(orderGoodReceiptNew);
+                    var orderGoodiceptNewView = GenericAssembler.AssemblerToView<GoodReceipt>(orderGoodReceiptNew);
 
-                orderGoodiceptNewView.UserId = userId;
+                    orderGoodiceptNewView.UserId = userId;
 
-                await AddAudit("Add", null, orderGoodiceptNewView);
+                    await AddAudit("Add", null, orderGoodiceptNewView);
 
-                if (orderItems != null && orderItems.Any())
-                {
-                    foreach (var item in orderItems)
+                    if (orderItems != null && orderItems.Any())
                     {
-                        var orderInvoiceItemNew = GenericAssembler.AssemblerToView<GoodReceiptItemDao>(item);
+                        foreach (var item in orderItems)
+                        {
+                            var orderInvoiceItemNew = GenericAssembler.AssemblerToView<GoodReceiptItemDao>(item);
 
-                        orderInvoiceItemNew.ReceiptId = orderGoodReceiptNew.Id;
+                            orderInvoiceItemNew.ReceiptId = orderGoodReceiptNew.Id;
 
-                        await _miteNiaGestionDalService.Instance.CreateGoodReceiptItemAsync(orderInvoiceItemNew);
+                            await _miteNiaGestionDalService.Instance.CreateGoodReceiptItemAsync(orderInvoiceItemNew);
+                        }
                     }
-                }
-                orderGet.IsTransferred = true;
-                orderGet.Etag = Guid.NewGuid();
-                await _miteNiaGestionDalService.Instance.UpdateSupplierOrderAsync(orderGet);
+                    orderGet.IsTransferred = true;
+                    orderGet.Etag = Guid.NewGuid();
+                    await _miteNiaGestionDalService.Instance.UpdateSupplierOrderAsync(orderGet);
 
-                scope.Complete();
+                    scope.Complete();
                 }
                 var orderAudit = GenericAssembler.AssemblerToView<SupplierOrder>(orderGet);
                 orderAudit.Number = orderGoodReceiptNew.Number;

@@ -420,93 +420,93 @@ namespace MiteNia.WPF.Gestion.Helper
         {
             try
             {
-            // A non-numeric id does nothing, and item types without a case here, such as payments
-            // or stock, are ignored.
-            if (int.TryParse(itemId, out var id))
-            {
-                switch (target)
+                // A non-numeric id does nothing, and item types without a case here, such as payments
+                // or stock, are ignored.
+                if (int.TryParse(itemId, out var id))
                 {
-                    case ItemsEnum.SupplierOrder:
-                        {
-                            var orders = await AppContext.Current.GetSupplierOrdersAsync(id);
-                            // When no document is found the view model is built from null and the
-                            // screen is still opened.
-                            var order = orders?.List?.FirstOrDefault();
-                            // The selected document is stored under a fixed key before the open
-                            // command runs; the target screen reads it by that key, so the key and
-                            // the command name must stay paired.
-                            Utility.Set(AppContext.Items, "Purchases.SelectedOrder", new SupplierOrderViewModel(order));
-                            AppContext.AppViewModel.OpenCommand.Execute("SupplierOrder");
-                            break;
-                        }
-                    case ItemsEnum.SupplierInvoice:
-                        {
-                            var orders = await AppContext.Current.GetSupplierInvoicesAsync(id);
-                            var order = orders?.List?.FirstOrDefault();
-                            Utility.Set(AppContext.Items, "Purchases.SelectedInvoice", new SupplierInvoiceViewModel(order));
-                            AppContext.AppViewModel.OpenCommand.Execute("SupplierInvoice");
-                            break;
-                        }
-                    case ItemsEnum.GoodReceipt:
-                        {
-                            var orders = await AppContext.Current.GetGoodReceiptsAsync(id);
-                            var order = orders?.List?.FirstOrDefault();
-                            Utility.Set(AppContext.Items, "Purchases.SelectedReceipt", new GoodReceiptViewModel(order));
-                            AppContext.AppViewModel.OpenCommand.Execute("GoodReceipt");
-                            break;
-                        }
-                    case ItemsEnum.SupplierHave:
-                        {
-                            var orders = await AppContext.Current.GetSupplierHavesAsync(id);
-                            var order = orders?.List?.FirstOrDefault();
-                            // Supplier credit notes are stored under a key with the Sales prefix,
-                            // unlike the other supplier documents.
-                            Utility.Set(AppContext.Items, "Sales.SelectedSupplierHave", new SupplierHaveViewModel(order));
-                            AppContext.AppViewModel.OpenCommand.Execute("SupplierHave");
-                            break;
-                        }
-                    case ItemsEnum.Quotation:
-                        {
-                            var orders = await AppContext.Current.GetQuotationsAsync(id);
-                            var order = orders?.List?.FirstOrDefault();
-                            Utility.Set(AppContext.Items, "Sales.SelectedQuotation", new QuotationViewModel(order));
-                            AppContext.AppViewModel.OpenCommand.Execute("Quotation");
-                            break;
-                        }
-                    case ItemsEnum.CustomerOrder:
-                        {
-                            var orders = await AppContext.Current.GetCustomerOrdersAsync(id);
-                            var order = orders?.List?.FirstOrDefault();
-                            Utility.Set(AppContext.Items, "Sales.SelectedCustomerOrder", new CustomerOrderViewModel(order));
-                            AppContext.AppViewModel.OpenCommand.Execute("CustomerOrder");
-                            break;
-                        }
-                    case ItemsEnum.CustomerInvoice:
-                        {
-                            var orders = await AppContext.Current.GetCustomerInvoicesAsync(id);
-                            var order = orders?.List?.FirstOrDefault();
-                            Utility.Set(AppContext.Items, "Sales.SelectedCustomerInvoice", new CustomerInvoiceViewModel(order));
-                            AppContext.AppViewModel.OpenCommand.Execute("CustomerInvoice");
-                            break;
-                        }
-                    case ItemsEnum.GoodDelivery:
-                        {
-                            var orders = await AppContext.Current.GetGoodDeliverysAsync(id);
-                            var order = orders?.List?.FirstOrDefault();
-                            Utility.Set(AppContext.Items, "Sales.SelectedGoodDelivery", new GoodDeliveryViewModel(order));
-                            AppContext.AppViewModel.OpenCommand.Execute("GoodDelivery");
-                            break;
-                        }
-                    case ItemsEnum.CustomerHave:
-                        {
-                            var orders = await AppContext.Current.GetCustomerHavesAsync(id);
-                            var order = orders?.List?.FirstOrDefault();
-                            Utility.Set(AppContext.Items, "Sales.SelectedCustomerHave", new CustomerHaveViewModel(order));
-                            AppContext.AppViewModel.OpenCommand.Execute("CustomerHave");
-                            break;
-                        }
+                    switch (target)
+                    {
+                        case ItemsEnum.SupplierOrder:
+                            {
+                                var orders = await AppContext.Current.GetSupplierOrdersAsync(id);
+                                // When no document is found the view model is built from null and the
+                                // screen is still opened.
+                                var order = orders?.List?.FirstOrDefault();
+                                // The selected document is stored under a fixed key before the open
+                                // command runs; the target screen reads it by that key, so the key and
+                                // the command name must stay paired.
+                                Utility.Set(AppContext.Items, "Purchases.SelectedOrder", new SupplierOrderViewModel(order));
+                                AppContext.AppViewModel.OpenCommand.Execute("SupplierOrder");
+                                break;
+                            }
+                        case ItemsEnum.SupplierInvoice:
+                            {
+                                var orders = await AppContext.Current.GetSupplierInvoicesAsync(id);
+                                var order = orders?.List?.FirstOrDefault();
+                                Utility.Set(AppContext.Items, "Purchases.SelectedInvoice", new SupplierInvoiceViewModel(order));
+                                AppContext.AppViewModel.OpenCommand.Execute("SupplierInvoice");
+                                break;
+                            }
+                        case ItemsEnum.GoodReceipt:
+                            {
+                                var orders = await AppContext.Current.GetGoodReceiptsAsync(id);
+                                var order = orders?.List?.FirstOrDefault();
+                                Utility.Set(AppContext.Items, "Purchases.SelectedReceipt", new GoodReceiptViewModel(order));
+                                AppContext.AppViewModel.OpenCommand.Execute("GoodReceipt");
+                                break;
+                            }
+                        case ItemsEnum.SupplierHave:
+                            {
+                                var orders = await AppContext.Current.GetSupplierHavesAsync(id);
+                                var order = orders?.List?.FirstOrDefault();
+                                // Supplier credit notes are stored under a key with the Sales prefix,
+                                // unlike the other supplier documents.
+                                Utility.Set(AppContext.Items, "Sales.SelectedSupplierHave", new SupplierHaveViewModel(order));
+                                AppContext.AppViewModel.OpenCommand.Execute("SupplierHave");
+                                break;
+                            }
+                        case ItemsEnum.Quotation:
+                            {
+                                var orders = await AppContext.Current.GetQuotationsAsync(id);
+                                var order = orders?.List?.FirstOrDefault();
+                                Utility.Set(AppContext.Items, "Sales.SelectedQuotation", new QuotationViewModel(order));
+                                AppContext.AppViewModel.OpenCommand.Execute("Quotation");
+                                break;
+                            }
+                        case ItemsEnum.CustomerOrder:
+                            {
+                                var orders = await AppContext.Current.GetCustomerOrdersAsync(id);
+                                var order = orders?.List?.FirstOrDefault();
+                                Utility.Set(AppContext.Items, "Sales.SelectedCustomerOrder", new CustomerOrderViewModel(order));
+                                AppContext.AppViewModel.OpenCommand.Execute("CustomerOrder");
+                                break;
+                            }
+                        case ItemsEnum.CustomerInvoice:
+                            {
+                                var orders = await AppContext.Current.GetCustomerInvoicesAsync(id);
+                                var order = orders?.List?.FirstOrDefault();
+                                Utility.Set(AppContext.Items, "Sales.SelectedCustomerInvoice", new CustomerInvoiceViewModel(order));
+                                AppContext.AppViewModel.OpenCommand.Execute("CustomerInvoice");
+                                break;
+                            }
+                        case ItemsEnum.GoodDelivery:
+                            {
+                                var orders = await AppContext.Current.GetGoodDeliverysAsync(id);
+                                var order = orders?.List?.FirstOrDefault();
+                                Utility.Set(AppContext.Items, "Sales.SelectedGoodDelivery", new GoodDeliveryViewModel(order));
+                                AppContext.AppViewModel.OpenCommand.Execute("GoodDelivery");
+                                break;
+                            }
+                        case ItemsEnum.CustomerHave:
+                            {
+                                var orders = await AppContext.Current.GetCustomerHavesAsync(id);
+                                var order = orders?.List?.FirstOrDefault();
+                                Utility.Set(AppContext.Items, "Sales.SelectedCustomerHave", new CustomerHaveViewModel(order));
+                                AppContext.AppViewModel.OpenCommand.Execute("CustomerHave");
+                                break;
+                            }
+                    }
                 }
-            }
             }
             catch (Exception ex)
             {

@@ -164,42 +164,42 @@ namespace MiteNia.WPF.Gestion.ViewModel
         {
             try
             {
-            // Order matters: the company must be set before the exercise, preferences and currency
-            // calls, which read it from the context.
-            AppContext.Current.Company = SelectedCompany.Company;
-            AppContext.Current.Exercice =
-                (await AppContext.Current.GetCompanyExercicesAsync(true)).FirstOrDefault();
-            // Without stored preferences a default object is used, so precision and currency fall
-            // back to their defaults.
-            var po = (await AppContext.Current.GetCompanyPreferencessAsync()).FirstOrDefault()
-                     ?? new MiteNia.Gestion.Service.Data.CompanyPreferences();
-            // Global number format: THREE gives "{0:N3}" (1234.5 shows as 1,234.500), anything
-            // else "{0:N2}" (1,234.50).
-            Constant.StringFormat = po.Precision == MiteNia.Gestion.Service.Data.Enum.PrecisionTypeEnum.Three ? "{0:N3}" : "{0:N2}";
-            AppContext.Current.Currency = po.CurrencyId.HasValue
-                ? (await AppContext.Current.GetCurrencysAsync(po.CurrencyId)).FirstOrDefault()
-                : new MiteNia.Gestion.Service.Data.Currency() { Symbol = "DH", Code = "MAD", Name = "Dirham marocain" };
-            // When the flag is set the main window is already open: closable tabs are closed and
-            // the header refreshed instead of opening a second window.
-            if (Utility.Get<bool>(AppContext.Items, "OpenFolderOperationSource"))
-            {
-                var tabs = AppContext.AppViewModel.Tabs.Where(a => a.CanCloseAfterChange).ToList();
-                if (tabs.Any())
+                // Order matters: the company must be set before the exercise, preferences and currency
+                // calls, which read it from the context.
+                AppContext.Current.Company = SelectedCompany.Company;
+                AppContext.Current.Exercice =
+                    (await AppContext.Current.GetCompanyExercicesAsync(true)).FirstOrDefault();
+                // Without stored preferences a default object is used, so precision and currency fall
+                // back to their defaults.
+                var po = (await AppContext.Current.GetCompanyPreferencessAsync()).FirstOrDefault()
+                         ?? new MiteNia.Gestion.Service.Data.CompanyPreferences();
+                // Global number format: THREE gives "{0:N3}" (1234.5 shows as 1,234.500), anything
+                // else "{0:N2}" (1,234.50).
+                Constant.StringFormat = po.Precision == MiteNia.Gestion.Service.Data.Enum.PrecisionTypeEnum.Three ? "{0:N3}" : "{0:N2}";
+                AppContext.Current.Currency = po.CurrencyId.HasValue
+                    ? (await AppContext.Current.GetCurrencysAsync(po.CurrencyId)).FirstOrDefault()
+                    : new MiteNia.Gestion.Service.Data.Currency() { Symbol = "DH", Code = "MAD", Name = "Dirham marocain" };
+                // When the flag is set the main window is already open: closable tabs are closed and
+                // the header refreshed instead of opening a second window.
+                if (Utility.Get<bool>(AppContext.Items, "OpenFolderOperationSource"))
                 {
-                    foreach (var tab in tabs)
+                    var tabs = AppContext.AppViewModel.Tabs.Where(a => a.CanCloseAfterChange).ToList();
+                    if (tabs.Any())
                     {
-                        await tab.Close(true);
+                        foreach (var tab in tabs)
+                        {
+                            await tab.Close(true);
+                        }
                     }
-                }
 
-                AppContext.AppViewModel.UpdateInfos();
-            }
-            else
-            {
-                var view = new MainWindow();
-                view.Show();
-            }
-            CloseAction();
+                    AppContext.AppViewModel.UpdateInfos();
+                }
+                else
+                {
+                    var view = new MainWindow();
+                    view.Show();
+                }
+                CloseAction();
             }
             catch (Exception ex)
             {

@@ -453,47 +453,47 @@ namespace MiteNia.WPF.Gestion.ViewModel
         {
             try
             {
-            // Sets the backing fields directly, without change notifications, before any binding
-            // reads them.
-            _operators = AppHelper.GetOperators();
-            _statusList = AppHelper.GetItemStatus();
+                // Sets the backing fields directly, without change notifications, before any binding
+                // reads them.
+                _operators = AppHelper.GetOperators();
+                _statusList = AppHelper.GetItemStatus();
 
-            // Going through the setters also sets the between-date fields' visibility to
-            // collapsed.
-            SelectedOperator = 0;
-            DeadLineSelectedOperator = 0;
+                // Going through the setters also sets the between-date fields' visibility to
+                // collapsed.
+                SelectedOperator = 0;
+                DeadLineSelectedOperator = 0;
 
-            PaymentModeVisibility = Visibility.Collapsed;
-            StatusVisibility = Visibility.Visible;
-            DeadLineVisibility = Visibility.Collapsed;
-            CommercialVisibility = Visibility.Collapsed;
+                PaymentModeVisibility = Visibility.Collapsed;
+                StatusVisibility = Visibility.Visible;
+                DeadLineVisibility = Visibility.Collapsed;
+                CommercialVisibility = Visibility.Collapsed;
 
-            if (_item == ItemsEnum.CustomerRegulation || _item == ItemsEnum.SupplierRegulation)
-            {
-                PaymentModeList = await AppContext.Current.GetPaymentModesAsync();
-                PaymentModeVisibility = Visibility.Visible;
-                StatusVisibility = Visibility.Collapsed;
-            }
+                if (_item == ItemsEnum.CustomerRegulation || _item == ItemsEnum.SupplierRegulation)
+                {
+                    PaymentModeList = await AppContext.Current.GetPaymentModesAsync();
+                    PaymentModeVisibility = Visibility.Visible;
+                    StatusVisibility = Visibility.Collapsed;
+                }
 
-            if (_item == ItemsEnum.CustomerDeposite || _item == ItemsEnum.SupplierDeposite)
-            {
-                StatusVisibility = Visibility.Collapsed;
-            }
+                if (_item == ItemsEnum.CustomerDeposite || _item == ItemsEnum.SupplierDeposite)
+                {
+                    StatusVisibility = Visibility.Collapsed;
+                }
 
-            if (_item == ItemsEnum.CustomerRegulation || _item == ItemsEnum.SupplierRegulation)
-            {
-                DeadLineVisibility = Visibility.Visible;
-            }
+                if (_item == ItemsEnum.CustomerRegulation || _item == ItemsEnum.SupplierRegulation)
+                {
+                    DeadLineVisibility = Visibility.Visible;
+                }
 
-            // Salesperson filter shown for Quotation, Customer, Commercial and Supplier. By De
-            // Morgan, the negated clause is true when _item is any of the first three.
-            if (!(_item != ItemsEnum.Quotation && _item != ItemsEnum.Customer && _item != ItemsEnum.Commercial) || _item == ItemsEnum.Supplier)
-            {
-                CommercialVisibility = Visibility.Visible;
-            }
+                // Salesperson filter shown for Quotation, Customer, Commercial and Supplier. By De
+                // Morgan, the negated clause is true when _item is any of the first three.
+                if (!(_item != ItemsEnum.Quotation && _item != ItemsEnum.Customer && _item != ItemsEnum.Commercial) || _item == ItemsEnum.Supplier)
+                {
+                    CommercialVisibility = Visibility.Visible;
+                }
 
-            // Loaded for every document kind, even when the salesperson filter stays hidden.
-            CommercialList = await AppContext.Current.GetCommercialsAsync();
+                // Loaded for every document kind, even when the salesperson filter stays hidden.
+                CommercialList = await AppContext.Current.GetCommercialsAsync();
             }
             catch (Exception ex)
             {

@@ -151,12 +151,12 @@ namespace MiteNia.WPF.Gestion.ViewModel
             StartLoading();
             try
             {
-            var datas = await AppContext.Current.GetWarehousesAsync();
-            // The list is replaced as a whole, which raises one change notification instead of one
-            // per item.
-            ItemsList = new ObservableCollection<WarehouseViewModel>(datas.ConvertAll(a => new WarehouseViewModel(a))) ?? new ObservableCollection<WarehouseViewModel>();
-            // Example: 1 row gives " 1 ligne" and 3 rows give " 3 lignes". Zero counts as plural.
-            LinesSummary = $" {ItemsList.Count} " + (ItemsList.Count == 1 ? "ligne" : "lignes");
+                var datas = await AppContext.Current.GetWarehousesAsync();
+                // The list is replaced as a whole, which raises one change notification instead of one
+                // per item.
+                ItemsList = new ObservableCollection<WarehouseViewModel>(datas.ConvertAll(a => new WarehouseViewModel(a))) ?? new ObservableCollection<WarehouseViewModel>();
+                // Example: 1 row gives " 1 ligne" and 3 rows give " 3 lignes". Zero counts as plural.
+                LinesSummary = $" {ItemsList.Count} " + (ItemsList.Count == 1 ? "ligne" : "lignes");
             }
             catch (Exception ex)
             {

@@ -293,22 +293,22 @@ namespace MiteNia.WPF.Paie.ViewModel
             try
             {
 
-            _settingbasis.ProfileId = AppContext.Current.SettingProfile.Id;
-            var setingBasis = await AppContext.Current.SaveSettingBasisAsync(_settingbasis);
-            if (setingBasis != null)
-            {
-                _settingbasis.Id = setingBasis.Id;
-            }
+                _settingbasis.ProfileId = AppContext.Current.SettingProfile.Id;
+                var setingBasis = await AppContext.Current.SaveSettingBasisAsync(_settingbasis);
+                if (setingBasis != null)
+                {
+                    _settingbasis.Id = setingBasis.Id;
+                }
 
-            foreach (var item in HolidaysList)
-                item.Id = (await AppContext.Current.SaveSettingBasisHolidaysAsync(item.Model)).Id;
+                foreach (var item in HolidaysList)
+                    item.Id = (await AppContext.Current.SaveSettingBasisHolidaysAsync(item.Model)).Id;
 
-            foreach (var item in _removedHolidaysList)
-                await AppContext.Current.DeleteSettingBasisHolidaysAsync(item.Id);
-            _removedHolidaysList.Clear();
-            // Saved rows are clean again, so their next edit marks the section.
-            HolidaysList.ToList().ForEach(a => a.HasChanged = false);
-            HasChanged = false;
+                foreach (var item in _removedHolidaysList)
+                    await AppContext.Current.DeleteSettingBasisHolidaysAsync(item.Id);
+                _removedHolidaysList.Clear();
+                // Saved rows are clean again, so their next edit marks the section.
+                HolidaysList.ToList().ForEach(a => a.HasChanged = false);
+                HasChanged = false;
             }
             finally
             {

@@ -195,49 +195,49 @@ namespace MiteNia.WPF.Paie.ViewModel
             try
             {
 
-            var clist = CitiesList.Where(a => a.HasChanged).Select(a => a.City).ToList();
+                var clist = CitiesList.Where(a => a.HasChanged).Select(a => a.City).ToList();
 
-            if(clist!=null && clist.Count > 0)
-            {
-                foreach(var city in clist)
+                if(clist!=null && clist.Count > 0)
                 {
-                    // Saves run one by one, and the returned Id is written back so the next save
-                    // updates instead of inserting again.
-                    city.Id = (await AppContext.Current.SaveCityAsync(city)).Id;
+                    foreach(var city in clist)
+                    {
+                        // Saves run one by one, and the returned Id is written back so the next save
+                        // updates instead of inserting again.
+                        city.Id = (await AppContext.Current.SaveCityAsync(city)).Id;
+                    }
                 }
-            }
 
-            var mList = MunicipalitiesList.Where(a => a.HasChanged).Select(a => a.Municipality).ToList();
+                var mList = MunicipalitiesList.Where(a => a.HasChanged).Select(a => a.Municipality).ToList();
 
-            if(mList!=null && mList.Count > 0)            
-            {
-                foreach (var muni in mList)
+                if(mList!=null && mList.Count > 0)            
                 {
-                    muni.Id = (await AppContext.Current.SaveMunicipalityAsync(muni)).Id;
+                    foreach (var muni in mList)
+                    {
+                        muni.Id = (await AppContext.Current.SaveMunicipalityAsync(muni)).Id;
+                    }
                 }
-            }
 
-            //remove all that the user wants to remove
-            foreach (var item in _removedMunicipalitiesList)
-            {
-                await AppContext.Current.DeleteMunicipalityAsync(item);
-            }
+                //remove all that the user wants to remove
+                foreach (var item in _removedMunicipalitiesList)
+                {
+                    await AppContext.Current.DeleteMunicipalityAsync(item);
+                }
 
-            _removedCitiesList.Clear();
+                _removedCitiesList.Clear();
 
-            //remove all that the user wants to remove
-            foreach (var item in _removedCitiesList)
-            {
-                await AppContext.Current.DeleteCityAsync(item);
-            }
+                //remove all that the user wants to remove
+                foreach (var item in _removedCitiesList)
+                {
+                    await AppContext.Current.DeleteCityAsync(item);
+                }
 
-            _removedCitiesList.Clear();
+                _removedCitiesList.Clear();
 
-            // Saved rows are clean again, so their next edit marks the screen.
-            CitiesList.ToList().ForEach(a => a.HasChanged = false);
-            MunicipalitiesList.ToList().ForEach(a => a.HasChanged = false);
-            // HasChanged is reset only after every save and delete call has returned.
-            HasChanged = false;
+                // Saved rows are clean again, so their next edit marks the screen.
+                CitiesList.ToList().ForEach(a => a.HasChanged = false);
+                MunicipalitiesList.ToList().ForEach(a => a.HasChanged = false);
+                // HasChanged is reset only after every save and delete call has returned.
+                HasChanged = false;
             }
             finally
             {

@@ -208,15 +208,15 @@ namespace MiteNia.WPF.Paie.ViewModel
 			StartLoading();
 			try
 			{
-			_settingcnss.ProfileId = AppContext.Current.SettingProfile.Id;
-			var result = await AppContext.Current.SaveSettingCnssAsync(_settingcnss);
-			if (result != null)
-			{
-				// The record's Id is assigned directly rather than through the Id property, so no
-				// change notification is raised for it.
-				_settingcnss.Id = result.Id;
-			}
-			HasChanged = false;
+				_settingcnss.ProfileId = AppContext.Current.SettingProfile.Id;
+				var result = await AppContext.Current.SaveSettingCnssAsync(_settingcnss);
+				if (result != null)
+				{
+					// The record's Id is assigned directly rather than through the Id property, so no
+					// change notification is raised for it.
+					_settingcnss.Id = result.Id;
+				}
+				HasChanged = false;
 			}
 			finally
 			{

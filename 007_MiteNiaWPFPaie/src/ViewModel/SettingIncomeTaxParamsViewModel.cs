@@ -324,49 +324,49 @@ namespace MiteNia.WPF.Paie.ViewModel
 			StartLoading();
 			try
 			{
-			_settingincometaxparams.ProfileId = AppContext.Current.SettingProfile.Id;
-			var savedParams = await AppContext.Current.SaveIncomeTaxParamsAsync(_settingincometaxparams);
-			_settingincometaxparams.Id = savedParams.Id;
+				_settingincometaxparams.ProfileId = AppContext.Current.SettingProfile.Id;
+				var savedParams = await AppContext.Current.SaveIncomeTaxParamsAsync(_settingincometaxparams);
+				_settingincometaxparams.Id = savedParams.Id;
 
-			await AppContext.Current.SaveSettingIncomeTaxRateBandListAsync(IncomeTaxRateBandList.Select(a => a.SettingIncomeTaxRateBand).ToList());
-			foreach (var item in EmployeeRegimesList)
-			{
-				// Each regime is saved with its own call. If a call throws, the rest of the method
-				// is skipped, so HasChanged stays true; loading still ends.
-				var result = await AppContext.Current.SaveEmployeeRegimeAsync(item.Model);
-				item.Id = result.Id;
-			}
-			foreach (var item in ProRateBandList)
-			{
-				var result = await AppContext.Current.SaveSettingProRateBandAsync(item.Model);
-				item.Id = result.Id;
-			}
-
-			// Deletions use the ids of the removed rows. A row that was added and removed before
-			// any save still has the id it was created with, and that id is sent too.
-			if (IncomeTaxRateBandRemovedList != null && IncomeTaxRateBandRemovedList.Any())
-			{
-				await AppContext.Current.DeleteSettingIncomeTaxRateBandListAsync(IncomeTaxRateBandRemovedList.Select(a => a.Id).ToList());
-			}
-			if (EmployeeRegimesRemovedList != null && EmployeeRegimesRemovedList.Any())
-			{
-				foreach (var item in EmployeeRegimesRemovedList.Select(a => a.Id).ToList())
+				await AppContext.Current.SaveSettingIncomeTaxRateBandListAsync(IncomeTaxRateBandList.Select(a => a.SettingIncomeTaxRateBand).ToList());
+				foreach (var item in EmployeeRegimesList)
 				{
-					await AppContext.Current.DeleteEmployeeRegimeAsync(item);
+					// Each regime is saved with its own call. If a call throws, the rest of the method
+					// is skipped, so HasChanged stays true; loading still ends.
+					var result = await AppContext.Current.SaveEmployeeRegimeAsync(item.Model);
+					item.Id = result.Id;
 				}
-			}
-
-			if (ProRateBandRemovedList != null && ProRateBandRemovedList.Any())
-			{
-				foreach (var item in ProRateBandRemovedList.Select(a => a.Id).ToList())
+				foreach (var item in ProRateBandList)
 				{
-					await AppContext.Current.DeleteSettingProRateBandAsync(item);
+					var result = await AppContext.Current.SaveSettingProRateBandAsync(item.Model);
+					item.Id = result.Id;
 				}
-			}
 
-			// The removed lists are not cleared here, so the same ids are sent for deletion again
-			// on the next save.
-			HasChanged = false;
+				// Deletions use the ids of the removed rows. A row that was added and removed before
+				// any save still has the id it was created with, and that id is sent too.
+				if (IncomeTaxRateBandRemovedList != null && IncomeTaxRateBandRemovedList.Any())
+				{
+					await AppContext.Current.DeleteSettingIncomeTaxRateBandListAsync(IncomeTaxRateBandRemovedList.Select(a => a.Id).ToList());
+				}
+				if (EmployeeRegimesRemovedList != null && EmployeeRegimesRemovedList.Any())
+				{
+					foreach (var item in EmployeeRegimesRemovedList.Select(a => a.Id).ToList())
+					{
+						await AppContext.Current.DeleteEmployeeRegimeAsync(item);
+					}
+				}
+
+				if (ProRateBandRemovedList != null && ProRateBandRemovedList.Any())
+				{
+					foreach (var item in ProRateBandRemovedList.Select(a => a.Id).ToList())
+					{
+						await AppContext.Current.DeleteSettingProRateBandAsync(item);
+					}
+				}
+
+				// The removed lists are not cleared here, so the same ids are sent for deletion again
+				// on the next save.
+				HasChanged = false;
 			}
 			finally
 			{

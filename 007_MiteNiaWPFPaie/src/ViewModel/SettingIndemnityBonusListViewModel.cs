@@ -116,34 +116,34 @@ namespace MiteNia.WPF.Paie.ViewModel
             try
             {
 
-            // Only rows reporting a change are sent; the server is not told about unchanged rows.
-            var items = _settingsIndemnityBonusList.Where(a => a.HasChanged).ToList();
-            if ((items != null && items.Count > 0) || (_removedsettingsIndemnityBonusList != null && _removedsettingsIndemnityBonusList.Any()))
-            {
-                // Every row sent is stamped with the active profile so it is stored under that
-                // profile.
-                items.ForEach(a => a.ProfileId = AppContext.Current.SettingProfile.Id);
-                if (items.Count > 0)
+                // Only rows reporting a change are sent; the server is not told about unchanged rows.
+                var items = _settingsIndemnityBonusList.Where(a => a.HasChanged).ToList();
+                if ((items != null && items.Count > 0) || (_removedsettingsIndemnityBonusList != null && _removedsettingsIndemnityBonusList.Any()))
                 {
-                    await AppContext.Current.SaveSettingIndemnityBonusListAsync(items.ConvertAll<SettingIndemnityBonus>(a => a.SettingIndemnityBonus));
-                }
-                if (_removedsettingsIndemnityBonusList != null && _removedsettingsIndemnityBonusList.Any())
-                {
-                    // Deletions run after the upsert; clearing afterwards keeps the same Ids from
-                    // being deleted again on the next Save.
-                    await AppContext.Current.DeleteSettingIndemnityBonusListAsync(_removedsettingsIndemnityBonusList.Select(a => a.Id).ToList());
-                    _removedsettingsIndemnityBonusList.Clear();
-                }
-                // Reloading replaces the whole collection, so the item and collection handlers are
-                // attached again to the new instances.
-                var itemsList = await AppContext.Current.GetSettingIndemnityBonussAsync(AppContext.Current.SettingProfile.Id);
-                SettingsIndemnityBonusList = new ObservableCollection<SettingIndemnityBonusViewModel>(itemsList.ConvertAll<SettingIndemnityBonusViewModel>(a => new SettingIndemnityBonusViewModel(a)));
+                    // Every row sent is stamped with the active profile so it is stored under that
+                    // profile.
+                    items.ForEach(a => a.ProfileId = AppContext.Current.SettingProfile.Id);
+                    if (items.Count > 0)
+                    {
+                        await AppContext.Current.SaveSettingIndemnityBonusListAsync(items.ConvertAll<SettingIndemnityBonus>(a => a.SettingIndemnityBonus));
+                    }
+                    if (_removedsettingsIndemnityBonusList != null && _removedsettingsIndemnityBonusList.Any())
+                    {
+                        // Deletions run after the upsert; clearing afterwards keeps the same Ids from
+                        // being deleted again on the next Save.
+                        await AppContext.Current.DeleteSettingIndemnityBonusListAsync(_removedsettingsIndemnityBonusList.Select(a => a.Id).ToList());
+                        _removedsettingsIndemnityBonusList.Clear();
+                    }
+                    // Reloading replaces the whole collection, so the item and collection handlers are
+                    // attached again to the new instances.
+                    var itemsList = await AppContext.Current.GetSettingIndemnityBonussAsync(AppContext.Current.SettingProfile.Id);
+                    SettingsIndemnityBonusList = new ObservableCollection<SettingIndemnityBonusViewModel>(itemsList.ConvertAll<SettingIndemnityBonusViewModel>(a => new SettingIndemnityBonusViewModel(a)));
 
-                SettingsIndemnityBonusList.ToList().ForEach(a => a.PropertyChanged += Item_PropertyChanged);
-                SettingsIndemnityBonusList.CollectionChanged += SettingsIndemnityBonusList_CollectionChanged;
-            }
+                    SettingsIndemnityBonusList.ToList().ForEach(a => a.PropertyChanged += Item_PropertyChanged);
+                    SettingsIndemnityBonusList.CollectionChanged += SettingsIndemnityBonusList_CollectionChanged;
+                }
 
-            HasChanged = false;
+                HasChanged = false;
             }
             finally
             {

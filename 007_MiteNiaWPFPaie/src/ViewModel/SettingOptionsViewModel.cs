@@ -351,23 +351,23 @@ namespace MiteNia.WPF.Paie.ViewModel
             try
             {
 
-            // The record is always attached to the active profile before saving.
-            _settingoptions.ProfileId = AppContext.Current.SettingProfile.Id;
+                // The record is always attached to the active profile before saving.
+                _settingoptions.ProfileId = AppContext.Current.SettingProfile.Id;
 
-            if (_smtpInfos != null)
-            {
-                _settingoptions.SmtpConfiguration = JsonHelper.Serialize(_smtpInfos);
-            }
+                if (_smtpInfos != null)
+                {
+                    _settingoptions.SmtpConfiguration = JsonHelper.Serialize(_smtpInfos);
+                }
 
-            var settingoptions = await AppContext.Current.SaveSettingOptionsAsync(_settingoptions);
-            if (settingoptions != null)
-            {
-                // Keeps the Id the server returned so a later Save updates that record instead of
-                // inserting a new one.
-                _settingoptions.Id = settingoptions.Id;
-            }
+                var settingoptions = await AppContext.Current.SaveSettingOptionsAsync(_settingoptions);
+                if (settingoptions != null)
+                {
+                    // Keeps the Id the server returned so a later Save updates that record instead of
+                    // inserting a new one.
+                    _settingoptions.Id = settingoptions.Id;
+                }
 
-            HasChanged = false;
+                HasChanged = false;
             }
             finally
             {

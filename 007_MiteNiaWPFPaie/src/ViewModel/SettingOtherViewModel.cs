@@ -170,40 +170,40 @@ namespace MiteNia.WPF.Paie.ViewModel
             try
             {
 
-            // Only rows flagged HasChanged are sent; an unchanged screen makes no save call for
-            // that list.
-            var dlist = DepartementsList.Where(a => a.HasChanged).Select(a => a.Departement).ToList();
-            if (dlist != null && dlist.Count > 0)
-            {
-                // Every changed department is stamped with the current company before the save, so
-                // new rows get their owner here rather than at creation.
-                dlist.ForEach(a => a.CompanyId = AppContext.Current.Company.Id);
-                await AppContext.Current.SaveDepartementListAsync(dlist);
-            }
-
-            var fList = FunctionsList.Where(a => a.HasChanged).Select(a => a.Function).ToList();
-            if (fList != null && fList.Count > 0)
-            {
-                fList.ForEach(a => a.CompanyId = AppContext.Current.Company.Id);
-                await AppContext.Current.SaveFunctionListAsync(fList);
-            }
-
-            var bList = BanksList.Where(a => a.HasChanged).Select(a => a.Bank).ToList();
-            if (bList != null && bList.Count > 0)
-            {
-                // Banks are saved one at a time and are not stamped with the company, unlike
-                // departments and functions, which go in a single list call.
-                foreach (var bank in bList)
+                // Only rows flagged HasChanged are sent; an unchanged screen makes no save call for
+                // that list.
+                var dlist = DepartementsList.Where(a => a.HasChanged).Select(a => a.Departement).ToList();
+                if (dlist != null && dlist.Count > 0)
                 {
-                    await AppContext.Current.SaveBankAsync(bank);
+                    // Every changed department is stamped with the current company before the save, so
+                    // new rows get their owner here rather than at creation.
+                    dlist.ForEach(a => a.CompanyId = AppContext.Current.Company.Id);
+                    await AppContext.Current.SaveDepartementListAsync(dlist);
                 }
-            }
 
-            // Not awaited, so the reload runs after HasChanged is cleared; the collection handlers
-            // it attaches, and any list replacement, can set HasChanged back to true.
-            LoadDataAsync();
+                var fList = FunctionsList.Where(a => a.HasChanged).Select(a => a.Function).ToList();
+                if (fList != null && fList.Count > 0)
+                {
+                    fList.ForEach(a => a.CompanyId = AppContext.Current.Company.Id);
+                    await AppContext.Current.SaveFunctionListAsync(fList);
+                }
 
-            HasChanged = false;
+                var bList = BanksList.Where(a => a.HasChanged).Select(a => a.Bank).ToList();
+                if (bList != null && bList.Count > 0)
+                {
+                    // Banks are saved one at a time and are not stamped with the company, unlike
+                    // departments and functions, which go in a single list call.
+                    foreach (var bank in bList)
+                    {
+                        await AppContext.Current.SaveBankAsync(bank);
+                    }
+                }
+
+                // Not awaited, so the reload runs after HasChanged is cleared; the collection handlers
+                // it attaches, and any list replacement, can set HasChanged back to true.
+                LoadDataAsync();
+
+                HasChanged = false;
 
             }
             finally

@@ -109,39 +109,39 @@ namespace MiteNia.WPF.Paie.ViewModel
             try
             {
 
-            // Only rows flagged HasChanged are sent; untouched rows are not saved again.
-            var items = SettingSocialOrganizationsList.Where(a=>a.HasChanged).ToList();
+                // Only rows flagged HasChanged are sent; untouched rows are not saved again.
+                var items = SettingSocialOrganizationsList.Where(a=>a.HasChanged).ToList();
 
-            if ((items != null && items.Count > 0) || (_removedSettingSocialOrganizationsList != null && _removedSettingSocialOrganizationsList.Any()))
-            {
-                // Every saved row is bound to the active profile, including rows added through
-                // AddCommand that start with an empty ProfileId.
-                items.ForEach(a=>a.ProfileId = AppContext.Current.SettingProfile.Id);
-                if (items.Count > 0)
-                    await AppContext.Current.SaveSettingSocialOrganizationListAsync(items.ConvertAll(a => a.SettingSocialOrganization));
-
-                //if any is removed then
-                if(_removedSettingSocialOrganizationsList!=null && _removedSettingSocialOrganizationsList.Any())
+                if ((items != null && items.Count > 0) || (_removedSettingSocialOrganizationsList != null && _removedSettingSocialOrganizationsList.Any()))
                 {
-                    // Deletions are sent whenever rows were removed, even if no other row changed.
-                    await AppContext.Current.DeleteSettingSocialOrganizationListAsync(_removedSettingSocialOrganizationsList.Select(a => a.Id).ToList());
-                    _removedSettingSocialOrganizationsList.Clear();
+                    // Every saved row is bound to the active profile, including rows added through
+                    // AddCommand that start with an empty ProfileId.
+                    items.ForEach(a=>a.ProfileId = AppContext.Current.SettingProfile.Id);
+                    if (items.Count > 0)
+                        await AppContext.Current.SaveSettingSocialOrganizationListAsync(items.ConvertAll(a => a.SettingSocialOrganization));
+
+                    //if any is removed then
+                    if(_removedSettingSocialOrganizationsList!=null && _removedSettingSocialOrganizationsList.Any())
+                    {
+                        // Deletions are sent whenever rows were removed, even if no other row changed.
+                        await AppContext.Current.DeleteSettingSocialOrganizationListAsync(_removedSettingSocialOrganizationsList.Select(a => a.Id).ToList());
+                        _removedSettingSocialOrganizationsList.Clear();
+                    }
+
+                    // Reloading picks up the Ids the service assigned to new rows, so later saves
+                    // update rather than insert.
+                    var list = await AppContext.Current.GetSettingSocialOrganizationsAsync(AppContext.Current.SettingProfile.Id);
+
+                    SettingSocialOrganizationsList = new ObservableCollection<SettingSocialOrganizationViewModel>(list.ConvertAll(a =>
+                        new SettingSocialOrganizationViewModel(a)));
+
+                    //Events
+                    SettingSocialOrganizationsList?.ToList().ForEach(a => a.PropertyChanged += A_PropertyChanged);
+                    // Any add or remove in the reloaded collection marks the screen as changed.
+                    SettingSocialOrganizationsList.CollectionChanged += (e, s) => HasChanged = true;
                 }
 
-                // Reloading picks up the Ids the service assigned to new rows, so later saves
-                // update rather than insert.
-                var list = await AppContext.Current.GetSettingSocialOrganizationsAsync(AppContext.Current.SettingProfile.Id);
-
-                SettingSocialOrganizationsList = new ObservableCollection<SettingSocialOrganizationViewModel>(list.ConvertAll(a =>
-                    new SettingSocialOrganizationViewModel(a)));
-
-                //Events
-                SettingSocialOrganizationsList?.ToList().ForEach(a => a.PropertyChanged += A_PropertyChanged);
-                // Any add or remove in the reloaded collection marks the screen as changed.
-                SettingSocialOrganizationsList.CollectionChanged += (e, s) => HasChanged = true;
-            }
-
-            HasChanged = false;
+                HasChanged = false;
             }
             finally
             {

@@ -36,32 +36,32 @@ namespace MiteNia.WPF.Paie.ViewModel.Dashboard
             StartLoading();
             try
             {
-            var statics = await AppContext.Current.GetStaticsAsync(null, true);
-            // The three series share the order of statics, so point i of each matches label i.
-            StaticsCollection = new SeriesCollection()
-            {
-                new LineSeries
+                var statics = await AppContext.Current.GetStaticsAsync(null, true);
+                // The three series share the order of statics, so point i of each matches label i.
+                StaticsCollection = new SeriesCollection()
                 {
-                    Values = new ChartValues<double>(statics.Select(a=> a.GrossSalary)),
-                    DataLabels = true,
-                    Title= "Salaires bruts"
-                },
-                new LineSeries
-                {
-                    Values = new ChartValues<double>(statics.Select(a=>a.SocialCharges)),
-                    DataLabels = true,
-                    Title= "Charges sociales"
-                },
-                new LineSeries
-                {
-                    Values = new ChartValues<double>(statics.Select(a=>a.IncomeTax)),
-                    DataLabels = true,
-                    Title= "IR"
-                }
-            };
-            Chartlables = statics.Select(a => a.Month).ToArray();
-            // Zero values are left unlabelled so empty months show no "0.00 DH" text.
-            Formatter = value => value == 0 ? string.Empty : string.Format("{0:N2} DH", value);
+                    new LineSeries
+                    {
+                        Values = new ChartValues<double>(statics.Select(a=> a.GrossSalary)),
+                        DataLabels = true,
+                        Title= "Salaires bruts"
+                    },
+                    new LineSeries
+                    {
+                        Values = new ChartValues<double>(statics.Select(a=>a.SocialCharges)),
+                        DataLabels = true,
+                        Title= "Charges sociales"
+                    },
+                    new LineSeries
+                    {
+                        Values = new ChartValues<double>(statics.Select(a=>a.IncomeTax)),
+                        DataLabels = true,
+                        Title= "IR"
+                    }
+                };
+                Chartlables = statics.Select(a => a.Month).ToArray();
+                // Zero values are left unlabelled so empty months show no "0.00 DH" text.
+                Formatter = value => value == 0 ? string.Empty : string.Format("{0:N2} DH", value);
             }
             catch (Exception ex)
             {
