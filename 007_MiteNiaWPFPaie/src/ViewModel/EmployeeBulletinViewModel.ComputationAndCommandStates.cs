@@ -116,105 +116,105 @@ namespace MiteNia.WPF.Paie.ViewModel
 
         private async void ComputeOccasionnelsNetSalary()
         {
-          try
-          {
-
-            StartLoading();
-
-            // The calculation basis is loaded only when none is set yet, and the first basis
-            // returned is used.
-            CalculationsBasis = CalculationsBasis ?? (await AppContext.Current.GetSettingBasissAsync()).FirstOrDefault();
-            // When pay is not daily, the full month of basis days is used, so the gross equals the
-            // fixed salary.
-            if (!IsDaily)
+            try
             {
-                NumberOfDays = CalculationsBasis.DaysPerMonths;
+
+                StartLoading();
+
+                // The calculation basis is loaded only when none is set yet, and the first basis
+                // returned is used.
+                CalculationsBasis = CalculationsBasis ?? (await AppContext.Current.GetSettingBasissAsync()).FirstOrDefault();
+                // When pay is not daily, the full month of basis days is used, so the gross equals the
+                // fixed salary.
+                if (!IsDaily)
+                {
+                    NumberOfDays = CalculationsBasis.DaysPerMonths;
+                }
+                if (Period.IsCurrent)
+                {
+                    FixSalary = Employee.BaseSalary;
+                }
+
+                ContratTypeId = Employee.ContratTypeId;
+                BaseSalary = FixSalary;
+                // For example, a fixed salary of 3000 over 10 of 30 days gives a gross of 1000.00.
+                GrossSalary = Math.Round(FixSalary * NumberOfDays / CalculationsBasis.DaysPerMonths, 2);
+                TaxableNetSalary = Employee.GrossSalary;
+
+                if (EmployeeBulletin.Cnss != null)
+                {
+                    EmployeeBulletin.Cnss.ShortTermSalaryBenefit = 0;
+                    EmployeeBulletin.Cnss.LongTermSalaryBenefit = 0;
+                    EmployeeBulletin.Cnss.ShortTermEmployeeBenefit = 0;
+                    EmployeeBulletin.Cnss.LongTermEmployeeBenefit = 0;
+                    EmployeeBulletin.Cnss.JobLostSalaryTax = 0;
+                    EmployeeBulletin.Cnss.JobLostEmployerTax = 0;
+                    EmployeeBulletin.Cnss.FamilyAllowances = 0;
+                    EmployeeBulletin.Cnss.ProfessionalTraining = 0;
+                    EmployeeBulletin.Cnss.ProfessionalTraining = 0;
+                    EmployeeBulletin.Cnss.AmoWage = 0;
+                    EmployeeBulletin.Cnss.AmoEmployer = 0; 
+                }
+                TotalEmployerContribution = 0;
+                TotalDeductions = 0;
+                // The default flat rate is 30 %. Simple apprentice workers use 17 % only for bulletins
+                // starting before 2023-01-01, and tourist contracts are taxed at 0 %.
+                double rate = 30;
+                //Contact apprentis ouvriers (Comptons 17 %) ETA contact apprentis 
+                if (Employee.ContratTypeId == EmployeeContratTypeEnum.SalarieOccasionnelApprentisOuvrierSimple && StartDate < new DateTime(2023, 1, 1))
+                {
+                    rate = 17;
+                }
+
+                //Contact touristique
+                else if (Employee.ContratTypeId == EmployeeContratTypeEnum.SalarieOccasionnelTouristique)
+                {
+                    rate = 0;
+                }
+
+                EmployeeBulletin.IncomeTax = Math.Round(GrossSalary * AppHelper.Percent(rate), 2);
+                NetSalary = GrossSalary - EmployeeBulletin.IncomeTax;
+
+                #region Cotisations volontaires désauhrisé
+
+                // For casual staff the wage share is the income tax alone, since every social
+                // contribution above has been zeroed.
+                TotalWageShare = EmployeeBulletin.IncomeTax;
+
+                // Rounding happens after the tax is taken so that the payslip net is a whole amount
+                // and Round records the difference.
+                Round = Math.Ceiling(NetSalary) - NetSalary;
+                NetSalary += Round;
+                #endregion
+
+                #region Variables
+                VariableViewModel IcomeTaxVariable = VariableList.FirstOrDefault(a => a.IncomeTax != null);
+
+                if (IcomeTaxVariable != null)
+                {
+                    IcomeTaxVariable.IncomeTax = EmployeeBulletin.IncomeTax;
+                }
+                else
+                {
+                    VariableList.Add(new VariableViewModel(EmployeeBulletin.IncomeTax, null, null, null, null, null, null, null));
+                }
+                lock (VariableList)
+                {
+                    VariableList = VariableList.OrderByDescending(a => a.SalaryShare).ToList();
+                }
+
+                LoadBulletinSummary();
+                EndLoading();
+                #endregion
+
+
+
             }
-            if (Period.IsCurrent)
+            catch (Exception ex)
             {
-                FixSalary = Employee.BaseSalary;
+                Logger.TraceLog(Constant.Project, ex);
+                EndLoading();
             }
-
-            ContratTypeId = Employee.ContratTypeId;
-            BaseSalary = FixSalary;
-            // For example, a fixed salary of 3000 over 10 of 30 days gives a gross of 1000.00.
-            GrossSalary = Math.Round(FixSalary * NumberOfDays / CalculationsBasis.DaysPerMonths, 2);
-            TaxableNetSalary = Employee.GrossSalary;
-
-            if (EmployeeBulletin.Cnss != null)
-            {
-                EmployeeBulletin.Cnss.ShortTermSalaryBenefit = 0;
-                EmployeeBulletin.Cnss.LongTermSalaryBenefit = 0;
-                EmployeeBulletin.Cnss.ShortTermEmployeeBenefit = 0;
-                EmployeeBulletin.Cnss.LongTermEmployeeBenefit = 0;
-                EmployeeBulletin.Cnss.JobLostSalaryTax = 0;
-                EmployeeBulletin.Cnss.JobLostEmployerTax = 0;
-                EmployeeBulletin.Cnss.FamilyAllowances = 0;
-                EmployeeBulletin.Cnss.ProfessionalTraining = 0;
-                EmployeeBulletin.Cnss.ProfessionalTraining = 0;
-                EmployeeBulletin.Cnss.AmoWage = 0;
-                EmployeeBulletin.Cnss.AmoEmployer = 0; 
-            }
-            TotalEmployerContribution = 0;
-            TotalDeductions = 0;
-            // The default flat rate is 30 %. Simple apprentice workers use 17 % only for bulletins
-            // starting before 2023-01-01, and tourist contracts are taxed at 0 %.
-            double rate = 30;
-            //Contact apprentis ouvriers (Comptons 17 %) ETA contact apprentis 
-            if (Employee.ContratTypeId == EmployeeContratTypeEnum.SalarieOccasionnelApprentisOuvrierSimple && StartDate < new DateTime(2023, 1, 1))
-            {
-                rate = 17;
-            }
-
-            //Contact touristique
-            else if (Employee.ContratTypeId == EmployeeContratTypeEnum.SalarieOccasionnelTouristique)
-            {
-                rate = 0;
-            }
-
-            EmployeeBulletin.IncomeTax = Math.Round(GrossSalary * AppHelper.Percent(rate), 2);
-            NetSalary = GrossSalary - EmployeeBulletin.IncomeTax;
-
-            #region Cotisations volontaires désauhrisé
-
-            // For casual staff the wage share is the income tax alone, since every social
-            // contribution above has been zeroed.
-            TotalWageShare = EmployeeBulletin.IncomeTax;
-
-            // Rounding happens after the tax is taken so that the payslip net is a whole amount
-            // and Round records the difference.
-            Round = Math.Ceiling(NetSalary) - NetSalary;
-            NetSalary += Round;
-            #endregion
-
-            #region Variables
-            VariableViewModel IcomeTaxVariable = VariableList.FirstOrDefault(a => a.IncomeTax != null);
-
-            if (IcomeTaxVariable != null)
-            {
-                IcomeTaxVariable.IncomeTax = EmployeeBulletin.IncomeTax;
-            }
-            else
-            {
-                VariableList.Add(new VariableViewModel(EmployeeBulletin.IncomeTax, null, null, null, null, null, null, null));
-            }
-            lock (VariableList)
-            {
-                VariableList = VariableList.OrderByDescending(a => a.SalaryShare).ToList();
-            }
-
-            LoadBulletinSummary();
-            EndLoading();
-            #endregion
-
-
-
-          }
-          catch (Exception ex)
-          {
-              Logger.TraceLog(Constant.Project, ex);
-              EndLoading();
-          }
         }
 
         private async Task ReloadAddtionalHours()
