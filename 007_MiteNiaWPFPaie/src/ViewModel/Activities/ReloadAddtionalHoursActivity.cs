@@ -25,8 +25,8 @@ namespace MiteNia.WPF.Paie.ViewModel.Activities
                 var item = model.VariableList?.FirstOrDefault(a => a.AdditionalHours != null && a.AdditionalHours.TypeId == type.Id);
                 if (item != null)
                 {
-                    // An existing line receives the raw hour count as its salary share, not hours
-                    // times the hourly rate.
+                    // For an overtime line the SalaryShare setter takes the hour count; the getter
+                    // gives the amount.
                     item.SalaryShare = model.AdditionalHoursList.Where(a => a.TypeId == type.Id).Sum(a => a.Number);
                 }
                 else
