@@ -413,8 +413,8 @@ namespace MiteNia.WPF.Gestion.Helper
 
         #region Global Static Methods
         /// <summary>
-        /// Declared async void, so callers cannot await it and any exception from the loads or view
-        /// models is not returned to the caller.
+        /// Declared async void, so callers cannot await it; an exception from the loads or view
+        /// models is logged.
         /// </summary>
         internal static async void OpenItem(string itemId, ItemsEnum target)
         {
