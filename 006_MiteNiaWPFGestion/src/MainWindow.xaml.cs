@@ -36,7 +36,7 @@ namespace MiteNia.WPF.Gestion
                 // Closing is cancelled first; the tabs are then closed and Close is called again
                 // once all of them have finished.
                 e.Cancel = true;
-                var closeTasks = cantCloseBeforeTabs.ToList().Select(async tab => await tab.Close(true)).ToList();
+                var closeTasks = cantCloseBeforeTabs.ToList().Select(tab => tab.Close(true)).ToList();
                 Task.WhenAll(closeTasks).GetAwaiter().OnCompleted(() => this.Close());
             }
 

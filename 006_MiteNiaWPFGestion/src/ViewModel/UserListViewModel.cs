@@ -129,7 +129,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
             {
                 var list = await AppContext.Current.GetUsersAsync();
                 // A null result from GetUsersAsync gives an empty list; any failure is logged.
-                UserList = new ObservableCollection<UserViewModel>(list?.ConvertAll(a => new UserViewModel(a)) ?? new List<UserViewModel>()) ?? new ObservableCollection<UserViewModel>();
+                UserList = new ObservableCollection<UserViewModel>(list?.ConvertAll(a => new UserViewModel(a)) ?? new List<UserViewModel>());
                 LinesSummary = $" {UserList.Count} " + (UserList.Count == 1 ? "ligne" : "lignes");
             }
             catch (Exception ex)

@@ -585,7 +585,7 @@ namespace MiteNia.WPF.Paie.ViewModel
                     // The whole collection is replaced, so IsSelected ticks and the multiple-selection
                     // state of the old rows are lost on every refresh, and the setter also raises
                     // LinesSummary.
-                    EmployeesList = new ObservableCollection<EmployeeViewModel>((list ?? new List<Employee>()).ConvertAll(a => new EmployeeViewModel(a))) ?? new ObservableCollection<EmployeeViewModel>();
+                    EmployeesList = new ObservableCollection<EmployeeViewModel>((list ?? new List<Employee>()).ConvertAll(a => new EmployeeViewModel(a)));
                 }
                 catch (Exception ex)
                 {
