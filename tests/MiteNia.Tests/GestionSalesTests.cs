@@ -183,7 +183,7 @@ namespace MiteNia.Tests
         }
 
         [Fact]
-        public async Task An_invoice_made_on_its_screen_takes_the_current_year_so_the_sales_list_finds_it_and_the_next_gets_the_next_number()
+        public async Task An_invoice_made_on_its_screen_with_a_scanned_line_takes_the_current_year_so_the_sales_list_finds_it_and_the_next_gets_the_next_number()
         {
             var f = await GestionTradeFolder.CreateAsync(_db, "sales6");
             GestionContext.Current.Company = f.Company;
@@ -193,6 +193,14 @@ namespace MiteNia.Tests
             screen.Customer = f.Customer;
             screen.CustomerId = f.Customer.Id;
             screen.ItemsList.Add(new CustomerInvoiceItemViewModel(new CustomerInvoiceItem { Product = f.ProductB, ProductId = f.ProductB.Id, Quantity = 1 }, f.Customer.Id));
+            // a bar code scanned while a new line has no product yet adds the scanned product's line
+            f.ProductA.BarCode = "SCAN-sales6";
+            Ok(await f.Service.SaveProductAsync(f.ProductA));
+            var blank = new CustomerInvoiceItemViewModel(f.Customer.Id);
+            screen.ItemsList.Add(blank);
+            await GestionDatabase.LoadScreenAsync(screen, nameof(screen.IsWaiting), () => !screen.IsWaiting, () => screen.BarCode = "SCAN-sales6");
+            Assert.Equal(f.ProductA.Id, screen.ItemsList.Last().ProductId);
+            screen.ItemsList.Remove(blank);
             await GestionDatabase.ScreenSaveAsync(screen.Save);
             // the next invoice of the year, made as a transfer makes it, with the source's year
             var next = Ok(await f.Service.SaveCustomerInvoiceAsync(new CustomerInvoice { CustomerId = f.Customer.Id, ExerciceId = f.Exercice.Id, Date = DateTime.Today }));

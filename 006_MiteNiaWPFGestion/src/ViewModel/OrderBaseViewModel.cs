@@ -198,9 +198,9 @@ namespace MiteNia.WPF.Gestion.ViewModel
             // A code already present on a line only bumps that line's quantity by one instead of
             // adding a second line, which would otherwise fail the duplicate-product check in
             // BeforeSave.
-            if (ItemsList.Any(a => a.Product.BarCode == barcode))
+            if (ItemsList.Any(a => a.Product?.BarCode == barcode))
             {
-                var itemexist = ItemsList.FirstOrDefault(a => a.Product.BarCode == barcode);
+                var itemexist = ItemsList.FirstOrDefault(a => a.Product?.BarCode == barcode);
                 itemexist.Quantity = itemexist.Quantity + 1;
                 EndLoading();
                 // The backing field is cleared directly rather than through BarCode, because the
