@@ -293,6 +293,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     foreach (var item in _removedItemsList)
                         await AppContext.Current.DeleteCustomerHaveItemAsync(item.Id, AppContext.Current.User?.Id);
                 }
+                _removedItemsList.Clear();
                 LoadAuditAsync();
                 AppContext.AppViewModel.ChangeCurrentTabTitle("Avoir client: " + Number);
                 SPropertyInstanceManager<EventDispatcher<CustomerHave>>.Instance.Dispatch(_customerhave, action);

@@ -627,15 +627,18 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 if(_removedItemsList.Any())
                     foreach (var item in _removedItemsList)
                         await AppContext.Current.DeleteCustomerInvoiceItemAsync(item.Id);
+                _removedItemsList.Clear();
 
                 if (_removedTaxesList.Any())
                     foreach (var item in _removedTaxesList)
                         await AppContext.Current.DeleteCustomerInvoiceOtherTaxeAsync(item.Id);
+                _removedTaxesList.Clear();
 
 
                 if(_removedExpenseList.Any())
                     foreach (var item in _removedExpenseList)
                         await AppContext.Current.DeleteCustomerInvoiceOtherExpenseAsync(item.Id);
+                _removedExpenseList.Clear();
 
                 LoadAuditAsync();
                 AppContext.AppViewModel.ChangeCurrentTabTitle($"Facture client: {Number}");

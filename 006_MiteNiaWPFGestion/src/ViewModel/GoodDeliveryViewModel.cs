@@ -311,6 +311,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                         await AppContext.Current.DeleteGoodDeliveryItemAsync(item.Id);
                     }
                 }
+                _removedItemsList.Clear();
                 LoadAuditAsync();
 
                 AppContext.AppViewModel.ChangeCurrentTabTitle("Bon livr: " + Number);

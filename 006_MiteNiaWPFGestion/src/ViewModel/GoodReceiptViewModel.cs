@@ -334,6 +334,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     foreach (var item in _removedItemsList)
                         await AppContext.Current.DeleteGoodReceiptItemAsync(item.Id);
                 }
+                _removedItemsList.Clear();
                 LoadAuditAsync();
                 AppContext.AppViewModel.ChangeCurrentTabTitle($"Bon récep: {Number}");
                 SPropertyInstanceManager<EventDispatcher<GoodReceipt>>.Instance.Dispatch(GoodReceipt, action);

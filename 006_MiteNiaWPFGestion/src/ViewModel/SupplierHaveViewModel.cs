@@ -363,6 +363,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     foreach (var item in _removedItemsList)
                         await AppContext.Current.DeleteSupplierHaveItemAsync(item.Id);
                 }
+                _removedItemsList.Clear();
 
                 #endregion
 

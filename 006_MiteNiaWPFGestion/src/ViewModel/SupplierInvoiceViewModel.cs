@@ -606,6 +606,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     // Each delete renewed the stored Etag; the screen keeps it for its next save.
                     _supplierinvoice.Etag = (await AppContext.Current.GetSupplierInvoicesAsync(Id)).List[0].Etag;
                 }
+                _removedItemsList.Clear();
 
                 // The deadline record is attached to the invoice Id after the save, so a new
                 // invoice gets its Id before this record is saved.

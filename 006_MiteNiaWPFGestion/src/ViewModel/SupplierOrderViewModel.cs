@@ -343,6 +343,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 {
                     foreach (var item in _removedItemsList) await AppContext.Current.DeleteSupplierOrderItemAsync(item.Id, AppContext.Current.User?.Id);
                 }
+                _removedItemsList.Clear();
 
 
                 LoadAuditAsync();
