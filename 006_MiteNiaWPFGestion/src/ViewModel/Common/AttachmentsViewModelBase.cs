@@ -101,7 +101,7 @@ namespace MiteNia.WPF.Gestion.ViewModel.Common
                 Process.Start(file.FilePath);
             else
             {
-                await FileHelper.GetUploadsFileIfNotExist($"{file.Id}{file.Extension}", ItemsEnum.Product.ToString());
+                await FileHelper.GetUploadsFileIfNotExist($"{file.Id}{file.Extension}", file.ItemTypeId.ToString());
                 Process.Start($@"{Constant.UploadsFolder}{file.ItemTypeId}\{file.Id}{file.Extension}");
             }
         }
