@@ -143,9 +143,11 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
 
                 // StartDate.Value and EndDate.Value throw if a date has been cleared to null; the
-                // catch below logs that instead.
-                var mItems = await AppContext.Current.GetSalesStatesAsync(StartDate.Value, EndDate.Value);
-                Items = mItems.ConvertAll((a) => new SalesStateViewModel(a));
+                // catch below logs that instead. A reply for dates changed since is dropped.
+                DateTime? start = StartDate, end = EndDate;
+                var mItems = await AppContext.Current.GetSalesStatesAsync(start.Value, end.Value);
+                if (start == StartDate && end == EndDate)
+                    Items = mItems.ConvertAll((a) => new SalesStateViewModel(a));
 
 
             }
