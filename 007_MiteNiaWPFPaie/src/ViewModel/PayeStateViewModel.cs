@@ -194,12 +194,12 @@ namespace MiteNia.WPF.Paie.ViewModel
 
                 LoadStates();
 
-                // Skipped when loading fails, so the loading state is not ended on that path.
                 EndLoading();
             }
             catch (Common.Exception.MiteNiaNonLoadException ex)
             {
                 Common.Log.Logger.TraceLog(Common.Log.LProjectEnum.PAIE_WPF, ex);
+                EndLoading();
             }
         }
 
