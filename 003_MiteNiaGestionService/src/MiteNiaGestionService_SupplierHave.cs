@@ -45,7 +45,7 @@ namespace MiteNia.Gestion.Service
                     {
                         if (string.IsNullOrWhiteSpace(supplierHave.Number))
                         {
-                            // The generated number uses the CustomerHave sequence, scoped to the
+                            // The generated number uses the SupplierHave sequence, scoped to the
                             // exercise rather than the company.
                             supplierHave.Number = await this.GetReference(ItemsEnum.SupplierHave, exerciceId: supplierHave.ExerciceId);
                         }

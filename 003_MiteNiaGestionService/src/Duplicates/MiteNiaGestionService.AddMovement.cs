@@ -95,14 +95,13 @@ namespace MiteNia.Gestion.Service
                 else
                 {
                     // The quantity as it was before any change is kept here, because the write
-                    // below may zero the record first.
+                    // below may change the record first.
                     var actualQuantity = product_warehouse_dao.Quantity;
-                    // Positive stock is written as 0 first. If the sum that follows is still
-                    // positive, that 0 is the value left in place, e.g. 10 held minus 3 leaves 0,
-                    // not 7.
+                    // Positive stock is written first as what remains, or 0 when the exit takes
+                    // more than is held, e.g. 10 held minus 3 leaves 7.
                     if (actualQuantity > 0)
                     {
-                        product_warehouse_dao.Quantity = 0;
+                        product_warehouse_dao.Quantity = Math.Max(actualQuantity + quantity, 0);
                         product_warehouse_dao = await _miteNiaGestionDalService.Instance.UpdateProductWarehouseAsync(product_warehouse_dao);
                     }
 
