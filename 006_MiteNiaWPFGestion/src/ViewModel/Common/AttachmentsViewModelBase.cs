@@ -158,6 +158,7 @@ namespace MiteNia.WPF.Gestion.ViewModel.Common
                 {
                     foreach (var item in _removedAttach)
                         await AppContext.Current.DeleteItemAttachAsync(item.Id);
+                    _removedAttach.Clear();
                 }
             }
             catch (Exception ex)
