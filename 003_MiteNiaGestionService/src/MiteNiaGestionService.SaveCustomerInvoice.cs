@@ -53,7 +53,6 @@ namespace MiteNia.Gestion.Service
                             customerInvoice.Etag = Guid.NewGuid();
                             customerInvoice.Id = (await _miteNiaGestionDalService.Instance.CreateCustomerInvoiceAsync(Assembler.Assembler.ToCustomerInvoiceDao(customerInvoice))).Id;
                             await AddAudit(LogType.Add.ToString(), null, customerInvoice);
-                            if (customerInvoice.IsValidated && !customerInvoice.DeliveryId.HasValue) ReduceStock = true;
                             break;
                         #endregion
 

@@ -98,8 +98,7 @@ namespace MiteNia.Gestion.Service
                 foreach (var productWarehouse in productWarehouses?.OrderByDescending(a => a.Stock)?.AsEnumerable())
                 {
 
-                    // Empty or negative warehouses are skipped. Any quantity still left after the
-                    // loop is not recorded anywhere.
+                    // Empty or negative warehouses are skipped.
                     if (productWarehouse.Stock > 0)
                     {
                         //Calculate the quantity to remove from the warehouse.
@@ -117,6 +116,11 @@ namespace MiteNia.Gestion.Service
                     if (currentQuantity <= 0)
                         break;
                 }
+
+                // An exit larger than the positive stock is refused, as a movement that would leave
+                // a warehouse negative is.
+                if (currentQuantity > 0)
+                    throw new OperationCanceledException("Invalid_Stock_State");
             }
         }
         #endregion

@@ -68,6 +68,13 @@ namespace MiteNia.Tests
             var delivery = Ok(await s.GetGoodDeliverysAsync(deliveryId));
             Assert.Equal(orderId, delivery.OrderId);
             Assert.Equal(2, (await s.GetGoodDeliveryItemsAsync(deliveryId: deliveryId)).List.Count);
+            // B has no stock yet: the validation is refused as a whole, and A keeps its 20
+            delivery.IsValidated = true;
+            Assert.Equal("Invalid_Stock_State", (await s.SaveGoodDeliveryAsync(delivery)).ErrorMessage);
+            Assert.Equal(20, (await f.ReloadAsync(f.ProductA)).Stock);
+            Ok(await s.SaveProductWarehouseAsync(new ProductWarehouse { ProductId = f.ProductB.Id, WarehouseId = f.Warehouse.Id }));
+            Ok(await s.SaveStockMovementAsync(new StockMovement { Date = DateTime.Now, TypeId = MovementTypeEnum.In, ProductId = f.ProductB.Id, Quantity = 3, WithoutTaxUnitPrice = 25, Cmup = 25, ExerciceId = f.Exercice.Id, TargetId = f.Warehouse.Id }));
+            delivery = Ok(await s.GetGoodDeliverysAsync(deliveryId));
             delivery.IsValidated = true;
             Ok(await s.SaveGoodDeliveryAsync(delivery));
             Assert.Equal(18, (await f.ReloadAsync(f.ProductA)).Stock);

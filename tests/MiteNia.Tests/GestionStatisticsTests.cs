@@ -113,6 +113,8 @@ namespace MiteNia.Tests
             var a = await f.ReloadAsync(f.ProductA);
             a.Cmup = 40;
             Ok(await s.SaveProductAsync(a));
+            Ok(await s.SaveProductWarehouseAsync(new ProductWarehouse { ProductId = f.ProductA.Id, WarehouseId = f.Warehouse.Id }));
+            Ok(await s.SaveStockMovementAsync(new StockMovement { Date = DateTime.Now, TypeId = MovementTypeEnum.In, ProductId = f.ProductA.Id, Quantity = 5, WithoutTaxUnitPrice = 40, Cmup = 40, ExerciceId = f.Exercice.Id, TargetId = f.Warehouse.Id }));
             Ok(await s.SaveCustomerInvoiceAsync(Invoice(f, 300, true, null, f.ProductA, 3)));
             Ok(await s.SaveCustomerInvoiceAsync(Invoice(f, 180, true, null, f.ProductA, 2)));
 
