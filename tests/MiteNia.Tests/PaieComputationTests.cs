@@ -317,7 +317,7 @@ namespace MiteNia.Tests
             var declared = new Employee
             {
                 CompanyId = f.Company.Id, SettingProfileId = f.Profile.Id, RegimeId = f.Regime.Id, FirstName = "Salma", LastName = "Idrissi", CNSS = "100200310",
-                CIN = "AB123456", ChildrenNumber = 2, SituationId = EmployeeSituationEnum.INCOMING, BaseSalary = 5000, PaymentTypeId = PaymentTypeEnum.MONTHLY,
+                CIN = "AB123456", ChildrenNumber = 2, SituationId = EmployeeSituationEnum.INCOMING, BaseSalary = 5000.15, PaymentTypeId = PaymentTypeEnum.MONTHLY,
                 ContratTypeId = EmployeeContratTypeEnum.PERMANENT, EntryDate = new DateTime(2046, 1, 1)
             };
             var entrant = new Employee
@@ -363,18 +363,18 @@ namespace MiteNia.Tests
             Assert.All(bdsLines, l => Assert.Equal(260, l.Length));
             Assert.Equal("B0020470301123456B0", bdsLines[0].TrimEnd());
             Assert.Equal("B01" + a01.Substring(3), bdsLines[1]);
-            // declared: family allowances 6.4% of 5000 = 320.00; 26 days, 5000.00 real and capped (ceiling 6000), no exit situation;
-            // control 100200310 + 26 + 500000 + 500000 = 101200336
-            Assert.Equal("B027654321204703100200310" + "Idrissi Salma".PadRight(60) + "02" + "032000" + "000000" + "000000" + "000000" + "26"
-                         + "0000000500000" + "000500000" + "  " + "0000000000101200336", bdsLines[2].TrimEnd());
-            Assert.Equal("B037654321204703" + "000001" + "000002" + "000000032000" + "000000000000" + "000000000000" + "000000100200310" + "000000000000"
-                         + "000026" + "000000000500000" + "0000000500000" + "0000000000101200336", bdsLines[3].TrimEnd());
+            // declared: family allowances 6.4% of 5000.15 = 320.01; 26 days, 5000.15 real and capped (ceiling 6000), no exit situation;
+            // control 100200310 + 26 + 500015 + 500015 = 101200366
+            Assert.Equal("B027654321204703100200310" + "Idrissi Salma".PadRight(60) + "02" + "032001" + "000000" + "000000" + "000000" + "26"
+                         + "0000000500015" + "000500015" + "  " + "0000000000101200366", bdsLines[2].TrimEnd());
+            Assert.Equal("B037654321204703" + "000001" + "000002" + "000000032001" + "000000000000" + "000000000000" + "000000100200310" + "000000000000"
+                         + "000026" + "000000000500015" + "0000000500015" + "0000000000101200366", bdsLines[3].TrimEnd());
             // entrant: 9000.00 real, 6000.00 capped; control 100200311 + 26 + 900000 + 600000 = 101700337
             Assert.Equal("B047654321204703100200311" + "Amrani Youssef".PadRight(60) + "CD654321" + "26" + "0000000900000" + "000600000"
                          + "0000000000101700337", bdsLines[4].TrimEnd());
             Assert.Equal("B057654321204703" + "000001" + "000000100200311" + "000026" + "000000000900000" + "0000000600000" + "0000000000101700337", bdsLines[5].TrimEnd());
-            // totals: 2 insured, 100200310 + 100200311 = 200400621, 52 days, 14000.00 real, 11000.00 capped, 101200336 + 101700337 = 202900673
-            Assert.Equal("B067654321204703" + "000002" + "000000200400621" + "000052" + "000000001400000" + "0000001100000" + "0000000000202900673", bdsLines[6].TrimEnd());
+            // totals: 2 insured, 100200310 + 100200311 = 200400621, 52 days, 14000.15 real, 11000.15 capped, 101200366 + 101700337 = 202900703
+            Assert.Equal("B067654321204703" + "000002" + "000000200400621" + "000052" + "000000001400015" + "0000001100015" + "0000000000202900703", bdsLines[6].TrimEnd());
         }
 
         [Fact]

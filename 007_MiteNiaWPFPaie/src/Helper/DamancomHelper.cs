@@ -437,12 +437,13 @@ namespace MiteNia.WPF.Paie.Helper
         }
 
         /// <summary>
-        /// Cents are truncated, not rounded: 12.345 becomes 1234. The result is a whole number held
+        /// Cents are truncated, not rounded: 12.345 becomes 1234. The product's floating error is
+        /// rounded off first, so 5000.15 gives 500015, not 500014. The result is a whole number held
         /// in a double, so ToString prints it with no decimal point.
         /// </summary>
         private static double ToCentim(this double num)
         {
-            return (int)(num * 100);
+            return (int)System.Math.Round(num * 100, 4);
         }
 
         /// <summary>
