@@ -87,8 +87,20 @@ namespace MiteNia.Tests
             Assert.Equal(2, movements.Count);
             Assert.All(movements, m => Assert.False(string.IsNullOrEmpty(m.Number)));
 
-            // the product sheet loads the product's own offers; an edited price can be saved, and the offers stay
+            // the stock screen opens a movement on the product: it starts from the product's stock and cost
             GestionContext.Current.User = new User { IsAdmin = true };
+            GestionContext.Current.Exercice = f.Exercice;
+            GestionContext.Items["StockManage_SelectedProduct"] = await f.ReloadAsync(p);
+            var movement = new StockMovementViewModel();
+            await GestionDatabase.LoadScreenAsync(movement, string.Empty, () => true);
+            Assert.Equal((6.0, 40.0), (movement.OldQuantity, movement.OldCmup));
+            // a stored entry opens read-only, its price too
+            GestionContext.Items["SelectedStockMovment"] = movements.Single(m => m.TypeId == MovementTypeEnum.In);
+            var stored = new StockMovementViewModel();
+            await GestionDatabase.LoadScreenAsync(stored, string.Empty, () => !stored.EnableEdit);
+            Assert.False(stored.IsPriceEnabled);
+
+            // the product sheet loads the product's own offers; an edited price can be saved, and the offers stay
             var sheet = new ProductViewModel(await f.ReloadAsync(p));
             await GestionDatabase.LoadScreenAsync(sheet, nameof(sheet.IsWaiting), () => !sheet.IsWaiting);
             sheet.Product.WithoutTaxPrice = 90;

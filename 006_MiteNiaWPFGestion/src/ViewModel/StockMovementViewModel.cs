@@ -105,9 +105,9 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
         /// <summary>
         /// A transfer carries no purchase price, so price stays editable for inputs and outputs
-        /// only.
+        /// only, and only while the movement can be edited.
         /// </summary>
-        public bool IsPriceEnabled => TypeId != MovementTypeEnum.Internal;
+        public bool IsPriceEnabled => TypeId != MovementTypeEnum.Internal && EnableEdit;
 
         public bool IsProductPopUpOpen
         {
@@ -589,7 +589,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 if (Utility.Existe(AppContext.Items, "StockManage_SelectedProduct"))
                 {
                     ChangeProductEnabled = false;
-                    _stockmovement.Product = Utility.Get<Product>(AppContext.Items, "StockManage_SelectedProduct");
+                    Product = Utility.Get<Product>(AppContext.Items, "StockManage_SelectedProduct");
                     _searchProduct = Product.Designation;
                     ProductId = Product.Id;
                     AppContext.Items.Remove("StockManage_SelectedProduct");
