@@ -271,7 +271,7 @@ namespace MiteNia.Gestion.Service
             return message;
         }
 
-        public async Task<ServiceMessage<PaymentItem>> DeletePaymentItemAsync(int Id)
+        public async Task<ServiceMessage<PaymentItem>> DeletePaymentItemAsync(PaymentItem paymentItem)
         {
             var message = new ServiceMessage<PaymentItem>();
             try
@@ -279,10 +279,8 @@ namespace MiteNia.Gestion.Service
                 Initialize();
                 message.IsOperationSuccess = true;
 
-                // The single Id is passed both as the payment id and as the item id, and the type
-                // is always PaymentMode, so this call can only target payment-mode items; other
-                // item types cannot be deleted through this method.
-                await _miteNiaGestionDalService.Instance.DeletePaymentItemAsync(Id, ItemsEnumDao.PaymentMode, Id);
+                // An item is identified by its payment, its item type and its item id together.
+                await _miteNiaGestionDalService.Instance.DeletePaymentItemAsync(paymentItem.PaymentId, paymentItem.ItemTypeId.EnumToEnum<ItemsEnum, ItemsEnumDao>(), paymentItem.ItemId);
             }
             catch (Exception ex)
             {

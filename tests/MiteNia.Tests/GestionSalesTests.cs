@@ -186,7 +186,10 @@ namespace MiteNia.Tests
             Assert.False(Ok(await s.GetCustomerInvoicesAsync(invoice.Id)).Status);
             Assert.False(Ok(await s.GetCustomerHavesAsync(have.Id)).Status);
             Assert.True(Ok(await s.GetSupplierOrdersAsync(order.Id)).Status);
-            Assert.Single((await s.GetPaymentItemsAsync(supplierPayment, ItemsEnum.SupplierOrder)).List);
+            var line = Assert.Single((await s.GetPaymentItemsAsync(supplierPayment, ItemsEnum.SupplierOrder)).List);
+            // one line of a payment is deleted by its payment, type and item
+            Assert.True((await s.DeletePaymentItemAsync(line)).IsOperationSuccess);
+            Assert.Empty((await s.GetPaymentItemsAsync(supplierPayment, ItemsEnum.SupplierOrder)).List);
         }
 
         [Fact]

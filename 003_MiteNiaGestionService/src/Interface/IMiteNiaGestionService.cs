@@ -107,7 +107,7 @@ namespace MiteNia.Gestion.Service.Interface
         [OperationContract]
         Task<ServiceMessage<PaymentDeadline>> DeletePaymentDeadlineAsync(int id);
         [OperationContract]
-        Task<ServiceMessage<PaymentItem>> DeletePaymentItemAsync(int Id);
+        Task<ServiceMessage<PaymentItem>> DeletePaymentItemAsync(PaymentItem paymentItem);
         [OperationContract]
         Task<ServiceMessage<PaymentMode>> DeletePaymentModeAsync(int Id);
         [OperationContract]
