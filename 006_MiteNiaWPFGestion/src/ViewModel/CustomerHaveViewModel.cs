@@ -142,6 +142,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
             catch (MiteNiaNonSaveException ex)
             {
                 Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
+                // The refused save leaves the flag as it was stored.
+                IsValidated = name as string != "Validate";
                 if (ex.Message.Equals("Invalid_Stock_State"))
                     Utility.AlerteError("L'état du stock ne permet pas de dévalider cette pièce");
                 else
@@ -149,8 +151,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
             }
             catch (Exception ex)
             {
-                // Only the generic failure path restores IsValidated to its previous value; stock
-                // and non-save failures leave whatever value was set before the error.
+                // The flag goes back to its previous value; a stock failure comes before it is
+                // changed.
                 IsValidated = name as string != "Validate";
                 HasChanged = false;
                 Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);

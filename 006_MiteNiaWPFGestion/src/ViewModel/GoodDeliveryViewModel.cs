@@ -232,6 +232,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
             catch (MiteNia.Common.Exception.MiteNiaNonSaveException ex)
             {
                 Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
+                // The refused save leaves the flag as it was stored.
+                IsValidated = (name as string) != "Validate";
                 if (ex.Message.Equals("Invalid_Stock_State"))
                 {
                     Utility.AlerteError("L'état du stock ne permet pas de dévalider cette pièce");
