@@ -190,6 +190,12 @@ namespace MiteNia.Tests
             // one line of a payment is deleted by its payment, type and item
             Assert.True((await s.DeletePaymentItemAsync(line)).IsOperationSuccess);
             Assert.Empty((await s.GetPaymentItemsAsync(supplierPayment, ItemsEnum.SupplierOrder)).List);
+
+            // once its invoice is deleted, the credit note opens on its own chain
+            Ok(await s.DeleteCustomerInvoiceAsync(invoice.Id));
+            var note = new CustomerHaveViewModel(have);
+            await GestionDatabase.LoadScreenAsync(note, nameof(note.WorkflowItems), () => note.WorkflowItems != null);
+            Assert.Single(note.WorkflowItems);
         }
 
         [Fact]

@@ -380,7 +380,10 @@ namespace MiteNia.WPF.Gestion.ViewModel
             {
                 var all = (await AppContext.Current.GetCustomerInvoicesAsync(_customerhave.InvoiceId))?.List;
                 var invoice = all?.FirstOrDefault();
-                if (invoice.QuotationId.HasValue)
+                // A note whose invoice is no longer found shows its own chain.
+                if (invoice == null)
+                    wlist.AddRange(LoadHaveWorkFlowAsync(_customerhave));
+                else if (invoice.QuotationId.HasValue)
                 {
                     var quotation = (await AppContext.Current.GetQuotationsAsync(invoice.QuotationId))?.List?.FirstOrDefault();
                     if (quotation != null)

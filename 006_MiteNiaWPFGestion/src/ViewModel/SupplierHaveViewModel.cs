@@ -469,7 +469,10 @@ namespace MiteNia.WPF.Gestion.ViewModel
             {
                 var invoice = (await AppContext.Current.GetSupplierInvoicesAsync(_supplierhave.InvoiceId)).List?.FirstOrDefault();
 
-                if (invoice.OrderId != null)
+                // A note whose invoice is no longer found shows its own chain.
+                if (invoice == null)
+                    wlist.AddRange(LoadHaveWorkFlowAsync(_supplierhave));
+                else if (invoice.OrderId != null)
                 {
                     var order = (await AppContext.Current.GetSupplierOrdersAsync(invoice.OrderId)).List?.FirstOrDefault();
                     if (order != null)
