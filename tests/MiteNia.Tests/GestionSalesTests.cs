@@ -263,6 +263,12 @@ namespace MiteNia.Tests
             var state = (await s.GetSalesStatesAsync(f.Company.Id, DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1))).List.Single(x => x.CustomerId == f.Customer.Id);
             Assert.Equal(300, state.WithoutaxAmount);
             Assert.Equal(100, state.HaveWithoutaxAmount);
+            // the sales state screen shows the year's states; a cleared date leaves none of them on show
+            var states = new SalesStateListViewModel();
+            await GestionDatabase.LoadScreenAsync(states, nameof(states.Items), () => states.Items?.Count > 0);
+            Assert.Equal(300, states.Items.Single(x => x.CustomerId == f.Customer.Id).WithoutaxAmount);
+            states.StartDate = null;
+            Assert.Empty(states.Items);
             var resume = Ok(await s.GetSalesResumeAsync(f.Exercice.Id));
             Assert.Equal(300, resume.InvoiceWithoutTaxAmount);
             Assert.Equal(100, resume.HaveWithoutTaxAmount);

@@ -133,7 +133,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
         /// <summary>
         /// async void lets property setters start a load, but the caller cannot await it. Errors
-        /// are logged and the previous Items stay in place.
+        /// are logged and leave the grid empty, so no rows of other dates stay on show.
         /// </summary>
         private async void LoadDataAsync()
         {
@@ -142,6 +142,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 StartLoading();
 
 
+                Items = new List<SalesStateViewModel>();
                 // StartDate.Value and EndDate.Value throw if a date has been cleared to null; the
                 // catch below logs that instead. A reply for dates changed since is dropped.
                 DateTime? start = StartDate, end = EndDate;
