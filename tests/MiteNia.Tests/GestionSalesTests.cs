@@ -214,7 +214,7 @@ namespace MiteNia.Tests
             Ok(await f.Service.SaveProductAsync(f.ProductA));
             var blank = new CustomerInvoiceItemViewModel(f.Customer.Id);
             screen.ItemsList.Add(blank);
-            await GestionDatabase.LoadScreenAsync(screen, nameof(screen.IsWaiting), () => !screen.IsWaiting, () => screen.BarCode = "SCAN-sales6");
+            await GestionDatabase.LoadScreenAsync(screen, nameof(screen.IsWaiting), () => !screen.IsWaiting && screen.ItemsList.Last() != blank, () => screen.BarCode = "SCAN-sales6");
             Assert.Equal(f.ProductA.Id, screen.ItemsList.Last().ProductId);
             screen.ItemsList.Remove(blank);
             await GestionDatabase.ScreenSaveAsync(screen.Save);
