@@ -53,6 +53,12 @@ namespace MiteNia.Tests
             var child = Ok(await s.SaveProductFamilyAsync(new ProductFamily { Name = "Hammers", ParentId = root.Id, CompanyId = f.Company.Id }));
             var families = (await s.GetProductsFamiliesAsync(f.Company.Id)).List;
             Assert.Equal(root.Id, families.Single(x => x.Id == child.Id).ParentId);
+            // the families screen offers the top family as a parent; a cleared parent pick leaves the edited family as it is
+            GestionContext.Current.Company = f.Company;
+            var screen = new ProductFamilyListViewModel();
+            await GestionDatabase.LoadScreenAsync(screen, nameof(screen.SelectedFamily), () => screen.ParentList != null);
+            screen.SelectedParent = screen.ParentList.Single(x => x.Id == root.Id);
+            screen.SelectedParent = null;
 
             var unit = Ok(await s.SaveUnitAsync(new Unit { Name = "Piece", Alias = "pc" }));
             var p = await f.NewProductAsync("Hammer", 80, child.Id);

@@ -120,7 +120,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
             set
             {
                 _selectedParent = value;
-                SelectedFamily.StockTracking = value.StockTracking;
+                if (value != null)
+                    SelectedFamily.StockTracking = value.StockTracking;
                 RaisePropertyChanged("SelectedParent", true);
             }
         }

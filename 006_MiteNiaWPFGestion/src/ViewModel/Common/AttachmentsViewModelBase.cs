@@ -152,8 +152,8 @@ namespace MiteNia.WPF.Gestion.ViewModel.Common
                     }
                 }
 
-                // Deletes run after uploads. If an exception occurs, it is logged and the
-                // remaining work stops.
+                // Deletes run after uploads. If an exception occurs, it is logged, the remaining
+                // work stops and the caller is told.
                 if (_removedAttach != null && _removedAttach.Any())
                 {
                     foreach (var item in _removedAttach)
@@ -164,6 +164,7 @@ namespace MiteNia.WPF.Gestion.ViewModel.Common
             catch (Exception ex)
             {
                 Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
+                throw;
             }
         }
     }
