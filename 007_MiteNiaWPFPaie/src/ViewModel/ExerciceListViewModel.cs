@@ -85,11 +85,11 @@ namespace MiteNia.WPF.Paie.ViewModel
                 // window.
                 if (AppContext.Current.Exercice.Id != SelectedExercice.Id)
                 {
+                    // The chosen year is flagged current and saved before it becomes the program's
+                    // year and the tabs are closed, so a refused save changes neither.
+                    SelectedExercice.CompanyExercice.IsCurrent = true;
+                    await AppContext.Current.SaveCompanyExerciceAsync(SelectedExercice.CompanyExercice);
                     AppContext.Current.Exercice = SelectedExercice.CompanyExercice;
-                    // The chosen year is flagged current and saved before the tabs are closed, so
-                    // the stored state changes first.
-                    AppContext.Current.Exercice.IsCurrent = true;
-                    await AppContext.Current.SaveCompanyExerciceAsync(AppContext.Current.Exercice);
                     AppContext.AppViewModel.UpdateInfos();
 
                     // Tabs marked CanCloseAfterChange are closed one after another once the fiscal
@@ -109,6 +109,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             catch (Exception em)
             {
                 Logger.TraceLog(LProjectEnum.PAIE_WPF, em);
+                Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!");
             }
         }
 

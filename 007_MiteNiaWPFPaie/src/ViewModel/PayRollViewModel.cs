@@ -132,6 +132,8 @@ namespace MiteNia.WPF.Paie.ViewModel
             catch (MiteNiaNonLoadException ex)
             {
                 Logger.TraceLog(LProjectEnum.PAIE_WPF, ex);
+                // A failed fetch never starts GeneratePayRoll, so loading ends here.
+                endload = true;
             }
             if (endload) EndLoading();
         }
