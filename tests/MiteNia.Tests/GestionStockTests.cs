@@ -53,7 +53,7 @@ namespace MiteNia.Tests
             var child = Ok(await s.SaveProductFamilyAsync(new ProductFamily { Name = "Hammers", ParentId = root.Id, CompanyId = f.Company.Id }));
             var families = (await s.GetProductsFamiliesAsync(f.Company.Id)).List;
             Assert.Equal(root.Id, families.Single(x => x.Id == child.Id).ParentId);
-            // the families screen offers the top family as a parent; a cleared parent pick leaves the edited family as it is
+            // the families screen offers the top family as a parent, and a cleared parent pick is taken without error
             GestionContext.Current.Company = f.Company;
             var screen = new ProductFamilyListViewModel();
             await GestionDatabase.LoadScreenAsync(screen, nameof(screen.SelectedFamily), () => screen.ParentList != null);

@@ -590,8 +590,6 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 {
                     ChangeProductEnabled = false;
                     Product = Utility.Get<Product>(AppContext.Items, "StockManage_SelectedProduct");
-                    _searchProduct = Product.Designation;
-                    ProductId = Product.Id;
                     AppContext.Items.Remove("StockManage_SelectedProduct");
                 }
                 else if (Id == 0)
