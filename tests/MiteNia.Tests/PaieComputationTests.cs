@@ -219,6 +219,22 @@ namespace MiteNia.Tests
             Ok(await s.SaveEmployeeAsync(unset));
             var unsetSlip = await MarchSlipAsync(f.Year, f.March, unset);
             Assert.Equal(26, (await CalculateAsync(Ok(await s.GetEmployeeBulletinsAsync(unsetSlip.Id)).Single())).NumberOfDays);
+
+            // with the option to take the employee's holidays in, a leave from February to April is taken over the whole of March
+            var options = Ok(await s.GetSettingOptionssAsync(f.Profile.Id)).Single();
+            options.InitHolidays = true;
+            Ok(await s.SaveSettingOptionsAsync(options));
+            var away = new Employee
+            {
+                CompanyId = f.Company.Id, SettingProfileId = f.Profile.Id, RegimeId = f.Regime.Id, FirstName = "Salma", LastName = "Amrani", CNSS = "100200306",
+                BaseSalary = 4200, PaymentTypeId = PaymentTypeEnum.MONTHLY, ContratTypeId = EmployeeContratTypeEnum.PERMANENT, EntryDate = new DateTime(2049, 1, 1)
+            };
+            Ok(await s.SaveEmployeeAsync(away));
+            Ok(await s.SaveEmployeeHolidayAsync(new EmployeeHoliday { EmployeeId = away.Id, ExerciceId = f.Year.Id, StartDate = new DateTime(2049, 2, 20), EndDate = new DateTime(2049, 4, 10), RaisonId = HolidayRaisonEnum.Leave, TypeId = HolidayTypeEnum.WholeDay }));
+            var awayVm = await CalculateAsync(Ok(await s.GetEmployeeBulletinsAsync((await MarchSlipAsync(f.Year, f.March, away)).Id)).Single());
+            for (var i = 0; i < 50 && !awayVm.HolidayList.Any(); i++) await Task.Delay(100);
+            var leave = Assert.Single(awayVm.HolidayList);
+            Assert.Equal((new DateTime(2049, 3, 1), new DateTime(2049, 3, 31)), (leave.Start, leave.End));
         }
 
         [Fact]

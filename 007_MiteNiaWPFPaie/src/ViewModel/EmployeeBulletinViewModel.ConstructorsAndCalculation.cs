@@ -291,12 +291,12 @@ namespace MiteNia.WPF.Paie.ViewModel
                 var holidays = await c.GetEmployeeHolidaysAsync(employeeId: Employee.Id);
                 foreach (var item in holidays)
                 {
-                    // A holiday is taken when it starts or ends inside the bulletin period, and
+                    // A holiday is taken when any of its days falls inside the bulletin period, and
                     // each HolidayId is added only once. Its dates are then clipped to the period.
                     // For example, with a period of 1–31 March, a holiday from 25 February to 5
                     // March becomes 1 March to 5 March.
                     if (!HolidayList.Any(a => a.HolidayId == item.Id) && (
-                        (item.StartDate >= StartDate && item.StartDate <= EndDate) || (item.EndDate <= EndDate && item.EndDate >= StartDate)))
+                        item.StartDate <= EndDate && item.EndDate >= StartDate))
                     {
                         HolidayList.Add(new EmployeeBulletinHolidayViewModel()
                         {
