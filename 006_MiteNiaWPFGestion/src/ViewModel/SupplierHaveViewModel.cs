@@ -176,8 +176,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 }
 
                 // Without a linked invoice, or when that invoice's Status is not set, the note is
-                // marked refunded locally and saved in full. A failed save is only logged, and
-                // Status stays true on screen.
+                // marked refunded locally and saved in full. A failed save puts Status back and
+                // tells the user.
                 Status = true;
                 HasChanged = false;
 
@@ -189,6 +189,9 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 catch (Exception e)
                 {
                     Logger.TraceLog(LProjectEnum.GESTION_WPF, e);
+                    Status = false;
+                    HasChanged = false;
+                    Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
                 }
             }
         }
