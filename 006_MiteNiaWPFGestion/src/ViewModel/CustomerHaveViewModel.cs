@@ -229,17 +229,25 @@ namespace MiteNia.WPF.Gestion.ViewModel
         }
         protected async override void Remove(object obj)
         {
-            if (Utility.AlerteQuestion("êtes-vous sûr pour supprimer cet avoir ?"))
+            try
             {
-                // Nothing is dispatched or closed when the deletion returns false; no message is
-                // shown in that case.
-                if (await AppContext.Current.DeleteCustomerHaveAsync(Id))
+                if (Utility.AlerteQuestion("êtes-vous sûr pour supprimer cet avoir ?"))
                 {
-                    Utility.AlerteSuccess("votre operation a bien réussi");
-                    HasChanged = false;
-                    SPropertyInstanceManager<EventDispatcher<CustomerHave>>.Instance.Dispatch(_customerhave, EventAction.Deleted);
-                    CloseCommand.Execute(null);
+                    // Nothing is dispatched or closed when the deletion returns false; no message is
+                    // shown in that case.
+                    if (await AppContext.Current.DeleteCustomerHaveAsync(Id))
+                    {
+                        Utility.AlerteSuccess("votre operation a bien réussi");
+                        HasChanged = false;
+                        SPropertyInstanceManager<EventDispatcher<CustomerHave>>.Instance.Dispatch(_customerhave, EventAction.Deleted);
+                        CloseCommand.Execute(null);
+                    }
                 }
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
+                Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
         }
         protected async override void New(object obj)

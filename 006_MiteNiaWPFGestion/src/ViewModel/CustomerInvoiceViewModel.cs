@@ -285,24 +285,32 @@ namespace MiteNia.WPF.Gestion.ViewModel
         }
 
         protected override async void Remove(object obj)
-        {                       
-            // Deletion is confirmed first. A false result from the service is reported as the
-            // invoice already having been transferred to a credit note.
-            if (!Utility.AlerteQuestion("êtes-vous sûr pour supprimer cette facture ?"))
-                return;
-            if (await AppContext.Current.DeleteCustomerInvoiceAsync(Id))
+        {
+            try
             {
-                Utility.AlerteSuccess("votre operation a bien réussi");
-                // HasChanged is cleared before closing so that closing the tab does not ask to
-                // save an invoice that was just deleted.
-                HasChanged = false;
-                SPropertyInstanceManager<EventDispatcher<CustomerInvoice>>.Instance
-                    .Dispatch(_customerinvoice, EventAction.Deleted);
-                CloseCommand.Execute(null);
+                // Deletion is confirmed first. A false result from the service is reported as the
+                // invoice already having been transferred to a credit note.
+                if (!Utility.AlerteQuestion("êtes-vous sûr pour supprimer cette facture ?"))
+                    return;
+                if (await AppContext.Current.DeleteCustomerInvoiceAsync(Id))
+                {
+                    Utility.AlerteSuccess("votre operation a bien réussi");
+                    // HasChanged is cleared before closing so that closing the tab does not ask to
+                    // save an invoice that was just deleted.
+                    HasChanged = false;
+                    SPropertyInstanceManager<EventDispatcher<CustomerInvoice>>.Instance
+                        .Dispatch(_customerinvoice, EventAction.Deleted);
+                    CloseCommand.Execute(null);
+                }
+                else
+                {
+                    Utility.AlerteError("Cette facture est déjà transferée en avoir, impossible de la supprimer");
+                }
             }
-            else
+            catch (Exception ex)
             {
-                Utility.AlerteError("Cette facture est déjà transferée en avoir, impossible de la supprimer");
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
+                Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
         }
 

@@ -71,19 +71,27 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
         protected override async void Remove(object obj)
         {
-            if (Utility.AlerteQuestion("êtes-vous sûr pour supprimer cette commande ?"))
+            try
             {
-                if (await AppContext.Current.DeleteCustomerOrderAsync(Id))
+                if (Utility.AlerteQuestion("êtes-vous sûr pour supprimer cette commande ?"))
                 {
-                    Utility.AlerteSuccess("votre operation a bien réussi");
-                    HasChanged = false;
-                    SPropertyInstanceManager<EventDispatcher<CustomerOrder>>.Instance.Dispatch(_customerorder, EventAction.Deleted);
-                    CloseCommand.Execute(null);
+                    if (await AppContext.Current.DeleteCustomerOrderAsync(Id))
+                    {
+                        Utility.AlerteSuccess("votre operation a bien réussi");
+                        HasChanged = false;
+                        SPropertyInstanceManager<EventDispatcher<CustomerOrder>>.Instance.Dispatch(_customerorder, EventAction.Deleted);
+                        CloseCommand.Execute(null);
+                    }
+                    else
+                    {
+                        Utility.AlerteError("Cette commande est déjà transferée en bon livraison/facture, impossible de la supprimer");
+                    }
                 }
-                else
-                {
-                    Utility.AlerteError("Cette commande est déjà transferée en bon livraison/facture, impossible de la supprimer");
-                }
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
+                Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
         }
 

@@ -83,22 +83,30 @@ namespace MiteNia.WPF.Gestion.ViewModel
 
         protected override async void Remove(object obj)
         {
-            if (Utility.AlerteQuestion("êtes-vous sûr pour supprimer ce bon de livraison ?"))
+            try
             {
-                if (await AppContext.Current.DeleteGoodDeliveryAsync(Id))
+                if (Utility.AlerteQuestion("êtes-vous sûr pour supprimer ce bon de livraison ?"))
                 {
-                    Utility.AlerteSuccess("votre operation a bien réussi");
-                    HasChanged = false;
-                    // Other screens listening on the dispatcher are told of the deletion before
-                    // this tab closes.
-                    SPropertyInstanceManager<EventDispatcher<MiteNia.Gestion.Service.Data.GoodDelivery>>.Instance.Dispatch(_gooddelivery, EventAction.Deleted);
-                    CloseCommand.Execute(null);
+                    if (await AppContext.Current.DeleteGoodDeliveryAsync(Id))
+                    {
+                        Utility.AlerteSuccess("votre operation a bien réussi");
+                        HasChanged = false;
+                        // Other screens listening on the dispatcher are told of the deletion before
+                        // this tab closes.
+                        SPropertyInstanceManager<EventDispatcher<MiteNia.Gestion.Service.Data.GoodDelivery>>.Instance.Dispatch(_gooddelivery, EventAction.Deleted);
+                        CloseCommand.Execute(null);
+                    }
+                    else
+                    {
+                        // Any failed delete is reported as already transferred to an invoice.
+                        Utility.AlerteError("Ce bon de livraison  est déjà transferé facture, impossible du supprimer");
+                    }
                 }
-                else
-                {
-                    // Any failed delete is reported as already transferred to an invoice.
-                    Utility.AlerteError("Ce bon de livraison  est déjà transferé facture, impossible du supprimer");
-                }
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
+                Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
         }
 

@@ -172,25 +172,33 @@ namespace MiteNia.WPF.Gestion.ViewModel
         /// <param name="obj">The obj<see cref="object"/></param>
         protected override async void Remove(object obj)
         {
-            if (Utility.AlerteQuestion("êtes-vous sûr pour supprimer ce devis ?"))
+            try
             {
-                // A false result means the server refused the delete. The message below reports
-                // this as the quote already having been transferred.
-                if (await AppContext.Current.DeleteQuotationAsync(Id))
+                if (Utility.AlerteQuestion("êtes-vous sûr pour supprimer ce devis ?"))
                 {
-                    Utility.AlerteSuccess("votre operation a bien réussi");
-                    // The flag is cleared before closing so the closed tab is not treated as
-                    // holding unsaved edits.
-                    HasChanged = false;
-                    // Other screens listening for quotations are told about the deletion so they
-                    // can drop it from their lists.
-                    SPropertyInstanceManager<EventDispatcher<Quotation>>.Instance.Dispatch(_quotation, EventAction.Deleted);
-                    CloseCommand.Execute(null);
+                    // A false result means the server refused the delete. The message below reports
+                    // this as the quote already having been transferred.
+                    if (await AppContext.Current.DeleteQuotationAsync(Id))
+                    {
+                        Utility.AlerteSuccess("votre operation a bien réussi");
+                        // The flag is cleared before closing so the closed tab is not treated as
+                        // holding unsaved edits.
+                        HasChanged = false;
+                        // Other screens listening for quotations are told about the deletion so they
+                        // can drop it from their lists.
+                        SPropertyInstanceManager<EventDispatcher<Quotation>>.Instance.Dispatch(_quotation, EventAction.Deleted);
+                        CloseCommand.Execute(null);
+                    }
+                    else
+                    {
+                        Utility.AlerteError("Ce devis est déjà transferé en commande/bon livraison/facture, impossible du supprimer");
+                    }
                 }
-                else
-                {
-                    Utility.AlerteError("Ce devis est déjà transferé en commande/bon livraison/facture, impossible du supprimer");
-                }
+            }
+            catch (Exception ex)
+            {
+                Logger.TraceLog(LProjectEnum.GESTION_WPF, ex);
+                Utility.AlerteError("L'operation n'a pas réussi, Merci de contactez l'administrateur svp !!!");
             }
         }
 
