@@ -255,6 +255,17 @@ namespace MiteNia.Tests
             await GestionDatabase.LoadScreenAsync(screen, nameof(screen.WorkflowItems), () => true);
             Assert.Equal(invoice.Number, screen.SupplierInvoice?.Number);
             Assert.Contains(screen.WorkflowItems, w => w.Number == receipt.Number);
+
+            // a rate tax follows the amount of a line added by its bar code when the line changes
+            f.ProductA.BarCode = "SCAN-buy5";
+            Ok(await s.SaveProductAsync(f.ProductA));
+            var rate = Ok(await s.SaveOtherTaxeAsync(new OtherTaxe { Name = "Rate buy5", TypeId = TaxeTypeEnum.Rate, Value = 10 }));
+            screen.TaxeList.Add(new SupplierInvoiceOtherTaxeViewModel { Invoice = screen, Taxe = rate });
+            await GestionDatabase.LoadScreenAsync(screen, nameof(screen.IsWaiting), () => !screen.IsWaiting && screen.ItemsList.Any(), () => screen.BarCode = "SCAN-buy5");
+            var line = screen.ItemsList.Single();
+            line.WithoutTaxUnitPrice = 100;
+            line.Quantity = 2;
+            Assert.Equal(20, screen.TaxeList.Single().Value, 2);
         }
 
         [Fact]

@@ -845,8 +845,12 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 ProductId = product.Id,
                 Quantity = 1
             };
-            // Lines added by barcode recalculate only the totals, not the taxes.
-            item.PropertyChanged += (s, e) => Recalculate_Order();
+            // Lines added by barcode recalculate the totals and the taxes, as lines added by hand.
+            item.PropertyChanged += (s, e) =>
+            {
+                Recalculate_Order();
+                Recalculate_Taxe();
+            };
             item.Reload = (op) =>
             {
                 _searchProduct = op;
