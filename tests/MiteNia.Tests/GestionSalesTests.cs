@@ -216,6 +216,13 @@ namespace MiteNia.Tests
             screen.ItemsList.Add(blank);
             await GestionDatabase.LoadScreenAsync(screen, nameof(screen.IsWaiting), () => !screen.IsWaiting && screen.ItemsList.Last() != blank, () => screen.BarCode = "SCAN-sales6");
             Assert.Equal(f.ProductA.Id, screen.ItemsList.Last().ProductId);
+            // a rate tax follows the scanned line's amount when the line changes
+            var rate = new CustomerInvoiceOtherTaxeViewModel { Invoice = screen, Taxe = Ok(await f.Service.SaveOtherTaxeAsync(new OtherTaxe { Name = "Rate sales6", TypeId = TaxeTypeEnum.Rate, Value = 10 })) };
+            screen.TaxeList.Add(rate);
+            screen.ItemsList.Last().WithoutTaxUnitPrice = 100;
+            screen.ItemsList.Last().Quantity = 2;
+            Assert.Equal(screen.WithoutTaxAmount / 10, rate.Value, 2);
+            screen.TaxeList.Remove(rate);
             screen.ItemsList.Remove(blank);
             await GestionDatabase.ScreenSaveAsync(screen.Save);
             // the next invoice of the year, made as a transfer makes it, with the source's year

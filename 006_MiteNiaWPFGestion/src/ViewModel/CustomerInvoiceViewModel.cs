@@ -924,8 +924,8 @@ namespace MiteNia.WPF.Gestion.ViewModel
         }
 
         /// <summary>
-        /// A scanned product becomes a line with quantity 1. It recalculates only the order totals
-        /// on change.
+        /// A scanned product becomes a line with quantity 1. It recalculates the order, taxes and
+        /// expenses on change, as a manual line does.
         /// </summary>
         protected override void AddItemFromBareCode(Product product)
         {
@@ -936,7 +936,12 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 Quantity = 1
             };
 
-            item.PropertyChanged += (s, e) => Recalculate_Order();
+            item.PropertyChanged += (s, e) =>
+            {
+                Recalculate_Order();
+                Recalculate_Taxe();
+                Recalculate_Expenses();
+            };
             item.Reload = ProductReloadCallback;
             ItemsList.Add(item);
         }
