@@ -1,5 +1,9 @@
 using System;
+using System.Linq;
+using System.Threading.Tasks;
+using MiteNia.Common.Mailing;
 using MiteNia.Common.Util;
+using netDumbster.smtp;
 using Xunit;
 
 namespace MiteNia.Tests
@@ -40,6 +44,22 @@ namespace MiteNia.Tests
             Assert.Equal(VersionEnum.Later, Utility.CompareVersions("1.2.10", "1.2.9"));
             Assert.Equal(VersionEnum.Same, Utility.CompareVersions("1.2.3", "1.2.3"));
             Assert.Equal(VersionEnum.Earlier, Utility.CompareVersions("1.0", "1.0.1"));
+        }
+
+        [Fact]
+        public async Task A_mail_is_sent_to_its_copies_as_well_as_to_its_recipient()
+        {
+            using var server = Configuration.Configure().WithRandomPort().Build();
+            var sent = await MailHelper.SendMailTo(new MiteNiaMail
+            {
+                To = new SMEmail { Adresse = "karim@example.com" },
+                CC = new() { new SMEmail { Adresse = "rh@example.com", Name = "RH" } },
+                Subject = "Votre bulletin de paie", Body = "Bonjour",
+                SmtpInfos = new SmtpInfos { Host = "localhost", Port = server.Configuration.Port, EnableSsl = false, DefaultFrom = "paie@example.com", Credentials = new SMCredential { Email = "paie@example.com", Password = "secret" } }
+            });
+            Assert.True(sent);
+            var received = server.ReceivedEmail.Single();
+            Assert.Equal(("karim@example.com", "rh@example.com"), (received.ToAddresses.Single().Address, received.CcAddresses.Single().Address));
         }
     }
 }

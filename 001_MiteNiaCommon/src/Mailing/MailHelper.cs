@@ -35,13 +35,14 @@ namespace MiteNia.Common.Mailing
           Credentials = new NetworkCredential(mail.SmtpInfos.Credentials.Email, mail.SmtpInfos.Credentials.Password)
         };
 
-        // Only the single To address is used; the CC list is not added.
+        // The single To address, with the CC list as copies.
         var message = new MailMessage(from, to)
         {
           Subject = mail.Subject,
           Body = mail.Body,
           IsBodyHtml= mail.IsBodyHtml
         };
+        mail.CC?.ForEach(cc => message.CC.Add(new MailAddress(cc.Adresse, cc.Name)));
         mail.Attachements?.ForEach(file => message.Attachments.Add(new Attachment(file)));
 
         try
