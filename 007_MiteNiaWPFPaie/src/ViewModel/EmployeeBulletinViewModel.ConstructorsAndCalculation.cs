@@ -280,6 +280,7 @@ namespace MiteNia.WPF.Paie.ViewModel
             catch (Exception ex)
             {
                 Logger.TraceLog(Constant.Project, ex);
+                Utility.AlerteError("⚠️ L'opération n'a pas réussi, contacter l'administrateur svp !!!");
             }
         }
 
