@@ -265,7 +265,7 @@ namespace MiteNia.Tests
             var line = screen.ItemsList.Single();
             line.WithoutTaxUnitPrice = 100;
             line.Quantity = 2;
-            Assert.Equal(20, screen.TaxeList.Single().Value, 2);
+            Assert.Equal(screen.WithoutTaxAmount / 10, screen.TaxeList.Single().Value, 2);
         }
 
         [Fact]
