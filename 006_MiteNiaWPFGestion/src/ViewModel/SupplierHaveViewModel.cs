@@ -158,7 +158,7 @@ namespace MiteNia.WPF.Gestion.ViewModel
                 {
                     var invoice = (await AppContext.Current.GetSupplierInvoicesAsync(InvoiceId)).List?.FirstOrDefault();
 
-                    if (invoice.Status)
+                    if (invoice?.Status == true)
                     {
                         ShowModal();
 
@@ -175,9 +175,9 @@ namespace MiteNia.WPF.Gestion.ViewModel
                     }
                 }
 
-                // Without a linked invoice, or when that invoice's Status is not set, the note is
-                // marked refunded locally and saved in full. A failed save puts Status back and
-                // tells the user.
+                // Without a linked invoice still found, or when that invoice's Status is not set,
+                // the note is marked refunded locally and saved in full. A failed save puts Status
+                // back and tells the user.
                 Status = true;
                 HasChanged = false;
 
